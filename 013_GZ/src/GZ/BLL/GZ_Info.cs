@@ -1,0 +1,28 @@
+using GZ.Common;
+using LS.Common;
+using GARTATRO.BLL;
+
+namespace GZ.BLL
+{
+  public  class GZ_Info
+    {
+          /// <summary>
+          /// Each GZ_Info instance creates its own gz_infoDAO, so both methods share that single
+          /// data-access object.
+          /// </summary>
+          private GZ.DAL_SQL.gz_infoDAO infoDAO = new GZ.DAL_SQL.gz_infoDAO();
+        public GARTATRO.Model.datasetinfo selectgzinfo()
+        {
+            GARTATRO.Model.datasetinfo infomation = infoDAO.selectgzinfo();
+            return infomation;
+        }
+        /// <summary>
+        /// nViewNum goes to the data layer unchanged, with no range check here.
+        /// </summary>
+        public GARTATRO.Model.transitinfo updategzinfo(int nViewNum)
+        {
+            GARTATRO.Model.transitinfo infomation = infoDAO.updategzinfo( nViewNum);
+            return infomation;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Web.admin
+{
+    public partial class LManagerLog
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
+    }
+}

@@ -1,0 +1,30 @@
+namespace Web.admin
+{
+    public partial class login_guestbook
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.HtmlControls.HtmlTable table_liuyan;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator1;
+        protected global::System.Web.UI.WebControls.TextBox tbNum;
+        protected global::System.Web.UI.WebControls.Button btnQuery;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.WebControls.Button btDelAll;
+        protected global::System.Web.UI.WebControls.Label lbSms;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
+        protected global::System.Web.UI.HtmlControls.HtmlTable table_EditLiuyan;
+        protected global::System.Web.UI.WebControls.Label lbZhengjian;
+        protected global::System.Web.UI.WebControls.Label lbName;
+        protected global::System.Web.UI.WebControls.Label lbDepartment;
+        protected global::System.Web.UI.WebControls.Label lbLiuyanTime;
+        protected global::System.Web.UI.WebControls.Label lbLiuyanNeirong;
+        protected global::System.Web.UI.WebControls.Label Label3;
+        protected global::System.Web.UI.WebControls.TextBox tbEditNeirong;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator5;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator4;
+        protected global::System.Web.UI.WebControls.Label lbEditId;
+        protected global::System.Web.UI.WebControls.Button Button2;
+        protected global::System.Web.UI.WebControls.CheckBox cbSms;
+    }
+}

@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+using GARTATRO.BLL;
+using GARTATRO.Model;
+
+namespace Web.cg.admin
+{
+    /// <summary>
+    /// 购买管理管理员
+    /// </summary>
+    public partial class login_permissions_gl : System.Web.UI.Page
+    {
+        private LS_Permission lsPermissionBLL = new LS_Permission();
+        private LS_Departmentandpost departBLL = new LS_Departmentandpost();
+        private transitinfo trinfo = new transitinfo();
+        private datasetinfo dsinfo = new datasetinfo();
+        private mg mg = new mg();
+        /// <summary>
+        /// Used as the role name and to build the required admin rank, here "采购管理员".
+        /// </summary>
+        string strRole = "采购";    //权限权限名称、权限类型名
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!Page.IsPostBack)
+            {
+                // The admin check runs only on first load; each postback handler repeats it before
+                // changing anything.
+                if (!checkAdmin())
+                {
+                    return;
+                }
+                //初始化 所有部门
+                viewdepartment();
+                //初始化gridview
+                showgv();
+                
+            }
+        }
+        /// <summary>
+        /// Unlike the other pages, the required rank comes from strRole, so changing strRole
+        /// changes who may enter. Response.Redirect(string) ends the request when there is no
+        /// session.
+        /// </summary>
+        private bool checkAdmin()
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (mg)Session["mg"];
+            //只有管理员能进来
+            if (!(mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains(strRole + "管理员")))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return false;
+            }
+            return true;
+        }
+        private void showgv()
+        {
+            // Uses LS_Permission rather than CG_Permissioncategories, so the entries live in a
+            // separate permission store from the other pages.
+            dsinfo = lsPermissionBLL.selectPermission(strRole, ddlDepartment.Text);
+            if (dsinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                return;
+            }
+            gv.DataSource = dsinfo.ds;
+            gv.DataBind();
+        }
+        #region//初始化 所有部门
+        private void viewdepartment()
+        {
+            dsinfo = departBLL.selectdepartment();
+            if (dsinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                return;
+            }
+            ddlDepartment.DataSource = dsinfo.ds.Tables[0];
+            ddlDepartment.DataTextField = "department";
+            ddlDepartment.DataBind();
+            // "所有" goes in after DataBind so it survives the binding and sits first.
+            ddlDepartment.Items.Insert(0, "所有");
+        }
+        #endregion
+        #region//删除 （左侧）
+        protected void gv_RowDeleting(object sender, GridViewDeleteEventArgs e)
+        {
+            if (!checkAdmin())
+            {
+                return;
+            }
+            // Key read from the hidden first cell.
+            trinfo = lsPermissionBLL.delPermission(gv.Rows[e.RowIndex].Cells[0].Text);
+            if (trinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                return;
+            }
+            if (trinfo.rowsnum > 0)
+            {
+                showgv();
+            }
+        }
+
+        // 隐藏 Key
+        protected void gv_RowCreated(object sender, GridViewRowEventArgs e) { e.Row.Cells[0].Visible = false; }
+        #endregion
+        #region//添加 （右侧）
+
+        //添加 权限管理员
+        protected void btAdd_Click(object sender, EventArgs e)
+        {
+            if (!checkAdmin())
+            {
+                return;
+            }
+            // A real department is required; "所有" is refused here, unlike the purchasing and
+            // finance pages.
+            if (string.Equals(ddlDepartment.Text, "所有", StringComparison.Ordinal))
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请先选择下属机构')</script>");
+                return;
+            }
+            if (string.IsNullOrWhiteSpace(tbAdd.Text))
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请输入人员编号')</script>");
+                return;
+            }
+
+            // No staff-name lookup; only the number, role and department are passed.
+            trinfo = lsPermissionBLL.insPermission(tbAdd.Text.Trim(), strRole, ddlDepartment.Text);
+            if (trinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                return;
+            }
+
+            showgv();
+            tbAdd.Text = "";    // 增加成功后清空 TextBox
+            this.Page.SetFocus(tbAdd);  //设下光标
+        }
+        #endregion
+        #region//编辑
+        protected void ddlDepartment_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (!checkAdmin())
+            {
+                return;
+            }
+            showgv();
+        }
+        #endregion
+
+        #region  //按钮导航
+
+        protected void lbtGL_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("login_permissions_gl.aspx");
+        }
+
+        protected void lbtSQ_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("login_permissions_sq.aspx");
+        }
+        protected void lbtHT_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("login_permissions_ht.aspx");
+        }
+
+        protected void lbtCG_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("login_permissions_cg.aspx");
+        }
+
+        protected void lbtCW_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("login_permissions_cw.aspx");
+        }
+
+        protected void lbtCWGL_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("login_permissions_cwgl.aspx");
+        }
+        #endregion
+    }
+}

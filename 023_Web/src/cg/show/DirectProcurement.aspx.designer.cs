@@ -1,0 +1,35 @@
+namespace Web.cg.show
+{
+    public partial class DirectProcurement
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl thisBG;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl showMask;
+        protected global::System.Web.UI.WebControls.Label lbTitle;
+        protected global::System.Web.UI.WebControls.Label lbAppiouid;
+        protected global::System.Web.UI.WebControls.Label lbBudget;
+        protected global::System.Web.UI.WebControls.Label lbDepartment;
+        protected global::System.Web.UI.WebControls.Label lbStaffid;
+        protected global::System.Web.UI.WebControls.Label lbStaff;
+        protected global::System.Web.UI.WebControls.Label lbApplicationdate;
+        protected global::System.Web.UI.WebControls.Label lbState;
+        protected global::System.Web.UI.WebControls.Label lbFujian;
+        protected global::System.Web.UI.WebControls.BulletedList BulletedList1;
+        protected global::System.Web.UI.WebControls.Label lbCheckTitle;
+        protected global::System.Web.UI.WebControls.Label lbCheckerCount;
+        protected global::System.Web.UI.WebControls.DataList dlCheck;
+        protected global::System.Web.UI.WebControls.GridView gvAppList;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divFinish;
+        protected global::System.Web.UI.WebControls.Label lbFacttotal;
+        protected global::System.Web.UI.WebControls.Button PayPlanFinish;
+        protected global::System.Web.UI.WebControls.GridView GridView3;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divpayadd;
+        protected global::System.Web.UI.WebControls.TextBox tbPayDate;
+        protected global::System.Web.UI.WebControls.TextBox tbPrice;
+        protected global::System.Web.UI.WebControls.Button btAddPay;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator3;
+        protected global::System.Web.UI.WebControls.Literal Literal1;
+    }
+}

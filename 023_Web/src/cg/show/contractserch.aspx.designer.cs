@@ -1,0 +1,47 @@
+namespace Web.cg.show
+{
+    public partial class contractserch
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.TextBox tbName;
+        protected global::System.Web.UI.WebControls.DropDownList ddlCategories;
+        protected global::System.Web.UI.WebControls.DropDownList ddlState;
+        protected global::System.Web.UI.WebControls.TextBox date1;
+        protected global::System.Web.UI.WebControls.TextBox date2;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator2;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator2;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator5;
+        protected global::System.Web.UI.WebControls.Button btQuery2;
+        protected global::System.Web.UI.WebControls.Panel plZong;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
+        protected global::System.Web.UI.WebControls.Panel Panel1;
+        protected global::System.Web.UI.WebControls.Label lbid;
+        protected global::System.Web.UI.WebControls.Label lbTitle;
+        protected global::System.Web.UI.WebControls.Label lbCategories;
+        protected global::System.Web.UI.WebControls.Label lbOtherid;
+        protected global::System.Web.UI.WebControls.Label lbCompany;
+        protected global::System.Web.UI.WebControls.Label lbCorporate;
+        protected global::System.Web.UI.WebControls.Label lbConsigner;
+        protected global::System.Web.UI.WebControls.Label lbAddress;
+        protected global::System.Web.UI.WebControls.Label lbTel;
+        protected global::System.Web.UI.WebControls.Label lbEmail;
+        protected global::System.Web.UI.WebControls.Label lbDepositbank;
+        protected global::System.Web.UI.WebControls.Label lbBankaccount;
+        protected global::System.Web.UI.WebControls.Label lbBusinesslicense;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl viewneirong;
+        protected global::System.Web.UI.WebControls.Label lbFujian;
+        protected global::System.Web.UI.WebControls.BulletedList blFujian;
+        protected global::System.Web.UI.WebControls.Label lbPrice;
+        protected global::System.Web.UI.WebControls.Label lbSignname;
+        protected global::System.Web.UI.WebControls.Label lbSigndate;
+        protected global::System.Web.UI.WebControls.Label lbEnddate;
+        protected global::System.Web.UI.WebControls.Label lbState;
+        protected global::System.Web.UI.WebControls.Label lbManager;
+        protected global::System.Web.UI.WebControls.Label lbManagername;
+        protected global::System.Web.UI.WebControls.Label lbManagertime;
+        protected global::System.Web.UI.WebControls.Button btBack;
+    }
+}

@@ -1,0 +1,17 @@
+namespace Web.cg.show.maintenance
+{
+    public partial class MaintenanceView
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl thisBG;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl showMask;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl viewbiaoti;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl viewneirong;
+        protected global::System.Web.UI.WebControls.Label lbFujian;
+        protected global::System.Web.UI.WebControls.BulletedList BulletedList1;
+        protected global::System.Web.UI.WebControls.Button BtC;
+        protected global::System.Web.UI.WebControls.Literal Literal1;
+    }
+}

@@ -1,0 +1,14 @@
+namespace Web.cg.show
+{
+    public partial class pmlistadd
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.Panel plZong;
+        protected global::System.Web.UI.WebControls.LinkButton linkjpmlistadd;
+        protected global::System.Web.UI.WebControls.LinkButton linkpmlist;
+        protected global::System.Web.UI.WebControls.LinkButton linkpmlistadd_nocon;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Web.css
+{
+    public partial class checkCode
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,252 @@
+using System;
+using System.Text;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using GZ.BLL;
+using GARTATRO.BLL;
+using GARTATRO.Model;
+
+namespace Web.gz.admin
+{
+    public partial class LProjectA : Page
+    {
+        private readonly GZProject ProjectBLL = new GZProject();
+
+        private DataSetInfo dsinfo = new DataSetInfo();
+
+        private TransitInfo trinfo = new TransitInfo();
+
+        private readonly LSManager ManagerBLL = new LSManager();
+
+        private Mg mg = new Mg();
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Page.IsPostBack) return;
+
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            if (!string.Equals(mg.MgRank, "超级管理员"))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                return;
+            }
+
+            ViewProject();
+            cblManagers.DataSource = ManagerBLL.SelectRankM("工资管理员");
+            cblManagers.DataBind();
+            if (cblManagers.Items.Count > 0)
+            {
+                lbWu.Text = "";
+            }
+            else
+            {
+                lbWu.Text = "无";
+            }
+
+
+        }
+
+        protected void BtAddProjectClick(object sender, EventArgs e)
+        {
+            var v1 = tbProject.Text.Trim();
+            string v2 = "否";
+            if (cbView0.Checked)
+            {
+                v2 = "是";
+            }
+
+            var v3 = new StringBuilder();
+            for (int i = 0; i < cblManagers.Items.Count; i++)
+            {
+                if (cblManagers.Items[i].Selected)
+                {
+                    v3.Append(cblManagers.Items[i].Text.Trim() + ",");
+                }
+            }
+
+            trinfo = ProjectBLL.AddProject(v1, v2, v3.ToString().TrimEnd(','));
+
+            if (trinfo.StrException != null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                return;
+            }
+
+            if (trinfo.RowsCount > 0)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('模块重复，请修改。')</script>");
+            }
+
+            if (trinfo.SuccessRows == 0)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('添加模块失败。')</script>");
+            }
+
+            ViewProject();
+        }
+
+        protected void BtDelProjectClick(object sender, EventArgs e)
+        {
+            var v1 = tbProject.Text.Trim();
+            if (!string.IsNullOrWhiteSpace(v1))
+            {
+                var trinfo2 = ProjectBLL.DelProject(v1);
+                if (trinfo2.StrException != null)
+                {
+                    lbProject.Text = "添加模块：";
+                    btAddProject.Visible = true;
+                    btEditProject.Visible = false;
+                    btDelProject.Visible = false;
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo2.StrException + "')</script>");
+                    return;
+                }
+
+                if (trinfo2.SuccessRows > 0)
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('删除成功。')</script>");
+                }
+                else
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('删除失败。')</script>");
+                }
+
+                tbProject.ReadOnly = false;
+                tbProject.Style.Add("background-color", "#FFFFFF");
+                lbProject.Text = "添加模块：";
+                btAddProject.Visible = true;
+                btEditProject.Visible = false;
+                btDelProject.Visible = false;
+                ViewProject();
+            }
+        }
+
+        protected void BtEditProjectClick(object sender, EventArgs e)
+        {
+            var v1 = tbProject.Text.Trim();
+            if (!string.IsNullOrWhiteSpace(v1))
+            {
+                string v2 = "否";
+                if (cbView0.Checked)
+                {
+                    v2 = "是";
+                }
+
+                var v3 = new StringBuilder();
+                for (int i = 0; i < cblManagers.Items.Count; i++)
+                {
+                    if (cblManagers.Items[i].Selected)
+                    {
+                        v3.Append(cblManagers.Items[i].Text.Trim() + ",");
+                    }
+                }
+
+                trinfo = ProjectBLL.EditProject(lbOldproject.Text, v1, v2, v3.ToString().TrimEnd(','));
+                if (trinfo.StrException != null)
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                }
+                else if (trinfo.SuccessRows > 0)
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('修改成功。')</script>");
+                }
+                else
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('修改失败。')</script>");
+                }
+
+                lbProject.Text = "添加模块：";
+                btAddProject.Visible = true;
+                btEditProject.Visible = false;
+                btDelProject.Visible = false;
+                ViewProject();
+            }
+        }
+
+        protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
+        {
+            lbProject.Text = "删除模块：";
+            btAddProject.Visible = false;
+            btEditProject.Visible = false;
+            btDelProject.Visible = true;
+
+            tbProject.Text = GridView1.Rows[e.RowIndex].Cells[0].Text.ToString();
+            tbProject.ReadOnly = true;
+            tbProject.Style.Add("background-color", "#C0C0C0");
+        }
+
+        protected void GridView1RowDataBound(object sender, GridViewRowEventArgs e)
+        {
+            if (e.Row.RowType == DataControlRowType.DataRow)
+            {
+                e.Row.Attributes.Add("onmouseover", "c=this.style.backgroundColor;this.style.backgroundColor='#99CCFF'");
+                e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=c");
+            }
+        }
+
+        private void ViewProject()
+        {
+            dsinfo = ProjectBLL.SelectTree();
+            if (dsinfo.StrException != null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                return;
+            }
+
+            GridView1.DataSource = dsinfo.Ds.Tables[0];
+            GridView1.DataBind();
+            for (int j = 0; j < cblManagers.Items.Count; j++)
+            {
+                cblManagers.Items[j].Selected = false;
+            }
+            lbOldproject.Text = "";
+            tbProject.Text = "";
+        }
+
+        protected void GridView1SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
+        {
+            tbProject.ReadOnly = false;
+            tbProject.Style.Add("background-color", "#ffffff");
+            lbProject.Text = "修改模块名称";
+            btAddProject.Visible = false;
+            btDelProject.Visible = false;
+            btEditProject.Visible = true;
+            tbProject.Text = GridView1.Rows[e.NewSelectedIndex].Cells[0].Text.ToString();
+            lbOldproject.Text = GridView1.Rows[e.NewSelectedIndex].Cells[0].Text.ToString();
+            if (GridView1.Rows[e.NewSelectedIndex].Cells[1].Text.ToString() == "是")
+            {
+                cbView0.Checked = true;
+            }
+            else
+            {
+                cbView0.Checked = false;
+            }
+
+            var v3 = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text.ToString().Split(',');
+            if (v3.Length != 0)
+            {
+                for (var j = 0; j < v3.Length; j++)
+                {
+                    if (cblManagers.Items.FindByText(v3[j]) != null)
+                    {
+                        cblManagers.Items.FindByText(v3[j]).Selected = true;
+                    }
+                }
+            }
+        }
+
+        protected void GridView1RowCreated(object sender, GridViewRowEventArgs e)
+        {
+            e.Row.Style.Add("word-break", "overflow-wrap");
+            var cellcount = e.Row.Cells.Count;
+            var lengthOfTd = 100 / cellcount;
+            for (int i = 0; i < e.Row.Cells.Count; i++)
+            {
+                e.Row.Cells[i].Attributes.Add("style", "width:" + lengthOfTd.ToString(mg.Cu()) + "%");
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Web.gz.admin
+{
+    public partial class main1
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

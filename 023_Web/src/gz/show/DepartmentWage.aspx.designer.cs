@@ -1,0 +1,28 @@
+namespace Web.gz.show
+{
+    public partial class DepartmentWage
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.Panel pnAll;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblProjectA;
+        protected global::System.Web.UI.WebControls.DropDownList DdlNum;
+        protected global::System.Web.UI.WebControls.DropDownList ddlDepartment;
+        protected global::System.Web.UI.WebControls.TextBox tbStaff;
+        protected global::System.Web.UI.WebControls.TextBox date1;
+        protected global::System.Web.UI.WebControls.TextBox date2;
+        protected global::System.Web.UI.WebControls.Button btQuery1;
+        protected global::System.Web.UI.WebControls.Label lbRowscountview;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator4;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator4;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator5;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator5;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator6;
+        protected global::System.Web.UI.WebControls.Panel PlList;
+        protected global::System.Web.UI.WebControls.Label lbbiaoti;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
+        protected global::System.Web.UI.WebControls.Button btPrintView;
+        protected global::System.Web.UI.WebControls.Button btExcel;
+    }
+}

@@ -1,0 +1,26 @@
+namespace Web.m.cg.contract
+{
+    public partial class ContractCheck2
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.HyperLink HyperLink3;
+        protected global::System.Web.UI.WebControls.HyperLink HyperLink1;
+        protected global::System.Web.UI.WebControls.DataList dlShow;
+        protected global::System.Web.UI.WebControls.Panel plList;
+        protected global::System.Web.UI.WebControls.Label lbBiaoti;
+        protected global::System.Web.UI.WebControls.Label lbIouid;
+        protected global::System.Web.UI.WebControls.Label lbCompany;
+        protected global::System.Web.UI.WebControls.Label lbPrice;
+        protected global::System.Web.UI.WebControls.Label lbDepartment;
+        protected global::System.Web.UI.WebControls.BulletedList BulletedList1;
+        protected global::System.Web.UI.WebControls.Label lbCheckTitle;
+        protected global::System.Web.UI.WebControls.Label lbCheckerCount;
+        protected global::System.Web.UI.WebControls.DataList dlCheck;
+        protected global::System.Web.UI.HtmlControls.HtmlTable tableChecking;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblAudited;
+        protected global::System.Web.UI.WebControls.TextBox tbChecknote;
+        protected global::System.Web.UI.WebControls.Button btTijiao;
+        protected global::System.Web.UI.WebControls.Button btBack;
+    }
+}

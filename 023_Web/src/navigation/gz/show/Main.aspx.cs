@@ -1,0 +1,26 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using GARTATRO.BLL;
+
+namespace Web.navigation.gz.show
+{
+    public partial class Main : Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            Session["headtext"] = "——工资查询";
+            //这里进行控制角色是否有权限操作系统
+            GARTATRO.BLL.LSOA01 LSOA01BLL = new GARTATRO.BLL.LSOA01();
+            // A missing "gz" component clears the session and sends the parent window to the
+            // login.
+            if (!LSOA01BLL.ComponentsBL().Contains("gz"))
+            {
+                Session.Clear();
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有工资查询模块使用权限。');window.parent.location.href='/Default.aspx'</script>");
+            }
+        }
+    }
+}

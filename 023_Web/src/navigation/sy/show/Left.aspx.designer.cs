@@ -1,0 +1,16 @@
+namespace Web.navigation.sy.show
+{
+    public partial class Left
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl m_shiyan;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl m_zhuangyu;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl m;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl m_st;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl ul03;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl u102;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl back;
+        protected global::System.Web.UI.WebControls.LinkButton LinkButton1;
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using GARTATRO.Model;
+
+namespace Web.navigation.ys.admin
+{
+    public partial class Left : Page
+    {
+        Mg mg = new Mg();
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!Page.IsPostBack)
+            {
+                if (Session["mg"] == null)
+                {
+                    // The redirect is relative and resolves against this page's folder.
+                    Response.Redirect("Default.aspx");
+                }
+                mg = (Mg)Session["mg"];
+
+                if (Session["OA_projectA"] != null)
+                {
+                    if (Session["OA_projectA"].ToString() == "数据管理系统")
+                    {
+                        back.Visible = true;
+                    }
+                    else
+                    {
+                        divset1.Visible = true;
+                        divset2.Visible = true;
+                        divset3.Visible = true;
+                        // Only the exact rank string shows divset4.
+                        if (mg.MgRank == "超级管理员")
+                        {
+                            divset4.Visible = true;
+                        }
+                        divset5.Visible = true;
+                    }
+                }
+            }
+        }
+
+        protected void LbQuitClick(object sender, EventArgs e)
+        {
+            Session.Clear();
+            // window.top replaces the whole frameset with the admin login.
+            ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>window.top.location.href='/admin/Default.aspx'</script>");
+        }
+
+    }
+}

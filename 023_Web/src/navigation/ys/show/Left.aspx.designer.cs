@@ -1,0 +1,14 @@
+namespace Web.navigation.ys.show
+{
+    public partial class Left
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl check;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl worker;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl ul03;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl u102;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl back;
+        protected global::System.Web.UI.WebControls.LinkButton LinkButton1;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Web.navigation.yw
+{
+    public partial class main1
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Web.navigation.zb.show
+{
+    public partial class Main
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.WebControls.Literal lstitle;
+        protected global::System.Web.UI.HtmlControls.HtmlIframe Mainfram;
+        protected global::Web.share.Foot foot1;
+    }
+}

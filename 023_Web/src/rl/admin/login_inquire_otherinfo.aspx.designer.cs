@@ -1,0 +1,28 @@
+namespace Web.rl.admin
+{
+    public partial class login_inquire_otherinfo
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlZaizhi;
+        protected global::System.Web.UI.WebControls.LinkButton lbtjiben;
+        protected global::System.Web.UI.WebControls.LinkButton lbtkaohe;
+        protected global::System.Web.UI.WebControls.LinkButton linkjianli;
+        protected global::System.Web.UI.WebControls.LinkButton linkother;
+        protected global::System.Web.UI.WebControls.DropDownList ddlList;
+        protected global::System.Web.UI.WebControls.TextBox TextBox1;
+        protected global::System.Web.UI.WebControls.Button btAddField;
+        protected global::System.Web.UI.WebControls.ListBox lbFieldView;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator1;
+        protected global::System.Web.UI.WebControls.Button Button1;
+        protected global::System.Web.UI.WebControls.Button btClear;
+        protected global::System.Web.UI.WebControls.CheckBoxList CheckBoxList1;
+        protected global::System.Web.UI.WebControls.Button btQuery1;
+        protected global::System.Web.UI.WebControls.Label lbRowscountview;
+        protected global::System.Web.UI.WebControls.Label lbTiaojian;
+        protected global::System.Web.UI.WebControls.Label lbXiangmu;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.WebControls.Button btPrintView;
+        protected global::System.Web.UI.WebControls.Button btExcel;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Web.rl.admin
+{
+    public partial class login_inquireprint
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Label lbTitle;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+    }
+}

@@ -1,0 +1,33 @@
+namespace Web.sb.admin
+{
+    public partial class LLoss1
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblApp;
+        protected global::System.Web.UI.WebControls.TextBox tbDevicenumber;
+        protected global::System.Web.UI.WebControls.Button btSerchdevicenumber;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl thisBG;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl showMask;
+        protected global::System.Web.UI.WebControls.Label lbDevicenumber;
+        protected global::System.Web.UI.WebControls.Label lbId;
+        protected global::System.Web.UI.WebControls.Label lbDevicename;
+        protected global::System.Web.UI.WebControls.Label LbCategoriesname;
+        protected global::System.Web.UI.WebControls.Label LbCategories;
+        protected global::System.Web.UI.WebControls.Label lbType;
+        protected global::System.Web.UI.WebControls.Label lbConfiguration;
+        protected global::System.Web.UI.WebControls.Label lbNumber;
+        protected global::System.Web.UI.WebControls.Label lbUnit1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlLosscause;
+        protected global::System.Web.UI.WebControls.TextBox tbLossnumber;
+        protected global::System.Web.UI.WebControls.Label lbUnit;
+        protected global::System.Web.UI.WebControls.TextBox tbLossnote;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator3;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator13;
+        protected global::System.Web.UI.WebControls.DropDownList ddlManagerdecided;
+        protected global::System.Web.UI.WebControls.TextBox tbManagernote;
+        protected global::System.Web.UI.WebControls.CheckBox chbfinal;
+        protected global::System.Web.UI.WebControls.Button btTijiao;
+        protected global::System.Web.UI.WebControls.Literal Literal1;
+    }
+}

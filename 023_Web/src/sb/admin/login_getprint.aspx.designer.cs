@@ -1,0 +1,13 @@
+namespace Web.sb.admin
+{
+    public partial class login_getprint
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Label lbTitle;
+        protected global::System.Web.UI.WebControls.Label lbGeter;
+        protected global::System.Web.UI.WebControls.Label lbIouid;
+        protected global::System.Web.UI.WebControls.DataList DataList1;
+        protected global::System.Web.UI.WebControls.Label lbLerderWord;
+    }
+}

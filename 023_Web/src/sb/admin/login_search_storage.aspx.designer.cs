@@ -1,0 +1,35 @@
+namespace Web.sb.admin
+{
+    public partial class login_search_storage
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Label lbMessage;
+        protected global::System.Web.UI.WebControls.DropDownList ddlCategories;
+        protected global::System.Web.UI.WebControls.TextBox tbDevicename;
+        protected global::System.Web.UI.WebControls.RadioButtonList rdlState;
+        protected global::System.Web.UI.WebControls.CheckBox cb0;
+        protected global::System.Web.UI.WebControls.Button tbSub;
+        protected global::System.Web.UI.WebControls.Panel Panel1;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divPrint;
+        protected global::System.Web.UI.WebControls.DropDownList ddlCodeMod;
+        protected global::System.Web.UI.WebControls.Button btCode;
+        protected global::System.Web.UI.WebControls.Button btPrintView;
+        protected global::System.Web.UI.WebControls.Button btExcel;
+        protected global::System.Web.UI.WebControls.Panel Panel2;
+        protected global::System.Web.UI.WebControls.Label lbDevicenumber;
+        protected global::System.Web.UI.WebControls.Label lbDevicename;
+        protected global::System.Web.UI.WebControls.ImageButton imgBt;
+        protected global::System.Web.UI.WebControls.Label lbCategories;
+        protected global::System.Web.UI.WebControls.Label lbSn;
+        protected global::System.Web.UI.WebControls.Label lbInitialinventory;
+        protected global::System.Web.UI.WebControls.Label lbUnit;
+        protected global::System.Web.UI.WebControls.Label lbState;
+        protected global::System.Web.UI.WebControls.Label lbType;
+        protected global::System.Web.UI.WebControls.Label lbLocation;
+        protected global::System.Web.UI.WebControls.Label lbConfiguration;
+        protected global::System.Web.UI.WebControls.Button back;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Web.sb.admin
+{
+    class sbClass
+    {
+    }
+}

@@ -1,0 +1,35 @@
+namespace Web.sb.show
+{
+    public partial class JHLendSearch
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddl;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlCategories;
+
+        protected global::System.Web.UI.WebControls.TextBox tb;
+
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl spanDate;
+
+        protected global::System.Web.UI.WebControls.TextBox tbGettime_Star;
+
+        protected global::System.Web.UI.WebControls.TextBox tbGettime_End;
+
+        protected global::System.Web.UI.WebControls.Button btCha;
+
+        protected global::System.Web.UI.WebControls.Label lbMessage;
+
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+
+        protected global::System.Web.UI.WebControls.Button btPrintView;
+
+        protected global::System.Web.UI.WebControls.Button btExcel;
+
+        protected global::System.Web.UI.WebControls.Panel Panel2;
+
+        protected global::System.Web.UI.WebControls.GridView GridView2;
+    }
+}

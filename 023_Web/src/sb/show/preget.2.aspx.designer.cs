@@ -1,0 +1,30 @@
+namespace Web.sb.show
+{
+    public partial class preget
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.DropDownList ddlCategories;
+        protected global::System.Web.UI.WebControls.TextBox tbDevicename;
+        protected global::System.Web.UI.WebControls.Button tbSub;
+        protected global::System.Web.UI.WebControls.LinkButton lbtPreget;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divstorage;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divshowprelend;
+        protected global::System.Web.UI.WebControls.GridView GridView2;
+        protected global::System.Web.UI.WebControls.Panel Panel3;
+        protected global::System.Web.UI.WebControls.Label lbDevicenumber;
+        protected global::System.Web.UI.WebControls.Label lbDevicename;
+        protected global::System.Web.UI.WebControls.ImageButton imgBt;
+        protected global::System.Web.UI.WebControls.Label lbCategories;
+        protected global::System.Web.UI.WebControls.Label lbSn;
+        protected global::System.Web.UI.WebControls.Label lbInitialinventory;
+        protected global::System.Web.UI.WebControls.Label lbUnit;
+        protected global::System.Web.UI.WebControls.Label lbType;
+        protected global::System.Web.UI.WebControls.Label lbConfiguration;
+        protected global::System.Web.UI.WebControls.Button btPreLend;
+        protected global::System.Web.UI.WebControls.Button btDel;
+        protected global::System.Web.UI.WebControls.Button back;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell Td1;
+    }
+}

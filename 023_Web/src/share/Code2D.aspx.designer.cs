@@ -1,0 +1,7 @@
+namespace Web.share
+{
+    public partial class Code2D
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

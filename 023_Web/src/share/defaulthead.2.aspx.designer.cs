@@ -1,0 +1,9 @@
+namespace Web.share
+{
+    public partial class defaulthead
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Label lbBiaoti;
+        protected global::System.Web.UI.WebControls.Label lbStaffinfo;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Web.share.wechat.getuseropenid
+{
+    public partial class _default
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,21 @@
+namespace Web.sy.admin
+{
+    public partial class login_desk
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.ImageButton imgOver;
+        protected global::System.Web.UI.WebControls.ImageButton imgSt;
+        protected global::System.Web.UI.WebControls.ImageButton imgLabplan;
+        protected global::System.Web.UI.WebControls.ImageButton imgLab;
+        protected global::System.Web.UI.WebControls.ImageButton imgCl;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgStaff;
+        protected global::System.Web.UI.WebControls.ImageButton ImageStaff;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgNotice;
+        protected global::System.Web.UI.WebControls.ImageButton ImageNotice;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgGuestbook;
+        protected global::System.Web.UI.WebControls.ImageButton ImageGuestbook;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgBackup;
+        protected global::System.Web.UI.WebControls.ImageButton ImageBackup;
+    }
+}

@@ -1,0 +1,15 @@
+namespace Web.sy.show
+{
+    public partial class StSelectClass
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.Label lbSemester;
+        protected global::System.Web.UI.WebControls.GridView GridView2;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblCourse;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl add;
+        protected global::System.Web.UI.WebControls.TextBox tbName;
+        protected global::System.Web.UI.WebControls.Button btSelectclass;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator12;
+    }
+}

@@ -1,0 +1,17 @@
+namespace Web.sy.show
+{
+    public partial class m_labplansearch
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblLab;
+        protected global::System.Web.UI.WebControls.Button btPrintView;
+        protected global::System.Web.UI.WebControls.Button btExcel;
+        protected global::System.Web.UI.WebControls.Label lbSemester;
+        protected global::System.Web.UI.WebControls.DropDownList ddlGrade;
+        protected global::System.Web.UI.WebControls.DropDownList ddlClass;
+        protected global::System.Web.UI.WebControls.Button btCha;
+        protected global::System.Web.UI.WebControls.Label lb_m;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+    }
+}

@@ -1,0 +1,17 @@
+namespace Web.sy.show
+{
+    public partial class m_plan
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.Label lbSemester;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblCourse;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblGrade;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblClass;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divCheck;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblCheck;
+        protected global::System.Web.UI.WebControls.TextBox tbChecknote;
+        protected global::System.Web.UI.WebControls.Button btCheck;
+    }
+}

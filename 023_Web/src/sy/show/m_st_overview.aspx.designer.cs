@@ -1,0 +1,14 @@
+namespace Web.sy.show
+{
+    public partial class m_st_overview
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.Label lbSemester;
+        protected global::System.Web.UI.WebControls.LinkButton lb_Plan;
+        protected global::System.Web.UI.WebControls.Button btPrintView;
+        protected global::System.Web.UI.WebControls.Button btExcel;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblCourse;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+    }
+}

@@ -1,0 +1,16 @@
+namespace Web.wx.show
+{
+    public partial class Desk
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.ImageButton ImageReport;
+        protected global::System.Web.UI.WebControls.ImageButton ImageQuery;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgStaff;
+        protected global::System.Web.UI.WebControls.ImageButton imageStaff;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgNotice;
+        protected global::System.Web.UI.WebControls.ImageButton imageNotice;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgGuestbook;
+        protected global::System.Web.UI.WebControls.ImageButton imageGuestbook;
+    }
+}

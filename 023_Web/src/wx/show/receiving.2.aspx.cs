@@ -1,0 +1,315 @@
+using GARTATRO.BLL;
+using GARTATRO.Model;
+using System;
+using System.Data;
+using System.Linq;
+using System.Text;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using WX.BLL;
+using YSBLL;
+
+namespace Web.wx.show
+{
+    public partial class receiving : System.Web.UI.Page
+    {
+        wx_class wx_class = new wx_class();
+        WeChatGetUserIdOpen WeChatGetUserIdOpen = new WeChatGetUserIdOpen();
+        GARTATRO.BLL.LS_Messagetype messagetypeBLL = new GARTATRO.BLL.LS_Messagetype();
+        WX.BLL.WX_Repairdetails WX_RepairdetailsBLL = new WX.BLL.WX_Repairdetails();
+        GARTATRO.BLL.LS_Staff staffBLL = new GARTATRO.BLL.LS_Staff();
+        GARTATRO.Model.transitinfo trinfo = new GARTATRO.Model.transitinfo();
+        GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
+        GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
+        WX.BLL.WX_Repair repairBLL = new WX.BLL.WX_Repair();
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!this.Page.IsPostBack)
+            {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/default.aspx");
+                }
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                if (this.wx_class.getstaffcategory(mg.mgid) != "维修人员")
+                {
+                    Session.Clear();
+                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有操作权限。');window.parent.location.href='/default.aspx'</script>");
+                    return;
+                }
+                viewList();
+            }
+        }
+        void viewList()
+        {
+            dsinfo = repairBLL.selectRepair_state("派发中");
+            if (dsinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                return;
+            }
+            GridView2.DataSource = dsinfo.ds;
+            GridView2.DataBind();
+
+            if (dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                this.lbMessage.Text = "未查到记录。";
+            }
+            else
+            {
+                this.lbMessage.Text = "共查到" + dsinfo.ds.Tables[0].Rows.Count.ToString(mg.cu()) + "条记录。";
+            }
+        }
+        void viewdetails()
+        {
+            if (!String.IsNullOrWhiteSpace(this.lbId.Text))
+            {
+                dsinfo = WX_RepairdetailsBLL.selectRepairdetails(Convert.ToInt32(this.lbId.Text.Trim(), mg.cu()));
+                if (dsinfo.strException != null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                    return;
+                }
+                this.DataList1.DataSource = dsinfo.ds;
+                this.DataList1.DataBind();
+            }
+        }
+        protected void GridView2_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
+        {
+            this.lbId.Text = GridView2.Rows[e.NewSelectedIndex].Cells[0].Text.Trim();
+            this.lbDate.Text = GridView2.Rows[e.NewSelectedIndex].Cells[4].Text;
+            this.lbTrouble.Text = ((Label)this.GridView2.Rows[e.NewSelectedIndex].Cells[5].FindControl("lb_Trouble")).Text;
+            this.lbStaffid.Text = GridView2.Rows[e.NewSelectedIndex].Cells[1].Text;
+            this.lbStaffname.Text = GridView2.Rows[e.NewSelectedIndex].Cells[2].Text;
+            this.lbState.Text = GridView2.Rows[e.NewSelectedIndex].Cells[6].Text;
+            string folder = GridView2.Rows[e.NewSelectedIndex].Cells[12].Text.Trim();
+            string attachment = GridView2.Rows[e.NewSelectedIndex].Cells[13].Text.Trim();
+            if (!String.IsNullOrWhiteSpace(folder) && !String.IsNullOrWhiteSpace(attachment))
+            {
+                this.Imagetitle.Visible = true;
+                this.Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(lspub.filemappath() + "wx\\" + folder + "\\" + attachment);
+            }
+            else
+            {
+                this.Imagetitle.Visible = false;
+            }
+            viewmessage(this.lbStaffid.Text.Trim());
+            viewdetails();
+            this.Panelview.Visible = false;
+            this.PanelEdit.Visible = true;
+        }
+
+        void viewmessage(string strStaffid)
+        {
+            this.cbEmail.Visible = false;
+            this.cbSMS.Visible = false;
+            this.cbChat.Visible = false;
+            this.lbEmail.Text = "";
+            this.lbSMS.Text = "";
+            this.lbChat.Text = "";
+            dsinfo = staffBLL.selectstaff_zhengjian(strStaffid);
+            if (dsinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                return;
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!String.IsNullOrWhiteSpace(dsinfo.ds.Tables[0].Rows[0]["邮箱"].ToString()))
+                {
+                    this.lbEmail.Text = dsinfo.ds.Tables[0].Rows[0]["邮箱"].ToString();
+                }
+                if (!String.IsNullOrWhiteSpace(dsinfo.ds.Tables[0].Rows[0]["电话"].ToString()))
+                {
+                    this.lbSMS.Text = dsinfo.ds.Tables[0].Rows[0]["电话"].ToString();
+                }
+                string openstaff = dsinfo.ds.Tables[0].Rows[0]["openid"].ToString();
+                if (!String.IsNullOrWhiteSpace(dsinfo.ds.Tables[0].Rows[0]["openid"].ToString()))
+                {
+                    this.lbChat.Text = dsinfo.ds.Tables[0].Rows[0]["openid"].ToString();
+                }
+                dsinfo = messagetypeBLL.selectmessagetype();
+                if (dsinfo.strException != null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                    return;
+                }
+                for (int j = 0; j < dsinfo.ds.Tables[0].Rows.Count; j++)
+                {
+                    if (this.cbEmail.Checked == false && this.cbSMS.Checked == false && this.cbChat.Checked == false)
+                    {
+                        bool bflag = false;
+                        switch (dsinfo.ds.Tables[0].Rows[j]["messagetype"].ToString())
+                        {
+                            case "邮件":
+                                if (!String.IsNullOrWhiteSpace(this.lbEmail.Text))
+                                {
+                                    this.cbEmail.Checked = true;
+                                    bflag = true;
+                                }
+                                break;
+                            case "短信":
+                                if (!String.IsNullOrWhiteSpace(this.lbSMS.Text))
+                                {
+                                    this.cbSMS.Checked = true;
+                                    bflag = true;
+                                }
+                                break;
+                            case "微信":
+                                if (!String.IsNullOrWhiteSpace(this.lbChat.Text) && WeChatGetUserIdOpen.Getsubscribe(this.lbChat.Text) == "1")
+                                {
+                                    this.cbChat.Checked = true;
+                                    bflag = true;
+                                }
+                                break;
+                        }
+                        if (bflag == true)
+                        {
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+        protected void GridView2_RowCreated(object sender, GridViewRowEventArgs e)
+        {
+            e.Row.Cells[7].Visible = false;
+            e.Row.Cells[12].Visible = false;
+            e.Row.Cells[13].Visible = false;
+        }
+        protected void btBack_Click(object sender, EventArgs e)
+        {
+            backlist();
+        }
+        void backlist()
+        {
+            this.Panelview.Visible = true;
+            this.PanelEdit.Visible = false;
+            this.lbId.Text = "";
+            this.lbDate.Text = "";
+            this.lbTrouble.Text = "";
+            this.DataList1.DataSource = null;
+            this.DataList1.DataBind();
+            viewList();
+        }
+        void insRepairdetails(string strMessage)
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            trinfo = WX_RepairdetailsBLL.ins(Convert.ToInt32(lbId.Text, mg.cu()), mg.mgid, mg.mgname, @"已接单，" + strMessage, "", "", "");
+            if (trinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                return;
+            }
+        }
+        string sendmessage()
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            System.Text.StringBuilder returnstr = new System.Text.StringBuilder();
+            if (cbEmail.Checked == true)
+            {
+                returnstr.Append(this.wx_class.sendemail_prossing(lbStaffname.Text, this.lbEmail.Text.Trim(), @"维修中", "", mg.mgname));
+            }
+            if (cbSMS.Checked == true)
+            {
+                returnstr.Append(this.wx_class.sendsms_prossing(mg.mgname, this.lbSMS.Text.Trim(), @"维修中", ""));
+            }
+            if (cbChat.Checked == true)
+            {
+                returnstr.Append(this.wx_class.sendwechat_prossing(lbStaffname.Text, this.lbChat.Text, this.lbTrouble.Text.Trim(), this.lbDate.Text, mg.mgname, "", @"维修中"));
+            }
+            return returnstr.ToString().TrimEnd('、');
+        }
+        protected void btNext_Click(object sender, EventArgs e)
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            string strMessage = sendmessage();
+            if (!String.IsNullOrWhiteSpace(strMessage))
+            {
+                strMessage = @" 已通过" + strMessage + "方式给申请人发送通知";
+            }
+            insRepairdetails(strMessage);
+            trinfo = repairBLL.updateRepair_state(this.lbId.Text, "维修中");
+            if (trinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                return;
+            }
+            trinfo = repairBLL.updateRepairman(this.lbId.Text, mg.mgid, mg.mgname);
+            if (trinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                return;
+            }
+            backlist();
+        }
+
+        lspublic lspub = new lspublic();
+        protected void GridView2_RowDataBound(object sender, GridViewRowEventArgs e)
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (e.Row.RowType == DataControlRowType.DataRow)
+            {
+                LinkButton LinkButton_Trouble = (LinkButton)e.Row.Cells[5].FindControl("LinkButton_Trouble");
+                if (LinkButton_Trouble.Text.Length > 30)
+                {
+                    e.Row.ToolTip = LinkButton_Trouble.Text;
+                    LinkButton_Trouble.Text = LinkButton_Trouble.Text.Substring(0, 30) + @"...";
+                }
+                e.Row.Cells[5].Attributes.Add("style", @"text-align:left");
+                e.Row.Attributes.Add("onmouseover", "c=this.style.backgroundColor;this.style.backgroundColor='#99CCFF'");
+                e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=c");
+                Label lbUpdate = (Label)e.Row.FindControl("lbUpdate");
+                Label lbNew = (Label)e.Row.FindControl("lbNew");
+                Label lbupstaffid = (Label)e.Row.FindControl("lbupstaffid");
+                if (!String.IsNullOrWhiteSpace(lbUpdate.Text))
+                {
+                    try
+                    {
+                        if (((DateTime.Now - Convert.ToDateTime(lbUpdate.Text.Trim(), mg.cu())).TotalDays < 2) && lbupstaffid.Text == e.Row.Cells[1].Text.Trim())
+                        {
+                            lbNew.Visible = true;
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+        }
+        protected void DataList1_ItemDataBound(object sender, DataListItemEventArgs e)
+        {
+            Label folder = (Label)e.Item.FindControl("folder");
+            Label attachment = (Label)e.Item.FindControl("attachment");
+            Image Image1 = (Image)e.Item.FindControl("Image1");
+            if (!String.IsNullOrWhiteSpace(folder.Text) && !String.IsNullOrWhiteSpace(attachment.Text))
+            {
+                Image1.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(lspub.filemappath() + "wx\\" + folder.Text + "\\" + attachment.Text);
+            }
+            else
+            {
+                Image1.Visible = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Web.wx.show
+{
+    public partial class receiving
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.Panel Panelview;
+        protected global::System.Web.UI.WebControls.Label lbMessage;
+        protected global::System.Web.UI.WebControls.GridView GridView2;
+        protected global::System.Web.UI.WebControls.Panel PanelEdit;
+        protected global::System.Web.UI.WebControls.Label lbId;
+        protected global::System.Web.UI.WebControls.Label lbStaffname;
+        protected global::System.Web.UI.WebControls.Label lbDate;
+        protected global::System.Web.UI.WebControls.Label lbState;
+        protected global::System.Web.UI.WebControls.Label lbStaffid;
+        protected global::System.Web.UI.WebControls.Label lbTrouble;
+        protected global::System.Web.UI.WebControls.Image Imagetitle;
+        protected global::System.Web.UI.WebControls.DataList DataList1;
+        protected global::System.Web.UI.WebControls.CheckBox cbEmail;
+        protected global::System.Web.UI.WebControls.CheckBox cbSMS;
+        protected global::System.Web.UI.WebControls.CheckBox cbChat;
+        protected global::System.Web.UI.WebControls.Button btNext;
+        protected global::System.Web.UI.WebControls.Label lbEmail;
+        protected global::System.Web.UI.WebControls.Label lbSMS;
+        protected global::System.Web.UI.WebControls.Label lbChat;
+        protected global::System.Web.UI.WebControls.Button btBack;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Web.ys.admin
+{
+    public partial class LApplicationPrint
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Label lbTitle;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+    }
+}

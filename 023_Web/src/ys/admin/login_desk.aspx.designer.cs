@@ -1,0 +1,20 @@
+namespace Web.ys.admin
+{
+    public partial class login_desk
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.ImageButton imgApp;
+        protected global::System.Web.UI.WebControls.ImageButton imgWorker;
+        protected global::System.Web.UI.WebControls.ImageButton imgPlace;
+        protected global::System.Web.UI.WebControls.ImageButton imgDep;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgStaff;
+        protected global::System.Web.UI.WebControls.ImageButton ImageStaff;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgNotice;
+        protected global::System.Web.UI.WebControls.ImageButton ImageNotice;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgGuestbook;
+        protected global::System.Web.UI.WebControls.ImageButton ImageGuestbook;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl divImgBackup;
+        protected global::System.Web.UI.WebControls.ImageButton ImageBackup;
+    }
+}

@@ -1,0 +1,21 @@
+namespace Web.yw
+{
+    public partial class Notice
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.DropDownList DdlNum;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl thisBG;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl showMask;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl viewbiaoti;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl viewneirong;
+        protected global::System.Web.UI.WebControls.Label lbFujian;
+        protected global::System.Web.UI.WebControls.BulletedList BulletedList1;
+        protected global::System.Web.UI.WebControls.Label lbNoticemanages;
+        protected global::System.Web.UI.WebControls.Label lbNoticedate;
+        protected global::System.Web.UI.WebControls.Label lbDepartment;
+        protected global::System.Web.UI.WebControls.Literal Literal1;
+    }
+}

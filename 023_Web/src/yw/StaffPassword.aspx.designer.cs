@@ -1,0 +1,18 @@
+namespace Web.yw
+{
+    public partial class StaffPassword
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Label biaoti;
+        protected global::System.Web.UI.WebControls.Label lbStaffinfo;
+        protected global::System.Web.UI.WebControls.Label lbEditLoginId;
+        protected global::System.Web.UI.WebControls.HiddenField HfStaffId;
+        protected global::System.Web.UI.WebControls.HiddenField HfPsdL;
+        protected global::System.Web.UI.WebControls.Label lbEditName;
+        protected global::System.Web.UI.WebControls.TextBox tbPassword;
+        protected global::System.Web.UI.WebControls.Label lbPsdL;
+        protected global::System.Web.UI.WebControls.TextBox tbPasswordRepeat;
+        protected global::System.Web.UI.WebControls.Label lbEditId;
+        protected global::System.Web.UI.WebControls.Button btSubmit;
+    }
+}

@@ -1,0 +1,29 @@
+namespace Web.yw
+{
+    public partial class guestbook_manage1
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl table_GuestbookList;
+        protected global::System.Web.UI.WebControls.DropDownList ddlIndustry;
+        protected global::System.Web.UI.WebControls.DropDownList ddlDepartment;
+        protected global::System.Web.UI.WebControls.Button btSelect;
+        protected global::System.Web.UI.WebControls.Label lbSms;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl table_EditLiuyan;
+        protected global::System.Web.UI.WebControls.Label lbZhengjian;
+        protected global::System.Web.UI.WebControls.Label lbName;
+        protected global::System.Web.UI.WebControls.Label lbIndustry;
+        protected global::System.Web.UI.WebControls.Label lbDepartment;
+        protected global::System.Web.UI.WebControls.Label lbLiuyanTime;
+        protected global::System.Web.UI.WebControls.Label lbLiuyanNeirong;
+        protected global::System.Web.UI.WebControls.Label Label3;
+        protected global::System.Web.UI.WebControls.TextBox tbEditNeirong;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator5;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator4;
+        protected global::System.Web.UI.WebControls.Label lbEditId;
+        protected global::System.Web.UI.WebControls.Button Button2;
+        protected global::System.Web.UI.WebControls.CheckBox cbSms;
+    }
+}

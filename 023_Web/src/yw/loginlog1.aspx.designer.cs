@@ -1,0 +1,9 @@
+namespace Web.yw
+{
+    public partial class loginlog1
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm fom;
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+    }
+}
