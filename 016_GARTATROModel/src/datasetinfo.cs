@@ -59,5 +59,9 @@ namespace GARTATRO.Model
             set { _nException = value; }
             get { return _nException; }
         }
+        /// <summary>
+        /// 异常信息，无异常时为 null
+        /// </summary>
+        public string strException { get; set; }
 	}
 }

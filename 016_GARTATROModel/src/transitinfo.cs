@@ -99,5 +99,9 @@ namespace GARTATRO.Model
         }
 
     
+        /// <summary>
+        /// 异常信息，无异常时为 null
+        /// </summary>
+        public string strException { get; set; }
 	}
 }
