@@ -519,7 +519,7 @@ namespace CG.BLL
 
             // Records this approver's decision first, then copies it to the request, then removes
             // the remaining undecided "申请" check rows so no other approver acts on it.
-            trinfo = CheckDAO.Up(Iouid, Checker, CheckDecided, CheckNote, "待审批", "申请");
+            trinfo = CheckDAO.UpdateCheck(Iouid, Checker, CheckDecided, CheckNote, "待审批", "申请");
             if (trinfo.StrException != null) return trinfo;
             trinfo = ApplicationDAO.UpdateApplicationIouid(Iouid, CheckDecided);
             if (trinfo.StrException != null) return trinfo;
@@ -700,7 +700,7 @@ namespace CG.BLL
                     // the purchasing-management stage via Sqgl, whose error text becomes the
                     // result.
                     States = "审核通过";
-                    trinfo = CheckDAO.Ins("申请", Iouid, "system", "系统", "0",
+                    trinfo = CheckDAO.InsertCheck("申请", Iouid, "system", "系统", "0",
                         States, "自动审核");
                     if (trinfo.StrException != null) return trinfo;
 
@@ -720,7 +720,7 @@ namespace CG.BLL
                     // One pending check row per returned approver with their rank; failures of
                     // these inserts are not checked.
                     for (var i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
-                        CheckDAO.Ins("申请", Iouid, dsinfo.Ds.Tables[0].Rows[i]["staffid"].ToString(),
+                        CheckDAO.InsertCheck("申请", Iouid, dsinfo.Ds.Tables[0].Rows[i]["staffid"].ToString(),
                             dsinfo.Ds.Tables[0].Rows[i]["staff"].ToString(),
                             dsinfo.Ds.Tables[0].Rows[i]["rank"].ToString(), States, "");
 
@@ -760,19 +760,19 @@ namespace CG.BLL
                 {
                     States = "待审批";
                     var ix = new Random().Next(dtsqgl.Rows.Count);
-                    trinfo = CheckDAO.Ins("申请", Iouid, dtsqgl.Rows[ix]["staffid"].ToString(),
+                    trinfo = CheckDAO.InsertCheck("申请", Iouid, dtsqgl.Rows[ix]["staffid"].ToString(),
                         dtsqgl.Rows[ix]["staff"].ToString(), dtsqgl.Rows[ix]["rank"].ToString(), States, "");
                     if (trinfo.StrException != null) return trinfo.StrException;
                 }
                 else
                 {
-                    trinfo = CheckDAO.Ins("申请", Iouid, "system", "系统", "0", States, "限额以下");
+                    trinfo = CheckDAO.InsertCheck("申请", Iouid, "system", "系统", "0", States, "限额以下");
                     if (trinfo.StrException != null) return trinfo.StrException;
                 }
             }
             else
             {
-                trinfo = CheckDAO.Ins("申请", Iouid, "system", "系统", "0",
+                trinfo = CheckDAO.InsertCheck("申请", Iouid, "system", "系统", "0",
                     States, "自动审批");
                 if (trinfo.StrException != null) return trinfo.StrException;
             }
@@ -826,7 +826,7 @@ namespace CG.BLL
             // rounding by Math.Round default).
             var Sums = Math.Round(Number * Price, 2);
 
-            trinfo = CgApplistDAO.Ins(Iouid, Project, Number, Price, Unit, Sums, User);
+            trinfo = CgApplistDAO.Insert(Iouid, Project, Number, Price, Unit, Sums, User);
             return trinfo;
         }
 

@@ -85,7 +85,7 @@ namespace CG.BLL
             // returned as ErrNum.
             var a = BidAgentDAO.Rows(Company, CompanyId);
             if (a == 0)
-                trinfo = BidAgentDAO.Ins(Company, CompanyId, Contacts, Address, Tel, Email, Legalrepresentative,
+                trinfo = BidAgentDAO.Insert(Company, CompanyId, Contacts, Address, Tel, Email, Legalrepresentative,
                     Bank, BankId, State);
             else
                 trinfo.ErrNum = a;
@@ -123,7 +123,7 @@ namespace CG.BLL
             // Same uniqueness rule as insert, ignoring the record being edited.
             var a = BidAgentDAO.RowsNotId(Company, CompanyId, Id);
             if (a == 0)
-                trinfo = BidAgentDAO.Up(Company, CompanyId, Contacts, Address, Tel, Email, Id, Legalrepresentative,
+                trinfo = BidAgentDAO.Update(Company, CompanyId, Contacts, Address, Tel, Email, Id, Legalrepresentative,
                     Bank, BankId);
             else
                 trinfo.ErrNum = a;
@@ -171,7 +171,7 @@ namespace CG.BLL
                 if (BidAgentDAO.Rows(Company, CompanyId) == 0)
                 {
                     //添加代理,默认待审核
-                    trinfo = BidAgentDAO.Ins(Company, CompanyId, Contacts, Address, Tel, Email, Legalrepresentative,
+                    trinfo = BidAgentDAO.Insert(Company, CompanyId, Contacts, Address, Tel, Email, Legalrepresentative,
                         Bank, BankId, "待审核");
                     return trinfo;
                 }

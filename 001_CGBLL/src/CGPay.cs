@@ -25,7 +25,7 @@ namespace CG.BLL
         {
             // Plan-only record: no actual pay date, amount or document id is written here; those
             // come later through Up.
-            trinfo = PayDAO.Ins(Iouid, ConName, Department, Funds, PayOrder, PlanPayDate, PlanMoney, State, ManagerId, ManagerName, PayNote);
+            trinfo = PayDAO.InsertPay(Iouid, ConName, Department, Funds, PayOrder, PlanPayDate, PlanMoney, State, ManagerId, ManagerName, PayNote);
             return trinfo;
         }
         //增加付款信息  
@@ -34,7 +34,7 @@ namespace CG.BLL
         {
             // Records plan and actual payment in one insert, for payments entered after they were
             // made.
-            trinfo = PayDAO.Ins(Iouid, ConName, Department, Funds, PayOrder, PlanPayDate, PlanMoney, PayDate, Money, Docid, PayNote, State, ManagerId, Managername);
+            trinfo = PayDAO.InsertPaidRecord(Iouid, ConName, Department, Funds, PayOrder, PlanPayDate, PlanMoney, PayDate, Money, Docid, PayNote, State, ManagerId, Managername);
             return trinfo;
         }
 
@@ -43,7 +43,7 @@ namespace CG.BLL
         {
             // Full update by the accountant, including state and both accountant dates; every
             // listed column is overwritten with the given values.
-            trinfo = PayDAO.Up(PayId, State, PayDate, Money, Docid, PayNote, AccountantId, AccountantName, AccountantDate, AccountantDateLast);
+            trinfo = PayDAO.UpdatePaidRecord(PayId, State, PayDate, Money, Docid, PayNote, AccountantId, AccountantName, AccountantDate, AccountantDateLast);
             return trinfo;
         }
         
@@ -52,7 +52,7 @@ namespace CG.BLL
         public TransitInfo Up(string Payid, DateTime PayDate, string Docid, string PayNote, DateTime AccountantDateLast)
         {
             // Partial update that leaves state, amount and accountant identity as they are.
-            return PayDAO.Up(Payid, PayDate,Docid,PayNote, AccountantDateLast);
+            return PayDAO.UpdatePaymentDetails(Payid, PayDate,Docid,PayNote, AccountantDateLast);
          
         }
         
@@ -180,7 +180,7 @@ namespace CG.BLL
 
         public TransitInfo UpdatePay(string PayId, string State)
         {
-            trinfo = PayDAO.Up(PayId, State);
+            trinfo = PayDAO.UpdateAuditState(PayId, State);
             return trinfo;
         }
 

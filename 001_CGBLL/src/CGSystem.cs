@@ -29,7 +29,7 @@ namespace CG.BLL
             // Inserts only when the unit is new; a duplicate is skipped without any error message.
             if (cg_unitDAO.Rows(Unit) == 0)
             {
-                trinfo = cg_unitDAO.Ins(Unit);
+                trinfo = cg_unitDAO.Insert(Unit);
             }
            return trinfo;
         }
@@ -52,7 +52,7 @@ namespace CG.BLL
         }
         #endregion
         #region 年度 
-        private readonly CGYearsDAO cg_yearsDAO = new CGYearsDAO();
+        private readonly YearDao cg_yearsDAO = new YearDao();
         /// <summary>
         /// 年度有效性检查并插入
         /// </summary>
@@ -63,7 +63,7 @@ namespace CG.BLL
             // Same duplicate rule as units: an existing year is silently skipped.
             if (cg_yearsDAO.Rows(Years) == 0)
             {
-                trinfo = cg_yearsDAO.Ins(Years);
+                trinfo = cg_yearsDAO.Insert(Years);
             }
             return trinfo;
         }
@@ -135,7 +135,7 @@ namespace CG.BLL
         /// </summary>
         public TransitInfo InsSystem()
         {
-            return CgSystemDAO.Ins();
+            return CgSystemDAO.InsertSystemSetting();
         }
         #endregion
 

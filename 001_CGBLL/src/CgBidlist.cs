@@ -35,7 +35,7 @@ namespace CG.BLL
 
         public TransitInfo InsBidList(string IouId, string BidNoticeTitle, string Manager, string ManagerName, string Department, string State)
         {
-            trinfo = BidListDAO.Ins(IouId, BidNoticeTitle, Manager, ManagerName, Department, State);
+            trinfo = BidListDAO.InsertBid(IouId, BidNoticeTitle, Manager, ManagerName, Department, State);
             return trinfo;
         }
 
@@ -50,7 +50,7 @@ namespace CG.BLL
             string BidAgentEmail, string BidNoticeTitle,string BidNoticeId, string Attachment, string BidWeb,
             string BidDateStar, string BidOpenDate,string WinBider,decimal WinBidPrice,string WinAttachment, string Manager, string ManagerName, string State)
         {
-            return BidListDAO.Up(IouId, BidAgent, Contacts, BidAgentTel, BidAgentEmail,BidNoticeTitle,BidNoticeId, Attachment, BidWeb, BidDateStar, BidOpenDate, WinBider, WinBidPrice,WinAttachment, Manager, ManagerName, State);
+            return BidListDAO.UpdateBidDetails(IouId, BidAgent, Contacts, BidAgentTel, BidAgentEmail,BidNoticeTitle,BidNoticeId, Attachment, BidWeb, BidDateStar, BidOpenDate, WinBider, WinBidPrice,WinAttachment, Manager, ManagerName, State);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace CG.BLL
         public TransitInfo UpdateBidList(string IouId, string BidAgent, string Contacts, string BidAgentTel,
             string BidAgentEmail, string BidNoticeTitle, string BidPlan, string Manager, string ManagerName, string State,string Department)
         {
-            trinfo = BidListDAO.Up(IouId, BidAgent, Contacts, BidAgentTel, BidAgentEmail, BidNoticeTitle, BidPlan, Manager, ManagerName, State);
+            trinfo = BidListDAO.UpdateBidPlan(IouId, BidAgent, Contacts, BidAgentTel, BidAgentEmail, BidNoticeTitle, BidPlan, Manager, ManagerName, State);
             // Stop before creating any review rows if the save failed, so no reviewer is asked to
             // check data that was never stored.
             if(trinfo.StrException!=null)
@@ -77,7 +77,7 @@ namespace CG.BLL
                     // reviewer without a pending row while the method still reports success.
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        CheckDAO.Ins("竞争性采购", IouId, dt.Rows[i]["staffid"].ToString(), dt.Rows[i]["staff"].ToString(), dt.Rows[i]["rank"].ToString(), State, "");
+                        CheckDAO.InsertCheck("竞争性采购", IouId, dt.Rows[i]["staffid"].ToString(), dt.Rows[i]["staff"].ToString(), dt.Rows[i]["rank"].ToString(), State, "");
                     }
                 }
                 else
@@ -85,7 +85,7 @@ namespace CG.BLL
                     // Changing the local State only affects the automatic review row written
                     // below, not the state already saved on the bid.
                     State = "审核通过";
-                    CheckDAO.Ins("竞争性采购", IouId, "system", "系统", "0", State, "自动审核");
+                    CheckDAO.InsertCheck("竞争性采购", IouId, "system", "系统", "0", State, "自动审核");
                     string strException = Zbgl(IouId);
                     if(!string.IsNullOrWhiteSpace(strException))
                     {
@@ -113,7 +113,7 @@ namespace CG.BLL
                 // Next(n) yields a value in 0..n-1, so j is always a valid row index. For example,
                 // with 3 approvers j is 0, 1 or 2.
                 int j = random.Next(dt.Rows.Count);
-                trinfo = CheckDAO.Ins("竞争性采购", Iouid, dt.Rows[j]["staffid"].ToString(), dt.Rows[j]["staff"].ToString(), dt.Rows[j]["rank"].ToString(), state, "");
+                trinfo = CheckDAO.InsertCheck("竞争性采购", Iouid, dt.Rows[j]["staffid"].ToString(), dt.Rows[j]["staff"].ToString(), dt.Rows[j]["rank"].ToString(), state, "");
                 if (trinfo.StrException != null)
                 {
                     return trinfo.StrException;
@@ -121,7 +121,7 @@ namespace CG.BLL
             }
             else
             {
-                trinfo = CheckDAO.Ins("竞争性采购", Iouid, "system", "系统", "0", state, "自动审批");
+                trinfo = CheckDAO.InsertCheck("竞争性采购", Iouid, "system", "系统", "0", state, "自动审批");
                 if (trinfo.StrException != null)
                 {
                     return trinfo.StrException;
@@ -129,7 +129,7 @@ namespace CG.BLL
             }
             // The bid's own state is updated only after the check row was written, so the bid
             // never shows a state without a matching approver row.
-            trinfo = BidListDAO.UpBid(Iouid, state);
+            trinfo = BidListDAO.UpdateBidState(Iouid, state);
             return trinfo.StrException;
         }
 
@@ -146,12 +146,12 @@ namespace CG.BLL
         /// </summary>
         public TransitInfo UpdateCheck1(string Iouid, string Checker, string CheckDecided, string CheckNote)
         {
-            trinfo = CheckDAO.Up(Iouid, Checker, CheckDecided, CheckNote, "待审批", "竞争性采购");
+            trinfo = CheckDAO.UpdateCheck(Iouid, Checker, CheckDecided, CheckNote, "待审批", "竞争性采购");
             if (trinfo.StrException != null)
             {
                 return trinfo;
             }
-            trinfo = BidListDAO.UpBid(Iouid, CheckDecided);
+            trinfo = BidListDAO.UpdateBidState(Iouid, CheckDecided);
             if(trinfo.StrException!=null)
             {
                 return trinfo;

@@ -68,13 +68,13 @@ namespace CG.BLL
         public TransitInfo Ins(string Type, string Iouid, string Checker, string CheckerName, string RoleRank,
             string CheckDecided, string CheckNote)
         {
-            trinfo = CheckDAO.Ins(Type, Iouid, Checker, CheckerName, RoleRank, CheckDecided, CheckNote);
+            trinfo = CheckDAO.InsertCheck(Type, Iouid, Checker, CheckerName, RoleRank, CheckDecided, CheckNote);
             return trinfo;
         }
 
         public TransitInfo Up(string Iouid, string Checker, string CheckDecided, string CheckNote, string State,string Type)
         {
-            trinfo = CheckDAO.Up(Iouid, Checker, CheckDecided, CheckNote, State,Type);
+            trinfo = CheckDAO.UpdateCheck(Iouid, Checker, CheckDecided, CheckNote, State,Type);
             return trinfo;
         }
 
@@ -86,7 +86,7 @@ namespace CG.BLL
         public TransitInfo Up(string Iouid, string Checker, string CheckDecided, string CheckNote, string Role,
             string Department,string Type)
         {
-            trinfo = CheckDAO.Up(Iouid, Checker, CheckDecided, CheckNote, "待审核",Type);
+            trinfo = CheckDAO.UpdateCheck(Iouid, Checker, CheckDecided, CheckNote, "待审核",Type);
             if(trinfo.StrException!=null)
             {
                 return trinfo;

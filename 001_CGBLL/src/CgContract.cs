@@ -134,7 +134,7 @@ namespace CG.BLL
                 }
 
             }
-            return ContractDAO.Ins(Iouid, ConName, Price, Company, ManagerId, ManagerName, State, Department, Companyid, Liaison, Address, Tel, Email, 
+            return ContractDAO.Insert(Iouid, ConName, Price, Company, ManagerId, ManagerName, State, Department, Companyid, Liaison, Address, Tel, Email, 
                 Signer, DepositBank, BankAccount, FixedPrice);
         }
 
@@ -148,7 +148,7 @@ namespace CG.BLL
             dsinfo = CgEnterpriseDAO.SelectId(EnterpriseId);
             if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
-                trinfo = ContractDAO.UP(dsinfo.Ds.Tables[0].Rows[0]["company"].ToString(), dsinfo.Ds.Tables[0].Rows[0]["contacts"].ToString(),
+                trinfo = ContractDAO.UpdateParties(dsinfo.Ds.Tables[0].Rows[0]["company"].ToString(), dsinfo.Ds.Tables[0].Rows[0]["contacts"].ToString(),
                     dsinfo.Ds.Tables[0].Rows[0]["address"].ToString(), dsinfo.Ds.Tables[0].Rows[0]["tel"].ToString(), dsinfo.Ds.Tables[0].Rows[0]["email"].ToString(),
                     dsinfo.Ds.Tables[0].Rows[0]["companyid"].ToString(), dsinfo.Ds.Tables[0].Rows[0]["signatory"].ToString(),
                     dsinfo.Ds.Tables[0].Rows[0]["bank"].ToString(), dsinfo.Ds.Tables[0].Rows[0]["bankid"].ToString(), Iouid);
@@ -166,7 +166,7 @@ namespace CG.BLL
             string Email, string BusinessLicense, string ContractPlan, string CheckState,string Audit, decimal Price,
             string Manager, string ManagerName, string State, string Iouid,string Department,string FixedPrice)
         {
-            trinfo = ContractDAO.Up(ConName, Company, Liaison, Address, Tel, Email, BusinessLicense, ContractPlan, 
+            trinfo = ContractDAO.UpdateDetails(ConName, Company, Liaison, Address, Tel, Email, BusinessLicense, ContractPlan, 
                 CheckState,Audit, Price, Manager, ManagerName, State, Iouid,FixedPrice);
             if (trinfo.StrException != null)
             {
@@ -179,13 +179,13 @@ namespace CG.BLL
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        CheckDAO.Ins("合同", Iouid, dt.Rows[i]["staffid"].ToString(), dt.Rows[i]["staff"].ToString(), dt.Rows[i]["rank"].ToString(), State, "");
+                        CheckDAO.InsertCheck("合同", Iouid, dt.Rows[i]["staffid"].ToString(), dt.Rows[i]["staff"].ToString(), dt.Rows[i]["rank"].ToString(), State, "");
                     }
                 }
                 else
                 {
                     State = "审核通过";
-                    CheckDAO.Ins("合同", Iouid, "system", "系统", "0", State, "自动审核");
+                    CheckDAO.InsertCheck("合同", Iouid, "system", "系统", "0", State, "自动审核");
                     string strException = Htgl(Iouid);
                     if (!string.IsNullOrWhiteSpace(strException))
                     {
@@ -209,7 +209,7 @@ namespace CG.BLL
             {
                 State="项目实施";
             }
-            trinfo = ContractDAO.Up(ConOtherId, ConSigner, DepositBank, BankAccount, SignName, SignDate, EndDate, 
+            trinfo = ContractDAO.UpdateSigning(ConOtherId, ConSigner, DepositBank, BankAccount, SignName, SignDate, EndDate, 
                 Manager, ManagerName, State, ConId,Attachment);
             if(trinfo.StrException!=null)
             {
@@ -251,12 +251,12 @@ namespace CG.BLL
         /// </summary>
         public TransitInfo UpCheck1(string Iouid, string Checker, string CheckDecided, string CheckNote)
         {
-            trinfo = CheckDAO.Up(Iouid, Checker, CheckDecided, CheckNote, "待审批","合同");
+            trinfo = CheckDAO.UpdateCheck(Iouid, Checker, CheckDecided, CheckNote, "待审批","合同");
             if (trinfo.StrException != null)
             {
                 return trinfo;
             }
-            trinfo=ContractDAO.Up(Iouid, CheckDecided);
+            trinfo=ContractDAO.UpdateState(Iouid, CheckDecided);
             if(trinfo.StrException!=null)
             {
                 return trinfo;
@@ -272,7 +272,7 @@ namespace CG.BLL
         }
         public TransitInfo Up1(string Iouid,string State)
         {
-            trinfo=ContractDAO.Up(Iouid, State);
+            trinfo=ContractDAO.UpdateState(Iouid, State);
             return trinfo;
         }
 
@@ -300,7 +300,7 @@ namespace CG.BLL
                 Random random = new Random();
                 // The index is always in range, since Next(Count) is less than Count.
                 int j = random.Next(dt.Rows.Count);
-                trinfo = CheckDAO.Ins("合同", Iouid, dt.Rows[j]["staffid"].ToString(), dt.Rows[j]["staff"].ToString(), dt.Rows[j]["rank"].ToString(), state, "");
+                trinfo = CheckDAO.InsertCheck("合同", Iouid, dt.Rows[j]["staffid"].ToString(), dt.Rows[j]["staff"].ToString(), dt.Rows[j]["rank"].ToString(), state, "");
                 if (trinfo.StrException!=null)
                 {
                     return trinfo.StrException;
@@ -308,13 +308,13 @@ namespace CG.BLL
             }
             else
             {
-                trinfo = CheckDAO.Ins("合同", Iouid, "system", "系统", "0", state, "自动审批");
+                trinfo = CheckDAO.InsertCheck("合同", Iouid, "system", "系统", "0", state, "自动审批");
                 if (trinfo.StrException != null)
                 {
                     return trinfo.StrException;
                 }
             }
-            trinfo = ContractDAO.Up(Iouid, state);
+            trinfo = ContractDAO.UpdateState(Iouid, state);
             return trinfo.StrException;
         }
 

@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using CG.DAL_SQL;
+using GARTATRO.Model;
 
 namespace CG.BLL
 {
@@ -8,41 +11,40 @@ namespace CG.BLL
     /// </summary>
     public class CgPayPlan
     {
-        private GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
-        private GARTATRO.Model.transitinfo trinfo = new GARTATRO.Model.transitinfo();
-        private CG.DAL_SQL.CgPayPlanDAO CgPayPlanDAO = new CG.DAL_SQL.CgPayPlanDAO();
+        private readonly CgPayPlanDAO CgPayPlanDAO = new CgPayPlanDAO();
 
-        /// <summary>
-        /// The result is also kept in trinfo, so a later call on the same instance replaces it.
-        /// </summary>
-        public GARTATRO.Model.transitinfo insPayPlan(string iouid, string conname, int payorder, double price, double cumulativescale, DateTime paydate)
+        public TransitInfo Ins(string Iouid, string ConName, int PayOrder, decimal Price, string Note, DateTime PayDate)
         {
-            trinfo = CgPayPlanDAO.insPayPlan(iouid, conname, payorder, price, cumulativescale, paydate);
-            return trinfo;
+            return CgPayPlanDAO.Ins(Iouid, ConName, PayOrder, Price, Note, PayDate);
         }
 
-        public GARTATRO.Model.datasetinfo selectPayPlan(string iouid)
+        public TransitInfo Del(string Id)
         {
-            dsinfo = CgPayPlanDAO.selectPayPlan(iouid);
-            return dsinfo;
+            return CgPayPlanDAO.Del(Id);
         }
-        public GARTATRO.Model.datasetinfo selectPay(string iouid)
+
+        public DataTable SelectPayPlan(string Iouid)
         {
-            dsinfo = CgPayPlanDAO.selectPay(iouid);
-            return dsinfo;
+            return CgPayPlanDAO.Select(Iouid);
         }
+
         /// <summary>
-        /// Returns the DAO's figure for the amount payable on iouid as of dt, with no rounding or
+        /// Returns the DAO's figure for the amount payable on Iouid as of Dt, with no rounding or
         /// checks here.
         /// </summary>
-        public double SelectPayable(string iouid, DateTime dt)
+        public decimal SelectPayable(string Iouid, DateTime Dt)
         {
-            return CgPayPlanDAO.SelectPayable(iouid, dt);
+            return CgPayPlanDAO.SelectPayable(Iouid, Dt);
         }
-        public GARTATRO.Model.transitinfo delPayPlan(string iouid, string payorder)
+
+        public DataTable GetPayPlanTop1(string Iouid)
         {
-            trinfo = CgPayPlanDAO.delPayPlan(iouid, payorder);
-            return trinfo;
+            return CgPayPlanDAO.GetPayPlanTop1(Iouid);
+        }
+
+        public decimal GetSumPrice(string Iouid)
+        {
+            return CgPayPlanDAO.GetSumPrice(Iouid);
         }
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using CG.DAL_SQL;
+using GARTATRO.DAL_SQL;
+using GARTATRO.Model;
 
 namespace CG.BLL
 {
@@ -7,88 +10,70 @@ namespace CG.BLL
     /// </summary>
     public class CGQuota
     {
-        private GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
-        private GARTATRO.Model.transitinfo trinfo = new GARTATRO.Model.transitinfo();
-        private CG.DAL_SQL.CgQuotaDAO CgQuotaDAO = new CG.DAL_SQL.CgQuotaDAO();
-         GARTATRO.DAL_SQL.ls_publicclass LsPublicClassDAO = new GARTATRO.DAL_SQL.ls_publicclass();
-        public GARTATRO.Model.transitinfo InsQuota(string department, double money, string appid, string appname, string payid, string note, string annex, string state,string managerid, string manager)
+        private readonly CultureHelper mg = new CultureHelper();
+        private readonly CgQuotaDAO CgQuotaDAO = new CgQuotaDAO();
+        private readonly LSPublicClassDAO LsPublicClassDAO = new LSPublicClassDAO();
+
+        public TransitInfo InsQuota(string Department, decimal Money, string Appid, string AppName, string PayId, string Note, string Annex, string State, string ManagerId, string Manager)
         {
-            trinfo = CgQuotaDAO.InsQuota(department, money, appid, appname, payid, note, annex, state, managerid, manager);
-            return trinfo;
+            return CgQuotaDAO.InsertQuota(Department, Money, Appid, AppName, PayId, Note, Annex, State, ManagerId, Manager);
         }
 
-        public GARTATRO.Model.datasetinfo SelectQuota(string strType, string QuotaState, string strDepartment, DateTime date1, DateTime date2)
+        public DataSetInfo SelectQuota(string Type, string QuotaState, string Department, DateTime Date1, DateTime Date2, string ConName)
         {
-            dsinfo = CgQuotaDAO.SelectQuota(strType, QuotaState, strDepartment, date1, date2);
-            return dsinfo;
+            return CgQuotaDAO.SelectQuota(Type, QuotaState, Department, Date1, Date2, ConName);
         }
 
-        public int GetQuotaRows(string Appid, string State)
-        {
-            return CgQuotaDAO.GetQuotaRows(Appid, State);
-        }
-
-        public GARTATRO.Model.datasetinfo SelectQuota(string Appid, string State)
+        public DataSetInfo SelectQuota(string Appid, string State)
         {
             return CgQuotaDAO.SelectQuota(Appid, State);
         }
 
-        /// <summary>
-        /// The state "未完成" is matched ordinally and uses the DAO overload without a state argument,
-        /// so that state is not passed through as a filter; any other value, null included, goes to
-        /// the DAO as given.
-        /// </summary>
-        public GARTATRO.Model.datasetinfo SelectQuotaPayId(string PayId, string state)
+        public int Rows(string PayId, string State)
         {
-            if (string.Equals(state, "未完成", StringComparison.Ordinal))
-            {
-                dsinfo = CgQuotaDAO.SelectQuotaPayId(PayId);
-            }
-            else
-            {
-                dsinfo = CgQuotaDAO.SelectQuotaPayId(PayId, state);
-            }
-            return dsinfo;
+            return CgQuotaDAO.Rows(PayId, State);
         }
 
-        public GARTATRO.Model.datasetinfo SelectQuotaId(string QuotaId)
+        public int RowsNotFinish(string PayId)
         {
-            dsinfo = CgQuotaDAO.SelectQuotaId(QuotaId);
-            return dsinfo;
+            return CgQuotaDAO.RowsNotFinish(PayId);
+        }
+
+        public string GetState(string QuotaId)
+        {
+            return CgQuotaDAO.GetState(QuotaId);
+        }
+
+        public decimal GetMoney(string Id)
+        {
+            return CgQuotaDAO.GetMoney(Id);
         }
 
         /// <summary>
-        /// Reads "balance" from the row selectLastRow returns for cg_quota. Yields 0 when the query
-        /// reports an exception, when no row comes back, or when the value will not convert, so
-        /// callers cannot tell these cases from a real zero balance.
+        /// Reads "balance" from the last cg_quota row. Yields 0 when the query reports an
+        /// exception, when no row comes back, or when the value will not convert.
         /// </summary>
-        public double DBalance()
+        public decimal DBalance()
         {
-            double res = 0;
-            dsinfo = LsPublicClassDAO.selectLastRow("cg_quota");
-            if (dsinfo.strException == null)
+            decimal res = 0;
+            DataSetInfo dsinfo = LsPublicClassDAO.LastRow("cg_quota");
+            if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                try
                 {
-                    try
-                    {
-                        // Converts through the value's string form with the current culture, so a
-                        // DBNull gives an empty string, which fails to convert and falls to 0.
-                        res = Convert.ToDouble(dsinfo.ds.Tables[0].Rows[0]["balance"].ToString());
-                    }
-                    catch
-                    {
-                        res = 0;
-                    }
+                    res = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["balance"].ToString(), mg.Cu());
+                }
+                catch
+                {
+                    res = 0;
                 }
             }
             return res;
         }
 
-        public GARTATRO.Model.transitinfo UpdateQuota(string StrId, string StrState,string note)
+        public TransitInfo UpdateQuota(string StrId, string StrState, string Note)
         {
-            trinfo = CgQuotaDAO.UpdateQuota(StrId, StrState,note);
-            return trinfo;
+            return CgQuotaDAO.UpdateQuota(StrId, StrState, Note);
         }
     }
 }

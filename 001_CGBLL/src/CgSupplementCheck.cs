@@ -1,4 +1,6 @@
 using System;
+using CG.DAL_SQL;
+using GARTATRO.Model;
 
 namespace CG.BLL
 {
@@ -7,39 +9,30 @@ namespace CG.BLL
     /// </summary>
     public class CgSupplementCheck
     {
-        private GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
-        private GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
-        private GARTATRO.Model.transitinfo trinfo = new GARTATRO.Model.transitinfo();
-        private CG.DAL_SQL.CgSupplementCheckDAO CgSupplementCheckDAO = new CG.DAL_SQL.CgSupplementCheckDAO();
+        private readonly CultureHelper mg = new CultureHelper();
+        private readonly CgSupplementCheckDAO CgSupplementCheckDAO = new CgSupplementCheckDAO();
 
-        public GARTATRO.Model.transitinfo ins(string Iouid, string Checker, string Checkername, string Rank, string Checkdecided, string Checknote)
+        public TransitInfo Ins(string Iouid, string Checker, string CheckerName, string Rank, string CheckDecided, string CheckNote)
         {
-            trinfo = CgSupplementCheckDAO.ins(Iouid, Checker, Checkername, Rank, Checkdecided, Checknote);
-            return trinfo;
+            return CgSupplementCheckDAO.InsertSupplementCheck(Iouid, Checker, CheckerName, Rank, CheckDecided, CheckNote);
         }
 
-        public GARTATRO.Model.datasetinfo selectList(string Iouid)
+        public DataSetInfo SelectList(string Iouid)
         {
-            dsinfo = CgSupplementCheckDAO.selectList(Iouid);
-            return dsinfo;
+            return CgSupplementCheckDAO.SelectList(Iouid);
         }
 
-        public GARTATRO.Model.datasetinfo selectListChecker(string Checker, string Rank, string Years)
+        public DataSetInfo SelectListChecker(string Checker, string Rank, string Years)
         {
-            // Years must be a year number such as "2023"; parsing uses the culture from mg.cu()
-            // and throws on text it cannot read.
-            DateTime d1 = System.Convert.ToDateTime(Years + "-01-01", mg.cu()); //开始年度
-            // Gives a one-year range, e.g. 2023-01-01 to 2024-01-01, for the DAO to filter checks
-            // by checker and rank.
-            DateTime d2 = d1.AddYears(1);//结束年度
-            dsinfo = CgSupplementCheckDAO.selectListChecker(Checker, Rank,d1,d2);
-            return dsinfo;
+            // Years is a year number such as "2023": the range is 2023-01-01 to 2024-01-01.
+            DateTime d1 = Convert.ToDateTime(Years + "-01-01", mg.Cu());
+            DateTime d2 = d1.AddYears(1);
+            return CgSupplementCheckDAO.SelectListChecker(Checker, Rank, d1, d2);
         }
 
-        public GARTATRO.Model.transitinfo delIouid(string Iouid)
+        public TransitInfo DelIouid(string Iouid)
         {
-            trinfo = CgSupplementCheckDAO.delIouid(Iouid);
-            return trinfo;
+            return CgSupplementCheckDAO.DelIouid(Iouid);
         }
     }
 }

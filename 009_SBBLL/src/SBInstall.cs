@@ -226,6 +226,9 @@ namespace SB.BLL
             }
 
             trinfo = installDAO.CreateTableLoss();
+            if (trinfo.StrException != null) { return trinfo; }
+            // finalchecker/finalchecktime are read by the loss search (审批人 filter).
+            trinfo = installDAO.AddLossFinalchecker();
             return trinfo;
         }
 

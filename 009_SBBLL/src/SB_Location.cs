@@ -3,6 +3,7 @@ using GARTATRO.BLL ;
 using GARTATRO.Model;
 using SB.DAL_SQL;
 using GARTATRO.DAL_SQL;
+using CALDATO.DAL_SQL;
 
 namespace SB.BLL
 {

@@ -1,6 +1,7 @@
 using GARTATRO.BLL ;
 using GARTATRO.Model;
 using SB.DAL_SQL;
+using CALDATO.DAL_SQL;
 
 namespace SB.BLL
 {

@@ -824,7 +824,7 @@ namespace SB.BLL
 								tableLend.Rows[i]["type"].ToString(),
 								tableLend.Rows[i]["configuration"].ToString(),
 								tableLend.Rows[i]["unit"].ToString(),
-								nBalance, strRerurnNote, strLenderid,
+								(decimal)nBalance, strRerurnNote, strLenderid,
 								tableLend.Rows[i]["Lender"].ToString(), strManager);
 							nNumber -= nBalance;
 						}
@@ -894,16 +894,18 @@ namespace SB.BLL
 				string Unit = tableLend.Rows[0]["unit"].ToString();
 				// Looks up a pending return for this loan. If one exists, the amount is added to
 				// it rather than creating a second row.
-				dsinfo = sb_returnDAO.SelectReturn(LendId, "待还");
+				// The lender's pending rows are read and the one of this loan is picked out.
+				dsinfo = sb_returnDAO.SelectReturn(strLenderid, "待还");
 				if (dsinfo.StrException != null)
 				{
 					trinfo.StrException = dsinfo.StrException;
 					return trinfo;
 				}
-				if (dsinfo.Ds.Tables[0].Rows.Count > 0)
+				DataRow[] pendingReturn = dsinfo.Ds.Tables[0].Select("lendid = '" + Convert.ToInt32(LendId, mg.Cu()) + "'");
+				if (pendingReturn.Length > 0)
 				{
-					DataTable tableReturn = dsinfo.Ds.Tables[0];
-					SumLendReturnBalance = Convert.ToDecimal(tableReturn.Rows[0]["returnnumber"].ToString().Trim(), mg.Cu());
+					DataRow rowReturn = pendingReturn[0];
+					SumLendReturnBalance = Convert.ToDecimal(rowReturn["returnnumber"].ToString().Trim(), mg.Cu());
 					// The remaining amount that can still be added. For example, 5 lent, 1
 					// returned and 2 pending leaves 2.
 					LendReturnBalance = (nLendnumber - nReturnnumber) - SumLendReturnBalance;
@@ -931,7 +933,7 @@ namespace SB.BLL
 					// set to -1 to signal an invalid quantity.
 					if (((decimal)(nLendnumber - nReturnnumber) - SumLendReturnBalance) >= 1)
 					{
-						trinfo = sb_returnDAO.UpdateReturn(tableReturn.Rows[0]["lendid"].ToString(), SumLendReturnBalance + Amount, strManager);
+						trinfo = sb_returnDAO.UpdateReturn(rowReturn["lendid"].ToString(), SumLendReturnBalance + Amount, strManager);
 						return trinfo;
 					}
 					else
@@ -988,7 +990,7 @@ namespace SB.BLL
 			int nLendnumber = Convert.ToInt32(ds.Tables[0].Rows[0]["lendnumber"].ToString().Trim(), mg.Cu());
 			trinfo = sb_returnDAO.Ins(
 				ds.Tables[0].Rows[0]["id"].ToString().Trim(),
-				strDevicenumber, Devicename, Categories, Type, Configuration, Unit, nLendnumber,
+				strDevicenumber, Devicename, Categories, Type, Configuration, Unit, (decimal)nLendnumber,
 				strReturnnote, strLenderid, ds.Tables[0].Rows[0]["Lender"].ToString().Trim(), ds.Tables[0].Rows[0]["manager"].ToString().Trim());
 			return trinfo;
 		}

@@ -36,9 +36,9 @@ namespace RL.BLL
             trinfo = contractDAO.delDataId( strId);
             return trinfo;
         }
-        public GARTATRO.Model.transitinfo insContract(string strStaffid,string strStaffname,string strContractname,string strContractid, System.DateTime dtStardate, System.DateTime dtEnddate, string strNote,string strPicurl)
+        public GARTATRO.Model.transitinfo insContract(string strStaffid,string strStaffname,string strContractname,string strContractid, System.DateTime dtStardate, System.DateTime dtEnddate, string strNote, string strYear, string strPicurl)
         {
-            trinfo = contractDAO.insContract(strStaffid, strStaffname, strContractname, strContractid, dtStardate, dtEnddate, strNote, strPicurl);
+            trinfo = contractDAO.insContract(strStaffid, strStaffname, strContractname, strContractid, dtStardate, dtEnddate, strNote, strYear, strPicurl);
             return trinfo;
         }
         /// <summary>

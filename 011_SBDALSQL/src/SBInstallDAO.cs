@@ -934,5 +934,36 @@ namespace SB.DAL_SQL
             }
             return trinfo;
         }
+        /// <summary>
+        /// 报损表增加审批人列（报损查询按审批人筛选时读取 finalchecker、finalchecktime）。
+        /// </summary>
+        /// <returns></returns>
+        public GARTATRO.Model.TransitInfo AddLossFinalchecker()
+        {
+            trinfo = new GARTATRO.Model.TransitInfo();
+            using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
+            {
+                SqlCommand cmd = conn.CreateCommand();
+                SqlCommand cmd2 = conn.CreateCommand();
+                cmd.CommandText = "ALTER TABLE sb_loss ADD [finalchecker] [nvarchar] (50) null";
+                cmd2.CommandText = "ALTER TABLE sb_loss ADD [finalchecktime] [datetime] null";
+                try
+                {
+                    if (conn.State == System.Data.ConnectionState.Closed)
+                    {
+                        conn.Open();
+                    }
+                    cmd.ExecuteNonQuery();
+                    cmd2.ExecuteNonQuery();
+                }
+                catch (Exception ex)
+                {
+                    exlog.InsException("SBInstallDAO.cs AddLossFinalchecker", ex.Message);
+                    trinfo.StrException = "创建报损表异常。";
+                    return trinfo;
+                }
+            }
+            return trinfo;
+        }
     }
 }

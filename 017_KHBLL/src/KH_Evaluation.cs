@@ -40,7 +40,7 @@ namespace KH.BLL
         {
             // The row count is fetched first so the paging helper can clamp the page number before
             // the page query runs.
-            trinfo = evaluationDAO.selectconn(strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
+            trinfo.rowscount = evaluationDAO.selectconnDep(strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
             if (trinfo.strException != null)
             {
                 dsinfo.strException = trinfo.strException;
@@ -58,7 +58,7 @@ namespace KH.BLL
             }
 
             //查询内容
-            dsinfo = evaluationDAO.selectevaluation(allowpagingInfo.nPageStart, Record_Per_Page, strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
+            dsinfo = evaluationDAO.selectevaluationDep(allowpagingInfo.nPageStart, Record_Per_Page, strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
             // The page query only knows its own rows, so the total from the count query is copied
             // in for the pager.
             dsinfo.dsrowscount = trinfo.rowscount;
@@ -78,7 +78,7 @@ namespace KH.BLL
         {
             dsinfo = new GARTATRO.Model.datasetinfo();
 
-            dsinfo = evaluationDAO.selectevaluation(strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
+            dsinfo = evaluationDAO.selectevaluationDep(strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
 
             return dsinfo;
         }
@@ -95,13 +95,13 @@ namespace KH.BLL
         public GARTATRO.Model.datasetinfo selectEvaluation_tongji(string strStaff, string strDepartment, int strEvaluationdate1, int strEvaluationdate2, string strLeveler)
         {
             //查询本人考核数据
-            dsinfo = evaluationDAO.selectevaluation(strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
+            dsinfo = evaluationDAO.selectevaluationDep(strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
             // The detail DataSet is kept aside because dsinfo is reused for the rank query on the
             // next call.
             System.Data.DataSet ds = dsinfo.ds;
 
             //查询考核等级
-            dsinfo = evaluationDAO.selectevaluation_rank(strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
+            dsinfo = evaluationDAO.selectevaluationRankDep(strStaff, strDepartment, strEvaluationdate1, strEvaluationdate2, strLeveler);
 
             //添加新列
             System.Data.DataTable dt = ds.Tables.Add("tongji");
@@ -436,7 +436,7 @@ namespace KH.BLL
 
                             // dt1 holds the "1" records and dt holds the "-1" records; the four
                             // branches below cover each combination of empty and present.
-                            dsinfo = evaluationDAO.selectEvaluation_tongji(dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate, "1");
+                            dsinfo = evaluationDAO.selectEvaluationTongji(dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate, "1");
                             if (dsinfo.strException != null)
                             {
                                 trinfo.strException = dsinfo.strException;
@@ -444,7 +444,7 @@ namespace KH.BLL
                             }
                             System.Data.DataTable dt1 = dsinfo.ds.Tables[0];
 
-                            dsinfo = evaluationDAO.selectEvaluation_tongji(dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate, "-1");
+                            dsinfo = evaluationDAO.selectEvaluationTongji(dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate, "-1");
                             if (dsinfo.strException != null)
                             {
                                 trinfo.strException = dsinfo.strException;

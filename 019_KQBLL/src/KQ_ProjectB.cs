@@ -91,7 +91,7 @@ namespace KQ.BLL
         public transitinfo insField(string strField)
         {
             //查询序号
-            transitinfo trinfo2 = publicclassDAO.selectMaxId("[序号]", "[kq_project_b]", "'a'='a'");
+            transitinfo trinfo2 = publicclassDAO.selectMaxId("[序号]", "[kq_project_b]");
             if (trinfo2.strException != null)
             {
                 return trinfo2;

@@ -23,7 +23,7 @@ namespace Web.adminm
 
             if (new LSOA01().ComponentsBL().Contains("sb") && publicBLL.Tables("sb_system"))
             {
-                sb.Append("<li><a href =\"/navigation/adminm/sb/Main.aspx\" ><div><img src=\"/css/images/menu15Pic5.png\"  /></div><span>设备借还</span></a></li>");
+                sb.Append("<li><a href =\"/adminm/sb/Main.aspx\" ><div><img src=\"/css/images/menu15Pic5.png\"  /></div><span>设备借还</span></a></li>");
             }
 
             sb.Append("<li><a href =\"Staff.aspx\" ><div><img src=\"/css/images/menu15Pic6.png\"  /></div><span>人员管理</span></a></li>");

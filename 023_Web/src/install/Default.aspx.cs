@@ -60,7 +60,7 @@ namespace Web.install
         readonly KQ.BLL.KQInstall kqinstallBLL = new KQ.BLL.KQInstall();
         readonly RL.BLL.RLInstall rlinstallBLL = new RL.BLL.RLInstall();
         readonly KH.BLL.KHInstall khinstallBLL = new KH.BLL.KHInstall();
-        readonly DC.BLL.DCInstall dcinstallBLL = new DC.BLL.DCInstall();
+        readonly global::DC.BLL.DCInstall dcinstallBLL = new global::DC.BLL.DCInstall();
         readonly CG.BLL.CGInstall cginstallBLL = new CG.BLL.CGInstall();
         readonly SY.BLL.SYInstall syinstallBLL = new SY.BLL.SYInstall();
         readonly YS.BLL.YSInstall ysinstallBLL = new YS.BLL.YSInstall();

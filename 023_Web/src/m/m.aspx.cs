@@ -103,12 +103,12 @@ namespace Web.m
                     if (string.Equals(staffBLL.GetPsdTag(mg.MgId), "0", StringComparison.Ordinal))
                     {
                         //跳转到强制改密界面
-                        ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>window.top.location.href='/share/FirstLogin.aspx'</script>");
+                        ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>window.top.location.href='/m/MFirstLogin.aspx'</script>");
                         return;
                     }
                     if (string.Equals(mg.MgRank, "其他", StringComparison.Ordinal))
                     {
-                        Response.Redirect("/navigation/other/Main.aspx");
+                        Response.Redirect("/m/MainOther.aspx");
                         return;
                     }
                     Response.Redirect("Main.aspx");

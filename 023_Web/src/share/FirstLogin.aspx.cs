@@ -13,7 +13,6 @@ using GARTATRO.Model;
 using LS;
 
 using GARTATRO.BLL;
-using Web.JxUserService;
 
 
 namespace Web.share

@@ -180,7 +180,7 @@ namespace GZ.BLL
         /// </summary>
         private DataTable DsDecry(DataTable Dt,int Columns,string[] XiangmuTj,string[] Xiangmu)
         {
-            byte[] ct = ConfigStringDAO.DecryptPassString();
+            byte[] ct = ConfigStringDAO.Decryppassting();
             if (Dt.Rows.Count > 0)
             {
                 if (Dt.Columns.Count > Columns)
@@ -194,7 +194,7 @@ namespace GZ.BLL
                         {
                             if (!string.IsNullOrWhiteSpace(Dt.Rows[i][j].ToString()))
                             {
-                                Dt.Rows[i][j] = ConfigStringDAO.DecryDataString(Dt.Rows[i][j].ToString(), ct);
+                                Dt.Rows[i][j] = ConfigStringDAO.DecryDatasting(Dt.Rows[i][j].ToString(), ct);
                                 // A value counts only if it matches an optional minus, digits and
                                 // optional fraction after decryption; values such as "1,000" or
                                 // "1e3" are skipped silently.
@@ -234,7 +234,7 @@ namespace GZ.BLL
         /// </summary>
         private DataTable DtDecry(DataTable Dt, int Columns)
         {
-            byte[] ct = ConfigStringDAO.DecryptPassString();
+            byte[] ct = ConfigStringDAO.Decryppassting();
             if (Dt.Rows.Count > 0 && Dt.Columns.Count> Columns)
             {
                 for (int i = 0; i < Dt.Rows.Count; i++)
@@ -243,7 +243,7 @@ namespace GZ.BLL
                     {
                         if (!string.IsNullOrWhiteSpace(Dt.Rows[i][j].ToString()))
                         {
-                            Dt.Rows[i][j] = ConfigStringDAO.DecryDataString(Dt.Rows[i][j].ToString(), ct);
+                            Dt.Rows[i][j] = ConfigStringDAO.DecryDatasting(Dt.Rows[i][j].ToString(), ct);
                         }
 
                     }

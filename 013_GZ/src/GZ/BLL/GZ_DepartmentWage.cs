@@ -4,7 +4,6 @@ using GARTATRO.DAL_SQL;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 using GZ.DAL_SQL;
-using GZ.Model;
 
 //部 门 工 资
 

@@ -1,5 +1,3 @@
-using GZ.Common;
-using LS.Common;
 using GARTATRO.BLL;
 
 namespace GZ.BLL
@@ -19,9 +17,9 @@ namespace GZ.BLL
         /// <summary>
         /// nViewNum goes to the data layer unchanged, with no range check here.
         /// </summary>
-        public GARTATRO.Model.transitinfo updategzinfo(int nViewNum)
+        public GARTATRO.Model.transitinfo updategzinfo(int nViewNum, int nDaterangestaff, int nDaterangeadmin)
         {
-            GARTATRO.Model.transitinfo infomation = infoDAO.updategzinfo( nViewNum);
+            GARTATRO.Model.transitinfo infomation = infoDAO.updategzinfo(nViewNum, nDaterangestaff, nDaterangeadmin);
             return infomation;
         }
     }

@@ -6,7 +6,6 @@ using GARTATRO.DAL_SQL;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 using GZ.DAL_SQL;
-using GZ.Model;
 using GZ.BLL;
 
 // Authority Department <===> All Project

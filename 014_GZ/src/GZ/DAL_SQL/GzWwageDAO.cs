@@ -571,7 +571,7 @@ namespace GZ.DAL_SQL
                     }
                 }
                 //加密密码
-                byte[] pass = ConfigStringDAO.DecryptPassString();
+                byte[] pass = ConfigStringDAO.Decryppassting();
                 // The key is fetched once and reused for every row.
                 for (int i = 0; i < Ds.Tables[0].Rows.Count; i++)
                 {
@@ -591,7 +591,7 @@ namespace GZ.DAL_SQL
                         if (ArrColumns.Contains(Ds.Tables[0].Columns[j].ColumnName))
                             cmd1.Parameters.AddWithValue(pname, Ds.Tables[0].Rows[i][j].ToString());
                         else
-                            cmd1.Parameters.AddWithValue(pname, ConfigStringDAO.EncryDataString(Ds.Tables[0].Rows[i][j].ToString(), pass));
+                            cmd1.Parameters.AddWithValue(pname, ConfigStringDAO.EncryDatasting(Ds.Tables[0].Rows[i][j].ToString(), pass));
                     }
                     // TrimStart drops the comma that leads each built list.
                     cmd1.CommandText = "insert into " + ProjectADAO.GetTableName(ProjectA) + " ( " + strcolumns.ToString().TrimStart(',') + ") values(" + strvalues.ToString().TrimStart(',') + ")";
@@ -728,7 +728,7 @@ namespace GZ.DAL_SQL
                     }
                 }
                 //加密密码
-                byte[] pass = ConfigStringDAO.DecryptPassString();
+                byte[] pass = ConfigStringDAO.Decryppassting();
                 for (int i = 0; i < Ds.Tables[0].Rows.Count; i++)
                 {
 
@@ -754,7 +754,7 @@ namespace GZ.DAL_SQL
                             strvalues.Append(",@p" + j);
                             // Each listed name must exist as a column in the sheet, and each value
                             // is encrypted with the shared key.
-                            cmd1.Parameters.AddWithValue("@p" + j, ConfigStringDAO.EncryDataString(Ds.Tables[0].Rows[i][strarr[j]].ToString(), pass));
+                            cmd1.Parameters.AddWithValue("@p" + j, ConfigStringDAO.EncryDatasting(Ds.Tables[0].Rows[i][strarr[j]].ToString(), pass));
                         }
 
                     }

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using GARTATRO.Model;
-using LS.DBUtility;
 using CG.BLL;
 
 namespace Web.cg.admin

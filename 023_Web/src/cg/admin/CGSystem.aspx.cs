@@ -3,7 +3,6 @@ using System.Text;
 using System.Web;
 
 using GARTATRO.Model;
-using LS.DBUtility;
 using CG.BLL;
 
 namespace Web.cg.admin

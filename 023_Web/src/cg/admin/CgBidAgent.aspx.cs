@@ -2,7 +2,6 @@ using System;
 using System.Web;
 
 using GARTATRO.Model;
-using LS.DBUtility;
 
 using CG.BLL;
 

@@ -8,9 +8,7 @@ using System.Web.UI.HtmlControls;
 
 
 
-using LS.DBUtility;
 using GARTATRO.Model;
-using CG.Model;
 using CG.BLL;
 
 namespace Web.cg.admin

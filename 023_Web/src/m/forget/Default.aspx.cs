@@ -172,12 +172,12 @@ namespace Web.m.forget
             // from the address entry.
             ClearTb();
             var fz = RadioButtonList1.SelectedItem.Value;
-            if (fz == "邮箱找回")
+            if (fz == "邮件找回")
             {
                 Panel4.Visible = true;
                 Panel1.Visible = false;
             }
-            else if (fz == "手机找回")
+            else if (fz == "短信找回")
             {
                 Panel4.Visible = false;
                 Panel1.Visible = true;
@@ -198,7 +198,8 @@ namespace Web.m.forget
         protected void BtYanzhengClick(object sender, EventArgs e)
         {
             // Only the exact result "OK" opens the new-password panel.
-            if (staffBLL.ForgetViewReset(lbUser.Text.Trim(), tbYanzheng.Text.Trim()) == "OK")
+            var strCheck = staffBLL.ForgetViewReset(lbUser.Text.Trim(), tbYanzheng.Text.Trim());
+            if (strCheck == "OK")
             {
                 Panel2.Visible = false;
                 Panel3.Visible = true;
@@ -206,7 +207,7 @@ namespace Web.m.forget
             }
             else
             {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "');window.location.href='Default.aspx'</script>");
+                ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + strCheck + "');window.location.href='Default.aspx'</script>");
                 return;
             }
         }

@@ -1,4 +1,3 @@
-using GARTATRO.BLL.LS;
 using GARTATRO.Model;
 using SB.BLL;
 using System;

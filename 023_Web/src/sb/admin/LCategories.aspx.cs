@@ -96,9 +96,9 @@ namespace Web.sb.admin
         protected void GvCategoriesRowDeleting(object sender, GridViewDeleteEventArgs e)
         {
             // Deletion is allowed only when both the warehousing count and the storage count for
-            // this key are zero.
-            if (WarehosingBLL.SelectRowsCount(gvCategories.Rows[e.RowIndex].Cells[0].Text) == 0
-            && StorageBLL.SelectRowsCount(gvCategories.Rows[e.RowIndex].Cells[0].Text) == 0)
+            // this category number (cell 2) are zero.
+            if (WarehosingBLL.SelectRowsCount(gvCategories.Rows[e.RowIndex].Cells[2].Text) == 0
+            && StorageBLL.SelectRowsCount(gvCategories.Rows[e.RowIndex].Cells[2].Text) == 0)
             {
                 trinfo = sbsystemBLL.DelCategories(gvCategories.Rows[e.RowIndex].Cells[0].Text);
                 if (trinfo.StrException != null)

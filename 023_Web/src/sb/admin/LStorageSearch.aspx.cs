@@ -243,13 +243,8 @@ namespace Web.sb.admin
                     mod = "2";
                     break;
                 case "信息标签":
-                    // For labels, mod carries an absolute URL built by cutting the last 35
-                    // characters off the current page URL; if the URL is 35 characters or shorter,
-                    // mod stays "1".
-                    if (Context.Request.Url.AbsoluteUri.Length - 35 > 0)
-                    {
-                        mod = Context.Request.Url.AbsoluteUri.Substring(0, Context.Request.Url.AbsoluteUri.Length - 35) + "/m/sb/2d/Default.aspx?did=3";
-                    }
+                    // For labels, mod carries an absolute URL: the site root + the mobile device page.
+                    mod = Context.Request.Url.GetLeftPart(UriPartial.Authority) + "/m/sb/2d/Default.aspx?did=3";
                     break;
             }
             //条码打印

@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 
 using GARTATRO.Model;
 using GARTATRO.BLL;
-using SB.Model;
 using SB.BLL;
 
 namespace Web.sb.admin

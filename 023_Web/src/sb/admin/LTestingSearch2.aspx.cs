@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using GARTATRO.Model;
-using SB.Model;
 using SB.BLL;
 
 namespace Web.sb.admin

@@ -521,14 +521,8 @@ namespace Web.sb.admin
                     break;
 
                 case "信息标签":
-                    // The "信息标签" label only gets a URL when the request URI is longer than 36
-                    // characters; that many trailing characters are cut off before the mobile path
-                    // is appended. A shorter URI leaves url empty, and an empty code is still sent
-                    // to the print page.
-                    if (Context.Request.Url.AbsoluteUri.Length - 36 > 0)
-                    {
-                        url = Context.Request.Url.AbsoluteUri.Substring(0, Context.Request.Url.AbsoluteUri.Length - 36) + "m/sb/2d/Default.aspx?did=" + tbDevicenumber.Text.Trim() + "|3";
-                    }
+                    // The "信息标签" label encodes the site root + the mobile device page.
+                    url = Context.Request.Url.GetLeftPart(UriPartial.Authority) + "/m/sb/2d/Default.aspx?did=" + tbDevicenumber.Text.Trim() + "|3";
                     break;
             }
 

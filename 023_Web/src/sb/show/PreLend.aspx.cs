@@ -3,6 +3,7 @@ using GARTATRO.BLL;
 using System;
 using System.Data;
 using System.Web;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.SqlTypes;
 

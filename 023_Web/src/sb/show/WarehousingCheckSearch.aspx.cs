@@ -37,6 +37,7 @@ namespace Web.sb.show
                 dsinfo = sb_systemBLL.SelectCategories();
                 ddlCategories.DataSource = dsinfo.Ds.Tables[0];
                 ddlCategories.DataTextField = "categories";
+                ddlCategories.DataValueField = "number";
                 ddlCategories.DataBind();
                 ddlCategories.Items.Insert(0, "所有");
 

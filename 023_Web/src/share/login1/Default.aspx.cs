@@ -55,7 +55,7 @@ namespace Web.share.login1
                 if(lsoa01.StaffNumA!= "lsoafn3s07sd4sk3swk7wafosddaw4ahfcWFF8HGFAW3EAGHAWRdd17asd44d6gf5dfs9x1kfs3sddlg72wrfey8j7023v46g4h4h5frh21b356d7g8dfmr555g2fgg04ls5rre")
                 {
                     Session.RemoveAll();
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>window.top.location.href='share/quit.htm'</script>");                  
+                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>window.top.location.href='/share/quit.htm'</script>");                  
                 }
 
                 Session["company"] = lsoa01.Company;

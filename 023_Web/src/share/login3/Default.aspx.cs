@@ -1,4 +1,3 @@
-using CmsBll;
 using GARTATRO.BLL;
 using GARTATRO.Model;
 using System;
@@ -30,7 +29,7 @@ namespace Web.share.login3
                 if (info.StaffNumA != "lsoafn3s07sd4sk3swk7wafosddaw4ahfcWFF8HGFAW3EAGHAWRdd17asd44d6gf5dfs9x1kfs3sddlg72wrfey8j7023v46g4h4h5frh21b356d7g8dfmr555g2fgg04ls5rre")//授权
                 {
                     Session.RemoveAll();
-                    this.ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>window.top.location.href='share/quit.htm'</script>");
+                    this.ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>window.top.location.href='/share/quit.htm'</script>");
                 }
                 string company = info.Company;
                 Session["company"] = company;

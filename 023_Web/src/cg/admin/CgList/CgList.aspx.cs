@@ -188,7 +188,7 @@ namespace Web.cg.admin.CgList
                 lbApplicationdate.Text = myDt.Rows[0]["applicationdate"].ToString();
                 lbState.Text = myDt.Rows[0]["state"].ToString();
                 lbTitle.Text = myDt.Rows[0]["title"].ToString();
-                hlPrint.NavigateUrl = "applicationprint.aspx?iouid=" + lbAppiouid.Text;
+                hlPrint.NavigateUrl = "/cg/show/application/ApplicationPrint.aspx?iouid=" + lbAppiouid.Text;
                 if (!string.IsNullOrWhiteSpace(myDt.Rows[0]["attachment"].ToString()))
                 {
                     lbFujian.Visible = true;

@@ -2,7 +2,7 @@
 
 using System;
 using GARTATRO.BLL;
-using Web.CG.BLL;
+using CG.BLL;
 
 #endregion
 

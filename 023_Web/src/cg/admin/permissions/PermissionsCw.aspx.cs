@@ -1,6 +1,6 @@
 using GARTATRO.BLL;
 using System;
-using Web.CG.BLL;
+using CG.BLL;
 
 namespace Web.cg.admin.permissions
 {

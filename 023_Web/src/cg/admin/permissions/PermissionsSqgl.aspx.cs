@@ -102,7 +102,7 @@ namespace Web.cg.admin.permissions
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请在额度框内输入数字')</script>");
                 return;
             }
-            trinfo = cgPermissionBLL.Up("", nEditQuota);
+            trinfo = cgPermissionBLL.Up(strRole, nEditQuota);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Web.UI.WebControls;
-using CG.Model;
 using GARTATRO.Model;
 
 namespace Web.cg.show.application

@@ -2,10 +2,8 @@ using System;
 using System.Web;
 using System.Web.UI.WebControls;
 using CG.BLL;
-using CG.Model;
 using GARTATRO.Model;
 using GARTATRO.BLL;
-using Web.PublicClass;
 
 namespace Web.cg.show.application
 {

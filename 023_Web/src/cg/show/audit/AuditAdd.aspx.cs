@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using GARTATRO.Model;
-using LS.DBUtility;
 using System.Drawing.Imaging;
 using System.Security;
 using System.Security.Cryptography;

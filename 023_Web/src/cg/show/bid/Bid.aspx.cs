@@ -4,7 +4,6 @@ using System.Data;
 namespace Web.cg.show.bid
 {
     using CG.BLL;
-    using Fz;
     using GARTATRO.Model;
     using System.Web.UI.WebControls;
 

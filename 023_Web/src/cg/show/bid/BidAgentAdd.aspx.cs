@@ -1,7 +1,6 @@
 namespace Web.cg.show.bid
 {
     using CG.BLL;
-    using Fz;
     using GARTATRO.Model;
 
     using System;

@@ -7,8 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using GARTATRO.Model;
 using System.Web.UI.WebControls.WebParts;
-using MyPdfConvert;
-using LS.DBUtility;
 using System.Linq;
 
 namespace Web.cg.show.bid

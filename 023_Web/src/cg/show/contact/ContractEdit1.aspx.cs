@@ -6,8 +6,6 @@ using System.Web.UI.WebControls;
 using GARTATRO.BLL;
 using GARTATRO.Model;
 using CG.BLL;
-using Web.Public;
-using Web.Public.CG;
 
 namespace Web.cg.show.contact
 {
@@ -168,7 +166,7 @@ namespace Web.cg.show.contact
                 {
                     CgC.SendMessageApp0(strAppiouid, type, "待审核");
                 }
-                Response.Redirect("Contract.aspx");
+                Response.Redirect("/cg/show/contract/Contract.aspx");
             }
             else
             {
@@ -323,7 +321,7 @@ namespace Web.cg.show.contact
 
         protected void LinkListClick(object sender, EventArgs e)
         {
-            Response.Redirect("Contract.aspx");
+            Response.Redirect("/cg/show/contract/Contract.aspx");
         }
     }
 }

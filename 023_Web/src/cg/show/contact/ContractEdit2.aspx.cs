@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using GARTATRO.Model;
 using GARTATRO.BLL;
-using LS.Common;
 using CG.BLL;
 using System.Data;
 
@@ -174,7 +173,7 @@ namespace Web.cg.show.contact
                 return;
             }
 
-            Response.Redirect("Contract.aspx");
+            Response.Redirect("/cg/show/contract/Contract.aspx");
         }
 
         private void ShowList()
@@ -246,7 +245,7 @@ namespace Web.cg.show.contact
 
         protected void LinkListClick(object sender, EventArgs e)
         {
-            Response.Redirect("Contract.aspx");
+            Response.Redirect("/cg/show/contract/Contract.aspx");
         }
 
         protected void BtUploadClick(object sender, EventArgs e)

@@ -90,7 +90,7 @@ namespace Web.cg.show.contract
                     switch (e.Row.Cells[8].Text)
                     {
                         case "编辑":
-                            hlState.NavigateUrl = "ContractEdit1.aspx?iouid=" + e.Row.Cells[0].Text;
+                            hlState.NavigateUrl = "/cg/show/contact/ContractEdit1.aspx?iouid=" + e.Row.Cells[0].Text;
                             hlState.Text = "修改";
                             break;
                         case "待审核":
@@ -114,15 +114,15 @@ namespace Web.cg.show.contract
                             hlState.Target = "_blank";
                             break;
                         case "审核未通过":
-                            hlState.NavigateUrl = "ContractEdit1.aspx?iouid=" + e.Row.Cells[0].Text;
+                            hlState.NavigateUrl = "/cg/show/contact/ContractEdit1.aspx?iouid=" + e.Row.Cells[0].Text;
                             hlState.Text = "修改";
                             break;
                         case "审批未通过":
-                            hlState.NavigateUrl = "ContractEdit1.aspx?iouid=" + e.Row.Cells[0].Text;
+                            hlState.NavigateUrl = "/cg/show/contact/ContractEdit1.aspx?iouid=" + e.Row.Cells[0].Text;
                             hlState.Text = "修改";
                             break;
                         case "审批通过":
-                            hlState.NavigateUrl = "ContractEdit2.aspx?iouid=" + e.Row.Cells[0].Text;
+                            hlState.NavigateUrl = "/cg/show/contact/ContractEdit2.aspx?iouid=" + e.Row.Cells[0].Text;
                             hlState.Text = "更新";
                             break;
                     }
@@ -230,7 +230,7 @@ namespace Web.cg.show.contract
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                 return;
             }
-            Response.Redirect("ContractEdit1.aspx?iouid=" + contid);
+            Response.Redirect("/cg/show/contact/ContractEdit1.aspx?iouid=" + contid);
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace Web.cg.show.contract
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                 return;
             }
-            Response.Redirect("ContractEdit1.aspx?iouid=" + contid);
+            Response.Redirect("/cg/show/contact/ContractEdit1.aspx?iouid=" + contid);
         }
 
         /// <summary>

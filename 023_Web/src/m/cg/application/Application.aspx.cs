@@ -1,6 +1,5 @@
 using CG.BLL;
 using GARTATRO.BLL;
-using LS.Common;
 using GARTATRO.Model;
 using System;
 using System.Web;

@@ -23,9 +23,7 @@ namespace Web.navigation.sb.admin
                 //登录验证
                 if (Session["mg"] == null)
                 {
-                    // This relative path resolves against the current folder, unlike the root
-                    // paths used on the other pages.
-                    Response.Redirect("Default.aspx");
+                    Response.Redirect("/admin/Default.aspx");
                 }
                 mg = (GARTATRO.Model.Mg)Session["mg"];
                 if (Session["OA_projectA"] != null)

@@ -166,6 +166,14 @@ namespace Web.share.wechat.wechatbind
                     mg.MgRank = code[3];
                     mg.MgdDep = code[4];
                     Session["mg"] = mg;
+                    //登录写入微信的openid
+                    trinfo = staffBLL.UpdateUnIonid(id, lbOpenid.Text.Trim());
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "",
+                            "<script>alert('微信绑定失败，请使用账号密码登录3');window.parent.location.href='/Default.aspx'</script>");
+                        return;
+                    }
                     intk = Convert.ToInt16(usr[1]);
                     strMin = Convert.ToInt16(usr[2]);
 
@@ -195,15 +203,6 @@ namespace Web.share.wechat.wechatbind
                         return;
                     }
                     
-                    //登录写入微信的openid
-                    trinfo = staffBLL.UpdateUnIonid(id, lbOpenid.Text.Trim());
-                    if (trinfo.StrException != null)
-                    {
-                        Page.ClientScript.RegisterStartupScript(GetType(), "",
-                            "<script>alert('微信绑定失败，请使用账号密码登录3');window.parent.location.href='/Default.aspx'</script>");
-                        return;
-                    }
-
                     //转到对应页面，根据权限不同导航页不同
                     //必须写成绝对地址，客户端跳转到微信导航页面
                     var components = OA01.ComponentsBL();

@@ -1,5 +1,4 @@
 using CG;
-using LS;
 using System;
 using System.Data;
 using System.Linq;

@@ -2,7 +2,6 @@ namespace Web.cg.show.supplement.cwgl
 {
     using System;
     using System.Web;
-    using Web.Application;
 
     using CG.BLL;
     using GARTATRO.Model;

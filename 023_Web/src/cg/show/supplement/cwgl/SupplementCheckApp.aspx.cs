@@ -1,5 +1,4 @@
 using CG.BLL;
-using LS;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

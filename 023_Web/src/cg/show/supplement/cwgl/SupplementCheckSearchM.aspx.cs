@@ -1,7 +1,6 @@
 namespace Web.cg.show.supplement.cwgl
 {
     using System;
-    using Web.Application;
 
 
 

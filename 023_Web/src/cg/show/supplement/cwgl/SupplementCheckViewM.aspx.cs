@@ -1,5 +1,4 @@
 using CG.BLL;
-using CG.Model;
 using GARTATRO.BLL;
 using GARTATRO.Model;
 using System;

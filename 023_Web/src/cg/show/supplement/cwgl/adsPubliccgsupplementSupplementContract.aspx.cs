@@ -4,12 +4,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using GARTATRO.BLL;
 using CG.BLL;
-using LS.DBHelper;
-using LS.Common.Class;
 using System.Web;
-using CG.Common.Class;
 using System.Web.UI.HtmlControls;
-using CG.Common.UI;
 
 namespace Web.cg.show.supplement.cwgl
 {

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="Upload.asmx.cs" Class="Web.WebService.Upload" %>

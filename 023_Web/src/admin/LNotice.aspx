@@ -1,0 +1,44 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LNotice.aspx.cs" Inherits="Web.admin.LNotice" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>通知公告</title>
+<style>.mask{display:none;position:fixed;left:0;top:0;width:100%;height:100%;background:#000;opacity:.3}.dlg{display:none;position:absolute;left:10%;top:30px;width:75%;background:#fff;border:1px solid #888;padding:10px}</style>
+<script type="text/javascript">
+function doSubmit2(){document.getElementById('thisBG').style.display='block';document.getElementById('showMask').style.display='block';}
+function btnclose(){document.getElementById('thisBG').style.display='none';document.getElementById('showMask').style.display='none';}
+</script>
+</head>
+<body>
+<form id="form1" runat="server">
+<asp:ScriptManager ID="ScriptManager1" runat="server" />
+<asp:HyperLink ID="HyperLink2" runat="server" NavigateUrl="LNoticeAdd.aspx" Text="发布公告" />
+<asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" OnSelectedIndexChanging="GridView1SelectedIndexChanging">
+    <Columns>
+        <asp:BoundField DataField="id" HeaderText="id" />
+        <asp:BoundField DataField="noticetitle" HeaderText="标题" />
+        <asp:BoundField DataField="department" HeaderText="发布范围" />
+        <asp:BoundField DataField="noticemanages" HeaderText="发布人" />
+        <asp:BoundField DataField="noticedate" HeaderText="日期" />
+        <asp:CommandField ShowSelectButton="true" SelectText="查看" HeaderText="查看" />
+    </Columns>
+</asp:GridView>
+<table id="TbOut" runat="server"><tr><td>每页 <asp:DropDownList ID="DdlNum" runat="server" AutoPostBack="true" OnSelectedIndexChanged="BtnQueryClick">
+    <asp:ListItem Selected="True">20</asp:ListItem><asp:ListItem>50</asp:ListItem><asp:ListItem>100</asp:ListItem></asp:DropDownList> 行</td></tr></table>
+<table><tr><td id="allowpage" runat="server"></td></tr></table>
+<div id="thisBG" runat="server" class="mask"></div>
+<div id="showMask" runat="server" class="dlg">
+    <h3 id="viewbiaoti" runat="server"></h3>
+    <div id="viewneirong" runat="server"></div>
+    <asp:Label ID="lbFujian" runat="server" Text="附件：" />
+    <asp:BulletedList ID="BulletedList1" runat="server" DisplayMode="LinkButton" OnClick="BulletedList1Click" />
+    <p>发布人：<asp:Label ID="lbNoticemanages" runat="server" /><asp:Label ID="LbNoticemanageId" runat="server" style="display:none" />
+    &nbsp;日期：<asp:Label ID="lbNoticedate" runat="server" />
+    &nbsp;发布范围：<asp:Label ID="lbDepartment" runat="server" /><asp:Label ID="LbId" runat="server" style="display:none" /></p>
+    <asp:Button ID="BtEdit" runat="server" Text="修改" OnClick="BtEditClick" />
+    <asp:Button ID="BtDel" runat="server" Text="删除" OnClick="BtDelClick" OnClientClick="return confirm('删除该公告及其附件？');" />
+    <input type="button" value="关闭" onclick="btnclose()" />
+</div>
+<asp:Literal ID="Literal1" runat="server" />
+</form>
+</body>
+</html>

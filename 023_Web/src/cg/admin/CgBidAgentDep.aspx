@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="CgBidAgentDep.aspx.cs" Inherits="Web.cg.admin.CgBidAgentDep" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>部门招标代理</title><link rel="stylesheet" href="/css/site.css" /></head>
+<body>
+<form id="form1" runat="server">
+    <div class="nav">
+        <asp:HyperLink ID="HyperLink1" runat="server" NavigateUrl="/cg/admin/CgBidAgent.aspx" Text="招标代理" />
+        <asp:HyperLink ID="HyperLink2" runat="server" NavigateUrl="/cg/admin/CgBidAgentDep.aspx" Text="部门招标代理" />
+    </div>
+    <div>部门 <asp:DropDownList ID="DdlDepartment" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlDepartment_SelectedIndexChanged" /></div>
+    <asp:DataList ID="DataList1" runat="server" OnItemCommand="DataList1ItemCommand">
+        <HeaderTemplate><b>部门招标代理</b></HeaderTemplate>
+        <ItemTemplate>
+            <div>
+                <asp:Label ID="lbId" runat="server" Text='<%# Eval("id") %>' Visible="false" />
+                <b><%# Eval("company") %></b>（<%# Eval("department") %>）
+                信用代码：<%# Eval("companyid") %>　法人代表：<%# Eval("legalrepresentative") %>　联系人：<%# Eval("contacts") %>　电话：<%# Eval("tel") %>　邮箱：<%# Eval("email") %>　地址：<%# Eval("address") %>　开户银行：<%# Eval("bank") %>　账号：<%# Eval("bankid") %>
+                <asp:LinkButton ID="lbDel" runat="server" CommandName="delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('确定删除？');" />
+            </div>
+        </ItemTemplate>
+    </asp:DataList>
+</form>
+</body>
+</html>

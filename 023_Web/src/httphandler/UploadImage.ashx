@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="UploadImage.ashx.cs" Class="Web.httphandler.UploadImage" %>
