@@ -13,8 +13,19 @@ trap '"$ROOT/scripts/stop.sh" >/dev/null' EXIT
 "$ROOT/scripts/start.sh"
 
 export SITE_URL="http://127.0.0.1:${PORT:-8080}"
+log="$ROOT/run/test.log"
 set +e
-dotnet test tests/Web.Tests/Web.Tests.csproj --no-build -nologo --logger "console;verbosity=normal"
-rc=$?
+dotnet test tests/Web.Tests/Web.Tests.csproj --no-build -nologo --logger "console;verbosity=normal" 2>&1 | tee "$log"
+rc=${PIPESTATUS[0]}
 set -e
+# The closing line in the plain form: "N passed, N failed, N skipped" (from the totals vstest prints).
+count() {
+    local n
+    n="$(grep -E "^ +$1: +[0-9]+ *$" "$log" | tail -n 1 | grep -oE '[0-9]+' || true)"
+    [ -n "$n" ] || n="$(grep -oE "(Passed|Failed)! +- .*$1: +[0-9]+" "$log" | tail -n 1 | grep -oE '[0-9]+$' || true)"
+    echo "${n:-0}"
+}
+if grep -qE '^Total tests: |(Passed|Failed)! +- ' "$log"; then
+    echo "$(count Passed) passed, $(count Failed) failed, $(count Skipped) skipped"
+fi
 exit $rc

@@ -561,9 +561,7 @@ namespace CG.DAL_SQL
         public DataTable SelectPayA(string ManagerId, string State, DateTime PlanPayDate, string Funds,string ConName)
         {        
             string strFunds = string.Empty;
-            // The literal "所有" switches off the funds filter. This overload uses that word, while
-            // the six-argument overload expects "所有支付类别", so callers must pass the word that
-            // matches the overload.
+            // The literal "所有" switches off the funds filter (the six-argument overload also takes it).
             if (!string.Equals(Funds, "所有", StringComparison.Ordinal))
             {
                 strFunds = " AND cg_pay.funds=@funds ";
@@ -625,8 +623,8 @@ namespace CG.DAL_SQL
         public DataTable SelectPay(string ManagerId, string State, DateTime PlanPayDate, string Funds, string ConName, string Company)
         {
             string strFunds = string.Empty;
-            // The sentinel here is "所有支付类别", not the "所有" used by the other listings.
-            if (!string.Equals(Funds, "所有支付类别", StringComparison.Ordinal))
+            // "所有支付类别", or the "所有" used by the other listings, switches off the funds filter.
+            if (!string.Equals(Funds, "所有支付类别", StringComparison.Ordinal) && !string.Equals(Funds, "所有", StringComparison.Ordinal))
             {
                 strFunds = " AND cg_pay.funds=@funds ";
             }

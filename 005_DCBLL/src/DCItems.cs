@@ -14,11 +14,38 @@ namespace DC.BLL
         private DC.DAL_SQL.dcItemsDAO dcItemsDAO = new DC.DAL_SQL.dcItemsDAO();
         private DAL_SQL.dc_listDAO listDAO = new DAL_SQL.dc_listDAO();
         private DAL_SQL.dcprojectitemsDAO dcprojectitemsDAO = new DAL_SQL.dcprojectitemsDAO();
+        private DAL_SQL.DcItemsDAO itemsDAO = new DAL_SQL.DcItemsDAO();
+        private DAL_SQL.DcProjectItemsDAO projectItemsDAO = new DAL_SQL.DcProjectItemsDAO();
 
-        public transitinfo AddItems(string itemcontent)
+        /// <summary>
+        /// 添加一个选项，RowId 为新选项的 id
+        /// </summary>
+        public TransitInfo AddItems(string itemcontent)
         {
-            trinfo = dcItemsDAO.AddItems(itemcontent);
-            return trinfo;
+            return itemsDAO.AddItems(itemcontent);
+        }
+        /// <summary>
+        /// 删除选项：先删答卷中的该选项，再删题目与选项的关联，最后删选项；出错即停
+        /// </summary>
+        public TransitInfo DelItem(string id)
+        {
+            TransitInfo info = new DAL_SQL.DcListDAO().DelItem(id);
+            if (info.StrException != null) { return info; }
+            info = projectItemsDAO.DelProjectItems(id);
+            if (info.StrException != null) { return info; }
+            return itemsDAO.DelItem(id);
+        }
+        public TransitInfo UpdateItem(string id, string itemcontent)
+        {
+            return itemsDAO.UpdateItem(id, itemcontent);
+        }
+        public DataSetInfo SelectProjectItems(string projectid, string dimensional)
+        {
+            return projectItemsDAO.SelectProjectItems(projectid, dimensional);
+        }
+        public DataSetInfo SelectProjectItems(string projectid)
+        {
+            return projectItemsDAO.SelectProjectItems(projectid);
         }
         /// <summary>
         /// Deletes answers first, then project links, then the option itself; the first failure
@@ -43,14 +70,14 @@ namespace DC.BLL
         /// returns an empty transitinfo with no exception, so callers cannot tell it from a
         /// successful insert.
         /// </summary>
-        public transitinfo AddProjectItems(string projectid, string dimensional, string itemid)
+        public TransitInfo AddProjectItems(string projectid, string dimensional, string itemid)
         {
-            trinfo = new transitinfo();
-            if (dcprojectitemsDAO.selectItemCount(projectid, dimensional, itemid) == 0)
+            TransitInfo info = new TransitInfo();
+            if (projectItemsDAO.SelectItemCount(projectid, dimensional, itemid) == 0)
             {
-                trinfo = dcprojectitemsDAO.AddProjectItems(projectid, dimensional, itemid);
+                info = projectItemsDAO.AddProjectItems(projectid, dimensional, itemid);
             }
-            return trinfo;
+            return info;
         }
         public datasetinfo selectProjectItems(string projectid, string dimensional)
         {

@@ -9,6 +9,7 @@ namespace DC.BLL
     public class DCRange
     {
         private DC.DAL_SQL.dcrangeDAO dcrangeDAO = new DC.DAL_SQL.dcrangeDAO();
+        private DC.DAL_SQL.DcRangeDAO rangeDAO = new DC.DAL_SQL.DcRangeDAO();
         private DAL_SQL.dc_titleDAO titleDAO = new DAL_SQL.dc_titleDAO();
 
         private transitinfo trinfo = new transitinfo();
@@ -23,14 +24,33 @@ namespace DC.BLL
         /// Duplicate scope values are skipped silently. The result is then a fresh transitinfo with
         /// no exception set.
         /// </summary>
-        public transitinfo AddRange(string dcid, string range)
+        public TransitInfo AddRange(string dcid, string range)
         {
-            trinfo = new transitinfo();
-            if (dcrangeDAO.selectconn(dcid, range) == 0)
+            TransitInfo info = new TransitInfo();
+            if (rangeDAO.SelectConn(dcid, range) == 0)
             {
-                trinfo = dcrangeDAO.AddRange(dcid, range);
+                info = rangeDAO.AddRange(dcid, range);
             }
-            return trinfo;
+            return info;
+        }
+        public TransitInfo DelRange(string dcid)
+        {
+            return rangeDAO.DelRange(dcid);
+        }
+        public TransitInfo DelRange(string dcid, string range)
+        {
+            return rangeDAO.DelRange(dcid, range);
+        }
+        /// <summary>
+        /// 第一个范围（"公开调查" 即公开问卷）
+        /// </summary>
+        public string DelectRangeTop1(string dcid)
+        {
+            return rangeDAO.SelectRangeTop1(dcid);
+        }
+        public DataSetInfo SelectRange(string dcid)
+        {
+            return rangeDAO.SelectRange(dcid);
         }
         public transitinfo delRange(string dcid)
         {

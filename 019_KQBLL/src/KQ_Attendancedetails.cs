@@ -373,5 +373,13 @@ namespace KQ.BLL
             }
             return trinfo;
         }
+
+        /// <summary>
+        /// 旧版名称：按日期段重新计算网络考勤，交给 KQAttendanceDetails.UpData0
+        /// </summary>
+        public GARTATRO.Model.transitinfo upData_0(string strUpdatetime, string strLastDate)
+        {
+            return new GARTATRO.Model.transitinfo { strException = new KQAttendanceDetails().UpData0(strUpdatetime, strLastDate).StrException };
+        }
     }
 }

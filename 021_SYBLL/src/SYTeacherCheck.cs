@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GARTATRO.Model;
 using GARTATRO.DAL_SQL;
-using LS.Common;
 using SY.DAL_SQL;
 
 namespace SY.BLL

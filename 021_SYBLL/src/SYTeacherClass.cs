@@ -1,6 +1,5 @@
 using GARTATRO.Model;
 using GARTATRO.DAL_SQL;
-using LS.Common;
 using SY.DAL_SQL;
 
 namespace SY.BLL

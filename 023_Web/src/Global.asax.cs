@@ -11,7 +11,7 @@ namespace Web
         protected void Application_Start()
         {
             /******************* 邮件*********************/
-            JobManager.Initialize(new Lsup());
+            JobManager.Initialize(new Lsup(), new Kqup());
             /******************* 邮件*********************/
         }
        
@@ -60,12 +60,20 @@ namespace Web
     #endregion
 
     #region 考勤定时任务
-    // ReSharper disable once UnusedType.Global
     internal class Kqup : Registry
     {
         public Kqup()
         {
-            Schedule(() => { }).ToRunEvery(1).Days().At(1, 10); 
+            Schedule(() =>
+            {
+                // 每天1:10 按登录日志重新计算网络考勤（模块授权且启用网络考勤时）
+                if (Array.IndexOf(new LSOA01().ComponentsBL(), "kq") < 0) return;
+                GARTATRO.Model.DataSetInfo dsinfo = new KQ.BLL.KQSystem().SelectKqInfo();
+                if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0 && dsinfo.Ds.Tables[0].Rows[0]["netatt"].ToString() == "T")
+                {
+                    new KQ.BLL.KQAttendanceDetails().UpData();
+                }
+            }).ToRunEvery(1).Days().At(1, 10);
         }
     }
     #endregion

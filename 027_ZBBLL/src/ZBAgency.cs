@@ -2,6 +2,7 @@ using GARTATRO.Model;
 using System.Text;
 using System.Collections.Generic;
 using ZB.DAL_SQL;
+using RENRERA.DAL_SQL;
 
 
 namespace ZB.BLL

@@ -9,6 +9,7 @@ using GARTATRO.BLL;
 using GARTATRO.DAL_SQL;
 using GARTATRO.Model;
 using ZB.DAL_SQL;
+using RENRERA.DAL_SQL;
 
 namespace ZB.BLL
 {
@@ -455,7 +456,7 @@ namespace ZB.BLL
         /// <returns></returns>
         public TransitInfo InsQuota(int Years, string IouId, string AgencyCode, decimal Money, string DisburseTypeCode, string EconomicCategoryCode, string FunctionalCategoryCode, string FundCategoryCode, string Note, string ManagerId, string Manager)
         {
-            return ZBQuotaDAO.Ins(Years, IouId, AgencyCode, ZBAgencyDAO.GetName(AgencyCode), Money, DisburseTypeCode, EconomicCategoryCode, FunctionalCategoryCode, FundCategoryCode, Note, ManagerId, Manager);
+            return ZBQuotaDAO.InsertQuota(Years, IouId, AgencyCode, ZBAgencyDAO.GetName(AgencyCode), Money, DisburseTypeCode, EconomicCategoryCode, FunctionalCategoryCode, FundCategoryCode, Note, ManagerId, Manager);
         }
 
         /// <summary>
@@ -748,7 +749,7 @@ namespace ZB.BLL
 
                 // Each spreadsheet row is inserted on its own. The first database error stops the
                 // import, and rows inserted before it stay written.
-                trinfo = ZBQuotaDAO.Ins(Years, IouId, agencyCode, agencyName, money, disbursetypeCode, economiccategoryCode, functionalcategoryCode, fundcategoryCode, note, ManagerId, Manager);
+                trinfo = ZBQuotaDAO.InsertQuota(Years, IouId, agencyCode, agencyName, money, disbursetypeCode, economiccategoryCode, functionalcategoryCode, fundcategoryCode, note, ManagerId, Manager);
                 if (trinfo.StrException != null)
                 {
                     dsinfo.StrException = trinfo.StrException;

@@ -161,6 +161,9 @@ namespace SqlServerStandIn
                 return new SqlError(515, "Cannot insert the value NULL into column '" + parts.Last() + "', table '" + parts[0] + "'; column does not allow nulls. INSERT fails.");
             }
             if ((m = After(msg, "duplicate column name: ")) != null) return new SqlError(2705, "Column names in each table must be unique. Column name '" + m + "' is specified more than once.");
+            if ((m = After(msg, " has no column named ")) != null) return new SqlError(207, "Invalid column name '" + m + "'.");
+            if (msg.Contains(" values were supplied") || msg.Contains("values for") && msg.Contains("columns")) return new SqlError(213, "Column name or number of supplied values does not match table definition.");
+            if ((m = After(msg, "ambiguous column name: ")) != null) return new SqlError(209, "Ambiguous column name '" + m.Split('.').Last() + "'.");
             if ((m = After(msg, "no such function: ")) != null) return new SqlError(195, "'" + m + "' is not a recognized built-in function name.");
             if (msg.StartsWith("Conversion failed")) return new SqlError(msg.Contains("date and/or time") ? 241 : 245, msg);
             if (msg.Contains("database is locked") || msg.Contains("database table is locked")) return new SqlError(1222, "Lock request time out period exceeded.");
@@ -266,10 +269,13 @@ namespace SqlServerStandIn
                 "sys_objects AS SELECT m.name COLLATE NOCASE AS name, sqlsrv_objid(m.name) AS object_id, 1 AS schema_id, CASE m.type WHEN 'view' THEN 'V' ELSE 'U' END AS type, CASE m.type WHEN 'view' THEN 'VIEW' ELSE 'USER_TABLE' END AS type_desc, 0 AS is_ms_shipped " + userTables,
                 "sys_tables AS SELECT m.name COLLATE NOCASE AS name, sqlsrv_objid(m.name) AS object_id, 1 AS schema_id, 'U' AS type, 'USER_TABLE' AS type_desc, 0 AS is_ms_shipped " + userTables + " AND m.type = 'table'",
                 "sys_views AS SELECT m.name COLLATE NOCASE AS name, sqlsrv_objid(m.name) AS object_id, 1 AS schema_id, 'V' AS type " + userTables + " AND m.type = 'view'",
-                "syscolumns AS SELECT p.name COLLATE NOCASE AS name, sqlsrv_objid(m.name) AS id, p.cid + 1 AS colid, p.cid + 1 AS colorder, p.type AS typename, sqlsrv_collen(p.type) AS length, CASE WHEN p.\"notnull\" THEN 0 ELSE 1 END AS isnullable, 0 AS xtype FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite!_%' ESCAPE '!' AND substr(m.name,1,8) <> '__sqlsrv'",
+                "syscolumns AS SELECT p.name COLLATE NOCASE AS name, sqlsrv_objid(m.name) AS id, p.cid + 1 AS colid, p.cid + 1 AS colorder, p.type AS typename, sqlsrv_collen(p.type) AS length, CASE WHEN p.\"notnull\" OR p.pk > 0 THEN 0 ELSE 1 END AS isnullable, 0 AS xtype, CASE WHEN p.dflt_value IS NULL THEN 0 ELSE sqlsrv_objid('DF_' || m.name || '_' || p.name) END AS cdefault FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite!_%' ESCAPE '!' AND substr(m.name,1,8) <> '__sqlsrv'",
                 "sys_columns AS SELECT p.name COLLATE NOCASE AS name, sqlsrv_objid(m.name) AS object_id, p.cid + 1 AS column_id, sqlsrv_collen(p.type) AS max_length, CASE WHEN p.\"notnull\" THEN 0 ELSE 1 END AS is_nullable, 0 AS system_type_id FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite!_%' ESCAPE '!' AND substr(m.name,1,8) <> '__sqlsrv'",
                 "information_schema_tables AS SELECT '" + cat + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name COLLATE NOCASE AS TABLE_NAME, CASE m.type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE " + userTables,
                 "information_schema_columns AS SELECT '" + cat + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name COLLATE NOCASE AS TABLE_NAME, p.name COLLATE NOCASE AS COLUMN_NAME, p.cid + 1 AS ORDINAL_POSITION, p.dflt_value AS COLUMN_DEFAULT, CASE WHEN p.\"notnull\" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE, sqlsrv_typename(p.type) AS DATA_TYPE, sqlsrv_charlen(p.type) AS CHARACTER_MAXIMUM_LENGTH FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite!_%' ESCAPE '!' AND substr(m.name,1,8) <> '__sqlsrv'",
+                // every object that has an id here: tables, views and the defaults (named DF_table_column)
+                "sqlsrv_objects AS SELECT m.name AS name, sqlsrv_objid(m.name) AS id " + userTables +
+                    " UNION ALL SELECT 'DF_' || m.name || '_' || p.name, sqlsrv_objid('DF_' || m.name || '_' || p.name) FROM main.sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND p.dflt_value IS NOT NULL AND substr(m.name,1,8) <> '__sqlsrv'",
                 "sysdatabases AS " + dbValues,
                 "sys_databases AS " + dbValues,
             };
@@ -509,11 +515,24 @@ namespace SqlServerStandIn
                 }
                 if (rc != raw.SQLITE_DONE) throw Fail(raw.sqlite3_errmsg(db).utf8_to_string());
                 if (!emit) return;
-                bool mapped = items != null && items.Count == cc;
+                // result column i → select item (a * in the list is matched from both ends)
+                var itemOf = new SelItem[cc];
+                if (items != null)
+                {
+                    int star = items.FindIndex(x => x.Star);
+                    if (star < 0) { if (items.Count == cc) for (int i = 0; i < cc; i++) itemOf[i] = items[i]; }
+                    else if (items.Count - 1 <= cc)
+                    {
+                        for (int i = 0; i < star; i++) itemOf[i] = items[i];
+                        int after = items.Count - star - 1;
+                        for (int j = 0; j < after; j++) itemOf[cc - after + j] = items[star + 1 + j];
+                    }
+                }
                 var cols = new List<OutColumn>();
                 for (int i = 0; i < cc; i++)
                 {
-                    SqlType type = mapped ? items[i].Hint?.Clone() : null;
+                    bool mapped = itemOf[i] != null;
+                    SqlType type = mapped ? itemOf[i].Hint?.Clone() : null;
                     if (type == null && decl[i] != null)
                     {
                         if (decl[i] == "INTEGER") type = tabs[i] != null && origins[i] != null && identTypes != null && identTypes.TryGetValue(tabs[i] + "." + origins[i], out var it) ? SqlType.Parse(it) : SqlType.Int32;
@@ -521,7 +540,7 @@ namespace SqlServerStandIn
                         if (type == null && decl[i] == "INTEGER") type = SqlType.Int32;
                     }
                     if (type == null) type = Infer(rows, i);
-                    string name = mapped ? items[i].Name : names[i];
+                    string name = mapped ? itemOf[i].Name : names[i];
                     cols.Add(new OutColumn { Name = name ?? "", Type = type });
                 }
                 // coerce values to the column types; widen where a value does not fit
@@ -753,7 +772,12 @@ namespace SqlServerStandIn
             {
                 if (k < t.Count && t[k].Is("CONSTRAINT"))
                 {
-                    // Defaults and keys are not named in SQLite; dropping a named constraint is accepted as is.
+                    // Defaults are reported as DF_table_column (syscolumns.cdefault, OBJECT_NAME); dropping one
+                    // removes the column default. Other named constraints are not kept, so dropping them does nothing.
+                    string cname = k + 1 < t.Count ? t[k + 1].V : "";
+                    var col = GetTable(table)?.Columns.FirstOrDefault(c => c.Default != null && string.Equals("DF_" + GetTable(table).Name + "_" + c.Name, cname, StringComparison.OrdinalIgnoreCase));
+                    if (col != null)
+                        InSavepoint(() => EditColumn(table, col.Name, def => SetDefaultTokens(def, null)));
                     DoneStmt(ctx, 0, -1); return;
                 }
                 if (k < t.Count && t[k].Is("COLUMN")) k++;
@@ -830,7 +854,7 @@ namespace SqlServerStandIn
                 }
                 o.Add(def[i]);
             }
-            o.Add(Tok.Raw("DEFAULT (" + expr + ")"));
+            if (expr != null) o.Add(Tok.Raw("DEFAULT (" + expr + ")"));
             return o;
         }
 
@@ -950,7 +974,7 @@ namespace SqlServerStandIn
                 DoneStmt(ctx, 0, -1);
                 return;
             }
-            if (proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) && args.Count >= 1 && args.Count == 1)
+            if (proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) && args.Count == 1)
             {
                 foreach (var st in StmtParser.ParseBatch(Lexer.Tokenize(ArgValue(args[0], ctx) ?? ""))) Exec(st, ctx);
                 return;
@@ -969,7 +993,7 @@ namespace SqlServerStandIn
             if (disk < 0 || disk + 2 >= t.Count || !t[disk + 1].IsOp("=")) throw new SqlError(102, "Incorrect syntax near 'BACKUP'.");
             string path = ArgValue(new List<Tok> { t[disk + 2] }, ctx);
             if (string.IsNullOrWhiteSpace(path)) throw new SqlError(3201, "Cannot open backup device ''.");
-            if (path.Contains('\\') && !path.Contains('/')) path = path.Replace('\\', '/');
+            path = path.Replace('\\', '/'); // a Windows-style path as the web code may build it
             if (InTransaction) throw new SqlError(3021, "Cannot perform a backup or restore operation within a transaction.");
             try
             {

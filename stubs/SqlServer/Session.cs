@@ -94,7 +94,6 @@ namespace SqlServerStandIn
                 return Encoding.Unicode.GetString(b, ib, cch * 2);
             }
             string database = Str(68);
-            string app = Str(48);
             var w = new TokenWriter();
             try
             {

@@ -26,7 +26,7 @@ namespace SqlServerStandIn
         // SQLite keywords that T-SQL lets stand as plain names; they are quoted on the way out.
         static readonly HashSet<string> SqliteReserved = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         { "AUTOINCREMENT", "FILTER", "GLOB", "INDEXED", "ISNULL", "LIMIT", "NATURAL", "NOTHING", "NOTNULL", "REGEXP",
-          "RETURNING", "WINDOW", "DEFERRABLE", "CURRENT_DATE", "CURRENT_TIME", "OFFSET", "VACUUM", "PRAGMA", "ATTACH", "DETACH", "ANALYZE" };
+          "RETURNING", "WINDOW", "DEFERRABLE", "CURRENT_DATE", "CURRENT_TIME", "VACUUM", "PRAGMA", "ATTACH", "DETACH", "ANALYZE" };
 
         public static string Quote(string name) => "\"" + name.Replace("\"", "\"\"") + "\"";
 
@@ -356,6 +356,7 @@ namespace SqlServerStandIn
     /// <summary>One item of a SELECT list: the column name SQL Server would send and a type when the expression fixes one.</summary>
     sealed class SelItem
     {
+        public bool Star;
         public string Name;
         public SqlType Hint;
         public List<Tok> Expr;
@@ -409,7 +410,7 @@ namespace SqlServerStandIn
         }
 
         public static string Join(IEnumerable<Tok> t) => string.Join(" ", t.Select(x => x.Sql));
-        static string Text(List<Tok> t) => string.Join("", t.Select(x => x.K == TK.QIdent ? x.V : x.V));
+        static string Text(List<Tok> t) => string.Join("", t.Select(x => x.V));
 
         /// <summary>Builds the table list and alias map of a statement.</summary>
         void CollectTables(List<Tok> s)
@@ -495,7 +496,7 @@ namespace SqlServerStandIn
 
         static readonly HashSet<string> StrFuncs = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         { "SUBSTRING", "SUBSTR", "LEFT", "RIGHT", "UPPER", "LOWER", "LTRIM", "RTRIM", "TRIM", "REPLACE", "DATENAME", "STR", "NEWID", "CONCAT",
-          "REPLICATE", "SPACE", "STUFF", "FORMAT", "REVERSE", "CHAR", "NCHAR", "DB_NAME", "QUOTENAME" };
+          "REPLICATE", "SPACE", "STUFF", "FORMAT", "REVERSE", "CHAR", "NCHAR", "DB_NAME", "QUOTENAME", "OBJECT_NAME" };
         static readonly HashSet<string> NumFuncs = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         { "COUNT", "COUNT_BIG", "SUM", "AVG", "LEN", "DATALENGTH", "ABS", "ROUND", "DATEPART", "YEAR", "MONTH", "DAY", "DATEDIFF", "CHARINDEX",
           "FLOOR", "CEILING", "SCOPE_IDENTITY", "IDENT_CURRENT", "ROW_NUMBER", "RANK", "DENSE_RANK", "POWER", "SQRT", "ISNUMERIC", "GETDATE", "DATEADD", "SIGN" };
@@ -603,6 +604,22 @@ namespace SqlServerStandIn
                 else s.Insert(1, new Tok(TK.Ident, "FROM"));
             }
             if (s.Count > 1 && s[0].Is("INSERT") && !s[1].Is("INTO")) s.Insert(1, new Tok(TK.Ident, "INTO"));
+            // INSERT INTO t VALUES (…) without a column list skips the IDENTITY column, as SQL Server does
+            if (s.Count > 3 && s[0].Is("INSERT") && s[2].IsName && s[3].IsAny("VALUES", "SELECT"))
+            {
+                var ti = getTable(s[2].V);
+                if (ti != null && ti.Columns.Any(c => c.Decl == "INTEGER" && c.Pk > 0))
+                {
+                    var list = new List<Tok> { new Tok(TK.LP, "(") };
+                    foreach (var c in ti.Columns.Where(c => !(c.Decl == "INTEGER" && c.Pk > 0)))
+                    {
+                        if (list.Count > 1) list.Add(new Tok(TK.Comma, ","));
+                        list.Add(Tok.Id(c.Name));
+                    }
+                    list.Add(new Tok(TK.RP, ")"));
+                    s.InsertRange(3, list);
+                }
+            }
             if (s.Count > 1 && s[0].Is("UPDATE")) StripSetQualifiers(s);
             CollectTables(s);
             // column names come from the statement as written; type hints after OUTER APPLY is resolved
@@ -690,7 +707,13 @@ namespace SqlServerStandIn
             foreach (var p in parts)
             {
                 if (p.Count == 0) return null;
-                if (p[p.Count - 1].IsOp("*")) return null; // * or alias.*
+                if (p[p.Count - 1].IsOp("*"))
+                {
+                    // * or alias.*: the items before and after it are matched from the two ends of the result
+                    if (res.Any(x => x.Star)) return null;
+                    res.Add(new SelItem { Star = true, Name = null, Expr = p });
+                    continue;
+                }
                 var it = new SelItem();
                 List<Tok> expr = p;
                 if (p.Count >= 2 && p[p.Count - 2].Is("AS") && (p[p.Count - 1].IsName || p[p.Count - 1].K == TK.Str))
@@ -766,6 +789,8 @@ namespace SqlServerStandIn
             if (IsColumnRef(e)) return null;
             if (e[0].K == TK.Ident && e.Count >= 3 && e[1].K == TK.LP && Match(e, 1) == e.Count - 1)
                 return FuncHint(e[0].Upper, SplitTop(e, 2, e.Count - 1));
+            if (e[0].K == TK.Ident && e.Count >= 3 && e[1].K == TK.LP && Match(e, 1) + 1 < e.Count && e[Match(e, 1) + 1].Is("OVER"))
+                return FuncHint(e[0].Upper, SplitTop(e, 2, Match(e, 1))); // window function
             if (e.Any(x => x.Is("CASE") || x.Is("SELECT"))) return null;
             return ArithHint(e);
         }
@@ -994,6 +1019,7 @@ namespace SqlServerStandIn
                     case TK.Ident:
                         {
                             string u = t.Upper;
+                            if (u == "WITH" && i + 1 < s.Count && s[i + 1].K == TK.LP && IsHintGroup(s, i + 1)) { i = Match(s, i + 1); continue; }
                             if (i + 1 < s.Count && s[i + 1].K == TK.LP && !Keywords.Contains(t.V) && !t.IsAny("VALUES", "IN", "EXISTS", "ON", "AS", "OVER", "USING", "TABLE", "INTO", "KEY", "UNIQUE", "CHECK", "REFERENCES"))
                             {
                                 int j = Match(s, i + 1);
@@ -1019,13 +1045,30 @@ namespace SqlServerStandIn
                                 }
                                 i = k - 1; continue;
                             }
-                            if (u == "WITH" && i + 1 < s.Count && s[i + 1].K == TK.LP && IsHintGroup(s, i + 1)) { i = Match(s, i + 1); continue; }
                             if (u == "COLLATE" && i + 1 < s.Count)
                             {
                                 o.Add(Tok.Raw("COLLATE")); o.Add(Tok.Raw(s[i + 1].V.ToUpperInvariant().Contains("_CS") || s[i + 1].V.ToUpperInvariant().Contains("BIN") ? "BINARY" : "NOCASE"));
                                 i++; continue;
                             }
                             if (u == "CURRENT_TIMESTAMP") { o.Add(Tok.Raw(NowSql)); continue; }
+                            if (u == "OFFSET")
+                            {
+                                // ORDER BY … OFFSET n ROWS [FETCH NEXT m ROWS ONLY] → LIMIT m OFFSET n
+                                int k = s.FindIndex(i + 1, x => x.IsAny("ROWS", "ROW"));
+                                if (k > i + 1)
+                                {
+                                    string off = Join(Rw(s.GetRange(i + 1, k - i - 1)));
+                                    string lim = "-1";
+                                    int e = k + 1;
+                                    if (e + 1 < s.Count && s[e].Is("FETCH") && s[e + 1].IsAny("NEXT", "FIRST"))
+                                    {
+                                        int r2 = s.FindIndex(e + 2, x => x.IsAny("ROWS", "ROW"));
+                                        if (r2 > e + 2) { lim = Join(Rw(s.GetRange(e + 2, r2 - e - 2))); e = r2 + 1; if (e < s.Count && s[e].Is("ONLY")) e++; }
+                                    }
+                                    o.Add(Tok.Raw("LIMIT (" + lim + ") OFFSET (" + off + ")"));
+                                    i = e - 1; continue;
+                                }
+                            }
                             if (u == "AS" && i + 1 < s.Count && s[i + 1].K == TK.Str) { o.Add(t); o.Add(Tok.Id(s[i + 1].V)); i++; continue; }
                             if (u == "BETWEEN" && i + 3 < s.Count && s[i + 2].Is("AND"))
                             {
@@ -1120,6 +1163,7 @@ namespace SqlServerStandIn
                 case "NEWID": return R("sqlsrv_newid()");
                 case "OBJECT_ID":
                     return R("(SELECT sqlsrv_objid(name) FROM main.sqlite_master WHERE type IN ('table','view') AND name = sqlsrv_objname(" + A(a[0]) + ") COLLATE NOCASE)");
+                case "OBJECT_NAME": return R("(SELECT name FROM sqlsrv_objects WHERE id = (" + A(a[0]) + "))");
                 case "OBJECTPROPERTY": return R("(CASE WHEN (" + A(a[0]) + ") IS NULL THEN NULL ELSE 1 END)");
                 case "COL_LENGTH":
                     if (a.Count == 2) return R("(SELECT 1 FROM pragma_table_info(sqlsrv_objname(" + A(a[0]) + ")) WHERE name = (" + A(a[1]) + ") COLLATE NOCASE)");

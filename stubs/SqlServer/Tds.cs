@@ -191,7 +191,6 @@ namespace SqlServerStandIn
                     t.Kind = SqlKind.NVarChar; t.Length = -1; t.Ansi = name == "text"; break;
                 case "varbinary": case "binary": case "image": case "blob": case "timestamp": case "rowversion":
                     t.Kind = SqlKind.VarBinary; t.Length = (name == "image" || name == "blob" || a1 == -2) ? -1 : a1; break;
-                case "real_": break;
                 default: return null;
             }
             return t;

@@ -53,8 +53,8 @@ namespace Web.admin
         //定义备份地址
         public string DataBasePath()
         {
-            string strPath = HttpContext.Current.Server.MapPath("\\").Substring(0, HttpContext.Current.Server.MapPath("\\").Length - 1);
-            string path = strPath.Substring(0, strPath.LastIndexOf("\\")) + "\\database";
+            string strPath = HttpContext.Current.Server.MapPath("~/").Substring(0, HttpContext.Current.Server.MapPath("~/").Length - 1);
+            string path = strPath.Substring(0, strPath.LastIndexOf(Path.DirectorySeparatorChar)) + "\\database";
             return path;
         }
         

@@ -26,7 +26,7 @@ namespace Web.dev
             {
                 if (Session["mg"] == null)
                 {
-                    Response.Redirect("default.aspx");
+                    Response.Redirect("/admin/Default.aspx");
                 }
                 else
                 {
@@ -218,7 +218,7 @@ namespace Web.dev
         {
             if (Session["mg"] == null)
             {
-                Response.Redirect("default.aspx");
+                Response.Redirect("/admin/Default.aspx");
             }
             else
             {

@@ -24,7 +24,7 @@ namespace Web.dev
             {
                 if (Session["mg"] == null)
                 {
-                    Response.Redirect("default.aspx");
+                    Response.Redirect("/admin/Default.aspx");
                 }
                 else
                 {
@@ -139,8 +139,6 @@ namespace Web.dev
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
             string Id = GridView1.Rows[e.RowIndex].Cells[0].Text;
-            // Cell 2 holds the project name, which is what the class count is checked against.
-            string Name = GridView1.Rows[e.RowIndex].Cells[2].Text;
 
             // A project can be removed only when it has neither child projects nor classes.
             int t = DEVProjectBLL.Rows(Id);
@@ -149,7 +147,7 @@ namespace Web.dev
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('存在下级对象，不能删除。')</script>");
                 return;
             }
-            else if (DEVClassBLL.Rows(Name) > 0)
+            else if (DEVClassBLL.Rows(Id) > 0)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('有内容，不能删除。')</script>");
                 return;

@@ -21,7 +21,7 @@
             <tr><td>所属机构</td><td><asp:Label ID="lbDepartment" runat="server" /></td></tr>
             <tr><td>登录名</td><td><asp:TextBox ID="tbEditLoginName" runat="server" MaxLength="50" />
                 <asp:RequiredFieldValidator ID="RequiredFieldValidator8" runat="server" ControlToValidate="tbEditLoginName" ErrorMessage="请输入登录名" Display="Dynamic" CssClass="err" />
-                <asp:RegularExpressionValidator ID="RegularExpressionValidator5" runat="server" ControlToValidate="tbEditLoginName" ValidationExpression="^[A-Za-z0-9_.@\-]{2,50}$" ErrorMessage="登录名为 2-50 位字母、数字或 _ . @ -" Display="Dynamic" CssClass="err" /></td></tr>
+                <asp:RegularExpressionValidator ID="RegularExpressionValidator5" runat="server" ControlToValidate="tbEditLoginName" ValidationExpression="^[^'&quot;&lt;&gt;;|\\]{2,50}$" ErrorMessage="登录名为 2-50 位，不含引号、尖括号、分号、竖线、反斜杠" Display="Dynamic" CssClass="err" /></td></tr>
             <tr><td>新密码</td><td><asp:TextBox ID="tbPassword" runat="server" TextMode="Password" MaxLength="100" />
                 至少 8 位，含大写字母、小写字母、数字、其他字符中的 <asp:Label ID="lbPsdL" runat="server" /> 种</td></tr>
             <tr><td>重复新密码</td><td><asp:TextBox ID="tbPasswordRepeat" runat="server" TextMode="Password" MaxLength="100" /></td></tr>

@@ -92,6 +92,43 @@ namespace GARTATRO.DAL_SQL
         }
 
         /// <summary>
+        /// 表的记录数，放在 rowscount
+        /// </summary>
+        public transitinfo rowscount(string strTableName)
+        {
+            transitinfo trinfo = new transitinfo();
+            trinfo.rowscount = Rows(strTableName);
+            return trinfo;
+        }
+
+        /// <summary>
+        /// 符合条件的记录数，放在 rowscount；strConditions 为调用方拼好的条件（值已转义，可为空、可以 AND 开头）
+        /// </summary>
+        public transitinfo rowscount(string strConditions, string strTableName)
+        {
+            transitinfo trinfo = new transitinfo();
+            string cond = (strConditions ?? string.Empty).Trim();
+            if (cond.StartsWith("AND ", StringComparison.OrdinalIgnoreCase)) cond = cond.Substring(4);
+            try
+            {
+                using (SqlConnection conn = new SqlConnection(new LSConfigStringDAO().DecryptLsString()))
+                {
+                    SqlCommand cmd = conn.CreateCommand();
+                    cmd.CommandText = "SELECT COUNT(*) FROM " + QuoteName(strTableName) + (cond.Length == 0 ? string.Empty : " WHERE " + cond);
+                    conn.Open();
+                    trinfo.rowscount = Convert.ToInt32(cmd.ExecuteScalar());
+                }
+            }
+            catch (Exception ex)
+            {
+                new LSExceptionDAO().InsException("ls_publicclass.cs rowscount", ex.Message);
+                trinfo.strException = "查询记录数异常。";
+                trinfo.nException = 1;
+            }
+            return trinfo;
+        }
+
+        /// <summary>
         /// 分页查询：strConditions 为调用方拼好的条件（值已转义，可为空、可以 AND 开头），按 strOrder 倒序取第 nPage 页；dsrowscount 为总条数
         /// </summary>
         public datasetinfo selectData_Page(int nPage, int nRows, string strConditions, string strTableName, string strOrder, string strFields)

@@ -61,6 +61,7 @@ namespace Web.adminm.sb
                 }
                 ddlCategories.DataSource = dsinfo.Ds.Tables[0];
                 ddlCategories.DataTextField = "categories";
+                ddlCategories.DataValueField = "number";
                 ddlCategories.DataBind();
                 // 所有 is appended after the bound categories, so it is the last option and is
                 // passed to SelectInventory like a category name.

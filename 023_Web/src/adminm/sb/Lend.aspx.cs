@@ -384,10 +384,11 @@ namespace Web.adminm.sb
             }
             DataList2.DataSource = dsinfo.Ds;
             DataList2.DataBind();
-            lbLenderid.Text = dsinfo.Ds.Tables[0].Rows[0]["lenderid"].ToString();
-            lbLender.Text = dsinfo.Ds.Tables[0].Rows[0]["lender"].ToString();
-            lbIouid.Text = dsinfo.Ds.Tables[0].Rows[0]["iouid"].ToString();
-            lbManaer.Text = dsinfo.Ds.Tables[0].Rows[0]["manager"].ToString();
+            // SelectLend(iouid) returns the Chinese captions (DeviceNameL).
+            lbLenderid.Text = dsinfo.Ds.Tables[0].Rows[0]["借用人编号"].ToString();
+            lbLender.Text = dsinfo.Ds.Tables[0].Rows[0]["借用人"].ToString();
+            lbIouid.Text = dsinfo.Ds.Tables[0].Rows[0]["借用凭证"].ToString();
+            lbManaer.Text = dsinfo.Ds.Tables[0].Rows[0]["办理人"].ToString();
 
             // Resets the page to the borrower step once the receipt is shown.
             Panel1.Visible = false;

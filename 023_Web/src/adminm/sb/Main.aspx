@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Main.aspx.cs" Inherits="Web.adminm.sb.Main" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><meta name="viewport" content="width=device-width, initial-scale=1" /><title>设备借还</title>
+<head id="Head1" runat="server"><meta charset="utf-8" /><meta name="viewport" content="width=device-width, initial-scale=1" /><title>设备借还</title><link rel="stylesheet" href="/css/site.css" />
 <style>ul { list-style: none; padding: 0; } li { margin: 8px 0; font-size: 16px; }</style>
 </head>
 <body>

@@ -27,6 +27,7 @@ namespace Web.adminm.sb
                 dsinfo = sb_systemBLL.SelectCategories();
                 DropDownList1.DataSource=dsinfo.Ds.Tables[0];
                 DropDownList1.DataTextField = "categories";
+                DropDownList1.DataValueField = "number";
                 DropDownList1.DataBind();
                 DropDownList1.Items.Insert(0, "所有");
             }

@@ -392,9 +392,9 @@ namespace Web.cg.show
             decimal SumPrice = CgPayPlanBLL.GetSumPrice(lbAppiouid.Text);
             GridView3.DataSource = CgPayPlanBLL.SelectPayPlan(lbAppiouid.Text);
             GridView3.DataBind();
-            if (GridView1.Rows.Count > 0)
+            if (GridView3.Rows.Count > 0)
             {
-                LinkButton lbt = (LinkButton)GridView1.Rows[GridView1.Rows.Count - 1].FindControl("LbtDel");
+                LinkButton lbt = (LinkButton)GridView3.Rows[GridView3.Rows.Count - 1].FindControl("LbtDel");
                 lbt.Visible = true;
                 if (SumPrice < Convert.ToDecimal(lbFacttotal.Text, mg.Cu()))
                 {
@@ -447,7 +447,7 @@ namespace Web.cg.show
         {
             if (e != null)
             {
-                trinfo = CgPayPlanBLL.Del(GridView1.Rows[e.RowIndex].Cells[5].Text);
+                trinfo = CgPayPlanBLL.Del(GridView3.Rows[e.RowIndex].Cells[5].Text);
                 if (trinfo.StrException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");

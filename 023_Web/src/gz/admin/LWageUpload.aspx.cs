@@ -1,4 +1,3 @@
-using DEV;
 using GZ.BLL;
 using GARTATRO.BLL;
 using GARTATRO.Model;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Jalnerix.Database;
 using LS.Common;
 
 namespace Web.kh.show

@@ -19,7 +19,7 @@ namespace Web.kh.show
         GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
         GARTATRO.Model.transitinfo trinfo = new GARTATRO.Model.transitinfo();
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
-        lspublic lspub = new lspublic();
+        LsClass lspub = new LsClass();
         KH.BLL.KH_Evaluation evaluationBLL = new KH.BLL.KH_Evaluation();
         KH.BLL.KH_Summary summaryBLL = new KH.BLL.KH_Summary();
         string strContent ="",strFileIsSelected="",strPath="";
@@ -65,7 +65,7 @@ namespace Web.kh.show
             {
                 Response.Redirect("/default.aspx");
             }
-            mg = (GARTATRO.Model.mg)Session["mg"];
+            mg = new GARTATRO.Model.mg { mgid = ((Mg)Session["mg"]).MgId, mgname = ((Mg)Session["mg"]).MgName, mgdep = ((Mg)Session["mg"]).MgdDep, mgrank = ((Mg)Session["mg"]).MgRank };
             if (this.ddlDate.Items.Count > 0)
             {
                 dsinfo = summaryBLL.selectEvaluation(mg.mgid, this.ddlDate.Text);
@@ -103,7 +103,7 @@ namespace Web.kh.show
         protected void btAdd_Click(object sender, EventArgs e)
         {
             strContent = System.Web.HttpUtility.HtmlEncode(this.tbAddContent.Text.Trim());
-            strPath = lspub.filemappath() + "kh\\zongjie\\" + ddlDate.Text;
+            strPath = lspub.FileMappath() + "kh\\zongjie\\" + ddlDate.Text;
             strFileIsSelected = "";
             if (cblFileList.Items.Count > 0 && Directory.Exists(strPath))
             {
@@ -133,7 +133,7 @@ namespace Web.kh.show
             {
                 Response.Redirect("/default.aspx");
             }
-            mg = (GARTATRO.Model.mg)Session["mg"];            
+            mg = new GARTATRO.Model.mg { mgid = ((Mg)Session["mg"]).MgId, mgname = ((Mg)Session["mg"]).MgName, mgdep = ((Mg)Session["mg"]).MgdDep, mgrank = ((Mg)Session["mg"]).MgRank };            
             if (strContent != "")
             {
                 trinfo = summaryBLL.ins(this.ddlDate.Text, strContent, mg.mgid, mg.mgname, strFileIsSelected.Trim());
@@ -180,14 +180,14 @@ namespace Web.kh.show
             {
                 Response.Redirect("/default.aspx");
             }
-            mg = (GARTATRO.Model.mg)Session["mg"];
-            if (!publicBLL.Filename(FileUpload1.FileName))
+            mg = new GARTATRO.Model.mg { mgid = ((Mg)Session["mg"]).MgId, mgname = ((Mg)Session["mg"]).MgName, mgdep = ((Mg)Session["mg"]).MgdDep, mgrank = ((Mg)Session["mg"]).MgRank };
+            if (!publicBLL.InFileList(FileUpload1.FileName))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('系统只允许上传txt/doc/docx/xls/xlsx/ppt/pptx/pdf/jpg/gif/png类型的文件。')</script>");
                 return;
             }
             string strFileName =mg.mgid +"_"+ DateTime.Now.ToString("yyyyMMddHHmmss");
-            lspub.uploadfile(FileUpload1, cblFileList, "kh/zongjie/" + ddlDate.Text, strFileName);
+            lspub.UploadFile(FileUpload1, cblFileList, "kh/zongjie/" + ddlDate.Text, strFileName);
             lbFileNameList.Visible = true;
         }
 

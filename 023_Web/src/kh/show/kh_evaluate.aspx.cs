@@ -13,7 +13,6 @@ namespace Web.kh.show
     /// </summary>
     public partial class kh_evaluate : System.Web.UI.Page
     {
-        LS_xls xlsBLL = new LS_xls();
         LS_Staff staffBLL = new LS_Staff();
         datasetinfo dsinfo = new datasetinfo();
         transitinfo trinfo = new transitinfo();
@@ -23,7 +22,7 @@ namespace Web.kh.show
         KH.BLL.KH_Level levelBLL = new KH.BLL.KH_Level();
         KH.BLL.KH_Summary summaryBLL = new KH.BLL.KH_Summary();
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
-        lspublic lspub = new lspublic();
+        LsClass lspub = new LsClass();
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!Page.IsPostBack)
@@ -81,7 +80,7 @@ namespace Web.kh.show
             {
                 Response.Redirect("/default.aspx");
             }
-            mg = (GARTATRO.Model.mg)Session["mg"];
+            mg = new GARTATRO.Model.mg { mgid = ((Mg)Session["mg"]).MgId, mgname = ((Mg)Session["mg"]).MgName, mgdep = ((Mg)Session["mg"]).MgdDep, mgrank = ((Mg)Session["mg"]).MgRank };
 
             if (ddlDate.Items.Count > 0)
             {
@@ -136,7 +135,7 @@ namespace Web.kh.show
             {
                 Response.Redirect("/default.aspx");
             }
-            mg = (GARTATRO.Model.mg)Session["mg"];
+            mg = new GARTATRO.Model.mg { mgid = ((Mg)Session["mg"]).MgId, mgname = ((Mg)Session["mg"]).MgName, mgdep = ((Mg)Session["mg"]).MgdDep, mgrank = ((Mg)Session["mg"]).MgRank };
 
             dsinfo = evaluationBLL.selectEvaluation(ddlDate.Text.Trim(), ddlDepartment.Text.Trim(), mg.mgid);
             if (dsinfo.strException != null)
@@ -158,7 +157,7 @@ namespace Web.kh.show
             {
                 cblField.Items.Clear();
                 ddlStaff.Items.Clear();
-                dsinfo = staffBLL.selectstaff(ddlDepartment.Text.Trim(), "");
+                dsinfo = new datasetinfo { ds = staffBLL.GetStaff(ddlDepartment.Text.Trim(), "").Ds };
                 //循环过滤已完成评价的人员名单和姓名
                 if (GridView1.Rows.Count > 0)
                 {
@@ -212,7 +211,7 @@ namespace Web.kh.show
             {
                 Response.Redirect("/default.aspx");
             }
-            mg = (GARTATRO.Model.mg)Session["mg"];
+            mg = new GARTATRO.Model.mg { mgid = ((Mg)Session["mg"]).MgId, mgname = ((Mg)Session["mg"]).MgName, mgdep = ((Mg)Session["mg"]).MgdDep, mgrank = ((Mg)Session["mg"]).MgRank };
             if (ddlDate.Items.Count > 0 && ddlStaff.Items.Count > 0)
             {
                 dsinfo = summaryBLL.selectEvaluation(ddlStaff.SelectedValue, ddlDate.Text);
@@ -307,7 +306,7 @@ namespace Web.kh.show
             {
                 Response.Redirect("/default.aspx");
             }
-            mg = (GARTATRO.Model.mg)Session["mg"];
+            mg = new GARTATRO.Model.mg { mgid = ((Mg)Session["mg"]).MgId, mgname = ((Mg)Session["mg"]).MgName, mgdep = ((Mg)Session["mg"]).MgdDep, mgrank = ((Mg)Session["mg"]).MgRank };
             if (lbLevel.Text == "")
             {
                 //弹出消息框

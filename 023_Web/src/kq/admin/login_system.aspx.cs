@@ -24,7 +24,7 @@ namespace Web.kq.admin
             {
                 Response.Redirect("/admin/default.aspx");
             }
-            mg = (GARTATRO.Model.mg)Session["mg"];
+            mg = new GARTATRO.Model.mg { mgrank = ((GARTATRO.Model.Mg)Session["mg"]).MgRank };
             if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("考勤管理员"))
             {
                 Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="PreLend.aspx.cs" Inherits="Web.m.sb.PreLend" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><meta name="viewport" content="width=device-width, initial-scale=1" /><title>设备预借</title>
+<head id="Head1" runat="server"><meta charset="utf-8" /><meta name="viewport" content="width=device-width, initial-scale=1" /><title>设备预借</title><link rel="stylesheet" href="/css/site.css" />
 <style>.item { border-bottom: 1px solid #ccc; padding: 4px 0; }</style>
 </head>
 <body>

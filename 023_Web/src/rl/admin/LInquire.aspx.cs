@@ -1,7 +1,6 @@
 using System.Data;
 using System.Text;
 using System.Web.UI.WebControls;
-using LSBLL;
 using GARTATRO.Model;
 
 namespace Web.rl.admin

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Web.UI.WebControls;
-using LSBLL;
 using GARTATRO.Model;
 using RL.BLL;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using GARTATRO.BLL;
 using GARTATRO.Model;
-using Web.Cn;
 
 namespace Web.rl.admin;
 

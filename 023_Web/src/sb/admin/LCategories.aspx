@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LCategories.aspx.cs" Inherits="Web.sb.admin.LCategories" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备类别</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备类别</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="form1" runat="server">
 <h4>设备类别</h4>

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using System.Web.UI.WebControls;
-using Web.App_Code;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 using SB.BLL;

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LDesk.aspx.cs" Inherits="Web.sb.admin.LDesk" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备管理</title>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备管理</title><link rel="stylesheet" href="/css/site.css" />
 <style>.desk div { display: inline-block; margin: 8px; text-align: center; }</style>
 </head>
 <body>

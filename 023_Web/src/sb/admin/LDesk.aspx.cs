@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Web.App_Code;
 using GARTATRO.Model;
 
 namespace Web.sb.admin

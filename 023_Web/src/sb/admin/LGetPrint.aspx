@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LGetPrint.aspx.cs" Inherits="Web.sb.admin.LGetPrint" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备领出凭证</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备领出凭证</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="form1" runat="server">
 <h3 style="text-align:center"><asp:Label ID="lbTitle" runat="server" /></h3>

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml.Linq;
 using System.Data.SqlClient;
-using LSModel;
 using GARTATRO.Model;
 using System.Web.UI.DataVisualization.Charting;
 

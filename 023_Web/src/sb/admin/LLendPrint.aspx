@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LLendPrint.aspx.cs" Inherits="Web.sb.admin.LLendPrint" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备借出凭证</title>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备借出凭证</title><link rel="stylesheet" href="/css/site.css" />
 <style>table.v td { border: 1px solid #000; padding: 2px 6px; } table.v { border-collapse: collapse; }</style>
 </head>
 <body>

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LLocationUser.aspx.cs" Inherits="Web.sb.admin.LLocationUser" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>使用地点</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>使用地点</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="form1" runat="server">
 <h4>使用地点（保管地点）及责任人</h4>

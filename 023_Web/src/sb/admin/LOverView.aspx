@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LOverView.aspx.cs" Inherits="Web.sb.admin.LOverView" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>概览</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>概览</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="form1" runat="server">
 <h4>借用申请（预借）</h4>

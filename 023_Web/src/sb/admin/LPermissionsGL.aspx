@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LPermissionsGL.aspx.cs" Inherits="Web.sb.admin.LPermissionsGL" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备管理员</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备管理员</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="form1" runat="server">
 <div><asp:LinkButton ID="lbtGL" runat="server" Text="设备管理员" OnClick="LbtGLClick" CausesValidation="false" /> | <asp:LinkButton ID="lbtLB" runat="server" Text="类别管理员" OnClick="LbtGLClick" CausesValidation="false" /> | <asp:LinkButton ID="lbtSH" runat="server" Text="审核人" OnClick="LbtGLClick" CausesValidation="false" /></div>

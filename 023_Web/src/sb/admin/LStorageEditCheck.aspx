@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LStorageEditCheck.aspx.cs" Inherits="Web.sb.admin.LStorageEditCheck" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>库存变更审核</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>库存变更审核</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="form1" runat="server">
 <h4>库存变更审核</h4>

@@ -120,9 +120,10 @@ namespace Web.sb.admin
                     }
                     else
                     {
-                        HyperLink uploadLNK = (HyperLink)GridView1.Rows[i].Cells[6].FindControl("HyperLink2");
-                        if (uploadLNK != null)
-                        { pic_url_new = uploadLNK.Text; }
+                        // The grid shows category/location names; the stored new value (number/id) is applied.
+                        dsinfo = storageBLL.SelectStorageEditId(GridView1.Rows[i].Cells[1].Text.Trim());
+                        if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0)
+                        { pic_url_new = dsinfo.Ds.Tables[0].Rows[0]["projectcontentnew"].ToString(); }
                     }
                     storageBLL.UpdateStorageEdit(GridView1.Rows[i].Cells[2].Text.Trim(), GridView1.Rows[i].Cells[4].Text.Trim(), pic_url_new, checkedText, mg.MgId, mg.MgName, GridView1.Rows[i].Cells[1].Text.Trim());
                 }

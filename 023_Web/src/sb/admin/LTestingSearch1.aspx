@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" EnableEventValidation="false" CodeBehind="LTestingSearch1.aspx.cs" Inherits="Web.sb.admin.LTestingSearch1" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>待检设备</title>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>待检设备</title><link rel="stylesheet" href="/css/site.css" />
 <script type="text/javascript">
     function doSubmit2() { var m = document.getElementById('showMask'); if (m) m.style.display = 'block'; var b = document.getElementById('thisBG'); if (b) b.style.display = 'block'; }
     function btnclose() { var m = document.getElementById('showMask'); if (m) m.style.display = 'none'; var b = document.getElementById('thisBG'); if (b) b.style.display = 'none'; }

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LTestingSearch2.aspx.cs" Inherits="Web.sb.admin.LTestingSearch2" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>送检中设备</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>送检中设备</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="form1" runat="server">
 <h4><asp:LinkButton ID="lb" runat="server" Text="待检设备" OnClick="LbClick" CausesValidation="false" /> | 送检中设备</h4>

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LWarehousingInto.aspx.cs" Inherits="Web.sb.admin.LWarehousingInto" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备入库</title>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备入库</title><link rel="stylesheet" href="/css/site.css" />
 <style>td { padding: 2px 4px; }</style>
 </head>
 <body>

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LWarehousingUpload.aspx.cs" Inherits="Web.sb.admin.LWarehousingUpload" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>批量入库</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>批量入库</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="form1" runat="server">
 <h4>批量入库（Excel）</h4>

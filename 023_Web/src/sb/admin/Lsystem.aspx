@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Lsystem.aspx.cs" Inherits="Web.sb.admin.Lsystem" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>参数设置</title>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>参数设置</title><link rel="stylesheet" href="/css/site.css" />
 <style>fieldset { margin: 6px 0; }</style>
 </head>
 <body>

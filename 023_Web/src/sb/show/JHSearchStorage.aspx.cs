@@ -153,7 +153,7 @@ namespace Web.sb.show
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
             Session["selectsbData"] = (DataTable)Session["dt1"];
-            Response.Redirect("LPrint.aspx?PageType=storage");
+            Response.Redirect("JHPrint.aspx?PageType=storage");
             return;
         }
 

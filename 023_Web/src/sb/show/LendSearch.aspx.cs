@@ -172,7 +172,7 @@ namespace Web.sb.show
 
                         decimal tujiannumber = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["lendnumber"].ToString(), mg.Cu())
                                       - Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["returnnumber"].ToString(), mg.Cu())
-                                      - lossBLL.SelectLossNumber("sb_lend", lbId.Text);
+                                      - lossBLL.SelectLossNumber("借用报损", lbId.Text);
                         if (tujiannumber > decimal.Zero)
                         {
                             Literal1.Text = "<script language='javascript'>doSubmit2();</script>";

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="StoragEeditCheck.aspx.cs" Inherits="Web.sb.show.StoragEeditCheck" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>库存变更审核</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>库存变更审核</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="fom" runat="server">
 <h4>库存变更审核 | <asp:LinkButton ID="LinkButton3" runat="server" Text="变更记录" OnClick="LinkButton3Click" CausesValidation="false" /></h4>

@@ -106,9 +106,10 @@ namespace Web.sb.show{
                         }
                     }
                     else{
-                        HyperLink HyperLink2 = (HyperLink)GridView1.Rows[i].Cells[6].FindControl("HyperLink2");
-                        if (HyperLink2 != null){
-                            picturesNew = HyperLink2.Text;
+                        // The grid shows category/location names; the stored new value (number/id) is applied.
+                        dsinfo = storageBLL.SelectStorageEditId(GridView1.Rows[i].Cells[1].Text.Trim());
+                        if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0){
+                            picturesNew = dsinfo.Ds.Tables[0].Rows[0]["projectcontentnew"].ToString();
                         }
                     }
 

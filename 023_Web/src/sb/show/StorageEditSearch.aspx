@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="StorageEditSearch.aspx.cs" Inherits="Web.sb.show.StorageEditSearch" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>库存变更记录</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>库存变更记录</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="fom" runat="server">
 <h4><asp:LinkButton ID="LinkButton3" runat="server" Text="库存变更审核" OnClick="LinkButton3Click" CausesValidation="false" /> | 库存变更记录</h4>

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="YanqiSearch.aspx.cs" Inherits="Web.sb.show.YanqiSearch" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>我的延期申请</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>我的延期申请</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="fom" runat="server">
 <h4>我的延期申请</h4>

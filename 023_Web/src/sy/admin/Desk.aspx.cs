@@ -1,4 +1,3 @@
-using Web.App_Code;
 using GARTATRO.Model;
 using System;
 

@@ -1,4 +1,3 @@
-using LS.DAL;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using System;
-using Web.App_Code;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 
@@ -62,6 +61,7 @@ namespace Web.sy.admin
 
             rblCourse.DataSource = this.dsinfo.Ds;
             rblCourse.DataTextField = "coursename";
+            rblCourse.DataValueField = "coursecode";
             rblCourse.DataBind();
             if (rblCourse.Items.Count > 0)
             {

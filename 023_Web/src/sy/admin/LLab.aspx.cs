@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using GARTATRO.BLL;
-using Web.App_Code;
 using GARTATRO.Model;
 using SY.BLL;
 

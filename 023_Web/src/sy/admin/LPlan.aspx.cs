@@ -229,13 +229,13 @@ namespace Web.sy.admin
                     switch (dsinfo.Ds.Tables[0].Rows[0]["categories"].ToString())
                     {
                         case "实验":
-                            hk.NavigateUrl = "/sy/show/plandetailsview_sy1.aspx?id=" + e.Row.Cells[0].Text;
+                            hk.NavigateUrl = "/sy/show/PlanDetailsViewSy1.aspx?id=" + e.Row.Cells[0].Text;
                             break;
                         case "专业":
-                            hk.NavigateUrl = "/sy/show/plandetailsview_zy1.aspx?id=" + e.Row.Cells[0].Text;
+                            hk.NavigateUrl = "/sy/show/PlanDetailsViewZy1.aspx?id=" + e.Row.Cells[0].Text;
                             break;
                         default:
-                            hk.NavigateUrl = "/sy/show/plandetailsview_pt1.aspx?id=" + e.Row.Cells[0].Text;
+                            hk.NavigateUrl = "/sy/show/PlanDetailsViewPt1.aspx?id=" + e.Row.Cells[0].Text;
                             break;
                     }
                 }

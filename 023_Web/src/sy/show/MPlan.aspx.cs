@@ -224,8 +224,9 @@ namespace Web.sy.show
             mg = (GARTATRO.Model.Mg)Session["mg"];
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
-                // Rows are updated one at a time. If one update fails, the loop stops, and rows
-                // before it keep their new state while no audit record is written.
+                if (GridView1.Rows[i].Cells[4].Text.Trim() != "待审核") continue;
+                // Rows waiting for review are updated one at a time. If one update fails, the loop
+                // stops, and rows before it keep their new state while no audit record is written.
                 trinfo = sy_planBLL.UpdateState(GridView1.Rows[i].Cells[0].Text, rblCheck.SelectedValue,"");
                 if (trinfo.StrException != null)
                 {
@@ -292,7 +293,7 @@ namespace Web.sy.show
                             {
                                 Label_select.Visible = false;
                                 HyperLink_select.Visible = true;
-                                HyperLink_select.NavigateUrl = "plandetailsview_sy1.aspx?id=" + e.Row.Cells[0].Text;
+                                HyperLink_select.NavigateUrl = "PlanDetailsViewSy1.aspx?id=" + e.Row.Cells[0].Text;
                             }
                             else
                             {
@@ -319,7 +320,7 @@ namespace Web.sy.show
                             // status. type=m is passed to the detail page.
                             Label_select.Visible = false;
                             HyperLink_select.Visible = true;
-                            HyperLink_select.NavigateUrl = "plandetailsview_zy1.aspx?id=" + e.Row.Cells[0].Text+"&type=m";
+                            HyperLink_select.NavigateUrl = "PlanDetailsViewZy1.aspx?id=" + e.Row.Cells[0].Text+"&type=m";
                         }
                         break;
                 }

@@ -198,7 +198,7 @@ namespace Web.sy.show
                         {
                             label.Visible = false;
                             hyperlink.Visible = true;
-                            hyperlink.NavigateUrl = "plandetailsview_sy1.aspx?id=" + e.Row.Cells[0].Text;
+                            hyperlink.NavigateUrl = "PlanDetailsViewSy1.aspx?id=" + e.Row.Cells[0].Text;
                         }
                         else
                         {
@@ -216,7 +216,7 @@ namespace Web.sy.show
                         HyperLink hyperlink = (HyperLink)e.Row.FindControl("HyperLink_select");
                         label.Visible = false;
                         hyperlink.Visible = true;
-                        hyperlink.NavigateUrl = "plandetailsview_zy1.aspx?id=" + e.Row.Cells[0].Text+"&type=m";
+                        hyperlink.NavigateUrl = "PlanDetailsViewZy1.aspx?id=" + e.Row.Cells[0].Text+"&type=m";
                     }
                 }
 

@@ -672,19 +672,19 @@ namespace Web.sy.show
                     case "实验":
                         if (e.Row.RowType == DataControlRowType.DataRow)
                         {
-                            HyperLink_select.NavigateUrl = "plandetailsview_sy1.aspx?id=" + e.Row.Cells[0].Text;
+                            HyperLink_select.NavigateUrl = "PlanDetailsViewSy1.aspx?id=" + e.Row.Cells[0].Text;
                         }
                         break;
                     case "专业":
                         if (e.Row.RowType == DataControlRowType.DataRow)
                         {
-                            HyperLink_select.NavigateUrl = "plandetailsview_zy1.aspx?id=" + e.Row.Cells[0].Text;
+                            HyperLink_select.NavigateUrl = "PlanDetailsViewZy1.aspx?id=" + e.Row.Cells[0].Text;
                         }
                         break;
                     default:
                         if (e.Row.RowType == DataControlRowType.DataRow)
                         {
-                            HyperLink_select.NavigateUrl = "plandetailsview_pt1.aspx?id=" + e.Row.Cells[0].Text;
+                            HyperLink_select.NavigateUrl = "PlanDetailsViewPt1.aspx?id=" + e.Row.Cells[0].Text;
                         }
                         break;
                 }

@@ -238,10 +238,11 @@ namespace Web.sy.show
         #region 提交审核
         protected void BtCheckClick(object sender, EventArgs e)
         {
-            // Every shown row is set to "待审核", including rows already past editing. The loop stops
-            // at the first failure, so earlier rows stay submitted while later ones do not.
+            // Only rows still in "编辑" are submitted. The loop stops at the first failure, so
+            // earlier rows stay submitted while later ones do not.
             for (int i = 0; i < GridView2.Rows.Count; i++)
             {
+                if (GridView2.Rows[i].Cells[3].Text.Trim() != "编辑") continue;
 
                 // Cells[0] holds the plan id. It is hidden in RowCreated but still rendered
                 // server-side, so its text can be read here.
@@ -320,9 +321,14 @@ namespace Web.sy.show
         protected void GridView2_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
             string strPlanname = ((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditplanname")).Text.Trim();
-            // The order box must hold an integer in Int16 range (−32768 to 32767). Empty or
-            // non-numeric text throws here, before any update is made.
-            int intPaixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), mg.Cu());
+            // The order box must hold an integer in Int16 range (−32768 to 32767); other text is
+            // refused before any update is made.
+            short intPaixu;
+            if (!short.TryParse(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), out intPaixu))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('序号须为整数。')</script>");
+                return;
+            }
             // This overload of UpdateState takes the order and the name, not a state, so the plan
             // keeps its current state.
             trinfo = sy_planBLL.UpdateState(GridView2.Rows[e.RowIndex].Cells[0].Text, intPaixu, strPlanname);
@@ -482,7 +488,7 @@ namespace Web.sy.show
                             {
                                 // Server.Transfer runs the target page in this request, so the
                                 // browser URL stays on this page.
-                                Server.Transfer("plandetailsview_sy1.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
+                                Server.Transfer("PlanDetailsViewSy1.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
                             }
                             else
                             {
@@ -492,21 +498,21 @@ namespace Web.sy.show
                         case "专业":
                             if (GridView2.Rows[e.NewSelectedIndex].Cells[3].Text == "完成")
                             {
-                                Server.Transfer("plandetailsview_zy1.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
+                                Server.Transfer("PlanDetailsViewZy1.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
                             }
                             else
                             {
-                                Server.Transfer("plandetails_zy.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
+                                Server.Transfer("PlanDetailsZy.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
                             }
                             break;
                         case "普通":
                             if (GridView2.Rows[e.NewSelectedIndex].Cells[3].Text == "完成")
                             {
-                                Server.Transfer("plandetailsview_pt1.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
+                                Server.Transfer("PlanDetailsViewPt1.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
                             }
                             else
                             {
-                                Server.Transfer("plandetails_pt.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
+                                Server.Transfer("PlanDetailsPt.aspx?id=" + GridView2.Rows[e.NewSelectedIndex].Cells[0].Text);
                             }
                             break;
                     }

@@ -89,7 +89,7 @@ namespace Web.sy.show
                 if (dsinfo.Ds.Tables[0].Rows.Count > 0)
                 {
                     lbTitle.Text = dsinfo.Ds.Tables[0].Rows[0]["planname"].ToString();
-                    hlYulan.NavigateUrl = "plandetailsview_sy1.aspx?id=" + lbId.Text;
+                    hlYulan.NavigateUrl = "PlanDetailsViewSy1.aspx?id=" + lbId.Text;
                     tbZhunbei.Text = dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString();
                     lbCourse.Text = dsinfo.Ds.Tables[0].Rows[0]["coursename"].ToString().Trim();
                     lbCoursecode.Text = dsinfo.Ds.Tables[0].Rows[0]["coursecode"].ToString().Trim();

@@ -32,6 +32,7 @@ namespace Web.sy.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
+            if (dsinfo.Ds.Tables[0].Rows.Count == 0) return; // no room of this kind yet: no dates to offer
             var arrDay = dsinfo.Ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             bool intIsEnough = false;
             int i = 1;
@@ -86,22 +87,22 @@ namespace Web.sy.show
                             case "实验":
                                 if (tableSemester.Rows[0]["state"].ToString() == "完成")
                                 {
-                                    Server.Transfer("plandetailsview_sy1.aspx?id=" + lbId.Text);
+                                    Server.Transfer("PlanDetailsViewSy1.aspx?id=" + lbId.Text);
                                 }
                                 else
                                 {
-                                    hlYulan.NavigateUrl = "plandetailsview_sy1.aspx?id=" + lbId.Text;
+                                    hlYulan.NavigateUrl = "PlanDetailsViewSy1.aspx?id=" + lbId.Text;
                                 }
                                 break;
 
                             case "专业":
                                 if (tableSemester.Rows[0]["state"].ToString() == "完成")
                                 {
-                                    Server.Transfer("plandetailsview_zy1.aspx?id=" + lbId.Text);
+                                    Server.Transfer("PlanDetailsViewZy1.aspx?id=" + lbId.Text);
                                 }
                                 else
                                 {
-                                    hlYulan.NavigateUrl = "plandetailsview_zy1.aspx?id=" + lbId.Text;
+                                    hlYulan.NavigateUrl = "PlanDetailsViewZy1.aspx?id=" + lbId.Text;
                                 }
                                 break;
                         }
@@ -110,11 +111,11 @@ namespace Web.sy.show
                     {
                         if (tableSemester.Rows[0]["state"].ToString() == "完成")
                         {
-                            Server.Transfer("plandetailsview_pt1.aspx?id=" + lbId.Text);
+                            Server.Transfer("PlanDetailsViewPt1.aspx?id=" + lbId.Text);
                         }
                         else
                         {
-                            hlYulan.NavigateUrl = "plandetailsview_pt1.aspx?id=" + lbId.Text;
+                            hlYulan.NavigateUrl = "PlanDetailsViewPt1.aspx?id=" + lbId.Text;
                         }
                     }
                     lbTitle.Text = tableSemester.Rows[0]["planname"].ToString();
@@ -161,7 +162,7 @@ namespace Web.sy.show
                 }
                 else
                 {
-                    Server.Transfer("plandetailsview_zy1.aspx?id=" + lbId.Text);
+                    Server.Transfer("PlanDetailsViewZy1.aspx?id=" + lbId.Text);
                 }
             }
         }

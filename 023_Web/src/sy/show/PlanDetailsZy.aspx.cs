@@ -81,17 +81,17 @@ namespace Web.sy.show
             {
                 if (dsinfo.Ds.Tables[0].Rows[0]["state"].ToString() == "完成")
                 {
-                    Server.Transfer("plandetailsview_zy1.aspx?id=" + lbId.Text);
+                    Server.Transfer("PlanDetailsViewZy1.aspx?id=" + lbId.Text);
                 }
                 lbTitle.Text = dsinfo.Ds.Tables[0].Rows[0]["planname"].ToString();
                 if (!divclassid.Visible)
                 {
-                    hlYulan.NavigateUrl = "plandetailsview_zy1.aspx?id=" + lbId.Text;
+                    hlYulan.NavigateUrl = "PlanDetailsViewZy1.aspx?id=" + lbId.Text;
 
                 }
                 else
                 {
-                    hlYulan.NavigateUrl = "plandetailsview_pt1.aspx?id=" + lbId.Text;
+                    hlYulan.NavigateUrl = "PlanDetailsViewPt1.aspx?id=" + lbId.Text;
                 }
                 lbSemestername.Text = dsinfo.Ds.Tables[0].Rows[0]["semestername"].ToString().Trim();
                 lbCourse.Text = dsinfo.Ds.Tables[0].Rows[0]["coursename"].ToString().Trim();
@@ -112,7 +112,7 @@ namespace Web.sy.show
             {
                 if (dsinfo.Ds.Tables[0].Rows[0]["state"].ToString() == "完成")
                 {
-                    Server.Transfer("plandetailsview_zy1.aspx?id=" + lbId.Text);
+                    Server.Transfer("PlanDetailsViewZy1.aspx?id=" + lbId.Text);
                 }
 
                 trinfo = sy_planBLL.UpdateStateZy(lbId.Text, HiddenField1.Value);

@@ -318,12 +318,11 @@ namespace Web.sy.show
             }
             for (int j = 0; j < cblClass.Items.Count; j++)
             {
+                if (!cblClass.Items[j].Selected) continue;
                 for (int i = 0; i < GridView1.Rows.Count; i++)
                 {
                     // Each plan row is copied once per checked target class. The sequence number i
                     // + 1 follows the grid order, starting at 1. Cells[0] is the hidden plan id.
-                    // cblClass.Items is used without checking Selected, so every listed class
-                    // receives the copy.
                     trinfo = sy_planBLL.InsCopy(GridView1.Rows[i].Cells[0].Text, i + 1, lbSemester_now.Text, lbCourse_now.Text, lbGrade_now.Text, cblClass.Items[j].Value, mg.MgId, mg.MgName, strstate);
                     if (trinfo.StrException != null)
                     {
@@ -377,7 +376,7 @@ namespace Web.sy.show
                             {
                                 lbSelect.Visible = false;
                                 hlSelect.Visible = true;
-                                hlSelect.NavigateUrl = "plandetailsview_sy1.aspx?id=" + e.Row.Cells[0].Text;
+                                hlSelect.NavigateUrl = "PlanDetailsViewSy1.aspx?id=" + e.Row.Cells[0].Text;
                             }
                             else
                             {
@@ -395,7 +394,7 @@ namespace Web.sy.show
                             {
                                 lbSelect.Visible = false;
                                 hlSelect.Visible = true;
-                                hlSelect.NavigateUrl = "plandetailsview_zy1.aspx?id=" + e.Row.Cells[0].Text;
+                                hlSelect.NavigateUrl = "PlanDetailsViewZy1.aspx?id=" + e.Row.Cells[0].Text;
                             }
                             else
                             {
@@ -413,7 +412,7 @@ namespace Web.sy.show
                             {
                                 lbSelect.Visible = false;
                                 hlSelect.Visible = true;
-                                hlSelect.NavigateUrl = "plandetailsview_pt1.aspx?id=" + e.Row.Cells[0].Text;
+                                hlSelect.NavigateUrl = "PlanDetailsViewPt1.aspx?id=" + e.Row.Cells[0].Text;
                             }
                             else
                             {

@@ -173,7 +173,7 @@ namespace Web.sy.show
                 }
                 trinfo = sy_checkBLL.InsPlanCheck(temp1, 
                     dsinfo.Ds.Tables[0].Rows[0]["semestername"].ToString(),
-                    dsinfo.Ds.Tables[0].Rows[0]["coursename"].ToString(),
+                    dsinfo.Ds.Tables[0].Rows[0]["coursecode"].ToString(),
                     dsinfo.Ds.Tables[0].Rows[0]["grade"].ToString(),
                     dsinfo.Ds.Tables[0].Rows[0]["classname"].ToString(), 
                     temp, tbChecknote.Text.Trim(),

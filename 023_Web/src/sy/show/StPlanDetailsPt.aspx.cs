@@ -51,6 +51,7 @@ namespace Web.sy.show
                     "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
+            if (dsinfo.Ds.Tables[0].Rows.Count == 0) return; // no room of this kind yet: no dates to offer
             var strings = dsinfo.Ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             var b = false;
             var o = 1;
@@ -176,7 +177,7 @@ namespace Web.sy.show
                 }
                 else
                 {
-                    Server.Transfer("plandetailsview_zy1.aspx?id=" + lbId.Text);
+                    Server.Transfer("StPlanDetailsViewPt.aspx?id=" + lbId.Text);
                 }
             }
         }

@@ -55,7 +55,7 @@ namespace Web.sy.show
             if (dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
                 if (dsinfo.Ds.Tables[0].Rows[0]["state"].ToString() == "完成")
-                { Server.Transfer("plandetailsview_zy1.aspx?id=" + lbId.Text); }
+                { Server.Transfer("StPlanDetailsViewZy.aspx?id=" + lbId.Text); }
                 lbTitle.Text = dsinfo.Ds.Tables[0].Rows[0]["planname"].ToString();
                 if (divclassid.Visible == false) { hlYulan.NavigateUrl = "StPlanDetailsViewZy.aspx?id=" + lbId.Text; }
                 else { hlYulan.NavigateUrl = "StPlanDetailsViewPt.aspx?id=" + lbId.Text; }
@@ -96,7 +96,7 @@ namespace Web.sy.show
                     }
                 }
                 else
-                { Server.Transfer("plandetailsview_zy1.aspx?id=" + lbId.Text); }
+                { Server.Transfer("StPlanDetailsViewZy.aspx?id=" + lbId.Text); }
             }
         }
 

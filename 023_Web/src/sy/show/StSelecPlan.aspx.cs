@@ -298,6 +298,7 @@ namespace Web.sy.show
             mg = (Mg)Session["mg"];
             for (int i = 0; i < cblClass.Items.Count; i++)
             {
+                if (!cblClass.Items[i].Selected) continue;
                 for (int j = 0; j < GridView1.Rows.Count; j++)
                 {
                     trinfo = sy_planBLL.InsCopy(GridView1.Rows[j].Cells[0].Text, j + 1, lbSemester_now.Text, lbCourse_now.Text, cblClass.Items[i].Value, "0", mg.MgId, mg.MgName, "编辑");

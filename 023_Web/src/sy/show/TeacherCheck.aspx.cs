@@ -1,4 +1,3 @@
-using LS.DAL;
 using System;
 using System.CodeDom;
 using System.Data;

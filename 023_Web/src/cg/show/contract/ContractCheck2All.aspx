@@ -1,31 +1,60 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="ContractCheck2All.aspx.cs" Inherits="Web.cg.show.contract.ContractCheck2All" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title></title><link rel="stylesheet" href="/css/site.css" /></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>合同共享审批</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="fom" runat="server">
-    <asp:HyperLink ID="HyperLink1" runat="server" />
-    <asp:Panel ID="pnApp" runat="server" />
-    <asp:GridView ID="GridView1" runat="server" OnSelectedIndexChanging="GridView1SelectedIndexChanging" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" />
-    <table id="tb_checdedmore" runat="server"><tr><td></td></tr></table>
-    <asp:RadioButtonList ID="rblAudited_more" runat="server" />
-    <asp:Button ID="btCheck" runat="server" Text="btCheck" />
-    <asp:Panel ID="pnApplist" runat="server" />
-    <asp:Label ID="lbBiaoti" runat="server" />
-    <asp:Label ID="lbIouid" runat="server" />
-    <asp:Label ID="lbCompany" runat="server" />
-    <asp:Label ID="lbPrice" runat="server" />
-    <asp:Label ID="lbNumChinese" runat="server" />
-    <asp:Label ID="lbDepartment" runat="server" />
-    <asp:BulletedList ID="BulletedList1" runat="server" OnClick="BulletedList1Click" />
-    <asp:Label ID="lbCheckTitle" runat="server" />
-    <asp:Label ID="lbCheckerCount" runat="server" />
-    <asp:DataList ID="dlCheck" runat="server" OnItemDataBound="DlCheckItemDataBound"><ItemTemplate><%# Container.DataItem %></ItemTemplate></asp:DataList>
-    <table id="tableChecking" runat="server"><tr><td></td></tr></table>
-    <asp:RadioButtonList ID="rblAudited" runat="server" />
-    <asp:TextBox ID="tbChecknote" runat="server" />
-    <asp:Button ID="btTijiao" runat="server" Text="btTijiao" OnClick="BtTijiaoClick" />
-    <asp:Button ID="btBack" runat="server" Text="btBack" OnClick="BtBackClick" />
+    <h3>合同共享审批</h3>
+    <div><asp:HyperLink ID="HyperLink1" runat="server" NavigateUrl="ContractCheck2.aspx" Text="我的审批" /></div>
+    <asp:Panel ID="pnApp" runat="server">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnSelectedIndexChanging="GridView1SelectedIndexChanging" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" EmptyDataText="没有待处理的事项">
+        <Columns>
+            <asp:TemplateField>
+                <HeaderTemplate><asp:CheckBox ID="CheckBox2" runat="server" AutoPostBack="true" OnCheckedChanged="CheckBox2CheckedChanged" /></HeaderTemplate>
+                <ItemTemplate><asp:CheckBox ID="CheckBox1" runat="server" /></ItemTemplate>
+            </asp:TemplateField>
+            <asp:BoundField DataField="conid" HeaderText="编号" />
+            <asp:BoundField DataField="conname" HeaderText="合同名称" />
+            <asp:BoundField DataField="company" HeaderText="供应商" />
+            <asp:BoundField DataField="price" HeaderText="金额" />
+            <asp:BoundField DataField="managername" HeaderText="采购人" />
+            <asp:BoundField DataField="department" HeaderText="部门" />
+            <asp:ButtonField CommandName="Select" Text="查看" />
+        </Columns>
+    </asp:GridView>
+    <table id="tb_checdedmore" runat="server" visible="false">
+        <tr><td>批量审批：</td><td><asp:RadioButtonList ID="rblAudited_more" runat="server" RepeatDirection="Horizontal"><asp:ListItem Value="审批通过" Text="审批通过" Selected="True" /><asp:ListItem Value="审批未通过" Text="审批未通过" /></asp:RadioButtonList></td><td><asp:Button ID="btCheck" runat="server" Text="批量提交" OnClick="BtCheckedClick" CausesValidation="false" OnClientClick="return confirm('对所选事项批量提交？');" /></td></tr>
+    </table>
+    </asp:Panel>
+    <asp:Panel ID="pnApplist" runat="server" Visible="false">
+        <table>
+            <tr><td>合同名称</td><td><asp:Label ID="lbBiaoti" runat="server" /></td></tr>
+            <tr><td>编号</td><td><asp:Label ID="lbIouid" runat="server" />　部门：<asp:Label ID="lbDepartment" runat="server" /></td></tr>
+            <tr><td>供应商</td><td><asp:Label ID="lbCompany" runat="server" /></td></tr>
+            <tr><td>金额</td><td><asp:Label ID="lbPrice" runat="server" /> 元（<asp:Label ID="lbNumChinese" runat="server" />）</td></tr>
+            <tr><td>合同草案</td><td><asp:BulletedList ID="BulletedList1" runat="server" DisplayMode="LinkButton" OnClick="BulletedList1Click" /></td></tr>
+        <tr><td><asp:Label ID="lbCheckTitle" runat="server" Text="审核流程" /></td><td><asp:Label ID="lbCheckerCount" runat="server" Text="0" Style="display:none" />
+<asp:DataList ID="dlCheck" runat="server" OnItemDataBound="DlCheckItemDataBound">
+    <ItemTemplate>
+        <asp:Image ID="Image1" runat="server" ImageUrl="~/images/blank.gif" />
+        <asp:Label ID="lbcheckername" runat="server" Text='<%# Eval("checkername") %>' Visible="false" />
+        <asp:Label ID="lbcheckdecided" runat="server" Text='<%# Eval("checkdecided") %>' Visible="false" />
+        <asp:Label ID="lbchecknote" runat="server" Text='<%# Eval("checknote") %>' Visible="false" />
+        <asp:Label ID="lbchecktime" runat="server" Text='<%# Eval("checktime") %>' Visible="false" />
+        <asp:Label ID="lbShow" runat="server" />
+        <asp:Image ID="Image2" runat="server" ImageUrl="~/images/blank.gif" />
+        <asp:Panel ID="plCheckOver" runat="server" Visible="false">审核结束</asp:Panel>
+    </ItemTemplate>
+</asp:DataList>
+        </td></tr>
+        </table>
+        <table id="tableChecking" runat="server" visible="false">
+            <tr><td>审批意见</td><td><asp:RadioButtonList ID="rblAudited" runat="server" RepeatDirection="Horizontal"><asp:ListItem Value="审批通过" Text="审批通过" Selected="True" /><asp:ListItem Value="审批未通过" Text="审批未通过" /></asp:RadioButtonList></td></tr>
+            <tr><td>留言</td><td><asp:TextBox ID="tbChecknote" runat="server" TextMode="MultiLine" Rows="3" Columns="40" /></td></tr>
+            <tr><td></td><td><asp:Button ID="btTijiao" runat="server" Text="提交" OnClick="BtTijiaoClick" CausesValidation="false" /></td></tr>
+        </table>
+        <asp:Button ID="btBack" runat="server" Text="返回列表" OnClick="BtBackClick" CausesValidation="false" />
+    </asp:Panel>
 </form>
 </body>
 </html>

@@ -1,41 +1,58 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="enterprise.aspx.cs" Inherits="Web.cg.show.contract.Enterprise" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title></title><link rel="stylesheet" href="/css/site.css" /></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>供应商</title><link rel="stylesheet" href="/css/site.css" />
+<style>
+    .mask { display: none; position: absolute; top: 40px; left: 40px; background: #fff; border: 1px solid #999; padding: 10px; z-index: 10; }
+    .bg { display: none; position: fixed; top: 0; left: 0; width: 100%; height: 100%; background: #000; opacity: .3; z-index: 9; }
+</style>
+<script type="text/javascript">
+    function doSubmit2() { document.getElementById('thisBG').style.display = 'block'; document.getElementById('showMask').style.display = 'block'; }
+    function btnclose() { document.getElementById('thisBG').style.display = 'none'; document.getElementById('showMask').style.display = 'none'; }
+</script></head>
 <body>
 <form id="fom" runat="server">
-    <div id="zong" runat="server"></div>
-    <asp:DataList ID="DataList1" runat="server" OnItemCommand="DataList1ItemCommand"><ItemTemplate><%# Container.DataItem %></ItemTemplate></asp:DataList>
-    <asp:TextBox ID="tbCompany" runat="server" />
-    <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="tbCompany" Display="Dynamic" ErrorMessage="*" />
-    <asp:TextBox ID="tbCompanyid" runat="server" />
-    <asp:TextBox ID="tbSignatory" runat="server" />
-    <asp:TextBox ID="tbContacts" runat="server" />
-    <asp:TextBox ID="tbAddress" runat="server" />
-    <asp:TextBox ID="tbTel" runat="server" />
-    <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="tbTel" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
-    <asp:TextBox ID="tbEmail" runat="server" />
-    <asp:RegularExpressionValidator ID="RegularExpressionValidator3" runat="server" ControlToValidate="tbEmail" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
-    <asp:TextBox ID="tbBank" runat="server" />
-    <asp:TextBox ID="tbBankid" runat="server" />
-    <asp:Button ID="btAddBidagent" runat="server" Text="btAddBidagent" OnClick="BtAddBidagentClick" />
-    <div id="thisBG" runat="server"></div>
-    <div id="showMask" runat="server"></div>
-    <asp:TextBox ID="tbCompanyEdit" runat="server" />
-    <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="tbCompanyEdit" Display="Dynamic" ErrorMessage="*" />
-    <asp:TextBox ID="tbCompanyidEdit" runat="server" />
-    <asp:TextBox ID="tbSignatoryEdit" runat="server" />
-    <asp:TextBox ID="tbContactsEdit" runat="server" />
-    <asp:TextBox ID="tbAddressEdit" runat="server" />
-    <asp:TextBox ID="tbTelEdit" runat="server" />
-    <asp:RegularExpressionValidator ID="RegularExpressionValidator9" runat="server" ControlToValidate="tbTelEdit" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
-    <asp:TextBox ID="tbEmailEdit" runat="server" />
-    <asp:RegularExpressionValidator ID="RegularExpressionValidator10" runat="server" ControlToValidate="tbEmailEdit" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
-    <asp:TextBox ID="tbBankEdit" runat="server" />
-    <asp:TextBox ID="tbBankidEdit" runat="server" />
-    <asp:Button ID="btEdit" runat="server" Text="btEdit" OnClick="BtEditClick" />
-    <asp:Label ID="lbEditId" runat="server" />
-    <asp:Literal ID="Literal1" runat="server" />
+<div id="zong" runat="server">
+    <h3>本部门供应商</h3>
+    <asp:DataList ID="DataList1" runat="server" OnItemCommand="DataList1ItemCommand">
+        <ItemTemplate>
+            <div><asp:Label ID="lbId" runat="server" Text='<%# Eval("id") %>' Visible="false" />
+                <b><%# Eval("company") %></b> 信用代码：<%# Eval("companyid") %> 签字人：<%# Eval("signatory") %> 联系人：<%# Eval("contacts") %> 电话：<%# Eval("tel") %>
+                <asp:LinkButton ID="lbtSelect" runat="server" CommandName="select" Text="修改" CausesValidation="false" />
+                <asp:LinkButton ID="lbtDel" runat="server" CommandName="delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('删除该供应商？');" /></div>
+        </ItemTemplate>
+    </asp:DataList>
+    <h4>新增供应商</h4>
+    <table>
+        <tr><td>单位名称</td><td><asp:TextBox ID="tbCompany" runat="server" /><asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="tbCompany" ValidationGroup="add" Display="Dynamic" ErrorMessage="请输入单位名称" /></td></tr>
+        <tr><td>信用代码</td><td><asp:TextBox ID="tbCompanyid" runat="server" /></td></tr>
+        <tr><td>授权签字人</td><td><asp:TextBox ID="tbSignatory" runat="server" /></td></tr>
+        <tr><td>联系人</td><td><asp:TextBox ID="tbContacts" runat="server" /></td></tr>
+        <tr><td>地址</td><td><asp:TextBox ID="tbAddress" runat="server" /></td></tr>
+        <tr><td>电话</td><td><asp:TextBox ID="tbTel" runat="server" /><asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="tbTel" ValidationGroup="add" ValidationExpression="^[0-9\-+() ]{5,20}$" Display="Dynamic" ErrorMessage="电话格式有误" /></td></tr>
+        <tr><td>邮箱</td><td><asp:TextBox ID="tbEmail" runat="server" /><asp:RegularExpressionValidator ID="RegularExpressionValidator3" runat="server" ControlToValidate="tbEmail" ValidationGroup="add" ValidationExpression="^[\w.\-]+@[\w\-]+(\.[\w\-]+)+$" Display="Dynamic" ErrorMessage="邮箱格式有误" /></td></tr>
+        <tr><td>开户银行</td><td><asp:TextBox ID="tbBank" runat="server" /></td></tr>
+        <tr><td>银行账号</td><td><asp:TextBox ID="tbBankid" runat="server" /></td></tr>
+        <tr><td></td><td><asp:Button ID="btAddBidagent" runat="server" Text="添加" OnClick="BtAddBidagentClick" ValidationGroup="add" /></td></tr>
+    </table>
+</div>
+<div id="thisBG" runat="server" class="bg"></div>
+<div id="showMask" runat="server" class="mask">
+    <h4>修改供应商 <asp:Label ID="lbEditId" runat="server" Style="display:none" /></h4>
+    <table>
+        <tr><td>单位名称</td><td><asp:TextBox ID="tbCompanyEdit" runat="server" /><asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="tbCompanyEdit" ValidationGroup="edit" Display="Dynamic" ErrorMessage="请输入单位名称" /></td></tr>
+        <tr><td>信用代码</td><td><asp:TextBox ID="tbCompanyidEdit" runat="server" /></td></tr>
+        <tr><td>授权签字人</td><td><asp:TextBox ID="tbSignatoryEdit" runat="server" /></td></tr>
+        <tr><td>联系人</td><td><asp:TextBox ID="tbContactsEdit" runat="server" /></td></tr>
+        <tr><td>地址</td><td><asp:TextBox ID="tbAddressEdit" runat="server" /></td></tr>
+        <tr><td>电话</td><td><asp:TextBox ID="tbTelEdit" runat="server" /><asp:RegularExpressionValidator ID="RegularExpressionValidator9" runat="server" ControlToValidate="tbTelEdit" ValidationGroup="edit" ValidationExpression="^[0-9\-+() ]{5,20}$" Display="Dynamic" ErrorMessage="电话格式有误" /></td></tr>
+        <tr><td>邮箱</td><td><asp:TextBox ID="tbEmailEdit" runat="server" /><asp:RegularExpressionValidator ID="RegularExpressionValidator10" runat="server" ControlToValidate="tbEmailEdit" ValidationGroup="edit" ValidationExpression="^[\w.\-]+@[\w\-]+(\.[\w\-]+)+$" Display="Dynamic" ErrorMessage="邮箱格式有误" /></td></tr>
+        <tr><td>开户银行</td><td><asp:TextBox ID="tbBankEdit" runat="server" /></td></tr>
+        <tr><td>银行账号</td><td><asp:TextBox ID="tbBankidEdit" runat="server" /></td></tr>
+        <tr><td></td><td><asp:Button ID="btEdit" runat="server" Text="保存" OnClick="BtEditClick" ValidationGroup="edit" /> <input type="button" value="关闭" onclick="btnclose();" /></td></tr>
+    </table>
+</div>
+<asp:Literal ID="Literal1" runat="server" />
 </form>
 </body>
 </html>

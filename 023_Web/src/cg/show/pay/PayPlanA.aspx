@@ -1,35 +1,42 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="PayPlanA.aspx.cs" Inherits="Web.cg.show.pay.PayPlanA" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title></title><link rel="stylesheet" href="/css/site.css" /></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>调整付款计划</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="fom" runat="server">
-    <asp:HyperLink ID="HyperLink1" runat="server" />
-    <asp:HyperLink ID="HyperLink2" runat="server" />
-    <asp:HyperLink ID="HyperLink3" runat="server" />
-    <asp:HyperLink ID="HyperLink4" runat="server" />
-    <asp:TextBox ID="TbIouid" runat="server" />
-    <asp:Button ID="Button1" runat="server" Text="Button1" OnClick="Button1_Click" />
-    <asp:RequiredFieldValidator ID="RequiredFieldValidator9" runat="server" ControlToValidate="TbIouid" Display="Dynamic" ErrorMessage="*" />
-    <asp:Panel ID="Panel2" runat="server" />
-    <asp:Label ID="lbIouid" runat="server" />
-    <asp:Label ID="lbTitle" runat="server" />
-    <asp:Label ID="LbContractPrice" runat="server" />
-    <div id="SpanFinal" runat="server"></div>
-    <asp:Label ID="LbFinalPrice" runat="server" />
-    <div id="SpanAudit" runat="server"></div>
-    <asp:Label ID="LbAuditPrice" runat="server" />
-    <asp:Label ID="LbNote" runat="server" />
-    <asp:Label ID="LbPrice" runat="server" />
-    <asp:Label ID="LbPriceA" runat="server" />
-    <asp:Label ID="LbPriceB" runat="server" />
-    <asp:Label ID="LbPriceC" runat="server" />
-    <asp:GridView ID="GridView1" runat="server" OnRowDeleting="GridView1RowDeleting" OnRowCreated="GridView1RowCreated" />
-    <asp:Panel ID="Panel1" runat="server" />
-    <asp:TextBox ID="tbPayDate" runat="server" />
-    <asp:RegularExpressionValidator ID="RegularExpressionValidator35" runat="server" ControlToValidate="tbPayDate" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
-    <asp:TextBox ID="tbPrice" runat="server" />
-    <asp:Button ID="btAddPay" runat="server" Text="btAddPay" OnClick="BtAddPayClick" />
+    <div class="nav">
+        <asp:HyperLink ID="HyperLink1" runat="server" NavigateUrl="/cg/show/pay/PayPlan.aspx" Text="付款计划" />
+        <asp:HyperLink ID="HyperLink2" runat="server" NavigateUrl="/cg/show/pay/PayPlanA.aspx" Text="调整付款计划" />
+        <asp:HyperLink ID="HyperLink3" runat="server" NavigateUrl="/cg/show/pay/PayAdd.aspx" Text="付款申请" />
+        <asp:HyperLink ID="HyperLink4" runat="server" NavigateUrl="/cg/show/pay/PayView1.aspx" Text="付款记录" />
+    </div>
+    <h3>调整付款计划</h3>
+    <div>采购编号 <asp:TextBox ID="TbIouid" runat="server" /> <asp:Button ID="Button1" runat="server" Text="查询" OnClick="Button1_Click" ValidationGroup="q" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator9" runat="server" ControlToValidate="TbIouid" ValidationGroup="q" Display="Dynamic" ErrorMessage="请输入采购编号" /></div>
+    <asp:Panel ID="Panel2" runat="server" Visible="false">
+    <table>
+        <tr><td>项目</td><td><asp:Label ID="lbTitle" runat="server" />（<asp:Label ID="lbIouid" runat="server" />）</td></tr>
+        <tr><td>合同金额</td><td><asp:Label ID="LbContractPrice" runat="server" Text="0" />
+            <span id="SpanFinal" runat="server" visible="false">　结算金额：<asp:Label ID="LbFinalPrice" runat="server" /></span>
+            <span id="SpanAudit" runat="server" visible="false">　审计金额：<asp:Label ID="LbAuditPrice" runat="server" /></span></td></tr>
+        <tr><td>付款依据</td><td><asp:Label ID="LbNote" runat="server" />：<asp:Label ID="LbPrice" runat="server" /> 元；已计划 <asp:Label ID="LbPriceA" runat="server" Text="0" /> 元（<asp:Label ID="LbPriceB" runat="server" Text="0" />%），未计划 <asp:Label ID="LbPriceC" runat="server" Text="0" /> 元</td></tr>
+    </table>
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting" EmptyDataText="暂无付款计划">
+            <Columns>
+                <asp:BoundField DataField="payorder" HeaderText="期次" />
+                <asp:BoundField DataField="price" HeaderText="金额" />
+                <asp:BoundField DataField="paydate" HeaderText="付款日期" />
+                <asp:BoundField DataField="note" HeaderText="说明" />
+                <asp:TemplateField HeaderText="删除"><ItemTemplate><asp:LinkButton ID="LbtDel" runat="server" CommandName="Delete" Text="删除" Visible="false" CausesValidation="false" OnClientClick="return confirm('删除该期付款计划？');" /></ItemTemplate></asp:TemplateField>
+                <asp:BoundField DataField="id" HeaderText="id" />
+            </Columns>
+        </asp:GridView>
+    <asp:Panel ID="Panel1" runat="server" Visible="false">
+        付款日期 <asp:TextBox ID="tbPayDate" runat="server" /><asp:RegularExpressionValidator ID="RegularExpressionValidator35" runat="server" ControlToValidate="tbPayDate" ValidationGroup="pay" ValidationExpression="^\d{4}-\d{1,2}-\d{1,2}$" Display="Dynamic" ErrorMessage="日期格式为 2024-01-31" />
+        金额（或百分比，如 30%） <asp:TextBox ID="tbPrice" runat="server" />
+        <asp:Button ID="btAddPay" runat="server" Text="添加付款计划" OnClick="BtAddPayClick" ValidationGroup="pay" />
+    </asp:Panel>
+    </asp:Panel>
 </form>
 </body>
 </html>

@@ -97,7 +97,6 @@ namespace Web.cg.show.pm
                 var beizhu = gvShow.Rows[e.NewSelectedIndex].Cells[5].Text;
                 
                 CGMaintenanceBLL.Ins(iouid, hetong, state, buzhu, beizhu);
-                return;
             }
 
             pmlistBLL.Up(gvShow.Rows[e.NewSelectedIndex].Cells[0].Text, state);

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="../_2d/Default.aspx.cs" Inherits="Web.m.sb._2d.Default" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><meta name="viewport" content="width=device-width, initial-scale=1" /><title>设备信息</title></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><meta name="viewport" content="width=device-width, initial-scale=1" /><title>设备信息</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="fom" runat="server">
 <asp:DataList ID="dlShow" runat="server">

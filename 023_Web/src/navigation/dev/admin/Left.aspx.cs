@@ -30,9 +30,7 @@ namespace Web.navigation.dev.admin
 
                 if (Session["mg"] == null)
                 {
-                    // Response.Redirect ends the request, so the cast below only runs when a
-                    // session user exists.
-                    Response.Redirect("Default.aspx");
+                    Response.Redirect("/admin/Default.aspx");
                 }
                 else
                 {

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Left.aspx.cs" Inherits="Web.navigation.sb.show.Left" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备借还</title>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>设备借还</title><link rel="stylesheet" href="/css/site.css" />
 <style>
     body { font-size: 13px; margin: 4px; }
     ul { list-style: none; padding-left: 8px; margin: 2px 0 8px 0; }

@@ -3,20 +3,15 @@
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server"><meta charset="utf-8" /><title>设备借还</title>
-<style>
-    body { margin: 0; }
-    iframe { border: 0; vertical-align: top; }
-    #left { width: 200px; height: 640px; }
-    #main { width: calc(100% - 210px); height: 640px; }
-</style>
+<link rel="stylesheet" href="/css/site.css" />
 </head>
-<body>
-<form id="form1" runat="server">
+<body style="margin:0">
+<form id="form1" runat="server" class="frames">
     <div><asp:Literal ID="lstitle" runat="server" Text="设备借还" /><%= Session["headtext"] %></div>
-    <iframe id="head" name="head" src="/share/DefaultHead.aspx" style="width:100%;height:60px;"></iframe>
-    <div>
-        <iframe id="left" name="left" src="/navigation/sb/show/Left.aspx"></iframe>
-        <iframe id="main" name="main" src="/sb/show/Desk.aspx"></iframe>
+    <iframe id="head" name="head" src="/share/DefaultHead.aspx" class="fhead"></iframe>
+    <div class="fbody">
+        <iframe id="left" name="left" class="fleft" src="/navigation/sb/show/Left.aspx"></iframe>
+        <iframe id="main" name="main" class="fmain" src="/sb/show/Desk.aspx"></iframe>
     </div>
     <uc:Foot ID="foot1" runat="server" />
 </form>

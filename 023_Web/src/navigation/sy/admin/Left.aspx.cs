@@ -17,8 +17,7 @@ namespace Web.navigation.sy.admin
             {
                 if (Session["mg"] == null)
                 {
-                    // The redirect is relative and resolves against this page's folder.
-                    Response.Redirect("Default.aspx");
+                    Response.Redirect("/admin/Default.aspx");
                 }
                 mg = (Mg)Session["mg"];
 

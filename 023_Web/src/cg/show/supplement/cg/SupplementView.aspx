@@ -1,74 +1,52 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SupplementView.aspx.cs" Inherits="Web.cg.show.supplement.cg.SupplementView" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title></title><link rel="stylesheet" href="/css/site.css" /></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>补录项目</title><link rel="stylesheet" href="/css/site.css" /></head>
 <body>
 <form id="fom" runat="server">
-    <table id="tbList" runat="server"><tr><td></td></tr></table>
-    <asp:HyperLink ID="hlPrint" runat="server" />
-    <asp:Label ID="lbTitle" runat="server" />
-    <asp:Label ID="lbAppiouid" runat="server" />
-    <asp:Label ID="lbBudget" runat="server" />
-    <asp:Label ID="lbStaffid" runat="server" />
-    <asp:Label ID="lbStaff" runat="server" />
-    <asp:Label ID="lbApplicationdate" runat="server" />
-    <asp:Label ID="lbBid" runat="server" />
-    <asp:Label ID="lbContract" runat="server" />
-    <asp:Label ID="lbMaintenance" runat="server" />
-    <asp:Label ID="lbFunds" runat="server" />
-    <asp:Label ID="lbState" runat="server" />
-    <asp:Label ID="lbFujian" runat="server" />
-    <asp:BulletedList ID="blApp" runat="server" />
-    <asp:Panel ID="plAppList" runat="server" />
-    <asp:GridView ID="gvAppList" runat="server" OnRowCreated="GvAppListRowCreated" />
-    <asp:Button ID="btEditBid" runat="server" Text="btEditBid" />
-    <asp:Label ID="BidTiTle" runat="server" />
-    <asp:Label ID="lbBidagent" runat="server" />
-    <asp:Label ID="lbContacts" runat="server" />
-    <asp:Label ID="lbBidagenttel" runat="server" />
-    <asp:Label ID="lbBidagentemail" runat="server" />
-    <asp:Label ID="lbBidnoticeid" runat="server" />
-    <asp:BulletedList ID="blBid" runat="server" />
-    <asp:HyperLink ID="hlBidWeb" runat="server" />
-    <asp:Label ID="lbBiddatestar" runat="server" />
-    <asp:Label ID="lbBidopendate" runat="server" />
-    <asp:Label ID="lbWinbider" runat="server" />
-    <asp:Label ID="lbWinbidprice" runat="server" />
-    <asp:BulletedList ID="blWin" runat="server" />
-    <asp:Button ID="btEditContact" runat="server" Text="btEditContact" />
-    <asp:Label ID="lbContractTitle" runat="server" />
-    <asp:Label ID="lbOtherid" runat="server" />
-    <asp:Label ID="lbCompany" runat="server" />
-    <asp:Label ID="lbBusinesslicense" runat="server" />
-    <asp:Label ID="lbConsigner" runat="server" />
-    <asp:Label ID="lbLiaison" runat="server" />
-    <asp:Label ID="lbTel" runat="server" />
-    <asp:Label ID="lbEmail" runat="server" />
-    <asp:Label ID="lbAddress" runat="server" />
-    <asp:Label ID="lbDepositbank" runat="server" />
-    <asp:Label ID="lbBankaccount" runat="server" />
-    <asp:BulletedList ID="blCon" runat="server" />
-    <asp:Label ID="lbPrice" runat="server" />
-    <asp:Label ID="LbFixedPrice" runat="server" />
-    <asp:GridView ID="GridView2" runat="server" />
-    <asp:Label ID="lbSignname" runat="server" />
-    <asp:Label ID="lbCheckState" runat="server" />
-    <asp:Label ID="LbAudit" runat="server" />
-    <asp:Label ID="lbSigndate" runat="server" />
-    <asp:Label ID="lbEnddate" runat="server" />
-    <div id="divPmCheck" runat="server"></div>
-    <asp:Button ID="btEditPmCheck" runat="server" Text="btEditPmCheck" />
-    <asp:Label ID="lbFinalPrice" runat="server" />
-    <asp:Label ID="lbCheckDate" runat="server" />
-    <asp:Label ID="lbCheck" runat="server" />
-    <asp:LinkButton ID="lbtCheck" runat="server" Text="lbtCheck" OnClick="LbtCheckClick" />
-    <asp:LinkButton ID="lbtProjectChange" runat="server" Text="lbtProjectChange" />
-    <asp:Label ID="LbAuditPrice" runat="server" />
-    <asp:Label ID="LbAuditDate" runat="server" />
-    <asp:LinkButton ID="LbtAudit" runat="server" Text="LbtAudit" OnClick="LbtAuditClick" />
-    <asp:DataList ID="dtlCheckList" runat="server"><ItemTemplate><%# Container.DataItem %></ItemTemplate></asp:DataList>
-    <asp:Button ID="btSub" runat="server" Text="btSub" OnClick="BtSubClick" />
-    <asp:Button ID="btBack" runat="server" Text="btBack" OnClick="BtBackClick" />
+    <h3>补录项目</h3>
+    <table id="tbList" runat="server">
+        <tr><td>项目名称</td><td><asp:Label ID="lbTitle" runat="server" /> <asp:HyperLink ID="hlPrint" runat="server" Text="打印" Target="_blank" /></td></tr>
+        <tr><td>编号</td><td><asp:Label ID="lbAppiouid" runat="server" />　金额：<asp:Label ID="lbBudget" runat="server" /></td></tr>
+        <tr><td>补录人</td><td><asp:Label ID="lbStaffid" runat="server" /> <asp:Label ID="lbStaff" runat="server" />　日期：<asp:Label ID="lbApplicationdate" runat="server" /></td></tr>
+        <tr><td>方式</td><td><asp:Label ID="lbBid" runat="server" />　合同：<asp:Label ID="lbContract" runat="server" />　维保：<asp:Label ID="lbMaintenance" runat="server" />　资金：<asp:Label ID="lbFunds" runat="server" />　状态：<asp:Label ID="lbState" runat="server" /></td></tr>
+        <tr><td><asp:Label ID="lbFujian" runat="server" Text="附件" Visible="false" /></td><td><asp:BulletedList ID="blApp" runat="server" DisplayMode="LinkButton" OnClick="BlFujianClick" /></td></tr>
+        <tr><td>采购清单</td><td><asp:Panel ID="plAppList" runat="server"><asp:GridView ID="gvAppList" runat="server" AutoGenerateColumns="false" OnRowCreated="GvAppListRowCreated">
+    <Columns>
+        <asp:BoundField DataField="project" HeaderText="名称及规格" />
+        <asp:BoundField DataField="number" HeaderText="数量" />
+        <asp:BoundField DataField="unit" HeaderText="单位" />
+        <asp:BoundField DataField="price" HeaderText="单价" />
+        <asp:BoundField DataField="total" HeaderText="合计" />
+        <asp:BoundField DataField="user" HeaderText="使用人" />
+    </Columns>
+</asp:GridView></asp:Panel></td></tr>
+        <tr><td colspan="2"><h4>竞争性采购 <asp:Button ID="btEditBid" runat="server" Text="编辑" OnClick="BtEditClick" Visible="false" CausesValidation="false" /></h4></td></tr>
+        <tr><td>项目名称</td><td><asp:Label ID="BidTiTle" runat="server" /></td></tr>
+        <tr><td>代理机构</td><td><asp:Label ID="lbBidagent" runat="server" />　<asp:Label ID="lbContacts" runat="server" />　<asp:Label ID="lbBidagenttel" runat="server" />　<asp:Label ID="lbBidagentemail" runat="server" /></td></tr>
+        <tr><td>公告</td><td><asp:Label ID="lbBidnoticeid" runat="server" /> <asp:HyperLink ID="hlBidWeb" runat="server" Text="网址" Target="_blank" /> <asp:BulletedList ID="blBid" runat="server" DisplayMode="LinkButton" OnClick="BlFujianClick" /></td></tr>
+        <tr><td>日期</td><td><asp:Label ID="lbBiddatestar" runat="server" />　<asp:Label ID="lbBidopendate" runat="server" /></td></tr>
+        <tr><td>中标</td><td><asp:Label ID="lbWinbider" runat="server" />　<asp:Label ID="lbWinbidprice" runat="server" /> <asp:BulletedList ID="blWin" runat="server" DisplayMode="LinkButton" OnClick="BlFujianClick" /></td></tr>
+        <tr><td colspan="2"><h4>合同 <asp:Button ID="btEditContact" runat="server" Text="编辑" OnClick="BtEditClick" Visible="false" CausesValidation="false" /></h4></td></tr>
+        <tr><td>合同名称</td><td><asp:Label ID="lbContractTitle" runat="server" />　合同编号：<asp:Label ID="lbOtherid" runat="server" /></td></tr>
+        <tr><td>供应商</td><td><asp:Label ID="lbCompany" runat="server" />　<asp:Label ID="lbBusinesslicense" runat="server" />　签字人：<asp:Label ID="lbConsigner" runat="server" />　联系人：<asp:Label ID="lbLiaison" runat="server" />　<asp:Label ID="lbTel" runat="server" />　<asp:Label ID="lbEmail" runat="server" />　<asp:Label ID="lbAddress" runat="server" /></td></tr>
+        <tr><td>银行</td><td><asp:Label ID="lbDepositbank" runat="server" />　<asp:Label ID="lbBankaccount" runat="server" /></td></tr>
+        <tr><td>合同文本</td><td><asp:BulletedList ID="blCon" runat="server" DisplayMode="LinkButton" OnClick="BlFujianClick" /></td></tr>
+        <tr><td>金额</td><td><asp:Label ID="lbPrice" runat="server" />　固定价格：<asp:Label ID="LbFixedPrice" runat="server" /></td></tr>
+        <tr><td>付款计划</td><td><asp:GridView ID="GridView2" runat="server" AutoGenerateColumns="false"><Columns><asp:BoundField DataField="payorder" HeaderText="期次" /><asp:BoundField DataField="price" HeaderText="金额" /><asp:BoundField DataField="paydate" HeaderText="日期" /><asp:BoundField DataField="note" HeaderText="说明" /></Columns></asp:GridView></td></tr>
+        <tr><td>签订</td><td><asp:Label ID="lbSignname" runat="server" />　<asp:Label ID="lbSigndate" runat="server" /> 至 <asp:Label ID="lbEnddate" runat="server" />　验收：<asp:Label ID="lbCheckState" runat="server" />　审计：<asp:Label ID="LbAudit" runat="server" /></td></tr>
+        <tr><td colspan="2"><div id="divPmCheck" runat="server"><h4>验收与审计 <asp:Button ID="btEditPmCheck" runat="server" Text="编辑" OnClick="BtEditClick" Visible="false" CausesValidation="false" /></h4>
+            结算金额：<asp:Label ID="lbFinalPrice" runat="server" />　验收日期：<asp:Label ID="lbCheckDate" runat="server" />　<asp:Label ID="lbCheck" runat="server" />
+            <asp:LinkButton ID="lbtCheck" runat="server" OnClick="LbtCheckClick" CausesValidation="false" /> <asp:LinkButton ID="lbtProjectChange" runat="server" OnClick="LbtCheckClick" CausesValidation="false" />
+            审计金额：<asp:Label ID="LbAuditPrice" runat="server" />　审计日期：<asp:Label ID="LbAuditDate" runat="server" /> <asp:LinkButton ID="LbtAudit" runat="server" OnClick="LbtAuditClick" CausesValidation="false" /></div></td></tr>
+
+    </table>
+    <h4>审核记录</h4>
+    <asp:DataList ID="dtlCheckList" runat="server">
+                <ItemTemplate><div><%# Eval("checkername") %>（<%# Eval("rank") %>）：<%# Eval("checkdecided") %> <%# Eval("checknote") %> <%# Eval("checktime") %></div></ItemTemplate>
+            </asp:DataList>
+    <asp:Button ID="btSub" runat="server" Text="提交审核" OnClick="BtSubClick" Visible="false" CausesValidation="false" OnClientClick="return confirm('提交后不能修改，确定提交？');" />
+    <asp:Button ID="btBack" runat="server" Text="返回" OnClick="BtBackClick" CausesValidation="false" />
 </form>
 </body>
 </html>

@@ -1,0 +1,15 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Desk.aspx.cs" Inherits="Web.gz.show.Desk" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>工资查询</title><style>.desk div { display: inline-block; margin: 8px; text-align: center; }</style></head>
+<body>
+<form id="fom" runat="server">
+<div class="desk">
+    <div><asp:ImageButton ID="ImageGz" runat="server" ImageUrl="/images/blank.gif" AlternateText="我的工资条" OnClick="ImageBtnYWClick" CausesValidation="false" /><br />我的工资条</div>
+    <div id="divImgStaff" runat="server" visible="false"><asp:ImageButton ID="imageStaff" runat="server" ImageUrl="/images/blank.gif" AlternateText="通讯录" OnClick="ImageBtnClick" CausesValidation="false" /><br />通讯录</div>
+    <div id="divImgNotice" runat="server" visible="false"><asp:ImageButton ID="imageNotice" runat="server" ImageUrl="/images/blank.gif" AlternateText="通知公告" OnClick="ImageBtnClick" CausesValidation="false" /><br />通知公告</div>
+    <div id="divImgGuestbook" runat="server" visible="false"><asp:ImageButton ID="imageGuestbook" runat="server" ImageUrl="/images/blank.gif" AlternateText="留言板" OnClick="ImageBtnClick" CausesValidation="false" /><br />留言板</div>
+</div>
+</form>
+</body>
+</html>

@@ -1,0 +1,9 @@
+namespace Web.navigation.rl.show
+{
+    public partial class Main1
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.WebControls.Literal lstitle;
+        protected global::Web.share.Foot foot1;
+    }
+}

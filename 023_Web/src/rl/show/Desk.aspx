@@ -1,0 +1,18 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Desk.aspx.cs" Inherits="Web.rl.show.Desk" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>人力资源</title><style>.desk div { display: inline-block; margin: 8px; text-align: center; }</style></head>
+<body>
+<form id="fom" runat="server">
+<div class="desk">
+    <div><asp:ImageButton ID="ImageView" runat="server" ImageUrl="/images/blank.gif" AlternateText="我的档案" OnClick="ImageBtnYWClick" CausesValidation="false" /><br />我的档案</div>
+    <div><asp:ImageButton ID="ImageEdit" runat="server" ImageUrl="/images/blank.gif" AlternateText="修改档案" OnClick="ImageBtnYWClick" CausesValidation="false" /><br />修改档案</div>
+    <div><asp:ImageButton ID="ImageAssess" runat="server" ImageUrl="/images/blank.gif" AlternateText="考核记录" OnClick="ImageBtnYWClick" CausesValidation="false" /><br />考核记录</div>
+    <div><asp:ImageButton ID="ImageWork" runat="server" ImageUrl="/images/blank.gif" AlternateText="工作经历" OnClick="ImageBtnYWClick" CausesValidation="false" /><br />工作经历</div>
+    <div id="divImgStaff" runat="server" visible="false"><asp:ImageButton ID="imageStaff" runat="server" ImageUrl="/images/blank.gif" AlternateText="通讯录" OnClick="ImageBtnClick" CausesValidation="false" /><br />通讯录</div>
+    <div id="divImgNotice" runat="server" visible="false"><asp:ImageButton ID="imageNotice" runat="server" ImageUrl="/images/blank.gif" AlternateText="通知公告" OnClick="ImageBtnClick" CausesValidation="false" /><br />通知公告</div>
+    <div id="divImgGuestbook" runat="server" visible="false"><asp:ImageButton ID="imageGuestbook" runat="server" ImageUrl="/images/blank.gif" AlternateText="留言板" OnClick="ImageBtnClick" CausesValidation="false" /><br />留言板</div>
+</div>
+</form>
+</body>
+</html>

@@ -1,0 +1,38 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="5.2.LLabPlanSearchZY.aspx.cs" Inherits="Web.sy.admin.LLabPlanSearchZy" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>专用室使用查询</title><style>.hid { display: none; }</style></head>
+<body>
+<form id="form1" runat="server">
+<h4>专用室使用查询
+    <asp:Button ID="btExcel" runat="server" Text="导出" OnClick="BtExcelClick" Visible="false" />
+    <asp:Button ID="btPrintView" runat="server" Text="打印" OnClick="BtPrintViewClick" Visible="false" /></h4>
+<div>专用室 <asp:RadioButtonList ID="rblLab" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" /></div>
+<div>
+    学期 <asp:DropDownList ID="ddlSemester" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlSemesterSelectedIndexChanged" />
+    年级 <asp:DropDownList ID="ddlGrade" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlGradeSelectedIndexChanged" />
+    班级 <asp:DropDownList ID="ddlClass" runat="server" />
+    <asp:Button ID="btCha" runat="server" Text="查询" OnClick="BtChaClick" />
+    <asp:Label ID="lb_m" runat="server" />
+</div>
+<asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting">
+    <Columns>
+        <asp:BoundField DataField="id" HeaderText="id" ItemStyle-CssClass="hid" HeaderStyle-CssClass="hid" />
+        <asp:BoundField DataField="planid" HeaderText="planid" ItemStyle-CssClass="hid" HeaderStyle-CssClass="hid" />
+        <asp:BoundField DataField="专用教室" HeaderText="专用教室" />
+        <asp:BoundField DataField="授课日期" HeaderText="授课日期" />
+        <asp:BoundField DataField="节次" HeaderText="节次" />
+        <asp:BoundField DataField="学科或社团类别" HeaderText="学科或社团类别" />
+        <asp:BoundField DataField="年级或社团" HeaderText="年级或社团" />
+        <asp:TemplateField HeaderText="班级"><ItemTemplate><asp:Label ID="Label1" runat="server" Text='<%# Eval("班级") %>' /></ItemTemplate></asp:TemplateField>
+        <asp:BoundField DataField="课题" HeaderText="课题" />
+        <asp:BoundField DataField="完成情况" HeaderText="完成情况" />
+        <asp:BoundField DataField="教师姓名" HeaderText="教师" />
+        <asp:TemplateField HeaderText="取消">
+            <ItemTemplate><asp:LinkButton ID="lbtDel" runat="server" CommandName="Delete" Text="取消" OnClientClick="return confirm('确定取消该预约？');" /></ItemTemplate>
+        </asp:TemplateField>
+    </Columns>
+</asp:GridView>
+</form>
+</body>
+</html>

@@ -1,0 +1,21 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="MStOverView.aspx.cs" Inherits="Web.sy.show.MStOverView" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>社团概览</title></head>
+<body>
+<form id="fom" runat="server">
+<h4>社团概览（<asp:Label ID="lbSemester" runat="server" />） <asp:LinkButton ID="lb_Plan" runat="server" Text="指导教师设置" OnClick="LbPlanClick" />
+    <asp:Button ID="btExcel" runat="server" Text="导出" OnClick="BtExcelClick" Visible="false" />
+    <asp:Button ID="btPrintView" runat="server" Text="打印" OnClick="BtPrintViewClick" Visible="false" /></h4>
+<div>社团类别 <asp:RadioButtonList ID="rblCourse" runat="server" AutoPostBack="true" RepeatDirection="Horizontal" RepeatLayout="Flow" OnSelectedIndexChanged="RblCourseSelectedIndexChanged" /></div>
+<asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowCreated="GridView1RowCreated" OnRowDataBound="GridView1RowDataBound">
+    <Columns>
+        <asp:BoundField DataField="id" HeaderText="id" />
+        <asp:BoundField DataField="grade" HeaderText="社团" />
+        <asp:BoundField DataField="teachername" HeaderText="教师" />
+        <asp:BoundField DataField="process" HeaderText="完成进度" />
+    </Columns>
+</asp:GridView>
+</form>
+</body>
+</html>

@@ -1,0 +1,50 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="StPlanDetails.aspx.cs" Inherits="Web.sy.show.StPlanDetails" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>社团实验活动</title>
+<script type="text/javascript" src="/js/editor.js"></script>
+<style>#editor{border:1px solid #999;min-height:240px;padding:4px}</style></head>
+<body>
+<form id="fom" runat="server" enctype="multipart/form-data">
+<div id="zong" runat="server">
+    <h4><asp:Label ID="lbTitle" runat="server" /> <asp:HyperLink ID="hlYulan" runat="server" Text="预览" Target="_blank" /></h4>
+    <div>学科：<asp:Label ID="lbCourse" runat="server" /> <asp:Label ID="lbSemestername" runat="server" />
+        <asp:Label ID="lbId" runat="server" Visible="false" /><asp:Label ID="lbCoursecode" runat="server" Visible="false" /></div>
+    <div>实验内容</div>
+    <div id="editor" contenteditable="true"></div><asp:HiddenField ID="HiddenField1" runat="server" />
+    <div>附件
+        <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" ShowHeader="false" OnRowDeleting="GridView1RowDeleting" OnSelectedIndexChanging="GridView1SelectedIndexChanging">
+            <Columns><asp:TemplateField><ItemTemplate>
+                <asp:LinkButton ID="filename" runat="server" CommandName="Select" Text='<%# Eval("filename") %>' CausesValidation="false" />
+                <asp:LinkButton ID="lbtDel" runat="server" CommandName="Delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('确定删除该附件？');" />
+            </ItemTemplate></asp:TemplateField></Columns>
+        </asp:GridView>
+        <asp:FileUpload ID="FileUpload1" runat="server" /> <asp:Button ID="btUpload" runat="server" Text="上传" OnClick="BtUploadClick" CausesValidation="false" />
+    </div>
+    <div>备课组附件
+        <asp:GridView ID="GridView_bbs" runat="server" AutoGenerateColumns="false" ShowHeader="false" OnRowDeleting="GridView_bbs_RowDeleting" OnSelectedIndexChanging="GridView_bbs_SelectedIndexChanging">
+            <Columns><asp:TemplateField><ItemTemplate>
+                <asp:LinkButton ID="filename" runat="server" CommandName="Select" Text='<%# Eval("filename") %>' CausesValidation="false" />
+                <asp:LinkButton ID="lbtDel" runat="server" CommandName="Delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('确定删除该附件？');" />
+            </ItemTemplate></asp:TemplateField></Columns>
+        </asp:GridView>
+    </div>
+    <div>实验器材<br /><asp:TextBox ID="tbZhunbei" runat="server" TextMode="MultiLine" Rows="4" Columns="60" /></div>
+    <div>
+        <asp:Button ID="btAddNotice" runat="server" Text="保存" OnClick="BtAddNoticeClick" CausesValidation="false" />
+        <asp:Button ID="BtAdd" runat="server" Text="器材确认" OnClick="BtAddClick" CausesValidation="false" OnClientClick="return confirm('器材确认后不能修改器材，确定？');" />
+    </div>
+    <div><asp:Label ID="lbClassid" runat="server" /></div>
+    <div id="divclassid" runat="server" visible="false">
+        <h4>预约实验室</h4>
+        实验室 <asp:DropDownList ID="ddlLab" runat="server" />
+        日期 <asp:TextBox ID="tbDate" runat="server" placeholder="yyyy-MM-dd" Width="100" />
+        <asp:Button ID="btCha" runat="server" Text="查询可用节次" OnClick="BtChaClick" CausesValidation="false" />
+        <asp:RadioButtonList ID="rblClaaid" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" />
+        <asp:Button ID="btTiaojiao" runat="server" Text="预约" Visible="false" OnClick="BtTijiaoClick" CausesValidation="false" />
+    </div>
+    <script type="text/javascript">LsEditor.init('editor', 'HiddenField1', '<%= System.Web.HttpUtility.JavaScriptStringEncode(InitialContent) %>', 'sy');</script>
+</div>
+</form>
+</body>
+</html>
