@@ -16,4 +16,10 @@ public class WeChatGetUserIdOpen
     {
         return string.Empty;
     }
+
+    /// <summary>Sends a template message to an openid; "推送成功" on success. WeChat cannot be reached here: always "" (not sent).</summary>
+    public string SendTempletMessge(string openid, string templateId, string title, string[] value, string remark)
+    {
+        return string.Empty;
+    }
 }

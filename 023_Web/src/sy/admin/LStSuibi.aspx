@@ -19,7 +19,7 @@
     <ItemTemplate>
         <div style="border-bottom:1px solid #ccc;padding:4px;">
             <asp:Label ID="Label3" runat="server" Text='<%# Eval("id") %>' Visible="false" />
-            <b><%# Eval("sytitle") %></b> （<%# Eval("coursename") %> <%# Eval("grade") %>，<%# Eval("teachername") %>，<%# Eval("plandate") %>）
+            <b><%# Eval("sytitle") %></b> （<%# Eval("grade") %>，<%# Eval("teachername") %>，<%# Eval("plandate") %>）
             <asp:LinkButton ID="lbtDel" runat="server" CommandName="dldel" Text="删除" OnClientClick="return confirm('确定删除？');" />
             <div><%# HttpUtility.HtmlEncode(Eval("sycontents").ToString()) %></div>
         </div>

@@ -191,7 +191,7 @@ namespace Web.sy.show
             }
             else
             {
-                trinfo = sy_suibiBLL.Ins(lbsemester.Text, lbCoursename.Text, lbGrade.Text, lbClassname.Text,
+                trinfo = sy_suibiBLL.Ins(lbsemester.Text, sy_planBLL.SelectSemester(lbId.Text).Ds.Tables[0].Rows[0]["coursecode"].ToString(), lbGrade.Text, lbClassname.Text,
                     mg.MgId, mg.MgName, lbBiaoti.Text, tb_suibi.Text.Trim(), lbId.Text, "编辑", "jxsb");
                 if (trinfo.StrException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>"); return; }
             }

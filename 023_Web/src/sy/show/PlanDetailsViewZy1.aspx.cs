@@ -283,7 +283,7 @@ namespace Web.sy.show
             }
             else
             {
-                _mTrinfo = _sYSuibiBLL.Ins(lbsemester.Text, lbCoursename.Text, lbGrade.Text, lbClassname.Text
+                _mTrinfo = _sYSuibiBLL.Ins(lbsemester.Text, _sYPlanBll.SelectSemester(lbId.Text).Ds.Tables[0].Rows[0]["coursecode"].ToString(), lbGrade.Text, lbClassname.Text
                                                                                , _mg.MgId, _mg.MgName, lbBiaoti.Text, tb_suibi.Text.Trim(), lbId.Text, "编辑", "jxsb");
                 if (_mTrinfo.StrException != null)
                 {

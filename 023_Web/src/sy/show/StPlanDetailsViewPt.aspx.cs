@@ -293,7 +293,7 @@ namespace Web.sy.show
             else
             {
                 //新建
-                trinfo = sy_suibiBLL.Ins(lbsemester.Text, lbCoursename.Text, lbGrade.Text, "0", mg.MgId, mg.MgName,
+                trinfo = sy_suibiBLL.Ins(lbsemester.Text, sy_planBLL.SelectSemester(lbId.Text).Ds.Tables[0].Rows[0]["coursecode"].ToString(), lbGrade.Text, "0", mg.MgId, mg.MgName,
                     lbBiaoti.Text, tb_suibi.Text.Trim(), lbId.Text, "编辑", "stsb");
                 if (trinfo.StrException != null)
                 {

@@ -7,7 +7,7 @@
     <h3>合同审批</h3>
     <div><asp:HyperLink ID="HyperLink1" runat="server" NavigateUrl="ContractCheck2All.aspx" Text="共享审批" Visible="false" /></div>
     <asp:Panel ID="pnApp" runat="server">
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnSelectedIndexChanging="GridView1SelectedIndexChanging" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" EmptyDataText="没有待处理的事项">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnSelectedIndexChanging="GridView1SelectedIndexChanging" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated">
         <Columns>
             <asp:TemplateField>
                 <HeaderTemplate><asp:CheckBox ID="CheckBox2" runat="server" AutoPostBack="true" OnCheckedChanged="CheckBox2CheckedChanged" /></HeaderTemplate>

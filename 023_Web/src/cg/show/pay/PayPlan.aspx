@@ -41,7 +41,7 @@
             <span id="SpanAudit" runat="server" visible="false">　审计金额：<asp:Label ID="LbAuditPrice" runat="server" /></span></td></tr>
         <tr><td>付款依据</td><td><asp:Label ID="LbNote" runat="server" />：<asp:Label ID="LbPrice" runat="server" /> 元；已计划 <asp:Label ID="LbPriceA" runat="server" Text="0" /> 元（<asp:Label ID="LbPriceB" runat="server" Text="0" />%），未计划 <asp:Label ID="LbPriceC" runat="server" Text="0" /> 元</td></tr>
     </table>
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting" EmptyDataText="暂无付款计划">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting">
             <Columns>
                 <asp:BoundField DataField="payorder" HeaderText="期次" />
                 <asp:BoundField DataField="price" HeaderText="金额" />

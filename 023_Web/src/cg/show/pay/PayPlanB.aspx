@@ -13,7 +13,7 @@
     <h3>付款计划（非固定金额合同）</h3>
     <div>项目：<asp:Label ID="lbTitle" runat="server" />（<asp:Label ID="lbIouid" runat="server" />）　已计划：<asp:Label ID="LbPriceA" runat="server" Text="0" /> 元
         <asp:Button ID="BtComplete" runat="server" Text="完成付款计划" OnClick="BtCompleteClick" CausesValidation="false" OnClientClick="return confirm('以已计划金额作为合同最终金额，完成付款计划？');" /></div>
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting" EmptyDataText="暂无付款计划">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting">
             <Columns>
                 <asp:BoundField DataField="payorder" HeaderText="期次" />
                 <asp:BoundField DataField="price" HeaderText="金额" />

@@ -21,7 +21,7 @@
         项目 <asp:TextBox ID="tbApp" runat="server" />
         <asp:Button ID="btCha" runat="server" Text="查询" OnClick="BtChaClick" CausesValidation="false" />
         <input type="button" value="增加额度" onclick="doSubmit2();" /></div>
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnSelectedIndexChanging="GridView1SelectedIndexChanging" OnRowDataBound="GridView1RowDataBound" OnRowDeleting="GridView1RowDeleting" OnRowCreated="GridView1RowCreated" EmptyDataText="没有额度记录">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnSelectedIndexChanging="GridView1SelectedIndexChanging" OnRowDataBound="GridView1RowDataBound" OnRowDeleting="GridView1RowDeleting" OnRowCreated="GridView1RowCreated">
         <Columns>
             <asp:BoundField DataField="id" HeaderText="id" />
             <asp:BoundField DataField="quotadate" HeaderText="日期" />

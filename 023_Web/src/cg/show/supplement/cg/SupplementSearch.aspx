@@ -9,7 +9,7 @@
     <asp:RadioButtonList ID="RadioButtonList1" runat="server" RepeatDirection="Horizontal" AutoPostBack="true" OnSelectedIndexChanged="RadioButtonList1_SelectedIndexChanged">
         <asp:ListItem Value="补录编辑" Selected="True" /><asp:ListItem Value="补录待审核" /><asp:ListItem Value="补录待复核" /><asp:ListItem Value="补录退回" />
     </asp:RadioButtonList>
-    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnSelectedIndexChanging="GridView1SelectedIndexChanging" OnRowDeleting="GridView1RowDeleting" OnRowCreated="GridView1RowCreated" EmptyDataText="没有补录项目">
+    <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnSelectedIndexChanging="GridView1SelectedIndexChanging" OnRowDeleting="GridView1RowDeleting" OnRowCreated="GridView1RowCreated">
         <Columns>
             <asp:BoundField DataField="appiouid" HeaderText="编号" />
             <asp:BoundField DataField="title" HeaderText="项目名称" />

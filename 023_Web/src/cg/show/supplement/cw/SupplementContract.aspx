@@ -24,7 +24,7 @@
         <asp:Label ID="lbFileNameList" runat="server" Text="附件（勾选保留）：" Visible="false" />
         <asp:CheckBoxList ID="cblFileList" runat="server" RepeatDirection="Horizontal" /></td></tr>
         <tr><td>付款计划</td><td>已计划 <asp:Label ID="LbPriceA" runat="server" Text="0" /> 元（<asp:Label ID="LbPriceB" runat="server" Text="0" />%），未计划 <asp:Label ID="LbPriceC" runat="server" Text="0" /> 元
-            <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting" EmptyDataText="暂无付款计划">
+            <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting">
             <Columns>
                 <asp:BoundField DataField="payorder" HeaderText="期次" />
                 <asp:BoundField DataField="price" HeaderText="金额" />
