@@ -494,14 +494,14 @@ namespace Web
         public string FileMappath()
         {
             //文件物理存放位置
-            var rootpath = HttpContext.Current.Server.MapPath("\\") + "upload" + @"\";
+            var rootpath = HttpContext.Current.Server.MapPath("~/") + "upload" + @"\";
             //数据库存储目录
             var dirpath = systemBLL.SelectDirectory();
 
             if (string.Equals(dirpath, "upload", StringComparison.Ordinal)) return rootpath;
 
             //获取不带"\"的应用程序路径
-            var rootdir = HttpContext.Current.Server.MapPath("\\").Substring(0, HttpContext.Current.Server.MapPath("\\").Length - 1);
+            var rootdir = HttpContext.Current.Server.MapPath("~/").Substring(0, HttpContext.Current.Server.MapPath("~/").Length - 1);
             //获取上级目录 如果是多appache，可以修改此处
             var parentdir = rootdir.Substring(0, rootdir.LastIndexOf("\\"));
             return parentdir + @"\" + dirpath + @"\";

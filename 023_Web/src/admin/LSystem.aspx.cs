@@ -119,7 +119,7 @@ namespace Web.admin
 
             LsC.DelFile("share\\login3", "logo.png");
 
-            FileUpload1.SaveAs(HttpContext.Current.Server.MapPath("\\") + "share\\login3\\logo.png");
+            FileUpload1.SaveAs(HttpContext.Current.Server.MapPath("~/") + "share\\login3\\logo.png");
 
             Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('LOGO图片上传成功。')</script>");
         }
@@ -137,7 +137,7 @@ namespace Web.admin
 
             LsC.DelFile("share\\login3", "bpic.jpg");
 
-            FileUpload2.SaveAs(HttpContext.Current.Server.MapPath("\\") + "share\\login3\\bpic.jpg");
+            FileUpload2.SaveAs(HttpContext.Current.Server.MapPath("~/") + "share\\login3\\bpic.jpg");
             Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('背景图片上传成功。')</script>");
         }
 
@@ -178,7 +178,7 @@ namespace Web.admin
 
                 if (!string.Equals(strDir, strDirOld, StringComparison.Ordinal))
                 {
-                    string strPath2 = HttpContext.Current.Server.MapPath("\\") + "upload";
+                    string strPath2 = HttpContext.Current.Server.MapPath("~/") + "upload";
                     string strPath1 = LsC.FileMappath().TrimEnd(new char[] { '\\' });
 
                     if (string.IsNullOrWhiteSpace(strDir) || strDir == "upload")
@@ -208,7 +208,7 @@ namespace Web.admin
                     {
                         if (Directory.Exists(strPath2))
                         {
-                            string strApp = HttpContext.Current.Server.MapPath("\\").TrimEnd(new char[] { '\\' });
+                            string strApp = HttpContext.Current.Server.MapPath("~/").TrimEnd(new char[] { '\\' });
 
                             if (!Directory.Exists(strApp.Substring(0, strApp.LastIndexOf("\\")) + "\\" + strDir))
                             {

@@ -1,4 +1,3 @@
-using LS.Log;
 using GARTATRO.Model;
 using System;
 using System.Web.UI;

@@ -6,7 +6,7 @@ using DC.BLL;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 
-namespace Web.DC.admin
+namespace Web.dc.admin
 {
 
     public partial class New_LTitle : System.Web.UI.Page

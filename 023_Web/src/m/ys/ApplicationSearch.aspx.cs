@@ -1,7 +1,7 @@
 using System;
 using System.Web.UI.WebControls;
 using GARTATRO.Model;
-using LSModel;
+using System.Web.UI;
 using YS.BLL;
 
 namespace Web.m.ys

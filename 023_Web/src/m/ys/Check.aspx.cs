@@ -6,7 +6,7 @@ using System.Web;
 using System.Web.UI.WebControls;
 using GARTATRO.BLL;
 using GARTATRO.Model;
-using LSModel;
+using System.Web.UI;
 using YS.BLL;
 
 

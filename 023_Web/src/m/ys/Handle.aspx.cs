@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using GARTATRO.BLL;
 using GARTATRO.Model;
-using SMSSDK;
 using YS.BLL;
 
 namespace Web.m.ys

@@ -18,7 +18,7 @@
 <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated">
     <Columns>
         <asp:BoundField DataField="semestername" HeaderText="学期" />
-        <asp:BoundField DataField="coursename" HeaderText="学科" />
+        <asp:BoundField DataField="coursecode" HeaderText="学科" />
         <asp:BoundField DataField="grade" HeaderText="年级" />
         <asp:BoundField DataField="classname" HeaderText="班级" />
         <asp:BoundField DataField="planname" HeaderText="课题" />

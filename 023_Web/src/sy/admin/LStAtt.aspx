@@ -17,7 +17,7 @@
 <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated">
     <Columns>
         <asp:BoundField DataField="semestername" HeaderText="学期" />
-        <asp:BoundField DataField="coursename" HeaderText="学科类别" />
+        <asp:BoundField DataField="coursecode" HeaderText="学科类别" />
         <asp:BoundField DataField="grade" HeaderText="社团" />
         <asp:BoundField DataField="planname" HeaderText="课题" />
         <asp:BoundField DataField="teachername" HeaderText="任课教师" />

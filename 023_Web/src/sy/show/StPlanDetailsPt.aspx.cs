@@ -136,7 +136,7 @@ namespace Web.sy.show
                     lbCourse.Text = dt.Rows[0]["coursename"].ToString().Trim();
                     lbCoursecode.Text = dt.Rows[0]["coursecode"].ToString().Trim();
                     InitialContent = HttpUtility.UrlDecode(dt.Rows[0]["sycontents"].ToString());
-                    lbSemestername.Text = dsinfo.Ds.Tables[0].Rows[0]["semestername"].ToString().Trim();
+                    lbSemestername.Text = dt.Rows[0]["semestername"].ToString().Trim();
                     ShowSyAtt();
                     ViewClass();
                 }

@@ -71,7 +71,7 @@ namespace Web.zb.show.quota
             Image imgy = (Image)e.Item.FindControl("Image1");
             if (imgy != null)
             {
-                if (System.IO.File.Exists(HttpContext.Current.Server.MapPath("\\") + "upload\\zb\\yinzhang.png"))
+                if (System.IO.File.Exists(HttpContext.Current.Server.MapPath("~/") + "upload\\zb\\yinzhang.png"))
                 {
                     imgy.ImageUrl = "/upload/zb/yinzhang.png";
                 }

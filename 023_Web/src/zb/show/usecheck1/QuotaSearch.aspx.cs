@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using GARTATRO.BLL;
-using Web.App_Code;
 using ZB.BLL;
 
 // ReSharper disable SwitchStatementMissingSomeCases
