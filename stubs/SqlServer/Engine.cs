@@ -519,8 +519,21 @@ namespace SqlServerStandIn
                 var itemOf = new SelItem[cc];
                 if (items != null)
                 {
-                    int star = items.FindIndex(x => x.Star);
+                    int star = items.FindIndex(x => x.Star), stars = items.Count(x => x.Star);
                     if (star < 0) { if (items.Count == cc) for (int i = 0; i < cc; i++) itemOf[i] = items[i]; }
+                    else if (stars > 1)
+                    {
+                        // several stars: each takes its table's width, one of unknown width takes the rest
+                        int rest = cc - (items.Count - stars) - items.Where(x => x.Star && x.Width >= 0).Sum(x => x.Width);
+                        int unknown = items.Count(x => x.Star && x.Width < 0);
+                        if (rest >= 0 && (unknown == 1 || (unknown == 0 && rest == 0)))
+                        {
+                            int col = 0;
+                            foreach (var it in items)
+                                if (!it.Star) itemOf[col++] = it;
+                                else col += it.Width >= 0 ? it.Width : rest;
+                        }
+                    }
                     else if (items.Count - 1 <= cc)
                     {
                         for (int i = 0; i < star; i++) itemOf[i] = items[i];

@@ -357,6 +357,7 @@ namespace SqlServerStandIn
     sealed class SelItem
     {
         public bool Star;
+        public int Width = -1;   // columns a table.* / alias.* stands for, -1 when not known
         public string Name;
         public SqlType Hint;
         public List<Tok> Expr;
@@ -709,9 +710,12 @@ namespace SqlServerStandIn
                 if (p.Count == 0) return null;
                 if (p[p.Count - 1].IsOp("*"))
                 {
-                    // * or alias.*: the items before and after it are matched from the two ends of the result
-                    if (res.Any(x => x.Star)) return null;
-                    res.Add(new SelItem { Star = true, Name = null, Expr = p });
+                    // * or alias.*: the items before and after it are matched from the two ends of the result;
+                    // with several, each alias.* stands for the columns of its table
+                    var st = new SelItem { Star = true, Name = null, Expr = p };
+                    if (p.Count == 3 && p[0].IsName && p[1].K == TK.Dot)
+                        st.Width = getTable(alias.TryGetValue(p[0].V, out var tn) ? tn : p[0].V)?.Columns.Count ?? -1;
+                    res.Add(st);
                     continue;
                 }
                 var it = new SelItem();

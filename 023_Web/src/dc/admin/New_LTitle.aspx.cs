@@ -112,8 +112,8 @@ namespace Web.dc.admin
 
             mg = ((Mg)Session["mg"]);
 
-            // SelectTitleYear2 is filtered by the selected year and the current manager id.
-            dsinfo = titleBLL.SelectTitleYear2(ddlYear.SelectedValue, mg.MgId);
+            // SelectTitleYear(year, manager) is filtered by the selected year and the current manager id.
+            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, mg.MgId);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");

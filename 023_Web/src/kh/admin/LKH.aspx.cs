@@ -278,7 +278,7 @@ namespace Web.kh.admin
             strStaff = tbStaff.Text.Trim();
             strDepartment = ddlDepartment.Text.Trim();
             string URI = "staff=" + Server.UrlEncode(strStaff) + "&dep=" + Server.UrlEncode(strDepartment) + "&Leveler=" + Server.UrlEncode(RadioButtonList1.SelectedItem.Value) + "&";
-            Server.Transfer("LKhPrintt.aspx?" + URI + "Y1=" + stryear1 + "&Y2=" + stryear2);
+            Server.Transfer("LKhPrint.aspx?" + URI + "Y1=" + stryear1 + "&Y2=" + stryear2);
         }
 
         //明细一览表导出EXCEL

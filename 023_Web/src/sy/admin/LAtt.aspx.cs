@@ -137,7 +137,7 @@ namespace Web.sy.admin
             if (dsinfo.StrException != null)
             { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>"); return; }
             dsinfo.Ds.Tables[0].Columns["semestername"].ColumnName = "学期";
-            dsinfo.Ds.Tables[0].Columns["coursename"].ColumnName = "学科";
+            dsinfo.Ds.Tables[0].Columns["coursecode"].ColumnName = "学科";
             dsinfo.Ds.Tables[0].Columns["grade"].ColumnName = "年级";
             dsinfo.Ds.Tables[0].Columns["classname"].ColumnName = "班级";
             dsinfo.Ds.Tables[0].Columns["planname"].ColumnName = "课题";

@@ -156,7 +156,7 @@ namespace Web.sy.admin
                 return;
             }
             dsinfo.Ds.Tables[0].Columns["semestername"].ColumnName = "学期";
-            dsinfo.Ds.Tables[0].Columns["coursename"].ColumnName = "学科类别";
+            dsinfo.Ds.Tables[0].Columns["coursecode"].ColumnName = "学科类别";
             dsinfo.Ds.Tables[0].Columns["grade"].ColumnName = "社团";
             dsinfo.Ds.Tables[0].Columns["planname"].ColumnName = "课题";
             dsinfo.Ds.Tables[0].Columns["teachername"].ColumnName = "任课教师";

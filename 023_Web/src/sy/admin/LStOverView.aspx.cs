@@ -145,7 +145,7 @@ namespace Web.sy.admin
         //点Excel导出按钮
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            dsinfo = sy_planBLL.SelectOverView(lbSemester.Text, rblCourse.SelectedItem.Text, "所有");
+            dsinfo = sy_planBLL.SelectOverView(lbSemester.Text, rblCourse.SelectedValue, "所有");
             if (dsinfo.StrException == null)
             {
                 DataTable dt = new DataTable();
@@ -171,7 +171,7 @@ namespace Web.sy.admin
         //点预览打印按钮
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
-            string s = "所有," + rblCourse.SelectedItem.Text;
+            string s = "所有," + rblCourse.SelectedValue;
             Server.Transfer("/sy/show/PlanPrint.aspx?type=overview_st&pro=" + Server.UrlEncode(s) + "&sem=" + Server.UrlEncode(lbSemester.Text));
         }
     }

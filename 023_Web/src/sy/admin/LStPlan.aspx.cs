@@ -232,7 +232,7 @@ namespace Web.sy.admin
         //点预览打印按钮
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
-            string ss = ddlGrade.Text + ",0," + ddlcourse.SelectedItem.Text;
+            string ss = ddlGrade.Text + ",0," + ddlcourse.SelectedValue;
             Server.Transfer("/sy/show/PlanPrint.aspx?type=plan_st&pro=" + Server.UrlEncode(ss) + "&sem=" + Server.UrlEncode(ddlSemester.Text));
         }
     }

@@ -214,7 +214,7 @@ namespace Web.sy.admin
             if (dsinfo.StrException == null)
             {
                 dsinfo.Ds.Tables[0].Columns["semestername"].ColumnName = "学期";
-                dsinfo.Ds.Tables[0].Columns["coursename"].ColumnName = "学科类别";
+                dsinfo.Ds.Tables[0].Columns["coursecode"].ColumnName = "学科类别";
                 dsinfo.Ds.Tables[0].Columns["grade"].ColumnName = "社团";
                 dsinfo.Ds.Tables[0].Columns["sytitle"].ColumnName = "课题";
                 dsinfo.Ds.Tables[0].Columns["teachername"].ColumnName = "教师";

@@ -219,7 +219,7 @@ namespace Web.sy.show
                 // Renames the columns to headings for the spreadsheet. Every named column must
                 // exist, or the rename throws.
                 dsinfo.Ds.Tables[0].Columns["semester"].ColumnName = "学期";
-                dsinfo.Ds.Tables[0].Columns["coursename"].ColumnName = "课程";
+                dsinfo.Ds.Tables[0].Columns["coursecode"].ColumnName = "课程";
                 dsinfo.Ds.Tables[0].Columns["checkdate1"].ColumnName = "检查日期";
                 dsinfo.Ds.Tables[0].Columns["teacherid"].ColumnName = "教师编号";
                 dsinfo.Ds.Tables[0].Columns["teachername"].ColumnName = "教师姓名";

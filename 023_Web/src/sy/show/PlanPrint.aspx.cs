@@ -224,7 +224,7 @@ namespace Web.sy.show
                                 }
 
                                 dsinfo.Ds.Tables[0].Columns["semestername"].ColumnName = "学期";
-                                dsinfo.Ds.Tables[0].Columns["coursename"].ColumnName = "学科";
+                                dsinfo.Ds.Tables[0].Columns["coursecode"].ColumnName = "学科";
                                 dsinfo.Ds.Tables[0].Columns["grade"].ColumnName = "年级";
                                 dsinfo.Ds.Tables[0].Columns["classname"].ColumnName = "班级";
                                 dsinfo.Ds.Tables[0].Columns["planname"].ColumnName = "课题";
@@ -260,7 +260,7 @@ namespace Web.sy.show
                                 }
 
                                 dsinfo.Ds.Tables[0].Columns["semestername"].ColumnName = "学期";
-                                dsinfo.Ds.Tables[0].Columns["coursename"].ColumnName = "学科类别";
+                                dsinfo.Ds.Tables[0].Columns["coursecode"].ColumnName = "学科类别";
                                 dsinfo.Ds.Tables[0].Columns["grade"].ColumnName = "社团";
                                 dsinfo.Ds.Tables[0].Columns["planname"].ColumnName = "课题";
                                 dsinfo.Ds.Tables[0].Columns["teachername"].ColumnName = "任课教师";
@@ -491,7 +491,7 @@ namespace Web.sy.show
                                 dsinfo.Ds.Tables[0].Columns["checkername"].ColumnName = "检查人";
                                 dsinfo.Ds.Tables[0].Columns.Remove("id");
                                 dsinfo.Ds.Tables[0].Columns.Remove("semester");
-                                dsinfo.Ds.Tables[0].Columns.Remove("coursename");
+                                dsinfo.Ds.Tables[0].Columns.Remove("coursecode");
 
                                 switch (strPara[2])
                                 {

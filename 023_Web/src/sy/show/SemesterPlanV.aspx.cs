@@ -26,7 +26,8 @@ namespace Web.sy.show
 
                 }
                 mg = ((GARTATRO.Model.Mg)Session["mg"]);
-                if (Server.UrlDecode(Request.QueryString["type"]) == "admin")
+                // The delete button is for the admin side only: the query string alone does not grant it.
+                if (Server.UrlDecode(Request.QueryString["type"]) == "admin" && (mg.MgRank == "超级管理员" || (mg.MgRank ?? "").Contains("教务管理员")))
                 {
                     btDel.Visible = true;
                 }
@@ -63,7 +64,8 @@ namespace Web.sy.show
                 {
                     viewneirong.InnerHtml = HttpUtility.UrlDecode(dsinfo.Ds.Tables[0].Rows[0]["sycontents"].ToString());
                     lbBiaoti.Text = dsinfo.Ds.Tables[0].Rows[0]["sytitle"].ToString();
-                    if (dsinfo.Ds.Tables[0].Rows[0]["state"].ToString() == "待审核" && Server.UrlDecode(Request.QueryString["type"]) == "m")
+                    if (dsinfo.Ds.Tables[0].Rows[0]["state"].ToString() == "待审核" && Server.UrlDecode(Request.QueryString["type"]) == "m"
+                        && Array.Exists(new SY.BLL.SYCoursegrade().SelectCourseGrade(dsinfo.Ds.Tables[0].Rows[0]["semestername"].ToString(), dsinfo.Ds.Tables[0].Rows[0]["coursecode"].ToString()).Ds.Tables[0].Select(), r => r["managerid"].ToString() == mg.MgId))
                     {
                         divCheck.Visible = true;
                     }
