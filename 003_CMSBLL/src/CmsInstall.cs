@@ -99,6 +99,20 @@ namespace CMS.BLL
             trinfo = installDAO.CreateTableCmsT1();
             return trinfo;
         }
+        public TransitInfo CreateTableSofttrialapply()
+        {
+            string tablename = "cms_softtrialapply";
+            if (publicDAO.ExistTable(tablename))
+            {
+                trinfo = LS_installDAO.DelTable(tablename);
+                if (trinfo.StrException != null)
+                {
+                    return trinfo;
+                }
+            }
+            trinfo = installDAO.CreateTableSofttrialapply();
+            return trinfo;
+        }
         public TransitInfo CreateTableCmsT2()
         {
             string tablename = "cms_t2";
@@ -153,6 +167,11 @@ namespace CMS.BLL
                 return trinfo;
             }
             trinfo = CreateTableCmsT2();
+            if (trinfo.StrException != null)
+            {
+                return trinfo;
+            }
+            trinfo = CreateTableSofttrialapply();
             if (trinfo.StrException != null)
             {
                 return trinfo;

@@ -284,5 +284,51 @@ namespace CMS.DAL_SQL
             }
             return trinfo;
         }
+    
+
+        /// <summary>
+        /// 软件试用申请表
+        /// </summary>
+        public TransitInfo CreateTableSofttrialapply()
+        {
+            trinfo = new TransitInfo();
+
+            using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
+            {
+                SqlCommand command = conn.CreateCommand();
+                command.CommandText = @"CREATE TABLE [cms_softtrialapply](
+	                [id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+	                [type] [nvarchar](50) NULL,
+	                [contact] [nvarchar](100) NULL,
+	                [authorizationcode] [nvarchar](50) NULL,
+	                [verifynum] [int] NULL,
+	                [state] [nvarchar](50) NULL,
+	                [applydate] [datetime] NULL,
+	                [manager] [nvarchar](50) NULL,
+	                [managerid] [nvarchar](50) NULL,
+	                [managedate] [datetime] NULL,
+	                [days] [int] NULL,
+	                [trialadd] [nvarchar](250) NULL,
+	                [trialpsd] [nvarchar](100) NULL,
+	                [startdate] [datetime] NULL,
+	                [enddate] [datetime] NULL,
+	                [softname] [nvarchar](500) NULL,
+	                [company] [nvarchar](200) NULL,
+	                [contacts] [nvarchar](50) NULL,
+	                [remarks] [ntext] NULL)";
+                try
+                {
+                    if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
+                    command.ExecuteNonQuery();
+                }
+                catch (Exception ex)
+                {
+                    exlog.InsException("CmsInstallDAO.cs CreateTableSofttrialapply", ex.Message);
+                    trinfo.StrException = "创建软件试用申请表异常。";
+                    return trinfo;
+                }
+            }
+            return trinfo;
+        }
     }
 }

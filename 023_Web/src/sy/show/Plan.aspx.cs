@@ -202,6 +202,7 @@ namespace Web.sy.show
         #region 新增计划
         protected void BtAddPlanClick(object sender, EventArgs e)
         {
+            if (!Page.IsValid) return; // the page's validators (title or note left empty) refuse the post
 
             if (Session["mg"] == null)
             {

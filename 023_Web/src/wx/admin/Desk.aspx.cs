@@ -66,7 +66,7 @@ namespace Web.wx.admin
                     Response.Redirect("LEvaluate.aspx");
                     break;
                 case "imgSys":
-                    Response.Redirect("LSystem.aspx");
+                    Response.Redirect("System.aspx");
                     break;
             }
         }
