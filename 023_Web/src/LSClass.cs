@@ -83,7 +83,7 @@ namespace Web
                     newheight = imgwidth * img.Size.Height / img.Size.Width;
                 }
                 var smallPhoto = img.GetThumbnailImage(newwidth, newheight, null, IntPtr.Zero);
-                smallPhoto.Save(picpath, imgformat);
+                smallPhoto.Save(picpath.Replace('\\', System.IO.Path.DirectorySeparatorChar), imgformat);
                 smallPhoto.Dispose();
                 img.Dispose();
             }
@@ -109,7 +109,7 @@ namespace Web
                     newheight = imgwidth * img.Size.Height / img.Size.Width;
                 }
                 var smallPhoto = img.GetThumbnailImage(newwidth, newheight, null, IntPtr.Zero);
-                smallPhoto.Save(picpath, imgformat);
+                smallPhoto.Save(picpath.Replace('\\', System.IO.Path.DirectorySeparatorChar), imgformat);
                 smallPhoto.Dispose();
                 img.Dispose();
             }
@@ -169,7 +169,7 @@ namespace Web
                     newheight = imgwidth * img.Size.Height / img.Size.Width;
                 }
                 var smallPhoto = img.GetThumbnailImage(newwidth, newheight, null, IntPtr.Zero);
-                smallPhoto.Save(picpath, imgformat);
+                smallPhoto.Save(picpath.Replace('\\', System.IO.Path.DirectorySeparatorChar), imgformat);
                 smallPhoto.Dispose();
                 img.Dispose();
             }
@@ -349,7 +349,7 @@ namespace Web
                     newheight = imgwidth * img.Size.Height / img.Size.Width;
                 }
                 var smallPhoto = img.GetThumbnailImage(newwidth, newheight, null, IntPtr.Zero);
-                smallPhoto.Save(picpath, imgformat);
+                smallPhoto.Save(picpath.Replace('\\', System.IO.Path.DirectorySeparatorChar), imgformat);
                 smallPhoto.Dispose();
                 img.Dispose();
             }
@@ -376,7 +376,7 @@ namespace Web
                     newheight = imgwidth * img.Size.Height / img.Size.Width;
                 }
                 var smallPhoto = img.GetThumbnailImage(newwidth, newheight, null, IntPtr.Zero);
-                smallPhoto.Save(picpath, imgformat);
+                smallPhoto.Save(picpath.Replace('\\', System.IO.Path.DirectorySeparatorChar), imgformat);
                 smallPhoto.Dispose();
                 img.Dispose();
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Web.UI;
-using JSSDK;
 using Newtonsoft.Json;
 
 namespace Web
@@ -28,7 +27,7 @@ namespace Web
 
         WeChatGetUserIdOpen WeChatGetUserIdOpen = new WeChatGetUserIdOpen();
 
-        smsapi sms = new smsapi();
+        SmsApi sms = new SmsApi();
         /// <summary>
         /// 维修人员身份类别 ，得到结果为 科长/维修/护工/园艺，/空白
         /// </summary>
@@ -176,7 +175,7 @@ namespace Web
 
                         // Success is detected by comparing against the exact string returned by
                         // smsMT, so any change to that text breaks detection.
-                        if (sms.smsMT(params1, mobile, templateId, tSign, smsname) == "发送成功")
+                        if (sms.SmsMT(params1, mobile, templateId, tSign, smsname) == "发送成功")
                         {
                             result = "短信、";
                         }
@@ -210,7 +209,7 @@ namespace Web
                         // The evaluation template takes a single parameter, the reporter's name.
                         string[] params1 = new string[1] { strStaffname };
 
-                        if (sms.smsMT(params1, mobile, templateId, tSign, smsname) == "发送成功")
+                        if (sms.SmsMT(params1, mobile, templateId, tSign, smsname) == "发送成功")
                         {
                             result = "短信、";
                         }
@@ -338,7 +337,7 @@ namespace Web
                             // content.
                             string[] params1 = new string[2] { id, strContent};
 
-                            if (sms.smsMT(params1, mobile, templateId, tSign, smsname) == "发送成功")
+                            if (sms.SmsMT(params1, mobile, templateId, tSign, smsname) == "发送成功")
                             {
                                 result = "短信";
                             }

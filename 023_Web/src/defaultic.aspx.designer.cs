@@ -18,6 +18,6 @@ namespace Web
 
         protected global::System.Web.UI.WebControls.TextBox TextBox1;
 
-        protected global::Web.css.foot foot1;
+        protected global::Web.share.Foot foot1;
     }
 }

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using GARTATRO.BLL;
 using LS.Common;
 using GARTATRO.Model;
-using Web.css;
 
 public partial class admin_main : System.Web.UI.Page
 {

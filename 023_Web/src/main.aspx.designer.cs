@@ -1,5 +1,5 @@
 public partial class admin_main
 {
     protected global::System.Web.UI.WebControls.Literal lstitle;
-    protected global::Web.css.foot foot1;
+    protected global::Web.share.Foot foot1;
 }

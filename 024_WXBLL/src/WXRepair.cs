@@ -292,9 +292,8 @@ namespace WX.BLL
             {
                 if (string.Equals(strRepairmanid, "所有", StringComparison.Ordinal))
                 {
-                    // Specific department with technician "所有": SelectRepairD receives the
-                    // technician value "所有" and no state.
-                    dsinfo = repairDAO.SelectRepairD(strDepartment, strstaff, strRepairmanid);
+                    // Specific department with technician "所有": filtered by department and state.
+                    dsinfo = repairDAO.SelectRepairD(strDepartment, strstaff, strRepairstate);
                 }
                 else
                 {
@@ -303,9 +302,8 @@ namespace WX.BLL
             }
             else
             {
-                // Specific department with any other state: SelectRepairD is called without the
-                // state.
-                dsinfo = repairDAO.SelectRepairD(strDepartment, strstaff, strRepairmanid);
+                // Specific department with any other state: filtered by department and state.
+                dsinfo = repairDAO.SelectRepairD(strDepartment, strstaff, strRepairstate);
             }
 
             if (dsinfo.StrException != null)

@@ -431,9 +431,8 @@ namespace WX.DAL_SQL
             {
                 SqlCommand comm = conn.CreateCommand();
 
-                // Returns this staff member's oldest report not in state "完成"; evaluated reports
-                // also match because their state is "已评价".
-                comm.CommandText = "select TOP 1 * from [wx_repair] where staffid=@staffid AND repairstate !='完成' Order by id ";
+                // Returns this staff member's oldest report still open (neither "完成" nor "已评价").
+                comm.CommandText = "select TOP 1 * from [wx_repair] where staffid=@staffid AND repairstate NOT IN ('完成','已评价') Order by id ";
                 comm.Parameters.AddWithValue("@staffid", strStaffid);
                 SqlDataAdapter da = new SqlDataAdapter { SelectCommand = comm };
                 DataSet dt = new DataSet();
@@ -518,10 +517,10 @@ namespace WX.DAL_SQL
             using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
             {
                 SqlCommand comm = conn.CreateCommand();
-                // Counts unfinished reports with a smaller id, read as the queue ahead of this
-                // report. Any state other than "完成", including "已评价", is counted. Errors return 0,
-                // so a failure looks the same as an empty queue.
-                comm.CommandText = "select count(*) from wx_repair where id<@id AND repairstate !='完成' ";
+                // Counts unfinished reports (neither "完成" nor "已评价") with a smaller id, read as
+                // the queue ahead of this report. Errors return 0, so a failure looks the same as an
+                // empty queue.
+                comm.CommandText = "select count(*) from wx_repair where id<@id AND repairstate NOT IN ('完成','已评价') ";
                 comm.CommandType = CommandType.Text;
                 comm.Parameters.AddWithValue("@id", strId);
                 try

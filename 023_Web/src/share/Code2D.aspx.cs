@@ -91,7 +91,7 @@ namespace Web.share
                 System.IO.Directory.CreateDirectory(tempPath);
             }
             string tempIamgeName = tempPath + "\\sb_" + mg.MgId + "_code.png";
-            bitmapBorder.Save(tempIamgeName, System.Drawing.Imaging.ImageFormat.Png);
+            bitmapBorder.Save(tempIamgeName.Replace('\\', System.IO.Path.DirectorySeparatorChar), System.Drawing.Imaging.ImageFormat.Png);
 
             var objfileread = new System.IO.FileStream(tempIamgeName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             var br = new System.IO.BinaryReader(objfileread);

@@ -83,7 +83,7 @@ namespace Web.share
                         Directory.CreateDirectory(path1);
                     }
                     var filename = path1 + "\\sb_code.png";
-                    img.Save(filename, ImageFormat.Png);
+                    img.Save(filename.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
 
                     var fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
                     var br = new BinaryReader(fs);

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using GARTATRO.BLL;
 using GARTATRO.Model;
-using drasalor.lspublic;
 
 namespace Web.yw
 {

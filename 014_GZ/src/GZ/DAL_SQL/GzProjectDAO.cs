@@ -101,14 +101,10 @@ namespace GZ.DAL_SQL
 
                 try
                 {
-                    int a1 = cmd.ExecuteNonQuery();
-                    int iRows2 = cmd2.ExecuteNonQuery();
-                    // DDL statements return -1 from ExecuteNonQuery, so this check fails and
-                    // SuccessRows stays 0 even when both statements succeed.
-                    if (a1 > 0 && iRows2 > 0)
-                    {
-                        trinfo.SuccessRows = 1;
-                    }
+                    cmd.ExecuteNonQuery();
+                    cmd2.ExecuteNonQuery();
+                    // DDL statements return -1 from ExecuteNonQuery; reaching here means both succeeded.
+                    trinfo.SuccessRows = 1;
                 }
                 catch (Exception ex)
                 {

@@ -21,7 +21,7 @@ namespace Web.share.forgetm
         datasetinfo dsinfo = new datasetinfo();
         GARTATRO.BLL.LS_Staff staffBLL = new GARTATRO.BLL.LS_Staff();
         GARTATRO.BLL.LS_Sms smsBLL = new GARTATRO.BLL.LS_Sms();
-        smsapi sms = new smsapi();
+        Web.admin.smsapi sms = new Web.admin.smsapi();
         JavaScriptSerializer serializer = new JavaScriptSerializer();
         GARTATRO.BLL.LS_OA01 OA01 = new GARTATRO.BLL.LS_OA01();
         password psd = new password();

@@ -32,6 +32,6 @@ namespace Web.share.forgetm
         protected global::System.Web.UI.WebControls.CompareValidator CompareValidator1;
         protected global::System.Web.UI.WebControls.Button btReset;
         protected global::System.Web.UI.HtmlControls.HtmlGenericControl divinfo;
-        protected global::Web.css.foot foot1;
+        protected global::Web.share.Foot foot1;
     }
 }

@@ -82,7 +82,7 @@ namespace Web.share.wechat
                     }
 
                     var filename = path1 + "\\code.png";
-                    img.Save(filename, ImageFormat.Png);
+                    img.Save(filename.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
 
                     var fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
                     var br = new BinaryReader(fs);

@@ -41,7 +41,7 @@
                 <asp:BoundField DataField="company" HeaderText="供应商" />
                 <asp:BoundField DataField="price" HeaderText="金额" />
                 <asp:BoundField DataField="checkstate" HeaderText="验收" />
-                <asp:BoundField DataField="audit" HeaderText="审计" />
+                <asp:BoundField DataField="signdate" HeaderText="签订日期" />
                 <asp:BoundField DataField="managername" HeaderText="采购人" />
                 <asp:BoundField DataField="state" HeaderText="状态" />
                 <asp:TemplateField HeaderText="操作"><ItemTemplate><asp:HyperLink ID="HyperLink1" runat="server" /></ItemTemplate></asp:TemplateField>

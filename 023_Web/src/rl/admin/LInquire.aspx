@@ -1,0 +1,41 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LInquire.aspx.cs" Inherits="Web.rl.admin.LInquire" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>档案查询</title></head>
+<body>
+<form id="form1" runat="server">
+<div><asp:LinkButton ID="lbtjiben" runat="server" Text="档案查询" OnClick="LbtJibenClick" CausesValidation="false" /> |
+    <asp:LinkButton ID="lbtkaohe" runat="server" Text="考核记录查询" OnClick="LbtKaoheClick" CausesValidation="false" /> |
+    <asp:LinkButton ID="linkjianli" runat="server" Text="工作经历查询" OnClick="LbtJianliClick" CausesValidation="false" /> |
+    <asp:LinkButton ID="linkother" runat="server" Text="其他信息查询" OnClick="LinkOtherClick" CausesValidation="false" /></div>
+<h4>档案查询</h4>
+<div>在职情况 <asp:DropDownList ID="ddlZaizhi" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlZaizhiSelectedIndexChanged" />
+    <asp:LinkButton ID="lbtTiaojian" runat="server" Text="设置查询条件" OnClick="LbtTiaojianClick" CausesValidation="false" />
+    <asp:LinkButton ID="lbTiaojian0" runat="server" Text="隐藏" OnClick="LbTiaojian0Click" CausesValidation="false" /></div>
+<table id="tableTiaojian" runat="server">
+    <tr><td>项目 <asp:DropDownList ID="ddlList" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlListSelectedIndexChanged"><asp:ListItem Value="A4" Selected="True">所属机构</asp:ListItem><asp:ListItem Value="A5">性别</asp:ListItem><asp:ListItem Value="A6">民族</asp:ListItem><asp:ListItem Value="A9">健康状况</asp:ListItem><asp:ListItem Value="A10">婚姻状况</asp:ListItem><asp:ListItem Value="A11">人员性质</asp:ListItem><asp:ListItem Value="A12">外语语种</asp:ListItem><asp:ListItem Value="A13">外语水平</asp:ListItem><asp:ListItem Value="A14">宗教信仰</asp:ListItem><asp:ListItem Value="A20">最高学历</asp:ListItem><asp:ListItem Value="A25">第一学历</asp:ListItem><asp:ListItem Value="A32">进入方式</asp:ListItem><asp:ListItem Value="A33">现任职务</asp:ListItem><asp:ListItem Value="A34">在职情况</asp:ListItem><asp:ListItem Value="A35">职业资格</asp:ListItem><asp:ListItem Value="A39">行政职务</asp:ListItem><asp:ListItem Value="A42">党派</asp:ListItem><asp:ListItem Value="A44">党内职务</asp:ListItem><asp:ListItem Value="A47">主专业技术职称</asp:ListItem><asp:ListItem Value="A48">主专业技术职称级别</asp:ListItem><asp:ListItem Value="A50">聘任职称</asp:ListItem><asp:ListItem Value="A52">其他专业技术职称</asp:ListItem><asp:ListItem Value="A53">其他专业技术职称级别</asp:ListItem><asp:ListItem Value="A54">工人技术等级</asp:ListItem><asp:ListItem Value="A56">工人技术等级聘任职务</asp:ListItem></asp:DropDownList>
+        = <asp:DropDownList ID="ddlField" runat="server" /> <asp:Button ID="btAddField" runat="server" Text="加入条件" OnClick="BtAddFieldClick" CausesValidation="false" /></td></tr>
+    <tr><td>项目 <asp:DropDownList ID="ddlList1" runat="server"><asp:ListItem Value="A8" Selected="True">出生日期</asp:ListItem><asp:ListItem Value="A23">最高学历时间</asp:ListItem><asp:ListItem Value="A28">第一学历时间</asp:ListItem><asp:ListItem Value="A29">参加工作年月</asp:ListItem><asp:ListItem Value="A30">工龄</asp:ListItem><asp:ListItem Value="A31">进入本单位时间</asp:ListItem><asp:ListItem Value="A37">职业资格证书颁发日期</asp:ListItem><asp:ListItem Value="A40">行政职务任职年月</asp:ListItem><asp:ListItem Value="A43">参加党派时间</asp:ListItem><asp:ListItem Value="A45">党内职务任职年月</asp:ListItem><asp:ListItem Value="A49">主专业技术职称取得时间</asp:ListItem><asp:ListItem Value="A51">聘任日期</asp:ListItem><asp:ListItem Value="A55">工人技术等级取得时间</asp:ListItem><asp:ListItem Value="A57">工人技术等级聘任时间</asp:ListItem></asp:DropDownList>
+        ≥ <asp:TextBox ID="tbValue1" runat="server" Width="90" /><asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="tbValue1" ValidationExpression="^[^'&lt;&gt;]*$" Display="Dynamic" ErrorMessage="含有不允许的字符" ValidationGroup="range" />
+        ≤ <asp:TextBox ID="tbValue2" runat="server" Width="90" /><asp:RegularExpressionValidator ID="RegularExpressionValidator3" runat="server" ControlToValidate="tbValue2" ValidationExpression="^[^'&lt;&gt;]*$" Display="Dynamic" ErrorMessage="含有不允许的字符" ValidationGroup="range" />
+        <asp:Button ID="btAddField1" runat="server" Text="加入条件" OnClick="BtAddField1Click" ValidationGroup="range" /></td></tr>
+    <tr><td>已选条件<br /><asp:ListBox ID="lbFieldView" runat="server" Rows="6" Width="300" />
+        <asp:Button ID="Button1" runat="server" Text="删除选中条件" OnClick="Button1Click" CausesValidation="false" />
+        <asp:Button ID="btClear" runat="server" Text="清空条件" OnClick="BtClearClick" CausesValidation="false" /></td></tr>
+</table>
+<div><asp:LinkButton ID="lbtXiangmu" runat="server" Text="选择查询项目" OnClick="LbtXiangmuClick" CausesValidation="false" />
+    <asp:LinkButton ID="lbTiaojian1" runat="server" Text="隐藏" OnClick="LbTiaojian1Click" CausesValidation="false" /></div>
+<table id="tableXiangmu" runat="server">
+    <tr><td><asp:CheckBoxList ID="CheckBoxList1" runat="server" RepeatDirection="Horizontal" RepeatColumns="8"><asp:ListItem Value="A3">身份证号</asp:ListItem><asp:ListItem Value="A4">所属机构</asp:ListItem><asp:ListItem Value="A5">性别</asp:ListItem><asp:ListItem Value="A6">民族</asp:ListItem><asp:ListItem Value="A7">籍贯</asp:ListItem><asp:ListItem Value="A8">出生日期</asp:ListItem><asp:ListItem Value="A9">健康状况</asp:ListItem><asp:ListItem Value="A10">婚姻状况</asp:ListItem><asp:ListItem Value="A11">人员性质</asp:ListItem><asp:ListItem Value="A12">外语语种</asp:ListItem><asp:ListItem Value="A13">外语水平</asp:ListItem><asp:ListItem Value="A14">宗教信仰</asp:ListItem><asp:ListItem Value="A15">住址</asp:ListItem><asp:ListItem Value="A16">邮编</asp:ListItem><asp:ListItem Value="A17">固定电话</asp:ListItem><asp:ListItem Value="A18">移动电话</asp:ListItem><asp:ListItem Value="A19">电子信箱</asp:ListItem><asp:ListItem Value="A20">最高学历</asp:ListItem><asp:ListItem Value="A21">最高学历学校</asp:ListItem><asp:ListItem Value="A22">最高学历专业</asp:ListItem><asp:ListItem Value="A23">最高学历时间</asp:ListItem><asp:ListItem Value="A24">最高学位</asp:ListItem><asp:ListItem Value="A25">第一学历</asp:ListItem><asp:ListItem Value="A26">第一学历学校</asp:ListItem><asp:ListItem Value="A27">第一学历专业</asp:ListItem><asp:ListItem Value="A28">第一学历时间</asp:ListItem><asp:ListItem Value="A29">参加工作年月</asp:ListItem><asp:ListItem Value="A30">工龄</asp:ListItem><asp:ListItem Value="A31">进入本单位时间</asp:ListItem><asp:ListItem Value="A32">进入方式</asp:ListItem><asp:ListItem Value="A33">现任职务</asp:ListItem><asp:ListItem Value="A34">在职情况</asp:ListItem><asp:ListItem Value="A35">职业资格</asp:ListItem><asp:ListItem Value="A36">职业资格证书编号</asp:ListItem><asp:ListItem Value="A37">职业资格证书颁发日期</asp:ListItem><asp:ListItem Value="A38">职业资格认定机构</asp:ListItem><asp:ListItem Value="A39">行政职务</asp:ListItem><asp:ListItem Value="A40">行政职务任职年月</asp:ListItem><asp:ListItem Value="A41">行政职务任命单位</asp:ListItem><asp:ListItem Value="A42">党派</asp:ListItem><asp:ListItem Value="A43">参加党派时间</asp:ListItem><asp:ListItem Value="A44">党内职务</asp:ListItem><asp:ListItem Value="A45">党内职务任职年月</asp:ListItem><asp:ListItem Value="A46">党内职务任命单位</asp:ListItem><asp:ListItem Value="A47">主专业技术职称</asp:ListItem><asp:ListItem Value="A48">主专业技术职称级别</asp:ListItem><asp:ListItem Value="A49">主专业技术职称取得时间</asp:ListItem><asp:ListItem Value="A50">聘任职称</asp:ListItem><asp:ListItem Value="A51">聘任日期</asp:ListItem><asp:ListItem Value="A52">其他专业技术职称</asp:ListItem><asp:ListItem Value="A53">其他专业技术职称级别</asp:ListItem><asp:ListItem Value="A54">工人技术等级</asp:ListItem><asp:ListItem Value="A55">工人技术等级取得时间</asp:ListItem><asp:ListItem Value="A56">工人技术等级聘任职务</asp:ListItem><asp:ListItem Value="A57">工人技术等级聘任时间</asp:ListItem></asp:CheckBoxList></td></tr>
+</table>
+<div><asp:Button ID="btQuery1" runat="server" Text="查询" OnClick="BtnQueryClick" CausesValidation="false" /> <asp:Label ID="lbRowscountview" runat="server" />
+    <span style="display:none"><asp:Label ID="lbTiaojian" runat="server" /><asp:Label ID="lbXiangmu" runat="server" /></span></div>
+<asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="true" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" />
+<table><tr><td id="allowpage" runat="server"></td></tr></table>
+<asp:Panel ID="plOutput" runat="server" Visible="false">
+    <asp:Button ID="btPrintView" runat="server" Text="打印预览" OnClick="BtPrintViewClick" CausesValidation="false" />
+    <asp:Button ID="btExcel" runat="server" Text="导出Excel" OnClick="BtExcelClick" CausesValidation="false" />
+</asp:Panel>
+</form>
+</body>
+</html>
