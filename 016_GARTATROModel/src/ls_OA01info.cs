@@ -58,6 +58,10 @@ namespace GARTATRO.Model
             set { _Ver = value; }
             get { return _Ver; }
         }
+        /// <summary>
+        /// 使用期限（空为长期）
+        /// </summary>
+        public string enddate { get; set; }
 	
         #endregion Model
 

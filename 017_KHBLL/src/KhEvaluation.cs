@@ -128,10 +128,10 @@ namespace KH.BLL
                         dsinfo = evaluationDAO.SelectEvaluationA(strStaff, strEvaluationdate1, strEvaluationdate2);
                         break;
                     case "":
-                        dsinfo = evaluationDAO.SelectEvaluation(strStaff, strEvaluationdate1, strEvaluationdate2);
+                        dsinfo = evaluationDAO.SelectEvaluationB(strStaff, strEvaluationdate1, strEvaluationdate2);
                         break;
                     default:
-                        dsinfo = evaluationDAO.SelectEvaluation(strStaff, strEvaluationdate1,
+                        dsinfo = evaluationDAO.SelectEvaluationA(strStaff, strEvaluationdate1,
                             strEvaluationdate2, strLeveler);
                         break;
                 }
@@ -173,10 +173,10 @@ namespace KH.BLL
                         dsinfo = evaluationDAO.SelectEvaluationA(strStaff, strEvaluationdate1, strEvaluationdate2);
                         break;
                     case "":
-                        dsinfo = evaluationDAO.SelectEvaluation(strStaff, strEvaluationdate1, strEvaluationdate2);
+                        dsinfo = evaluationDAO.SelectEvaluationB(strStaff, strEvaluationdate1, strEvaluationdate2);
                         break;
                     default:
-                        dsinfo = evaluationDAO.SelectEvaluation(strStaff, strEvaluationdate1,
+                        dsinfo = evaluationDAO.SelectEvaluationA(strStaff, strEvaluationdate1,
                             strEvaluationdate2, strLeveler);
                         break;
                 }

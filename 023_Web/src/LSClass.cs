@@ -939,7 +939,7 @@ namespace Web
         private static bool IsInFolder(string Folder, string FilePath)
         {
             var root = System.IO.Path.GetFullPath(Folder);
-            if (!root.EndsWith(@"\", StringComparison.Ordinal)) root += @"\";
+            if (!root.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal)) root += System.IO.Path.DirectorySeparatorChar;
             var full = System.IO.Path.GetFullPath(FilePath);
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase) && full.Length > root.Length;
         }

@@ -241,7 +241,7 @@ namespace Web
                                         }
                                         break;
                                     case "微信":
-                                        if (!string.IsNullOrWhiteSpace(msging[2]) && string.Equals(WeChatGetUserIdOpen.Getsubscribe(msging[2]), "1"))
+                                        if (!string.IsNullOrWhiteSpace(msging[2]) && string.Equals(WeChatGetUserIdOpen.GetSubscribe(msging[2]), "1"))
                                         {
                                             returnMsgType[0] = "微信";
                                             returnMsgType[1] = msging[2];                                           

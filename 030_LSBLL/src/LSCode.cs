@@ -6,7 +6,7 @@ namespace GARTATRO.BLL
     /// <summary>
     /// 条码设置（条形码/二维码/信息标签的宽度、字号、边距、排序）。
     /// </summary>
-    public class LSCode
+    public partial class LSCode
     {
         private TransitInfo trinfo = new TransitInfo();
         private DataSetInfo dsinfo = new DataSetInfo();

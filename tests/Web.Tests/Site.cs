@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -91,6 +92,39 @@ namespace Web.Tests
         public Page ClickLink(Page page, string eventTarget, IDictionary<string, string> values = null, string argument = "")
         {
             return Post(page, values, new Dictionary<string, string> { { "__EVENTTARGET", eventTarget }, { "__EVENTARGUMENT", argument } });
+        }
+
+        /// <summary>
+        /// Posts the page's form as multipart/form-data (a form with an asp:FileUpload): its fields,
+        /// then <paramref name="values"/>, the button, and one file.
+        /// </summary>
+        public Page Upload(Page page, string button, string fileField, string fileName, byte[] file, IDictionary<string, string> values = null)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>(page.Fields);
+            if (values != null)
+            {
+                foreach (KeyValuePair<string, string> v in values) fields[v.Key] = v.Value;
+            }
+            string buttonValue;
+            page.Buttons.TryGetValue(button, out buttonValue);
+            fields[button] = buttonValue ?? button;
+            MultipartFormDataContent content = new MultipartFormDataContent();
+            foreach (KeyValuePair<string, string> f in fields)
+            {
+                ByteArrayContent part = new ByteArrayContent(Encoding.UTF8.GetBytes(f.Value ?? string.Empty));
+                part.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data") { Name = "\"" + f.Key + "\"" };
+                content.Add(part);
+            }
+            ByteArrayContent filePart = new ByteArrayContent(file);
+            filePart.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
+            {
+                Name = "\"" + fileField + "\"",
+                FileName = "\"" + fileName + "\""
+            };
+            filePart.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
+            content.Add(filePart);
+            Uri action = page.Action == null ? page.Url : new Uri(page.Url, WebUtility.HtmlDecode(page.Action));
+            return Send(new HttpRequestMessage(HttpMethod.Post, action) { Content = content });
         }
 
         private Page Send(HttpRequestMessage request)

@@ -1,24 +1,29 @@
-using System;
-using System.Globalization;
 using GARTATRO.BLL;
 using Xunit;
 
 namespace Web.Tests
 {
     /// <summary>Issue 2: the program starts and serves its install and login pages.</summary>
+    [Collection("Site")]
     public class StartTests
     {
+        private readonly Schema schema;
+
+        public StartTests(Schema schema)
+        {
+            this.schema = schema;
+        }
+
         /// <summary>
-        /// Creates the base tables behind the licence (as install/Default.aspx's 开始安装 would:
-        /// LSInstall.CreateTableLS with the admin password L@yyyyMMdd), then opens the install
-        /// wizard and the staff login over HTTP.
+        /// The base tables were created behind the licence (the Schema fixture: LSInstall.CreateTableLS
+        /// and InsExample, as install/Default.aspx's 开始安装 would); the install wizard and the staff
+        /// login answer over HTTP.
         /// </summary>
         [Fact]
         public void InstallTablesThenInstallAndLoginPagesAnswer()
         {
-            string md5 = Site.Md5("L@" + DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
-            GARTATRO.Model.TransitInfo trinfo = new LSInstall().CreateTableLS(new Password().PasswordM("admin", md5));
-            Assert.Null(trinfo.StrException);
+            Assert.Null(schema.Created.StrException);
+            Assert.Null(schema.Example.StrException);
             Assert.True(new LSPublic().Tables("ls_information"));
 
             using (Site site = new Site())

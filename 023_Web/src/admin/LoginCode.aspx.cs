@@ -31,7 +31,7 @@ namespace Web.admin
         /// </summary>
         private void viewCode()
         {
-            dsinfo = lscodeBLL.SelectCode();
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(lscodeBLL.SelectCode());
             //先看是否有异常              
             if (dsinfo.strException != null)
             {

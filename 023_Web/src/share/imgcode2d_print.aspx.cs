@@ -56,7 +56,7 @@ namespace Web.share
                 if (!string.IsNullOrWhiteSpace(srring))
                 {
                     //查询条码 二维码 平面设计
-                    dsinfo = lscodeBLL.SelectCode(srring);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(lscodeBLL.SelectCode(srring));
                     if (dsinfo.strException == null && dsinfo.ds.Tables[0].Rows.Count > 0)
                     {
                         codewidth = dsinfo.ds.Tables[0].Rows[0]["codewidth"].ToString();

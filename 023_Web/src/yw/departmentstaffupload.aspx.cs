@@ -255,7 +255,7 @@ namespace Web.yw
 
             if (this.cbDepartment.Checked)
             {
-                trinfo = this.departmentBLL.UpdateDepartmentAndPost(dsimport);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(this.departmentBLL.UpdateDepartmentAndPost(dsimport));
                 if (trinfo.strException != null)
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

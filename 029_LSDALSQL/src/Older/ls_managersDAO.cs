@@ -1,11 +1,12 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 using GARTATRO.Model;
 
 namespace GARTATRO.DAL_SQL
 {
     /// <summary>
-    /// 旧版名称（旧版各模块安装类所用）：登记模块的管理员等级（ls_managerrank）。
+    /// 旧版名称（旧版各模块安装类、admin/login_manager 所用）：登记、列出模块的管理员等级（ls_managerrank）。
     /// </summary>
     public class ls_managersDAO : LSManagerDAO
     {
@@ -48,6 +49,32 @@ namespace GARTATRO.DAL_SQL
                 trinfo.nException = 1;
             }
             return trinfo;
+        }
+
+        /// <summary>
+        /// 各模块登记的管理员等级，ds.Tables[0] 一列 rank
+        /// </summary>
+        public datasetinfo ManagerRankSelect()
+        {
+            datasetinfo dsinfo = new datasetinfo();
+            try
+            {
+                using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
+                {
+                    SqlDataAdapter da = new SqlDataAdapter("SELECT [rank] FROM ls_managerrank ORDER BY id", conn);
+                    DataSet ds = new DataSet();
+                    da.Fill(ds);
+                    dsinfo.ds = ds;
+                    dsinfo.dsrowscount = ds.Tables[0].Rows.Count;
+                }
+            }
+            catch (Exception ex)
+            {
+                exlog.InsException("ls_managersDAO.cs ManagerRankSelect", ex.Message);
+                dsinfo.strException = "查询管理员等级异常。";
+                dsinfo.nException = 1;
+            }
+            return dsinfo;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Data;
+using GARTATRO.DAL_SQL;
 using GARTATRO.Model;
 
 namespace GARTATRO.BLL
@@ -39,6 +40,37 @@ namespace GARTATRO.BLL
             dsinfo.ds = ds;
             dsinfo.dsrowscount = ds.Tables[0].Rows.Count;
             return dsinfo;
+        }
+
+        /// <summary>
+        /// 全部机构；旧版的单位类别（industry）新版没有，不用
+        /// </summary>
+        public datasetinfo selectdepartment(string strIndustry)
+        {
+            return selectdepartment();
+        }
+
+        /// <summary>
+        /// 检查导入的人员数据，见 LSDepartment.SelectDepartment(DataSetInfo)
+        /// </summary>
+        public datasetinfo SelectDepartment(datasetinfo dsinfo)
+        {
+            return OlderInfo.Old(SelectDepartment(new DataSetInfo { Ds = dsinfo.ds, DsRowsCount = dsinfo.dsrowscount, StrStaffNum = dsinfo.strstaffnum, StrException = dsinfo.strException }));
+        }
+
+        public transitinfo insdepartment(string strDepartment)
+        {
+            return OlderInfo.Old(Ins(strDepartment));
+        }
+
+        public transitinfo updatedepartment(string strOld, string strNew)
+        {
+            return OlderInfo.Old(Up(strOld, strNew));
+        }
+
+        public transitinfo deldepartment(string strDepartment)
+        {
+            return OlderInfo.Old(Del(strDepartment));
         }
     }
 }

@@ -15,7 +15,7 @@ namespace GARTATRO.BLL
         public ls_OA01info OA01yrfjkyrddeyg59()
         {
             LSOA01info info = oa01.OA01yrfjkyrddeyg59();
-            return new ls_OA01info { company = info.Company, staffnum = info.StaffNum, strstaffnum = info.StaffNumA, Ver = info.Ver };
+            return new ls_OA01info { company = info.Company, staffnum = info.StaffNum, strstaffnum = info.StaffNumA, Ver = info.Ver, enddate = info.EndDate };
         }
 
         public string[] componentsBL()

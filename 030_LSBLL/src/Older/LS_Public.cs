@@ -24,5 +24,48 @@ namespace GARTATRO.BLL
         {
             return new ls_publicclass().selectData_Page(nPage, nRows, strConditions, strTableName, strOrder, strFields);
         }
+
+        /// <summary>
+        /// 数据加密密钥（由 web.config 的 crystring 得出）
+        /// </summary>
+        public byte[] Decryppasbyte()
+        {
+            return new LSConfigStringDAO().Decryppassting();
+        }
+
+        /// <summary>
+        /// 是否为允许上传的文件类型
+        /// </summary>
+        public bool Filename(string strFileName)
+        {
+            return InFileList(strFileName);
+        }
+
+        public void delfile(string strPath)
+        {
+            DelFile(strPath);
+        }
+
+        public System.Drawing.Imaging.ImageFormat getImageFormat(string strExt)
+        {
+            return GetImageFormat(strExt);
+        }
+
+        /// <summary>
+        /// 程序版本（Ver）
+        /// </summary>
+        public ls_OA01info lsOA01_Ver()
+        {
+            LSOA01info info = LSOA01Ver();
+            return new ls_OA01info { company = info.Company, staffnum = info.StaffNum, strstaffnum = info.StaffNumA, Ver = info.Ver };
+        }
+
+        /// <summary>
+        /// 表是否存在：存在时 rowsnum 为 1
+        /// </summary>
+        public transitinfo selectTable(string strTableName)
+        {
+            return new ls_publicclass().selectTable(strTableName);
+        }
     }
 }

@@ -84,7 +84,7 @@ namespace Web.gz.show
             string[] tf = projectB_BLL.GetField(rblProjectA.Text, ddlDepartment.Text, "所有").AsEnumerable().Select(d => d.Field<string>("字段名称")).ToArray();
             // With fields A and B the label reads the staff number name directly joined to "A,B"
             // with no comma in between, so a split yields two items, not three.
-            lbsql.Text = "人员编号" + string.Join(",", tf);
+            lbsql.Text = "人员编号," + string.Join(",", tf);
         }
         private void ViewLoad()
         {
@@ -214,7 +214,7 @@ namespace Web.gz.show
                     {
                         ds1.Tables["all"].Rows[i]["姓名"] = dsinfo.Ds.Tables[0].Rows[0]["姓名"].ToString();
                         ds1.Tables["all"].Rows[i]["所属机构"] = dsinfo.Ds.Tables[0].Rows[0]["所属机构"].ToString();
-                        ds1.Tables["all"].Rows[i]["日期"] = date1.Text.Trim();
+                        ds1.Tables["all"].Rows[i]["日期"] = date1.Text.Trim().Replace("-", "");
                     }
                     else
                     {

@@ -12,12 +12,12 @@
 <div>附件 <asp:FileUpload ID="FileUpload1" runat="server" /> <asp:Button ID="btUpload" runat="server" Text="上传附件" OnClick="btUpload_Click" />
     <asp:Label ID="lbFileNameList" runat="server" Text="已上传的附件：" Visible="false" /><asp:CheckBoxList ID="cblFileList" runat="server" /></div>
 <div><asp:Button ID="btAdd" runat="server" Text="提交小结" OnClick="btAdd_Click" ValidationGroup="add" /></div>
-<table id="tableViewNotice" runat="server">
+<div id="tableViewNotice" runat="server"><table>
     <tr><td>考核周期 <asp:Label ID="lbEvaluationdate" runat="server" /> 提交时间 <asp:Label ID="lbSummarydate" runat="server" /></td></tr>
     <tr><td><asp:Label ID="lbContent" runat="server" /></td></tr>
     <tr><td>附件：<asp:BulletedList ID="BulletedList1" runat="server" DisplayMode="LinkButton" OnClick="BulletedList1_Click" /></td></tr>
     <tr><td><asp:Button ID="btViewEdit" runat="server" Text="修改小结" OnClick="btViewEdit_Click" /></td></tr>
-</table>
+</table></div>
 </form>
 </body>
 </html>

@@ -331,7 +331,7 @@ namespace Web.kh.show
             {
                 if (cblField.Items[i].Selected == true)
                 {
-                    trinfo = evaluationBLL.Addlevaluation(arrayA, arrayB, cblField.Items[i].Value, ddlDate.Text.Trim(), mg.mgid, lbCount.Text, lbLevel.Text);
+                    new KH.BLL.KHEvaluation().Addlevaluation(arrayA, Array.ConvertAll(arrayB, d => (decimal)d), cblField.Items[i].Value, ddlDate.Text.Trim(), mg.mgid, lbCount.Text, lbLevel.Text);
                     pd = true;
                 }
             }

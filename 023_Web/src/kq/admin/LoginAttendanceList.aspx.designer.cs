@@ -20,7 +20,7 @@ namespace Web.kq.admin
         protected global::System.Web.UI.WebControls.GridView GridView1;
         protected global::System.Web.UI.WebControls.Panel Panel1;
         protected global::System.Web.UI.WebControls.Button btDelAll;
-        protected global::System.Web.UI.HtmlControls.HtmlGenericControl allowpage;
+        protected global::System.Web.UI.HtmlControls.HtmlTableCell allowpage;
         protected global::System.Web.UI.WebControls.Panel plOutput;
         protected global::System.Web.UI.WebControls.Button btPrintView;
         protected global::System.Web.UI.WebControls.Button btExcel;

@@ -10,7 +10,7 @@
         <h3>网络报修</h3>
         <ul>
             <li><a href="/wx/show/Desk.aspx" target="main">首页</a></li>
-            <li><a href="/wx/show/RepairReport.aspx" target="main">我要报修</a></li>
+            <li><a href="/wx/show/RepairReport.aspx?m=0" target="main">我要报修</a></li>
             <li><a href="/wx/show/RepairReportStaff.aspx" target="main">代人报修</a></li>
             <li><a href="/wx/show/RepairReportQuery.aspx" target="main">报修查询与评价</a></li>
         </ul>

@@ -1,0 +1,21 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Desk.aspx.cs" Inherits="Web.ys.admin.Desk" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>文印管理</title><link rel="stylesheet" href="/css/site.css" />
+<style>.desk div { display: inline-block; margin: 8px; text-align: center; }</style>
+</head>
+<body>
+<form id="form1" runat="server">
+<div class="desk">
+    <div><asp:ImageButton ID="imgApp" runat="server" ImageUrl="/images/blank.gif" AlternateText="申请查询" OnClick="ImageBtnYWClick" /><br />申请查询</div>
+    <div><asp:ImageButton ID="imgWorker" runat="server" ImageUrl="/images/blank.gif" AlternateText="文印人员" OnClick="ImageBtnYWClick" /><br />文印人员</div>
+    <div><asp:ImageButton ID="imgPlace" runat="server" ImageUrl="/images/blank.gif" AlternateText="取件地点" OnClick="ImageBtnYWClick" /><br />取件地点</div>
+    <div><asp:ImageButton ID="imgDep" runat="server" ImageUrl="/images/blank.gif" AlternateText="机构审核人" OnClientClick="location.href='LDepartment.aspx';return false;" /><br />机构审核人</div>
+    <div id="divImgStaff" runat="server" visible="false"><asp:ImageButton ID="ImageStaff" runat="server" ImageUrl="/images/blank.gif" AlternateText="人员管理" OnClick="ImageBtnClick" /><br />人员管理</div>
+    <div id="divImgNotice" runat="server" visible="false"><asp:ImageButton ID="ImageNotice" runat="server" ImageUrl="/images/blank.gif" AlternateText="通知公告" OnClick="ImageBtnClick" /><br />通知公告</div>
+    <div id="divImgGuestbook" runat="server" visible="false"><asp:ImageButton ID="ImageGuestbook" runat="server" ImageUrl="/images/blank.gif" AlternateText="留言板" OnClick="ImageBtnClick" /><br />留言板</div>
+    <div id="divImgBackup" runat="server" visible="false"><asp:ImageButton ID="ImageBackup" runat="server" ImageUrl="/images/blank.gif" AlternateText="数据备份" OnClick="ImageBtnClick" /><br />数据备份</div>
+</div>
+</form>
+</body>
+</html>

@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LDepartment.aspx.cs" Inherits="Web.ys.admin.LDepartment" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>机构审核人</title><link rel="stylesheet" href="/css/site.css" /></head>
+<body>
+<form id="form1" runat="server">
+<h4>机构审核人</h4>
+<div>
+    审核人（编号/姓名/智能卡）<asp:TextBox ID="tbStaff" runat="server" />
+    <asp:Button ID="btsearchStaff" runat="server" Text="查询" OnClick="BtSearchStaffClick" />
+    <span id="divstaff" runat="server" visible="false"><asp:Label ID="lbStaffid" runat="server" /> <asp:Label ID="lbStaff" runat="server" /></span>
+    所属机构 <asp:TextBox ID="tbDepartment" runat="server" MaxLength="50" />
+    <asp:Button ID="btCheckergrade" runat="server" Text="设为该机构审核人" OnClick="BtCheckerGradeClick" />
+    <asp:Label ID="lbMessageManager" runat="server" CssClass="err" />
+</div>
+<asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" OnRowDeleting="GridView1RowDeleting" OnRowCreated="GridView1RowCreated">
+    <Columns>
+        <asp:BoundField DataField="department" HeaderText="机构" />
+        <asp:BoundField DataField="checkerid" HeaderText="审核人编号" />
+        <asp:BoundField DataField="checkername" HeaderText="审核人" />
+        <asp:TemplateField HeaderText="删除"><ItemTemplate><asp:LinkButton ID="lbtDel" runat="server" CommandName="Delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('确定删除？');" /></ItemTemplate></asp:TemplateField>
+    </Columns>
+</asp:GridView>
+</form>
+</body>
+</html>

@@ -1,0 +1,76 @@
+using SB.BLL;
+using Xunit;
+
+namespace Web.Tests
+{
+    /// <summary>SB-18 desk lending, SB-23 return.</summary>
+    [Collection("SB")]
+    public class SbLendTests
+    {
+        /// <summary>SB-18: LLend lends the scanned device to staff 123 (预借 → 已借, voucher, stock down); the last unit cannot be lent twice.</summary>
+        [Fact]
+        public void LendAtDeskThenNoStockLeftForASecondLoan()
+        {
+            string device = Sb.Stock("借用", 1);
+            using (Site site = Sb.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LLend.aspx");
+                page = site.Click(page, "btSelect", Sb.Values("tbStaff", "123"));
+                Assert.Contains("张飞", page.Html);
+                page = site.Click(page, "btSelect", Sb.Values("tbStaff", device));
+                Assert.Equal("预借", Sb.Scalar("SELECT devicestate FROM sb_lend WHERE devicenumber=@p0 AND lenderid='123'", device));
+                Assert.Equal(0, Sb.Inventory(device));
+                page = site.Click(page, "btLend");
+                string iouid = (string)Sb.Scalar("SELECT iouid FROM sb_lend WHERE devicenumber=@p0 AND devicestate=N'已借'", device);
+                Assert.False(string.IsNullOrEmpty(iouid));
+                Assert.Contains(iouid, page.Html);
+
+                page = site.Click(Sb.Open(site, "/sb/admin/LLend.aspx"), "btSelect", Sb.Values("tbStaff", "999"));
+                page = site.Click(page, "btSelect", Sb.Values("tbStaff", device));
+                Assert.Contains("此设备没有库存，无法借用。", page.Html);
+                Assert.Equal(0, (int)Sb.Scalar("SELECT COUNT(*) FROM sb_lend WHERE devicenumber=@p0 AND lenderid='999'", device));
+            }
+        }
+
+        /// <summary>SB-18: LLend asks for the borrower when the box is empty, and refuses a consumable (领用) item.</summary>
+        [Fact]
+        public void LendRefusesEmptyStaffAndConsumables()
+        {
+            string item = Sb.Stock("领用", 1);
+            using (Site site = Sb.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LLend.aspx");
+                page = site.Click(page, "btSelect", Sb.Values("tbStaff", ""));
+                Assert.Contains("请输入人员信息，查询", page.Alerts);
+                page = site.Click(page, "btSelect", Sb.Values("tbStaff", "123"));
+                page = site.Click(page, "btSelect", Sb.Values("tbStaff", item));
+                Assert.Contains("此设备不可借用。", page.Html);
+                Assert.Null(Sb.Scalar("SELECT id FROM sb_lend WHERE devicenumber=@p0", item));
+                Assert.Equal(1, Sb.Inventory(item));
+            }
+        }
+
+        /// <summary>SB-23: LReturn takes a scanned lent device back (待还 → 已还, receipt, loan closed); a second scan of the same unit adds nothing.</summary>
+        [Fact]
+        public void ReturnScannedDeviceRestoresStockOnce()
+        {
+            string device = Sb.Stock("借用", 1);
+            SBLendandreturn lend = new SBLendandreturn();
+            Sb.Ok(lend.PreLendAdmin(device, 1, "123", "张飞", "", "预借", "管理员"));
+            Sb.Ok(lend.Lend("123", "管理员"));
+            using (Site site = Sb.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LReturn.aspx");
+                page = site.Click(page, "btSelect", Sb.Values("tbNumber", device));
+                page = site.Click(page, "btSelect", Sb.Values("tbNumber", device));
+                Assert.Equal(1, (int)Sb.Scalar("SELECT SUM(returnnumber) FROM sb_return WHERE devicenumber=@p0 AND returnstate=N'待还'", device));
+                page = site.Click(page, "btReturn");
+                string receipt = (string)Sb.Scalar("SELECT receiptid FROM sb_return WHERE devicenumber=@p0 AND returnstate=N'已还'", device);
+                Assert.False(string.IsNullOrEmpty(receipt));
+                Assert.Contains(receipt, page.Html);
+                Assert.Equal("已还", Sb.Scalar("SELECT devicestate FROM sb_lend WHERE devicenumber=@p0", device));
+                Assert.Equal(1, Sb.Inventory(device));
+            }
+        }
+    }
+}
