@@ -169,7 +169,7 @@ namespace KQ.BLL
                     rowH[1] = "合计";
                     for (int i = 7; i < addDs.Tables[0].Columns.Count; i++)
                     {
-                        rowH[i] = sumDs.Tables[0].Rows[0][i - 7].ToString();
+                        rowH[i] = sumDs.Tables[0].Rows[0][i - 7];
                     }
                     addDs.Tables[0].Rows.Add(rowH);
                 }
@@ -235,7 +235,7 @@ namespace KQ.BLL
                         // sum column 2.
                         for (int i = 6; i < addDs.Tables[0].Columns.Count; i++)
                         {
-                            rowH[i] = sumDs.Tables[0].Rows[0][i - 6].ToString();
+                            rowH[i] = sumDs.Tables[0].Rows[0][i - 6];
                         }
                         addDs.Tables[0].Rows.Add(rowH);
                     }
@@ -268,7 +268,7 @@ namespace KQ.BLL
                         rowH[1] = "合计";
                         for (int i = 6; i < addDs.Tables[0].Columns.Count; i++)
                         {
-                            rowH[i] = sumDs.Tables[0].Rows[0][i - 6].ToString();
+                            rowH[i] = sumDs.Tables[0].Rows[0][i - 6];
                         }
                         addDs.Tables[0].Rows.Add(rowH);
                     }
@@ -339,7 +339,7 @@ namespace KQ.BLL
                         rowH[1] = "合计";
                         for (int i = 7; i < addDs.Tables[0].Columns.Count; i++)
                         {
-                            rowH[i] = sumDs.Tables[0].Rows[0][i - 7].ToString();
+                            rowH[i] = sumDs.Tables[0].Rows[0][i - 7];
                         }
                         addDs.Tables[0].Rows.Add(rowH);
                     }
@@ -378,7 +378,7 @@ namespace KQ.BLL
                         rowH[1] = "合计";
                         for (int i = 7; i < addDs.Tables[0].Columns.Count; i++)
                         {
-                            rowH[i] = sumDs.Tables[0].Rows[0][i - 7].ToString();
+                            rowH[i] = sumDs.Tables[0].Rows[0][i - 7];
                         }
                         addDs.Tables[0].Rows.Add(rowH);
                     }
@@ -514,7 +514,7 @@ namespace KQ.BLL
                         {
                             // Result column i maps to sum column i - 2. For example, column 5
                             // takes sum column 3.
-                            rowH[i] = sumDs.Tables[0].Rows[0][i - 2].ToString();
+                            rowH[i] = sumDs.Tables[0].Rows[0][i - 2];
                         }
                         addDs.Tables[0].Rows.Add(rowH);
                     }
@@ -552,7 +552,7 @@ namespace KQ.BLL
                         rowH[1] = "合计";
                         for (int i = 2; i < addDs.Tables[0].Columns.Count; i++)
                         {
-                            rowH[i] = sumDs.Tables[0].Rows[0][i - 2].ToString();
+                            rowH[i] = sumDs.Tables[0].Rows[0][i - 2];
                         }
                         addDs.Tables[0].Rows.Add(rowH);
                     }

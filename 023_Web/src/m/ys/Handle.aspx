@@ -1,0 +1,64 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Handle.aspx.cs" Inherits="Web.m.ys.Handle" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><meta name="viewport" content="width=device-width, initial-scale=1" /><title>印刷处理</title><link rel="stylesheet" href="/css/site.css" />
+<style>.item { border-bottom: 1px solid #ccc; padding: 4px 0; }</style>
+</head>
+<body>
+<form id="fom" runat="server">
+<div>
+    <asp:ImageButton ID="imgBHome" runat="server" ImageUrl="/images/blank.gif" AlternateText="主页" OnClick="ImgBHomeClick" CausesValidation="false" />
+    <asp:Label ID="lbbiaoti" runat="server" />
+    <asp:ImageButton ID="imgBExit" runat="server" ImageUrl="/images/blank.gif" AlternateText="退出" OnClick="ImgBExitClick" CausesValidation="false" />
+</div>
+<div><asp:HyperLink ID="HyperLink1" runat="server" NavigateUrl="~/m/ys/Handle.aspx" Text="待印刷" /> | <asp:HyperLink ID="HyperLink2" runat="server" NavigateUrl="~/m/ys/HandleSearch.aspx" Text="印刷记录" /></div>
+<p><asp:Button ID="Button1" runat="server" Text="刷新" OnClick="Button1Click" CausesValidation="false" /></p>
+    <asp:DataList ID="DataList1" runat="server" OnItemCommand="DataList1ItemCommand">
+        <ItemTemplate><div class="item">
+            <asp:LinkButton ID="lbtView" runat="server" CommandName="view" CausesValidation="false"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("name"))) %></asp:LinkButton><br />
+            编号 <asp:Label ID="Labela1" runat="server" Text='<%# Eval("id") %>' /> <%# Eval("staffname") %> <%# Eval("applicationtime") %>
+            <%# Eval("pagetype") %> <%# Eval("pagedouble") %> <%# Eval("pagenumber") %>页 <%# Eval("state") %>
+        </div></ItemTemplate>
+    </asp:DataList>
+<asp:Panel ID="PanelEdit" runat="server" Visible="false">
+    <p>编号 <asp:Label ID="lbId" runat="server" /> <asp:Label ID="lbState" runat="server" /></p>
+    <p><asp:Label ID="lbName" runat="server" /></p>
+    <asp:BulletedList ID="BulletedList1" runat="server" DisplayMode="LinkButton" OnClick="BulletedList1Click" />
+    <p><asp:Label ID="lbPagetype" runat="server" /> <asp:Label ID="lbPagedouble" runat="server" />
+       <asp:Label ID="lbEachnumber" runat="server" /> × <asp:Label ID="lbCopyiesnumber" runat="server" /> = <asp:Label ID="lbPagenumber" runat="server" />页</p>
+    <asp:DataList ID="DataList2" runat="server">
+        <ItemTemplate><div class="item"><%# Eval("operationtime") %> <%# Eval("staffname") %> <%# Eval("operation") %> <%# HttpUtility.HtmlEncode(Convert.ToString(Eval("remarks"))) %></div></ItemTemplate>
+    </asp:DataList>
+    <p><asp:Button ID="btEdit" runat="server" Text="修改纸张与数量" OnClick="BtEditClick" CausesValidation="false" /></p>
+    <div id="divEditPaper" runat="server" visible="false">
+        <asp:RadioButtonList ID="rblPagetype" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow">
+            <asp:ListItem>A4</asp:ListItem>
+            <asp:ListItem>A3</asp:ListItem>
+            <asp:ListItem>B5</asp:ListItem>
+            <asp:ListItem>B4</asp:ListItem>
+        </asp:RadioButtonList>
+        <asp:RadioButtonList ID="rblPagedouble" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow">
+            <asp:ListItem>单面</asp:ListItem>
+            <asp:ListItem>双面</asp:ListItem>
+        </asp:RadioButtonList><br />
+        每份页数 <asp:TextBox ID="tbEachnumber" runat="server" Width="60" />
+        <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="tbEachnumber" ValidationExpression="^[1-9]\d{0,4}$" ValidationGroup="paper" Display="Dynamic" ErrorMessage="正整数" />
+        份数 <asp:TextBox ID="tbCopyiesnumber" runat="server" Width="60" />
+        <asp:RegularExpressionValidator ID="RegularExpressionValidator1" runat="server" ControlToValidate="tbCopyiesnumber" ValidationExpression="^[1-9]\d{0,4}$" ValidationGroup="paper" Display="Dynamic" ErrorMessage="正整数" />
+        <asp:Button ID="btEditpaper" runat="server" Text="保存" OnClick="BtEditPaperClick" ValidationGroup="paper" />
+    </div>
+    <p><asp:RadioButtonList ID="rblState" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow">
+        <asp:ListItem Selected="True">印刷完成</asp:ListItem>
+        <asp:ListItem>退回</asp:ListItem>
+    </asp:RadioButtonList> 取件地点 <asp:DropDownList ID="ddlPlace" runat="server" /></p>
+    <p>说明（退回时必填）<asp:TextBox ID="tbRemarks" runat="server" TextMode="MultiLine" Rows="2" Width="95%" /></p>
+    <p>通知：<asp:Label ID="lbStaffname" runat="server" />（<asp:Label ID="lbStaffid" runat="server" />）
+        <asp:CheckBox ID="cbEmail" runat="server" Text="邮件" Visible="false" /> <asp:Label ID="lbEmail" runat="server" />
+        <asp:CheckBox ID="cbSMS" runat="server" Text="短信" Visible="false" /> <asp:Label ID="lbSMS" runat="server" />
+        <asp:CheckBox ID="cbChat" runat="server" Text="微信" Visible="false" /> <asp:Label ID="lbChat" runat="server" Visible="false" /></p>
+    <asp:Button ID="btCheck" runat="server" Text="提交" OnClick="BtCheckClick" CausesValidation="false" />
+    <asp:Button ID="btBack" runat="server" Text="返回" OnClick="BtBackClick" CausesValidation="false" />
+</asp:Panel>
+</form>
+</body>
+</html>
