@@ -28,10 +28,10 @@ namespace RL.DAL_SQL
         public string Conditions(string strStaff, string strContractid, string strContractname,
             string strStar1, string strStar2, string strEnd1, string strEnd2, string strState)
         {
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sb = new StringBuilder("1=1 ");
             if (!string.IsNullOrWhiteSpace(strStaff))
             {
-                sb.Append("(staffname LIKE '%" + Quote(strStaff) + "%' OR staffid='" + Quote(strStaff) + "') ");
+                sb.Append("AND (staffname LIKE '%" + Quote(strStaff) + "%' OR staffid='" + Quote(strStaff) + "') ");
             }
             switch (strState)
             {

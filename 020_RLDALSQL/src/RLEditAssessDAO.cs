@@ -411,7 +411,7 @@ namespace RL.DAL_SQL
                 SqlCommand sqlcmd = conn.CreateCommand();
                 // The status must equal @checked and also differ from '未审核' and '审核通过'; passing
                 // either of those two values therefore always returns an empty table.
-                sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND checked!='未审核' AND checked!='审核通过' AND [years]=@years AND [department]=@department AND checked=@checked order by [id] desc";
+                sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND [years]=@years AND [department]=@department AND checked=@checked order by [id] desc";
                 sqlcmd.Parameters.AddWithValue("@staffnumber", strStaff);
                 sqlcmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");
                 sqlcmd.Parameters.AddWithValue("@years", strYears);
@@ -449,7 +449,7 @@ namespace RL.DAL_SQL
                 SqlCommand sqlcmd = conn.CreateCommand();
                 // The same status rule as SelectListC applies: '未审核' or '审核通过' as @checked gives
                 // no rows.
-                sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND checked!='未审核' AND checked!='审核通过' AND [department]=@department AND checked=@checked order by [id] desc";
+                sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND [department]=@department AND checked=@checked order by [id] desc";
                 sqlcmd.Parameters.AddWithValue("@staffnumber", strStaff);
                 sqlcmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");
                 sqlcmd.Parameters.AddWithValue("@department", strDepartment);
@@ -486,7 +486,7 @@ namespace RL.DAL_SQL
                 SqlCommand sqlcmd = conn.CreateCommand();
                 // The same status rule as SelectListC applies: '未审核' or '审核通过' as @checked gives
                 // no rows.
-                sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND checked!='未审核' AND checked!='审核通过' AND [years]=@years AND checked=@checked order by [id] desc";
+                sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND [years]=@years AND checked=@checked order by [id] desc";
                 sqlcmd.Parameters.AddWithValue("@staffnumber", strStaff);
                 sqlcmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");
                 sqlcmd.Parameters.AddWithValue("@years", strYears);
@@ -522,7 +522,7 @@ namespace RL.DAL_SQL
                 SqlCommand sqlcmd = conn.CreateCommand();
                 // The same status rule as SelectListC applies: '未审核' or '审核通过' as @checked gives
                 // no rows.
-                sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND checked!='未审核' AND checked!='审核通过' AND checked=@checked order by [id] desc";
+                sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND checked=@checked order by [id] desc";
                 sqlcmd.Parameters.AddWithValue("@staffnumber", strStaff);
                 sqlcmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");
                 sqlcmd.Parameters.AddWithValue("@checked", strChecked);

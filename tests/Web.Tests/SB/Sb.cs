@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using System.Globalization;
 using System.Text.RegularExpressions;
-using GARTATRO.BLL;
 using GARTATRO.DAL_SQL;
 using GARTATRO.Model;
 using SB.BLL;
@@ -12,51 +10,23 @@ using Xunit;
 namespace Web.Tests
 {
     /// <summary>
-    /// The SB tests share staff 123 and the SB tables: they run one after another, apart from the
-    /// other collections (which may re-create the base tables).
+    /// What the SB (equipment) tests share: the SB tables, stock to work on, grid rows, the database.
+    /// The base tables, admin and the example staff 123/999 come from the Site collection's Schema.
     /// </summary>
-    [CollectionDefinition("SB", DisableParallelization = true)]
-    public class SbCollection
-    {
-    }
-
-    /// <summary>What the SB (equipment) tests share: the schema, the logins, stock to work on, the database.</summary>
     internal static class Sb
     {
         private static readonly object Gate = new object();
-        private static bool sbTables;
+        private static bool made;
 
-        /// <summary>The install password of admin, 123 and 999: L@yyyyMMdd.</summary>
-        public static string Password => "L@" + DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
-
-        /// <summary>
-        /// The base tables and example staff (as install/Default.aspx makes them) where missing, and
-        /// the SB tables with their example data (SBInstall, as the wizard's 设备借还系统) once a run.
-        /// </summary>
+        /// <summary>The SB tables and their example data, once a run: SBInstall, as the install wizard's 设备借还系统 item.</summary>
         public static void Ready()
         {
             lock (Gate)
             {
-                // On Mono a first System.Web.HttpUtility call hands this process's configuration over
-                // to System.Web (App.config's connection strings gone); the plain encoder set first
-                // keeps the in-process calls working.
-                System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
-                string md5 = Site.Md5(Password);
-                Password psd = new Password();
-                if (!new LSPublic().Tables("ls_information"))
-                {
-                    Ok(new LSInstall().CreateTableLS(psd.PasswordM("admin", md5)));
-                }
-                if (new LSStaff().GetStaffName("123") == string.Empty)
-                {
-                    Ok(new LSInstall().InsExample(psd.Psd("123", md5), psd.Psd("999", md5)));
-                }
-                if (!sbTables)
-                {
-                    Ok(new SBInstall().CreateTableSB());
-                    Ok(new SBInstall().InsExample());
-                    sbTables = true;
-                }
+                if (made) return;
+                Ok(new SBInstall().CreateTableSB());
+                Ok(new SBInstall().InsExample());
+                made = true;
             }
         }
 
@@ -69,30 +39,6 @@ namespace Web.Tests
         public static string Code()
         {
             return "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
-        /// <summary>The manager admin, logged in through /admin/Default.aspx.</summary>
-        public static Site Admin()
-        {
-            return Login("/admin/Default.aspx", "admin");
-        }
-
-        /// <summary>A staff member, logged in through /Default.aspx.</summary>
-        public static Site Staff(string staffId)
-        {
-            return Login("/Default.aspx", staffId);
-        }
-
-        private static Site Login(string path, string user)
-        {
-            Ready();
-            Site site = new Site();
-            Page login = site.Get(path);
-            site.ClickImage(login, "btSubmit", new Dictionary<string, string>
-            {
-                { "tbUserName", user }, { "tbPassword", Site.LoginPassword(Password, user) }
-            });
-            return site;
         }
 
         /// <summary>Opens a page behind the login (no bounce to a login page, no error).</summary>
@@ -111,7 +57,6 @@ namespace Web.Tests
         /// </summary>
         public static string Stock(string type, int quantity, bool approve = true)
         {
-            Ready();
             string number = Code();
             Ok(new SBSystem().InsCategories("类别" + number, number, type));
             SBWarehousing warehousing = new SBWarehousing();

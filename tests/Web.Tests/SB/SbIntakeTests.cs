@@ -4,14 +4,19 @@ using Xunit;
 namespace Web.Tests
 {
     /// <summary>SB-01 categories, SB-09 intake, SB-12 intake audit.</summary>
-    [Collection("SB")]
+    [Collection("Site")]
     public class SbIntakeTests
     {
+        public SbIntakeTests()
+        {
+            Sb.Ready();
+        }
+
         /// <summary>SB-01: a category is added on LCategories; one in use by an intake cannot be deleted, an unused one can.</summary>
         [Fact]
         public void CategoryAddedAndDeletedOnlyWhileUnused()
         {
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 string used = Sb.Code(), unused = Sb.Code();
                 Page page = Sb.Open(site, "/sb/admin/LCategories.aspx");
@@ -39,7 +44,7 @@ namespace Web.Tests
         {
             string category = Sb.Code();
             Sb.Ok(new SBSystem().InsCategories("类别" + category, category, "借用"));
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 Page page = Sb.Open(site, "/sb/admin/LWarehousingInto.aspx");
                 page = site.Click(page, "btGetDevicenumber", Sb.Values("ddlCategories", category));
@@ -63,7 +68,7 @@ namespace Web.Tests
         public void RejectedIntakeStaysOutOfStock()
         {
             string device = Sb.Stock("借用", 1, approve: false);
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 Page page = Sb.Open(site, "/sb/admin/LWarehousingAudit.aspx");
                 page = Sb.ClickRow(site, page, device, "Select$");

@@ -4,15 +4,20 @@ using Xunit;
 namespace Web.Tests
 {
     /// <summary>SB-18 desk lending, SB-23 return.</summary>
-    [Collection("SB")]
+    [Collection("Site")]
     public class SbLendTests
     {
+        public SbLendTests()
+        {
+            Sb.Ready();
+        }
+
         /// <summary>SB-18: LLend lends the scanned device to staff 123 (预借 → 已借, voucher, stock down); the last unit cannot be lent twice.</summary>
         [Fact]
         public void LendAtDeskThenNoStockLeftForASecondLoan()
         {
             string device = Sb.Stock("借用", 1);
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 Page page = Sb.Open(site, "/sb/admin/LLend.aspx");
                 page = site.Click(page, "btSelect", Sb.Values("tbStaff", "123"));
@@ -37,7 +42,7 @@ namespace Web.Tests
         public void LendRefusesEmptyStaffAndConsumables()
         {
             string item = Sb.Stock("领用", 1);
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 Page page = Sb.Open(site, "/sb/admin/LLend.aspx");
                 page = site.Click(page, "btSelect", Sb.Values("tbStaff", ""));
@@ -58,7 +63,7 @@ namespace Web.Tests
             SBLendandreturn lend = new SBLendandreturn();
             Sb.Ok(lend.PreLendAdmin(device, 1, "123", "张飞", "", "预借", "管理员"));
             Sb.Ok(lend.Lend("123", "管理员"));
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 Page page = Sb.Open(site, "/sb/admin/LReturn.aspx");
                 page = site.Click(page, "btSelect", Sb.Values("tbNumber", device));

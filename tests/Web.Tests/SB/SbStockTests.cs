@@ -3,16 +3,21 @@ using Xunit;
 namespace Web.Tests
 {
     /// <summary>SB-20/21 consumables, SB-35/37 stock loss, SB-41 inventory count.</summary>
-    [Collection("SB")]
+    [Collection("Site")]
     public class SbStockTests
     {
+        public SbStockTests()
+        {
+            Sb.Ready();
+        }
+
         /// <summary>SB-21 + SB-20: staff 123 pre-gets a consumable on S PreGet (预领, stock down); the desk hands it out on LGet (已领, voucher).</summary>
         [Fact]
         public void StaffPreGetThenDeskHandsOut()
         {
             string item = Sb.Stock("领用", 3);
             string category = item.Substring(0, 9);
-            using (Site staff = Sb.Staff("123"))
+            using (Site staff = Base.Staff("123", Base.AdminPassword))
             {
                 Page page = Sb.Open(staff, "/sb/show/PreGet.aspx");
                 page = staff.Click(page, "tbSub", Sb.Values("ddlCategories", category));
@@ -23,7 +28,7 @@ namespace Web.Tests
             Assert.Equal("预领", Sb.Scalar("SELECT devicestate FROM sb_get WHERE devicenumber=@p0 AND geterid='123'", item));
             Assert.Equal(2, Sb.Inventory(item));
 
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 Page page = Sb.Open(site, "/sb/admin/LGet.aspx");
                 page = site.Click(page, "btSelect", Sb.Values("tbStaff", "123"));
@@ -44,7 +49,7 @@ namespace Web.Tests
         public void StockLossReportedThenApproved()
         {
             string device = Sb.Stock("借用", 2);
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 Page page = Sb.Open(site, "/sb/admin/LLoss1.aspx");
                 page = site.Click(page, "btSerchdevicenumber", Sb.Values("tbDevicenumber", device));
@@ -73,7 +78,7 @@ namespace Web.Tests
         {
             string device = Sb.Stock("借用", 2);
             string category = device.Substring(0, 9);
-            using (Site site = Sb.Admin())
+            using (Site site = Base.Admin())
             {
                 Page page = Sb.Open(site, "/sb/admin/LInventoryStar.aspx");
                 page = site.Click(page, "btShengcheng", Sb.Values("ddlCategories", category));

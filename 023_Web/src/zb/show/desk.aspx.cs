@@ -133,11 +133,11 @@ namespace Web.zb.show
                     break;
 
                 case "ImageSy":
-                    Response.Redirect("/zb/show/use/QuotaUse.aspx");
+                    Response.Redirect("/zb/show/usecheck1/QuotaUse.aspx");
                     break;
 
                 case "ImageFs":
-                    Response.Redirect("/zb/show/usecheck/QuotaUseCheck.aspx");
+                    Response.Redirect("/zb/show/usecheck2/QuotaUseCheck.aspx");
                     break;
 
                 case "ImageCx":

@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="QuotaUse.aspx.cs" Inherits="Web.zb.show.usecheck1.QuotaUse" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title></title><link rel="stylesheet" href="/css/site.css" /></head>
+<body>
+<form id="fom" runat="server">
+    <div id="DivTitle" runat="server"></div>
+    <asp:GridView ID="GridView1" runat="server" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1_RowDeleting" />
+    <div id="DivYears" runat="server"></div>
+    <asp:DropDownList ID="DdlYears" runat="server" />
+    <asp:DropDownList ID="DdlAgency" runat="server" OnSelectedIndexChanged="DdlAgencySelectedIndexChanged" AutoPostBack="true" />
+    <asp:Label ID="LbMessage" runat="server" />
+    <asp:Panel ID="Panel1" runat="server" />
+    <asp:DropDownList ID="DdlQuotaProject" runat="server" OnSelectedIndexChanged="DdlQuotaProjectSelectedIndexChanged" AutoPostBack="true" />
+    <asp:Label ID="LbSum" runat="server" />
+    <asp:Label ID="LbUsed" runat="server" />
+    <asp:Label ID="LbRemain" runat="server" />
+    <asp:TextBox ID="TbMoney" runat="server" />
+    <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="TbMoney" Display="Dynamic" ErrorMessage="*" />
+    <asp:RegularExpressionValidator ID="RegularExpressionValidator1" runat="server" ControlToValidate="TbMoney" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
+    <asp:TextBox ID="TbNote" runat="server" />
+    <asp:Button ID="btAdd" runat="server" Text="btAdd" OnClick="BtAddClick" />
+</form>
+</body>
+</html>

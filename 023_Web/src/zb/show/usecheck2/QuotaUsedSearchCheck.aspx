@@ -1,0 +1,41 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="QuotaUsedSearchCheck.aspx.cs" Inherits="Web.zb.show.usecheck2.QuotaUsedSearchCheck" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title></title><link rel="stylesheet" href="/css/site.css" /></head>
+<body>
+<form id="fom" runat="server">
+    <asp:Label ID="LbRowSum" runat="server" />
+    <asp:DropDownList ID="DdlNum" runat="server" />
+    <asp:DropDownList ID="DdlYears" runat="server" />
+    <asp:DropDownList ID="DdlAgency" runat="server" OnSelectedIndexChanged="DdlAgencySelectedIndexChanged" AutoPostBack="true" />
+    <asp:DropDownList ID="DdlState" runat="server" />
+    <asp:TextBox ID="date1" runat="server" />
+    <asp:TextBox ID="date2" runat="server" />
+    <asp:DropDownList ID="DdlChecker" runat="server" />
+    <asp:TextBox ID="TbMoney" runat="server" />
+    <asp:DropDownList ID="DdlOrder" runat="server" />
+    <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="DdlOrder" Display="Dynamic" ErrorMessage="*" />
+    <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="DdlOrder" Display="Dynamic" ErrorMessage="*" />
+    <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="DdlOrder" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
+    <asp:RegularExpressionValidator ID="RegularExpressionValidator5" runat="server" ControlToValidate="DdlOrder" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
+    <asp:DropDownList ID="DdlDisburseType" runat="server" />
+    <asp:DropDownList ID="DdlEconomicCategory" runat="server" />
+    <asp:DropDownList ID="DdlFunctionalCategory" runat="server" />
+    <asp:DropDownList ID="DdlFundCategory" runat="server" />
+    <asp:Button ID="btQuery2" runat="server" Text="btQuery2" />
+    <div id="allowpage" runat="server"></div>
+    <div id="divSearch" runat="server"></div>
+    <asp:TextBox ID="tbSearch" runat="server" />
+    <asp:Button ID="btSearch" runat="server" Text="btSearch" OnClick="BtSearchClick" />
+    <asp:GridView ID="GridView1" runat="server" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" OnSelectedIndexChanging="GridView1_SelectedIndexChanging" />
+    <div id="allowpage1" runat="server"></div>
+    <asp:Button ID="BtExcel" runat="server" Text="BtExcel" OnClick="BtExcelClick" />
+    <asp:Label ID="LbAgency" runat="server" />
+    <asp:Label ID="LbId" runat="server" />
+    <asp:Label ID="LbProject" runat="server" />
+    <asp:Label ID="LbSum" runat="server" />
+    <asp:RadioButtonList ID="RblState" runat="server" />
+    <asp:LinkButton ID="BtSubmit" runat="server" Text="BtSubmit" OnClick="BtSubmitClick" />
+</form>
+</body>
+</html>
