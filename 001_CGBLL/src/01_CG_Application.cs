@@ -21,6 +21,7 @@ namespace CG.BLL
         private cg_checkDAO checkDAO = new cg_checkDAO();
         private cg_applistDAO cg_applistDAO = new cg_applistDAO();
         private cg_maintenanceDAO cg_maintenanceDAO = new cg_maintenanceDAO();
+        // 旧版按日期取付款计划（selectPayPlan）与 cumulativescale 列新版都没有：取全部计划；用到它们的三个付款查询无人调用。
         private CgPayPlanDAO CgPayPlanDAO = new CgPayPlanDAO();
         private cg_pmcheckDAO cg_pmcheckDAO = new cg_pmcheckDAO();
         private cg_contractDAO cg_contractDAO = new cg_contractDAO();
@@ -79,7 +80,7 @@ namespace CG.BLL
                 DataTable dt1 = dsinfo.ds.Tables[0];
                 for (int i = 0; i < dt1.Rows.Count; i++)
                 {
-                    dsinfo = this.CgPayPlanDAO.selectPayPlan(dt1.Rows[i]["appiouid"].ToString(), dt);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(this.CgPayPlanDAO.Select(dt1.Rows[i]["appiouid"].ToString()));
                     if (dsinfo.strException != null) return dsinfo;
                     if (dsinfo.ds.Tables[0].Rows.Count > 0)
                     {
@@ -121,7 +122,7 @@ namespace CG.BLL
                             }
                             double planPay = 0;
                             System.Text.StringBuilder notemsg = new System.Text.StringBuilder();
-                            dsinfo = this.CgPayPlanDAO.selectPayPlan(dt1.Rows[i]["appiouid"].ToString());
+                            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(this.CgPayPlanDAO.Select(dt1.Rows[i]["appiouid"].ToString()));
                             if (dsinfo.strException != null) return dsinfo;
                             // The full plan is walked in the order the DAO returns it. The first
                             // `order` rows are summed, and every row is listed in the note.
@@ -207,7 +208,7 @@ namespace CG.BLL
                     {
                         if (!(arr.Contains(dt1.Rows[i]["appiouid"].ToString())))
                         {
-                            dsinfo = this.CgPayPlanDAO.selectPayPlan(dt1.Rows[i]["appiouid"].ToString(), dt);
+                            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(this.CgPayPlanDAO.Select(dt1.Rows[i]["appiouid"].ToString()));
                             if (dsinfo.strException != null) return dsinfo;
                             if (dsinfo.ds.Tables[0].Rows.Count > 0)
                             {
@@ -243,7 +244,7 @@ namespace CG.BLL
                                         dr["payedprice"] = pay.ToString(mg.cu());
                                     }
                                     double planPay = 0;
-                                    dsinfo = this.CgPayPlanDAO.selectPayPlan(dt1.Rows[i]["appiouid"].ToString());
+                                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(this.CgPayPlanDAO.Select(dt1.Rows[i]["appiouid"].ToString()));
                                     if (dsinfo.strException != null) return dsinfo;
                                     for (int j = 0; j < dsinfo.ds.Tables[0].Rows.Count; j++)
                                     {
@@ -306,7 +307,7 @@ namespace CG.BLL
                     {
                         if (!(arr.Contains(dt1.Rows[i]["appiouid"].ToString())))
                         {
-                            dsinfo = this.CgPayPlanDAO.selectPayPlan(dt1.Rows[i]["appiouid"].ToString(), dt);
+                            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(this.CgPayPlanDAO.Select(dt1.Rows[i]["appiouid"].ToString()));
                             if (dsinfo.strException == null)
                             {
                                 if (dsinfo.ds.Tables[0].Rows.Count > 0)

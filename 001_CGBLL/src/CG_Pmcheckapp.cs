@@ -128,7 +128,7 @@ namespace CG.BLL
 
         public GARTATRO.Model.transitinfo updatecheck(string strIouid, string strChecker, string strCheckdecided, string strChecknote, string strRank)
         {
-            trinfo = checkDAO.updateCheck(strIouid, strChecker, strCheckdecided, strChecknote);
+            trinfo = checkDAO.updateCheck(strIouid, strChecker, strCheckdecided, strChecknote, "", "验收");
             if (trinfo.strException != null)
                 return trinfo;
 
@@ -145,13 +145,13 @@ namespace CG.BLL
                 trinfo = pmcheckappDAO.updatepmcheckapp(strIouid, strCheckdecided);
                 if (trinfo.strException != null)
                     return trinfo;
-                trinfo = checkDAO.delCheck_notcheck(strIouid);
+                trinfo = checkDAO.delCheck_notcheck(strIouid, "验收");
                 if (trinfo.strException != null)
                     return trinfo;
             }
             else
             {
-                dsinfo = checkDAO.selectCheck_iouid(strIouid);
+                dsinfo = checkDAO.selectCheck_iouid(strIouid, "验收");
                 if (dsinfo.strException != null)
                 {
                     trinfo.strException = dsinfo.strException;

@@ -1,5 +1,6 @@
 using GARTATRO.Model;
 using CG.DAL_SQL;
+using GARTATRO.DAL_SQL;
 namespace CG.BLL
 {
     /// <summary>
@@ -104,7 +105,7 @@ namespace CG.BLL
         public transitinfo InsDepartment(string Department)
         {
             //查询记录是否存在
-            trinfo = CgFinanceDAO.selectconn(Department);
+            trinfo = new transitinfo { rowscount = CgFinanceDAO.Rows(Department) };
             // The same guard applies to departments: the existence check runs through the finance
             // DAO, and the insert is attempted only when it reported no error and found no rows.
             if (trinfo.strException != null || trinfo.rowscount > 0)
@@ -112,7 +113,7 @@ namespace CG.BLL
                 return trinfo;
             }
             //插入部门
-            trinfo = CgFinanceDAO.InsDepartment(Department);
+            trinfo = OlderInfo.Old(CgFinanceDAO.InsDepartment(Department));
             return trinfo;
         }
         /// <summary>
@@ -122,7 +123,7 @@ namespace CG.BLL
         /// <returns></returns>
         public transitinfo delDepartment(string Department)
         {
-            trinfo = CgFinanceDAO.DelDepartment(Department);
+            trinfo = OlderInfo.Old(CgFinanceDAO.DelDepartment(Department));
             return trinfo;
         }
         /// <summary>
@@ -132,7 +133,7 @@ namespace CG.BLL
         public datasetinfo selectDepartment()
         {
 
-            dsinfo = CgFinanceDAO.selectDepartment();
+            dsinfo = OlderInfo.Old(CgFinanceDAO.Select());
             return dsinfo;
         }
         /// <summary>
@@ -142,7 +143,7 @@ namespace CG.BLL
         public datasetinfo selectSystem()
         {
 
-            dsinfo = CgSystemDAO.selectSystem();
+            dsinfo = OlderInfo.Old(CgSystemDAO.SelectSystem());
             return dsinfo;
         }
         /// <summary>
@@ -152,7 +153,7 @@ namespace CG.BLL
         /// <returns></returns>
         public transitinfo UpdateShareCheck(string sharecheck)
         {
-            trinfo = CgSystemDAO.UpdateShareCheck(sharecheck);
+            trinfo = OlderInfo.Old(CgSystemDAO.UpdateShareCheck(sharecheck));
             return trinfo;
         }
         /// <summary>
@@ -163,7 +164,7 @@ namespace CG.BLL
         {
             // This inserts with no existence check, unlike the other add methods, so calling it
             // repeatedly is not guarded here.
-            trinfo = CgSystemDAO.insSystem();
+            trinfo = OlderInfo.Old(CgSystemDAO.InsertSystemSetting());
             return trinfo;
         }
     }

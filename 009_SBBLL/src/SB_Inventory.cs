@@ -3,6 +3,7 @@ using System.Data;
 using GARTATRO.BLL;
 using GARTATRO.Model;
 using SB.DAL_SQL;
+using CALDATO.DAL_SQL;
 
 
 namespace SB.BLL
@@ -92,11 +93,11 @@ namespace SB.BLL
             // "所有" takes every storage row. Any other value filters storage by that category.
             if (strCategories == "所有")
             {
-                dsinfo = storageDAO.select_storage_m();
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SBStorageDAO().SelectStorageM());
             }
             else
             {
-                dsinfo = storageDAO.select_storage_mC(strCategories);
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SBStorageDAO().SelectStorageM(strCategories));
             }
             if (dsinfo.strException != null)
             {

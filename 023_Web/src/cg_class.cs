@@ -32,7 +32,7 @@ namespace Web
         GARTATRO.BLL.LS_Sms smsBLL = new GARTATRO.BLL.LS_Sms();
         GARTATRO.BLL.LS_Wechat wechatBLL = new GARTATRO.BLL.LS_Wechat();
         WeChatGetUserIdOpen WeChatGetUserIdOpen = new WeChatGetUserIdOpen();
-        smsapi sms = new smsapi();
+        SmsApi sms = new SmsApi();
         #endregion
 
         #region 采购
@@ -144,7 +144,7 @@ namespace Web
                             string applicationdate = dsinfo.ds.Tables[0].Rows[0]["applicationdate"].ToString();
 
                             string[] strParams = { strStaffname, title, budget, staff, department, applicationdate };
-                            if (string.Equals(sms.smsMT(strParams, mobile, StrParam, Smssign, SMS_TYPE), "发送成功"))
+                            if (string.Equals(sms.SmsMT(strParams, mobile, StrParam, Smssign, SMS_TYPE), "发送成功"))
                             {
                                 sendres = "短信、";
                             }
@@ -184,7 +184,7 @@ namespace Web
                             string title = dsinfo.ds.Tables[0].Rows[0]["title"].ToString();
 
                             string[] strParams = { strStaffname, title, strAudited};
-                            if (string.Equals(sms.smsMT(strParams, mobile, StrParam, Smssign, SMS_TYPE), "发送成功"))
+                            if (string.Equals(sms.SmsMT(strParams, mobile, StrParam, Smssign, SMS_TYPE), "发送成功"))
                             {
                                 sendres = "短信、";
                             }

@@ -5,8 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using CG.BLL;
-using CG.Model;
-using CG.DAL;
 
 
 using GARTATRO.BLL;

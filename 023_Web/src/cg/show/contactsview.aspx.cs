@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using CG.BLL;
-using CG.Model;
 using System.Data;
 using System.Text;
 using System.IO;

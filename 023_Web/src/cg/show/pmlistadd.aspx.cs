@@ -11,7 +11,6 @@ using GARTATRO.BLL;
 using GARTATRO.Model;
 
 using CG.BLL;
-using CG.Model;
 
 namespace Web.cg.show
 {

@@ -85,10 +85,10 @@ namespace Web.dc.admin
         {
             //获取问卷访问网址首页
             Response.Write("<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd\">");
-            if ((System.Web.HttpContext.Current.Request.Url.AbsoluteUri.IndexOf('?') - 33) > 0)
+            if ((System.Web.HttpContext.Current.Request.Url.AbsoluteUri.IndexOf('?') - 27) > 0)
             {
                 //去掉.aspx后加上URL传入地值生成二维码
-                string strurl = System.Web.HttpContext.Current.Request.Url.AbsoluteUri.Substring(0, System.Web.HttpContext.Current.Request.Url.AbsoluteUri.IndexOf('?') - 33);
+                string strurl = System.Web.HttpContext.Current.Request.Url.AbsoluteUri.Substring(0, System.Web.HttpContext.Current.Request.Url.AbsoluteUri.IndexOf('?') - 27);
                 string strTitle = Server.UrlEncode(lbTitle.Text);
                 Image1.ImageUrl = "/share/code2d.aspx?content=" + strurl + @"/m/dcopen/Default.aspx&id=" + lbTitleid.Text + "&mode=2&width=200&height=200&title=" + strTitle;
             }

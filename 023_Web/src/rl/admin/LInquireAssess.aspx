@@ -20,13 +20,13 @@
             <HeaderTemplate><asp:CheckBox ID="CheckBox2" runat="server" AutoPostBack="true" OnCheckedChanged="CheckBox2CheckedChanged" Text="全选" /></HeaderTemplate>
             <ItemTemplate><asp:CheckBox ID="CheckBox1" runat="server" /></ItemTemplate>
         </asp:TemplateField>
-        <asp:BoundField DataField="A1" HeaderText="人员编号" />
-        <asp:BoundField DataField="A2" HeaderText="姓名" />
-        <asp:BoundField DataField="A4" HeaderText="所属机构" />
-        <asp:BoundField DataField="years" HeaderText="年度" />
-        <asp:BoundField DataField="assess" HeaderText="考核等级" />
+        <asp:BoundField DataField="人员编号" HeaderText="人员编号" />
+        <asp:BoundField DataField="姓名" HeaderText="姓名" />
+        <asp:BoundField DataField="所属机构" HeaderText="所属机构" />
+        <asp:BoundField DataField="年度" HeaderText="年度" />
+        <asp:BoundField DataField="等第" HeaderText="考核等级" />
         <asp:TemplateField HeaderText="删除"><ItemTemplate><asp:LinkButton ID="lbtDel" runat="server" CommandName="Delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('删除该记录？');" /></ItemTemplate></asp:TemplateField>
-        <asp:BoundField DataField="id" HeaderText="id" />
+        <asp:BoundField DataField="序号" HeaderText="序号" />
     </Columns>
 </asp:GridView>
 <asp:Button ID="btDel" runat="server" Text="删除选中记录" OnClick="BtDelClick" Visible="false" CausesValidation="false" OnClientClick="return confirm('删除选中的记录？');" />

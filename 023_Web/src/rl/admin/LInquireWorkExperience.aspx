@@ -19,14 +19,14 @@
             <HeaderTemplate><asp:CheckBox ID="CheckBox2" runat="server" AutoPostBack="true" OnCheckedChanged="CheckBox2CheckedChanged" Text="全选" /></HeaderTemplate>
             <ItemTemplate><asp:CheckBox ID="CheckBox1" runat="server" /></ItemTemplate>
         </asp:TemplateField>
-        <asp:BoundField DataField="A1" HeaderText="人员编号" />
-        <asp:BoundField DataField="A2" HeaderText="姓名" />
-        <asp:BoundField DataField="A4" HeaderText="所属机构" />
-        <asp:BoundField DataField="datestar" HeaderText="开始年月" />
-        <asp:BoundField DataField="dateend" HeaderText="结束年月" />
-        <asp:BoundField DataField="workplace" HeaderText="工作单位" />
-        <asp:BoundField DataField="post" HeaderText="职务" />
-        <asp:BoundField DataField="remark" HeaderText="备注" />
+        <asp:BoundField DataField="人员编号" HeaderText="人员编号" />
+        <asp:BoundField DataField="姓名" HeaderText="姓名" />
+        <asp:BoundField DataField="所属机构" HeaderText="所属机构" />
+        <asp:BoundField DataField="起始时间" HeaderText="开始年月" />
+        <asp:BoundField DataField="终止时间" HeaderText="结束年月" />
+        <asp:BoundField DataField="工作单位" HeaderText="工作单位" />
+        <asp:BoundField DataField="职务" HeaderText="职务" />
+        <asp:BoundField DataField="备注" HeaderText="备注" />
         <asp:TemplateField HeaderText="删除"><ItemTemplate><asp:LinkButton ID="lbtDel" runat="server" CommandName="Delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('删除该记录？');" /></ItemTemplate></asp:TemplateField>
     </Columns>
 </asp:GridView>

@@ -191,9 +191,9 @@ namespace Web.rl.admin
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                 return;
             }
-            if (trinfo.RowsCount > 0)
+            if (trinfo.SuccessRows > 0)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('共成功更新 '+'" + trinfo.RowsCount.ToString() + "'+'名人员信息。')</script>");
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('共成功更新 '+'" + trinfo.SuccessRows.ToString() + "'+'名人员信息。')</script>");
             }
             else
             {

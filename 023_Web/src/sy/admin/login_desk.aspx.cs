@@ -1,5 +1,4 @@
 using GARTATRO.BLL;
-using LS.DBDA;
 using System;
 using System.Linq;
 using System.Web;

@@ -10,10 +10,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using GARTATRO.Model;
 using GARTATRO.BLL;
-using Web.UI;
-using Web.sy.UI;
 using SY.BLL;
-using SY.Model;
 
 namespace Web.sy.admin
 {

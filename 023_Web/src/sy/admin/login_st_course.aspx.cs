@@ -11,10 +11,7 @@ using System.Web.UI.HtmlControls;
 using System.Text;
 using GARTATRO.Model;
 using GARTATRO.BLL;
-using Web.UI;
-using Web.sy.UI;
 using SY.BLL;
-using SY.Model;
 
 namespace Web.sy.admin
 {

@@ -8,9 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using SY.BLL;
 using GARTATRO.Model;
-using Web.UI;
-using Web.sy.UI;
-using SY.Model;
 
 namespace Web.sy.admin
 {

@@ -12,7 +12,6 @@ using System.Data.SqlClient;
 
 using System.Web;
 
-using KQ.Model;
 using KQ.BLL;
 
 namespace Web.sy.show

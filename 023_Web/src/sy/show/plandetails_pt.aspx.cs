@@ -7,34 +7,23 @@ using System.Web.UI.WebControls;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 
-using LSOA.Model;
-using LSOA.BLL;
 
-using RL.Model;
 using RL.BLL;
 
-using KQ.Model;
 using KQ.BLL;
 
-using CG.Model;
 using CG.BLL;
 
-using KH.Model;
 using KH.BLL;
 
-using GZ.Model;
 using GZ.BLL;
 
-using DC.Model;
 using DC.BLL;
 
-using SB.Model;
 using SB.BLL;
 
-using SY.Model;
 using SY.BLL;
 
-using YS.Model;
 using YS.BLL;
 
 namespace Web.sy.show

@@ -11,11 +11,9 @@ using System.IO;
 using System.Text;
 using GARTATRO.Model;
 using GARTATRO.BLL;
-using SY.Model;
 using SY.BLL;
 using System.Management;
 using System.Data.SqlClient;
-using LS.DAL;
 using Microsoft.Win32;
 
 namespace Web.sy.show

@@ -6,12 +6,8 @@ using GARTATRO.Model;
 using System.IO;
 using DC.BLL;
 using KQ.BLL;
-using KQBLL;
-using PU.BLL;
 using RL.BLL;
-using SM.BLL;
 using System.Linq;
-using XJ.BLL;
 using DataSet = System.Data.DataSet;
 using System.Web;
 

@@ -11,7 +11,6 @@ using System.Data;
 using System.IO;
 
 using GARTATRO.Model;
-using CG.Model;
 using CG.BLL;
 using GARTATRO.BLL;
 

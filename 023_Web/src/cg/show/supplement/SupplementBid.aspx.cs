@@ -16,7 +16,7 @@ namespace Web.cg.show.supplement
         GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
         GARTATRO.Model.transitinfo trinfo = new GARTATRO.Model.transitinfo();
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
-        cg.cg_class cg_class = new cg.cg_class();
+        Web.cg_class cg_class = new Web.cg_class();
         private string FileType = "bid";
         private string FileTypeWin ="winbid";
         protected void Page_Load(object sender, EventArgs e)

@@ -1,38 +1,76 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SearchA.aspx.cs" Inherits="Web.zb.show.search.SearchA" %>
 <!DOCTYPE html>
 <html>
-<head id="Head1" runat="server"><meta charset="utf-8" /><title></title><link rel="stylesheet" href="/css/site.css" /></head>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>指标查询</title><link rel="stylesheet" href="/css/site.css" />
+<script>
+    function zbGo(m) { var q = ['Page=1']; for (var k in m) { var e = document.getElementById(m[k]); if (!e) continue; var v = e.type == 'checkbox' ? (e.checked ? 'T' : 'F') : e.value; q.push(k + '=' + encodeURIComponent(v)); } location.href = location.pathname + '?' + q.join('&'); return false; }
+</script>
+</head>
 <body>
 <form id="fom" runat="server">
+<h4>指标查询</h4>
+<div>
+     <asp:DropDownList ID="DdlNum" runat="server">
+        <asp:ListItem Value="20">每页20行</asp:ListItem>
+        <asp:ListItem Value="50">每页50行</asp:ListItem>
+        <asp:ListItem Value="100">每页100行</asp:ListItem>
+        <asp:ListItem Value="500">每页500行</asp:ListItem>
+    </asp:DropDownList>
+    年度 <asp:DropDownList ID="DdlYears" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlYearsSelectedIndexChanged" />
+    预算单位 <asp:DropDownList ID="DdlAgency" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlAgencySelectedIndexChanged" />
+    指标项目 <asp:DropDownList ID="DdlQuotaTitle" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlQuotaTitleSelectedIndexChanged" />
+</div>
+<div>
+    日期 <asp:TextBox ID="date1" runat="server" Width="90" />
+    <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="date1" ValidationGroup="q" Display="Dynamic" ErrorMessage="*" />
+    <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="date1" ValidationExpression="^\d{4}-\d{1,2}-\d{1,2}$" ValidationGroup="q" Display="Dynamic" ErrorMessage="日期格式 yyyy-MM-dd" />
+    至 <asp:TextBox ID="date2" runat="server" Width="90" />
+    <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="date2" ValidationGroup="q" Display="Dynamic" ErrorMessage="*" />
+    <asp:RegularExpressionValidator ID="RegularExpressionValidator5" runat="server" ControlToValidate="date2" ValidationExpression="^\d{4}-\d{1,2}-\d{1,2}$" ValidationGroup="q" Display="Dynamic" ErrorMessage="日期格式 yyyy-MM-dd" />
+    支付方式 <asp:DropDownList ID="DdlDisburseType" runat="server" />
+    经济分类 <asp:DropDownList ID="DdlEconomicCategory" runat="server" />
+    功能分类 <asp:DropDownList ID="DdlFunctionalCategory" runat="server" />
+    资金性质 <asp:DropDownList ID="DdlFundCategory" runat="server" />
+    <asp:CheckBox ID="CheckBox3" runat="server" Text="只显示余额不为0" />
+    <asp:Button ID="btQuery2" runat="server" Text="查询" ValidationGroup="q" OnClientClick="if (typeof(Page_ClientValidate) == 'function' &amp;&amp; !Page_ClientValidate('q')) return false; return zbGo({Y:'DdlYears',A:'DdlAgency',D:'DdlDisburseType',E:'DdlEconomicCategory',Fc:'DdlFunctionalCategory',F:'DdlFundCategory',Dt1:'date1',Dt2:'date2',Record_Per_Page:'DdlNum',Q:'DdlQuotaTitle',Cb3:'CheckBox3'});" />
     <asp:Label ID="LbRowSum" runat="server" />
-    <asp:DropDownList ID="DdlNum" runat="server" />
-    <asp:DropDownList ID="DdlYears" runat="server" OnSelectedIndexChanged="DdlYearsSelectedIndexChanged" AutoPostBack="true" />
-    <asp:DropDownList ID="DdlAgency" runat="server" OnSelectedIndexChanged="DdlAgencySelectedIndexChanged" AutoPostBack="true" />
-    <asp:TextBox ID="date1" runat="server" />
-    <asp:TextBox ID="date2" runat="server" />
-    <asp:CheckBox ID="CheckBox3" runat="server" />
-    <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="date2" Display="Dynamic" ErrorMessage="*" />
-    <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="date2" Display="Dynamic" ErrorMessage="*" />
-    <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="date2" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
-    <asp:RegularExpressionValidator ID="RegularExpressionValidator5" runat="server" ControlToValidate="date2" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
-    <asp:DropDownList ID="DdlFunctionalCategory" runat="server" />
-    <asp:DropDownList ID="DdlEconomicCategory" runat="server" />
-    <asp:DropDownList ID="DdlDisburseType" runat="server" />
-    <asp:DropDownList ID="DdlFundCategory" runat="server" />
-    <asp:DropDownList ID="DdlQuotaTitle" runat="server" OnSelectedIndexChanged="DdlQuotaTitleSelectedIndexChanged" AutoPostBack="true" />
-    <asp:Button ID="btQuery2" runat="server" Text="btQuery2" />
-    <div id="allowpage" runat="server"></div>
-    <div id="divSearch" runat="server"></div>
-    <asp:TextBox ID="tbSearch" runat="server" />
-    <asp:Button ID="btSearch" runat="server" Text="btSearch" OnClick="BtSearchClick" />
-    <asp:GridView ID="GridView1" runat="server" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" OnSelectedIndexChanging="GridView1_SelectedIndexChanging" />
-    <div id="allowpage1" runat="server"></div>
-    <asp:Button ID="BtPrint" runat="server" Text="BtPrint" OnClick="BtPrintClick" />
-    <div id="SpHeight" runat="server"></div>
-    <asp:TextBox ID="TbHeight" runat="server" />
-    <asp:RegularExpressionValidator ID="RegularExpressionValidator1" runat="server" ControlToValidate="TbHeight" ValidationExpression=".*" Display="Dynamic" ErrorMessage="*" />
-    <asp:RequiredFieldValidator ID="RequiredFieldValidator10" runat="server" ControlToValidate="TbHeight" Display="Dynamic" ErrorMessage="*" />
-    <asp:Button ID="BtExcel" runat="server" Text="BtExcel" OnClick="BtExcelClick" />
+</div>
+<div id="allowpage" runat="server"></div>
+<div id="divSearch" runat="server" visible="false">在结果中查找 <asp:TextBox ID="tbSearch" runat="server" /> <asp:Button ID="btSearch" runat="server" Text="查找" OnClick="BtSearchClick" CausesValidation="false" /></div>
+<asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" ShowFooter="true" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" OnSelectedIndexChanging="GridView1_SelectedIndexChanging">
+    <Columns>
+        <asp:TemplateField>
+            <HeaderTemplate><asp:CheckBox ID="CheckBox2" runat="server" AutoPostBack="true" OnCheckedChanged="CheckBox2CheckedChanged" /></HeaderTemplate>
+            <ItemTemplate><asp:CheckBox ID="CheckBox1" runat="server" /> <asp:LinkButton ID="lbtSel" runat="server" CommandName="Select" Text="支付明细" CausesValidation="false" /></ItemTemplate>
+        </asp:TemplateField>
+        <asp:BoundField DataField="id" HeaderText="id" />
+        <asp:BoundField DataField="预算年度" HeaderText="预算年度" />
+        <asp:BoundField DataField="预算单位" HeaderText="预算单位" />
+        <asp:BoundField DataField="指标编号" HeaderText="指标编号" />
+        <asp:BoundField DataField="指标项目" HeaderText="指标项目" />
+        <asp:BoundField DataField="使用方向" HeaderText="使用方向" />
+        <asp:BoundField DataField="项目金额" HeaderText="项目金额" />
+        <asp:BoundField DataField="分配金额" HeaderText="分配金额" />
+        <asp:BoundField DataField="支付方式" HeaderText="支付方式" />
+        <asp:BoundField DataField="经济分类" HeaderText="经济分类" />
+        <asp:BoundField DataField="功能分类" HeaderText="功能分类" />
+        <asp:BoundField DataField="资金性质" HeaderText="资金性质" />
+        <asp:BoundField DataField="支付金额" HeaderText="支付金额" />
+        <asp:BoundField DataField="余额" HeaderText="余额" />
+        <asp:BoundField DataField="余额比例" HeaderText="余额比例" />
+        <asp:BoundField DataField="分配时间" HeaderText="分配时间" />
+        <asp:BoundField DataField="管理员" HeaderText="管理员" />
+    </Columns>
+</asp:GridView>
+<div id="allowpage1" runat="server"></div>
+<div>
+    <asp:Button ID="BtPrint" runat="server" Text="打印所选指标通知" OnClick="BtPrintClick" ValidationGroup="print" />
+    <span id="SpHeight" runat="server" visible="false">上边距(mm) <asp:TextBox ID="TbHeight" runat="server" Text="20" Width="40" />
+    <asp:RequiredFieldValidator ID="RequiredFieldValidator10" runat="server" ControlToValidate="TbHeight" ValidationGroup="print" Display="Dynamic" ErrorMessage="*" />
+    <asp:RegularExpressionValidator ID="RegularExpressionValidator1" runat="server" ControlToValidate="TbHeight" ValidationExpression="^\d{1,3}$" ValidationGroup="print" Display="Dynamic" ErrorMessage="整数" /></span>
+    <asp:Button ID="BtPrintList" runat="server" Text="打印本页清单" OnClick="BtPrintListClick" CausesValidation="false" />
+    <asp:Button ID="BtExcel" runat="server" Text="导出Excel" OnClick="BtExcelClick" CausesValidation="false" />
+</div>
 </form>
 </body>
 </html>

@@ -252,7 +252,7 @@ namespace Web.zb.show.search
 
         protected void GridView1_SelectedIndexChanging(object sender, System.Web.UI.WebControls.GridViewSelectEventArgs e)
         {
-            Response.Redirect("SearchQuotaUsed.aspx?QuotaId=" + GridView1.Rows[e.NewSelectedIndex].Cells[0].Text);
+            Response.Redirect("SearchQuotaUsed.aspx?QuotaId=" + GridView1.Rows[e.NewSelectedIndex].Cells[1].Text);
         }
         protected void DdlAgencySelectedIndexChanged(object sender, EventArgs e)
         {
@@ -385,7 +385,7 @@ namespace Web.zb.show.search
             var allId = new StringBuilder();
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
-                allId.Append(GridView1.Rows[i].Cells[0].Text+",");
+                allId.Append(GridView1.Rows[i].Cells[1].Text+",");
             }
 
             

@@ -461,7 +461,7 @@ namespace Web.zb.show.use
             {
                 // The list print uses the visible ID in cell 0 for every shown row, checked or
                 // not.
-                sb.Append(GridView1.Rows[i].Cells[0].Text + ",");
+                sb.Append(GridView1.Rows[i].Cells[1].Text + ",");
             }
             Response.Redirect("/zb/show/quota/QuotaContentPrintList.aspx?IdList=" + sb.ToString().TrimEnd(','));
         }

@@ -1,0 +1,196 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LDcCreate.aspx.cs" Inherits="Web.dc.admin.LDcCreate" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>新建问卷</title><link rel="stylesheet" href="/css/site.css" />
+</head>
+<body>
+<form id="form1" runat="server">
+<h4>新建问卷</h4>
+<table class="form">
+    <tr><td>问卷标题</td><td><asp:TextBox ID="tbTitle" runat="server" Width="400" MaxLength="100" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="tbTitle" Display="Dynamic" ErrorMessage="请填写标题" /></td></tr>
+    <tr><td>说明</td><td><asp:TextBox ID="TbRemarks" runat="server" TextMode="MultiLine" Rows="4" Columns="60" /></td></tr>
+    <tr><td>开始</td><td><asp:TextBox ID="date1" runat="server" Width="90" /> <asp:DropDownList ID="ddlH1" runat="server">
+            <asp:ListItem>00</asp:ListItem>
+            <asp:ListItem>01</asp:ListItem>
+            <asp:ListItem>02</asp:ListItem>
+            <asp:ListItem>03</asp:ListItem>
+            <asp:ListItem>04</asp:ListItem>
+            <asp:ListItem>05</asp:ListItem>
+            <asp:ListItem>06</asp:ListItem>
+            <asp:ListItem>07</asp:ListItem>
+            <asp:ListItem>08</asp:ListItem>
+            <asp:ListItem>09</asp:ListItem>
+            <asp:ListItem>10</asp:ListItem>
+            <asp:ListItem>11</asp:ListItem>
+            <asp:ListItem>12</asp:ListItem>
+            <asp:ListItem>13</asp:ListItem>
+            <asp:ListItem>14</asp:ListItem>
+            <asp:ListItem>15</asp:ListItem>
+            <asp:ListItem>16</asp:ListItem>
+            <asp:ListItem>17</asp:ListItem>
+            <asp:ListItem>18</asp:ListItem>
+            <asp:ListItem>19</asp:ListItem>
+            <asp:ListItem>20</asp:ListItem>
+            <asp:ListItem>21</asp:ListItem>
+            <asp:ListItem>22</asp:ListItem>
+            <asp:ListItem>23</asp:ListItem>
+        </asp:DropDownList>:<asp:DropDownList ID="ddlM1" runat="server">
+            <asp:ListItem>00</asp:ListItem>
+            <asp:ListItem>01</asp:ListItem>
+            <asp:ListItem>02</asp:ListItem>
+            <asp:ListItem>03</asp:ListItem>
+            <asp:ListItem>04</asp:ListItem>
+            <asp:ListItem>05</asp:ListItem>
+            <asp:ListItem>06</asp:ListItem>
+            <asp:ListItem>07</asp:ListItem>
+            <asp:ListItem>08</asp:ListItem>
+            <asp:ListItem>09</asp:ListItem>
+            <asp:ListItem>10</asp:ListItem>
+            <asp:ListItem>11</asp:ListItem>
+            <asp:ListItem>12</asp:ListItem>
+            <asp:ListItem>13</asp:ListItem>
+            <asp:ListItem>14</asp:ListItem>
+            <asp:ListItem>15</asp:ListItem>
+            <asp:ListItem>16</asp:ListItem>
+            <asp:ListItem>17</asp:ListItem>
+            <asp:ListItem>18</asp:ListItem>
+            <asp:ListItem>19</asp:ListItem>
+            <asp:ListItem>20</asp:ListItem>
+            <asp:ListItem>21</asp:ListItem>
+            <asp:ListItem>22</asp:ListItem>
+            <asp:ListItem>23</asp:ListItem>
+            <asp:ListItem>24</asp:ListItem>
+            <asp:ListItem>25</asp:ListItem>
+            <asp:ListItem>26</asp:ListItem>
+            <asp:ListItem>27</asp:ListItem>
+            <asp:ListItem>28</asp:ListItem>
+            <asp:ListItem>29</asp:ListItem>
+            <asp:ListItem>30</asp:ListItem>
+            <asp:ListItem>31</asp:ListItem>
+            <asp:ListItem>32</asp:ListItem>
+            <asp:ListItem>33</asp:ListItem>
+            <asp:ListItem>34</asp:ListItem>
+            <asp:ListItem>35</asp:ListItem>
+            <asp:ListItem>36</asp:ListItem>
+            <asp:ListItem>37</asp:ListItem>
+            <asp:ListItem>38</asp:ListItem>
+            <asp:ListItem>39</asp:ListItem>
+            <asp:ListItem>40</asp:ListItem>
+            <asp:ListItem>41</asp:ListItem>
+            <asp:ListItem>42</asp:ListItem>
+            <asp:ListItem>43</asp:ListItem>
+            <asp:ListItem>44</asp:ListItem>
+            <asp:ListItem>45</asp:ListItem>
+            <asp:ListItem>46</asp:ListItem>
+            <asp:ListItem>47</asp:ListItem>
+            <asp:ListItem>48</asp:ListItem>
+            <asp:ListItem>49</asp:ListItem>
+            <asp:ListItem>50</asp:ListItem>
+            <asp:ListItem>51</asp:ListItem>
+            <asp:ListItem>52</asp:ListItem>
+            <asp:ListItem>53</asp:ListItem>
+            <asp:ListItem>54</asp:ListItem>
+            <asp:ListItem>55</asp:ListItem>
+            <asp:ListItem>56</asp:ListItem>
+            <asp:ListItem>57</asp:ListItem>
+            <asp:ListItem>58</asp:ListItem>
+            <asp:ListItem>59</asp:ListItem>
+        </asp:DropDownList>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="date1" ValidationGroup="" Display="Dynamic" ErrorMessage="*" />
+        <asp:RegularExpressionValidator ID="RegularExpressionValidator5" runat="server" ControlToValidate="date1" ValidationExpression="^\d{4}-\d{1,2}-\d{1,2}$" ValidationGroup="" Display="Dynamic" ErrorMessage="日期格式 yyyy-MM-dd" /></td></tr>
+    <tr><td>结束</td><td><asp:TextBox ID="date2" runat="server" Width="90" /> <asp:DropDownList ID="ddlH2" runat="server">
+            <asp:ListItem>00</asp:ListItem>
+            <asp:ListItem>01</asp:ListItem>
+            <asp:ListItem>02</asp:ListItem>
+            <asp:ListItem>03</asp:ListItem>
+            <asp:ListItem>04</asp:ListItem>
+            <asp:ListItem>05</asp:ListItem>
+            <asp:ListItem>06</asp:ListItem>
+            <asp:ListItem>07</asp:ListItem>
+            <asp:ListItem>08</asp:ListItem>
+            <asp:ListItem>09</asp:ListItem>
+            <asp:ListItem>10</asp:ListItem>
+            <asp:ListItem>11</asp:ListItem>
+            <asp:ListItem>12</asp:ListItem>
+            <asp:ListItem>13</asp:ListItem>
+            <asp:ListItem>14</asp:ListItem>
+            <asp:ListItem>15</asp:ListItem>
+            <asp:ListItem>16</asp:ListItem>
+            <asp:ListItem>17</asp:ListItem>
+            <asp:ListItem>18</asp:ListItem>
+            <asp:ListItem>19</asp:ListItem>
+            <asp:ListItem>20</asp:ListItem>
+            <asp:ListItem>21</asp:ListItem>
+            <asp:ListItem>22</asp:ListItem>
+            <asp:ListItem>23</asp:ListItem>
+        </asp:DropDownList>:<asp:DropDownList ID="ddlM2" runat="server">
+            <asp:ListItem>00</asp:ListItem>
+            <asp:ListItem>01</asp:ListItem>
+            <asp:ListItem>02</asp:ListItem>
+            <asp:ListItem>03</asp:ListItem>
+            <asp:ListItem>04</asp:ListItem>
+            <asp:ListItem>05</asp:ListItem>
+            <asp:ListItem>06</asp:ListItem>
+            <asp:ListItem>07</asp:ListItem>
+            <asp:ListItem>08</asp:ListItem>
+            <asp:ListItem>09</asp:ListItem>
+            <asp:ListItem>10</asp:ListItem>
+            <asp:ListItem>11</asp:ListItem>
+            <asp:ListItem>12</asp:ListItem>
+            <asp:ListItem>13</asp:ListItem>
+            <asp:ListItem>14</asp:ListItem>
+            <asp:ListItem>15</asp:ListItem>
+            <asp:ListItem>16</asp:ListItem>
+            <asp:ListItem>17</asp:ListItem>
+            <asp:ListItem>18</asp:ListItem>
+            <asp:ListItem>19</asp:ListItem>
+            <asp:ListItem>20</asp:ListItem>
+            <asp:ListItem>21</asp:ListItem>
+            <asp:ListItem>22</asp:ListItem>
+            <asp:ListItem>23</asp:ListItem>
+            <asp:ListItem>24</asp:ListItem>
+            <asp:ListItem>25</asp:ListItem>
+            <asp:ListItem>26</asp:ListItem>
+            <asp:ListItem>27</asp:ListItem>
+            <asp:ListItem>28</asp:ListItem>
+            <asp:ListItem>29</asp:ListItem>
+            <asp:ListItem>30</asp:ListItem>
+            <asp:ListItem>31</asp:ListItem>
+            <asp:ListItem>32</asp:ListItem>
+            <asp:ListItem>33</asp:ListItem>
+            <asp:ListItem>34</asp:ListItem>
+            <asp:ListItem>35</asp:ListItem>
+            <asp:ListItem>36</asp:ListItem>
+            <asp:ListItem>37</asp:ListItem>
+            <asp:ListItem>38</asp:ListItem>
+            <asp:ListItem>39</asp:ListItem>
+            <asp:ListItem>40</asp:ListItem>
+            <asp:ListItem>41</asp:ListItem>
+            <asp:ListItem>42</asp:ListItem>
+            <asp:ListItem>43</asp:ListItem>
+            <asp:ListItem>44</asp:ListItem>
+            <asp:ListItem>45</asp:ListItem>
+            <asp:ListItem>46</asp:ListItem>
+            <asp:ListItem>47</asp:ListItem>
+            <asp:ListItem>48</asp:ListItem>
+            <asp:ListItem>49</asp:ListItem>
+            <asp:ListItem>50</asp:ListItem>
+            <asp:ListItem>51</asp:ListItem>
+            <asp:ListItem>52</asp:ListItem>
+            <asp:ListItem>53</asp:ListItem>
+            <asp:ListItem>54</asp:ListItem>
+            <asp:ListItem>55</asp:ListItem>
+            <asp:ListItem>56</asp:ListItem>
+            <asp:ListItem>57</asp:ListItem>
+            <asp:ListItem>58</asp:ListItem>
+            <asp:ListItem>59</asp:ListItem>
+        </asp:DropDownList>
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="date2" ValidationGroup="" Display="Dynamic" ErrorMessage="*" />
+        <asp:RegularExpressionValidator ID="RegularExpressionValidator6" runat="server" ControlToValidate="date2" ValidationExpression="^\d{4}-\d{1,2}-\d{1,2}$" ValidationGroup="" Display="Dynamic" ErrorMessage="日期格式 yyyy-MM-dd" /></td></tr>
+    <tr><td>调查范围</td><td><asp:ListBox ID="lbRange" runat="server" SelectionMode="Multiple" Rows="8" /> （公开调查：任何人可答；所有机构：全体员工；或选择机构）</td></tr>
+    <tr><td></td><td><asp:Button ID="btAddProject" runat="server" Text="下一步：设计问题" OnClick="BtAddProjectClick" /></td></tr>
+</table>
+</form>
+</body>
+</html>

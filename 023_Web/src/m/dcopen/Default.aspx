@@ -1,0 +1,57 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Default.aspx.cs" Inherits="Web.m.dcopen.Default" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><meta name="viewport" content="width=device-width, initial-scale=1" /><title>问卷调查</title><link rel="stylesheet" href="/css/site.css" />
+<style>.q { border-bottom: 1px solid #ddd; padding: 6px 0; } .remarks { color: #666; font-size: 12px; }</style>
+</head>
+<body>
+<form id="fom" runat="server">
+<h3><asp:Label ID="lbbiaoti" runat="server" /></h3>
+<div id="zong" runat="server">
+    <p><asp:Label ID="Label12" runat="server" /><asp:DropDownList ID="ddlProject" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DdlProjectSelectedIndexChanged" /></p>
+    <asp:Label ID="lbStaffid" runat="server" Visible="false" />
+    <asp:Panel ID="Panel1" runat="server">
+    <h3><asp:Label ID="lbTitle" runat="server" /></h3>
+    <div id="divRemarks" runat="server"></div>
+<asp:DataList ID="DataList1" runat="server" OnItemDataBound="DataList1ItemDataBound" Width="100%">
+    <ItemTemplate><div class="q">
+        <p><asp:Label ID="lbOrder" runat="server" Text='<%# Eval("columnorder") %>' /><asp:Label ID="Label5" runat="server" Text='<%# Eval("projectname") %>' />
+            <asp:Label ID="lbNecessary" runat="server" Text="*" CssClass="err" Visible="false" />
+            <asp:Label ID="lbNecessary1" runat="server" Text='<%# Eval("necessary") %>' Visible="false" />
+            <asp:Label ID="lbRepeat" runat="server" Text='<%# Eval("repeat") %>' Visible="false" />
+            <asp:Label ID="Lablecolumntype" runat="server" Text='<%# Eval("columntype") %>' Visible="false" />
+            <asp:Label ID="lbProjectId" runat="server" Text='<%# Eval("projectid") %>' Visible="false" /></p>
+        <div class="remarks"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("remarks"))) %></div>
+        <asp:TextBox ID="tbItem" runat="server" TextMode="MultiLine" Rows="3" Width="90%" Visible="false" />
+        <asp:RadioButtonList ID="rbItem" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" />
+        <asp:CheckBoxList ID="cbItem" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" />
+        <asp:DropDownList ID="ddlItem" runat="server" Visible="false" />
+        <asp:Calendar ID="cldItem" runat="server" Visible="false" />
+        <asp:GridView ID="gvMatrix" runat="server" AutoGenerateColumns="false" Visible="false" ShowHeader="false">
+            <Columns>
+                <asp:TemplateField><ItemTemplate><asp:Label ID="lb1" runat="server" Text='<%# HttpUtility.HtmlEncode(Convert.ToString(Eval("项目"))) %>' /><asp:Label ID="lbProjectValue" runat="server" Text='<%# Eval("id") %>' Visible="false" /></ItemTemplate></asp:TemplateField>
+                <asp:TemplateField><ItemTemplate><asp:RadioButtonList ID="RadioButtonList1" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" /><asp:CheckBoxList ID="CheckBoxList1" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" /></ItemTemplate></asp:TemplateField>
+            </Columns>
+        </asp:GridView>
+    </div></ItemTemplate>
+</asp:DataList>
+        <asp:Button ID="btSave" runat="server" Text="提交问卷" OnClick="BtSaveClick" />
+    </asp:Panel>
+    <asp:Panel ID="Panel2" runat="server" Visible="false">
+        <h4>您的答卷</h4>
+<asp:DataList ID="DataList2" runat="server" OnItemDataBound="DataList2_ItemDataBound" Width="100%">
+    <ItemTemplate><div class="q">
+        <p><asp:Label ID="lbOrder" runat="server" Text='<%# Eval("columnorder") %>' /><%# Eval("projectname") %>
+            <asp:Label ID="lbId" runat="server" Text='<%# Eval("projectid") %>' Visible="false" />
+            <asp:Label ID="lbColumnType" runat="server" Text='<%# Eval("columntype") %>' Visible="false" /></p>
+        <asp:Label ID="lbContent" runat="server" />
+        <asp:DataList ID="DataList3" runat="server" RepeatDirection="Horizontal"><ItemTemplate><img src='<%# Eval("picname") %>' alt="" style="max-width:120px" /></ItemTemplate></asp:DataList>
+    </div></ItemTemplate>
+</asp:DataList>
+        <asp:Button ID="btEdit" runat="server" Text="修改答卷" OnClick="BtEditClick" CausesValidation="false" />
+        <asp:Button ID="btback" runat="server" Text="返回" OnClick="BtBackClick" CausesValidation="false" />
+    </asp:Panel>
+</div>
+</form>
+</body>
+</html>

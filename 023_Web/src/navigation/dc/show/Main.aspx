@@ -1,0 +1,19 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Main.aspx.cs" Inherits="Web.navigation.dc.show.Main" %>
+<%@ Register Src="~/share/Foot.ascx" TagPrefix="uc" TagName="Foot" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>调查问卷</title>
+<link rel="stylesheet" href="/css/site.css" />
+</head>
+<body style="margin:0">
+<form id="form1" runat="server" class="frames">
+    <div><asp:Literal ID="lstitle" runat="server" Text="调查问卷" /><%= Session["headtext"] %></div>
+    <iframe id="head" name="head" src="/share/DefaultHead.aspx" class="fhead"></iframe>
+    <div class="fbody">
+        <iframe id="left" name="left" class="fleft" src="/navigation/dc/show/Left.aspx"></iframe>
+        <iframe id="main" name="main" class="fmain" src="/dc/show/Desk.aspx"></iframe>
+    </div>
+    <uc:Foot ID="foot1" runat="server" />
+</form>
+</body>
+</html>
