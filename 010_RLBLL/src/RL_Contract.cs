@@ -51,5 +51,21 @@ namespace RL.BLL
             dsinfo = contractDAO.selectList_A1(strA1);
             return dsinfo;
         }
+    
+        /// <summary>
+        /// 按条件查询合同（同新版 RLContract.SelectContract）
+        /// </summary>
+        public GARTATRO.Model.datasetinfo select_Contract(string strStaff, string strContractid, string strContractname, string strStar1, string strStar2, string strEnd1, string strEnd2, string strState)
+        {
+            return OlderInfo.Old(new RLContract().SelectContract(strStaff, strContractid, strContractname, strStar1, strStar2, strEnd1, strEnd2, strState));
+        }
+
+        /// <summary>
+        /// 按合同编号查询
+        /// </summary>
+        public GARTATRO.Model.datasetinfo selectList(string strContractid)
+        {
+            return contractDAO.selectList(strContractid);
+        }
     }
 }

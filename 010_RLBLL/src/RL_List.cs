@@ -93,26 +93,14 @@ namespace RL.BLL
         {
             if (strDepartment != "所有")
             {
-                dsinfo = rl_fielddictDAO.select_dictid("A4", strDepartment, "0");
-                if (dsinfo.strException != null) return dsinfo;
-                strDepartment = dsinfo.ds.Tables[0].Rows[0][0].ToString();
+                strDepartment = rl_fielddictDAO.GetDictId("A4", strDepartment, "0");
             }
 
-            trinfo = rl_archivaldataDAO.selectconn(strStaff, strDepartment);
-            if (trinfo.strException != null)
-            {
-                dsinfo.strException = trinfo.strException;
-                return dsinfo;
-            }
-            allowpaging paging = Allowpages.Allowpage(trinfo.rowscount, Record_Per_Page, nPage);
-            if (paging.nException > 0)
-            {
-                dsinfo.strException = "分页异常。";
-                return dsinfo;
-            }
-            dsinfo = rl_archivaldataDAO.selectList(paging.nPageStart, Record_Per_Page, strStaff, strDepartment);
+            // rl_archivaldataDAO has no count or paged query: all matching rows are returned.
+            dsinfo = strDepartment == "所有" ? rl_archivaldataDAO.selectList(strStaff) : rl_archivaldataDAO.selectListDepart(strStaff, strDepartment);
+            if (dsinfo.strException != null) return dsinfo;
             dsinfo = dsformat(dsinfo);
-            dsinfo.dsrowscount = trinfo.rowscount;
+            dsinfo.dsrowscount = dsinfo.ds.Tables[0].Rows.Count;
             return dsinfo;
         }
 
@@ -126,22 +114,9 @@ namespace RL.BLL
         /// <returns></returns>
         public datasetinfo selectList_tiaojian(int Record_Per_Page, int nPage, string strTiaojian, string strXiangmu)
         {
-            trinfo = rl_archivaldataDAO.selectconn(strTiaojian);
-            if (trinfo.strException != null)
-            {
-                dsinfo.strException = trinfo.strException;
-                return dsinfo;
-            }
-            allowpaging paging = Allowpages.Allowpage(trinfo.rowscount, Record_Per_Page, nPage);
-            if (paging.nException > 0)
-            {
-                dsinfo.strException = "分页异常。";
-                return dsinfo;
-            }
-            dsinfo = rl_archivaldataDAO.selectList_tiaojian(paging.nPageStart, Record_Per_Page, strTiaojian, strXiangmu);
-            dsinfo = dsformat(dsinfo);
-            dsinfo = ds_columnsname(dsinfo);
-            dsinfo.dsrowscount = trinfo.rowscount;
+            // rl_archivaldataDAO has no count or paged query: all matching rows are returned.
+            dsinfo = selectList_tiaojian(strTiaojian, strXiangmu);
+            if (dsinfo.strException == null) dsinfo.dsrowscount = dsinfo.ds.Tables[0].Rows.Count;
             return dsinfo;
         }
 
@@ -198,7 +173,12 @@ namespace RL.BLL
         /// <returns></returns>
         public datasetinfo select_dictid(string strFieldid, string strFielditems, string strHeigherlevelid)
         {
-            dsinfo = rl_fielddictDAO.select_dictid(strFieldid, strFielditems, strHeigherlevelid);
+            // rl_fielddictDAO gives the id as a string ("" when none): one row with it, or no row.
+            System.Data.DataTable dt = new System.Data.DataTable();
+            dt.Columns.Add("id");
+            string strId = rl_fielddictDAO.GetDictId(strFieldid, strFielditems, strHeigherlevelid);
+            if (strId != "") dt.Rows.Add(strId);
+            dsinfo = OlderInfo.Old(dt);
             return dsinfo;
         }
 
@@ -207,12 +187,12 @@ namespace RL.BLL
         /// </summary>
         public transitinfo update_jiben(string A1, string A2, string A3, string A4, string A5, string A6, string A7, string A8,
         string A9, string A10, string A11, string A12, string A13, string A14, string A15, string A16, string A17,
-        string A18, string A19
+        string A18, string A19, string pic, string pica3a, string pica3b
         )
         {
             trinfo = rl_archivaldataDAO.update_jiben(A1, A2, A3, A4, A5, A6, A7, A8,
             A9, A10, A11, A12, A13, A14, A15, A16, A17,
-            A18, A19);
+            A18, A19, pic, pica3a, pica3b);
             return trinfo;
         }
 
@@ -220,10 +200,10 @@ namespace RL.BLL
         /// 修改学历相关项目
         /// </summary>
         public transitinfo update_xueli(string A1, string A20, string A21, string A22, string A23, string A24, string A25, string A26, string A27,
-        string A28)
+        string A28, string pica20, string pica25)
         {
             trinfo = rl_archivaldataDAO.update_xueli(A1, A20, A21, A22, A23, A24,
-            A25, A26, A27, A28);
+            A25, A26, A27, A28, pica20, pica25);
             return trinfo;
         }
 
@@ -232,11 +212,11 @@ namespace RL.BLL
         /// </summary>
         public transitinfo update_gongzuo(string A1, string A29, string A30, string A31, string A32, string A33, string A34, string A35,
         string A36, string A37, string A38, string A39, string A40, string A41, string A42, string A43, string A44,
-        string A45, string A46)
+        string A45, string A46, string pica35)
         {
             trinfo = rl_archivaldataDAO.update_gongzuo(A1, A29, A30, A31, A32, A33, A34, A35,
             A36, A37, A38, A39, A40, A41, A42, A43, A44,
-            A45, A46);
+            A45, A46, pica35);
             return trinfo;
         }
 
@@ -244,10 +224,10 @@ namespace RL.BLL
         /// 修改职称相关项目
         /// </summary>
         public transitinfo update_zhicheng(string A1, string A47, string A48, string A49, string A50, string A51, string A52, string A53, string A54,
-        string A55, string A56, string A57)
+        string A55, string A56, string A57, string pica47, string pica52, string pica54)
         {
             trinfo = rl_archivaldataDAO.update_zhicheng(A1, A47, A48, A49, A50, A51, A52, A53, A54,
-            A55, A56, A57);
+            A55, A56, A57, pica47, pica52, pica54);
             return trinfo;
         }
 
@@ -259,7 +239,7 @@ namespace RL.BLL
         /// <returns></returns>
         public transitinfo update_picurl(string A1, string strPicurl)
         {
-            trinfo = rl_archivaldataDAO.update_picurl(A1,strPicurl);
+            trinfo = rl_archivaldataDAO.update_Staff(A1, "pic", strPicurl);
             return trinfo;
         }
 
@@ -269,65 +249,8 @@ namespace RL.BLL
         /// <returns></returns>
         public transitinfo updateA1()
         {
-            System.Data.DataTable dt_staff = new System.Data.DataTable();
-            System.Data.DataTable dt_archival = new System.Data.DataTable();
-            dsinfo = staffDAO.select_staff_conditions("1=1");
-            if (dsinfo.strException != null)
-            {
-                trinfo.strException = dsinfo.strException;
-                return trinfo;
-            }
-            if (dsinfo.ds.Tables != null) dt_staff = dsinfo.ds.Tables[0];
-            dsinfo = rl_archivaldataDAO.selectListA1();
-            if (dsinfo.strException != null)
-            {
-                trinfo.strException = dsinfo.strException;
-                return trinfo;
-            }
-            if (dsinfo.ds.Tables != null) dt_archival = dsinfo.ds.Tables[0];
-
-            int nmark;
-            for (int nrow = 0; nrow < dt_staff.Rows.Count; nrow++)
-            {
-                nmark = 0;
-                for (int nrow_ = 0; nrow_ < dt_archival.Rows.Count; nrow_++)
-                {
-                    if (dt_staff.Rows[nrow]["人员编号"].ToString().Trim() == dt_archival.Rows[nrow_][0].ToString().Trim())
-                    {
-                        nmark = 1;
-                        break;
-                    }
-                }
-                if (nmark == 0)
-                {
-                    trinfo = ins_fielddict("A4", dt_staff.Rows[nrow]["部门"].ToString().Trim(), "0");
-                    if (trinfo.strException != null) return trinfo;
-                    dsinfo = select_dictid("A4", dt_staff.Rows[nrow]["部门"].ToString().Trim(), "0");
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                    {
-                        trinfo = rl_archivaldataDAO.insstaff(dt_staff.Rows[nrow]["人员编号"].ToString().Trim(), dt_staff.Rows[nrow]["姓名"].ToString().Trim(), dsinfo.ds.Tables[0].Rows[0][0].ToString());
-                        if (trinfo.strException != null) return trinfo;
-                    }
-                }
-            }
-            for (int nrow2 = 0; nrow2 < dt_archival.Rows.Count; nrow2++)
-            {
-                nmark = 0;
-                for (int nrow = 0; nrow < dt_staff.Rows.Count; nrow++)
-                {
-                    if (dt_archival.Rows[nrow2][0].ToString().Trim() == dt_staff.Rows[nrow]["人员编号"].ToString().Trim())
-                    {
-                        nmark = 1;
-                        break;
-                    }
-                }
-                if (nmark == 0)
-                {
-                    trinfo = rl_archivaldataDAO.delstaff(dt_archival.Rows[nrow2][0].ToString().Trim());
-                    if (trinfo.strException != null) return trinfo;
-                }
-            }
-            return trinfo;
+            // The same job as the newer RLList.UpdateA1: the staff rows carry 所属机构 and 在职状态, which insstaff needs.
+            return OlderInfo.Old(new RLList().UpdateA1());
         }
 
         /// <summary>
@@ -348,9 +271,9 @@ namespace RL.BLL
                     {
                         for (int j = 0; j < ds.Tables["all"].Rows.Count; j++)
                         {
-                            dsinfo = rl_fielddictDAO.select_dictid(arrA[i], ds.Tables["all"].Rows[j][arrEXCEL[i]].ToString(), "0");
+                            dsinfo = select_dictid(arrA[i], ds.Tables["all"].Rows[j][arrEXCEL[i]].ToString(), "0");
                             if (dsinfo.ds.Tables[0].Rows.Count < 1) trinfo = ins_fielddict(arrA[i], ds.Tables["all"].Rows[j][arrEXCEL[i]].ToString(), "0");
-                            dsinfo = rl_fielddictDAO.select_dictid(arrA[i], ds.Tables["all"].Rows[j][arrEXCEL[i]].ToString(), "0");
+                            dsinfo = select_dictid(arrA[i], ds.Tables["all"].Rows[j][arrEXCEL[i]].ToString(), "0");
                             ds.Tables["all"].Rows[j][arrEXCEL[i]] = dsinfo.ds.Tables[0].Rows[0][0].ToString();
                         }
                     }
@@ -460,22 +383,11 @@ namespace RL.BLL
         /// <returns></returns>
         public datasetinfo select_editarchivaldatalist(int Record_Per_Page, int nPage, string strStaff, string strDepartment, string strProject,string strChecked)
         {
-            trinfo = editarchivaldataDAO.selectconn(strStaff, strDepartment, strProject,strChecked);
-            if (trinfo.strException != null)
-            {
-                dsinfo.strException = trinfo.strException;
-                return dsinfo;
-            }
-            allowpaging paging = Allowpages.Allowpage(trinfo.rowscount, Record_Per_Page, nPage);
-            if (paging.nException > 0)
-            {
-                dsinfo.strException = "分页异常。";
-                return dsinfo;
-            }
-            dsinfo = editarchivaldataDAO.selectList(paging.nPageStart, Record_Per_Page, strStaff, strDepartment, strProject, strChecked);
-
+            // rl_editarchivaldataDAO has no count or paged query: all matching rows are returned.
+            dsinfo = editarchivaldataDAO.selectList(strStaff, strDepartment, strProject, strChecked);
+            if (dsinfo.strException != null) return dsinfo;
             dsinfo = dsformat(dsinfo);
-            dsinfo.dsrowscount = trinfo.rowscount;
+            dsinfo.dsrowscount = dsinfo.ds.Tables[0].Rows.Count;
             return dsinfo;
         }
 
@@ -491,6 +403,22 @@ namespace RL.BLL
         {
             trinfo = rl_archivaldataDAO.update_Staff(strStaffnumber, strProjetid, strProjectcontentid);
             return trinfo;
+        }
+    
+        /// <summary>
+        /// 数据字典 id（旧版页面所用，无匹配时为 ""）
+        /// </summary>
+        public string GetDictId(string strFieldid, string strFielditems, string strHeigherlevelid)
+        {
+            return rl_fielddictDAO.GetDictId(strFieldid, strFielditems, strHeigherlevelid);
+        }
+
+        /// <summary>
+        /// 查询基础信息表（同新版 RLList.SelectList）
+        /// </summary>
+        public datasetinfo selectList(string strStaff, string strDepartment, string strZaizhi)
+        {
+            return OlderInfo.Old(new RLList().SelectList(strStaff, strDepartment, strZaizhi));
         }
     }
 }

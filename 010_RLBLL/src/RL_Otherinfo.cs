@@ -38,21 +38,11 @@ namespace RL.BLL
         }
         public GARTATRO.Model.datasetinfo selectList_tiaojian(int Record_Per_Page, int nPage, string strTiaojian,string strXiangmu)
         {
-            trinfo = rl_otherinfoDAO.selectconn(strTiaojian);
-            if (trinfo.strException != null)
-            {
-                dsinfo.strException = trinfo.strException;
-                return dsinfo;
-            }
-            GARTATRO.Model.allowpaging Allowpage = Allowpages.Allowpage(trinfo.rowscount, Record_Per_Page, nPage);
-            if (Allowpage.nException > 0)
-            {
-                dsinfo.strException = "分页异常。";
-                return dsinfo;
-            }
-            dsinfo = rl_otherinfoDAO.selectList_tiaojian(Allowpage.nPageStart, Record_Per_Page, strTiaojian,strXiangmu);
+            // The older DAO has no count or paged query: all matching rows are returned.
+            dsinfo = rl_otherinfoDAO.selectList_tiaojian(strTiaojian,strXiangmu);
+            if (dsinfo.strException != null) return dsinfo;
             dsinfo = ds_columnsname(dsinfo);
-            dsinfo.dsrowscount = trinfo.rowscount;
+            dsinfo.dsrowscount = dsinfo.ds.Tables[0].Rows.Count;
             return dsinfo;
         }
         private GARTATRO.Model.datasetinfo ds_columnsname(GARTATRO.Model.datasetinfo dsinfo_)
@@ -142,6 +132,22 @@ namespace RL.BLL
             if (trinfo.strException != null) return trinfo;
             if (strChecked == "审核通过") trinfo = rl_otherinfoDAO.update_Staff(strStaffnumber, strProjetid, strProjectcontentid);
             return trinfo;
+        }
+    
+        /// <summary>
+        /// 按条件和在职状态查询（同新版 RLOtherInfo.SelectListTiaojian）
+        /// </summary>
+        public GARTATRO.Model.datasetinfo selectList_tiaojian(string strTiaojian, string strXiangmu, string strZaizhiId)
+        {
+            return OlderInfo.Old(new RLOtherInfo().SelectListTiaojian(strTiaojian, strXiangmu, strZaizhiId));
+        }
+
+        /// <summary>
+        /// 导入其他信息（同新版 RLOtherInfo.UpdateAll）
+        /// </summary>
+        public GARTATRO.Model.transitinfo update_all(string[] arrA, string[] arrEXCEL, DataSet ds)
+        {
+            return OlderInfo.Old(new RLOtherInfo().UpdateAll(arrA, arrEXCEL, ds));
         }
     }
 }

@@ -42,22 +42,8 @@ namespace RL.BLL
         }
         public GARTATRO.Model.transitinfo updateWorkexperience(string strA1, string strDatestar,string strDateend,string strWorkplace,string strPost,string strRemark)
         {
-            trinfo = rl_workexperienceDAO.selectrows(strA1,strDatestar);
-            if (trinfo.strException != null) return trinfo;
-            if (trinfo.rowscount > 0) trinfo = rl_workexperienceDAO.updateWorkexperience(strA1, strDatestar, strDateend, strWorkplace, strPost, strRemark);
-            else
-            {
-                dsinfo = staffDAO.selectstaff_zhengjian(strA1);
-                if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException;  return trinfo; }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                {
-                    string strStaffname = dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString();
-                    dsinfo = rl_fielddictDAO.select_dictid("A4", dsinfo.ds.Tables[0].Rows[0]["部门"].ToString(),"0");
-                    if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException; return trinfo; }
-                    trinfo = rl_workexperienceDAO.ins_workexperience(strA1, strStaffname, dsinfo.ds.Tables[0].Rows[0][0].ToString(), strDatestar, strDateend, strWorkplace, strPost, strRemark);
-                }
-            } 
-            return trinfo;
+            // The same job as the newer RLWorkExperience.UpdateWorkExperience (rl_fielddictDAO gives dictionary ids through GetDictId).
+            return OlderInfo.Old(new RLWorkExperience().UpdateWorkExperience(strA1, strDatestar, strDateend, strWorkplace, strPost, strRemark));
         }
         public GARTATRO.Model.datasetinfo selecteditworkexperience_id(string strid)
         {
@@ -69,9 +55,9 @@ namespace RL.BLL
             trinfo = editworkexperienceDAO.deleditworkexperience(strid);
             return trinfo;
         }
-        public GARTATRO.Model.transitinfo deleditworkexperience_staff(string strStaffnumber, string strChecked)
+        public GARTATRO.Model.transitinfo deleditworkexperience_staff(string strStaffnumber)
         {
-            trinfo = editworkexperienceDAO.deleditworkexperience_staff( strStaffnumber,strChecked);
+            trinfo = editworkexperienceDAO.deleditworkexperience_staff(strStaffnumber);
             return trinfo;
         }
         public GARTATRO.Model.transitinfo deleditworkexperience_id(string strid, string strStaffnumber)
@@ -79,11 +65,11 @@ namespace RL.BLL
             trinfo = editworkexperienceDAO.deleditworkexperience(strid);
             if (trinfo.strException != null) return trinfo;
 
-            dsinfo = editworkexperienceDAO.selectediteditworkexperience_mark(strStaffnumber, "未审核", "T");
+            dsinfo = editworkexperienceDAO.selectediteditworkexperienceMark(strStaffnumber, "T");
             if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException; return trinfo; }
             if (dsinfo.ds.Tables[0].Rows.Count == 0)
             {
-                dsinfo = editworkexperienceDAO.selectediteditworkexperience_mark(strStaffnumber, "未审核", "F");
+                dsinfo = editworkexperienceDAO.selectediteditworkexperienceMark(strStaffnumber, "F");
                 if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException; return trinfo; }
                 if(dsinfo.ds.Tables[0].Rows.Count > 0) trinfo = editworkexperienceDAO.update_Checkedmark(dsinfo.ds.Tables[0].Rows[0]["id"].ToString(),"T");
             }
@@ -91,14 +77,14 @@ namespace RL.BLL
         }
         public GARTATRO.Model.datasetinfo selecteditworkexperience_staff(string staffnumber, string strChecked)
         {
-            dsinfo = editworkexperienceDAO.selectediteditworkexperience_staff(staffnumber, strChecked);
+            dsinfo = OlderInfo.Old(new RLWorkExperience().SelectEditWorkExperienceStaff(staffnumber, strChecked));
             return dsinfo;
         }
         public GARTATRO.Model.transitinfo inseditworkexperience(string staffnumber, string staffname, string department, string datestar, string dateend, string workplace
             ,string post,string remark, string strchecked)
         {
             string strCheckedmark = "F";
-            dsinfo = editworkexperienceDAO.selectediteditworkexperience_mark(staffnumber, "未审核", "T");
+            dsinfo = editworkexperienceDAO.selectediteditworkexperienceMark(staffnumber, "T");
             if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException;  return trinfo; }
             if (dsinfo.ds.Tables[0].Rows.Count == 0) strCheckedmark = "T";
             trinfo = editworkexperienceDAO.inseditworkexperience(staffnumber, staffname, department, datestar, dateend, workplace, post, remark, strchecked, strCheckedmark);
@@ -106,73 +92,29 @@ namespace RL.BLL
         }
         public GARTATRO.Model.datasetinfo select_editworkexperiencelist(int Record_Per_Page, int nPage, string strStaff, string strDepartment,string strChecked)
         {
-            trinfo = editworkexperienceDAO.selectconn(strStaff, strDepartment, strChecked,"T");
-            if (trinfo.strException != null)
-            {
-                dsinfo.strException = trinfo.strException;
-                return dsinfo;
-            }
-            GARTATRO.Model.allowpaging Allowpage = Allowpages.Allowpage(trinfo.rowscount, Record_Per_Page, nPage);
-            if (Allowpage.nException > 0)
-            {
-                dsinfo.strException = "分页异常。";
-                return dsinfo;
-            }
-            dsinfo = editworkexperienceDAO.selectList(Allowpage.nPageStart, Record_Per_Page, strStaff, strDepartment, strChecked,"T");
-            dsinfo.dsrowscount = trinfo.rowscount;
+            // The older DAO has no count or paged query: all matching rows are returned.
+            dsinfo = editworkexperienceDAO.selectList(strStaff, strDepartment, strChecked);
+            if (dsinfo.strException == null) dsinfo.dsrowscount = dsinfo.ds.Tables[0].Rows.Count;
             return dsinfo;
         }
         public GARTATRO.Model.datasetinfo selectediteditworkexperience_mark(string staffnumber, string strChecked, string strCheckedmark)
         {
-            dsinfo = editworkexperienceDAO.selectediteditworkexperience_mark(staffnumber, strChecked,strCheckedmark);
+            // The DAO reads only '未审核' rows; "所有" means any mark.
+            dsinfo = strCheckedmark == "所有" ? editworkexperienceDAO.selectediteditworkexperienceMark(staffnumber) : editworkexperienceDAO.selectediteditworkexperienceMark(staffnumber, strCheckedmark);
             return dsinfo;
         }
         public GARTATRO.Model.transitinfo update_Checked(string strManager, string strChecked,string strStaffnumber)
         {
-            if (strChecked == "审核通过")
-            {
-                trinfo = rl_workexperienceDAO.delworkexperience_staff(strStaffnumber);
-                dsinfo = staffDAO.selectstaff_zhengjian(strStaffnumber);
-                if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException; return trinfo; }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                {
-                    string strStaffname = dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString();
-                    dsinfo = rl_fielddictDAO.select_dictid("A4", dsinfo.ds.Tables[0].Rows[0]["部门"].ToString(), "0");
-                    if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException; return trinfo; }
-                    string strDepartment = dsinfo.ds.Tables[0].Rows[0][0].ToString();
-
-                    dsinfo = editworkexperienceDAO.selectediteditworkexperience_mark(strStaffnumber, "未审核","所有");
-                    for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
-                    {
-                        trinfo = rl_workexperienceDAO.ins_workexperience(strStaffnumber,strStaffname,strDepartment
-                            ,dsinfo.ds.Tables[0].Rows[i]["datestar"].ToString(),dsinfo.ds.Tables[0].Rows[i]["dateend"].ToString(),dsinfo.ds.Tables[0].Rows[i]["workplace"].ToString()
-                            ,dsinfo.ds.Tables[0].Rows[i]["post"].ToString(),dsinfo.ds.Tables[0].Rows[i]["remark"].ToString() );
-                        if (trinfo.strException != null) return trinfo;
-                    }
-                }
-
-            }
-            trinfo = editworkexperienceDAO.update_Checked(strManager, strChecked,strStaffnumber);
-            return trinfo;
+            // The same job as the newer RLWorkExperience.UpdateChecked (rl_fielddictDAO gives dictionary ids through GetDictId).
+            return OlderInfo.Old(new RLWorkExperience().UpdateChecked(strManager, strChecked, strStaffnumber));
         }
         public GARTATRO.Model.datasetinfo select_list(int Record_Per_Page, int nPage, string strStaff, string strDepartment)
         {
-            dsinfo = new GARTATRO.Model.datasetinfo();
-            trinfo = rl_workexperienceDAO.selectconn(strStaff, strDepartment);
-            if (trinfo.strException != null)
-            {
-                dsinfo.strException = trinfo.strException;
-                return dsinfo;
-            }
-            GARTATRO.Model.allowpaging Allowpage = Allowpages.Allowpage(trinfo.rowscount, Record_Per_Page, nPage);
-            if (Allowpage.nException > 0)
-            {
-                dsinfo.strException = "分页异常。";
-                return dsinfo;
-            }
-            dsinfo = rl_workexperienceDAO.selectList(Allowpage.nPageStart, Record_Per_Page, strStaff, strDepartment);
+            // The older DAO has no count or paged query: all matching rows are returned.
+            dsinfo = rl_workexperienceDAO.selectList_tiaojian(strStaff, strDepartment);
+            if (dsinfo.strException != null) return dsinfo;
             dsinfo = dsformat(dsinfo);
-            dsinfo.dsrowscount = trinfo.rowscount;
+            dsinfo.dsrowscount = dsinfo.ds.Tables[0].Rows.Count;
             return dsinfo;
         }
         public GARTATRO.Model.datasetinfo selectList_tiaojian(string strStaff, string strDepartment)
@@ -205,6 +147,30 @@ namespace RL.BLL
             dsinfo_.ds.Tables[0].Columns[7].ColumnName = "职务";
             dsinfo_.ds.Tables[0].Columns[8].ColumnName = "备注";
             return dsinfo_;
+        }
+    
+        /// <summary>
+        /// 工作经历申请列表（同新版 RLWorkExperience.SelectList）
+        /// </summary>
+        public GARTATRO.Model.datasetinfo selectList(string strStaff, string strDepartment, string strChecked)
+        {
+            return OlderInfo.Old(new RLWorkExperience().SelectList(strStaff, strDepartment, strChecked));
+        }
+
+        /// <summary>
+        /// 某人全部未审核的工作经历申请
+        /// </summary>
+        public GARTATRO.Model.datasetinfo selectediteditworkexperienceMark(string staffnumber)
+        {
+            return editworkexperienceDAO.selectediteditworkexperienceMark(staffnumber);
+        }
+
+        /// <summary>
+        /// 按条件和在职状态查询（同新版 RLWorkExperience.SelectListTiaojian）
+        /// </summary>
+        public GARTATRO.Model.datasetinfo selectList_tiaojian(string strStaff, string strDepartment, string strZaizhiId)
+        {
+            return OlderInfo.Old(new RLWorkExperience().SelectListTiaojian(strStaff, strDepartment, strZaizhiId));
         }
     }
 }

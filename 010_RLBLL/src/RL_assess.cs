@@ -56,30 +56,13 @@ namespace RL.BLL
         }
         public GARTATRO.Model.transitinfo ins_assess(string strA1, string strYears,string strAssess)
         {
-            dsinfo = rl_fielddictDAO.select_dictid("asse", strAssess,"0");
-            if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException; return trinfo; }
-            string strAssessid = dsinfo.ds.Tables[0].Rows[0][0].ToString();
-            trinfo = assessDAO.selectrows(strA1,strYears);
-            if (trinfo.strException != null) return trinfo;
-            if (trinfo.rowscount > 0) trinfo = assessDAO.updateAssess(strA1,strYears,strAssessid);
-            else
-            {
-                dsinfo = staffDAO.selectstaff_zhengjian(strA1);
-                if (dsinfo.strException != null) { trinfo.strException = ""; return trinfo; }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                {
-                    string strStaffname = dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString();
-                    dsinfo = rl_fielddictDAO.select_dictid("A4", dsinfo.ds.Tables[0].Rows[0]["部门"].ToString(), "0");
-                    if (dsinfo.strException != null) { trinfo.strException = dsinfo.strException; return trinfo; }
-                    trinfo = assessDAO.ins_assess(strA1, strStaffname, dsinfo.ds.Tables[0].Rows[0][0].ToString(), strYears, strAssessid);
-                }
-            }
-            return trinfo;
+            // The same job as the newer RLAssess.InsAssess (rl_fielddictDAO gives dictionary ids through GetDictId).
+            return OlderInfo.Old(new RLAssess().InsAssess(strA1, strYears, strAssess));
         }
 
         public GARTATRO.Model.datasetinfo selecteditassess_staff(string staffnumber, string strChecked)
         {
-            dsinfo = editassessDAO.selecteditassess_staff(staffnumber,strChecked);
+            dsinfo = editassessDAO.selecteditassessStaff(staffnumber,strChecked);
             return dsinfo;
         }
 
@@ -101,40 +84,19 @@ namespace RL.BLL
 
         public GARTATRO.Model.datasetinfo select_assesslist(int Record_Per_Page, int nPage, string strStaff, string strDepartment, string strYears)
         {
-            trinfo = assessDAO.selectconn(strStaff,strDepartment, strYears);
-            if (trinfo.strException != null)
-            {
-                dsinfo.strException = trinfo.strException;
-                return dsinfo;
-            }
-            GARTATRO.Model.allowpaging Allowpage = Allowpages.Allowpage(trinfo.rowscount, Record_Per_Page, nPage);
-            if (Allowpage.nException > 0)
-            {
-                dsinfo.strException = "分页异常。";
-                return dsinfo;
-            }
-            dsinfo = assessDAO.selectList(Allowpage.nPageStart, Record_Per_Page, strStaff, strDepartment,strYears);
+            // The older DAO has no count or paged query: all matching rows are returned.
+            dsinfo = assessDAO.selectListYD(strStaff, strDepartment, strYears);
+            if (dsinfo.strException != null) return dsinfo;
             dsinfo = dsformat(dsinfo);
-            dsinfo.dsrowscount = trinfo.rowscount;
+            dsinfo.dsrowscount = dsinfo.ds.Tables[0].Rows.Count;
             return dsinfo;
         }
 
         public GARTATRO.Model.datasetinfo select_editassesslist(int Record_Per_Page, int nPage, string strStaff, string strDepartment, string strYears,string strChecked)
         {
-            trinfo = editassessDAO.selectconn(strStaff, strDepartment, strYears,strChecked);
-            if (trinfo.strException != null)
-            {
-                dsinfo.strException = trinfo.strException;
-                return dsinfo;
-            }
-            GARTATRO.Model.allowpaging Allowpage = Allowpages.Allowpage(trinfo.rowscount, Record_Per_Page, nPage);
-            if (Allowpage.nException > 0)
-            {
-                dsinfo.strException = "分页异常。";
-                return dsinfo;
-            }
-            dsinfo = editassessDAO.selectList(Allowpage.nPageStart, Record_Per_Page, strStaff, strDepartment, strYears,strChecked);
-            dsinfo.dsrowscount = trinfo.rowscount;
+            // The older DAO has no count or paged query: all matching rows are returned.
+            dsinfo = editassessDAO.selectListC(strStaff, strDepartment, strYears,strChecked);
+            if (dsinfo.strException == null) dsinfo.dsrowscount = dsinfo.ds.Tables[0].Rows.Count;
             return dsinfo;
         }
 
@@ -145,14 +107,10 @@ namespace RL.BLL
             if (strChecked == "审核通过") trinfo = ins_assess(strStaffnumber, strYears, strAssess);
             return trinfo;
         }
-        public GARTATRO.Model.datasetinfo selectList_tiaojian(string strStaff, string strDepartment, string strYear)
+        public GARTATRO.Model.datasetinfo selectList_tiaojian(string strStaff, string strDepartment, string strYear, string strZaizhiId)
         {
-            dsinfo = assessDAO.selectList_tiaojian(strStaff, strDepartment, strYear);
-            dsinfo = dsformat(dsinfo);
-            dsinfo.ds.Tables[0].Columns.Remove("序号");
-            dsinfo.ds.Tables[0].Columns.Remove("B1");
-            dsinfo.ds.Tables[0].Columns.Remove("B2");
-            dsinfo.ds.Tables[0].Columns.Remove("B3");
+            // rl_assessDAO has no selectList_tiaojian; the newer RLAssess picks the query by the filters given.
+            dsinfo = OlderInfo.Old(new RLAssess().SelectListTiaojian(strStaff, strDepartment, strYear, strZaizhiId));
             return dsinfo;
         }
         private GARTATRO.Model.datasetinfo dsformat(GARTATRO.Model.datasetinfo dsinfo_)
@@ -178,6 +136,22 @@ namespace RL.BLL
             dsinfo_.ds.Tables[0].Columns[4].ColumnName = "年度";
             dsinfo_.ds.Tables[0].Columns[5].ColumnName = "等第";
             return dsinfo_;
+        }
+    
+        /// <summary>
+        /// 待审核的考核记录（同新版 RLAssess.SelectList）
+        /// </summary>
+        public GARTATRO.Model.datasetinfo selectList(string strStaff, string strDepartment, string strYears, string strChecked)
+        {
+            return OlderInfo.Old(new RLAssess().SelectList(strStaff, strDepartment, strYears, strChecked));
+        }
+
+        /// <summary>
+        /// 导入考核等第（同新版 RLAssess.UpdateAll）
+        /// </summary>
+        public GARTATRO.Model.transitinfo update_all(System.Data.DataSet ds, string strYear)
+        {
+            return OlderInfo.Old(new RLAssess().UpdateAll(ds, strYear));
         }
     }
 }

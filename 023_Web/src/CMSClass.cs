@@ -256,7 +256,8 @@ namespace Web
                 case "title":
                     return Enc(Field(content, "title"));
                 case "content":
-                    return Field(content, "content");
+                    // cms/LContent 的编辑器（/js/editor.js）把正文 URL 编码后存入（与通知公告相同），此处还原为 HTML。
+                    return HttpUtility.UrlDecode(Field(content, "content"));
                 case "date":
                     return content != null && content["adddate"] != DBNull.Value ? Convert.ToDateTime(content["adddate"]).ToString("yyyy-MM-dd") : string.Empty;
                 case "author":

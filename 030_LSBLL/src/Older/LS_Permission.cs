@@ -31,6 +31,14 @@ namespace GARTATRO.BLL
             return OlderInfo.Old(dt);
         }
 
+        /// <summary>
+        /// 人员是否有某模块的权限："t" 或 "f"
+        /// </summary>
+        public string SelectPermissionStaff(string strStaffId, string strRole)
+        {
+            return ExistStaff(strStaffId, strRole) ? "t" : "f";
+        }
+
         public transitinfo insPermission(string strStaffId, string strRole, string strDepartment)
         {
             return OlderInfo.Old(Ins(strStaffId, strRole, strDepartment));

@@ -67,5 +67,13 @@ namespace GARTATRO.BLL
         {
             return new ls_publicclass().selectTable(strTableName);
         }
+
+        /// <summary>
+        /// 表中某字段等于某值的行数
+        /// </summary>
+        public int rowscount(string strTableName, string strField, string strValue)
+        {
+            return Rows(strTableName, strField, strValue);
+        }
     }
 }

@@ -104,6 +104,14 @@ namespace GARTATRO.BLL
             return OlderInfo.Old(GetStaffStaffId(strStaffId));
         }
 
+        /// <summary>
+        /// 查找人员（人员编号、智能卡等，见 LSStaff.SelectStaff）
+        /// </summary>
+        public datasetinfo selectstaff_notname(string strKey)
+        {
+            return OlderInfo.Old(SelectStaff(strKey));
+        }
+
         public datasetinfo select_staff_cardid(string strCardId)
         {
             return OlderInfo.Old(SelectCardId(strCardId));

@@ -400,5 +400,13 @@ namespace GZ.BLL
             return trinfo;
         }
         #endregion
+
+        /// <summary>
+        /// 修改字段名称和“统计”标记（同新版 GZProjectB.Up）
+        /// </summary>
+        public transitinfo updateField(string strId, string strNewField, string strTongji)
+        {
+            return OlderInfo.Old(new GZProjectB().Up(strId, strNewField, strTongji));
+        }
     }
 }

@@ -816,5 +816,21 @@ namespace GZ.BLL
             this.dsinfo.ds = ds5;
             return this.dsinfo;
         }
+
+        /// <summary>
+        /// 删除某日期的工资（同新版 GZWage.DelDataDate）
+        /// </summary>
+        public GARTATRO.Model.transitinfo delDataDate(string strProjectA, string strDate)
+        {
+            return GARTATRO.DAL_SQL.OlderInfo.Old(new GZWage().DelDataDate(strProjectA, strDate));
+        }
+
+        /// <summary>
+        /// 删除两个日期之间的工资（同新版 GZWage.DelDataDate）
+        /// </summary>
+        public GARTATRO.Model.transitinfo delDataDate(string strProjectA, string strDateA, string strDateB)
+        {
+            return GARTATRO.DAL_SQL.OlderInfo.Old(new GZWage().DelDataDate(strProjectA, strDateA, strDateB));
+        }
     }
 }

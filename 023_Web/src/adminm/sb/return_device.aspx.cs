@@ -50,7 +50,7 @@ namespace Web.adminm.sb
         /// </summary>
         private void getLender()
         {
-            dsinfo = sb_LendandreturnBLL.select_Lend_Device(tbStaff.Text.Trim(), "已借");
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDevice(tbStaff.Text.Trim(), "已借"));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -127,7 +127,7 @@ namespace Web.adminm.sb
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
 
-            trinfo = sb_LendandreturnBLL.preReturn(lbStaffnumber.Text, ((Label)e.Item.FindControl("lbDevicenumber")).Text, 1, "", mg.mgname);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().PreReturn(lbStaffnumber.Text, ((Label)e.Item.FindControl("lbDevicenumber")).Text, 1, "", mg.mgname));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -164,7 +164,7 @@ namespace Web.adminm.sb
         {
             if (!string.IsNullOrWhiteSpace(strStaffid))
             {
-                dsinfo = sb_LendandreturnBLL.select_Return_staff(strStaffid, "待还");
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectReturnStaff(strStaffid, "待还"));
                 if (dsinfo.strException != null)
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -252,7 +252,7 @@ namespace Web.adminm.sb
         protected void dlPreReturn_ItemCommand(object source, DataListCommandEventArgs e)
         {
 
-            trinfo = sb_LendandreturnBLL.dell_Return(((Label)e.Item.FindControl("Label1")).Text);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().DelReturn(((Label)e.Item.FindControl("Label1")).Text));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -78,7 +78,7 @@ namespace Web.cg.show
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
             String xh = GridView1.Rows[e.RowIndex].Cells[0].Text;
-            trinfo = CgSupplementCheckBLL.delIouid(xh);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.DelIouid(xh));
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -116,7 +116,7 @@ namespace Web.cg.show
             string iouid = GridView1.Rows[e.RowIndex].Cells[0].Text;
 
             //请款
-            trinfo = CgSupplementCheckBLL.delIouid(iouid);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.DelIouid(iouid));
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -77,7 +77,7 @@ namespace Web.cg.show
         {
             if (Session["mg"] == null) Response.Redirect("/default.aspx");
             mg = (GARTATRO.Model.mg)Session["mg"];
-            dsinfo = CgSupplementCheckBLL.selectListChecker(mg.mgid, "复核人员", ddlYears.SelectedValue);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.SelectListChecker(mg.mgid, "复核人员", ddlYears.SelectedValue));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");

@@ -173,7 +173,7 @@ namespace Web.cg.show
                 viewPmCheck();
                 gvshowpay();
                 //显示审核流程
-                dsinfo = CgSupplementCheckBLL.selectList(lbAppiouid.Text);
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.SelectList(lbAppiouid.Text));
                 if (dsinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -793,7 +793,7 @@ namespace Web.cg.show
                     return;
                 }
             }
-            trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "复核人员", "复核通过", "");
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "复核人员", "复核通过", ""));
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -829,7 +829,7 @@ namespace Web.cg.show
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                 return;
             }
-            trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "复核人员", "复核退回", tbRetrun.Text.Trim());
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "复核人员", "复核退回", tbRetrun.Text.Trim()));
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

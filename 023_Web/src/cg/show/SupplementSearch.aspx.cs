@@ -137,7 +137,7 @@ namespace Web.cg.show
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
             string iouId = GridView1.Rows[e.RowIndex].Cells[0].Text;
-            trinfo = CgSupplementCheckBLL.delIouid(iouId);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.DelIouid(iouId));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

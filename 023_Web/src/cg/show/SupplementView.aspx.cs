@@ -159,7 +159,7 @@ namespace Web.cg.show
                     gvshowpay();
 
                     //审核流程
-                    dsinfo = CgSupplementCheckBLL.selectList(lbAppiouid.Text);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.SelectList(lbAppiouid.Text));
                     if (dsinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -842,7 +842,7 @@ namespace Web.cg.show
                 return;
             }
 
-            trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "采购人员", "申请审核", "");
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "采购人员", "申请审核", ""));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -86,7 +86,7 @@ namespace Web.cg.show
             mg = (GARTATRO.Model.mg)Session["mg"];
             
             string strIouid = GridView1.Rows[e.NewSelectedIndex].Cells[1].Text;
-            dsinfo = checkBLL.selectCheck_iouid(strIouid);
+            dsinfo = checkBLL.selectCheck_iouid(strIouid, "验收");
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -142,7 +142,7 @@ namespace Web.cg.show
         protected void btTijiao_Click(object sender, EventArgs e)
         {
             appcheck(lbCheckappid.Text, rblAudited.SelectedValue, tbChecknote.Text.Trim());
-            dsinfo = checkBLL.selectCheck_iouid(lbCheckappid.Text);
+            dsinfo = checkBLL.selectCheck_iouid(lbCheckappid.Text, "验收");
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");

@@ -5,11 +5,8 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using MyTools.DBUtility;
 using GZ.BLL;
-using GZ.Model;
 using GARTATRO.BLL;
-using MyTools;
 namespace Web.gz.admin
 {
     public partial class login_wageclear : System.Web.UI.Page

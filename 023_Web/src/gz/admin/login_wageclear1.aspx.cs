@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using GARTATRO.Model;
-using LS.DBUtility;
 
 
 namespace Web.gz.admin

@@ -4,12 +4,9 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using MyTools.DBUtility;
 using GZ.BLL;
 using GARTATRO.BLL;
-using GZ.Model;
 using GARTATRO.Model;
-using MyTools;
 
 namespace Web.gz.admin
 {

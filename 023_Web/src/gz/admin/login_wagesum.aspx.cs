@@ -8,8 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using GARTATRO.Model;
-using LS.DBUtility;
-using lsh;
 
 namespace Web.gz.admin
 {

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using GARTATRO.BLL;
 using LS.Common;
 using GARTATRO.Model;
-using Web.css;
 namespace Web.gz.admin
 {
     public partial class main1 : System.Web.UI.Page

@@ -338,7 +338,7 @@ namespace Web.gz.show
             if (Session["mg"] == null) Response.Redirect("../../default.aspx");
             mg = (GARTATRO.Model.mg)Session["mg"];
             strProjectA = rblProjectA.Text;
-            dsinfo = wageBLL.selectWage(strProjectA, Record_Per_Page, nPage, strStaff, strIndustry, strDepartment, strDateStar, strDateEnd);
+            dsinfo = wageBLL.selectWage(strProjectA, Record_Per_Page, nPage, strStaff, strDepartment, strDateStar, strDateEnd);
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return;

@@ -5,11 +5,9 @@ using System.Web.UI.WebControls;
 using GZ.BLL;
 using GARTATRO.BLL;
 using GARTATRO.Model;
-using drasalor.lspublic;
 using System.IO;
 using System.Data;
 using System.Text;
-using GZ.Common;
 
 namespace Web.gz.show
 {

@@ -76,7 +76,7 @@ namespace Web.kh.show
             mg = (GARTATRO.Model.mg)Session["mg"];
             #endregion
             cblField.Items.Clear(); ddlStaff.Items.Clear();
-            dsinfo = staffBLL.selectstaff(mg.mgdep, "");//得到人员信息
+            dsinfo = staffBLL.selectstaff_Department("", mg.mgdep, "");//得到人员信息
             if (GridView1.Rows.Count > 0)
             {
                 string[] pName = new string[GridView1.Rows.Count];

@@ -24,13 +24,13 @@
         <div class="remarks"><%# HttpUtility.HtmlEncode(Convert.ToString(Eval("remarks"))) %></div>
         <asp:TextBox ID="tbItem" runat="server" TextMode="MultiLine" Rows="3" Width="90%" Visible="false" />
         <asp:RadioButtonList ID="rbItem" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" />
-        <asp:CheckBoxList ID="cbItem" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" />
+        <asp:CheckBoxList ID="cbItem" runat="server" ClientIDMode="AutoID" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" />
         <asp:DropDownList ID="ddlItem" runat="server" Visible="false" />
         <asp:Calendar ID="cldItem" runat="server" Visible="false" />
-        <asp:GridView ID="gvMatrix" runat="server" AutoGenerateColumns="false" Visible="false" ShowHeader="false">
+        <asp:GridView ID="gvMatrix" runat="server" AutoGenerateColumns="false" Visible="false">
             <Columns>
                 <asp:TemplateField><ItemTemplate><asp:Label ID="lb1" runat="server" Text='<%# HttpUtility.HtmlEncode(Convert.ToString(Eval("项目"))) %>' /><asp:Label ID="lbProjectValue" runat="server" Text='<%# Eval("id") %>' Visible="false" /></ItemTemplate></asp:TemplateField>
-                <asp:TemplateField><ItemTemplate><asp:RadioButtonList ID="RadioButtonList1" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" /><asp:CheckBoxList ID="CheckBoxList1" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible="false" /></ItemTemplate></asp:TemplateField>
+                <asp:TemplateField><ItemTemplate><asp:RadioButtonList ID="RadioButtonList1" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible='<%# ((Label)((Control)Container).NamingContainer.NamingContainer.FindControl("Lablecolumntype")).Text == "矩阵单选" %>' /><asp:CheckBoxList ID="CheckBoxList1" runat="server" ClientIDMode="AutoID" RepeatDirection="Horizontal" RepeatLayout="Flow" Visible='<%# ((Label)((Control)Container).NamingContainer.NamingContainer.FindControl("Lablecolumntype")).Text == "矩阵复选" %>' /></ItemTemplate></asp:TemplateField>
             </Columns>
         </asp:GridView>
     </div></ItemTemplate>

@@ -112,7 +112,7 @@ namespace Web.m.kh
             if (ddlDepartment.Items.Count > 0)
             {
                 cblField.Items.Clear();
-                dsinfo = staffBLL.selectstaff(ddlDepartment.Text.Trim(), "");
+                dsinfo = staffBLL.selectstaff_Department("", ddlDepartment.Text.Trim(), "");
                 if (GridView1.Rows.Count > 0)
                 {
                     string[] staffid = new string[GridView1.Rows.Count];

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml.Linq;
-using RL.Model;
 using RL.BLL;
 using System.Data.SqlClient;
 using GARTATRO.Model;

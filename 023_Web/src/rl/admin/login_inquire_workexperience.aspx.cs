@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using RL.Model;
 using RL.BLL;
 using System.Data.SqlClient;
 using GARTATRO.Model;

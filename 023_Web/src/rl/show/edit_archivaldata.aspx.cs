@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using GARTATRO.BLL;
 using GARTATRO.Model;
 using RL.BLL;
-using RL.Model;
 using System.IO;
 
 namespace Web.rl.show

@@ -56,7 +56,7 @@ namespace Web.sb.admin
         protected void btSerchdevicenumber_Click(object sender, EventArgs e)
         {
             resetDevice();
-            sbClass SBfun = new sbClass();
+            Web.sbClass SBfun = new Web.sbClass();
             tbDevicenumber.Text = SBfun.GetDeviceNumber(tbDevicenumber.Text);
             if (string.IsNullOrWhiteSpace(lbStaffnumber.Text) || string.IsNullOrWhiteSpace(tbDevicenumber.Text))
             {
@@ -127,7 +127,7 @@ namespace Web.sb.admin
                     trinfo = lossBLL.ins_Loss(lbDevicenumber.Text, lbDevicename.Text, lbCategories.Text,
                         lbType.Text, lbConfiguration.Text, lbUnit.Text, lossnumber, ddlLosscause.Text, tbLossnote.Text.Trim(),
                         rblApp.SelectedValue, lbStaffnumber.Text, lbStaff.Text, mg.mgname, ddlManagerdecided.Text, tbManagernote.Text,
-                        "sb_lend", lbId.Text, chbfinal.Checked);
+                        "sb_lend", Convert.ToInt32(lbId.Text, mg.cu()), chbfinal.Checked);
                     if (trinfo.strException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

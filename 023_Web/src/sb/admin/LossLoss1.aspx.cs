@@ -37,7 +37,7 @@ namespace Web.sb.admin
         protected void btSerchdevicenumber_Click(object sender, EventArgs e)
         {
             resetDevice();
-            sbClass sb = new sbClass();
+            Web.sbClass sb = new Web.sbClass();
             tbDevicenumber.Text = sb.GetDeviceNumber(tbDevicenumber.Text);
             dsinfo = storageBLL.select_storage_Devicenumber(tbDevicenumber.Text);
             if (dsinfo.strException != null) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
@@ -75,7 +75,7 @@ namespace Web.sb.admin
             {
                 if (Convert.ToInt32(lbNumber.Text, mg.cu()) > 0)
                 {
-                   trinfo = lossBLL.ins_Loss(lbDevicenumber.Text, lbDevicename.Text, lbCategories.Text, lbType.Text, lbConfiguration.Text, lbUnit.Text, num, ddlLosscause.Text, tbLossnote.Text.Trim(), rblApp.SelectedValue, "", "", mg.mgname, ddlManagerdecided.Text, tbManagernote.Text,"sb_storage",lbId.Text, chbfinal.Checked);
+                   trinfo = lossBLL.ins_Loss(lbDevicenumber.Text, lbDevicename.Text, lbCategories.Text, lbType.Text, lbConfiguration.Text, lbUnit.Text, num, ddlLosscause.Text, tbLossnote.Text.Trim(), rblApp.SelectedValue, "", "", mg.mgname, ddlManagerdecided.Text, tbManagernote.Text,"sb_storage",Convert.ToInt32(lbId.Text, mg.cu()), chbfinal.Checked);
                     if (trinfo.strException != null) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>"); return; }
                     if (trinfo.rowsnum > 0) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('报损操作成功。')</script>"); Panel1.Visible = false; }
                 }

@@ -13,7 +13,7 @@ namespace Web.sb.admin
 {
     public partial class login_get : System.Web.UI.Page
     {
-        sbClass sbClass = new sbClass();
+        Web.sbClass sbClass = new Web.sbClass();
         private SB.BLL.SB_Get sb_GetBLL = new SB.BLL.SB_Get();
         private GARTATRO.BLL.LS_Staff staffBLL = new GARTATRO.BLL.LS_Staff();
         private SB.BLL.SB_Storage storageBLL = new SB.BLL.SB_Storage();
@@ -125,7 +125,7 @@ namespace Web.sb.admin
                 return;
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
-            trinfo = sb_GetBLL.get(lbStaffnumber.Text, mg.mgname);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBGet().Get(lbStaffnumber.Text, mg.mgname));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -221,7 +221,7 @@ namespace Web.sb.admin
                 }
                 if (dsinfo.ds.Tables[0].Rows.Count == 1)
                 {
-                    trinfo = sb_LendandreturnBLL.select_Lend_StateDay_conn("已借", 0, dsinfo.ds.Tables[0].Rows[0]["人员编号"].ToString());
+                    trinfo = new GARTATRO.Model.transitinfo { rowscount = new SB.BLL.SBLendandreturn().SelectLendStateDayConn("已借", 0, dsinfo.ds.Tables[0].Rows[0]["人员编号"].ToString()) };
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -297,7 +297,7 @@ namespace Web.sb.admin
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请先取消更新状态再删除。')</script>");
                 return;
             }
-            trinfo = sb_GetBLL.delGet(GridView1.Rows[e.RowIndex].Cells[10].Text);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBGet().DelGet(GridView1.Rows[e.RowIndex].Cells[10].Text));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -93,7 +93,7 @@ namespace Web.sb.admin
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('设备数量请填写整数。')</script>");
                 return;
             }
-            sbClass sbClass = new sbClass();
+            Web.sbClass sbClass = new Web.sbClass();
             tbDevicenumber.Text=sbClass.GetDeviceNumber(tbDevicenumber.Text);
             trinfo =sb_inventoryBLL.upInventory(tbDevicenumber.Text, number,mg.mgname);
             if (trinfo.strException != null)

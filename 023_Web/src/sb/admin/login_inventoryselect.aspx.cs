@@ -68,7 +68,7 @@ namespace Web.sb.admin
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('生成日期格式有误。')</script>");
                 return;
             }
-            sbClass sbClass = new sbClass();
+            Web.sbClass sbClass = new Web.sbClass();
             tbDevicenumber.Text = sbClass.GetDeviceNumber(tbDevicenumber.Text);
             dsinfo = sb_inventoryBLL.SelectInventory(ddlCategories.Text, ddlInventorystate.Text,tbDevicenumber.Text,
                 star,end);

@@ -169,7 +169,7 @@ namespace Web.sb.admin
             #region  处理设备编号
 
             //处理设备编号，将大写符号改为小写符号
-            sbClass SbClass = new sbClass();
+            Web.sbClass SbClass = new Web.sbClass();
             tbNumber.Text = SbClass.GetDeviceNumber(tbNumber.Text);
             #endregion
 
@@ -243,7 +243,7 @@ namespace Web.sb.admin
                     if (intTestingdays > 0)
                     {
                         //获取检测对象信息
-                        dsinfo = testingBLL.SelectTestingDevicenumber(tbNumber.Text);
+                        dsinfo = testingBLL.select_testing_devicenumber(tbNumber.Text);
                         if (dsinfo.strException != null)
                         {
                             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -330,11 +330,11 @@ namespace Web.sb.admin
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('库存数量无法满足此次分配需求。')</script>");
                     return;
                 }
-                string strIouid = this.sb_LendandreturnBLL.iouid();
+                string strIouid = new SB.BLL.SBLendandreturn().Iouid();
                 for (int i = 0; i < lbPost2.Items.Count; i++)
                 {
-                    trinfo = this.sb_LendandreturnBLL.Lend_keeping(mytable.Rows[0]["devicenumber"].ToString(),
-                        NumberRequired, mg.mgname, lbPost2.Items[i].Value, strIouid);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().LendKeeping(mytable.Rows[0]["devicenumber"].ToString(),
+                        NumberRequired, mg.mgname, lbPost2.Items[i].Value, strIouid));
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -20,7 +20,7 @@ namespace Web.sb.admin
 
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
 
-        sbClass sbClass = new sbClass();
+        Web.sbClass sbClass = new Web.sbClass();
         
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -145,7 +145,7 @@ namespace Web.sb.admin
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请先取消更新状态再删除。')</script>");
                 return;
             }
-            trinfo = sb_LendandreturnBLL.delLend(GridView1.Rows[e.RowIndex].Cells[11].Text);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().DelLend(GridView1.Rows[e.RowIndex].Cells[11].Text));
 
             if (trinfo.strException != null)
             {
@@ -168,7 +168,7 @@ namespace Web.sb.admin
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
             
-            trinfo = sb_LendandreturnBLL.lend(lbStaffnumber.Text, mg.mgname);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().Lend(lbStaffnumber.Text, mg.mgname));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -234,7 +234,7 @@ namespace Web.sb.admin
                     if (intTestingdays > 0)
                     {
                         //获取检测对象信息
-                        dsinfo = testingBLL.SelectTestingDevicenumber(strDeviceNumber);
+                        dsinfo = testingBLL.select_testing_devicenumber(strDeviceNumber);
                         if (dsinfo.strException != null)
                         {
                             lbMessage.Text = "设备查询异常。异常提示：" + dsinfo.strException;
@@ -253,7 +253,7 @@ namespace Web.sb.admin
                         }
                     }
 
-                    trinfo = sb_LendandreturnBLL.preLend_Admin(strDeviceNumber,1, lbStaffnumber.Text, lbStaffname.Text, "", "预借",  mg.mgname,"");
+                    trinfo = sb_LendandreturnBLL.preLend_Admin(strDeviceNumber,1, lbStaffnumber.Text, lbStaffname.Text, "", "预借",  mg.mgname);
                     if (trinfo.strException != null)
                     {
                         lbMessage.Text = "设备查询异常。异常提示：" + trinfo.strException;
@@ -297,7 +297,7 @@ namespace Web.sb.admin
                 }
                 if (dsinfo.ds.Tables[0].Rows.Count == 1)
                 {
-                    trinfo = sb_LendandreturnBLL.select_Lend_StateDay_conn("已借", 0, dsinfo.ds.Tables[0].Rows[0]["人员编号"].ToString());
+                    trinfo = new GARTATRO.Model.transitinfo { rowscount = new SB.BLL.SBLendandreturn().SelectLendStateDayConn("已借", 0, dsinfo.ds.Tables[0].Rows[0]["人员编号"].ToString()) };
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -366,7 +366,7 @@ namespace Web.sb.admin
 
         void viewIouid(string strIouid)
         {
-            dsinfo = sb_LendandreturnBLL.selectLend(strIouid);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLend(strIouid));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");

@@ -70,7 +70,7 @@ namespace Web.sb.admin
             string str = "";
             if (RadioButtonList1.Text != "所有"){ str = RadioButtonList1.Text; }
             Record_Per_Page = Convert.ToInt32(DropDownList2.Text, mg.cu());
-            dsinfo = lendandreturnBLL.selectlenddatechange(str, Convert.ToDateTime(date1.Text,mg.cu()), Convert.ToDateTime(date2.Text,mg.cu()));
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDateChange(str, Convert.ToDateTime(date1.Text,mg.cu()), Convert.ToDateTime(date2.Text,mg.cu())));
             if (dsinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); }
             return dsinfo.ds;
         }
@@ -85,7 +85,7 @@ namespace Web.sb.admin
             string str = "";
             if (RadioButtonList1.Text != "所有"){str = RadioButtonList1.Text;}
             Record_Per_Page = Convert.ToInt32(DropDownList2.Text,mg.cu());
-            dsinfo = lendandreturnBLL.selectlenddatechange(str, Convert.ToDateTime(date1.Text,mg.cu()), Convert.ToDateTime(date2.Text,mg.cu()), Record_Per_Page, nPage);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDateChange(str, Convert.ToDateTime(date1.Text,mg.cu()), Convert.ToDateTime(date2.Text,mg.cu()), Record_Per_Page, nPage));
             lbMessage.Text = "共查到 " + dsinfo.dsrowscount + " 行数据。";
             DataSet ds = dsinfo.ds;
             if (ds.Tables[0].Rows.Count > 0)
@@ -178,7 +178,7 @@ namespace Web.sb.admin
                     switch (strdecided)
                     {
                         case "删除":
-                            trinfo = lendandreturnBLL.dellenddatechange(id);
+                            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().DelLendDateChange(id.ToString(mg.cu())));
                             break;
                         case "同意":
                             int backplanid = Convert.ToInt32(GridView2.Rows[i].Cells[2].Text, mg.cu());
@@ -190,12 +190,12 @@ namespace Web.sb.admin
                             else {
                                 returnday = Convert.ToDateTime(date3.Text.Trim(),mg.cu());
                             }     
-                            trinfo = lendandreturnBLL.updatelenddatechange(mg.mgname, id, returnday, backplanid);
+                            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().UpdateLendDateChange(mg.mgname, id.ToString(mg.cu()), returnday, backplanid));
                             break;
                         case "未批准":
                             if (strdecided == "未批准")
                             {
-                                trinfo = lendandreturnBLL.updatelenddatechange(mg.mgname, id);
+                                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().UpdateLendDateChange(mg.mgname, id.ToString(mg.cu())));
                             }
                             break;
                     }

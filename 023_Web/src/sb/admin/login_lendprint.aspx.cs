@@ -24,7 +24,7 @@ namespace Web.sb.admin
             string striouid = Request.QueryString["strIouid"];
             if (!string.IsNullOrWhiteSpace(striouid))
             {
-                dsinfo = sb_LendandreturnBLL.selectLend(striouid);
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLend(striouid));
                 if (dsinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {

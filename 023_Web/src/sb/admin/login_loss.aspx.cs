@@ -257,7 +257,7 @@ namespace Web.sb.admin
                 {
                     trinfo = lossBLL.ins_Loss(strDevicenumber, strDevicename, strCategories, strType, strConfiguration, strUnit,nLossnumber,
                     strLosscause, strLossnote, strApplicantkinds, strLossapplicantid,
-                    strLossapplicant, mg.mgname, strManagerdecided, strManagernote,strOriginaldatatable,lbId.Text, blFinal);
+                    strLossapplicant, mg.mgname, strManagerdecided, strManagernote,strOriginaldatatable,Convert.ToInt32(lbId.Text, mg.cu()), blFinal);
 
 
                     if (trinfo.strException != null)

@@ -85,7 +85,7 @@ namespace Web.sb.admin
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('没有报损的设备,作不同意报损处理。')</script>");
                 }
             }
-            trinfo = lossBLL.update_Loss_Manager(lbDevicenumber.Text,nLossnumber, lbApplicantkinds.Text,mg.mgname, strManagerdecided, strManagernote, stronum, nLossId, blFinal);
+            trinfo = lossBLL.update_Loss_Manager(lbDevicenumber.Text,nLossnumber, lbApplicantkinds.Text,mg.mgname, strManagerdecided, strManagernote, Convert.ToInt32(stronum, mg.cu()), nLossId, blFinal);
             if (trinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>"); return; }
 
             if (trinfo.rowsnum > 0)
@@ -100,7 +100,7 @@ namespace Web.sb.admin
         protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
         {
             plLossCheck.Visible = true;
-            dsinfo = lossBLL.SelectLossId(GridView1.Rows[e.NewSelectedIndex].Cells[0].Text);
+            dsinfo = lossBLL.select_Loss_id(Convert.ToInt32(GridView1.Rows[e.NewSelectedIndex].Cells[0].Text, mg.cu()));
             if (dsinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
@@ -146,7 +146,7 @@ namespace Web.sb.admin
         void gvshow()
         {
             dsinfo = new GARTATRO.Model.datasetinfo();
-            dsinfo = lossBLL.SelectLossConditions(strFinalcheckdecided, nPage);
+            dsinfo = lossBLL.select_Loss(strFinalcheckdecided, nPage);
             if (dsinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
             if (dsinfo.ds.Tables[0].Rows.Count == 0)
             {

@@ -24,7 +24,7 @@ namespace Web.sb.admin
                 return;
             }
             lendandreturnBLL.clearPreLend();
-            dsinfo = lendandreturnBLL.SelectLendState("预借");
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendState("预借"));
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 gvPreLend.DataSource = dsinfo.ds;
@@ -34,7 +34,7 @@ namespace Web.sb.admin
                 pnPreLend.Visible = false;
                 lbPreLend.Text = "没有借用申请记录。";
             }
-            dsinfo = getBLL.SelectGetState("预领");
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBGet().SelectGetState("预领"));
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 gvpreGet.DataSource = dsinfo.ds;
@@ -45,7 +45,7 @@ namespace Web.sb.admin
                 pnPreGet.Visible = false;
                 lbPreGet.Text = "没有领用申请记录。";
             }
-            dsinfo = lendandreturnBLL.SelectReturnState("待还");
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectReturnState("待还"));
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 gvPreReturn.DataSource = dsinfo.ds;
@@ -56,7 +56,7 @@ namespace Web.sb.admin
                 pnPreReturn.Visible = false;
                 lbPreReturn.Text = "没有正在归还中的设备记录。";
             }
-            dsinfo = lendandreturnBLL.SelectLendStateDay("已借", 0);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendStateDay("已借", 0));
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 gvLendexpire.DataSource = dsinfo.ds;

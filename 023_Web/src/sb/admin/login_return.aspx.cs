@@ -71,9 +71,9 @@ namespace Web.sb.admin
                 else
                 {
                     //如果不是员工编号或身份证，则认为是设备编号
-                    sbClass sbClassBLL = new sbClass();
+                    Web.sbClass sbClassBLL = new Web.sbClass();
                     tbNumber.Text = sbClassBLL.GetDeviceNumber(tbNumber.Text);
-                    dsinfo = sb_LendandreturnBLL.selectLendDevicenumberDistinctLender(tbNumber.Text);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDevicenumberDistinctLender(tbNumber.Text));
                     if (dsinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -92,7 +92,7 @@ namespace Web.sb.admin
                         if (rblStaff.Items.Count == 1)
                         {
                             rblStaff.Items[0].Selected = true;
-                            dsinfo = sb_LendandreturnBLL.select_Lend_Device(tbNumber.Text.Trim(), "已借");
+                            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDevice(tbNumber.Text.Trim(), "已借"));
                             if (dsinfo.strException != null)
                             {
                                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -254,7 +254,7 @@ namespace Web.sb.admin
 
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
-            trinfo = sb_LendandreturnBLL.dell_ReturnA(GridView1.Rows[e.RowIndex].Cells[11].Text);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().DelReturnA(GridView1.Rows[e.RowIndex].Cells[11].Text));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -144,7 +144,7 @@ namespace Web.sb.admin
 
             // Only records in the "已借" state at the chosen place are listed. The same query is
             // repeated by the print and Excel buttons.
-            dsinfo = lendandreturnBLL.select_Lend_strlocal(rblLocal.SelectedValue, "已借");
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendSLocal(rblLocal.SelectedValue, "已借"));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -220,7 +220,7 @@ namespace Web.sb.admin
                 if (cbbox.Checked == true)
                 {
                     // Each checked row is taken back as "保管收回" under the logged-in manager's name.
-                    trinfo = lendandreturnBLL.Return_Admin(strid, "保管收回", mg.mgname);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().ReturnAdmin(strid, "保管收回", mg.mgname));
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -237,7 +237,7 @@ namespace Web.sb.admin
         {
             // The data is queried again rather than read from the grid. This means the preview
             // reflects the database at click time.
-            dsinfo = lendandreturnBLL.select_Lend_strlocal(rblLocal.SelectedValue, "已借");
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendSLocal(rblLocal.SelectedValue, "已借"));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -263,7 +263,7 @@ namespace Web.sb.admin
         }
         protected void btExcel0_Click(object sender, EventArgs e)
         {
-            dsinfo = lendandreturnBLL.select_Lend_strlocal(rblLocal.SelectedValue, "已借");
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendSLocal(rblLocal.SelectedValue, "已借"));
             if (dsinfo.strException == null)
             {
                 // The export sends the table as the query returns it, with no columns removed.
@@ -296,7 +296,7 @@ namespace Web.sb.admin
         GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         lspublic lspub = new lspublic();
-        sbClass sbClass = new sbClass();
+        Web.sbClass sbClass = new Web.sbClass();
         private DataSet ds;
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -316,7 +316,7 @@ namespace Web.sb.admin
             if (!IsPostBack)
             {
                 dsinfo = new GARTATRO.Model.datasetinfo();
-                dsinfo = sb_systemBLL.selectCategories_type("借用");
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBSystem().SelectCategoriesType("借用"));
                 // No value field is set, so each category's value equals its text. This is why
                 // ddlCategories.Text can be passed as the filter.
                 ddlCategories.DataSource = dsinfo.ds.Tables[0];
@@ -374,7 +374,7 @@ namespace Web.sb.admin
             tbDevicenumber.Text = sbClass.GetDeviceNumber(tbDevicenumber.Text);
             // The name is trimmed and the state comes from the dropdown value. All five filters go
             // to one select_Lend call.
-            dsinfo = lendandreturnBLL.select_Lend(ddlLocal.SelectedValue, ddlCategories.Text, tbDevicenumber.Text, tbDevicename.Text.Trim(), ddlState.SelectedValue);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLend(ddlLocal.SelectedValue, ddlCategories.Text, tbDevicenumber.Text, tbDevicename.Text.Trim(), ddlState.SelectedValue));
             if (dsinfo.strException != null)
             {
                 // On failure the message is shown and dsinfo.ds is still returned to the caller.
@@ -492,7 +492,7 @@ namespace Web.sb.admin
                 {
                     // As on the person page, take-back stops at the first failure, and rows
                     // handled before it remain taken back.
-                    trinfo = lendandreturnBLL.Return_Admin(strid, "保管收回", mg.mgname);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().ReturnAdmin(strid, "保管收回", mg.mgname));
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

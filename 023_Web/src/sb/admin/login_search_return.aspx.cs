@@ -48,7 +48,7 @@ namespace Web.sb.admin
                 dsinfo = new datasetinfo();
 
                 //产品类别
-                dsinfo = sb_systemBLL.selectCategories_type("借用");
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBSystem().SelectCategoriesType("借用"));
                 ddlCategories.DataSource = dsinfo.ds.Tables[0];
                 ddlCategories.DataTextField = "categories";
                 ddlCategories.DataBind();
@@ -108,7 +108,7 @@ namespace Web.sb.admin
             if (ddl.SelectedValue == "设备")
             {
                 // The device search uses only the text box, with no date range.
-                dsinfo = lendandreturnBLL.SelectDevice(tb.Text.Trim());
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectDevice(tb.Text.Trim()));
             }
             else
             {
@@ -126,13 +126,13 @@ namespace Web.sb.admin
                 {
                     case "设备类别":
                         // The category comes from ddlCategories; tb is hidden in this mode.
-                        dsinfo = lendandreturnBLL.SelectCategories(ddlCategories.Text.Trim(), time1, time2);
+                        dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectCategories(ddlCategories.Text.Trim(), time1, time2));
                         break;
                     case "借用人":
-                        dsinfo = lendandreturnBLL.SelectStaff(tb.Text.Trim(), time1, time2);
+                        dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectStaff(tb.Text.Trim(), time1, time2));
                         break;
                     case "归还凭证":
-                        dsinfo = lendandreturnBLL.SelectReceiptid(tb.Text.Trim());
+                        dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectReceiptId(tb.Text.Trim()));
                         break;
                     // For any other value, dsinfo keeps the datasetinfo it already held in this
                     // request.

@@ -160,7 +160,7 @@ namespace Web.sb.admin
             {
                 quxiao = true;
             }
-            dsinfo = storageBLL.SelectStorage(ddlCategories.SelectedValue, tbDevicename.Text.Trim(), rdlState.SelectedValue, quxiao);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().SelectStorage(ddlCategories.SelectedValue, tbDevicename.Text.Trim(), rdlState.SelectedValue, quxiao));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
@@ -220,7 +220,7 @@ namespace Web.sb.admin
             //设备名称
             if (tbDevicenameEdit.Text.Trim() != lbDevicename.Text)
             {
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "设备名称", lbDevicename.Text, tbDevicenameEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备名称", lbDevicename.Text, tbDevicenameEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -264,7 +264,7 @@ namespace Web.sb.admin
                     return;
                 }
                 string presentpicurl = uploadresult[1];
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "设备图片", originalpicurl, presentpicurl, mg.mgname, isconfense, mg.mgid, mg.mgname);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备图片", originalpicurl, presentpicurl, mg.mgname, isconfense, mg.mgid, mg.mgname));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -278,7 +278,7 @@ namespace Web.sb.admin
             //设备类别
             if (ddlCategoriesEdit.Text.Trim() != lbCategories.Text)
             {
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "设备类别", lbCategories.Text, ddlCategoriesEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备类别", lbCategories.Text, ddlCategoriesEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -291,7 +291,7 @@ namespace Web.sb.admin
             }
             if (tbSnEdit.Text.Trim() != lbSn.Text)
             {
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "设备序列号", lbSn.Text, tbSnEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备序列号", lbSn.Text, tbSnEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -305,7 +305,7 @@ namespace Web.sb.admin
             //初始数量
             if (tbInitialinventoryEdit.Text.Trim() != lbInitialinventory.Text)
             {
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "设备数量", lbInitialinventory.Text, tbInitialinventoryEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备数量", lbInitialinventory.Text, tbInitialinventoryEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -318,7 +318,7 @@ namespace Web.sb.admin
             }
             if (tbTypeEdit.Text.Trim() != lbType.Text)
             {
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "设备型号", lbType.Text, tbTypeEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备型号", lbType.Text, tbTypeEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -332,7 +332,7 @@ namespace Web.sb.admin
             //地点
             if (ddlLocationEdit.SelectedItem.Text.Trim() != lbLocation.Text)
             {
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "存放地点", lbLocation.Text, ddlLocationEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "存放地点", lbLocation.Text, ddlLocationEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -346,7 +346,7 @@ namespace Web.sb.admin
             //库存状态
             if (rdlStateEdit.SelectedValue != lbState.Text)
             {
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "库存状态", lbState.Text, rdlStateEdit.SelectedValue, mg.mgname, isconfense, rr_number, rr_name);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "库存状态", lbState.Text, rdlStateEdit.SelectedValue, mg.mgname, isconfense, rr_number, rr_name));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -360,7 +360,7 @@ namespace Web.sb.admin
             //详细配置
             if (tbConfigurationEdit.Text.Trim() != lbConfiguration.Text)
             {
-                trinfo = storageBLL.insStorageedit(lbDevicenumber.Text, "详细配置", lbConfiguration.Text, tbConfigurationEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name);
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "详细配置", lbConfiguration.Text, tbConfigurationEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");

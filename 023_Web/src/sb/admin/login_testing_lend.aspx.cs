@@ -13,7 +13,7 @@ namespace Web.sb.admin
 {
     public partial class login_testing_lend : System.Web.UI.Page
     {
-        sbClass sbClass = new sbClass();
+        Web.sbClass sbClass = new Web.sbClass();
         GARTATRO.BLL.LS_Staff staffBLL = new GARTATRO.BLL.LS_Staff();
         SB.BLL.SB_Storage storageBLL = new SB.BLL.SB_Storage();
         SB.BLL.SB_Lendandreturn sb_LendandreturnBLL = new SB.BLL.SB_Lendandreturn();
@@ -115,7 +115,7 @@ namespace Web.sb.admin
                                 //预借从送检列表
                                 if (intActualinventory > 0)
                                 {
-                                    trinfo = sb_LendandreturnBLL.preLend_Admin(devicenumber, intActualinventory, this.lbStaffnumber.Text, this.lbStaffname.Text, "送检借出", "预借", mg.mgname, "");
+                                    trinfo = sb_LendandreturnBLL.preLend_Admin(devicenumber, intActualinventory, this.lbStaffnumber.Text, this.lbStaffname.Text, "送检借出", "预借", mg.mgname);
                                     if (trinfo.strException != null)
                                     {
                                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -191,7 +191,7 @@ namespace Web.sb.admin
                             }
 
                             //预借从送检列表
-                            trinfo = sb_LendandreturnBLL.preLend_Admin(strDevicenumber, intActualinventory, this.lbStaffnumber.Text, this.lbStaffname.Text, "送检借出", "预借", mg.mgname, "");
+                            trinfo = sb_LendandreturnBLL.preLend_Admin(strDevicenumber, intActualinventory, this.lbStaffnumber.Text, this.lbStaffname.Text, "送检借出", "预借", mg.mgname);
                             if (trinfo.strException != null)
                             {
                                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -95,7 +95,7 @@ namespace Web.sb.admin
             else
             {
                 strLendid = lbStaffnumber.Text.Trim();
-                sbClass sbc = new sbClass();
+                Web.sbClass sbc = new Web.sbClass();
                 tbNumber.Text = sbc.GetDeviceNumber(tbNumber.Text);
                 strDevicenumber = tbNumber.Text;
                 prereturn(strLendid, strDevicenumber, mg.mgname);
@@ -104,7 +104,7 @@ namespace Web.sb.admin
 
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
-            trinfo = sb_LendandreturnBLL.dell_Return(GridView1.Rows[e.RowIndex].Cells[0].Text);
+            trinfo = sb_LendandreturnBLL.dell_Return(Convert.ToInt32(GridView1.Rows[e.RowIndex].Cells[0].Text, mg.cu()));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -136,7 +136,7 @@ namespace Web.sb.admin
             }
             string strLendid = lbStaffnumber.Text.Trim();
 
-            trinfo = sb_LendandreturnBLL.update_Return_testing(strLendid, mg.mgname, dtTest);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().UpdateReturnTesting(strLendid, mg.mgname, dtTest));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -35,7 +35,7 @@ namespace Web.sb.admin
         protected Button btPrintView_Testing;
         protected Button btExcel_Testing;
 
-        sbClass sbClass = new sbClass();
+        Web.sbClass sbClass = new Web.sbClass();
         GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
         SB.BLL.SB_Testing testingBLL = new SB.BLL.SB_Testing();
         SB.BLL.SB_System sb_systemBLL = new SB.BLL.SB_System();
@@ -86,7 +86,7 @@ namespace Web.sb.admin
         {
             string devicenumber = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text.ToString(mg.cu());
 
-            dsinfo = testingBLL.SelectTestingDevicenumber(devicenumber);
+            dsinfo = testingBLL.select_testing_devicenumber(devicenumber);
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -170,7 +170,7 @@ namespace Web.sb.admin
         }
         protected void btExcel_PreTest_Click(object sender, EventArgs e)
         {
-            dsinfo = storageBLL.SelectStorageTestingName(ddlCategories.Text, sbClass.GetDeviceNumber(tbDevicenumber.Text), ddlDays.Text);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().SelectStorageTestingName(ddlCategories.Text, sbClass.GetDeviceNumber(tbDevicenumber.Text), ddlDays.Text));
             if (dsinfo.strException == null)
             {
                 lspub.DtToExcel(dsinfo.ds.Tables[0], this.Page);
@@ -178,7 +178,7 @@ namespace Web.sb.admin
         }
         protected void btPrintView_PreTest_Click(object sender, EventArgs e)
         {
-            dsinfo = storageBLL.SelectStorageTestingName(ddlCategories.Text, sbClass.GetDeviceNumber(tbDevicenumber.Text), ddlDays.Text);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().SelectStorageTestingName(ddlCategories.Text, sbClass.GetDeviceNumber(tbDevicenumber.Text), ddlDays.Text));
             if (dsinfo.strException == null)
             {
                 Session["selectsbData"] = dsinfo.ds;
@@ -202,7 +202,7 @@ namespace Web.sb.admin
 
             tbDevicenumber.Text = sbClass.GetDeviceNumber(tbDevicenumber.Text);
 
-            dsinfo = storageBLL.SelectStorageTesting(ddlCategories.Text, tbDevicenumber.Text, ddlDays.Text);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().SelectStorageTesting(ddlCategories.Text, tbDevicenumber.Text, ddlDays.Text));
             if (dsinfo.strException == null)
             {
                 return dsinfo.ds;
@@ -231,7 +231,7 @@ namespace Web.sb.admin
         {
             string devicenumber = GridView2.Rows[0].Cells[1].Text.ToString(mg.cu());
 
-            dsinfo = testingBLL.SelectTestingDevicenumber(devicenumber);
+            dsinfo = testingBLL.select_testing_devicenumber(devicenumber);
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");

@@ -84,7 +84,7 @@ namespace Web.sb.admin
         protected void btDeluserlocation_Click(object sender, EventArgs e)
         {
             //判断存放地点是否正在使用当中
-            dsinfo = lendBLL.select_Lend_strlocal(ddlDeluserlocation.SelectedValue, "");
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendSLocal(ddlDeluserlocation.SelectedValue, ""));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");

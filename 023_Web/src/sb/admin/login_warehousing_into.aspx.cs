@@ -65,7 +65,7 @@ namespace Web.sb.admin
         #region view
         void viewCode()
         {
-            dsinfo = lscodeBLL.SelectCode();
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(lscodeBLL.SelectCode());
             if (dsinfo.strException == null)
             {
                 ddlCodeMod.DataSource = dsinfo.ds.Tables[0];
@@ -311,9 +311,9 @@ namespace Web.sb.admin
                 suifang[1] = imgBt.AlternateText;
             }
 
-            trinfo = warehousingBLL.insWarehousing(devicenumber, categories, devicename, type
-                , configuration, testingdays, testingtime, initialinventory, unit, sn, unitprice, supplier, transactor
-                , producers, invoice, acountingdocumentsid, warrantydate, mg.mgname, location, suifang[1], rdlState.SelectedValue);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBWarehousing().InsWarehousing(devicenumber, categories, devicename, type
+                , configuration, testingdays, testingtime, initialinventory, unit, sn, Convert.ToDecimal(unitprice), supplier, transactor
+                , producers, invoice, acountingdocumentsid, warrantydate, mg.mgname, location, suifang[1], rdlState.SelectedValue));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -337,7 +337,7 @@ namespace Web.sb.admin
 
         void gv1bind()
         {
-            dsinfo = warehousingBLL.SelectDevice();
+            dsinfo = warehousingBLL.select_Device();
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");

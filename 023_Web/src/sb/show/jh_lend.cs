@@ -180,7 +180,7 @@ namespace Web.sb.show
                 return;
             }
 
-            trinfo = sb_LendandreturnBLL.delLend(GridView1.Rows[e.RowIndex].Cells[11].Text);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().DelLend(GridView1.Rows[e.RowIndex].Cells[11].Text));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -302,7 +302,7 @@ namespace Web.sb.show
                     //判断设备是否过检测期
                     if (testingdays > 0)
                     {
-                        dsinfo = testingBLL.SelectTestingDevicenumber(strDeviceNumber);//查询检测记录
+                        dsinfo = testingBLL.select_testing_devicenumber(strDeviceNumber);//查询检测记录
                         if (dsinfo.strException != null)
                         {
                             lbMessage.Text = "设备查询异常。异常提示：" + dsinfo.strException;
@@ -324,7 +324,7 @@ namespace Web.sb.show
                     }
                     //添加到预借表
                     trinfo = sb_LendandreturnBLL.preLend_Admin(strDeviceNumber, 1, lbStaffnumber.Text, lbStaffname.Text,
-                        "", "预借", mg.mgname,"");
+                        "", "预借", mg.mgname);
                     if (trinfo.strException != null)
                     {
                         lbMessage.Text = "设备查询异常。异常提示：" + trinfo.strException;
@@ -361,7 +361,7 @@ namespace Web.sb.show
                 }
                 if (dsinfo.ds.Tables[0].Rows.Count == 1)
                 {   //判断借用人是否超期未还设备
-                    trinfo = sb_LendandreturnBLL.select_Lend_StateDay_conn("已借", 0, dsinfo.ds.Tables[0].Rows[0]["人员编号"].ToString());
+                    trinfo = new GARTATRO.Model.transitinfo { rowscount = new SB.BLL.SBLendandreturn().SelectLendStateDayConn("已借", 0, dsinfo.ds.Tables[0].Rows[0]["人员编号"].ToString()) };
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -438,7 +438,7 @@ namespace Web.sb.show
 
         private void viewIouid(string strIouid)
         {
-            dsinfo = sb_LendandreturnBLL.selectLend(strIouid);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLend(strIouid));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");

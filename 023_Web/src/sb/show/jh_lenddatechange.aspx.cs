@@ -83,7 +83,7 @@ namespace Web.sb.show
             {
                 ratify = RadioButtonList1.Text;
             }
-            dsinfo = lendandreturnBLL.selectlenddatechange(ratify, Convert.ToDateTime(date1.Text, mg.cu()), Convert.ToDateTime(date2.Text, mg.cu()));
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDateChange(ratify, Convert.ToDateTime(date1.Text, mg.cu()), Convert.ToDateTime(date2.Text, mg.cu())));
             if (dsinfo.strException != null)//出现异常
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
@@ -126,7 +126,7 @@ namespace Web.sb.show
             {
                 ratify = RadioButtonList1.Text;
             }
-            dsinfo = lendandreturnBLL.selectlenddatechange_t(ratify, Convert.ToDateTime(date1.Text, mg.cu()), Convert.ToDateTime(date2.Text, mg.cu()));
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDateChangeT(ratify, Convert.ToDateTime(date1.Text, mg.cu()), Convert.ToDateTime(date2.Text, mg.cu())));
             if (dsinfo.strException != null)//出现异常
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
@@ -248,16 +248,16 @@ namespace Web.sb.show
                             {
                                 timelimit = Convert.ToDateTime(date3.Text.Trim(), mg.cu());
                             }
-                            trinfo = lendandreturnBLL.updatelenddatechange(mg.mgname, oldkeep, timelimit, lendid);
+                            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().UpdateLendDateChange(mg.mgname, oldkeep.ToString(mg.cu()), timelimit, lendid));
                             break;
                         case "未批准":
                             if (ratifystring == "未批准")
                             {
-                                trinfo = lendandreturnBLL.updatelenddatechange(mg.mgname, oldkeep);
+                                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().UpdateLendDateChange(mg.mgname, oldkeep.ToString(mg.cu())));
                             }
                             break;
                         case "删除":
-                            trinfo = lendandreturnBLL.dellenddatechange(oldkeep);//删除
+                            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().DelLendDateChange(oldkeep.ToString(mg.cu())));//删除
                             break;
                         default:
                             break;

@@ -37,7 +37,7 @@ namespace Web.sb.show
                         string strIouid = Request.QueryString["strIouid"];
                         if (!string.IsNullOrWhiteSpace(strIouid))
                         {
-                            dsinfo = sb_LendandreturnBLL.selectLend(strIouid);
+                            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLend(strIouid));
                             if (dsinfo.strException != null)//出现异常
                             {
                                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");

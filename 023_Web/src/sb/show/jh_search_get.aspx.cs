@@ -101,13 +101,13 @@ namespace Web.sb.show
             switch (this.ddl.SelectedValue)
             {
                 case "设备类别":
-                    dsinfo = getBLL.SelectGetCategories(ddlCategories.Text.Trim(), Gettime_Start, Gettime_End);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBGet().SelectGetCategories(ddlCategories.Text.Trim(), Gettime_Start, Gettime_End));
                     break;
                 case "设备":
-                    dsinfo = getBLL.SelectGetDevice(this.tb.Text.Trim(), Gettime_Start, Gettime_End);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBGet().SelectGetDevice(this.tb.Text.Trim(), Gettime_Start, Gettime_End));
                     break;
                 case "领用人":
-                    dsinfo = getBLL.SelectGeter(this.tb.Text.Trim(), Gettime_Start, Gettime_End);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBGet().SelectGeter(this.tb.Text.Trim(), Gettime_Start, Gettime_End));
                     break;
                 case "领出凭证":
                     dsinfo = getBLL.select_Get(this.tb.Text.Trim());

@@ -244,8 +244,8 @@ namespace Web.sb.show
                 var plansreturndate = Convert.ToDateTime(tb_plansreturndate_edit.Text.Trim(), mg.cu());
                 if (plansreturndate > DateTime.Now)
                 {
-                    trinfo = lendandreturnBLL.inslenddatechange_ratified(autoid, plansreturndate, mg.mgid,
-                                                                         mg.mgname);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().InsLendDateChangeRatified(autoid, plansreturndate, mg.mgid,
+                                                                         mg.mgname));
                     GridView1.EditIndex = -1;
                     selectDate();
                     GridView1.DataSource = selectDate();
@@ -300,7 +300,7 @@ namespace Web.sb.show
                 Response.Redirect("/default.aspx");
             }
             mg = (mg) Session["mg"];
-            dsinfo = lendandreturnBLL.selectlenddatechange_manager(mg.mgname);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDateChangeManager(mg.mgname));
             GridView2.DataSource = dsinfo.ds;
             GridView2.DataBind();
         }
@@ -355,7 +355,7 @@ namespace Web.sb.show
 
             if (ddl.SelectedValue == "设备")
             {
-                dsinfo = lendandreturnBLL.SelectLendDevice(tb.Text.Trim());
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDevice(tb.Text.Trim()));
             }
 
             #endregion
@@ -379,14 +379,14 @@ namespace Web.sb.show
             switch (ddl.SelectedValue)
             {
                 case "设备类别":
-                    dsinfo = lendandreturnBLL.SelectLendCategories(ddlCategories.Text.Trim(), lendtime_star,
-                                                                   lendtime_end);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendCategories(ddlCategories.Text.Trim(), lendtime_star,
+                                                                   lendtime_end));
                     break;
                 case "领用人":
-                    dsinfo = lendandreturnBLL.SelectLendStaff(tb.Text.Trim(), lendtime_star, lendtime_end);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendStaff(tb.Text.Trim(), lendtime_star, lendtime_end));
                     break;
                 case "领出凭证":
-                    dsinfo = lendandreturnBLL.selectLend(tb.Text.Trim());
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLend(tb.Text.Trim()));
                     break;
             }
             if (dsinfo.strException != null)

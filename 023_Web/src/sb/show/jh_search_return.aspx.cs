@@ -135,7 +135,7 @@ namespace Web.sb.show
 
             if (ddl.SelectedValue == "设备")
             {
-                dsinfo = lendandreturnBLL.SelectDevice(tb.Text.Trim());
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectDevice(tb.Text.Trim()));
             }
 
             #endregion
@@ -159,14 +159,14 @@ namespace Web.sb.show
             switch (ddl.SelectedValue)
             {
                 case "设备类别":
-                    dsinfo = lendandreturnBLL.SelectCategories(ddlCategories.Text.Trim(), lendtime_star,
-                                                               lendtime_end);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectCategories(ddlCategories.Text.Trim(), lendtime_star,
+                                                               lendtime_end));
                     break;
                 case "借用人":
-                    dsinfo = lendandreturnBLL.SelectStaff(tb.Text.Trim(), lendtime_star, lendtime_end);
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectStaff(tb.Text.Trim(), lendtime_star, lendtime_end));
                     break;
                 case "归还凭证":
-                    dsinfo = lendandreturnBLL.SelectReceiptid(tb.Text.Trim());
+                    dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectReceiptId(tb.Text.Trim()));
                     break;
             }
             if (dsinfo.strException != null)

@@ -231,8 +231,8 @@ namespace Web.sb.show
             {
                 ksb_state = true;
             }
-            dsinfo = storageBLL.SelectStorage(ddlCategories.SelectedValue, tbDevicename.Text.Trim(), rdlState.SelectedValue,
-                                              ksb_state);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().SelectStorage(ddlCategories.SelectedValue, tbDevicename.Text.Trim(), rdlState.SelectedValue,
+                                              ksb_state));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "",
@@ -265,8 +265,8 @@ namespace Web.sb.show
             {
                 ksb_state = true;
             }
-            dsinfo = storageBLL.SelectStorage(ddlCategories.SelectedValue, tbDevicename.Text.Trim(), rdlState.SelectedValue,
-                                              ksb_state);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().SelectStorage(ddlCategories.SelectedValue, tbDevicename.Text.Trim(), rdlState.SelectedValue,
+                                              ksb_state));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "",
@@ -288,8 +288,8 @@ namespace Web.sb.show
             {
                 ksb_state = true;
             }
-            dsinfo = storageBLL.SelectStorage(ddlCategories.SelectedValue, tbDevicename.Text.Trim(), rdlState.SelectedValue,
-                                              ksb_state);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().SelectStorage(ddlCategories.SelectedValue, tbDevicename.Text.Trim(), rdlState.SelectedValue,
+                                              ksb_state));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "",

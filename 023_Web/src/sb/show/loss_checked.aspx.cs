@@ -97,7 +97,7 @@ namespace Web.sb.show
         protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
         {
             plLossCheck.Visible = true;
-            dsinfo = lossBLL.SelectLossId(GridView1.Rows[e.NewSelectedIndex].Cells[0].Text);
+            dsinfo = lossBLL.select_Loss_id(Convert.ToInt32(GridView1.Rows[e.NewSelectedIndex].Cells[0].Text, mg.cu()));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");

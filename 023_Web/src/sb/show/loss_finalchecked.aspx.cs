@@ -91,7 +91,7 @@ namespace Web.sb.show
         protected void GridView1_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
         {
             plLossCheck.Visible = true;
-            dsinfo = lossBLL.SelectLossId(GridView1.Rows[e.NewSelectedIndex].Cells[0].Text);
+            dsinfo = lossBLL.select_Loss_id(Convert.ToInt32(GridView1.Rows[e.NewSelectedIndex].Cells[0].Text, mg.cu()));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -152,7 +152,7 @@ namespace Web.sb.show
                 }
             }
                         
-            trinfo = lossBLL.update_Loss_Finalchecker(lbDevicenumber.Text, nLossnumber, lbApplicantkinds.Text, mg.mgid, ddlManagerdecided.Text, tbManagernote.Text, strLendid, nLossId);
+            trinfo = lossBLL.update_Loss_Finalchecker(lbDevicenumber.Text, nLossnumber, lbApplicantkinds.Text, mg.mgid, ddlManagerdecided.Text, tbManagernote.Text, Convert.ToInt32(strLendid, mg.cu()), nLossId);
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

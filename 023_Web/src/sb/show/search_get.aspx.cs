@@ -51,7 +51,7 @@ namespace Web.sb.show
                 DateTime timestar = Convert.ToDateTime(tbStar.Text.Trim(), mg.cu());
                 DateTime timesend = Convert.ToDateTime(tbEnd.Text.Trim(), mg.cu());
 
-                dsinfo = getBLL.select_get_Staffid(mg.mgid, timestar, timesend);
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBGet().SelectGetStaffId(mg.mgid, timestar, timesend));
 
             }
             catch

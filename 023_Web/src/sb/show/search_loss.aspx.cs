@@ -90,7 +90,7 @@ namespace Web.sb.show
 
             try
             {
-                dsinfo = lossBLL.selectLoss_lenderid(mg.mgid, RadioButtonList1.Text, Convert.ToDateTime(date1.Text, mg.cu()), Convert.ToDateTime(date2.Text, mg.cu()));
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLoss().SelectLossLenderId(mg.mgid, RadioButtonList1.Text, Convert.ToDateTime(date1.Text, mg.cu()), Convert.ToDateTime(date2.Text, mg.cu())));
             }
             catch
             {

@@ -65,7 +65,7 @@ namespace Web.sb.show
             DateTime dt1 = Convert.ToDateTime(tbStar.Text.Trim(), mg.cu());
             DateTime dt2 = Convert.ToDateTime(tbEnd.Text.Trim(), mg.cu());
 
-            dsinfo = lendandreturnBLL.select_Return_Staffid(mg.mgid, dt1, dt2);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectReturnStaffId(mg.mgid, dt1, dt2));
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "",

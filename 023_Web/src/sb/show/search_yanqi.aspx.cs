@@ -54,7 +54,7 @@ namespace Web.sb.show
 
             try
             {
-                dsinfo = lendandreturnBLL.selectlenddatechange_lenderid(mg.mgid, RadioButtonList1.Text, Convert.ToDateTime(date1.Text, mg.cu()), Convert.ToDateTime(date2.Text, mg.cu()));
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDateChangeLenderId(mg.mgid, RadioButtonList1.Text, Convert.ToDateTime(date1.Text, mg.cu()), Convert.ToDateTime(date2.Text, mg.cu())));
             }
             catch
             {
@@ -135,7 +135,7 @@ namespace Web.sb.show
         {
             int int_r = Convert.ToInt32(GridView2.Rows[e.RowIndex].Cells[15].Text, mg.cu()); //用于操作数据表
 
-            trinfo = lendandreturnBLL.dellenddatechange(int_r);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().DelLendDateChange(int_r.ToString(mg.cu())));
             viewlenddatechange();
             if (trinfo.strException != null)
             {

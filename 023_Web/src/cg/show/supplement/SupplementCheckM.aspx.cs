@@ -104,7 +104,7 @@ namespace Web.cg.show.supplement
         {
             string iouid = GridView1.Rows[e.RowIndex].Cells[0].Text;
 
-            trinfo = CgSupplementCheckBLL.delIouid(iouid);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.DelIouid(iouid));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -81,7 +81,7 @@ namespace Web.cg.show.supplement
 
             mg = (mg)Session["mg"];
 
-            dsinfo = CgSupplementCheckBLL.selectListChecker(mg.mgid, "审核人员", ddlYears.SelectedValue);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.SelectListChecker(mg.mgid, "审核人员", ddlYears.SelectedValue));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
@@ -173,7 +173,7 @@ namespace Web.cg.show.supplement
 
             mg = (mg)Session["mg"];
 
-            dsinfo = CgSupplementCheckBLL.selectListChecker(mg.mgid, "复核人员", ddlYears.SelectedValue);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.SelectListChecker(mg.mgid, "复核人员", ddlYears.SelectedValue));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");

@@ -129,7 +129,7 @@ namespace Web.cg.show.supplement
                 gvshowpay();
                 viewPmCheck();
 
-                dsinfo = CgSupplementCheckBLL.selectList(lbAppiouid.Text);
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.SelectList(lbAppiouid.Text));
                 if (dsinfo.strException != null)
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
@@ -323,7 +323,7 @@ namespace Web.cg.show.supplement
                     return;
                 }
 
-                trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "审核人员", "申请复核", "");
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "审核人员", "申请复核", ""));
                 if (trinfo.strException != null)
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -359,7 +359,7 @@ namespace Web.cg.show.supplement
                     return;
                 }
 
-                trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "审核人员", "审核通过", "");
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "审核人员", "审核通过", ""));
                 if (trinfo.strException != null)
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -419,7 +419,7 @@ namespace Web.cg.show.supplement
                 return;
             }
 
-            trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "审核人员", "补录退回", tbRetrun.Text.Trim());
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "审核人员", "补录退回", tbRetrun.Text.Trim()));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -430,7 +430,7 @@ namespace Web.cg.show.supplement
 
         void viewPrice()
         {
-            dsinfo = CgPayPlanBLL.selectPay(lbAppiouid.Text);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgPayPlanBLL.SelectPayPlan(lbAppiouid.Text));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");

@@ -113,7 +113,7 @@ namespace Web.cg.show.supplement
                 viewPmCheck();
                 gvshowpay();
 
-                dsinfo = CgSupplementCheckBLL.selectList(lbAppiouid.Text);
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.SelectList(lbAppiouid.Text));
                 if (dsinfo.strException != null) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
                 dtlCheckList.DataSource = dsinfo.ds.Tables[0];
                 dtlCheckList.DataBind();
@@ -375,7 +375,7 @@ namespace Web.cg.show.supplement
                 return;
             }
 
-            trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "复核人员", "复核通过", "");
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "复核人员", "复核通过", ""));
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -409,7 +409,7 @@ namespace Web.cg.show.supplement
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                 return;
             }
-            trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "复核人员", "复核退回", tbRetrun.Text.Trim());
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "复核人员", "复核退回", tbRetrun.Text.Trim()));
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -428,7 +428,7 @@ namespace Web.cg.show.supplement
         }
         private void viewPrice()
         {
-            dsinfo = CgPayPlanBLL.selectPay(lbAppiouid.Text);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgPayPlanBLL.SelectPayPlan(lbAppiouid.Text));
             if (dsinfo.strException != null) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
             GridView2.DataSource = dsinfo.ds;
             GridView2.DataBind();

@@ -162,7 +162,7 @@ namespace Web.cg.show.supplement
             string _Iouid = GridView1.Rows[e.RowIndex].Cells[0].Text;
             
             // 删除补录审核信息
-            trinfo = CgSupplementCheckBLL.delIouid(_Iouid);
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.DelIouid(_Iouid));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

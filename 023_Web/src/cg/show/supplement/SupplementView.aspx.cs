@@ -160,7 +160,7 @@ namespace Web.cg.show.supplement
                 viewPmCheck();
 
                 // 补录理由
-                dsinfo = CgSupplementCheckBLL.selectList(lbAppiouid.Text);
+                dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.SelectList(lbAppiouid.Text));
                 if (dsinfo.strException != null)
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -414,7 +414,7 @@ namespace Web.cg.show.supplement
                 return;
             }
 
-            trinfo = CgSupplementCheckBLL.ins(lbAppiouid.Text, mg.mgid, mg.mgname, "采购人员", "申请审核", "");
+            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.Ins(lbAppiouid.Text, mg.mgid, mg.mgname, "采购人员", "申请审核", ""));
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -433,7 +433,7 @@ namespace Web.cg.show.supplement
         /// </summary>
         private void viewPrice()
         {
-            dsinfo = CgPayPlanBLL.selectPay(lbAppiouid.Text);
+            dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgPayPlanBLL.SelectPayPlan(lbAppiouid.Text));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");

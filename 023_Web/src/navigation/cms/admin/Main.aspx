@@ -1,0 +1,19 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Main.aspx.cs" Inherits="Web.navigation.cms.admin.Main" %>
+<%@ Register Src="~/share/Foot.ascx" TagPrefix="uc" TagName="Foot" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>CMS管理</title>
+<link rel="stylesheet" href="/css/site.css" />
+</head>
+<body style="margin:0">
+<form id="form1" runat="server" class="frames">
+    <div><asp:Literal ID="lstitle" runat="server" Text="CMS管理" /><%= Session["headtext"] %></div>
+    <iframe id="head" name="head" src="/share/Head.aspx" class="fhead"></iframe>
+    <div class="fbody">
+        <iframe id="left" name="left" class="fleft" src="/navigation/cms/admin/Left.aspx"></iframe>
+        <iframe id="main" name="main" class="fmain" src="/cms/Desk.aspx"></iframe>
+    </div>
+    <uc:Foot ID="foot1" runat="server" />
+</form>
+</body>
+</html>
