@@ -50,9 +50,7 @@ namespace CMS.DAL_SQL
                     [pagetitle] [nvarchar](250) NULL,
 	                [tags] [nvarchar](250) NULL,
 	                [image] [nvarchar](250) NULL,
-	                [summary] [ntext] NULL);
-                    INSERT INTO [cms_channel] ([channelcode],[channelname],[parentmenu],[parentname],[grade],[flag],[xuhao]) VALUES ('index',N'首页','','',0,N'是',1)";
-                // The root row 首页 (index) is what cms/LChannel opens and hangs every channel under.
+	                [summary] [ntext] NULL)";
 
                 try
                 {

@@ -51,7 +51,7 @@ namespace RL.BLL
             dsinfo = contractDAO.selectList_A1(strA1);
             return dsinfo;
         }
-    
+
         /// <summary>
         /// 按条件查询合同（同新版 RLContract.SelectContract）
         /// </summary>

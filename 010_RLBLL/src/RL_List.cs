@@ -404,7 +404,7 @@ namespace RL.BLL
             trinfo = rl_archivaldataDAO.update_Staff(strStaffnumber, strProjetid, strProjectcontentid);
             return trinfo;
         }
-    
+
         /// <summary>
         /// 数据字典 id（旧版页面所用，无匹配时为 ""）
         /// </summary>

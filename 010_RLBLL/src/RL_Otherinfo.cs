@@ -133,7 +133,7 @@ namespace RL.BLL
             if (strChecked == "审核通过") trinfo = rl_otherinfoDAO.update_Staff(strStaffnumber, strProjetid, strProjectcontentid);
             return trinfo;
         }
-    
+
         /// <summary>
         /// 按条件和在职状态查询（同新版 RLOtherInfo.SelectListTiaojian）
         /// </summary>

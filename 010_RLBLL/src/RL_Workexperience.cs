@@ -148,7 +148,7 @@ namespace RL.BLL
             dsinfo_.ds.Tables[0].Columns[8].ColumnName = "备注";
             return dsinfo_;
         }
-    
+
         /// <summary>
         /// 工作经历申请列表（同新版 RLWorkExperience.SelectList）
         /// </summary>

@@ -137,7 +137,7 @@ namespace RL.BLL
             dsinfo_.ds.Tables[0].Columns[5].ColumnName = "等第";
             return dsinfo_;
         }
-    
+
         /// <summary>
         /// 待审核的考核记录（同新版 RLAssess.SelectList）
         /// </summary>

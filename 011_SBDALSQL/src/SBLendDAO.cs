@@ -787,7 +787,7 @@ namespace SB.DAL_SQL
                 cmd.CommandText = "select * from sb_lend where devicestate=@devicestate AND lenddate<@dt Order by id ";
 
                 cmd.Parameters.AddWithValue("@devicestate", strDevicestate);
-                cmd.Parameters.AddWithValue("@dt", DateTime.Now.AddHours(nDays * 24));
+                cmd.Parameters.AddWithValue("@dt", DateTime.Now.AddHours(-nDays * 24));
                 SqlDataAdapter da = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 da.SelectCommand = cmd;
