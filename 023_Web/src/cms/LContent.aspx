@@ -32,13 +32,13 @@ function btnclose(){document.getElementById('thisBG').style.display='none';docum
                 <asp:BoundField DataField="isrecommend" HeaderText="推荐" />
                 <asp:BoundField DataField="ishot" HeaderText="热门" />
                 <asp:TemplateField HeaderText="排序"><ItemTemplate>
-                    <asp:LinkButton ID="LinkButton1" runat="server" CommandName="Select" CommandArgument='<%# Eval("id") %>' Text="上移" OnClick="LinkButton1Click" CausesValidation="false" />
-                    <asp:LinkButton ID="LinkButton2" runat="server" CommandName="Select" CommandArgument='<%# Eval("id") %>' Text="下移" OnClick="LinkButton2Click" CausesValidation="false" />
+                    <asp:LinkButton ID="LinkButton1" runat="server" CommandName="Select" Text="上移" OnClick="LinkButton1Click" CausesValidation="false" />
+                    <asp:LinkButton ID="LinkButton2" runat="server" CommandName="Select" Text="下移" OnClick="LinkButton2Click" CausesValidation="false" />
                 </ItemTemplate></asp:TemplateField>
                 <asp:TemplateField HeaderText="操作"><ItemTemplate>
                     <asp:LinkButton ID="LbtEdit" runat="server" CommandName="xiugai" CommandArgument='<%# Eval("id") %>' Text="修改" CausesValidation="false" />
                     <asp:LinkButton ID="LbtGenerate" runat="server" CommandName="shengcheng" CommandArgument='<%# Eval("id") %>' Text="生成页面" CausesValidation="false" />
-                    <asp:LinkButton ID="LbtDel" runat="server" CommandName="Delete" CommandArgument='<%# Eval("id") %>' Text="删除" CausesValidation="false" OnClientClick="return confirm('删除该内容？');" />
+                    <asp:LinkButton ID="LbtDel" runat="server" CommandName="Delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('删除该内容？');" />
                 </ItemTemplate></asp:TemplateField>
             </Columns>
         </asp:GridView>

@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using SB.BLL;
+using SB.Model;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 

@@ -1,4 +1,5 @@
 using System;
+using Web.UI;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;

@@ -8,6 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using CG.BLL;
+using CG.MODEL;
 using System.IO;
 using GARTATRO.Model;
 

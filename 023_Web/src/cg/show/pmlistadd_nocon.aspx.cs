@@ -11,6 +11,7 @@ using GARTATRO.BLL;
 using GARTATRO.Model;
 
 using CG.BLL;
+using CG.Model;
 
 namespace Web.cg.show
 {

@@ -30,9 +30,9 @@ function btnclose(){document.getElementById('thisBG').style.display='none';docum
         <asp:CommandField ShowSelectButton="true" SelectText="处理" HeaderText="处理" />
     </Columns>
 </asp:GridView>
-<table><tr><td>每页 <asp:DropDownList ID="DdlNum" runat="server" AutoPostBack="true" OnSelectedIndexChanged="BtnQueryClick">
-    <asp:ListItem Selected="True">20</asp:ListItem><asp:ListItem>50</asp:ListItem><asp:ListItem>100</asp:ListItem></asp:DropDownList> 行</td>
-    <td id="allowpage" runat="server"></td></tr></table>
+<p>每页 <asp:DropDownList ID="DdlNum" runat="server" AutoPostBack="true" OnSelectedIndexChanged="BtnQueryClick">
+    <asp:ListItem Selected="True">20</asp:ListItem><asp:ListItem>50</asp:ListItem><asp:ListItem>100</asp:ListItem></asp:DropDownList> 行</p>
+<div id="allowpage" runat="server"></div>
 <p><asp:Button ID="btDelAll" runat="server" Text="删除所选" OnClick="BtDelAllClick" OnClientClick="return confirm('删除所选申请？');" /></p>
 <div id="thisBG" class="mask"></div>
 <div id="showMask" class="dlg">

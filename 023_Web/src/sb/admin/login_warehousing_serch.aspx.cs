@@ -12,6 +12,7 @@ using GARTATRO.Model;
 using ZXing;
 using ZXing.Common;
 using ZXing.QrCode;
+using SB.Model;
 using SB.BLL;
 //需添加声明才可使用StringBuilder以及上面的内容
 using System.Drawing.Imaging;
