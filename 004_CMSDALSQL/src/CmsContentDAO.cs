@@ -145,6 +145,7 @@ namespace CMS.DAL_SQL {
 
             using (SqlConnection con = new SqlConnection(configstringDAO.DecryptLsString())) {
                 SqlCommand com = con.CreateCommand();
+                // An empty image (an edit without a new upload) keeps the stored one.
                 com.CommandText = @"UPDATE cms_content SET 
                     [adduserid]=@adduserid
                    ,[addusername]=@addusername
@@ -154,7 +155,7 @@ namespace CMS.DAL_SQL {
                    ,[istop]=@istop
                    ,[isrecommend]=@isrecommend
                    ,[ishot]=@ishot
-                   ,[image]=@image
+                   ,[image]=CASE WHEN @image='' THEN [image] ELSE @image END
                    ,[content]=@content
                    ,[pagetitle]=@pagetitle
                    ,[summary]=@summary

@@ -1,5 +1,4 @@
 using WX.BLL;
-using WX.Model;
 using System;
 using System.Data;
 using System.Web;

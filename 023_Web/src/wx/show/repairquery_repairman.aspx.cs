@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using GARTATRO.BLL;
 using WX.BLL;
 using GARTATRO.Model;
-using WX.Model;
 using FluentScheduler;
 using qcloudsms_csharp;
 using qcloudsms_csharp.json;

@@ -50,7 +50,7 @@ namespace Web.navigation.sb.show
                     lij4.Visible = true;
                 }
                 //设备维护
-                if (PermissionBLL.TypeRows(mg.MgId, "借用") > 0)
+                if (PermissionBLL.TypeRows(mg.MgId, "领用") > 0)
                 {
                     jh.Visible = true;
                     lil0.Visible = true;
