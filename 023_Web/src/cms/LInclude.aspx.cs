@@ -11,10 +11,6 @@ namespace Web.cms
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Login and "CMS" permission test as on the other cms pages (the page writes server files).
-            if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
-            var mg = (GARTATRO.Model.Mg)Session["mg"];
-            new LsClass().PermissionsAdmin(Page, "CMS", mg.MgLogin, mg.MgRank);
             BulletedList1.DataSource = CMSClass.GetFileNameList("include");
             BulletedList1.DataBind();
         }

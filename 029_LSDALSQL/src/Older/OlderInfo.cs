@@ -17,6 +17,7 @@ namespace GARTATRO.DAL_SQL
             old.rowsnum = info.SuccessRows;
             old.errnum = info.ErrNum;
             old.strFail = info.StrFail;
+            old.strTable = info.RowId;
             old.strException = info.StrException;
             if (info.StrException != null) old.nException = 1;
             return old;

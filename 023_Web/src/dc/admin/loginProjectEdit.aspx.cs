@@ -387,13 +387,13 @@ namespace Web.dc.admin
             {
                 if (!string.IsNullOrWhiteSpace(tbItem.Text))
                 {
-                    trinfo = itemBLL.AddItems(tbItem.Text.Trim());
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(itemBLL.AddItems(tbItem.Text.Trim()));
                     if (trinfo.strException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                         return;
                     }
-                    trinfo = itemBLL.AddProjectItems(lbProjectid.Text, "", trinfo.strTable);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(itemBLL.AddProjectItems(lbProjectid.Text, "", trinfo.strTable));
                 }
             }
             else if (string.IsNullOrWhiteSpace(tbItem.Text))
@@ -431,13 +431,13 @@ namespace Web.dc.admin
             {
                 if (!string.IsNullOrWhiteSpace(tbItem.Text))
                 {
-                    trinfo = itemBLL.AddItems(tbItem.Text.Trim());
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(itemBLL.AddItems(tbItem.Text.Trim()));
                     if (trinfo.strException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                         return;
                     }
-                    trinfo = itemBLL.AddProjectItems(lbProjectid.Text, "Row", trinfo.strTable);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(itemBLL.AddProjectItems(lbProjectid.Text, "Row", trinfo.strTable));
                 }
             }
             else if (string.IsNullOrWhiteSpace(tbItem.Text))
@@ -475,13 +475,13 @@ namespace Web.dc.admin
             {
                 if (!string.IsNullOrWhiteSpace(tbItem.Text))
                 {
-                    trinfo = itemBLL.AddItems(tbItem.Text.Trim());
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(itemBLL.AddItems(tbItem.Text.Trim()));
                     if (trinfo.strException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                         return;
                     }
-                    trinfo = itemBLL.AddProjectItems(lbProjectid.Text, "Column", trinfo.strTable);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(itemBLL.AddProjectItems(lbProjectid.Text, "Column", trinfo.strTable));
                 }
             }
             else if (string.IsNullOrWhiteSpace(tbItem.Text))
@@ -580,7 +580,7 @@ namespace Web.dc.admin
                 //获取内容不为空的项
                 if (!string.IsNullOrWhiteSpace(img.AlternateText))
                 {
-                    trinfo = dcItemsBLL.AddItems(img.AlternateText);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(dcItemsBLL.AddItems(img.AlternateText));
                     if (trinfo.strException != null)
                     {
                         return str;
@@ -608,12 +608,12 @@ namespace Web.dc.admin
                 {
                     case "up":
                         {
-                            img.AlternateText = DcClass1.uploadfile(uploadFile, lbTitleid.Text);
+                            img.AlternateText = DcClass1.UploadFile(uploadFile, lbTitleid.Text);
                             if (!string.IsNullOrWhiteSpace(img.AlternateText))
                             {
                                 img.Visible = true;
                                 img.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(lspub.filemappath() + "dc\\items\\" + lbTitleid.Text + "\\" + img.AlternateText);
-                                trinfo = dcItemsBLL.AddItems(img.AlternateText);
+                                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(dcItemsBLL.AddItems(img.AlternateText));
                                 if (trinfo.strException != null)
                                 {
                                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

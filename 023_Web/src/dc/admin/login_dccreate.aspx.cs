@@ -92,7 +92,7 @@ namespace Web.dc.admin
                 if (lbRange.SelectedIndex == 0 || lbRange.SelectedIndex == 1)
                 {
                     //公开调查 & 所有机构：单独执行
-                    trinfo = rangeBLL.AddRange(strtitle, lbRange.SelectedValue);
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(rangeBLL.AddRange(strtitle, lbRange.SelectedValue));
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -105,7 +105,7 @@ namespace Web.dc.admin
                     {
                         if (lbRange.Items[i].Selected)
                         {
-                            trinfo = rangeBLL.AddRange(strtitle, lbRange.Items[i].Value);
+                            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(rangeBLL.AddRange(strtitle, lbRange.Items[i].Value));
                             if (trinfo.strException != null)
                             {
                                 this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -168,7 +168,7 @@ namespace Web.dc.admin
             {
                 if (((System.Web.UI.WebControls.CheckBox)GridView1.Rows[i].FindControl("CheckBox1")).Checked)
                 {
-                    DcClass1.delDir(GridView1.Rows[i].Cells[1].Text.Trim());
+                    DcClass1.DelDir(GridView1.Rows[i].Cells[1].Text.Trim());
                     trinfo = titleBLL.delTitle(GridView1.Rows[i].Cells[1].Text.Trim());
                     if (trinfo.strException != null)
                     {
@@ -344,7 +344,7 @@ namespace Web.dc.admin
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                         return;
                     }
-                    trinfo = rangeBLL.AddRange(GridView1.Rows[e.RowIndex].Cells[1].Text, "公开调查");
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(rangeBLL.AddRange(GridView1.Rows[e.RowIndex].Cells[1].Text, "公开调查"));
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -362,7 +362,7 @@ namespace Web.dc.admin
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                         return;
                     }
-                    trinfo = rangeBLL.AddRange(GridView1.Rows[e.RowIndex].Cells[1].Text, "所有机构");
+                    trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(rangeBLL.AddRange(GridView1.Rows[e.RowIndex].Cells[1].Text, "所有机构"));
                     if (trinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -380,7 +380,7 @@ namespace Web.dc.admin
                     {
                         if (!value.Contains(rangelb.Items[i].Value))
                         {
-                            trinfo = rangeBLL.AddRange(GridView1.Rows[e.RowIndex].Cells[1].Text, rangelb.Items[i].Value);
+                            trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(rangeBLL.AddRange(GridView1.Rows[e.RowIndex].Cells[1].Text, rangelb.Items[i].Value));
                             if (trinfo.strException != null)
                             {
                                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -269,7 +269,7 @@ namespace Web.m.wx
                             if (!string.IsNullOrWhiteSpace(lbChat.Text))
                             {
                                 //是否关注，是否屏蔽
-                                if (WeChatGetUserIdOpen.Getsubscribe(lbChat.Text) == "1")
+                                if (WeChatGetUserIdOpen.GetSubscribe(lbChat.Text) == "1")
                                 {
                                     cbChat.Visible = true;
                                     if (!cbEmail.Checked && !cbSMS.Checked && !cbChat.Checked)

@@ -266,7 +266,7 @@ namespace Web.m.wx
                                 }
                                 else
                                 {
-                                    if (WeChatGetUserIdOpen.Getsubscribe(lbChat.Text) == "1") { cbChat.Checked = true; b = true; break; }
+                                    if (WeChatGetUserIdOpen.GetSubscribe(lbChat.Text) == "1") { cbChat.Checked = true; b = true; break; }
                                 }
                                 break;
                         }

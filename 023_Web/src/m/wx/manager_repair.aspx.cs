@@ -305,7 +305,7 @@ namespace Web.m.wx
                                 }
                                 else
                                 {
-                                    if (WeChatGetUserIdOpen.Getsubscribe(lbChat.Text) == "1") {
+                                    if (WeChatGetUserIdOpen.GetSubscribe(lbChat.Text) == "1") {
                                         cbChat.Visible = true;
                                         if (cbEmail.Checked == false && cbSMS.Checked == false && cbChat.Checked == false) { cbChat.Checked = true; } 
                                     }
