@@ -19,7 +19,7 @@ namespace Web.m.wx
         WX.BLL.WX_Repair repairBLL = new WX.BLL.WX_Repair();
         WX.BLL.WX_System wxsystemBLL = new WX.BLL.WX_System();
         WX.BLL.WX_Repairdetails WX_RepairdetailsBLL = new WX.BLL.WX_Repairdetails();
-        SmsApi sms = new SmsApi();
+        smsapi sms = new smsapi();
         GARTATRO.BLL.LS_Sms smsBLL = new GARTATRO.BLL.LS_Sms();
 
         protected void Page_Load(object sender, EventArgs e)
@@ -255,7 +255,7 @@ namespace Web.m.wx
                             // The values are passed in this order: technician name, new status,
                             // note.
                             string[] pa = { mg.mgname, rbl2.Text, trouble };
-                            sms.SmsMT(pa, mobile, smsnotice, sign, workname);
+                            sms.smsMT(pa, mobile, smsnotice, sign, workname);
                         }
                     }
                 }

@@ -1,4 +1,5 @@
 using WX.BLL;
+using WX.Model;
 using System;
 using System.Data;
 using System.Web;
