@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using GARTATRO.DAL_SQL;
 using GARTATRO.Model;
@@ -70,6 +71,15 @@ namespace Web.Tests
             return device;
         }
 
+        /// <summary>One unit of <paramref name="device"/> lent to staff 123 (张飞) through the classes behind LLend (预借 → 已借); returns the sb_lend id.</summary>
+        public static string Lent(string device)
+        {
+            SBLendandreturn lend = new SBLendandreturn();
+            Ok(lend.PreLendAdmin(device, 1, "123", "张飞", "", "预借", "管理员"));
+            Ok(lend.Lend("123", "管理员"));
+            return Scalar("SELECT id FROM sb_lend WHERE devicenumber=@p0", device).ToString();
+        }
+
         /// <summary>sb_storage.actualinventory of a device (null: not in stock).</summary>
         public static object Inventory(string device)
         {
@@ -110,6 +120,18 @@ namespace Web.Tests
                 }
             }
             throw new Xunit.Sdk.XunitException("no row shows " + text + " with " + control);
+        }
+
+        /// <summary>Posts the page's form with <paramref name="button"/> and returns the raw response body (a file download).</summary>
+        public static byte[] Download(Site site, Page page, string button)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>(page.Fields);
+            fields[button] = page.Buttons.TryGetValue(button, out string value) ? value : button;
+            using (HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies }))
+            using (HttpResponseMessage response = client.PostAsync(page.Url, new FormUrlEncodedContent(fields)).GetAwaiter().GetResult())
+            {
+                return response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+            }
         }
 
         public static Dictionary<string, string> Values(params string[] pairs)

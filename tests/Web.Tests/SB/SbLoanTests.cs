@@ -1,0 +1,100 @@
+using System;
+using SB.BLL;
+using Xunit;
+
+namespace Web.Tests
+{
+    /// <summary>SB-26 new return date at the desk, SB-27/28 loan extensions (admin and staff desk), SB-29 my extension requests.</summary>
+    [Collection("Site")]
+    public class SbLoanTests
+    {
+        public SbLoanTests()
+        {
+            Sb.Ready();
+        }
+
+        private static object PlannedReturn(string lendId)
+        {
+            return ((DateTime)Sb.Scalar("SELECT plansreturndate FROM sb_lend WHERE id=@p0", lendId)).ToString("yyyy-MM-dd");
+        }
+
+        /// <summary>SB-27 + SB-28: staff 123 asks on S LendSearch for a later return date; LLendDateChange approves it with a date of its own, which the loan takes.</summary>
+        [Fact]
+        public void ExtensionRequestedThenApproved()
+        {
+            string device = Sb.Stock("借用", 1);
+            string lendId = Sb.Lent(device);
+            using (Site staff = Base.Staff("123", Base.AdminPassword))
+            {
+                Page page = Sb.Open(staff, "/sb/show/LendSearch.aspx");
+                page = Sb.ClickRow(staff, page, device, "lbtYanqi");
+                Assert.Contains(page.Alerts, a => a.StartsWith("提交成功"));
+            }
+            Assert.Equal("未审核", Sb.Scalar("SELECT ratify FROM sb_lenddatechange WHERE lendid=@p0", lendId));
+            string date = DateTime.Now.AddDays(50).ToString("yyyy-MM-dd");
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LLendDateChange.aspx");
+                site.Click(page, "brRatify", Sb.Values(page.BoxIn("GridView2", device), "on", "ddlRatify", "同意", "date3", date));
+                Assert.Equal("同意", Sb.Scalar("SELECT ratify FROM sb_lenddatechange WHERE lendid=@p0", lendId));
+                Assert.Equal(date, PlannedReturn(lendId));
+            }
+        }
+
+        /// <summary>SB-28 staff side: the category's manager refuses an extension on S JHLendDateChange (未批准); the loan keeps its date.</summary>
+        [Fact]
+        public void CategoryManagerRefusesExtension()
+        {
+            string device = Sb.Stock("借用", 1);
+            string lendId = Sb.Lent(device);
+            object before = PlannedReturn(lendId);
+            Sb.Ok(new SBLendandreturn().InsLLendDateChange(int.Parse(lendId), DateTime.Now.AddDays(45), "123", "张飞"));
+            string managerId = Base.NewStaff();
+            Sb.Ok(new SBPermission().InsCategories(device.Substring(0, 9), managerId, "员工" + managerId));
+            using (Site staff = Base.Staff(managerId))
+            {
+                Page page = Sb.Open(staff, "/sb/show/JHLendDateChange.aspx");
+                staff.Click(page, "brRatify", Sb.Values(page.BoxIn("GridView2", device), "on", "ddlRatify", "未批准"));
+            }
+            Assert.Equal("未批准", Sb.Scalar("SELECT ratify FROM sb_lenddatechange WHERE lendid=@p0", lendId));
+            Assert.Equal(before, PlannedReturn(lendId));
+        }
+
+        /// <summary>SB-29: S YanqiSearch lists staff 123's pending extension request and cancels it.</summary>
+        [Fact]
+        public void PendingExtensionRequestCancelled()
+        {
+            string device = Sb.Stock("借用", 1);
+            string lendId = Sb.Lent(device);
+            Sb.Ok(new SBLendandreturn().InsLLendDateChange(int.Parse(lendId), DateTime.Now.AddDays(40), "123", "张飞"));
+            using (Site staff = Base.Staff("123", Base.AdminPassword))
+            {
+                Page page = Sb.Open(staff, "/sb/show/YanqiSearch.aspx");
+                Sb.ClickRow(staff, page, "设备" + device.Substring(0, 9), "LinkButton1");
+            }
+            Assert.Equal(0, (int)Sb.Scalar("SELECT COUNT(*) FROM sb_lenddatechange WHERE lendid=@p0", lendId));
+        }
+
+        /// <summary>SB-26: LLendSearch finds a loan by device and sets a later return date directly (an approved change); a past date is refused.</summary>
+        [Fact]
+        public void DeskSetsNewReturnDateDirectly()
+        {
+            string device = Sb.Stock("借用", 1);
+            string lendId = Sb.Lent(device);
+            string date = DateTime.Now.AddDays(60).ToString("yyyy-MM-dd");
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LLendSearch.aspx");
+                page = site.ClickLink(page, "ddl", Sb.Values("ddl", "设备"));
+                page = site.Click(page, "btCha", Sb.Values("tb", device));
+                string box = page.BoxIn("GridView1", device);
+                page = site.Click(page, "btCheck", Sb.Values(box, "on", "tb_plansreturndate_e", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd")));
+                Assert.Contains("归还时间必须大于当前时间。", page.Alerts);
+                page = site.Click(page, "btCheck", Sb.Values(box, "on", "tb_plansreturndate_e", date));
+                Assert.Contains("提交成功。", page.Alerts);
+                Assert.Equal("同意", Sb.Scalar("SELECT ratify FROM sb_lenddatechange WHERE lendid=@p0", lendId));
+                Assert.Equal(date, PlannedReturn(lendId));
+            }
+        }
+    }
+}
