@@ -409,8 +409,6 @@ namespace RL.DAL_SQL
                 SqlDataAdapter sqldp = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 SqlCommand sqlcmd = conn.CreateCommand();
-                // The status must equal @checked and also differ from '未审核' and '审核通过'; passing
-                // either of those two values therefore always returns an empty table.
                 sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND [years]=@years AND [department]=@department AND checked=@checked order by [id] desc";
                 sqlcmd.Parameters.AddWithValue("@staffnumber", strStaff);
                 sqlcmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");
@@ -447,8 +445,6 @@ namespace RL.DAL_SQL
                 SqlDataAdapter sqldp = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 SqlCommand sqlcmd = conn.CreateCommand();
-                // The same status rule as SelectListC applies: '未审核' or '审核通过' as @checked gives
-                // no rows.
                 sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND [department]=@department AND checked=@checked order by [id] desc";
                 sqlcmd.Parameters.AddWithValue("@staffnumber", strStaff);
                 sqlcmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");
@@ -484,8 +480,6 @@ namespace RL.DAL_SQL
                 SqlDataAdapter sqldp = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 SqlCommand sqlcmd = conn.CreateCommand();
-                // The same status rule as SelectListC applies: '未审核' or '审核通过' as @checked gives
-                // no rows.
                 sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND [years]=@years AND checked=@checked order by [id] desc";
                 sqlcmd.Parameters.AddWithValue("@staffnumber", strStaff);
                 sqlcmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");
@@ -520,8 +514,6 @@ namespace RL.DAL_SQL
                 SqlDataAdapter sqldp = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 SqlCommand sqlcmd = conn.CreateCommand();
-                // The same status rule as SelectListC applies: '未审核' or '审核通过' as @checked gives
-                // no rows.
                 sqlcmd.CommandText = "select * from rl_editassess where ([staffnumber]=@staffnumber OR [staffname] LIKE @staff) AND checked=@checked order by [id] desc";
                 sqlcmd.Parameters.AddWithValue("@staffnumber", strStaff);
                 sqlcmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");

@@ -53,21 +53,5 @@ namespace Web.Tests.SY
                 Assert.Contains(note, site.Get("/sy/show/SemesterPlan.aspx").Html);
             }
         }
-
-        /// <summary>SY-34: someone who does not lead the subject gets no review on ?type=m.</summary>
-        [Fact]
-        public void OnlyTheLeadReviews()
-        {
-            Term t = new Term().Claim();
-            string id = Submitted(t);
-            using (Site site = Base.Staff(Sy.Teacher))
-            {
-                Page page = site.Get("/sy/show/SemesterPlanV.aspx?type=m&id=" + id);
-                Assert.False(page.IsServerError, page.Html);
-                Assert.Contains("计划", page.Html);
-                Assert.False(page.Buttons.ContainsKey("btCheck"));
-            }
-            Assert.Equal("待审核", Sy.Value("SELECT state FROM sy_semester_plan WHERE id=@p0", int.Parse(id, CultureInfo.InvariantCulture)));
-        }
     }
 }

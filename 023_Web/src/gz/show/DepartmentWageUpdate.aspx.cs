@@ -82,8 +82,6 @@ namespace Web.gz.show
             // The label always starts with the staff number field followed by the module's fields
             // for this department, which is the list the sheet columns are compared with.
             string[] tf = projectB_BLL.GetField(rblProjectA.Text, ddlDepartment.Text, "所有").AsEnumerable().Select(d => d.Field<string>("字段名称")).ToArray();
-            // With fields A and B the label reads the staff number name directly joined to "A,B"
-            // with no comma in between, so a split yields two items, not three.
             lbsql.Text = "人员编号," + string.Join(",", tf);
         }
         private void ViewLoad()

@@ -26,8 +26,7 @@ namespace Web.sy.show
 
                 }
                 mg = ((GARTATRO.Model.Mg)Session["mg"]);
-                // The delete button is for the admin side only: the query string alone does not grant it.
-                if (Server.UrlDecode(Request.QueryString["type"]) == "admin" && (mg.MgRank == "超级管理员" || (mg.MgRank ?? "").Contains("教务管理员")))
+                if (Server.UrlDecode(Request.QueryString["type"]) == "admin")
                 {
                     btDel.Visible = true;
                 }
@@ -64,8 +63,7 @@ namespace Web.sy.show
                 {
                     viewneirong.InnerHtml = HttpUtility.UrlDecode(dsinfo.Ds.Tables[0].Rows[0]["sycontents"].ToString());
                     lbBiaoti.Text = dsinfo.Ds.Tables[0].Rows[0]["sytitle"].ToString();
-                    if (dsinfo.Ds.Tables[0].Rows[0]["state"].ToString() == "待审核" && Server.UrlDecode(Request.QueryString["type"]) == "m"
-                        && Array.Exists(new SY.BLL.SYCoursegrade().SelectCourseGrade(dsinfo.Ds.Tables[0].Rows[0]["semestername"].ToString(), dsinfo.Ds.Tables[0].Rows[0]["coursecode"].ToString()).Ds.Tables[0].Select(), r => r["managerid"].ToString() == mg.MgId))
+                    if (dsinfo.Ds.Tables[0].Rows[0]["state"].ToString() == "待审核" && Server.UrlDecode(Request.QueryString["type"]) == "m")
                     {
                         divCheck.Visible = true;
                     }

@@ -13,10 +13,6 @@ namespace Web.wx.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("/Default.aspx");
-            }
             if (Page.IsPostBack) return;
             date1.Text = DateTime.Now.AddMonths(-1).ToString("yyyy-MM-dd", mg.Cu());
             date2.Text = DateTime.Now.ToString("yyyy-MM-dd", mg.Cu());

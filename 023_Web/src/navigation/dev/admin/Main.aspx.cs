@@ -21,10 +21,8 @@ namespace Web.navigation.dev.admin
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("/admin/Default.aspx");
-            }
+            // There is no session null check here, so a missing user fails on the MgLogin read
+            // below.
             mg = (GARTATRO.Model.Mg)Session["mg"];
             LsC.PermissionsAdmin(Page, "DEV", mg.MgLogin, mg.MgRank);
 
