@@ -718,6 +718,7 @@ namespace Web
                         fs.Read(buffer, 0, (int)fs.Length);
                         Pg.Response.BinaryWrite(buffer);
                         Pg.Response.Flush();
+                        Pg.Response.SuppressContent = true; // Mono's End() may return without aborting the page
                         Pg.Response.End();
                         fs.Close();
                         fs.Dispose();
@@ -786,6 +787,7 @@ namespace Web
                     fs.Read(buffer, 0, (int)fs.Length);
                     Pg.Response.BinaryWrite(buffer);
                     Pg.Response.Flush();
+                    Pg.Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Pg.Response.End();
                     fs.Close();
                     fs.Dispose();

@@ -68,6 +68,39 @@ namespace Web.Tests.CG
             return id;
         }
 
+        /// <summary>
+        /// A direct purchase whose contract (the given acceptance and audit flags) is signed: 项目实施,
+        /// on the buyer's PmList, as ContractEdit2 leaves it.
+        /// </summary>
+        public static string Signed(string maintenance = "否", string checkstate = "否", string audit = "否", decimal price = 3000, string funds = "常规支付")
+        {
+            string id = Submitted(price);
+            Assert.Null(new CGApplication().UpdateApplicationIouid(id, "采购中", "货物", "是", "直采", maintenance, Buyer, funds).StrException);
+            CGContract c = new CGContract();
+            Assert.Null(c.InsContract(id, "合同" + id, 0, "", Buyer, "采购人", "编辑", Dep, "").StrException);
+            Assert.Null(c.Up("合同" + id, Base.Unique("供应商"), "", "", "", "", "", "", checkstate, audit, price, Buyer, "采购人", "审批通过", id, Dep, "是").StrException);
+            Assert.Null(c.Up("", "", "", "", "签约人", DateTime.Today.ToString("yyyy-MM-dd"), DateTime.Today.AddYears(1).ToString("yyyy-MM-dd"),
+                Buyer, "采购人", "完成", id, "合同" + id, "signed.pdf").StrException);
+            return id;
+        }
+
+        private static string finance;
+
+        /// <summary>A finance clerk (财务) of the run's department who is also finance manager (财务管理) of all.</summary>
+        public static string Finance()
+        {
+            Ensure();
+            lock (Gate)
+            {
+                if (finance != null) return finance;
+                string id = Base.NewStaff(department: Dep);
+                CGPermissioncCategories p = new CGPermissioncCategories();
+                Assert.Null(p.Ins(id, "财务", Dep).StrException);
+                Assert.Null(p.Ins(id, "财务管理", "所有").StrException);
+                return finance = id;
+            }
+        }
+
         public static DataRow App(string id)
         {
             return new CGApplication().SelectApplicationAppIouid(id).Ds.Tables[0].Rows[0];

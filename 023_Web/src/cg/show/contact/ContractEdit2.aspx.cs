@@ -107,7 +107,7 @@ namespace Web.cg.show.contact
 
                         if (!string.Equals(CGApplicationBLL.GetMaintenance(lbConid.Text), "是"))
                         {
-                            trinfo = CGApplicationBLL.UpPay(lbConid.Text, "是");
+                            trinfo = CGApplicationBLL.UpPayPlan(lbConid.Text, "是");
                             if (trinfo.StrException != null)
                             {
                                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");

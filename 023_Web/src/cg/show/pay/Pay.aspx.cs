@@ -523,7 +523,7 @@ namespace Web.cg.show.pay
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('此项目资金来源为专项资金，需要核定额度后才能支付。')</script>");
                         return;
                     }
-                    if (Convert.ToInt16(dsinfo.Ds.Tables[0].Rows[0]["quotadate"].ToString().Substring(0, 4), mg.Cu()) != DateTime.Now.Year)
+                    if (Convert.ToDateTime(dsinfo.Ds.Tables[0].Rows[0]["quotadate"], mg.Cu()).Year != DateTime.Now.Year)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('本项目申请的额度已经跨年度，需要管理人员重新核定额度后才能支付。')</script>");
                         return;
@@ -606,7 +606,7 @@ namespace Web.cg.show.pay
                     if (string.Equals(LbM24.Text, "是"))
                     {
                         decimal audit = Convert.ToDecimal(LbM25.Text);
-                        if (audit > 0 && sum > audit)
+                        if (audit > 0 && sum >= audit)
                         {
                             fina = "是";
                         }
@@ -614,7 +614,7 @@ namespace Web.cg.show.pay
                     else if (string.Equals(LbM22.Text, "是"))
                     {
                         decimal finalPrice = Convert.ToDecimal(LbM23.Text);
-                        if (finalPrice > 0 && sum > finalPrice)
+                        if (finalPrice > 0 && sum >= finalPrice)
                         {
                             fina = "是";
                         }
@@ -622,7 +622,7 @@ namespace Web.cg.show.pay
                     else
                     {
                         decimal price = Convert.ToDecimal(LbM21.Text);
-                        if (price > 0 && sum > price)
+                        if (price > 0 && sum >= price)
                         {
                             fina = "是";
                         }

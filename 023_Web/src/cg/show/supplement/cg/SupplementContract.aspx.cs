@@ -262,6 +262,7 @@ namespace Web.cg.show.supplement.cg
                 Response.Redirect("SupplementPmCheckApp.aspx?Iouid=" + lbAppiouid.Text);
                 return;
             }
+            if (RblFixedPrice.SelectedIndex == 0) applicationBLL.UpPayPlan(lbAppiouid.Text, "是");
             Response.Redirect("SupplementView.aspx?Iouid=" + lbAppiouid.Text);
         }
 

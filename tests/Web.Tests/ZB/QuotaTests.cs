@@ -1,0 +1,152 @@
+using System;
+using GARTATRO.BLL;
+using ZB.BLL;
+using Xunit;
+
+namespace Web.Tests
+{
+    /// <summary>ZB: code lists (ZB-05), agencies (ZB-06), roles (ZB-07), managers (ZB-08), projects (ZB-01), quota lines (ZB-03), payments (ZB-09), review (ZB-12).</summary>
+    [Collection("Site")]
+    public class QuotaTests
+    {
+        public QuotaTests()
+        {
+            Zb.Ready();
+        }
+
+        /// <summary>ZB-05: LDisbursetype adds a payment method; an empty code and name add nothing.</summary>
+        [Fact]
+        public void AdminAddsPaymentMethodButNotAnEmptyOne()
+        {
+            string code = Base.Unique("D");
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/zb/admin/LDisbursetype.aspx");
+                int rows = (int)Mod.Scalar("SELECT COUNT(*) FROM zb_disbursetype");
+                Mod.Fine(site.Click(page, "btAdd", Mod.Values("TbCode", "", "TbName", "")));
+                Assert.Equal(rows, (int)Mod.Scalar("SELECT COUNT(*) FROM zb_disbursetype"));
+                Assert.Contains("支付" + code, Mod.Fine(site.Click(page, "btAdd", Mod.Values("TbCode", code, "TbName", "支付" + code))).Html);
+            }
+            Assert.Equal("支付" + code, Mod.Text("SELECT name FROM zb_disbursetype WHERE code=@p0", code));
+        }
+
+        /// <summary>ZB-06: LAgency adds an agency.</summary>
+        [Fact]
+        public void AdminAddsAgency()
+        {
+            string code = Base.Unique("A");
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/zb/admin/LAgency.aspx");
+                Assert.Contains("单位" + code, Mod.Fine(site.Click(page, "btAdd", Mod.Values("TbCode", code, "TbName", "单位" + code))).Html);
+            }
+            Assert.Equal("单位" + code, Mod.Text("SELECT name FROM zb_agency WHERE code=@p0", code));
+        }
+
+        /// <summary>ZB-08: PermissionsGl grants 资金指标 to a staff member.</summary>
+        [Fact]
+        public void AdminGrantsQuotaManager()
+        {
+            string staff = Base.NewStaff();
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/zb/admin/PermissionsGl.aspx");
+                Mod.Fine(site.Click(page, "btAdd", Mod.Values("tbAdd", staff)));
+            }
+            Assert.True(new LSPermission().ExistStaff(staff, "资金指标"));
+        }
+
+        /// <summary>ZB-07: PermissionsSh gives a staff member the 复审 role for an agency.</summary>
+        [Fact]
+        public void AdminAssignsAgencyRole()
+        {
+            string agency = Zb.Agency();
+            string staff = Base.NewStaff();
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/zb/admin/PermissionsSh.aspx");
+                page = Mod.Fine(site.ClickLink(page, "linklist"));
+                page = Mod.Fine(site.Click(page, "BtSearch", Mod.Values("TbStaff", staff)));
+                string box = System.Text.RegularExpressions.Regex.Match(page.Html, "name=\"(CblAgency\\$\\d+)\"[^>]*value=\"" + agency + "\"").Groups[1].Value;
+                Assert.NotEqual("", box);
+                Mod.Fine(site.Click(page, "BtAdd", Mod.Values(box, agency, "DdlRole", "复审")));
+            }
+            Assert.Equal("复审", Mod.Text("SELECT role FROM zb_agencychecker WHERE staffid=@p0 AND agencycode=@p1", staff, agency));
+        }
+
+        /// <summary>ZB-01: a quota manager creates a project (文号 shown); an empty title is refused.</summary>
+        [Fact]
+        public void ManagerCreatesProjectButNotWithoutTitle()
+        {
+            string staff = Base.NewStaff();
+            Mod.Ok(new LSPermission().Ins(staff, "资金指标", "所有"));
+            string title = Base.Unique("教学经费");
+            using (Site site = Base.Staff(staff))
+            {
+                Page page = Mod.Open(site, "/zb/show/quota/QuotaProject.aspx");
+                Assert.Contains("项目名称不能为空。", Mod.Fine(site.Click(page, "BtAdd", Mod.Values("tbTitle", "", "TbMoney", "1000"))).Alerts);
+                page = Mod.Fine(site.Click(page, "BtAdd", Mod.Values("tbTitle", title, "TbMoney", "100000")));
+                string iou = Mod.Text("SELECT iouid FROM zb_quotaproject WHERE title=@p0 AND managerid=@p1", title, staff);
+                Assert.NotNull(iou);
+                Assert.Contains(iou, page.Html);
+            }
+            Assert.Equal(100000m, Convert.ToDecimal(Mod.Scalar("SELECT money FROM zb_quotaproject WHERE title=@p0", title)));
+        }
+
+        /// <summary>ZB-03: QuotaContentAdd gives part of a project to an agency; more than the remainder is refused.</summary>
+        [Fact]
+        public void ManagerSplitsProjectIntoQuotaLine()
+        {
+            string staff = Base.NewStaff();
+            Mod.Ok(new LSPermission().Ins(staff, "资金指标", "所有"));
+            string agency = Zb.Agency();
+            string iou = Zb.Project(50000m);
+            string note = Base.Unique("讲义印刷");
+            using (Site site = Base.Staff(staff))
+            {
+                Page page = Mod.Open(site, "/zb/show/quota/QuotaContentAdd.aspx?IouId=" + iou);
+                Assert.Contains("分配金额不能超过", string.Join("", Mod.Fine(site.Click(page, "btAdd", Mod.Values("DdlAgency", agency, "TbMoney", "60000"))).Alerts));
+                Mod.Fine(site.Click(page, "btAdd", Mod.Values("DdlAgency", agency, "TbMoney", "30000", "TbNote", note)));
+                Assert.Contains(note, Mod.Open(site, "/zb/show/quota/QuotaContent.aspx?IouId=" + iou).Html);
+            }
+            Assert.Equal(30000m, Convert.ToDecimal(Mod.Scalar("SELECT money FROM zb_quota WHERE iouid=@p0 AND agencycode=@p1 AND note=@p2", iou, agency, note)));
+        }
+
+        /// <summary>ZB-09: the agency's clerk (审核) records a payment (待复审); more than the balance is refused.</summary>
+        [Fact]
+        public void ClerkRecordsPaymentWithinBalance()
+        {
+            string agency = Zb.Agency();
+            string clerk = Zb.Member(agency, "审核");
+            string quota = Zb.Quota(agency, 5000m, Base.Unique("指标"));
+            string note = Base.Unique("印刷费");
+            using (Site site = Base.Staff(clerk))
+            {
+                Page page = Mod.Open(site, "/zb/show/usecheck1/QuotaUse.aspx");
+                Assert.Contains("分配金额不能超过", string.Join("", Mod.Fine(site.Click(page, "btAdd", Mod.Values("TbMoney", "6000"))).Alerts));
+                Assert.Contains(note, Mod.Fine(site.Click(page, "btAdd", Mod.Values("TbMoney", "1200", "TbNote", note))).Html);
+            }
+            Assert.Equal("待复审", Mod.Text("SELECT checkstate FROM zb_quotause WHERE quotaid=@p0 AND note=@p1", quota, note));
+            Assert.Equal(3800m, new ZBQuota().Money(quota) - new ZBQuota().QuotaUseSum(quota));
+        }
+
+        /// <summary>ZB-12: the reviewer (复审) approves a payment from QuotaUseCheck (复审通过).</summary>
+        [Fact]
+        public void ReviewerApprovesPayment()
+        {
+            string agency = Zb.Agency();
+            string reviewer = Zb.Member(agency, "复审");
+            string quota = Zb.Quota(agency, 5000m, Base.Unique("指标"));
+            string note = Base.Unique("差旅费");
+            Mod.Ok(new ZBQuota().InsQuotaUse(agency, DateTime.Now.Year, Mod.Text("SELECT iouid FROM zb_quota WHERE id=@p0", quota), quota, 800m, note, "admin", "管理员"));
+            using (Site site = Base.Staff(reviewer))
+            {
+                Page page = Mod.Open(site, "/zb/show/usecheck2/QuotaUseCheck.aspx");
+                page = Mod.Fine(site.Click(page, "btQuery2"));
+                Mod.ClickRow(site, page, note, "lbtSel");
+            }
+            Assert.Equal("复审通过", Mod.Text("SELECT checkstate FROM zb_quotause WHERE note=@p0", note));
+            Assert.Equal(reviewer, Mod.Text("SELECT checkerid FROM zb_quotause WHERE note=@p0", note));
+        }
+    }
+}
