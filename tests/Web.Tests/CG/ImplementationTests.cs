@@ -71,8 +71,7 @@ namespace Web.Tests.CG
             using (Site site = Base.Staff(Cg.Buyer))
             {
                 Page page = site.Get("/cg/show/pm/PmList.aspx");
-                string button = page.Rows("gvShow").First(r => r.Contains(id));
-                page = site.Post(page, null, Cg.Values(System.Text.RegularExpressions.Regex.Match(button, "name=\"([^\"]*BtWancheng)\"").Groups[1].Value, "实施完成"));
+                page = site.Click(page, page.BoxIn("gvShow", id, "BtWancheng"));
                 Assert.False(page.IsServerError, page.Html);
                 Assert.Equal(-1, page.RowOf("gvShow", id));
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using CG.BLL;
 using Xunit;
 
@@ -24,8 +23,7 @@ namespace Web.Tests.CG
             using (Site site = Base.Staff(Cg.Buyer))
             {
                 Page page = site.Get("/cg/show/pm/PmList.aspx");
-                string row = page.Rows("gvShow").First(r => r.Contains(id));
-                site.Post(page, null, Cg.Values(Regex.Match(row, "name=\"([^\"]*BtWancheng)\"").Groups[1].Value, "实施完成"));
+                site.Click(page, page.BoxIn("gvShow", id, "BtWancheng"));
                 Assert.Equal("维保中", new CGApplication().GetState(id));
                 page = site.Select(site.Get("/cg/show/maintenance/MaintenanceList.aspx"), "GridView1", id);
                 Assert.Contains("合同" + id, page.Html);

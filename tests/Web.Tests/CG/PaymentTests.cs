@@ -197,5 +197,21 @@ namespace Web.Tests.CG
             Assert.Equal(0, new CGPay().SelectPay(id).Rows.Count);
             Assert.Equal("否", Cg.App(id)["pay"].ToString());
         }
+
+        /// <summary>CG-46, CG-50: the buyer prints the request (PayPrint, from PayAdd) and, once paid, sees it on PayView1.</summary>
+        [Fact]
+        public void RequestIsPrintedAndPaidRecordShown()
+        {
+            string id = Requested();
+            using (Site site = Base.Staff(Cg.Buyer))
+            {
+                Page page = site.Click(site.Select(site.Get("/cg/show/pay/PayAdd.aspx"), "gvPayList", id), "btPayPrint");
+                Assert.Contains("PayPrint.aspx?iouid=" + id, page.Html);
+                Assert.Contains("本次为第1次付款，计划支付3000", site.Get("/cg/show/pay/PayPrint.aspx?iouid=" + id).Html);
+                string payId = new CGPay().SelectPay(id).Rows[0]["id"].ToString();
+                Assert.Null(new CGPay().Up(payId, "完成", DateTime.Today, 3000, "凭001", "", Cg.Finance(), "财务", DateTime.Now, DateTime.Now).StrException);
+                Assert.Contains("凭001", site.Get("/cg/show/pay/PayView1.aspx").Rows("gvPayList").Single(r => r.Contains(id)));
+            }
+        }
     }
 }

@@ -38,9 +38,8 @@ namespace Web.cg.admin
         }
         private void ViewList()
         {
-            // "所有" is the item text meaning every department, so it must match the text SetDepAll
-            // produces.
-            if (DdlDepartment.SelectedItem.Text.Equals("所有"))
+            // "所有" is the value SetDepAll gives its every-department item (its text is 所有机构).
+            if (DdlDepartment.SelectedItem.Value.Equals("所有"))
             {
                 dsinfo = CgEnterpriseBLL.Select();
             }

@@ -68,7 +68,7 @@
         <ul>
             <li><a href="/cg/show/bid/BidCheck2.aspx" target="main">待审批</a></li>
             <li><a href="/cg/show/bid/BidCheck2All.aspx" target="main">共享审批</a></li>
-            <li><a href="/cg/show/bid/BidCheckSearch.aspx" target="main">审批记录</a></li>
+            <li><a href="/cg/show/bid/BidCheckSearch.aspx?t=2" target="main">审批记录</a></li>
         </ul>
     </div>
     <div id="contract" runat="server" visible="false">

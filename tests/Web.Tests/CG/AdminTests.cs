@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using CG.BLL;
+using Xunit;
+
+namespace Web.Tests.CG
+{
+    /// <summary>Admin registers of bid agencies and suppliers: CG-03, CG-04, CG-05.</summary>
+    [Collection("Site")]
+    public class AdminTests
+    {
+        public AdminTests()
+        {
+            Cg.Ensure();
+        }
+
+        /// <summary>CG-03: the admin adds a bid agency (审核通过), a second with the same credit code is refused, the first is deleted.</summary>
+        [Fact]
+        public void BidAgencyIsRegisteredAndDeleted()
+        {
+            string company = Base.Unique("代理");
+            string code = Base.Unique("C");
+            using (Site site = Base.Admin())
+            {
+                Page page = site.Get("/cg/admin/CgBidAgent.aspx");
+                page = site.Click(page, "btAddBidagent", Cg.Values("tbCompany", company, "tbCompanyid", code, "tbContacts", "联系人"));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Contains("审核通过", page.Rows("gvBidagent").Single(r => r.Contains(company)));
+                Assert.Contains("单位名称或信用代码有重复。", site.Click(page, "btAddBidagent", Cg.Values("tbCompany", company + "乙", "tbCompanyid", code)).Alerts);
+                page = site.ClickLink(page, page.LinkIn("gvBidagent", company, "lbDel"));
+                Assert.Equal(-1, page.RowOf("gvBidagent", company));
+            }
+            Assert.DoesNotContain(new CGBidAgent().Select().Ds.Tables[0].Rows.Cast<System.Data.DataRow>(), r => r["company"].ToString() == company);
+        }
+
+        /// <summary>CG-04: a department's bid agency shows in the admin's all-departments list and is deleted there.</summary>
+        [Fact]
+        public void DepartmentBidAgencyIsDeleted()
+        {
+            string company = Base.Unique("代理");
+            Assert.Null(new CGBidAgent().InsDep(company, Base.Unique("C"), "联系人", "", "12345678", "", "", "", "", Cg.Dep, "").StrException);
+            using (Site site = Base.Admin())
+            {
+                Page page = site.Get("/cg/admin/CgBidAgentDep.aspx");
+                page = site.ClickLink(page, page.LinkIn("DataList1", company, "lbDel"));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.DoesNotContain(company, page.Html);
+            }
+            Assert.Equal(0, new CGBidAgent().SelectDep(Cg.Dep).Select("company='" + company + "'").Length);
+        }
+
+        /// <summary>CG-05: a department's supplier shows in the admin's all-departments list and is deleted there.</summary>
+        [Fact]
+        public void SupplierIsDeletedByAdmin()
+        {
+            string company = Base.Unique("供应商");
+            Assert.Null(new CgEnterprise().Ins(company, Base.Unique("C"), "联系人", "", "12345678", "", "", "", "", Cg.Dep).StrException);
+            using (Site site = Base.Admin())
+            {
+                Page page = site.Get("/cg/admin/CGEnterprise.aspx");
+                page = site.ClickLink(page, page.LinkIn("DataList1", company, "lbDel"));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.DoesNotContain(company, page.Html);
+            }
+            Assert.Equal(0, new CgEnterprise().Select(Cg.Dep).Ds.Tables[0].Select("company='" + company + "'").Length);
+        }
+    }
+}
