@@ -213,9 +213,9 @@ namespace RL.BLL
                         arrAll[j] = ds.Tables["all"].Rows[i][arrEXCEL[j]].ToString();
                     }
                     trinfo = rl_otherinfoDAO.UpdateAll(arrA, arrAll);
-                    int_RowCount = int_RowCount + trinfo.RowsCount;
+                    int_RowCount = int_RowCount + trinfo.SuccessRows;
                 }
-                trinfo.RowsCount = int_RowCount;
+                trinfo.RowsCount = trinfo.SuccessRows = int_RowCount;
             }
             return trinfo;
         }

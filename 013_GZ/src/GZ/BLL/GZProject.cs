@@ -122,10 +122,11 @@ namespace GZ.BLL
                 return trinfo;
             }
 
-            // References in gz_project_b are renamed to match the new category name.
-            trinfo = projectBDAO.UpdateProjectA(OldProject, NewProject);
+            // References in gz_project_b are renamed to match the new category name. The result is
+            // the category's own update: a category may have no fields yet.
+            TransitInfo fields = projectBDAO.UpdateProjectA(OldProject, NewProject);
 
-            return trinfo;
+            return fields.StrException != null ? fields : trinfo;
         }
 
         /// <summary>

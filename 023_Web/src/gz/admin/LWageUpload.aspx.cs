@@ -87,6 +87,8 @@ namespace Web.gz.admin
             divViewStaff1.Visible = false;
             divloadf.Visible = false;
             divloadt.Visible = false;
+            // The sheet is checked against the fields of the category chosen now.
+            ViewSQLField();
             ViewLoad();
             try
             {

@@ -26,7 +26,7 @@
 </asp:GridView>
 </asp:Panel>
 </td></tr><tr><td id="allowpage" runat="server"></td></tr></table>
-<asp:Button ID="btDelAll" runat="server" Text="删除选中记录" OnClick="BtDelAllClick" Visible="false" CausesValidation="false" OnClientClick="return confirm('删除选中的记录？');" />
+<asp:Button ID="btDelAll" runat="server" Text="删除选中记录" OnClick="BtDelAllClick" CausesValidation="false" OnClientClick="return confirm('删除选中的记录？');" />
 <asp:Panel ID="plOutput" runat="server" Visible="false">
     <asp:Button ID="btPrintView" runat="server" Text="打印预览" OnClick="BtPrintViewClick" CausesValidation="false" />
     <asp:Button ID="btExcel" runat="server" Text="导出Excel" OnClick="BtExcelClick" CausesValidation="false" />

@@ -56,8 +56,8 @@ namespace Web.kq.show
                 {
                     return;
                 }
-                //考核管理的部门
-                string[] sDt = lsPBLL.GetDepartment(mg.MgId, "考核");
+                //考勤管理的部门
+                string[] sDt = lsPBLL.GetDepartment(mg.MgId, "考勤");
                 if (sDt.Length > 0)
                 {
                     ddlDepartment.DataSource = sDt;

@@ -35,7 +35,7 @@ namespace Web.kq.show
                     Response.Redirect("/Default.aspx");
                 }
                 mg = (GARTATRO.Model.Mg)Session["mg"];
-                string[] strA = lsPBLL.GetDepartment(mg.MgId, "考核");
+                string[] strA = lsPBLL.GetDepartment(mg.MgId, "考勤");
                 if (strA.Length != 0)
                 {
                     ddlDepartment.DataSource = strA;

@@ -1156,13 +1156,12 @@ namespace Web.rl.admin
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                     return;
                 }
-                // The branch is chosen by SuccessRows, but the number shown in the message comes
-                // from RowsCount.
+                // Both the branch and the number shown come from SuccessRows, the rows updated.
                 if (trinfo.SuccessRows > 0)
                 {
                     // The count is formatted with mg.Cu(), which comes from the field instance on
                     // postbacks.
-                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('共成功更新 '+'" + trinfo.RowsCount.ToString(mg.Cu()) + "'+'名人员信息。')</script>");
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('共成功更新 '+'" + trinfo.SuccessRows.ToString(mg.Cu()) + "'+'名人员信息。')</script>");
                 }
                 else
                 {

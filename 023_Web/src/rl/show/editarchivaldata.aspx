@@ -25,6 +25,7 @@
         <asp:BoundField DataField="edittime" HeaderText="提交时间" />
         <asp:BoundField DataField="checked" HeaderText="审核结果" />
         <asp:BoundField DataField="manager" HeaderText="审核人" />
+        <asp:BoundField DataField="managetime" HeaderText="审核时间" />
         <asp:BoundField DataField="projetid" HeaderText="项目编号" />
     </Columns>
 </asp:GridView>
