@@ -1,6 +1,7 @@
 using System;
 using GARTATRO.DAL_SQL;
 using GARTATRO.Model;
+using static GARTATRO.DAL_SQL.OlderInfo;
 
 namespace SY.DAL_SQL
 {
@@ -104,15 +105,6 @@ namespace SY.DAL_SQL
         public transitinfo dellanplan(string strPlanid)
         {
             return OlderInfo.Old(Del(strPlanid));
-        }
-
-        private static datasetinfo Old(DataSetInfo info)
-        {
-            datasetinfo dsinfo = new datasetinfo();
-            dsinfo.ds = info.Ds;
-            dsinfo.dsrowscount = info.DsRowsCount;
-            dsinfo.strException = info.StrException;
-            return dsinfo;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using GARTATRO.DAL_SQL;
 using GARTATRO.Model;
+using static GARTATRO.DAL_SQL.OlderInfo;
 
 namespace SY.DAL_SQL
 {
@@ -52,15 +53,6 @@ namespace SY.DAL_SQL
         public datasetinfo selectlab_LabplanchangeG(string strlab, string strSemester, string strGrade)
         {
             return Old(SelectG(strlab, strSemester, strGrade));
-        }
-
-        private static datasetinfo Old(DataSetInfo info)
-        {
-            datasetinfo dsinfo = new datasetinfo();
-            dsinfo.ds = info.Ds;
-            dsinfo.dsrowscount = info.DsRowsCount;
-            dsinfo.strException = info.StrException;
-            return dsinfo;
         }
     }
 }

@@ -1,4 +1,5 @@
 using GARTATRO.Model;
+using static GARTATRO.DAL_SQL.OlderInfo;
 
 namespace DC.DAL_SQL
 {
@@ -48,24 +49,6 @@ namespace DC.DAL_SQL
         public transitinfo delTitleid(string strTitleid)
         {
             return Old(DelTitleId(strTitleid));
-        }
-
-        private static transitinfo Old(TransitInfo info)
-        {
-            transitinfo trinfo = new transitinfo();
-            trinfo.rowsnum = info.SuccessRows;
-            trinfo.strFail = info.StrFail;
-            trinfo.strException = info.StrException;
-            return trinfo;
-        }
-
-        private static datasetinfo Old(DataSetInfo info)
-        {
-            datasetinfo dsinfo = new datasetinfo();
-            dsinfo.ds = info.Ds;
-            dsinfo.dsrowscount = info.DsRowsCount;
-            dsinfo.strException = info.StrException;
-            return dsinfo;
         }
     }
 }
