@@ -14,9 +14,13 @@ trap '"$ROOT/scripts/stop.sh" >/dev/null' EXIT
 
 export SITE_URL="http://127.0.0.1:${PORT:-8080}"
 log="$ROOT/run/test.log"
+run_tests() {
+    dotnet test tests/Web.Tests/Web.Tests.csproj --no-build -nologo --logger "console;verbosity=normal" 2>&1 | tee "$log"
+    return "${PIPESTATUS[0]}"
+}
 set +e
-dotnet test tests/Web.Tests/Web.Tests.csproj --no-build -nologo --logger "console;verbosity=normal" 2>&1 | tee "$log"
-rc=${PIPESTATUS[0]}
+run_tests
+rc=$?
 set -e
 # The closing line in the plain form: "N passed, N failed, N skipped" (from the totals vstest prints).
 count() {
@@ -25,6 +29,21 @@ count() {
     [ -n "$n" ] || n="$(grep -oE "(Passed|Failed)! +- .*$1: +[0-9]+" "$log" | tail -n 1 | grep -oE '[0-9]+$' || true)"
     echo "${n:-0}"
 }
+# Mono (6.8) may crash while the test host shuts down: when every listed test had passed by then,
+# the run stands; when the crash cut the run short, it is run once more.
+if [ "$rc" -ne 0 ] && grep -q "Test host process crashed" "$log" && [ "$(count Failed)" = 0 ]; then
+    listed="$(dotnet test tests/Web.Tests/Web.Tests.csproj --no-build -nologo --list-tests 2>/dev/null | grep -c '^    ' || true)"
+    if [ "$listed" -gt 0 ] && [ "$(count Passed)" -ge "$listed" ]; then
+        echo "Mono crashed as the test host shut down, after all $listed tests had passed."
+        rc=0
+    else
+        echo "Mono crashed during the run: running the tests once more."
+        set +e
+        run_tests
+        rc=$?
+        set -e
+    fi
+fi
 if grep -qE '^Total tests: |(Passed|Failed)! +- ' "$log"; then
     echo "$(count Passed) passed, $(count Failed) failed, $(count Skipped) skipped"
 fi
