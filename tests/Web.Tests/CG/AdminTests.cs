@@ -5,13 +5,34 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Admin registers of bid agencies and suppliers: CG-03, CG-04, CG-05.</summary>
+    /// <summary>Admin frames, mobile menu and help, registers of bid agencies and suppliers: CG-03, CG-04, CG-05, CG-09, CG-58, CG-59.</summary>
     [Collection("Site")]
     public class AdminTests
     {
         public AdminTests()
         {
             Cg.Ensure();
+        }
+
+        /// <summary>
+        /// CG-09, CG-58, CG-59: without the licence's cg component the admin frame refuses and clears the session, and the
+        /// mobile home shows a reviewer no procurement entries; the flow chart help is served.
+        /// </summary>
+        [Fact]
+        public void ModuleEntriesFollowLicence()
+        {
+            using (Site site = Base.Admin())
+            {
+                Assert.Contains("您没有采购管理模块使用权限。", site.Get("/navigation/cg/admin/Main.aspx").Alerts);
+                Assert.EndsWith("/Default.aspx", site.Get("/cg/admin/CgBidAgent.aspx").Url.AbsolutePath);
+            }
+            using (Site site = Base.Staff(Cg.Reviewer))
+            {
+                Page page = site.Get("/m/Main.aspx");
+                Assert.Contains("\"Notice.aspx\"", page.Html);
+                Assert.DoesNotContain("cg/application/ApplicationCheck.aspx", page.Html);
+                Assert.Contains("采购管理流程", site.Get("/helps/cg/Lct.aspx").Html);
+            }
         }
 
         /// <summary>CG-03: the admin adds a bid agency (审核通过), a second with the same credit code is refused, the first is deleted.</summary>

@@ -90,7 +90,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-40: the buyer adds an implementation entry (PmAdd) and reads it back on Pm and PmView.</summary>
+        /// <summary>CG-40: the buyer adds an implementation entry (PmAdd), edits it with an attachment (PmEdit, PmAtt) and reads it on PmView.</summary>
         [Fact]
         public void ImplementationEntryIsLogged()
         {
@@ -106,8 +106,14 @@ namespace Web.Tests.CG
                 Assert.False(page.IsServerError, page.Html);
                 page = site.Select(page, "GridView1", title);
                 Assert.Contains("已到货验收", page.Html);
-                page = site.Select(site.Get("/cg/show/pm/PmView.aspx?iouid=" + id), "GridView1", title);
+                page = site.Click(page, "BtEdit");
+                page = site.Click(page, "BtGoAtt", Cg.Values("tbTitle", title + "改", "HiddenField1", "已到货验收"));
+                Assert.EndsWith("/cg/show/pm/PmAtt.aspx", page.Url.AbsolutePath);
+                page = site.Upload(page, "BtUpload", "FileUpload2", "arrival.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 arrival"));
+                page = site.Click(page, "BtAttAdd");
+                page = site.Select(site.Get("/cg/show/pm/PmView.aspx?iouid=" + id), "GridView1", title + "改");
                 Assert.Contains("已到货验收", page.Html);
+                Assert.Contains("arrival.pdf", page.Html);
             }
         }
 
