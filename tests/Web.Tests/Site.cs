@@ -239,6 +239,16 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>Whether a required-field validator guards <paramref name="control"/>: the browser does not post the form with it empty.</summary>
+        public bool Requires(string control)
+        {
+            foreach (Match m in Regex.Matches(Html, @"(\w+)\.controltovalidate = ""([^""]*)"";"))
+            {
+                if (m.Groups[2].Value == control && Html.Contains(m.Groups[1].Value + ".evaluationfunction = \"RequiredFieldValidatorEvaluateIsValid\";")) return true;
+            }
+            return false;
+        }
+
         public string Field(string name)
         {
             return Fields.TryGetValue(name, out string v) ? v : null;

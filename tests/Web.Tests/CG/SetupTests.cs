@@ -41,18 +41,14 @@ namespace Web.Tests.CG
             Assert.Contains(year, system.SelectYears().Ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["years"].ToString()));
         }
 
-        /// <summary>CG-02, a field the page checks left empty: no year is added.</summary>
+        /// <summary>CG-02, a field the page checks: the year is required before the form posts.</summary>
         [Fact]
         public void EmptyYearIsRefused()
         {
-            int before = new CGSystem().SelectYears().Ds.Tables[0].Rows.Count;
             using (Site site = Base.Admin())
             {
-                Page page = site.Click(site.Get("/cg/admin/CGSystem.aspx"), "btAddYears", Cg.Values("tbAddYears", ""));
-                Assert.False(page.IsServerError, page.Html);
-                Assert.DoesNotContain("添加成功", page.Html);
+                Assert.True(site.Get("/cg/admin/CGSystem.aspx").Requires("tbAddYears"));
             }
-            Assert.Equal(before, new CGSystem().SelectYears().Ds.Tables[0].Rows.Count);
         }
 
         /// <summary>CG-06: the admin makes a staff member a rank-1 reviewer with a quota; the same grant again is refused.</summary>

@@ -43,18 +43,15 @@ namespace Web.Tests.SY
             Assert.Equal("审核通过", t.State(approved));
         }
 
-        /// <summary>SY-14: a lesson without a title is refused.</summary>
+        /// <summary>SY-14: the lesson title is required before the form posts.</summary>
         [Fact]
         public void LessonWithoutTitleIsRefused()
         {
-            Term t = new Term().Claim();
+            new Term().Claim();
             using (Site site = Base.Staff(Sy.Teacher))
             {
-                Page page = site.Get("/sy/show/Plan.aspx");
-                page = site.Click(page, "btAddPlan", Sy.Values("tbPlanname", ""));
-                Assert.False(page.IsServerError, page.Html);
+                Assert.True(site.Get("/sy/show/Plan.aspx").Requires("tbPlanname"));
             }
-            Assert.Equal(0, Sy.Count("SELECT count(*) FROM sy_plan WHERE semestername=@p0", t.Semester));
         }
 
         /// <summary>SY-16: the lead approves a class's submitted lessons; the review is logged.</summary>

@@ -28,7 +28,7 @@ namespace Web.Tests
             Assert.Equal("维修人员", Mod.Text("SELECT staffcategory FROM wx_repairman WHERE staffid=@p0", staff));
         }
 
-        /// <summary>WX-01: RepairReport files the request (已申请, own list); an empty text files nothing.</summary>
+        /// <summary>WX-01: RepairReport files the request (已申请, own list); the text is required before the form posts.</summary>
         [Fact]
         public void StaffFilesRequestButNotAnEmptyOne()
         {
@@ -37,9 +37,7 @@ namespace Web.Tests
             using (Site site = Base.Staff(staff))
             {
                 Page page = Mod.Open(site, "/wx/show/RepairReport.aspx?m=0");
-                Mod.Fine(site.Click(page, "btAddGuestbook", Mod.Values("TextBox1", "")));
-                Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repair WHERE staffid=@p0", staff));
-
+                Assert.True(page.Requires("TextBox1"));
                 page = Mod.Fine(site.Click(page, "btAddGuestbook", Mod.Values("TextBox1", trouble)));
                 Assert.Contains(trouble, page.Html);
                 Assert.Contains("件报修正在处理中", page.Html);

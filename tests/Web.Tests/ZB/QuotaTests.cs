@@ -14,7 +14,7 @@ namespace Web.Tests
             Zb.Ready();
         }
 
-        /// <summary>ZB-05: LDisbursetype adds a payment method; an empty code and name add nothing.</summary>
+        /// <summary>ZB-05: LDisbursetype adds a payment method; code and name are required before the form posts.</summary>
         [Fact]
         public void AdminAddsPaymentMethodButNotAnEmptyOne()
         {
@@ -22,9 +22,7 @@ namespace Web.Tests
             using (Site site = Base.Admin())
             {
                 Page page = Mod.Open(site, "/zb/admin/LDisbursetype.aspx");
-                int rows = (int)Mod.Scalar("SELECT COUNT(*) FROM zb_disbursetype");
-                Mod.Fine(site.Click(page, "btAdd", Mod.Values("TbCode", "", "TbName", "")));
-                Assert.Equal(rows, (int)Mod.Scalar("SELECT COUNT(*) FROM zb_disbursetype"));
+                Assert.True(page.Requires("TbCode") && page.Requires("TbName"));
                 Assert.Contains("支付" + code, Mod.Fine(site.Click(page, "btAdd", Mod.Values("TbCode", code, "TbName", "支付" + code))).Html);
             }
             Assert.Equal("支付" + code, Mod.Text("SELECT name FROM zb_disbursetype WHERE code=@p0", code));

@@ -181,7 +181,6 @@ namespace Web.cg.admin
 
         protected void BtAddYearsClick(object sender, System.EventArgs e)
         {
-            if (!Page.IsValid) return;
 
             string str = tbAddYears.Text.Trim();
 

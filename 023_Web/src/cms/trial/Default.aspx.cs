@@ -53,8 +53,6 @@ namespace Web.cms.trial
             //清空数据
             Panel2.Visible = false;
             Panel3.Visible = false;
-            // No way enabled in ls_messagetype (短信/邮件): no list item, nothing to apply with.
-            if (RadioButtonList1.SelectedItem == null) return;
             string rg = RadioButtonList1.SelectedItem.Text;
             switch (rg)
             {

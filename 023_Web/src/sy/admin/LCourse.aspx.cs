@@ -365,14 +365,14 @@ namespace Web.sy.admin
             }
 
             // Lab and grade cells hold names joined with "、". Each name is found again by text in
-            // the edit lists; a name no longer in a list (a removed lab or grade) is skipped.
+            // the edit lists; a name missing from a list gives IndexOf -1 and the indexer throws.
             string[] strLab = GridView2.Rows[e.NewSelectedIndex].Cells[6].Text.Trim().Split('、');
             for (int i = 0; i < strLab.Length; i++)
             {
                 if (strLab[i] != "&nbsp;")
                 {
                     ListItem li = new ListItem() { Text = strLab[i] };
-                    if (cblEditLab.Items.IndexOf(li) >= 0) cblEditLab.Items[cblEditLab.Items.IndexOf(li)].Selected = true;
+                    cblEditLab.Items[cblEditLab.Items.IndexOf(li)].Selected = true;
                 }
             }
 
@@ -382,7 +382,7 @@ namespace Web.sy.admin
                 if (strGrade[i] != "&nbsp;")
                 {
                     ListItem li = new ListItem() { Text = strGrade[i] };
-                    if (cblEditGrade.Items.IndexOf(li) >= 0) cblEditGrade.Items[cblEditGrade.Items.IndexOf(li)].Selected = true;
+                    cblEditGrade.Items[cblEditGrade.Items.IndexOf(li)].Selected = true;
                 }
             }
         }

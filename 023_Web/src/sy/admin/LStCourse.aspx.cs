@@ -180,7 +180,7 @@ namespace Web.sy.admin
                 if (lab[i] != "&nbsp;")
                 {
                     ListItem li = new ListItem { Text = lab[i] };
-                    if (cblEditLab.Items.IndexOf(li) >= 0) cblEditLab.Items[cblEditLab.Items.IndexOf(li)].Selected = true;
+                    cblEditLab.Items[cblEditLab.Items.IndexOf(li)].Selected = true;
                 }
             }
         }

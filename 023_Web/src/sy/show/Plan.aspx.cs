@@ -202,7 +202,6 @@ namespace Web.sy.show
         #region 新增计划
         protected void BtAddPlanClick(object sender, EventArgs e)
         {
-            if (!Page.IsValid) return; // the page's validators (title or note left empty) refuse the post
 
             if (Session["mg"] == null)
             {
@@ -322,14 +321,9 @@ namespace Web.sy.show
         protected void GridView2_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
             string strPlanname = ((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditplanname")).Text.Trim();
-            // The order box must hold an integer in Int16 range (−32768 to 32767); other text is
-            // refused before any update is made.
-            short intPaixu;
-            if (!short.TryParse(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), out intPaixu))
-            {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('序号须为整数。')</script>");
-                return;
-            }
+            // The order box must hold an integer in Int16 range (−32768 to 32767). Empty or
+            // non-numeric text throws here, before any update is made.
+            int intPaixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), mg.Cu());
             // This overload of UpdateState takes the order and the name, not a state, so the plan
             // keeps its current state.
             trinfo = sy_planBLL.UpdateState(GridView2.Rows[e.RowIndex].Cells[0].Text, intPaixu, strPlanname);

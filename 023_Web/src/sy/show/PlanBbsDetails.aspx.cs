@@ -289,7 +289,6 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
-            if (!FileUpload1.HasFile) return; // no file chosen: nothing to upload
             string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + "_";
             LsC.UploadFile(FileUpload1, @"sy/attachment/" + DateTime.Now.ToString("yyyyMM", mg.Cu()), newFileName + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
 

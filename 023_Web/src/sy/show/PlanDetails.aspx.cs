@@ -510,7 +510,6 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
-            if (!FileUpload1.HasFile) return; // no file chosen: nothing to upload
             string strTag = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strTag + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
             for (int i = 0; i < GridView1.Rows.Count; i++)

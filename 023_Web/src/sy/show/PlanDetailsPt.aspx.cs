@@ -32,7 +32,6 @@ namespace Web.sy.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
-            if (dsinfo.Ds.Tables[0].Rows.Count == 0) return; // no room of this kind yet: no dates to offer
             var arrDay = dsinfo.Ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             bool intIsEnough = false;
             int i = 1;
@@ -509,7 +508,6 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
-            if (!FileUpload1.HasFile) return; // no file chosen: nothing to upload
             string strPrefix = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strPrefix + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
             for (int i = 0; i < GridView1.Rows.Count; i++)

@@ -212,7 +212,6 @@ namespace Web.sy.show
 
         protected void BtSuibiClick(object sender, EventArgs e)
         {
-            if (!Page.IsValid) return; // the page's validators (title or note left empty) refuse the post
             if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
             mg = (GARTATRO.Model.Mg)Session["mg"];
 

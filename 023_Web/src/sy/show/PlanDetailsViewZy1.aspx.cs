@@ -259,7 +259,6 @@ namespace Web.sy.show
 
         protected void BtSuibiClick(object sender, EventArgs e)
         {
-            if (!Page.IsValid) return; // the page's validators (title or note left empty) refuse the post
             //添加随笔
             if (Session["mg"] == null)
             {

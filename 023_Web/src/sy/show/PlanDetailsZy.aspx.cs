@@ -461,7 +461,6 @@ namespace Web.sy.show
         }
         protected void BtUploadClick(object sender, EventArgs e)
         {
-            if (!FileUpload1.HasFile) return; // no file chosen: nothing to upload
             string strHead = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, @"sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strHead + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
 

@@ -51,7 +51,6 @@ namespace Web.sy.show
                     "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
-            if (dsinfo.Ds.Tables[0].Rows.Count == 0) return; // no room of this kind yet: no dates to offer
             var strings = dsinfo.Ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             var b = false;
             var o = 1;
@@ -542,7 +541,6 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
-            if (!FileUpload1.HasFile) return; // no file chosen: nothing to upload
             var strFlag = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strFlag + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
             for (var i = 0; i < GridView1.Rows.Count; i++)

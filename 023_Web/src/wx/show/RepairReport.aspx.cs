@@ -79,7 +79,6 @@ namespace Web.wx.show
                 Response.Redirect("/Default.aspx");
             }
             mg = (Mg)Session["mg"];
-            if (!Page.IsValid) return; // 报修内容 empty or too long (RequiredFieldValidator7 / RegularExpressionValidator5)
 
             string[] upg = { "", "", "", "" };
             if (!string.IsNullOrWhiteSpace(FileUpload1.FileName)) { upg = ls_class.UploadPic("wx", FileUpload1); if (!string.Equals(upg[0], "OK", StringComparison.Ordinal)) { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + upg[3] + "')</script>"); return; } }

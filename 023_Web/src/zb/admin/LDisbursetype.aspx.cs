@@ -41,7 +41,6 @@ namespace Web.zb.admin
         /// <param name="e"></param>
         protected void BtAddClick(object sender, EventArgs e)
         {
-            if (!Page.IsValid) return; // code and name: the validators of group "add"
             trinfo = ZBSystemBLL.InsDsbursetype(TbCode.Text.Trim(), TbName.Text.Trim());
             if (trinfo.StrException != null)
             {

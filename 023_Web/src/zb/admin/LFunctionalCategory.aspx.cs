@@ -27,7 +27,6 @@ namespace Web.zb.admin
         }
         protected void BtAddClick(object sender, EventArgs e)
         {
-            if (!Page.IsValid) return; // code and name: the validators of group "add"
             trinfo = ZBSystemBLL.InsFunctionalCategory(TbCode.Text.Trim(), TbName.Text.Trim());
             if (trinfo.StrException != null)
             {

@@ -41,7 +41,6 @@ namespace Web.zb.show.set
         //添加
         protected void BtAddClick(object sender, EventArgs e)
         {
-            if (!Page.IsValid) return; // code and name: the validators of group "add"
             trinfo = ZBAgencyBLL.InsAgency(TbCode.Text.Trim(),TbName.Text.Trim());
             if (trinfo.StrException != null)
             {

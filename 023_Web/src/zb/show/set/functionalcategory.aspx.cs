@@ -50,7 +50,6 @@ namespace Web.zb.show.@set
 
         protected void BtAddClick(object sender, System.EventArgs e)
         {
-            if (!Page.IsValid) return; // code and name: the validators of group "add"
             //添加
             trinfo = ZBSystemBLL.InsFunctionalCategory(TbCode.Text.Trim(), TbName.Text.Trim());
             if (trinfo.StrException != null)
