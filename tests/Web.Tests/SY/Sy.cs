@@ -124,6 +124,28 @@ namespace Web.Tests.SY
             return Sy.Value("SELECT id FROM sy_plan WHERE planname=@p0", title);
         }
 
+        public readonly string ClubCode = Base.Unique("S");
+        public readonly string Club = Base.Unique("社团");
+
+        /// <summary>A club category (普通) of the semester led by Sy.Lead, its room the term's lab; with <paramref name="club"/> a club of it that <paramref name="teacher"/> runs.</summary>
+        public Term Clubs(bool club = true, string teacher = null)
+        {
+            Assert.Null(new SYCourse().InsCourse(ClubCode + "类", ClubCode, "普通", "社团").StrException);
+            Assert.Null(new SYCoursegrade().Ins(Semester, ClubCode, "", "社团").StrException);
+            string id = Sy.Value("SELECT id FROM sy_coursegrade WHERE semestername=@p0 AND coursecode=@p1", Semester, ClubCode);
+            Assert.Null(new SYCoursegrade().UpdateManager(id, Sy.Lead, Sy.LeadName, Lab, "").StrException);
+            if (club) Assert.Null(new SYTeacherClass().InsTeacher(Semester, ClubCode, Club, "0", teacher ?? Sy.Teacher, teacher == "" ? "" : Sy.TeacherName).StrException);
+            return this;
+        }
+
+        /// <summary>A lesson of the club's in the given state; its id.</summary>
+        public string ClubPlan(string state)
+        {
+            string title = Base.Unique("活动");
+            Assert.Null(new SYPlan().Ins(1, Semester, ClubCode, Club, "0", Sy.Teacher, Sy.TeacherName, title, state).StrException);
+            return Sy.Value("SELECT id FROM sy_plan WHERE planname=@p0", title);
+        }
+
         public string State(string planId)
         {
             return Sy.Value("SELECT state FROM sy_plan WHERE id=@p0", int.Parse(planId, CultureInfo.InvariantCulture));
