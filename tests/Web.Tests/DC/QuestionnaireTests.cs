@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>DC: design, edit, answer times, managers, staff and public answering.</summary>
+    /// <summary>DC: DC-03 design, DC-04 edit, DC-06 answer times, DC-09 managers, DC-10 staff and DC-11 public answering.</summary>
     [Collection("Site")]
     public class QuestionnaireTests
     {
@@ -16,7 +16,7 @@ namespace Web.Tests
             Dc.Ready();
         }
 
-        /// <summary>Design (LProject): a single-choice question (the default type) with its options is added and 完成设计 opens the questionnaire.</summary>
+        /// <summary>DC-03: Design (LProject): a single-choice question (the default type) with its options is added and 完成设计 opens the questionnaire.</summary>
         [Fact]
         public void AdminDesignsQuestionnaireAndOpensIt()
         {
@@ -41,7 +41,7 @@ namespace Web.Tests
             Assert.Equal(2, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_projectitems i JOIN dc_dcproject p ON p.projectid=i.projectid WHERE p.dcid=@p0", dcid));
         }
 
-        /// <summary>Edit (LProjectEdit): an option's text is changed in place.</summary>
+        /// <summary>DC-04: Edit (LProjectEdit): an option's text is changed in place.</summary>
         [Fact]
         public void AdminEditsAnOption()
         {
@@ -60,7 +60,7 @@ namespace Web.Tests
             Assert.Equal(text, Mod.Text("SELECT itemcontent FROM dc_items WHERE id=@p0", item));
         }
 
-        /// <summary>Answer times (LRunTime): a slot ending before it starts is refused; a whole-day slot is kept.</summary>
+        /// <summary>DC-06: Answer times (LRunTime): a slot ending before it starts is refused; a whole-day slot is kept.</summary>
         [Fact]
         public void AdminSetsAnswerTimeButNotBackwards()
         {
@@ -76,7 +76,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_runtime WHERE dcid=@p0", dcid));
         }
 
-        /// <summary>Managers (LPermissionsGL): a staff member is found and given the 问卷 permission.</summary>
+        /// <summary>DC-09: Managers (LPermissionsGL): a staff member is found and given the 问卷 permission.</summary>
         [Fact]
         public void AdminGrantsQuestionnaireManager()
         {
@@ -90,7 +90,7 @@ namespace Web.Tests
             Assert.True(new LSPermission().ExistStaff(staff, "问卷"));
         }
 
-        /// <summary>Staff answering (dc/show/Dc.aspx): a required question left empty saves nothing; the answer is then saved.</summary>
+        /// <summary>DC-10: Staff answering (dc/show/Dc.aspx): a required question left empty saves nothing; the answer is then saved.</summary>
         [Fact]
         public void StaffAnswersButNotLeavingRequiredEmpty()
         {
@@ -108,7 +108,7 @@ namespace Web.Tests
             Assert.Equal("1:" + answer, Dc.Answers(dcid));
         }
 
-        /// <summary>Public answering (dc/open/Default.aspx?id=): a visitor answers, then 修改答卷 replaces the answer.</summary>
+        /// <summary>DC-11: Public answering (dc/open/Default.aspx?id=): a visitor answers, then 修改答卷 replaces the answer.</summary>
         [Fact]
         public void VisitorAnswersPublicQuestionnaireThenEdits()
         {
