@@ -40,23 +40,23 @@ namespace Web.navigation.zb.show
             //判断用户拥有哪些角色,跳转到具体的角色页面
             if (ZBAgencyBLL.ExistStaff(mg.MgId, "使用"))
             {
-                Mainfram.Src = "/zb/show/use/SearchA.aspx";
+                Mainfram.Attributes["src"] = "/zb/show/use/SearchA.aspx";
             }
             else if (LSPermissionBLL.ExistStaff(mg.MgId, "资金指标"))
             {
-                Mainfram.Src = "/zb/show/quota/Quota.aspx";
+                Mainfram.Attributes["src"] = "/zb/show/quota/Quota.aspx";
             }
             else if (ZBAgencyBLL.ExistStaff(mg.MgId, "审核"))
             {
-                Mainfram.Src = "/zb/show/usecheck1/QuotaUse.aspx";
+                Mainfram.Attributes["src"] = "/zb/show/usecheck1/QuotaUse.aspx";
             }
             else if (ZBAgencyBLL.ExistStaff(mg.MgId, "复审"))
             {
-                Mainfram.Src = "/zb/show/usecheck2/QuotaUseCheck.aspx";
+                Mainfram.Attributes["src"] = "/zb/show/usecheck2/QuotaUseCheck.aspx";
             }
             else if (ZBAgencyBLL.ExistStaff(mg.MgId, "查询"))
             {
-                Mainfram.Src = "/zb/show/search/SearchQuotaProject.aspx";
+                Mainfram.Attributes["src"] = "/zb/show/search/SearchQuotaProject.aspx";
             }
         }
     }

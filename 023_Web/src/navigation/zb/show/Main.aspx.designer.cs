@@ -4,7 +4,7 @@ namespace Web.navigation.zb.show
     {
         protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
         protected global::System.Web.UI.WebControls.Literal lstitle;
-        protected global::System.Web.UI.HtmlControls.HtmlIframe Mainfram;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl Mainfram; // an HtmlIframe on .NET; Mono has no such type
         protected global::Web.share.Foot foot1;
     }
 }

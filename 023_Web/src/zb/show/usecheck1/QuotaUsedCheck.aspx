@@ -49,23 +49,23 @@
 <div id="divSearch" runat="server" visible="false">在结果中查找 <asp:TextBox ID="tbSearch" runat="server" /> <asp:Button ID="btSearch" runat="server" Text="查找" OnClick="BtSearchClick" CausesValidation="false" /></div>
 <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" ShowFooter="true" OnRowDataBound="GridView1RowDataBound" OnRowCreated="GridView1RowCreated" OnRowDeleting="GridView1RowDeleting" OnRowEditing="GridView1RowEditing" OnRowCancelingEdit="GridView1RowCancelingEdit" OnRowUpdating="GridView1RowUpdating">
     <Columns>
-        <asp:BoundField DataField="id" HeaderText="id" />
-        <asp:BoundField DataField="预算年度" HeaderText="预算年度" />
-        <asp:BoundField DataField="预算单位" HeaderText="预算单位" />
-        <asp:BoundField DataField="指标编号" HeaderText="指标编号" />
-        <asp:BoundField DataField="指标项目" HeaderText="指标项目" />
-        <asp:BoundField DataField="使用方向" HeaderText="使用方向" />
-        <asp:BoundField DataField="支付方式" HeaderText="支付方式" />
-        <asp:BoundField DataField="经济分类" HeaderText="经济分类" />
-        <asp:BoundField DataField="功能分类" HeaderText="功能分类" />
-        <asp:BoundField DataField="资金性质" HeaderText="资金性质" />
-        <asp:BoundField DataField="支付金额" HeaderText="支付金额" />
-        <asp:BoundField DataField="支付备注" HeaderText="支付备注" />
-        <asp:BoundField DataField="审核人" HeaderText="审核人" />
-        <asp:BoundField DataField="使用时间" HeaderText="使用时间" />
-        <asp:BoundField DataField="复审状态" HeaderText="复审状态" />
-        <asp:BoundField DataField="复审人" HeaderText="复审人" />
-        <asp:BoundField DataField="复审时间" HeaderText="复审时间" />
+        <asp:BoundField DataField="id" HeaderText="id" ReadOnly="true" />
+        <asp:BoundField DataField="预算年度" HeaderText="预算年度" ReadOnly="true" />
+        <asp:BoundField DataField="预算单位" HeaderText="预算单位" ReadOnly="true" />
+        <asp:BoundField DataField="指标编号" HeaderText="指标编号" ReadOnly="true" />
+        <asp:BoundField DataField="指标项目" HeaderText="指标项目" ReadOnly="true" />
+        <asp:BoundField DataField="使用方向" HeaderText="使用方向" ReadOnly="true" />
+        <asp:BoundField DataField="支付方式" HeaderText="支付方式" ReadOnly="true" />
+        <asp:BoundField DataField="经济分类" HeaderText="经济分类" ReadOnly="true" />
+        <asp:BoundField DataField="功能分类" HeaderText="功能分类" ReadOnly="true" />
+        <asp:BoundField DataField="资金性质" HeaderText="资金性质" ReadOnly="true" />
+        <asp:BoundField DataField="支付金额" HeaderText="支付金额" ReadOnly="true" />
+        <asp:BoundField DataField="支付备注" HeaderText="支付备注" ReadOnly="true" />
+        <asp:BoundField DataField="审核人" HeaderText="审核人" ReadOnly="true" />
+        <asp:BoundField DataField="使用时间" HeaderText="使用时间" ReadOnly="true" />
+        <asp:BoundField DataField="复审状态" HeaderText="复审状态" ReadOnly="true" />
+        <asp:BoundField DataField="复审人" HeaderText="复审人" ReadOnly="true" />
+        <asp:BoundField DataField="复审时间" HeaderText="复审时间" ReadOnly="true" />
         <asp:TemplateField HeaderText="操作">
             <ItemTemplate><asp:LinkButton ID="LbtEdit" runat="server" CommandName="Edit" Text="修改" CausesValidation="false" /> <asp:LinkButton ID="LbtDel" runat="server" CommandName="Delete" Text="删除" CausesValidation="false" OnClientClick="return confirm('删除该支付？');" /></ItemTemplate>
             <EditItemTemplate>支付备注 <asp:TextBox ID="TbNoteE" runat="server" Text='<%# Bind("支付备注") %>' /> <asp:LinkButton ID="lbtUp" runat="server" CommandName="Update" Text="重新提交" CausesValidation="false" /> <asp:LinkButton ID="lbtCancel" runat="server" CommandName="Cancel" Text="取消" CausesValidation="false" /></EditItemTemplate>
