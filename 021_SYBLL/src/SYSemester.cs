@@ -95,11 +95,6 @@ namespace SY.BLL
         public TransitInfo DelSemesterName(string strSemestername)
         {
             //多表
-            trinfo = sy_semesterDAO.DelSemesterData(strSemestername);
-            if (trinfo.StrException != null)
-            {
-                return trinfo;
-            }
             trinfo = sy_classDAO.DelSemesterName(strSemestername);
             if (trinfo.StrException != null)
             {

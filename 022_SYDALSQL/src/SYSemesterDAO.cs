@@ -257,33 +257,5 @@ namespace SY.DAL_SQL
             return trinfo; 
         }
 
-        //[删除]学期的其余数据：实验预约、学科年级、集体备课、随笔、检查记录（先于授课记录删除）
-        public TransitInfo DelSemesterData(string strSemestername)
-        {
-            trinfo = new TransitInfo();
-            using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
-            {
-                SqlCommand cmd = conn.CreateCommand();
-                cmd.CommandType = CommandType.Text;
-                cmd.CommandText = "DELETE sy_labplan where planid in (select id from sy_plan where semestername=@semestername);"
-                    + "DELETE sy_coursegrade where semestername=@semestername;"
-                    + "DELETE sy_planbbs where semestername=@semestername;"
-                    + "DELETE sy_suibi where semestername=@semestername;"
-                    + "DELETE sy_teachercheck where semester=@semestername";
-                cmd.Parameters.AddWithValue("@semestername", strSemestername);
-                try
-                {
-                    conn.Open();
-                    trinfo.SuccessRows = cmd.ExecuteNonQuery();
-                }
-                catch (Exception ex)
-                {
-                    exlog.InsException("SYSemesterDAO.cs DelSemesterData", ex.Message);
-                    trinfo.StrException = "删除数据异常。";
-                }
-            }
-            return trinfo;
-        }
-
     }
 }

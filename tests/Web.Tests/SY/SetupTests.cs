@@ -123,7 +123,7 @@ namespace Web.Tests.SY
                 Assert.False(page.IsServerError, page.Html);
                 Assert.Empty(page.Alerts);
             }
-            foreach (string table in new[] { "sy_semester", "sy_class", "sy_coursegrade", "sy_teacherclass", "sy_plan", "sy_semester_plan" })
+            foreach (string table in new[] { "sy_semester", "sy_class", "sy_teacherclass", "sy_plan", "sy_semester_plan" })
             {
                 Assert.Equal(0, Sy.Count("SELECT count(*) FROM " + table + " WHERE semestername=@p0", t.Semester));
             }

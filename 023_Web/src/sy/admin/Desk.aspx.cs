@@ -1,3 +1,4 @@
+using Web.App_Code;
 using GARTATRO.Model;
 using System;
 

@@ -1,4 +1,5 @@
 using System;
+using Web.App_Code;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using GARTATRO.BLL;
+using Web.App_Code;
 using GARTATRO.Model;
 using SY.BLL;
 
