@@ -24,9 +24,12 @@ namespace CG.BLL
 
         public DataSetInfo SelectListChecker(string Checker, string Rank, string Years)
         {
-            // Years is a year number such as "2023": the range is 2023-01-01 to 2024-01-01.
-            DateTime d1 = Convert.ToDateTime(Years + "-01-01", mg.Cu());
-            DateTime d2 = d1.AddYears(1);
+            // Years must be a year number such as "2023"; parsing uses the culture from mg.Cu()
+            // and throws on text it cannot read.
+            DateTime d1 = System.Convert.ToDateTime(Years + "-01-01", mg.Cu()); //开始年度
+            // Gives a one-year range, e.g. 2023-01-01 to 2024-01-01, for the DAO to filter checks
+            // by checker and rank.
+            DateTime d2 = d1.AddYears(1);//结束年度
             return CgSupplementCheckDAO.SelectListChecker(Checker, Rank, d1, d2);
         }
 

@@ -73,7 +73,7 @@ namespace Web.Tests.CG
                 Page page = site.Get("/cg/show/pm/PmList.aspx");
                 page = site.Click(page, page.BoxIn("gvShow", id, "BtWancheng"));
                 Assert.False(page.IsServerError, page.Html);
-                Assert.Equal(-1, page.RowOf("gvShow", id));
+                Assert.Equal(-1, site.Get("/cg/show/pm/PmList.aspx").RowOf("gvShow", id));
             }
             Assert.Equal("完成", new CGApplication().GetState(id));
         }

@@ -39,8 +39,9 @@ namespace Web.cg.admin
         private void ShowBidAgent()
         {
 
-            // SetDepAll's every-department item has the value "所有"; other items filter by their text.
-            DataList1.DataSource = DdlDepartment.SelectedItem.Value == "所有" ? bidagentBLL.SelectDep().Ds.Tables[0] : bidagentBLL.SelectDep(DdlDepartment.SelectedItem.Text);
+            // The department filter uses the selected item's value ("所有" for every department). The DelDep
+            // result is not checked for a failure to load.
+            DataList1.DataSource = bidagentBLL.SelectDep(DdlDepartment.SelectedItem.Value);
             DataList1.DataBind();
         }
         protected void DdlDepartment_SelectedIndexChanged(object sender, EventArgs e)

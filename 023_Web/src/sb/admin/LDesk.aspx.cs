@@ -1,6 +1,7 @@
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Web.App_Code;
 using GARTATRO.Model;
 
 namespace Web.sb.admin

@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using System.Web.UI.WebControls;
+using Web.App_Code;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 using SB.BLL;

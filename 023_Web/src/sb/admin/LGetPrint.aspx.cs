@@ -1,5 +1,6 @@
 using System;
 using System.Web;
+using Web.App_Code;
 using GARTATRO.Model;
 using GARTATRO.BLL;
 using SB.BLL;

@@ -100,7 +100,6 @@ namespace Web.cg.show.pm
             }
 
             pmlistBLL.Up(gvShow.Rows[e.NewSelectedIndex].Cells[0].Text, state);
-            GvShowZong();
         }
 
 
