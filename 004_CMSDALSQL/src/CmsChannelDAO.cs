@@ -285,8 +285,7 @@ namespace CMS.DAL_SQL {
 
             using (SqlConnection con = new SqlConnection(configstringDAO.DecryptLsString())) {
                 SqlCommand com = con.CreateCommand();
-                // An empty image (an edit without a new upload) keeps the stored one.
-                com.CommandText = "UPDATE cms_channel SET channelname=@channelname,flag=@flag,templatechannel=@templatechannel,templatecontent=@templatecontent,[pagetitle]=@pagetitle,[tags]=@tags,[image]=CASE WHEN @image='' THEN [image] ELSE @image END,[summary]=@summary WHERE id=@id ";
+                com.CommandText = "UPDATE cms_channel SET channelname=@channelname,flag=@flag,templatechannel=@templatechannel,templatecontent=@templatecontent,[pagetitle]=@pagetitle,[tags]=@tags,[image]=@image,[summary]=@summary WHERE id=@id ";
                 com.Parameters.AddWithValue("@channelname", ChannelName);                
                 com.Parameters.AddWithValue("@flag", Flag);                
                 com.Parameters.AddWithValue("@templatechannel", TemplateChannel);                

@@ -145,7 +145,6 @@ namespace CMS.DAL_SQL {
 
             using (SqlConnection con = new SqlConnection(configstringDAO.DecryptLsString())) {
                 SqlCommand com = con.CreateCommand();
-                // An empty image (an edit without a new upload) keeps the stored one.
                 com.CommandText = @"UPDATE cms_content SET 
                     [adduserid]=@adduserid
                    ,[addusername]=@addusername
@@ -155,7 +154,7 @@ namespace CMS.DAL_SQL {
                    ,[istop]=@istop
                    ,[isrecommend]=@isrecommend
                    ,[ishot]=@ishot
-                   ,[image]=CASE WHEN @image='' THEN [image] ELSE @image END
+                   ,[image]=@image
                    ,[content]=@content
                    ,[pagetitle]=@pagetitle
                    ,[summary]=@summary

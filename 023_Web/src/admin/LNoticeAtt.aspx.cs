@@ -47,7 +47,7 @@ namespace Web.admin
             string str = LsC.UploadFile(FileUpload2, "notice");
 
             List<string> files = ViewState["Files"] as List<string>;
-            if (!string.IsNullOrEmpty(str)) files.Add(str);
+            files.Add(str);
             ViewState["Files"] = files;
             BindRepeater();
         }

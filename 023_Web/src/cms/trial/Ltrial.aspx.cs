@@ -25,7 +25,7 @@ namespace Web.cms.trial
                     Response.Redirect("Default.aspx");
                 }
                 mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "CMS", mg.MgLogin, mg.MgRank); // CMS page: role CMS (was 工资)
+                LsC.PermissionsAdmin(Page, "CMS", mg.MgLogin, mg.MgRank);
                 //获得当前页码
                 nPage = Convert.ToInt32(Request.QueryString["Page"], mg.Cu());
                 ViewList();

@@ -84,7 +84,6 @@ namespace Web.zb.show.quota
             // 每页一个预算单位的两条指标：从 ShowA 取得的指标中取本页的行绑定到页内的 GridView1。
             GridView gv = (GridView)e.Item.FindControl("GridView1");
             DataRowView page = e.Item.DataItem as DataRowView;
-            if (gv == null || page == null || dsinfo.Ds == null) return;
             DataTable dt = dsinfo.Ds.Tables[0].Clone();
             DataRow[] rows = dsinfo.Ds.Tables[0].AsEnumerable().Where(r => r["agencycode"].ToString() == page["AgencyCode"].ToString()).ToArray();
             int n = Convert.ToInt32(page["Pages"]);

@@ -459,7 +459,7 @@ namespace Web.zb.show.use
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
-                // The list print uses the visible ID in cell 0 for every shown row, checked or
+                // The list print uses the ID in cell 1 for every shown row, checked or
                 // not.
                 sb.Append(GridView1.Rows[i].Cells[1].Text + ",");
             }

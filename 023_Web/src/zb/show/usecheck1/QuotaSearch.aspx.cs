@@ -325,7 +325,7 @@ namespace Web.zb.show.usecheck1
             var r = new StringBuilder();
             for (var i = 0; i < GridView1.Rows.Count; i++)
             {
-                // Collects the id in cell 0 of every row on this page, checked or not.
+                // Collects the id in cell 1 of every row on this page, checked or not.
                 r.Append(GridView1.Rows[i].Cells[1].Text + ",");
             }
             Response.Redirect("/zb/show/quota/QuotaContentPrintList.aspx?IdList=" + r.ToString().TrimEnd(','));
