@@ -118,8 +118,8 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-42: a contract with audit, accepted (验收合格; acceptance is older only, so in-process), gets its
-        /// audit result; an audit amount below the payment plan is refused.
+        /// CG-42: a contract with audit, accepted (验收合格; acceptance is older only, so in-process, and shown on
+        /// PmCheckView), gets its audit result; an audit amount below the payment plan is refused.
         /// </summary>
         [Fact]
         public void AuditResultIsRecorded()
@@ -129,6 +129,7 @@ namespace Web.Tests.CG
             Assert.Null(new CgPayPlan().Ins(id, "合同" + id, 1, 2800, "付至100%", DateTime.Today).StrException);
             using (Site site = Base.Staff(Cg.Buyer))
             {
+                Assert.Contains("验收合格", site.Get("/cg/show/pm/PmCheckView.aspx?iouid=" + id).Html);
                 Page page = site.Select(site.Get("/cg/show/audit/AuditAdd.aspx"), "gvShow", id);
                 Assert.Contains("2900", page.Html);
                 var audit = Cg.Values("TbAuditprice", "2700", "TbAuditDate", DateTime.Today.ToString("yyyy-MM-dd"));
