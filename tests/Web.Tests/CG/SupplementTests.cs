@@ -128,8 +128,8 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-54, CG-55: a 专项支付 back-fill passes finance (补录待复核) and the finance manager's re-check: 签订合同,
-        /// in 项目实施, payments 完成 and the purchase paid.
+        /// CG-54, CG-55: a 专项支付 back-fill passes finance (补录待复核) and the finance manager's re-check (with its print
+        /// link and its contract form): 签订合同, in 项目实施, payments 完成 and the purchase paid.
         /// </summary>
         [Fact]
         public void SpecialFundsBackFillIsRechecked()
@@ -142,6 +142,10 @@ namespace Web.Tests.CG
                 Assert.False(page.IsServerError, page.Html);
                 Assert.Equal("补录待复核", new CGApplication().GetState(id));
                 page = site.Select(site.Get("/cg/show/supplement/cwgl/SupplementCheckM.aspx"), "GridView1", id);
+                Assert.Contains("href=\"/cg/show/application/ApplicationPrint.aspx?iouid=" + id, page.Html);
+                Page form = site.Click(page, "btEditContact");
+                Assert.EndsWith("/cwgl/SupplementContract.aspx", form.Url.AbsolutePath);
+                Assert.False(form.IsServerError || form.Status == System.Net.HttpStatusCode.NotFound, form.Html);
                 page = site.Click(page, "btSub");
                 Assert.False(page.IsServerError, page.Html);
             }

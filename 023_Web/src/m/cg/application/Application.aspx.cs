@@ -104,7 +104,7 @@ namespace Web.m.cg.application
                 else
                 {
                     if (applicationBLL.GetState(lbIouid.Text) != "编辑")
-                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('申请不是编辑状态。');window.location.href='ApplicationSerch.aspx'</script>");
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('申请不是编辑状态。');window.location.href='ApplicationSearch.aspx'</script>");
                     trinfo = applicationBLL.UpdateApplication(tbTitle.Text.Trim(), lbIouid.Text);
                     if (trinfo.StrException != null)
                     {

@@ -161,7 +161,7 @@ namespace Web.cg.show.supplement.cg
                 lbApplicationdate.Text = dtapp.Rows[0]["applicationdate"].ToString();
                 lbState.Text = dtapp.Rows[0]["state"].ToString();
                 lbTitle.Text = dtapp.Rows[0]["title"].ToString();
-                hlPrint.NavigateUrl = "cg/show/application/ApplicationPrint.aspx?iouid=" + lbAppiouid.Text;
+                hlPrint.NavigateUrl = "/cg/show/application/ApplicationPrint.aspx?iouid=" + lbAppiouid.Text;
                 lbFunds.Text = dtapp.Rows[0]["funds"].ToString();
                 if (!string.IsNullOrWhiteSpace(dtapp.Rows[0]["attachment"].ToString()))
                 {
