@@ -918,9 +918,7 @@ namespace CG.DAL_SQL
             using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
             {
                 SqlCommand cmd = conn.CreateCommand();
-                // Returns the checker name with each application. type without a prefix resolves
-                // to the cg_check column, because the selected cg_application columns do not
-                // include type. Rows are limited to checks of type '申请'.
+                // Returns the checker name with each application. Rows are limited to checks of type '申请'.
                 cmd.CommandText = @"select cg_application.[id]
                   ,cg_application.[staffid]
                   ,cg_application.[staff]
@@ -937,7 +935,7 @@ namespace CG.DAL_SQL
                   ,cg_application.[state]
                   ,cg_application.[appiouid]
                   ,cg_application.[manager]
-                  ,CONVERT(varchar(100),cg_application.[managertime],20) AS managertime,cg_check.checkername from cg_application left join cg_check on cg_application.appiouid=cg_check.iouid where cg_check.checkdecided=@checkdecided AND type='申请'";
+                  ,CONVERT(varchar(100),cg_application.[managertime],20) AS managertime,cg_check.checkername from cg_application left join cg_check on cg_application.appiouid=cg_check.iouid where cg_check.checkdecided=@checkdecided AND cg_check.type='申请'";
                 cmd.Parameters.AddWithValue("@checkdecided", CheckDecided);
                 SqlDataAdapter adapter = new SqlDataAdapter();
                 DataSet ds = new DataSet();

@@ -136,6 +136,55 @@ namespace Web.Tests.CG
             return page;
         }
 
+        /// <summary>A browser logged in on the mobile login page (/m/Default.aspx, the LinkButton btSubmit).</summary>
+        public static Site Mobile(string staffId)
+        {
+            Site site = new Site();
+            Page page = site.ClickLink(site.Get("/m/Default.aspx"), "btSubmit",
+                Values("tbUserName", staffId, "tbPassword", Site.LoginPassword(Base.Strong, staffId)));
+            Assert.Equal("/m/Main.aspx", page.Url.AbsolutePath);
+            return site;
+        }
+
+        /// <summary>
+        /// An application, bid or contract (<paramref name="type"/> 申请 / 竞争性采购 / 合同) of the run's
+        /// department in state <paramref name="state"/> (待审核 / 待审批), its one check row pending with <paramref name="checker"/>.
+        /// </summary>
+        public static string Waiting(string type, string checker, string state = "待审批")
+        {
+            Ensure();
+            CGApplication app = new CGApplication();
+            string id = app.GetCgId();
+            Assert.Null(app.InsApplication(id, Applicant, "申请人", Dep, Base.Unique("项目"), DateTime.Now).StrException);
+            Assert.Null(app.InsAppList(id, Base.Unique("物品"), 1, 8000, "台", "使用人").StrException);
+            GARTATRO.Model.TransitInfo t = type == "申请" ? app.UpdateApplicationIouid(id, state)
+                : type == "竞争性采购" ? new CGBidlist().InsBidList(id, "招标" + id, Buyer, "采购人", Dep, state)
+                : new CGContract().InsContract(id, "合同" + id, 3000, "", Buyer, "采购人", state, Dep, "");
+            Assert.Null(t.StrException);
+            Assert.Null(new CGCheck().Ins(type, id, checker, "审批人" + checker, state == "待审核" ? "1" : "0", state, "").StrException);
+            return id;
+        }
+
+        /// <summary>Sets the shared-approval switch cg_system.sharecheck (creating the settings row if none).</summary>
+        public static void Share(string value)
+        {
+            CGSystem system = new CGSystem();
+            if (system.SelectSystem().Ds.Tables[0].Rows.Count == 0) Assert.Null(system.InsSystem().StrException);
+            Assert.Null(system.UpdateShareCheck(value).StrException);
+            Assert.Equal(value, system.GetShareCheck());
+        }
+
+        /// <summary>A mobile check page: opens the item of the list dlShow, chooses <paramref name="decision"/> and submits.</summary>
+        public static Page DecideMobile(this Site site, string url, string id, string decision)
+        {
+            Page page = site.Get(url);
+            page = site.ClickLink(page, page.LinkIn("dlShow", id, "lbtShow"));
+            Assert.True(page.Buttons.ContainsKey("btTijiao"), page.Html);
+            page = site.Click(page, "btTijiao", Values("rblAudited", decision));
+            Assert.False(page.IsServerError, page.Html);
+            return page;
+        }
+
         public static Dictionary<string, string> Values(params string[] pairs)
         {
             Dictionary<string, string> d = new Dictionary<string, string>();

@@ -134,6 +134,25 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>A browser logged in on the mobile staff login (/m/Default.aspx, LinkButton btSubmit; behind its password-change scripts).</summary>
+        public static Site Mobile(string user, string password = Base.Strong)
+        {
+            Site site = new Site();
+            Page page = site.ClickLink(site.Get("/m/Default.aspx"), "btSubmit", Values("tbUserName", user, "tbPassword", Site.LoginPassword(password, user)));
+            Assert.False(page.IsServerError, page.Html);
+            Assert.DoesNotContain(page.Alerts, a => a.Contains("错误") || a.Contains("禁用"));
+            return site;
+        }
+
+        /// <summary>A browser with admin logged in on the mobile admin login (/adminm/Default.aspx, LinkButton lbLogin).</summary>
+        public static Site MobileAdmin()
+        {
+            Site site = new Site();
+            Page page = site.ClickLink(site.Get("/adminm/Default.aspx"), "lbLogin", Values("tbUserName", "admin", "tbPassword", Site.LoginPassword(Base.AdminPassword, "admin")));
+            Assert.Equal("/adminm/Main.aspx", page.Url.AbsolutePath);
+            return site;
+        }
+
         public static Dictionary<string, string> Values(params string[] pairs)
         {
             Dictionary<string, string> values = new Dictionary<string, string>();

@@ -67,6 +67,15 @@ namespace Web.Tests
             throw new Xunit.Sdk.XunitException("no row shows " + text + " with " + control);
         }
 
+        /// <summary>A browser with a staff member logged in on the mobile login page (/m/Default.aspx, which sets the company).</summary>
+        public static Site Mobile(string staffId)
+        {
+            Site site = new Site();
+            Page page = site.ClickLink(site.Get("/m/Default.aspx"), "btSubmit", Values("tbUserName", staffId, "tbPassword", Site.LoginPassword(Base.Strong, staffId)));
+            Assert.Equal("/m/Main.aspx", page.Url.AbsolutePath);
+            return site;
+        }
+
         public static Dictionary<string, string> Values(params string[] pairs)
         {
             Dictionary<string, string> values = new Dictionary<string, string>();

@@ -76,7 +76,7 @@ namespace Web.m.wx
                 return;
             }
 
-            lbId.Text = "共查到" + dsinfo.Ds.Tables[0].Rows.Count.ToString(mg.Cu()) + "条记录";
+            lbInfo.Text = "共查到" + dsinfo.Ds.Tables[0].Rows.Count.ToString(mg.Cu()) + "条记录";
         }
 
         /// <summary>

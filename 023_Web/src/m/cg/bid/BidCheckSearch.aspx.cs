@@ -94,7 +94,7 @@ public class BidCheckSearch : System.Web.UI.Page
         string strChecker = Checker();
         if (!string.Equals(strChecker, "error", StringComparison.Ordinal))
         {
-            dsinfo = bidlistBLL.SelectBid(strChecker);
+            dsinfo = bidlistBLL.SelectBid("所有", "所有", strChecker);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
