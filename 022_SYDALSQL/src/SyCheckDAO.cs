@@ -52,7 +52,7 @@ namespace SY.DAL_SQL
         /// </summary>
         public DataSetInfo SelectCheck(string strSemester, string strCourse, string strGrade, string strState, string strCategories)
         {
-            return Query("SyCheckDAO.cs SelectCheck", "查询审核历史异常。",
+            return SyDb.Query("SyCheckDAO.cs SelectCheck", "查询审核历史异常。",
                 "select * from [sy_plancheck] where semestername=@semestername AND coursecode=@coursecode AND grade=@grade AND checked=@checked AND categories=@categories ORDER BY classname",
                 "@semestername", strSemester, "@coursecode", strCourse, "@grade", strGrade, "@checked", strState, "@categories", strCategories);
         }
@@ -62,7 +62,7 @@ namespace SY.DAL_SQL
         /// </summary>
         public DataSetInfo SelectCheck1(string strSemester, string strCourse, string strGrade, string strClass, string strCategories)
         {
-            return Query("SyCheckDAO.cs SelectCheck1", "查询审核历史异常。",
+            return SyDb.Query("SyCheckDAO.cs SelectCheck1", "查询审核历史异常。",
                 "select * from [sy_plancheck] where semestername=@semestername AND coursecode=@coursecode AND grade=@grade AND classname=@classname AND categories=@categories ORDER BY classname",
                 "@semestername", strSemester, "@coursecode", strCourse, "@grade", strGrade, "@classname", strClass, "@categories", strCategories);
         }
@@ -72,7 +72,7 @@ namespace SY.DAL_SQL
         /// </summary>
         public DataSetInfo SelectSemester(string strSemester)
         {
-            return Query("SyCheckDAO.cs SelectSemester", "查询实验计划审核异常。",
+            return SyDb.Query("SyCheckDAO.cs SelectSemester", "查询实验计划审核异常。",
                 "select * from [sy_plancheck] where semestername=@semestername", "@semestername", strSemester);
         }
 
@@ -99,33 +99,6 @@ namespace SY.DAL_SQL
                 }
             }
             return trinfo;
-        }
-
-        private DataSetInfo Query(string strSource, string strError, string strSql, params object[] nameValues)
-        {
-            DataSetInfo dsinfo = new DataSetInfo();
-            using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
-            {
-                SqlCommand cmd = conn.CreateCommand();
-                cmd.CommandText = strSql;
-                for (int i = 0; i + 1 < nameValues.Length; i += 2)
-                {
-                    cmd.Parameters.AddWithValue((string)nameValues[i], nameValues[i + 1] ?? DBNull.Value);
-                }
-                try
-                {
-                    DataSet ds = new DataSet();
-                    new SqlDataAdapter(cmd).Fill(ds);
-                    dsinfo.Ds = ds;
-                    dsinfo.DsRowsCount = ds.Tables[0].Rows.Count;
-                }
-                catch (Exception ex)
-                {
-                    exlog.InsException(strSource, ex.Message);
-                    dsinfo.StrException = strError;
-                }
-            }
-            return dsinfo;
         }
     }
 }
