@@ -247,6 +247,23 @@ namespace Web.Tests
             Assert.Equal(new Password().Psd(added, Site.Md5(Base.AdminPassword)), Base.StaffField(added, "密码"));
         }
 
+        /// <summary>YW-09: a department manager follows 人员管理 in the yw menu to StaffManage and adds a staff member there.</summary>
+        [Fact]
+        public void ManagerReachesStaffManageFromMenu()
+        {
+            string dep, id;
+            string added = Base.Unique("D");
+            using (Site site = Manager(out dep, out id))
+            {
+                string href = Regex.Match(site.Get("/navigation/yw/Left.aspx").Html, "<a href=\"([^\"]*)\"[^>]*>人员管理</a>").Groups[1].Value;
+                Assert.NotEmpty(href);
+                Page page = site.ClickLink(site.Get(href), "LbAdd");
+                page = site.Click(page, "btAdd", new Dictionary<string, string> { { "tbAddStaffId", added }, { "tbAddStaffName", "新" + added } });
+                Assert.Contains("添加成功。", page.Alerts);
+            }
+            Assert.Equal(dep, Base.StaffField(added, "所属机构"));
+        }
+
         /// <summary>YW-09: the department manager's print view lists their department's staff only.</summary>
         [Fact]
         public void ManagerPrintsDepartmentStaff()

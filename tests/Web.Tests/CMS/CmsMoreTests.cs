@@ -102,6 +102,47 @@ namespace Web.Tests
             Assert.True(sent, "no code sent to " + email);
         }
 
+        /// <summary>
+        /// CMS-07: with the SMS channel on, a visitor asks for a code by SMS (recorded by the SMS stand-in); the code
+        /// opens the form, the request is stored as 短信, and 申请查询 finds it with the mobile number and the code.
+        /// </summary>
+        [Fact]
+        public void VisitorAppliesForTrialBySms()
+        {
+            string mobile = Base.Unique("1");
+            bool had = new LSPublic().ExistValue("ls_messagetype", "messagetype", "短信");
+            if (!had) Mod.Ok(new LSMessageType().UpdateMessageType("短信", 8));
+            object provider = new LSPublic().Rows("ls_smslist", "status", "T") > 0 ? null
+                : Mod.Scalar("INSERT INTO ls_smslist (smsname, userid, passwd, status, channel, sign) VALUES ('腾讯', '1400000001', 'k', 'T', '100001', '星河'); SELECT SCOPE_IDENTITY()");
+            string outbox = Environment.GetEnvironmentVariable("SMS_OUTBOX");
+            outbox = Path.Combine(string.IsNullOrWhiteSpace(outbox) ? Path.GetTempPath() : outbox, "sms-outbox.log");
+            try
+            {
+                using (Site site = new Site())
+                {
+                    Page page = Mod.Open(site, "/cms/trial/Default.aspx");
+                    if (page.Field("tbMobile") == null)
+                        page = Mod.Fine(site.ClickLink(page, Mod.ItemOf(page, "RadioButtonList1", "短信申请"), Mod.Values("RadioButtonList1", "短信申请")));
+                    page = Mod.Fine(site.Click(page, "BtForget", Mod.Values("tbMobile", mobile)));
+                    string line = File.Exists(outbox) ? File.ReadAllLines(outbox).LastOrDefault(l => l.Contains(mobile)) : null;
+                    Assert.NotNull(line);
+                    string code = line.Split('\t').Last();
+                    Assert.Matches("^[0-9]{6}$", code);
+                    page = Mod.Fine(site.Click(page, "BtYanzheng", Mod.Values("tbYanzheng", code)));
+                    var values = Mod.Values("TbCom", "戊公司" + mobile, "TbContacts", "孙七", "TbDays", "10", "CblSoftList$2", "维修管理系统");
+                    Assert.Contains(Mod.Fine(site.ClickLink(page, "LbtSubmit", values)).Alerts, a => a.StartsWith("提交成功"));
+                    page = Mod.Open(site, "/cms/trial/trialview/Default.aspx");
+                    Assert.Contains("戊公司" + mobile, Mod.Fine(site.Click(page, "BtForget", Mod.Values("tbMobile", mobile, "tbYanzheng", code))).Html);
+                }
+            }
+            finally
+            {
+                if (provider != null) Mod.Scalar("DELETE FROM ls_smslist WHERE id=@p0", provider);
+                if (!had) new LSMessageType().DelMessage("短信");
+            }
+            Assert.Equal("短信", Mod.Text("SELECT type FROM cms_softtrialapply WHERE contact=@p0", mobile));
+        }
+
         /// <summary>CMS-08: on trialview a wrong code is refused with the tries left; contact and code show the request.</summary>
         [Fact]
         public void ApplicantViewsTrialWithCode()

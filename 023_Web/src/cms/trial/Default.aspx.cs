@@ -12,6 +12,7 @@ namespace Web.cms.trial
     public partial class Default : System.Web.UI.Page
     {
         private readonly GARTATRO.BLL.LSEmail LsEmailBLL = new GARTATRO.BLL.LSEmail();
+        private readonly SmsApi sms = new SmsApi();
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!this.IsPostBack)
@@ -36,7 +37,29 @@ namespace Web.cms.trial
 
         protected void BtForgetClick(object sender, EventArgs e)
         {
-
+            if (CMSSofttrialapplyBLL.Rows(tbMobile.Text.Trim()) > 0)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('一个月内只可以申请一次试用。您可以点击右上角的“申请查询”查看当前试用申请信息。')</script>");
+            }
+            else
+            {
+                string yzm = NewCode().ToString(mg.Cu());
+                string[] args = { yzm };
+                string ok = sms.SmsMT(args, tbMobile.Text.Trim());
+                if (ok != "发送成功")
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + ok + "')</script>");
+                    return;
+                }
+                LbId.Text = CMSSofttrialapplyBLL.Ins("短信", tbMobile.Text.Trim(), yzm);
+                if (!string.IsNullOrWhiteSpace(LbId.Text))
+                {
+                    Panel1.Visible = false;
+                    Panel2.Visible = true;
+                    //验证光标定位验证码
+                    Page.SetFocus(tbYanzheng);
+                }
+            }
         }
         protected void RadioButtonList1_SelectedIndexChanged(object sender, EventArgs e)
         {

@@ -25,6 +25,7 @@
                     <li><a href="/yw/NoticeAddManage.aspx" target="main">发布通知</a></li>
                     <li><a href="/yw/NoticeManage.aspx" target="main">通知管理</a></li>
                     <li><a href="/yw/GuestbookManage.aspx" target="main">留言管理</a></li>
+                    <li><a href="/yw/StaffManage.aspx" target="main">人员管理</a></li>
                 </ul>
             </div>
             <h3>业务模块</h3>
