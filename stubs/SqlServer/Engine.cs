@@ -673,11 +673,14 @@ namespace SqlServerStandIn
 
         void InSavepoint(Action a)
         {
-            Exec("SAVEPOINT sqlsrv_ddl");
-            try { a(); Exec("RELEASE sqlsrv_ddl"); }
+            // Outside a transaction the change takes the write lock first, waiting for it like any write: a
+            // deferred SAVEPOINT that reads the schema and then writes fails at once under WAL if another session writes.
+            bool own = raw.sqlite3_get_autocommit(db) != 0;
+            Exec(own ? "BEGIN IMMEDIATE" : "SAVEPOINT sqlsrv_ddl");
+            try { a(); Exec(own ? "COMMIT" : "RELEASE sqlsrv_ddl"); }
             catch
             {
-                try { Exec("ROLLBACK TO sqlsrv_ddl"); Exec("RELEASE sqlsrv_ddl"); } catch { }
+                try { if (own) Exec("ROLLBACK"); else { Exec("ROLLBACK TO sqlsrv_ddl"); Exec("RELEASE sqlsrv_ddl"); } } catch { }
                 InvalidateSchema();
                 throw;
             }

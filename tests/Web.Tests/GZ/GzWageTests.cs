@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Web.Tests
@@ -111,6 +113,46 @@ namespace Web.Tests
                 Assert.Contains("共删除2条数据。", page.Html);
             }
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM " + Gz.Table(category) + " WHERE [人员编号]=@p0", id));
+        }
+
+        /// <summary>
+        /// GZ-03/GZ-04 with two admins at once: one adds and deletes departments (LProjectB adds and drops their
+        /// gz_project_b columns with the default 0) while the other imports sheets that each add a field; each gets what it gets alone.
+        /// </summary>
+        [Fact]
+        public void DepartmentsChangedWhileSheetsAddFields()
+        {
+            string id = Base.NewStaff(), category = Gz.Category("基本");
+            using (Site admin = Base.Admin(), other = Base.Admin())
+            {
+                Page upload = Hr.Open(other, "/gz/admin/LWageUpload.aspx");
+                Task departments = Task.Run(() =>
+                {
+                    for (int i = 0; i < 4; i++)
+                    {
+                        string dep = Base.Unique("机");
+                        Page page = Hr.Fine(admin.Click(admin.Get("/admin/ls_DepartmentAndPost.aspx"), "btAddDepartment", Hr.Values("tbAddDepartment", dep)));
+                        Hr.Open(admin, "/gz/admin/LProjectB.aspx");
+                        Assert.Equal(1, Hr.Count("SELECT COUNT(*) FROM syscolumns WHERE id=OBJECT_ID('gz_project_b') AND name=@p0 AND cdefault<>0", dep));
+                        Hr.Fine(admin.ClickLink(page, page.LinkIn("GridView1", dep, "lbDel")));
+                        Hr.Open(admin, "/gz/admin/LProjectB.aspx");
+                        Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM syscolumns WHERE id=OBJECT_ID('gz_project_b') AND name=@p0", dep));
+                    }
+                });
+                Task sheets = Task.Run(() =>
+                {
+                    for (int i = 1; i <= 4; i++)
+                    {
+                        string field = "奖" + i;
+                        byte[] sheet = Hr.Xlsx(Hr.Row("人员编号", "基本", field), Hr.Row(id, 3000, 100 * i));
+                        upload = Hr.Fine(other.Upload(upload, "btLoad1", "FileUpload1", "w.xlsx", sheet, Hr.Values("rblProjectA", category, "ddlDepartment", "办公室", "date1", "2024-07-0" + i)));
+                        upload = Hr.Fine(other.Click(upload, "btLoadf1", Hr.Values("cbDepartment", "")));
+                        Assert.Contains("共成功导入 1 行。", Hr.Said(upload));
+                        Assert.Contains(Gz.Wages(category, id).Rows.Cast<System.Data.DataRow>(), r => r[field].ToString() == (100 * i).ToString());
+                    }
+                });
+                Task.WaitAll(departments, sheets);
+            }
         }
     }
 }
