@@ -23,7 +23,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-41: admin/LSystem stops at the licence check (Server.Transfer to quit.htm; Mono answers 500), so the settings go through what
+        /// LS-41: admin/LSystem stops at the licence check (Server.Transfer to quit.htm), so the settings go through what
         /// it saves with: LSSystem.Up. The contact details are kept, and the password-error limit
         /// changes how many wrong passwords LSStaff.Login takes before it locks the account.
         /// </summary>
@@ -60,6 +60,22 @@ namespace Web.Tests
             {
                 system.Up(o("department"), o("tel"), o("email"), o("beian"), o("logerrnum"), o("stafflognum"), o("managerlognum"), o("yanzheng"),
                     o("defaultstyle_w"), "", "", o("passwordstrength"));
+            }
+        }
+
+        /// <summary>LS-41, DC-01, DC-02: the pages the licence check sends on to quit.htm (Server.Transfer) answer with it, and the session stays.</summary>
+        [Fact]
+        public void LicenceRefusalShowsQuitPage()
+        {
+            using (Site site = Base.Admin())
+            {
+                foreach (string path in new[] { "/admin/LSystem.aspx", "/dc/admin/LDcCreate.aspx", "/dc/admin/LTitle.aspx" })
+                {
+                    Page page = site.Get(path);
+                    Assert.Equal(System.Net.HttpStatusCode.OK, page.Status);
+                    Assert.Contains("软件授权验证未通过", page.Html);
+                }
+                Assert.Equal("/admin/Desk.aspx", site.Get("/admin/Desk.aspx").Url.AbsolutePath);
             }
         }
 

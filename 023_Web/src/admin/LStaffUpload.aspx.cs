@@ -203,6 +203,7 @@ namespace Web.admin
                     fs.Read(buff, 0, (int)fs.Length);
                     Response.BinaryWrite(buff);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fs.Close(); fs.Dispose();
                 }

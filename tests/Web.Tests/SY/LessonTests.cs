@@ -1,13 +1,14 @@
 using System;
 using System.Globalization;
+using System.Text;
 using global::SY.BLL;
 using Xunit;
 
 namespace Web.Tests.SY
 {
     /// <summary>
-    /// Lessons: SY-15 copy a lesson list, SY-17 the club manager's list, SY-19 a 专业 lesson and its
-    /// room, SY-20 a 普通 lesson and its booking, SY-21 completion and the note, SY-23 the admin's list.
+    /// Lessons: SY-15 copy a lesson list, SY-17 the club manager's list, SY-18 an attachment, SY-19 a
+    /// 专业 lesson and its room, SY-20 a 普通 lesson and its booking, SY-21 completion and the note, SY-23 the admin's list.
     /// </summary>
     [Collection("Site")]
     public class LessonTests
@@ -88,6 +89,20 @@ namespace Web.Tests.SY
             }
             Assert.Equal(0, Sy.Count("SELECT count(*) FROM sy_plan WHERE id=@p0", Id(plan)));
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_plan WHERE id=@p0", Id(booked)));
+        }
+
+        /// <summary>SY-18: an attachment the teacher uploads to a 实验 lesson downloads as uploaded, twenty times in a row, without the page after it.</summary>
+        [Fact]
+        public void LessonAttachmentDownloadsAsUploaded()
+        {
+            string id = new Term().Claim().Plan("编辑"), text = "附件 " + Base.Unique("内容");
+            using (Site site = Base.Staff(Sy.Teacher))
+            {
+                Page page = site.Upload(site.Get("/sy/show/PlanDetails.aspx?id=" + id), "btUpload", "FileUpload1", "att.txt", Encoding.UTF8.GetBytes(text));
+                Assert.False(page.IsServerError, page.Html);
+                for (int i = 0; i < 20; i++) Assert.Equal(text, site.ClickLink(page, page.LinkIn("GridView1", "_att.txt", "filename")).Html);
+                site.ClickLink(page, page.LinkIn("GridView1", "_att.txt", "lbtDel"));
+            }
         }
 
         /// <summary>SY-19: the teacher saves a 专业 lesson's content and books the subject's room for tomorrow.</summary>

@@ -216,8 +216,7 @@ namespace Web.m.rl
                     objFileStream.Read(buffer, 0, (int)objFileStream.Length);//读取
                     Response.BinaryWrite(buffer);//下载
                     Response.Flush();//将缓冲区内容发送到客户端
-                    // Response.End stops the page, so nothing after it in this block runs on a
-                    // normal download.
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();//结束页面输出
                     objFileStream.Close();//关闭文件流  
                     objFileStream.Dispose();//释放资源

@@ -306,6 +306,7 @@ namespace Web.rl.admin
                     filestream.Read(bt, 0, (int)filestream.Length);
                     Response.BinaryWrite(bt);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     filestream.Close();
                     filestream.Dispose();

@@ -276,6 +276,7 @@ public partial class LRLView : System.Web.UI.Page {
       sr.Read(buffer, 0, (int)sr.Length);
       Response.BinaryWrite(buffer);
       Response.Flush();
+      Response.SuppressContent = true; // Mono's End() may return without aborting the page
       Response.End();
       sr.Close();
     }

@@ -286,6 +286,7 @@ namespace Web.rl.admin
                     fs.Read(bytes, 0, (int)fs.Length);
                     Response.BinaryWrite(bytes);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fs.Close();
                     fs.Dispose();

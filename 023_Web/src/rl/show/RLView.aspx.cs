@@ -346,6 +346,7 @@ namespace Web.rl.show
                     Response.BinaryWrite(byte1);
 
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
 
                     fs.Close();

@@ -242,6 +242,7 @@ namespace Web.sy.show
                     fs.Read(bt, 0, (int)fs.Length);
                     Response.BinaryWrite(bt);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fs.Close();
                     fs.Dispose();

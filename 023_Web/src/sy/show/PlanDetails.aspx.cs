@@ -438,6 +438,7 @@ namespace Web.sy.show
                     fs.Read(excelBytes, 0, (int)fs.Length);
                     this.Response.BinaryWrite(excelBytes);
                     this.Response.Flush();
+                    this.Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     this.Response.End();
                     fs.Close();
                     fs.Dispose();

@@ -437,6 +437,7 @@ namespace Web.sy.show
                     fs.Read(fileContents, 0, (int)fs.Length);
                     Response.BinaryWrite(fileContents);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fs.Close();
                     fs.Dispose();

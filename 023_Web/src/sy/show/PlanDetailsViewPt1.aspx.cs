@@ -192,6 +192,7 @@ namespace Web.sy.show
                     fs.Read(ByteData, 0, (int)fs.Length);
                     Response.BinaryWrite(ByteData);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fs.Close();
                     fs.Dispose();

@@ -235,6 +235,7 @@ namespace Web.sy.show
                     fs.Read(fileBuffer, 0, (int)fs.Length);
                     Response.BinaryWrite(fileBuffer);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fs.Close();
                     fs.Dispose();

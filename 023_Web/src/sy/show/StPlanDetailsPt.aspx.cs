@@ -465,6 +465,7 @@ namespace Web.sy.show
                     fileStream.Read(buffer, 0, (int) fileStream.Length);
                     Response.BinaryWrite(buffer);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fileStream.Close();
                     fileStream.Dispose();

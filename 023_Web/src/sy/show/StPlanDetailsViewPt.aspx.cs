@@ -240,6 +240,7 @@ namespace Web.sy.show
 
                     Response.BinaryWrite(b);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fs.Close();
                     fs.Dispose();

@@ -245,6 +245,7 @@ namespace Web.sy.show
                     fs.Read(bytes, 0, (int)fs.Length);
                     Response.BinaryWrite(bytes);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     fs.Close();
                     fs.Dispose();

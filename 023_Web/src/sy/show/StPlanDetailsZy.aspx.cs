@@ -357,6 +357,7 @@ namespace Web.sy.show
                     //Write the bytes to the browser.
                     Response.BinaryWrite(Buffer);
                     Response.Flush();
+                    Response.SuppressContent = true; // Mono's End() may return without aborting the page
                     Response.End();
                     iStream.Close();
                     iStream.Dispose();
