@@ -679,9 +679,7 @@ namespace KH.BLL
                                 }
                                 for (int j = 0; j < arrDetail.Length; j++)
                                 {
-                                    // In this branch the averages are not multiplied by 20 before
-                                    // weighting.
-                                    arrDetail[j] = Math.Round(arrDetail[j] / staffdatatable.Rows.Count, 2);
+                                    arrDetail[j] = (Math.Round(arrDetail[j] / staffdatatable.Rows.Count, 2)) * 20;
                                 }
                                 decimal denominator = 0;
                                 decimal molecule = 0;

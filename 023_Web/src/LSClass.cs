@@ -561,7 +561,8 @@ namespace Web
             var folderpath = FileMappath() + Dir;
             if (!System.IO.Directory.Exists(folderpath)) System.IO.Directory.CreateDirectory(folderpath);
             //存储文件
-            var filepath = folderpath + @"\" + FileName + Fu.FileName.Substring(Fu.FileName.LastIndexOf(".")).ToLower(mg.Cu());
+            FileName += Fu.FileName.Substring(Fu.FileName.LastIndexOf(".")).ToLower(mg.Cu());
+            var filepath = folderpath + @"\" + FileName;
             Fu.SaveAs(filepath);
             //返回列表
             Cbl.Items.Add(FileName);

@@ -472,7 +472,10 @@ namespace ZB.BLL
         /// <returns></returns>
         public TransitInfo Update(String Id, string DisburseTypeCode, string EconomicCategoryCode, string FunctionalCategoryCode, string FundCategoryCode, string Money, string Note)
         {
-            return ZBQuotaDAO.Update(Id, DisburseTypeCode, EconomicCategoryCode, FunctionalCategoryCode, FundCategoryCode, Money, Note);
+            trinfo = ZBQuotaDAO.Update(Id, DisburseTypeCode, EconomicCategoryCode, FunctionalCategoryCode, FundCategoryCode, Money, Note);
+            if (trinfo.StrException != null)
+                return trinfo;
+            return ZBQuotaDAO.Update(Id, ZBQuotaDAO.Money(Id) - ZBQuotaUseDAO.Sum(Id));
         }
 
         /// <summary>

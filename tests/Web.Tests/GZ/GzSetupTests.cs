@@ -96,8 +96,8 @@ namespace Web.Tests
                 Assert.Equal(9, Hr.Count("SELECT [办公室] FROM gz_project_b WHERE [所属模块]=@p0 AND [字段名称]=@p1", category, field));
 
                 page = Hr.ClickRow(site, page, field, "Edit$");
-                page = Hr.ClickRow(site, page, field, "Update$", Hr.Values("GridView1$ctl03$DropDownList1", "否"));
-                Assert.Equal("否", Hr.Scalar("SELECT [统计] FROM gz_project_b WHERE [所属模块]=@p0 AND [字段名称]=@p1", category, field));
+                page = Hr.ClickRow(site, page, field, "Update$", Hr.Values("GridView1$ctl03$DropDownList1", "不允许"));
+                Assert.Equal("不允许", Hr.Scalar("SELECT [统计] FROM gz_project_b WHERE [所属模块]=@p0 AND [字段名称]=@p1", category, field));
 
                 Hr.Fine(site.Click(page, "btDelAll", Hr.Values(Hr.Box(page, field), "on")));
             }

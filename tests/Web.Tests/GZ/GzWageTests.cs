@@ -93,6 +93,22 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>GZ-03: a field saved on LProjectB (修改, then 确定 with the 统计 offered) still counts in LWageSum's 汇总.</summary>
+        [Fact]
+        public void EditedFieldStillSummed()
+        {
+            string id = Base.NewStaff(), category = Gz.Category("基本");
+            Gz.Wage(category, id, 20240930, 24500);
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.ClickLink(Hr.Open(site, "/gz/admin/LProjectB.aspx"), "rblProjectA", Hr.Values("rblProjectA", category)));
+                Hr.ClickRow(site, Hr.ClickRow(site, page, "基本", "Edit$"), "基本", "Update$");
+                page = Hr.Fine(site.ClickLink(Hr.Open(site, "/gz/admin/LWageSum.aspx"), "rblProjectA", Hr.Values("rblProjectA", category)));
+                var range = Hr.Values("tbStaff", id, "date1", "2024-09-01", "date2", "2024-09-30", "rbWageType", "汇总查询");
+                Assert.Contains("24500", Hr.Fine(site.Click(page, "btQuery1", range)).Rows("GridView1").Find(r => r.Contains(id)));
+            }
+        }
+
         /// <summary>GZ-07: LWageClear deletes a category's salaries of one day, then all up to a day.</summary>
         [Fact]
         public void SalariesClearedByDayAndUpToADay()

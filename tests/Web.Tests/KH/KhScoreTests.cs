@@ -55,6 +55,21 @@ namespace Web.Tests
             Assert.Equal("良好", Kh.Result(id, period, "0", "考核等第"));
         }
 
+        /// <summary>KH-03: locking on LKhSetdate with no department score grades the staff's evaluations alone, averaged ×20.</summary>
+        [Fact]
+        public void LockGradesStaffScoresWithoutDepartmentScore()
+        {
+            string id = Base.NewStaff(), period = Kh.Period(50);
+            Kh.Score(id, period, Base.NewStaff(), 5, "100", "优秀");
+            Kh.Score(id, period, Base.NewStaff(), 4, "80", "良好");
+            using (Site site = Base.Admin())
+            {
+                Hr.ClickRow(site, Hr.Open(site, "/kh/admin/LKhSetdate.aspx"), period, "lbtLock");
+            }
+            Assert.Equal(90m, Convert.ToDecimal(Kh.Result(id, period, "0", "考核得分")));
+            Assert.Equal("优秀", Kh.Result(id, period, "0", "考核等第"));
+        }
+
         /// <summary>
         /// KH-05: LKhUpload imports a department's scores into an open period (weighted score and grade
         /// computed); a sheet whose items differ, or with a staff member not in the department, is refused.
@@ -142,6 +157,21 @@ namespace Web.Tests
             }
             Assert.Equal("小结" + id, Hr.Scalar("SELECT summarycontent FROM kh_staffsummary WHERE staffid=@p0 AND evaluationdate=@p1", id, period));
             Assert.Contains(id, (string)Hr.Scalar("SELECT attachment FROM kh_staffsummary WHERE staffid=@p0", id));
+            Kh.Lock(period);
+        }
+
+        /// <summary>KH-12: the attachment of a summary written on KHAddSummary downloads from its 附件 list.</summary>
+        [Fact]
+        public void SummaryAttachmentDownloads()
+        {
+            string id = Base.NewStaff(), period = Kh.Period();
+            using (Site site = Base.Staff(id))
+            {
+                var date = Hr.Values("ddlDate", period);
+                Page page = Hr.Fine(site.Upload(Hr.Open(site, "/kh/show/KHAddSummary.aspx"), "btUpload", "FileUpload1", "note.txt", System.Text.Encoding.ASCII.GetBytes("done"), date));
+                page = Hr.Fine(site.Click(page, "btAdd", Hr.Values("ddlDate", period, "tbAddContent", "小结" + id).Tick(page, "cblFileList", id)));
+                Assert.Equal("done", site.ClickLink(page, "BulletedList1", date, "0").Html);
+            }
             Kh.Lock(period);
         }
     }

@@ -50,6 +50,21 @@ namespace Web.Tests
             Assert.Equal(8000m, Convert.ToDecimal(Mod.Scalar("SELECT money FROM zb_quotaproject WHERE iouid=@p0", iou)));
         }
 
+        /// <summary>ZB-03: a quota line's amount changed on QuotaContent (修改) sets its 余额 to the new amount less what is paid.</summary>
+        [Fact]
+        public void EditedQuotaLineBalanceFollowsAmount()
+        {
+            string agency = Zb.Agency(), note = Base.Unique("指标");
+            string quota = Zb.Quota(agency, 20000m, note);
+            Payment(agency, quota, 300m, Base.Unique("支付"));
+            using (Site site = Base.Staff(Manager()))
+            {
+                Page page = Mod.ClickRow(site, Mod.Open(site, "/zb/show/quota/QuotaContent.aspx?IouId=" + Mod.Text("SELECT iouid FROM zb_quota WHERE id=@p0", quota)), note, "lbtEdit");
+                page = Mod.Fine(site.Click(page, "btEdit", Mod.Values("TbMoney", "15000")));
+                Assert.Contains("14700", page.Rows("GridView1").First(r => r.Contains(note)));
+            }
+        }
+
         /// <summary>ZB-04: QuotaUpdate imports quota lines from an xlsx; a file naming an unknown agency is refused.</summary>
         [Fact]
         public void ManagerImportsQuotaLinesFromXlsx()

@@ -128,6 +128,20 @@ namespace Web.Tests
             Assert.Equal(3800m, new ZBQuota().Money(quota) - new ZBQuota().QuotaUseSum(quota));
         }
 
+        /// <summary>ZB-09/ZB-10: a payment recorded on QuotaUse lowers the quota line's balance, as the mobile QuotaSearch shows it.</summary>
+        [Fact]
+        public void PaymentLowersQuotaBalance()
+        {
+            string agency = Zb.Agency();
+            string clerk = Zb.Member(agency, "审核");
+            Zb.Quota(agency, 7000m, Base.Unique("指标"));
+            using (Site site = Base.Staff(clerk))
+            {
+                Mod.Fine(site.Click(Mod.Open(site, "/zb/show/usecheck1/QuotaUse.aspx"), "btAdd", Mod.Values("TbMoney", "300", "TbNote", Base.Unique("印刷费"))));
+                Assert.Contains("余额 6700", Mod.Open(site, "/m/zb/use/QuotaSearch.aspx").Html);
+            }
+        }
+
         /// <summary>ZB-12: the reviewer (复审) approves a payment from QuotaUseCheck (复审通过).</summary>
         [Fact]
         public void ReviewerApprovesPayment()

@@ -28,7 +28,7 @@
         </asp:TemplateField>
         <asp:TemplateField HeaderText="统计">
             <ItemTemplate><asp:Label ID="Label10" runat="server" Text='<%# Eval("统计") %>' /></ItemTemplate>
-            <EditItemTemplate><asp:Label ID="Label10" runat="server" Visible="false" Text='<%# Eval("统计") %>' /><asp:DropDownList ID="DropDownList1" runat="server"><asp:ListItem>是</asp:ListItem><asp:ListItem>否</asp:ListItem></asp:DropDownList></EditItemTemplate>
+            <EditItemTemplate><asp:Label ID="Label10" runat="server" Visible="false" Text='<%# Eval("统计") %>' /><asp:DropDownList ID="DropDownList1" runat="server"><asp:ListItem>允许</asp:ListItem><asp:ListItem>不允许</asp:ListItem></asp:DropDownList></EditItemTemplate>
         </asp:TemplateField>
         <asp:CommandField ShowEditButton="true" EditText="修改" UpdateText="确定" CancelText="取消" CausesValidation="false" />
     </Columns>

@@ -158,9 +158,8 @@ namespace ZB.DAL_SQL
             {
                 SqlCommand Cmd = Con.CreateCommand();
                 Cmd.CommandType = CommandType.Text;
-                // Only the category codes, money and note change. remain is left as it is, so
-                // changing money here does not adjust the balance. Callers must set remain
-                // separately through Update(Id, Remain) if needed.
+                // Only the category codes, money and note change; ZBQuota.Update then sets remain
+                // through Update(Id, Remain).
                 Cmd.CommandText = @"UPDATE zb_quota SET 
                     [disbursetypecode]=@disbursetypecode
                    ,[economiccategorycode]=@economiccategorycode

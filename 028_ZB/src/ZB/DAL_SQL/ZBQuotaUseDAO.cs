@@ -60,13 +60,13 @@ namespace ZB.DAL_SQL
         #region --- 添加、修改、删除 ---
 
         /// <summary>
-        /// 插入一条支付记录，状态为“待复审”。zb_quotause 无余额列，Remain 不保存（余额由 Sum 计算）。
+        /// 插入一条支付记录，状态为“待复审”，并把指标余额 zb_quota.remain 改为 Remain。
         /// </summary>
         public TransitInfo Ins(string AgencyCode, string Agency, int Years, string IouId, string QuotaId, string DisburseTypeCode,
             string EconomicCategoryCode, string FunctionalCategoryCode, string FundCategoryCode, decimal Money, decimal Remain,
             string Note, string ManagerId, string Manager)
         {
-            return Execute("ZBQuotaUseDAO.cs Ins", "插入指标使用异常。",
+            TransitInfo trinfo = Execute("ZBQuotaUseDAO.cs Ins", "插入指标使用异常。",
                 @"INSERT INTO zb_quotause ([agencycode],[agency],[years],[iouid],[quotaid],[disbursetypecode],[economiccategorycode],
                     [functionalcategorycode],[fundcategorycode],[money],[note],[managerid],[manager],[apptime],[checkstate])
                     VALUES (@agencycode,@agency,@years,@iouid,@quotaid,@disbursetypecode,@economiccategorycode,
@@ -75,6 +75,7 @@ namespace ZB.DAL_SQL
                 "@disbursetypecode", DisburseTypeCode, "@economiccategorycode", EconomicCategoryCode,
                 "@functionalcategorycode", FunctionalCategoryCode, "@fundcategorycode", FundCategoryCode,
                 "@money", Money, "@note", Note, "@managerid", ManagerId, "@manager", Manager, "@apptime", DateTime.Now, "@checkstate", "待复审");
+            return trinfo.StrException != null ? trinfo : new ZBQuotaDAO().Update(QuotaId, Remain);
         }
 
         /// <summary>
