@@ -23,6 +23,11 @@ namespace CG.BLL
             return CgPayPlanDAO.Del(Id);
         }
 
+        public TransitInfo DelIouid(string Iouid)
+        {
+            return CgPayPlanDAO.DelIouid(Iouid);
+        }
+
         public DataTable SelectPayPlan(string Iouid)
         {
             return CgPayPlanDAO.Select(Iouid);

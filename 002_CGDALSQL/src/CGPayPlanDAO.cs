@@ -75,6 +75,30 @@ namespace CG.DAL_SQL
             }
             return trinfo;
         }
+        //删除iouid的全部付款计划
+        public TransitInfo DelIouid(string Iouid)
+        {
+            trinfo = new TransitInfo();
+            using (SqlConnection cn = new SqlConnection(configstringDAO.DecryptLsString()))
+            {
+                SqlCommand cmd = cn.CreateCommand();
+                cmd.CommandType = CommandType.Text;
+                cmd.CommandText = "DELETE cg_payplan where iouid=@iouid";
+                cmd.Parameters.AddWithValue("@iouid", Iouid);
+                try
+                {
+                    if (cn.State == System.Data.ConnectionState.Closed) { cn.Open(); }
+                    trinfo.SuccessRows = cmd.ExecuteNonQuery();
+                }
+                catch (Exception e)
+                {
+                    exlog.InsException("CgPayPlanDAO.cs DelIouid", e.Message);
+                    trinfo.StrException = "删除付款计划异常。";
+                    return trinfo;
+                }
+            }
+            return trinfo;
+        }
         //根据iouid获取付款计划
         public DataTable Select(string Iouid)
         {

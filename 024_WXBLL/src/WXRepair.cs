@@ -450,7 +450,7 @@ namespace WX.BLL
                 }
                 else
                 {
-                    dsinfo = repairDAO.SelectRepairA(strstaff, strRepairstate, dtDateStar, dtDateEnd.AddDays(1));
+                    dsinfo = repairDAO.SelectRepairA(strDepartment, strstaff, strRepairstate, strRepairmanid, dtDateStar, dtDateEnd.AddDays(1));
                 }
             }
             else if (string.Equals(strRepairstate, "完成", StringComparison.Ordinal)
@@ -468,7 +468,7 @@ namespace WX.BLL
             }
             else
             {
-                dsinfo = repairDAO.SelectRepairAD(strDepartment, strstaff, strRepairstate, dtDateStar, dtDateEnd.AddDays(1));
+                dsinfo = repairDAO.SelectRepairA(strDepartment, strstaff, strRepairstate, strRepairmanid, dtDateStar, dtDateEnd.AddDays(1));
             }
 
             if (dsinfo.StrException != null)

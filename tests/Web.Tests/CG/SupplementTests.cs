@@ -175,5 +175,24 @@ namespace Web.Tests.CG
             Assert.Equal(0, new CGApplication().SelectApplicationAppIouid(id).Ds.Tables[0].Rows.Count);
             Assert.Equal(0, new CGContract().Select(id).Rows.Count);
         }
+
+        /// <summary>CG-53: a deleted back-fill takes its payment plan along; the next back-fill, which gets its number, starts with an empty plan.</summary>
+        [Fact]
+        public void DeletedBackFillLeavesNoPayPlan()
+        {
+            string id = Submitted("常规支付");
+            Assert.Null(new CGApplication().UpdateApplicationIouid(id, "补录退回").StrException);
+            using (Site site = Base.Staff(Cg.Buyer))
+            {
+                Page page = site.Get("/cg/show/supplement/cg/SupplementSearch.aspx");
+                page = site.ClickLink(page, "RadioButtonList1$3", Cg.Values("RadioButtonList1", "补录退回"));
+                Assert.False(site.ClickLink(page, page.LinkIn("GridView1", id, "lbDel")).IsServerError);
+                page = site.Click(site.Get("/cg/show/supplement/cg/Supplement.aspx"), "btAddList", Cg.Values("tbAppDate", Today, "DdlDepartment", Cg.Dep, "tbTitle", Base.Unique("补录")));
+                Assert.Equal(id, page.Url.Query.Split('=')[1]);
+                page = site.Get("/cg/show/supplement/cg/SupplementContract.aspx?Iouid=" + id);
+                Assert.False(page.IsServerError, page.Html);
+                Assert.DoesNotContain("付至合同金额100%", page.Html);
+            }
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System.Globalization;
+using System.IO;
+using NPOI.SS.UserModel;
 using global::SY.BLL;
 using Xunit;
 
@@ -38,6 +40,27 @@ namespace Web.Tests.SY
                 Assert.Contains("尚未制订计划", page.Rows("GridView1")[1]);
             }
             Assert.Equal(2, Sy.Count("SELECT count(*) FROM sy_plan WHERE semestername=@p0 AND classname=1", t.Semester));
+        }
+
+        /// <summary>SY-41, SY-43: the class overview's export and the club overview's export and print show the progress their screens show.</summary>
+        [Fact]
+        public void ExportAndPrintShowScreensProgress()
+        {
+            Term t = new Term().Claim("1").Clubs();
+            t.Plan("完成", "1");
+            t.ClubPlan("完成");
+            using (Site site = Base.Admin())
+            {
+                Page page = site.Get("/sy/admin/LOverView.aspx");
+                Assert.Contains("完成100%", page.Rows("GridView1")[0]);
+                ISheet sheet = WorkbookFactory.Create(new MemoryStream(Sb.Download(site, page, "btExcel"))).GetSheetAt(0);
+                Assert.Equal("完成100%", sheet.GetRow(1).GetCell(5).StringCellValue);
+                page = site.Get("/sy/admin/LStOverView.aspx");
+                Assert.Contains("完成1课时", page.Rows("GridView1")[0]);
+                sheet = WorkbookFactory.Create(new MemoryStream(Sb.Download(site, page, "btExcel"))).GetSheetAt(0);
+                Assert.Equal("完成1课时", sheet.GetRow(1).GetCell(4).StringCellValue);
+                Assert.Contains("完成1课时", site.Click(page, "btPrintView").Rows("GridView1")[0]);
+            }
         }
 
         /// <summary>SY-42: the admin lists the absentees of one class of a subject.</summary>

@@ -108,6 +108,24 @@ namespace Web.Tests
             Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repairdetails WHERE trouble=@p0", int.Parse(id)));
         }
 
+        /// <summary>WX-10: with the state 所有, LRepairQuery's print preview and export hold the request the list shows.</summary>
+        [Fact]
+        public void AdminPrintsAndExportsAllStates()
+        {
+            string staff = Base.NewStaff();
+            string trouble = Base.Unique("门锁损坏");
+            Wx.Request(trouble, "已申请", staff);
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Fine(site.Click(Mod.Open(site, "/wx/admin/LRepairQuery.aspx"), "btQuery1", Mod.Values("tbStaff", staff)));
+                Assert.Contains(trouble, page.Html);
+                Assert.Contains(staff, Mod.Fine(site.Click(page, "btExcel")).Html);
+                Page print = Mod.Fine(site.Click(page, "btPrintView"));
+                Assert.Equal("/wx/admin/LRepairPrint.aspx", print.Url.AbsolutePath);
+                Assert.Contains(trouble, print.Html);
+            }
+        }
+
         /// <summary>WX-12: LPermissionsGL grants 维修 for a department; without a staff number it is refused.</summary>
         [Fact]
         public void AdminGrantsRepairPermission()

@@ -157,7 +157,7 @@ namespace Web.sy.admin
 
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            dsinfo = sy_planBLL.SelectOverView(lbSemester.Text, rblCourse.SelectedValue, "所有");
+            dsinfo = sy_planBLL.SelectOverView(lbSemester.Text, rblCourse.SelectedValue, rblGrade.SelectedItem.Text);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");

@@ -145,7 +145,7 @@ namespace Web.sy.admin
         //点Excel导出按钮
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            dsinfo = sy_planBLL.SelectOverView(lbSemester.Text, rblCourse.SelectedValue, "所有");
+            dsinfo = sy_planBLL.SelectOverView(lbSemester.Text, rblCourse.SelectedValue);
             if (dsinfo.StrException == null)
             {
                 DataTable dt = new DataTable();

@@ -369,7 +369,7 @@ namespace Web.sy.show
                             if (strPara.Length == 2)
                             {
                                 //取数据：
-                                dsinfo = sy_planBLL.SelectOverView(strSemester, strPara[1], strPara[0]);
+                                dsinfo = sy_planBLL.SelectOverView(strSemester, strPara[1]);
                                 if (dsinfo.StrException != null)
                                 {
                                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");

@@ -79,6 +79,7 @@ namespace Web.cg.admin.CgList
         GARTATRO.Model.TransitInfo trinfo = new GARTATRO.Model.TransitInfo();
         GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         readonly CG.BLL.CGPay payBLL = new CG.BLL.CGPay();
+        readonly CG.BLL.CgPayPlan payplanBLL = new CG.BLL.CgPayPlan();
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!Page.IsPostBack)
@@ -455,6 +456,12 @@ namespace Web.cg.admin.CgList
                 return;
             }
             trinfo = contractBLL.Del(lbAppiouid.Text);
+            if (trinfo.StrException != null)
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
+                return;
+            }
+            trinfo = payplanBLL.DelIouid(lbAppiouid.Text);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");

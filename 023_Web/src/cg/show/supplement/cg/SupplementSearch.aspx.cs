@@ -136,6 +136,13 @@ namespace Web.cg.show.supplement.cg
                     "<script>alert('" + trinfo.StrException + "')</script>");
                 return;
             }
+            trinfo = payplanBLL.DelIouid(iouid);
+            if (trinfo.StrException != null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "",
+                    "<script>alert('" + trinfo.StrException + "')</script>");
+                return;
+            }
 
             trinfo = bidlistBLL.DelBidIouid(iouid);
             if (trinfo.StrException != null)
@@ -209,6 +216,10 @@ namespace Web.cg.show.supplement.cg
         /// 付款方法
         /// </summary>
         private readonly CG.BLL.CGPay payBLL = new CG.BLL.CGPay();
+        /// <summary>
+        /// 付款计划方法
+        /// </summary>
+        private readonly CG.BLL.CgPayPlan payplanBLL = new CG.BLL.CgPayPlan();
 
         private readonly CG.BLL.CGPermissioncCategories CGPermissioncCategoriesBLL = new CG.BLL.CGPermissioncCategories();
 
