@@ -753,7 +753,7 @@ namespace CG.DAL_SQL
                     // These bounds apply to payeddate, not to planpaydate. Rows with a NULL
                     // payeddate never satisfy the range, so unpaid rows drop out whenever it is
                     // active.
-                    strSqlWhere.Append("AND cg_pay.payeddate>=@payeddatefrom AND cg_pay.payeddate<=@payeddateto ");
+                    strSqlWhere.Append("AND cg_pay.payeddate>=@payeddatefrom AND cg_pay.payeddate<@payeddateto ");
                 }
                 SqlCommand myCommand = conn.CreateCommand();
                 myCommand.CommandText = "select " +
@@ -787,8 +787,8 @@ namespace CG.DAL_SQL
                 myCommand.Parameters.AddWithValue("@funds", (object)Funds ?? string.Empty);
                 myCommand.Parameters.AddWithValue("@state", (object)State ?? string.Empty);
                 myCommand.Parameters.AddWithValue("@payeddatefrom", PlanPayDate);
-                // The upper bound is one day past PlanPayDate1, and the comparison is "<=". A
-                // value at midnight of day E therefore admits rows up to and including midnight of
+                // The upper bound is one day past PlanPayDate1, and the comparison is "<". A
+                // value at midnight of day E therefore admits rows up to but excluding midnight of
                 // E+1.
                 myCommand.Parameters.AddWithValue("@payeddateto", PlanPayDate1.AddDays(1));
                 // One @depN parameter is created for each array entry. This keeps the numbering
@@ -879,10 +879,10 @@ namespace CG.DAL_SQL
                     sbAndWhere.Append("AND cg_pay.state=@state ");
                 }
                 // The paid-date range applies only when PlanPayDate's year is not 9999. When it
-                // applies, it uses the same "<=" against the day after PlanPayDate1.
+                // applies, it uses the same "<" against the day after PlanPayDate1.
                 if (PlanPayDate.Year != 9999)
                 {
-                    sbAndWhere.Append("AND cg_pay.payeddate>=@payeddatefrom AND cg_pay.payeddate<=@payeddateto ");
+                    sbAndWhere.Append("AND cg_pay.payeddate>=@payeddatefrom AND cg_pay.payeddate<@payeddateto ");
                 }
                 SqlCommand myCommand = conn.CreateCommand();
                 myCommand.CommandText = "select " +
