@@ -148,9 +148,9 @@ namespace CG.DAL_SQL
                 cmd.Parameters.AddWithValue("@iouid", Iouid);
                 // Moving the bound one day on with a strict '<' counts stages due on Dt itself.
                 // Example: Dt at midnight on day D gives paydate < midnight of D+1, so every stage
-                // on day D counts. If Dt has a time of day, say 15:00, stages up to 15:00 on D+1
-                // are also counted.
-                cmd.Parameters.AddWithValue("@paydate", Dt.AddDays(1)); //等于当天的也算
+                // on day D counts. Any time of day in Dt is dropped first, so no stage on D+1
+                // is counted.
+                cmd.Parameters.AddWithValue("@paydate", Dt.Date.AddDays(1)); //等于当天的也算
                 try
                 {
                     if (cn.State == System.Data.ConnectionState.Closed) { cn.Open(); }
