@@ -59,7 +59,7 @@ namespace CG.DAL_SQL
 
         /// <summary>
         /// Returns an empty string when the note is missing or the query fails. This method opens
-        /// the connection without a using block and closes it only on the success path.
+        /// the connection without a using block and closes it on both the success and failure paths.
         /// </summary>
         public string GetAttachment(string Id)
         {
@@ -84,6 +84,7 @@ namespace CG.DAL_SQL
             catch (Exception ex)
             {
                 exlog.InsException("CGPmDetailsDAO.cs GetAttachment", ex.Message);
+                myconn.Close();
                 return dt;
             }
             return dt;
