@@ -39,7 +39,7 @@ namespace CG.DAL_SQL
             {
                 SqlCommand cmd = sqlConn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
-                cmd.CommandText = "INSERT INTO cg_appbidid (appid,bidid) VALUES (@appid,@bidid)";
+                cmd.CommandText = "INSERT INTO cg_appbidid (appbidid,appbididid) VALUES (@appid,@bidid)";
 
                 cmd.Parameters.AddWithValue("@appid", strAppid);
                 cmd.Parameters.AddWithValue("@bidid", strBidid);
@@ -74,8 +74,8 @@ namespace CG.DAL_SQL
             {
                 SqlCommand cmd = sqlConn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
-                // The column names here (appbidid, appbididid) differ from those written by
-                // insAppbidid (appid, bidid); both sets must exist in cg_appbidid.
+                // The column names here (appbidid, appbididid) are the same as those written by
+                // insAppbidid.
                 cmd.CommandText = "UPDATE cg_appbidid SET appbidid=@appbidid,appbididid =@appbididid where id=@id";
                 cmd.Parameters.AddWithValue("@appbidid", strAppbidid);
                 cmd.Parameters.AddWithValue("@appbididid", strAppbididid);
