@@ -755,13 +755,14 @@ namespace CG.DAL_SQL
       ,cg_application.[state]
       ,cg_application.[appiouid]
       ,cg_application.[manager]
-      ,CONVERT(varchar(100),cg_application.[managertime],20) AS managertime from cg_application where cg_application.applicationdate>=@star AND cg_application.applicationdate<@end AND (cg_application.title LIKE @str OR cg_application.staff LIKE @str OR cg_application.staffid=@str) AND cg_application.appiouid in( select cg_check.iouid from cg_check where cg_check.type='申请' AND cg_check.checker=@checker) ORDER by cg_application.applicationdate DESC ";
+      ,CONVERT(varchar(100),cg_application.[managertime],20) AS managertime from cg_application where cg_application.applicationdate>=@star AND cg_application.applicationdate<@end AND (cg_application.title LIKE @str OR cg_application.staff LIKE @str OR cg_application.staffid=@staffid) AND cg_application.appiouid in( select cg_check.iouid from cg_check where cg_check.type='申请' AND cg_check.checker=@checker) ORDER by cg_application.applicationdate DESC ";
                 cmd.Parameters.AddWithValue("@star", dtDateStar);
                 cmd.Parameters.AddWithValue("@end", dtDateEnd);
                 cmd.Parameters.AddWithValue("@checker", checker);
 
                 // LIKE wildcards inside str (% or _) are not escaped and still act as wildcards.
                 cmd.Parameters.AddWithValue("@str", "%" + str + "%");
+                cmd.Parameters.AddWithValue("@staffid", str ?? "");
                 SqlDataAdapter da = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 da.SelectCommand = cmd;
@@ -805,11 +806,12 @@ namespace CG.DAL_SQL
       ,cg_application.[state]
       ,cg_application.[appiouid]
       ,cg_application.[manager]
-      ,CONVERT(varchar(100),cg_application.[managertime],20) AS managertime from cg_application where cg_application.applicationdate>=@star AND cg_application.applicationdate<@end AND (cg_application.title LIKE @str OR cg_application.staff LIKE @str OR cg_application.staffid=@str) AND cg_application.appiouid in( select cg_check.iouid from cg_check where cg_check.type='申请') ORDER by cg_application.applicationdate DESC ";
+      ,CONVERT(varchar(100),cg_application.[managertime],20) AS managertime from cg_application where cg_application.applicationdate>=@star AND cg_application.applicationdate<@end AND (cg_application.title LIKE @str OR cg_application.staff LIKE @str OR cg_application.staffid=@staffid) AND cg_application.appiouid in( select cg_check.iouid from cg_check where cg_check.type='申请') ORDER by cg_application.applicationdate DESC ";
                 cmd.Parameters.AddWithValue("@star", dtDateStar);
                 cmd.Parameters.AddWithValue("@end", dtDateEnd);
 
                 cmd.Parameters.AddWithValue("@str", "%" + str + "%");
+                cmd.Parameters.AddWithValue("@staffid", str ?? "");
                 SqlDataAdapter da = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 da.SelectCommand = cmd;
