@@ -907,13 +907,13 @@ from [cg_pay] where conid=@conid  order by payorder";
                  }
 
                  SqlCommand cmd = kn.CreateCommand();
-                 cmd.CommandText = "select [id]\r\n      ,[conid]\r\n      ,[conname]\r\n      ,[department]\r\n      ,[funds]\r\n      ,[payorder]\r\n      ,[planmoney]\r\n      ,[plancumulativescale]\r\n      ,CONVERT(varchar(100),[planpaydate],23) AS planpaydate\r\n      ,[money]\r\n      ,[cumulativescale]\r\n      ,[docid]\r\n      ,[paynote]\r\n      ,CONVERT(varchar(100),[payeddate],23) AS payeddate\r\n      ,[state]\r\n      ,[managerid]\r\n      ,[managername]\r\n      ,CONVERT(varchar(100),[managerdate],20) AS managerdate\r\n      ,[accountantId]\r\n      ,[accountantName]\r\n      ,CONVERT(varchar(100),[accountantDate],20) AS accountantDate\r\n      ,CONVERT(varchar(100),[accountantDateLast],20) AS accountantDateLast from [cg_pay] where planpaydate>=@planpaydate AND planpaydate<=@planpaydate1 " + state + " " + strDepartment + " " + funds + " order by planpaydate";
+                 cmd.CommandText = "select [id]\r\n      ,[conid]\r\n      ,[conname]\r\n      ,[department]\r\n      ,[funds]\r\n      ,[payorder]\r\n      ,[planmoney]\r\n      ,[plancumulativescale]\r\n      ,CONVERT(varchar(100),[planpaydate],23) AS planpaydate\r\n      ,[money]\r\n      ,[cumulativescale]\r\n      ,[docid]\r\n      ,[paynote]\r\n      ,CONVERT(varchar(100),[payeddate],23) AS payeddate\r\n      ,[state]\r\n      ,[managerid]\r\n      ,[managername]\r\n      ,CONVERT(varchar(100),[managerdate],20) AS managerdate\r\n      ,[accountantId]\r\n      ,[accountantName]\r\n      ,CONVERT(varchar(100),[accountantDate],20) AS accountantDate\r\n      ,CONVERT(varchar(100),[accountantDateLast],20) AS accountantDateLast from [cg_pay] where planpaydate>=@planpaydate AND planpaydate<@planpaydate1 " + state + " " + strDepartment + " " + funds + " order by planpaydate";
                  
                  // The lower bound is used as given. If it carries a time of day, earlier rows on
                  // that day are left out.
                  cmd.Parameters.AddWithValue("@planpaydate", planpaydate);
-                 // The added day makes the last day count. Because the test is "<=", a row at
-                 // exactly D+1 00:00 is included as well.
+                 // The added day makes the last day count. Because the test is "<", a row at
+                 // exactly D+1 00:00 is left out.
                  cmd.Parameters.AddWithValue("@planpaydate1", planpaydate1.AddDays(1));
                  cmd.Parameters.AddWithValue("@state", stateValue ?? "");
                  cmd.Parameters.AddWithValue("@department", departmentValue ?? "");
