@@ -118,7 +118,7 @@ namespace CG.DAL_SQL
             using (SqlConnection cn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand cmm = cn.CreateCommand();
-                cmm.CommandText = "select count(*) from cg_pmcheckapp where manager=@manager";
+                cmm.CommandText = "select count(*) from cg_pmcheckapp where managerid=@manager";
                 // A null staff id is sent as "" because a parameter whose value is null is treated
                 // as not supplied and the command fails.
                 cmm.Parameters.AddWithValue("@manager", (object)strStaffid ?? "");
