@@ -32,7 +32,8 @@ namespace CMS.BLL
         
         public string Channelname(string ChannelCode)
         {
-            return Channelname(ChannelCode);
+            DataTable dt = CmsChannelDAO.SelectChannel(ChannelCode);
+            return dt.Rows.Count > 0 ? dt.Rows[0]["channelname"].ToString() : string.Empty;
         }
         /// <summary>
         /// The template columns come back holding template references. They are overwritten in
