@@ -46,6 +46,10 @@ namespace DC.BLL
             {
                 string strpid = dt.Rows[i]["projectid"].ToString();
                 trinfo = projectBLL.Del(strId, strpid);
+                if (trinfo.StrException != null)
+                {
+                    return trinfo;
+                }
             }
 
             trinfo = titleDAO.DelTitle(strId);
