@@ -273,9 +273,8 @@ namespace SB.BLL
                 // The DAO is given the change in quantity, not the new total. Example: stored 5,
                 // requested 8 gives dif 3; requested 2 gives -3.
                 int dif = nGetnumber - Convert.ToInt32(dsinfo.Ds.Tables[0].Rows[0]["getnumber"].ToString(), mg.Cu());
-                // The DAO result is discarded, so this method returns the shared trinfo rather
-                // than the outcome of this update.
-                sb_getDAO.UpGet(dsinfo.Ds.Tables[0].Rows[0]["id"].ToString(), strDevicenumber, dif, strGetnote, strManager);
+                // The DAO result is kept, so this method returns the outcome of this update.
+                trinfo = sb_getDAO.UpGet(dsinfo.Ds.Tables[0].Rows[0]["id"].ToString(), strDevicenumber, dif, strGetnote, strManager);
             }
 
             return trinfo;
