@@ -45,9 +45,13 @@ namespace SB.BLL
                     }
                 }
             }
+            else
+            {
+                trinfo = new TransitInfo { StrException = dsinfo.StrException };
+            }
 
-            // If the stock query fails, or nothing new is inserted, the shared trinfo from an
-            // earlier call is returned.
+            // If the stock query fails, its error is returned; if nothing new is inserted, the
+            // shared trinfo from an earlier call is returned.
             return trinfo;
         }
         #endregion
@@ -88,6 +92,7 @@ namespace SB.BLL
         public TransitInfo UpInventory(string Devicenamber, decimal Number, string Manager)
         {
             dsinfo = inventoryDAO.SelectInventoryDevice(Devicenamber);
+            trinfo = new TransitInfo { StrException = dsinfo.StrException };
 
             if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
