@@ -33,11 +33,12 @@ namespace SB.BLL
                 string strLocationid = "L" + n.ToString(mg.Cu());
                 for (int i = n; i > 0; i--)
                 {
-                    strLocationid = "L" + n.ToString(mg.Cu());
+                    strLocationid = "L" + i.ToString(mg.Cu());
                     if (lSPublicClassDAO.Rows("sb_location", "locationid", strLocationid) == 0)
                     {
                         break;
                     }
+                    if (i == 1) { strLocationid = "L" + (n + 1).ToString(mg.Cu()); }
                 }
                 trinfo = locationDAO.Ins(strLocation, strLocationid);
             }
