@@ -59,11 +59,15 @@ namespace SB.BLL
         /// <returns></returns>
         public TransitInfo InsLocation(string strLocation)
         {
-            // Only inserts when no row already has this location name; on a duplicate the previous
-            // call's TransitInfo is returned unchanged.
+            // Only inserts when no row already has this location name; on a duplicate a fresh
+            // TransitInfo is returned.
             if (lSPublicClassDAO.Rows("sb_locationuser", "location", strLocation) == 0)
             {
                 trinfo = SBLocationUserDAO.InsLocation(strLocation, GetLocationId());
+            }
+            else
+            {
+                trinfo = new TransitInfo();
             }
             return trinfo;
         }
