@@ -310,9 +310,9 @@ namespace SB.BLL
                         i++;
                         // An inserted row is removed from the table, so what comes back lists only
                         // the rows still pending. Stepping r back keeps the loop on the row that
-                        // moved into this index, which relies on Delete taking the row out of the
+                        // moved into this index, as RemoveAt takes the row out of the
                         // collection.
-                        ds.Tables[0].Rows[r].Delete();
+                        ds.Tables[0].Rows.RemoveAt(r);
                         r--;
                     }
                 }
