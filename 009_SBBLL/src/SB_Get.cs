@@ -144,7 +144,7 @@ namespace SB.BLL
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 int num = nGetnumber - Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["getnumber"].ToString());
-                sb_getDAO.upGet(Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["id"].ToString()), strDevicenumber, num, strGetnote, strManager);
+                trinfo = sb_getDAO.upGet(Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["id"].ToString()), strDevicenumber, num, strGetnote, strManager);
             }
             return trinfo;
         }
