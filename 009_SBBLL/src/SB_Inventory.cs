@@ -54,7 +54,7 @@ namespace SB.BLL
                     // check inside it.
                     for (int i = 0; i < table.Rows.Count; i++)
                     {
-                        if (inventoryDAO.Rows(strCategories) == 0)
+                        if (inventoryDAO.Rows(table.Rows[i]["categories"].ToString()) == 0)
                         { trinfo = Inventory_cate(table.Rows[i]["categories"].ToString()); }
                     }
                 }
