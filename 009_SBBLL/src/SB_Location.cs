@@ -60,6 +60,7 @@ namespace SB.BLL
                 if (trinfo.rowscount == 0) {
                     break;
                 }
+                if (i == 1) { strLocationId = "L" + (strId + 1); }
             }
             trinfo = locationDAO.insLocation(strLocation, strLocationId);
             return trinfo;
