@@ -69,16 +69,16 @@ namespace SB.BLL
             if (trinfo.strException != null) { return trinfo; }
             // rowscount carries the maximum id of sb_T1 here.
             int strId = trinfo.rowscount;
-            string strLocationId = "L" + strId;
+            string strLocationId = "L" + (strId + 1);
             // The loop counts down from the max id and takes the highest "L"+i not yet present.
             // For example, with a max of 3 and L3 taken, L2 is tried next.
             for (int i = strId; i > 0; i--)
             {
-                strLocationId = "L" + i;
-                trinfo = sb_t1DAO.selectconn_id(strLocationId);
+                trinfo = sb_t1DAO.selectconn_id("L" + i);
                 if (trinfo.strException != null) { return trinfo; }
                 if (trinfo.rowscount == 0)
                 {
+                    strLocationId = "L" + i;
                     break;
                 }
             }
