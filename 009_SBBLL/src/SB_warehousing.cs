@@ -781,6 +781,11 @@ namespace SB.BLL
 
                         }
                         dsinfo = sb_categoriesDAO.selectCategories(strCategories);
+                        if (dsinfo.nException > 0 || dsinfo.ds.Tables[0].Rows.Count == 0)
+                        {
+                            trinfo.nException = 1;
+                            return trinfo;
+                        }
                         // With no earlier device in this category, the category's "number" column
                         // is the prefix, e.g. prefix plus "0001" when nPattern is 4.
                         strDevicenumberNew = dsinfo.ds.Tables[0].Rows[0]["number"].ToString() + stbDevicenumber.ToString() + "1";//将设备类别的编号存入
