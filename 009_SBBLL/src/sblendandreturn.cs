@@ -518,9 +518,9 @@ namespace SB.BLL
 			{
 				// Passes the change in quantity rather than the new total. For example, 5
 				// requested over 3 stored gives +2, and 1 over 3 gives -2. The result of UpLend is
-				// discarded.
+				// returned to the caller.
 				decimal Amount = Lendnumber - Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["lendnumber"].ToString());
-				sb_lendDAO.UpLend(dsinfo.Ds.Tables[0].Rows[0]["id"].ToString(), strDevicenumber, Amount, strLendnote, dtPlansreturndate, strManager);
+				trinfo = sb_lendDAO.UpLend(dsinfo.Ds.Tables[0].Rows[0]["id"].ToString(), strDevicenumber, Amount, strLendnote, dtPlansreturndate, strManager);
 			}
 			return trinfo;
 		}
@@ -882,8 +882,10 @@ namespace SB.BLL
 
 				decimal SumLendReturnBalance, LendReturnBalance;
 				int nLendnumber = Convert.ToInt32(tableLend.Rows[0]["lendnumber"].ToString().Trim(), mg.Cu());
-				// Unlike ReturnAdmin, a blank returnnumber throws FormatException here.
-				int nReturnnumber = Convert.ToInt32(tableLend.Rows[0]["returnnumber"].ToString().Trim(), mg.Cu());
+				// As in ReturnAdmin, a blank returnnumber counts as zero returned so far.
+				int nReturnnumber = 0;
+				if (!string.IsNullOrWhiteSpace(tableLend.Rows[0]["returnnumber"].ToString()))
+					nReturnnumber = Convert.ToInt32(tableLend.Rows[0]["returnnumber"].ToString().Trim(), mg.Cu());
 				string strLenderid = tableLend.Rows[0]["lenderid"].ToString();
 				string strLender = tableLend.Rows[0]["lender"].ToString();
 				string strDevicenumber = tableLend.Rows[0]["devicenumber"].ToString();
@@ -1470,16 +1472,17 @@ namespace SB.BLL
 		/// <returns></returns>
 		public DataSetInfo SelectLendDateChange(string strRatify, DateTime dtClaimStar, DateTime dtClaimEnd, int PageRows, int nPage)
 		{
+			int n;
 			if (string.IsNullOrWhiteSpace(strRatify))
 			{
-				int n = sb_lenddatechangeDAO.SelectConn(dtClaimStar, dtClaimEnd);
+				n = sb_lenddatechangeDAO.SelectConn(dtClaimStar, dtClaimEnd);
 				// Reads the total count first so GetStarRows can turn the page number into a
 				// starting row.
 				dsinfo = sb_lenddatechangeDAO.SelectLendDateChange(dtClaimStar, dtClaimEnd, LSPublicBLL.GetStarRows(n, PageRows, nPage), PageRows);
 			}
 			else
 			{
-				int n = sb_lenddatechangeDAO.SelectConn(strRatify, dtClaimStar, dtClaimEnd);
+				n = sb_lenddatechangeDAO.SelectConn(strRatify, dtClaimStar, dtClaimEnd);
 				dsinfo = sb_lenddatechangeDAO.SelectLendDateChange(strRatify, dtClaimStar, dtClaimEnd, LSPublicBLL.GetStarRows(n, PageRows, nPage), PageRows);
 			}
 			if (dsinfo.Ds == null)
@@ -1487,9 +1490,8 @@ namespace SB.BLL
 				dsinfo.StrException = "未查到数据。";
 				return dsinfo;
 			}
-			// The row count comes from trinfo, not from the count n just read, so it reflects
-			// whatever the last operation left there.
-			dsinfo.DsRowsCount = trinfo.RowsCount;
+			// The row count comes from the count n just read.
+			dsinfo.DsRowsCount = n;
 			return dsinfo;
 		}
 		/// <summary>
