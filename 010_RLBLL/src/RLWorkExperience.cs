@@ -203,8 +203,6 @@ namespace RL.BLL
                 // On approval the staff file's work history for this person is cleared first and
                 // rebuilt from every pending entry, so approved edits replace the old list rather
                 // than merging with it.
-                rl_workexperienceDAO.DelStaff(strStaffnumber);
-
                 dsinfo = staffDAO.GetStaffStaffId(strStaffnumber);
                 if (dsinfo.StrException != null)
                 {
@@ -219,6 +217,13 @@ namespace RL.BLL
                         rl_fielddictDAO.GetDictId("A4", dsinfo.Ds.Tables[0].Rows[0]["所属机构"].ToString(), "0");
 
                     dsinfo = editworkexperienceDAO.SelectMark(strStaffnumber);
+                    if (dsinfo.StrException != null)
+                    {
+                        trinfo.StrException = dsinfo.StrException;
+                        return trinfo;
+                    }
+
+                    rl_workexperienceDAO.DelStaff(strStaffnumber);
 
                     for (int i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
                     {
