@@ -444,7 +444,7 @@ namespace RL.BLL
                 "无",
                 "合格"
             };
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < strA.Length; i++)
             {
                 trinfo = rl_fielddictDAO.ins_fielddict(strA[i], strValue[i], "0");
                 if (trinfo.strException != null) return trinfo;
