@@ -285,6 +285,7 @@ namespace RL.BLL
                         arr[j] = ds.Tables["all"].Rows[i][arrEXCEL[j]].ToString();
                     }
                     trinfo = rl_archivaldataDAO.update_all(arrA, arr);
+                    if (trinfo.strException != null) return trinfo;
                 }
             }
             return trinfo;
