@@ -56,13 +56,23 @@ namespace SB.DAL_SQL {
                                          "WHERE devicenumber=@devicenumber";
                 sqlstorage.Parameters.AddWithValue("@devicenumber", strDevicenumber);
                 sqlstorage.Parameters.AddWithValue("@getnumber", nGetnumber);
-                // The connection must be open before BeginTransaction, which is why it is opened
-                // outside the try.
-                if (sqlconn.State == ConnectionState.Closed)
-                    sqlconn.Open();
-                // Both commands share this transaction, so the insert and the stock deduction are
-                // kept or lost together.
-                SqlTransaction tx = sqlconn.BeginTransaction();
+                // The connection must be open before BeginTransaction; a failure in either is
+                // reported through StrException.
+                SqlTransaction tx;
+                try
+                {
+                    if (sqlconn.State == ConnectionState.Closed)
+                        sqlconn.Open();
+                    // Both commands share this transaction, so the insert and the stock deduction are
+                    // kept or lost together.
+                    tx = sqlconn.BeginTransaction();
+                }
+                catch (Exception ex)
+                {
+                    exlog.InsException("SBGetDAO.cs InsGet", ex.Message);
+                    trinfo.StrException = "添加领用信息异常。";
+                    return trinfo;
+                }
                 try
                 {
                     sqlorder.Transaction = tx;
@@ -73,13 +83,17 @@ namespace SB.DAL_SQL {
                     int countor = sqlorder.ExecuteNonQuery();
                     int storageor = sqlstorage.ExecuteNonQuery();
 
-                    // SuccessRows stays 0 when no sb_storage row matches devicenumber. The commit
-                    // below still runs, so the insert is kept without any stock change.
+                    // SuccessRows stays 0 when no sb_storage row matches devicenumber, and the
+                    // insert is then rolled back.
                     if (countor > 0 && storageor > 0)
                     {
                         trinfo.SuccessRows = 1;
+                        tx.Commit();
                     }
-                    tx.Commit();
+                    else
+                    {
+                        tx.Rollback();
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -163,10 +177,19 @@ namespace SB.DAL_SQL {
                                          "WHERE devicenumber=@devicenumber";
                 sqlstorage.Parameters.AddWithValue("@devicenumber", strDevicenumber);
                 sqlstorage.Parameters.AddWithValue("@getnumber", nGetnumber);
-                if (sqlconn.State == ConnectionState.Closed)
-                    sqlconn.Open();
-
-                SqlTransaction tx = sqlconn.BeginTransaction();
+                SqlTransaction tx;
+                try
+                {
+                    if (sqlconn.State == ConnectionState.Closed)
+                        sqlconn.Open();
+                    tx = sqlconn.BeginTransaction();
+                }
+                catch (Exception ex)
+                {
+                    exlog.InsException("SBGetDAO.cs UpGet 4", ex.Message);
+                    trinfo.StrException = "更新领用信息异常。";
+                    return trinfo;
+                }
                 try
                 {
 
@@ -176,7 +199,7 @@ namespace SB.DAL_SQL {
                     int countor = sqlorder.ExecuteNonQuery();
                     int storageor = sqlstorage.ExecuteNonQuery();
 
-                    // As in InsGet, the transaction commits even when one of the two updates
+                    // Unlike InsGet, the transaction commits even when one of the two updates
                     // matched no row. SuccessRows is 1 only when both matched.
                     if (countor > 0 && storageor > 0)
                     {
@@ -219,10 +242,19 @@ namespace SB.DAL_SQL {
                                          "WHERE devicenumber=@devicenumber";
                 sqlstorage.Parameters.AddWithValue("@devicenumber", strDevicenumber);
                 sqlstorage.Parameters.AddWithValue("@getnumber", nGetnumber);
-                if (sqlconn.State == ConnectionState.Closed)
-                    sqlconn.Open();
-
-                SqlTransaction tx = sqlconn.BeginTransaction();
+                SqlTransaction tx;
+                try
+                {
+                    if (sqlconn.State == ConnectionState.Closed)
+                        sqlconn.Open();
+                    tx = sqlconn.BeginTransaction();
+                }
+                catch (Exception ex)
+                {
+                    exlog.InsException("SBGetDAO.cs UpGet 5", ex.Message);
+                    trinfo.StrException = "更新领用信息异常。";
+                    return trinfo;
+                }
                 try
                 {
 
@@ -714,9 +746,19 @@ namespace SB.DAL_SQL {
                                          "WHERE devicenumber=@devicenumber";
                 sqlstorage.Parameters.AddWithValue("@devicenumber", strDevicenumber);
                 sqlstorage.Parameters.AddWithValue("@getnumber", nGetnumber);
-                if (sqlconn.State == ConnectionState.Closed)
-                    sqlconn.Open();
-                SqlTransaction tx = sqlconn.BeginTransaction();
+                SqlTransaction tx;
+                try
+                {
+                    if (sqlconn.State == ConnectionState.Closed)
+                        sqlconn.Open();
+                    tx = sqlconn.BeginTransaction();
+                }
+                catch (Exception ex)
+                {
+                    exlog.InsException("SBGetDAO.cs DelGet", ex.Message);
+                    trinfo.StrException = "删除预领异常。";
+                    return trinfo;
+                }
                 try
                 {
 
@@ -724,9 +766,12 @@ namespace SB.DAL_SQL {
                     sqlstorage.Transaction = tx;
 
                     int delgetdel = sqlgetdel.ExecuteNonQuery();
-                    // Stock is credited even when the delete removed nothing. The commit keeps
-                    // that credit, and only SuccessRows shows that the delete matched no row.
-                    int storageor = sqlstorage.ExecuteNonQuery();
+                    // Stock is credited only when the delete removed at least one row.
+                    int storageor = 0;
+                    if (delgetdel > 0)
+                    {
+                        storageor = sqlstorage.ExecuteNonQuery();
+                    }
 
                     if (delgetdel > 0 && storageor > 0)
                     {
@@ -766,9 +811,19 @@ namespace SB.DAL_SQL {
                                          "WHERE devicenumber=@devicenumber";
                 sqlstorage.Parameters.AddWithValue("@devicenumber", Devicenumber);
                 sqlstorage.Parameters.AddWithValue("@getnumber", Getnumber);
-                if (sqlconn.State == ConnectionState.Closed)
-                    sqlconn.Open();
-                SqlTransaction tx = sqlconn.BeginTransaction();
+                SqlTransaction tx;
+                try
+                {
+                    if (sqlconn.State == ConnectionState.Closed)
+                        sqlconn.Open();
+                    tx = sqlconn.BeginTransaction();
+                }
+                catch (Exception ex)
+                {
+                    exlog.InsException("SBGetDAO.cs DelGet", ex.Message);
+                    trinfo.StrException = "删除预领异常。";
+                    return trinfo;
+                }
                 // Starts at 0 so that the success check below fails when the stock update is
                 // skipped.
                 int storageor = 0;
