@@ -976,7 +976,11 @@ namespace SB.DAL_SQL
                     cmd1.Transaction = transaction;
                     cmd2.Transaction = transaction;
                     int i1 = cmd1.ExecuteNonQuery();
-                    int i2 = cmd2.ExecuteNonQuery();
+                    int i2 = 0;
+                    if (i1 > 0)
+                    {
+                        i2 = cmd2.ExecuteNonQuery();
+                    }
                     if (i1 > 0 && i2 > 0)
                     {
                         trinfo.SuccessRows = 1;
