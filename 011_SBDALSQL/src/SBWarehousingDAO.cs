@@ -350,7 +350,7 @@ namespace SB.DAL_SQL
                     "sb_categories.categories \r\n" +
                     "from [sb_warehousing]  LEFT JOIN sb_location ON sb_warehousing.location =sb_location.locationid " +
                     "LEFT JOIN sb_categories ON sb_warehousing.categories=sb_categories.number " +
-                    "where sb_warehousing.devicenumber=@devicenumber OR sb_warehousing.devicename LIKE @devicename " +
+                    "where (sb_warehousing.devicenumber=@devicenumber OR sb_warehousing.devicename LIKE @devicename) " +
                     " AND sb_warehousing.audited='通过' " +
                     " Order by sb_warehousing.id desc";
 
