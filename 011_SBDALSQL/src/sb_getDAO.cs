@@ -69,8 +69,12 @@ namespace SB.DAL_SQL
                     if (r > 0 && r1 > 0)
                     {
                         trinfo.rowsnum = 1;
+                        tr.Commit();
                     }
-                    tr.Commit();
+                    else
+                    {
+                        tr.Rollback();
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -471,8 +475,12 @@ namespace SB.DAL_SQL
                     if (r > 0 && r1 > 0)
                     {
                         trinfo.rowsnum = 1;
+                        tr.Commit();
                     }
-                    tr.Commit();
+                    else
+                    {
+                        tr.Rollback();
+                    }
                 }
                 catch (Exception ex)
                 {
