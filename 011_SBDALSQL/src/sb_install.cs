@@ -245,6 +245,7 @@ namespace SB.DAL_SQL
         /// </summary>
         public transitinfo ins_sbsystem()//insert 系统默认设置
         {
+            trinfo.nException = -1;
             // This method does not check for an existing row, so each call adds another settings
             // row.
             using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))//迁移修改
