@@ -637,7 +637,7 @@ namespace SB.DAL_SQL
                     objCommand02.Transaction = objTransaction;
 
                     int rowsnum1 = objCommand01.ExecuteNonQuery();
-                    int rowsnum2 = objCommand02.ExecuteNonQuery();
+                    int rowsnum2 = rowsnum1 > 0 ? objCommand02.ExecuteNonQuery() : 0;
                     if (rowsnum1 > 0 && rowsnum2 > 0)
                     {
                         trinfo.rowsnum = 1;
@@ -697,7 +697,7 @@ namespace SB.DAL_SQL
                     objCommand02.Transaction = objTransaction;
 
                     int rowsnum1 = objCommand01.ExecuteNonQuery();
-                    int rowsnum2 = objCommand02.ExecuteNonQuery();
+                    int rowsnum2 = rowsnum1 > 0 ? objCommand02.ExecuteNonQuery() : 0;
                     if (rowsnum1 > 0 && rowsnum2 > 0)
                     {
                         trinfo.rowsnum = 1;
