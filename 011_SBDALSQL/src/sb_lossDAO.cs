@@ -397,7 +397,7 @@ namespace SB.DAL_SQL
                 cmdSelect_Count.Parameters.AddWithValue("@originaldataid", nOriginaldataid);
 
                 SqlCommand cmdSelect = conn.CreateCommand();
-                cmdSelect.CommandText = "select lossnumber from [sb_loss] WHERE  originaldatatable=@originaldatatable AND originaldataid=@originaldataid AND finalcheckdecided=''";
+                cmdSelect.CommandText = "select sum(lossnumber) from [sb_loss] WHERE  originaldatatable=@originaldatatable AND originaldataid=@originaldataid AND finalcheckdecided=''";
                 cmdSelect.Parameters.AddWithValue("@originaldatatable", strOriginaldatatable);
                 cmdSelect.Parameters.AddWithValue("@originaldataid", nOriginaldataid);
 
