@@ -98,6 +98,7 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return_Receiptid(string strReceiptid)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd2 = pConn.CreateCommand();
@@ -134,6 +135,7 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return(int nId)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd2 = pConn.CreateCommand();
@@ -165,6 +167,7 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return(string strLenderid, string strReturnstate)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd2 = pConn.CreateCommand();
@@ -202,6 +205,7 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return_testing(string strLenderid, string strReturnstate)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd2 = pConn.CreateCommand();
@@ -241,6 +245,7 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return_testing(string strLenderid,string strDevicenumber, string strReturnstate)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd2 = pConn.CreateCommand();
@@ -275,10 +280,11 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return_State(int nRows, string strReturnstate)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd2 = pConn.CreateCommand();
-                pCmd2.CommandText = @"select TOP " + nRows + " * from sb_return where returnstate=@returnstate  Order by id ";
+                pCmd2.CommandText = @"select TOP " + nRows + " * from sb_return where returnstate=@returnstate  Order by id desc ";
 
                 pCmd2.Parameters.AddWithValue("@returnstate", strReturnstate);
                 SqlDataAdapter pDap = new SqlDataAdapter();
@@ -307,10 +313,11 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return_State(int nRows, string strReturnstate,string strLenderid)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd2 = pConn.CreateCommand();
-                pCmd2.CommandText = @"select TOP " + nRows + " * from sb_return where returnstate=@returnstate AND lenderid=@lenderid  Order by id ";
+                pCmd2.CommandText = @"select TOP " + nRows + " * from sb_return where returnstate=@returnstate AND lenderid=@lenderid  Order by id desc ";
 
                 pCmd2.Parameters.AddWithValue("@returnstate", strReturnstate);
                 pCmd2.Parameters.AddWithValue("@lenderid", strLenderid);
@@ -340,6 +347,7 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return(string strLenderid,string strDevicenumber, string strReturnstate)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd2 = pConn.CreateCommand();
@@ -644,8 +652,12 @@ namespace SB.DAL_SQL
                         if (nRes > 0 && nRes1 >0 && nRes2 > 0)
                         {
                             trinfo.rowsnum = 1;
+                            pTran.Commit();
                         }
-                        pTran.Commit();
+                        else
+                        {
+                            pTran.Rollback();
+                        }
                     }
                     catch (System.Exception Exc)
                     {
@@ -674,6 +686,7 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return_Conditions(int nStar,int Record_Per_Page, string strConditions)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd = pConn.CreateCommand();
@@ -703,6 +716,7 @@ namespace SB.DAL_SQL
         /// <returns>返回dataset结果集</returns>
         public GARTATRO.Model.datasetinfo select_Return_Conditions(string strConditions)
         {
+            dsinfo.nException = -1;
             using (SqlConnection pConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand pCmd = pConn.CreateCommand();
