@@ -73,8 +73,9 @@ namespace SB.DAL_SQL
         /// </summary>
         public GARTATRO.Model.datasetinfo select_testing_devicenumber(string strDevicenumber)
         {
-            // nException is never reset here, so after one failure it stays 1 on later successful
-            // calls.
+            // nException starts at -1 on each call, so a failure does not carry over to later
+            // successful calls.
+            dsinfo.nException = -1;
             using (System.Data.SqlClient.SqlConnection _conn = new System.Data.SqlClient.SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 System.Data.SqlClient.SqlCommand sqlcom = _conn.CreateCommand();
