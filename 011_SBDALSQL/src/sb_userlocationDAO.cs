@@ -165,7 +165,7 @@ namespace SB.DAL_SQL
                 SqlCommand cmd = conn.CreateCommand();
                 // One query covers both fields with OR, so a single count above zero cannot show
                 // whether the name or the code clashed.
-                cmd.CommandText = "select count(*) from sb_userlocation where locationname=@locationname OR locationid=@locationid";
+                cmd.CommandText = "select count(*) from sb_userlocation where userlocationname=@locationname OR userlocationid=@locationid";
                 cmd.Parameters.AddWithValue("@locationname", strLocation);
                 cmd.Parameters.AddWithValue("@locationid", strLocationid);
                 cmd.CommandType = CommandType.Text;
@@ -288,7 +288,7 @@ namespace SB.DAL_SQL
             using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand cmd = conn.CreateCommand();
-                cmd.CommandText = "select * from [sb_userlocation] where locationname=@locationname";
+                cmd.CommandText = "select * from [sb_userlocation] where userlocationname=@locationname";
                 // The parameter name is given without "@". SqlClient matches it to @locationname
                 // in the command text.
                 cmd.Parameters.AddWithValue("locationname", strLocation);
@@ -389,7 +389,7 @@ namespace SB.DAL_SQL
             using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand cmd = conn.CreateCommand();
-                cmd.CommandText = "select * from [sb_userlocation] where locationid=@locationid";
+                cmd.CommandText = "select * from [sb_userlocation] where userlocationid=@locationid";
                 cmd.Parameters.AddWithValue("locationid", strLocationid);
 
                 SqlDataAdapter sda = new SqlDataAdapter();
