@@ -102,6 +102,7 @@ namespace SB.DAL_SQL
                 da.SelectCommand = dbComm;
                 try
                 {
+                    dsinfo.nException = -1;
                     da.Fill(ds);
                     dsinfo.ds = ds;
                 }
@@ -124,6 +125,7 @@ namespace SB.DAL_SQL
         /// <returns></returns>
         public GARTATRO.Model.datasetinfo select_Warehousing(string strCategories)
         {
+            dsinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand dbComm = dbConn.CreateCommand();
@@ -158,6 +160,7 @@ namespace SB.DAL_SQL
         /// <returns></returns>
         public GARTATRO.Model.datasetinfo select_Warehousing_devicenumber(string strDevicenumber)
         {
+            dsinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand dbComm = dbConn.CreateCommand();
@@ -194,6 +197,7 @@ namespace SB.DAL_SQL
         /// <returns></returns>
         public GARTATRO.Model.datasetinfo select_Warehousing(int nStar,int Record_Per_Page,string strConditions)
         {
+            dsinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
 
@@ -229,6 +233,7 @@ namespace SB.DAL_SQL
         /// <returns></returns>
         public GARTATRO.Model.datasetinfo select_Warehousing_all(string strConditions)
         {
+            dsinfo.nException = -1;
 
 
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
@@ -381,6 +386,7 @@ namespace SB.DAL_SQL
         /// <returns></returns>
         public GARTATRO.Model.datasetinfo select_Sn(string strSn)
         {
+            dsinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand dbComm = dbConn.CreateCommand();
@@ -415,6 +421,7 @@ namespace SB.DAL_SQL
         /// <returns></returns>
         public GARTATRO.Model.datasetinfo select_Id(string strId)
         {
+            dsinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand dbComm = dbConn.CreateCommand();
@@ -453,6 +460,7 @@ namespace SB.DAL_SQL
         public GARTATRO.Model.transitinfo updateWarehousing(string strId, string strAuditerNumber,
             string strAuditer, string strAudited)
         {
+            trinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand dbComm = dbConn.CreateCommand();
@@ -498,6 +506,7 @@ namespace SB.DAL_SQL
         public GARTATRO.Model.transitinfo updateWarehousing(string strId, string strAuditerNumber,
             string strAuditer, string strAudited, string strDevicenumber, int nInitialinventory, double dUnitprice)
         {
+            trinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand dbComm = dbConn.CreateCommand();
@@ -540,9 +549,15 @@ namespace SB.DAL_SQL
                     if (ret > 0 && ret2 > 0)
                     {
                         trinfo.rowsnum = 1;
+                        //提交
+                        dbTran.Commit();
                     }
-                    //提交
-                    dbTran.Commit();
+                    else
+                    {
+                        trinfo.rowsnum = 0;
+                        //回滚
+                        dbTran.Rollback();
+                    }
                 }
                 catch (Exception  Exq)
                 {
@@ -566,6 +581,7 @@ namespace SB.DAL_SQL
             string strUnit, string strSn, string strLocation, int nInitialinventory, double dUnitprice,
             string strPicurl)
         {
+            trinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand dbComm = dbConn.CreateCommand();
@@ -645,6 +661,7 @@ namespace SB.DAL_SQL
         /// <returns></returns>
         public GARTATRO.Model.transitinfo delWarehousing(string strId)
         {
+            trinfo.nException = -1;
             using (SqlConnection dbConn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
             {
                 SqlCommand dbComm = dbConn.CreateCommand();
