@@ -375,7 +375,7 @@ namespace KQ.DAL_SQL
                 {
                     if (cn.State == ConnectionState.Closed)
                         cn.Open();
-                    for (var i = 0; i < ds.Tables[0].Rows.Count; i--, i++)
+                    for (var i = 0; i < ds.Tables[0].Rows.Count; i++)
                     {
                         // Columns are read by their Chinese header names, so the input table must
                         // carry these exact headers, or the lookup throws and the import stops.
@@ -397,7 +397,10 @@ namespace KQ.DAL_SQL
                         cmm.Parameters.AddWithValue("@remarks", strRemarks);
                         cmm.ExecuteNonQuery();
                         iSuccessRow++;
-                        ds.Tables[0].Rows[i].Delete(); //成功后删除
+                        // RemoveAt takes the row out whatever its state; stepping i back keeps the
+                        // next row at index i.
+                        ds.Tables[0].Rows.RemoveAt(i); //成功后删除
+                        i--;
                     }
                 }
                 catch (Exception ex)
