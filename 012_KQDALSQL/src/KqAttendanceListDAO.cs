@@ -814,7 +814,7 @@ namespace KQ.DAL_SQL
                         if (conn.State == ConnectionState.Closed) conn.Open();
                         cmd.ExecuteNonQuery();
                         misc = misc + 1;
-                        ds.Tables[0].Rows[i].Delete();
+                        ds.Tables[0].Rows.RemoveAt(i);
                         i--;
                     }
                     catch (Exception er)
