@@ -221,11 +221,9 @@ namespace KQ.DAL_SQL
                         cm.Parameters.AddWithValue("@remarks", strRemarks);
                         cm.ExecuteNonQuery();
                         nRest++;
-                        // Delete on a newly added row removes it at once, and Rows.Count drops by
-                        // one. Stepping i back keeps the next row at index i. If a row was already
-                        // unchanged, it is only marked deleted and stays in Rows, and the loop
-                        // reprocesses it. Only newly added rows advance correctly.
-                        ds.Tables[0].Rows[i].Delete();
+                        // RemoveAt takes the row out of Rows whatever its state, and Rows.Count
+                        // drops by one. Stepping i back keeps the next row at index i.
+                        ds.Tables[0].Rows.RemoveAt(i);
                         i --;
                     }
                 }
