@@ -18,10 +18,10 @@ namespace GARTATRO.BLL
         {
             datasetinfo staffinfo = new datasetinfo();
 
-            // The staff row is looked up by certificate number; Rows[0] assumes a match and throws
+            // The staff row is looked up by certificate number; the empty lookup result is returned
             // when none exists.
             staffinfo = staffDAO.selectstaff_zhengjian(strZhengjian);
-            if (staffinfo.nException > 0)
+            if (staffinfo.nException > 0 || staffinfo.ds.Tables[0].Rows.Count == 0)
             {
                 return staffinfo;
             }
