@@ -106,14 +106,19 @@ namespace GARTATRO.BLL
         /// <returns>1成功，0失败</returns>
         public transitinfo DelProject(string strProject)
         {
-            // The project row supplies the wage table name; Rows[0] assumes the project exists,
-            // and an empty result throws here.
+            // The project row supplies the wage table name; an empty result returns rowsnum 0.
             datasetinfo dsinfo = projectDAO.selectProjectAll(strProject);
             if (dsinfo.nException > 0)
             {
                 // The shared field is reused, so its other values may still hold data from an
                 // earlier call.
                 trinfo.nException = dsinfo.nException;
+                return trinfo;
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                trinfo = new transitinfo();
+                trinfo.rowsnum = 0;
                 return trinfo;
             }
 
@@ -232,12 +237,12 @@ namespace GARTATRO.BLL
             string strURL = "";
             string strC = "";
 
-            // On a database error the code is copied but the method carries on and uses the data
-            // set below.
+            // On a database error the code is copied and the method returns at once.
             GARTATRO.Model.datasetinfo dsinfo = projectDAO.selectProject();
             if (dsinfo.nException > 0)
             {
                 trinfo.nException = dsinfo.nException;
+                return trinfo;
             }
 
             doc = new XmlDocument();
@@ -376,6 +381,7 @@ namespace GARTATRO.BLL
             if (ds.nException > 0)
             {
                 trinfo.nException = ds.nException;
+                return trinfo;
             }
 
             XmlDocument doc;
@@ -465,6 +471,7 @@ namespace GARTATRO.BLL
             if (ds.nException > 0)
             {
                 trinfo.nException = ds.nException;
+                return trinfo;
             }
 
             XmlDocument doc;
