@@ -170,10 +170,14 @@ namespace GARTATRO.BLL
                 return dsinfo;
             }
             dsinfo = wageDAO.selectwage(strStaff, nDateStar, nDateEnd, strProjectA);
+            if (dsinfo.nException > 0)
+            {
+                return dsinfo;
+            }
 
             DataSet ds = dsinfo.ds;
             // The DAO result object is let go here. Only its DataSet is kept and wrapped in a new
-            // datasetinfo, so the DAO's nException is not passed on.
+            // datasetinfo, so a successful DAO result's nException is not passed on.
             dsinfo = null;
             DataRow dr;
             if (ds != null)
@@ -245,11 +249,17 @@ namespace GARTATRO.BLL
             string strTable = trtable.strTable;
 
             dsinfo = wageDAO.selectwage(strStaff, strDepartment, nDateStar, nDateEnd, strTable, strProjectA);
+            if (dsinfo.ds == null)
+            {
+                dsinfo.nException = 1;
+                return dsinfo;
+            }
 
             DataSet ds = dsinfo.ds;
             dsinfo = null;
             DataRow dr;
-            // ds is used without a null check here, unlike the paged overload.
+            // ds is checked for null above, as in the paged overload.
+            int rown = ds.Tables[0].Rows.Count;
             if (ds.Tables[0].Rows.Count > 0)
             {
                 dr = ds.Tables[0].NewRow();
@@ -278,9 +288,9 @@ namespace GARTATRO.BLL
 
             }
             dsinfo = new datasetinfo();
-            // trinfo is the shared field, so this count comes from whatever call last set it, not
-            // from this query.
-            dsinfo.dsrowscount = trinfo.rowscount;
+            // rown is taken before the blank and total rows are added, so dsrowscount counts data
+            // rows only.
+            dsinfo.dsrowscount = rown;
             dsinfo.ds = ds;
             return dsinfo;
         }
