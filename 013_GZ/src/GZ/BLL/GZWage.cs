@@ -87,9 +87,8 @@ namespace GZ.BLL
             {
                 DataTable dtprojectlist;
                 string[] Show;
-                // With a single department the "允许" list holds SQL column names, which DsDecry
-                // compares before renaming. In the multi-department branch it holds display names
-                // instead, so those matches only hit where both names are the same.
+                // In both branches the "允许" list holds SQL column names, which DsDecry
+                // compares before renaming.
                 if (Department.Length == 1)
                 {
                     dtprojectlist = GzProjectBDAO.GetField(ProjectA, Department[0], "所有");
@@ -99,7 +98,7 @@ namespace GZ.BLL
                 {
                     // Several departments in the range use the combined field list of all of them.
                     dtprojectlist = GzProjectBDAO.GetField(ProjectA, Department, "所有");
-                    Show = GzProjectBDAO.GetField(ProjectA, Department, "允许").AsEnumerable().Select(d => d.Field<string>("字段名称")).ToArray();
+                    Show = GzProjectBDAO.GetField(ProjectA, Department, "允许").AsEnumerable().Select(d => d.Field<string>("列名")).ToArray();
                 }
                 string[] ProjectArr = dtprojectlist.AsEnumerable().Select(d => d.Field<string>("列名")).ToArray();
                 string ProjectJn = string.Join(",", ProjectArr);
@@ -410,7 +409,7 @@ namespace GZ.BLL
                     {
                         for (int j = 2; j < dt.Columns.Count; j++)
                         {
-                            if (Show.Contains(dt.Columns[j].ColumnName))
+                            if (Show.Contains(dt.Columns[j].ColumnName) && dt.Rows[i][j] != DBNull.Value)
                             {
                                 dt.Rows[i][j] = Math.Round(Convert.ToDecimal(dt.Rows[i][j].ToString(), mg.Cu()) / CountA, 2);
                             }
@@ -419,7 +418,7 @@ namespace GZ.BLL
                     dt.Rows[dt.Rows.Count - 1][1] = "总平均";
                     for (int j = 2; j < dt.Columns.Count; j++)
                     {
-                        if (Show.Contains(dt.Columns[j].ColumnName))
+                        if (Show.Contains(dt.Columns[j].ColumnName) && dt.Rows.Count > 2 && dt.Rows[dt.Rows.Count - 1][j] != DBNull.Value)
                         {
                             dt.Rows[dt.Rows.Count - 1][j] = Math.Round(Convert.ToDecimal(dt.Rows[dt.Rows.Count - 1][j].ToString(), mg.Cu()) / CountA / (dt.Rows.Count - 2), 2);
                         }
