@@ -29,8 +29,13 @@ namespace GZ.BLL
                 return dsinfoStaff;
             }
             // Records are decrypted before the job post is read; the first row is used, and an
-            // empty result throws here.
+            // empty result is returned as an error.
             dsinfoStaff = staffBLL.ds_decry(dsinfoStaff);
+            if (dsinfoStaff.ds.Tables[0].Rows.Count == 0)
+            {
+                dsinfoStaff.nException = 1;
+                return dsinfoStaff;
+            }
             string strJob = dsinfoStaff.ds.Tables[0].Rows[0]["岗位"].ToString();
             datasetinfo dsinfo = privilegesDAO.selectXiangmu(strJob);
             return dsinfo;
