@@ -273,6 +273,10 @@ namespace GZ.BLL
         public datasetinfo selectFieldList_view(string strProjectA,string strDepartment)  
         {   
             dsinfo = projectB_DAO.selectFieldList_view(strProjectA, strDepartment);
+            if (dsinfo.nException > 0)
+            {
+                return dsinfo;
+            }
             // Column 3 is renamed for display; the query must return at least four columns or this
             // throws.
             dsinfo.ds.Tables[0].Columns[3].ColumnName = "字段顺序";
