@@ -738,7 +738,8 @@ namespace GZ.BLL
             byte[] pasint = this.configstringDAO.Decryppassting();
             if (ds5.Tables[0].Rows.Count > 0)
             {
-                ds5.Tables[0].Rows[0][3] = this.configstringDAO.DecryDatasting(ds5.Tables[0].Rows[0][3].ToString(), pasint);
+                for (int i = 0; i < ds5.Tables[0].Rows.Count; i++)
+                    ds5.Tables[0].Rows[i][3] = this.configstringDAO.DecryDatasting(ds5.Tables[0].Rows[i][3].ToString(), pasint);
             }
 
             this.dsinfo.ds = ds5;
