@@ -158,9 +158,14 @@ namespace GARTATRO.DAL_SQL
 
             StringBuilder strBuild = new StringBuilder() ;
             // Joins one "[col]='√'" test per row of the first table with OR, the last one without
-            // a trailing OR. Rows {d1,d2} give "[d1]='√' OR [d2]='√'". An empty table makes the
-            // index Count - 1 equal -1, which throws before any query is sent. A null ds or a
-            // table-less ds also throws, outside the try.
+            // a trailing OR. Rows {d1,d2} give "[d1]='√' OR [d2]='√'". An empty table sends no
+            // query and returns with nException set to 1. A null ds or a table-less ds throws,
+            // outside the try.
+            if (ds.Tables[0].Rows.Count == 0)
+            {
+                dsinfo.nException = 1;
+                return dsinfo;
+            }
             for (int i = 0; i < ds.Tables[0].Rows.Count - 1; i++)
             {
                 strBuild.Append(quoteColumn(ds.Tables[0].Rows[i][0].ToString()) + "='√' OR ");
