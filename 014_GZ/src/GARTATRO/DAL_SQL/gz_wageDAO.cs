@@ -235,6 +235,7 @@ namespace GARTATRO.DAL_SQL
                try
                {
                    da.Fill(ds);
+                   dsinfo.ds = ds;
                    if (ds.Tables[0].Rows.Count > 0)
                    {
                        datasetinfo dsinfo1 = projectB_DAO.selectField(strProjectA, ds.Tables[0].Rows[0][0].ToString());
@@ -298,6 +299,7 @@ namespace GARTATRO.DAL_SQL
                try
                {
                    da.Fill(ds);
+                   dsinfo.ds = ds;
                    if (ds.Tables[0].Rows.Count > 0)
                    {
                        datasetinfo dsinfo1 = projectB_DAO.selectField_ds(strProjectA, ds);
@@ -352,7 +354,7 @@ namespace GARTATRO.DAL_SQL
                    dsinfo1 = projectB_DAO.selectField(strProjectA, strDepartment);
                }
 
-               if (dsinfo.nException > 0)
+               if (dsinfo1.nException > 0)
                {
                    return dsinfo1;
                }
@@ -635,9 +637,14 @@ namespace GARTATRO.DAL_SQL
                    dsinfo1 = projectB_DAO.selectField(strProjectA, strDepartment);
                }
 
-               if (dsinfo.nException > 0)
+               if (dsinfo1.nException > 0)
                {
                    return dsinfo1;
+               }
+               if (dsinfo1.ds.Tables[0].Rows.Count == 0)
+               {
+                   dsinfo.nException = 1;
+                   return dsinfo;
                }
                
 
@@ -702,6 +709,11 @@ namespace GARTATRO.DAL_SQL
 
                datasetinfo dsinfo1 = new datasetinfo();
                dsinfo1 = projectB_DAO.selectField_All(strProjectA);
+               if (dsinfo1.nException > 0 || dsinfo1.ds.Tables[0].Rows.Count == 0)
+               {
+                   dsinfo.nException = 1;
+                   return dsinfo;
+               }
 
                //出自定义flsx
                StringBuilder strPrj = new StringBuilder();
@@ -764,6 +776,11 @@ namespace GARTATRO.DAL_SQL
 
                datasetinfo dsinfo1 = new datasetinfo();
                dsinfo1 = projectB_DAO.selectField_All(strProjectA);
+               if (dsinfo1.nException > 0 || dsinfo1.ds.Tables[0].Rows.Count == 0)
+               {
+                   dsinfo.nException = 1;
+                   return dsinfo;
+               }
 
                //出自定义flsx
                StringBuilder strPrj = new StringBuilder();
