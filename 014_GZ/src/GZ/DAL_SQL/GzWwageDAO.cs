@@ -562,7 +562,7 @@ namespace GZ.DAL_SQL
                             {
                                 // Any sheet column that matches no configured item stops the
                                 // import before any row is inserted.
-                                dsinfo.StrException = "";
+                                dsinfo.StrException = "读取工资项目异常。";
                                 return dsinfo;
                             }
                             break;
