@@ -123,6 +123,7 @@ namespace GZ.DAL_SQL
         public GARTATRO.Model.datasetinfo selectwage(string strProjectA, string strStaff)
         {
             dsinfo.nException = -1;
+            dsinfo.ds = null;
             using (SqlConnection mycon = new SqlConnection(configstringDAO.Decryplssting(System.Configuration.ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 GARTATRO.Model.transitinfo inobj = projectDAO.selectTableName(strProjectA);
@@ -694,7 +695,7 @@ namespace GZ.DAL_SQL
                     for (int i = 0; i < mystrEXCEL.Length; i++)
                     {
                         values.Append(",@v" + i);
-                        if (arrColumns.Contains(ds.Tables[0].Columns[mystrEXCEL[i]].ColumnName))
+                        if (arrColumns.Contains(mySQL[i]))
                         { mycmd.Parameters.AddWithValue("@v" + i, ds.Tables[0].Rows[j][mystrEXCEL[i]].ToString()); }
                         else
                         { mycmd.Parameters.AddWithValue("@v" + i, configstringDAO.EncryDatasting(ds.Tables[0].Rows[j][mystrEXCEL[i]].ToString(), s) ?? ""); } ////加密数据                    
