@@ -502,6 +502,7 @@ namespace KH.BLL
 
                                 //增加直接上级考核记录
                                 trinfo = Addlevaluation(project, detail, dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(), "2", strSum, strLevel);
+                                if (trinfo.strException != null) return trinfo;
 
                                 for (int j = 0; j < detail.Count(); j++)
                                 {
@@ -538,6 +539,7 @@ namespace KH.BLL
 
                                 //增加分级上级考核记录
                                 trinfo = Addlevaluation(project, detail, dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(), "0", strSum, strLevel);
+                                if (trinfo.strException != null) return trinfo;
                             }
                             else if (dt.Rows.Count <= 0 && dt1.Rows.Count > 0)
                             {
@@ -552,6 +554,7 @@ namespace KH.BLL
                                 strLevel = dt1.Rows[0]["考核等第"].ToString();
 
                                 trinfo = Addlevaluation(project, detail, dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(), "0", strSum, strLevel);
+                                if (trinfo.strException != null) return trinfo;
                                 #endregion
                             }
                             else if (dt.Rows.Count > 0 && dt1.Rows.Count <= 0)
@@ -594,9 +597,11 @@ namespace KH.BLL
 
                                 //增加直接上级考核记录
                                 trinfo = Addlevaluation(project, detail, dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(), "2", strSum, strLevel);
+                                if (trinfo.strException != null) return trinfo;
 
                                 //增加直接上级分级上级考核记录
                                 trinfo = Addlevaluation(project, detail, dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(), "0", strSum, strLevel);
+                                if (trinfo.strException != null) return trinfo;
 
                                 #endregion
                             }
@@ -613,6 +618,7 @@ namespace KH.BLL
                                 strLevel = "无等级";
 
                                 trinfo = Addlevaluation(project, detail, dtStaff.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(), "0", strSum, strLevel);
+                                if (trinfo.strException != null) return trinfo;
                                 #endregion
                             }
                         }
@@ -621,8 +627,8 @@ namespace KH.BLL
             }
 
             // The lock flag is set only after every department loop finishes, and any error above
-            // returns early and leaves the period unlocked. Addlevaluation results are not
-            // checked, so a failed save does not stop the lock.
+            // returns early and leaves the period unlocked. A failed Addlevaluation save also
+            // returns early before the lock.
             trinfo = evaluationDAO.lockevaluationdate(nEvaluationdate, strLock);
             return trinfo;
         }
@@ -745,10 +751,12 @@ namespace KH.BLL
                     return trinfo;
                 }
 
-                // If the staff number is unknown, nothing is inserted and trinfo is returned as it
-                // was.
+                // If the staff number is unknown, nothing is inserted and an empty trinfo is
+                // returned.
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                     trinfo = evaluationDAO.Addevaluation(arrProject, arrDetail, strZhengjian, dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString().Trim(), dsinfo.ds.Tables[0].Rows[0]["部门"].ToString().Trim(), strDate, strLeveler, strSum, strLevel);
+                else
+                    trinfo = new GARTATRO.Model.transitinfo();
             }
             return trinfo;
         }
