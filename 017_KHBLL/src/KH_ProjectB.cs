@@ -298,6 +298,7 @@ namespace KH.BLL
         public datasetinfo selectFieldList_view(string strDepartment)
         {
             dsinfo = projectB_DAO.selectFieldList_view(strDepartment);
+            if (dsinfo.strException != null) return dsinfo;
             // The view's third column is renamed to "权重" for display; this assumes the query
             // returns at least one table with three columns.
             dsinfo.ds.Tables[0].Columns[2].ColumnName = "权重";
