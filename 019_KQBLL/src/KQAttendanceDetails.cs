@@ -260,6 +260,10 @@ namespace KQ.BLL
                     #endregion
                 }
 
+                if (trinfo.StrException != null)
+                {
+                    return trinfo;
+                }
                 // With no regulation rows, no daily list rows are generated. The old ones have
                 // already been deleted at this point.
                 dsinfo = attregulationDAO.SelectAttregulation();
@@ -394,9 +398,13 @@ namespace KQ.BLL
                                 }
                                 // One list row is written per staff member per day, rest days
                                 // included, with the date given as a yyyyMMdd integer for both the
-                                // start and end fields. Only the result of the last insert is
-                                // returned.
+                                // start and end fields. The first failed insert stops the run and
+                                // its result is returned.
                                 trinfo = attendancelistDAO.InsAtendanceList(dtStaff.Rows[i]["人员编号"].ToString(), dtStaff.Rows[i]["姓名"].ToString(), dtStaff.Rows[i]["所属机构"].ToString(), dtUpdatetimenew, dtUpdatetimenew, restday, restnum, restnum - absenteeism_day, absenteeism_day, mlLate, mlLeaveearly);
+                                if (trinfo.StrException != null)
+                                {
+                                    return trinfo;
+                                }
                             }
                         }
                     }
