@@ -152,6 +152,7 @@ namespace KQ.BLL
             }
             #region 考勤记录
             dsinfo = attendancelistDAO.selectattendance(strStaff, nDateStar, nDateEnd);
+            if (dsinfo.strException != null) return dsinfo;
             #region 加合计行
             System.Data.DataSet ds = dsinfo.ds;
             // Only this overload allows a null DataSet. The other overloads index Tables[0]
@@ -211,6 +212,11 @@ namespace KQ.BLL
 
             #region 考勤记录
             dsinfo = attendancelistDAO.selectattendance(strStaff, strDepartment, nDateStar, nDateEnd);
+            if (dsinfo.ds == null)
+            {
+                dsinfo.strException = "未查到数据。";
+                return dsinfo;
+            }
             #region 加合计行
             System.Data.DataSet ds = dsinfo.ds;
             if (ds.Tables[0].Rows.Count > 0)
