@@ -197,7 +197,7 @@ namespace KQ.BLL
         #region 获得工号对应的岗位权限
         /// <summary>
         /// Looks up a staff member by the given key and returns the permission list named in the
-        /// first row's "权限" column. An empty result set throws when row 0 is read.
+        /// first row's "权限" column. An empty result set is returned with an error message.
         /// </summary>
         public datasetinfo staff_departmentPermissions(string strZhengjian)
         {
@@ -208,6 +208,11 @@ namespace KQ.BLL
             }
             else
             {
+                if (ds_staff.ds.Tables[0].Rows.Count == 0)
+                {
+                    ds_staff.strException = "未找到对应的员工信息";
+                    return ds_staff;
+                }
                 string strPrivileges = ds_staff.ds.Tables[0].Rows[0]["权限"].ToString();
                 //输出岗位权限列表
                 dsinfo = privilegesDAO.selectXiangmu(strPrivileges);
