@@ -459,7 +459,7 @@ namespace RL.DAL_SQL
             {
                 SqlCommand Cmd = conn.CreateCommand();
                 Cmd.CommandType = CommandType.Text;
-                Cmd.CommandText = "UPDATE rl_editworkexperience SET manager=@manager,checked=@checked,managetime=@managetime WHERE staffnumber=@staffnumber";
+                Cmd.CommandText = "UPDATE rl_editworkexperience SET manager=@manager,checked=@checked,managetime=@managetime WHERE staffnumber=@staffnumber AND checked='未审核'";
                 Cmd.Parameters.AddWithValue("@staffnumber", strStaffnumber);
                 Cmd.Parameters.AddWithValue("@manager", strManager);
                 Cmd.Parameters.AddWithValue("@checked", strChecked);
