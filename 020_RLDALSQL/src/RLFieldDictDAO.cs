@@ -17,7 +17,7 @@ namespace RL.DAL_SQL
         /// <summary>
         /// Unlike the other DAOs, this instance is never replaced. Every query returns the same
         /// object, so a later call overwrites the Ds and StrException an earlier caller still
-        /// holds. After one failure, StrException stays set even when a later call succeeds.
+        /// holds. A successful query resets StrException to its initial value.
         /// </summary>
         private readonly DataSetInfo dsinfo = new DataSetInfo();
 
@@ -46,6 +46,7 @@ namespace RL.DAL_SQL
                     da.Fill(ds);
 
                     dsinfo.Ds = ds;
+                    dsinfo.StrException = new DataSetInfo().StrException;
 
                     return dsinfo;
                 }
@@ -124,6 +125,7 @@ namespace RL.DAL_SQL
                     da.Fill(ds);
 
                     dsinfo.Ds = ds;
+                    dsinfo.StrException = new DataSetInfo().StrException;
 
                     return dsinfo;
                 }
