@@ -12,8 +12,8 @@ namespace RL.DAL_SQL
     public class RLFieldNameDAO
     {
         /// <summary>
-        /// This single instance is returned by every Select call. A StrException set by a failed
-        /// call stays on it after later successful calls.
+        /// This single instance is returned by every Select call. A successful call resets
+        /// StrException to its default value.
         /// </summary>
         private readonly DataSetInfo dsinfo = new DataSetInfo(); 
 
@@ -40,6 +40,7 @@ namespace RL.DAL_SQL
                     da.Fill(ds);
 
                     dsinfo.Ds = ds;
+                    dsinfo.StrException = new DataSetInfo().StrException;
 
                     return dsinfo;
                 }
