@@ -520,9 +520,9 @@ namespace RL.DAL_SQL
             {
                 for (int i = 1; i < arrA.Length - 1; i++)
                 {
-                    sb.Append(arrA[i] + "=@p" + i + ",");
+                    sb.Append("[" + (arrA[i] ?? "").Replace("]", "]]") + "]=@p" + i + ",");
                 }
-                sb.Append(arrA[arrA.Length - 1] + "=@p" + (arrA.Length - 1));
+                sb.Append("[" + (arrA[arrA.Length - 1] ?? "").Replace("]", "]]") + "]=@p" + (arrA.Length - 1));
                 string connectionString = configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString);
                 using (SqlConnection conn = new SqlConnection(connectionString))
                 {
