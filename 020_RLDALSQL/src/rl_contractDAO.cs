@@ -73,7 +73,8 @@ namespace RL.DAL_SQL
             {
                 strBul.Append("AND enddate<='" + sqlText(strEnd2) + "' ");
             }
-            return strBul.ToString().Trim();
+            string strResult = strBul.ToString().Trim();
+            return strResult.StartsWith("AND ") ? strResult.Substring(4) : strResult;
         }
 
         private static string sqlText(string strValue)
