@@ -451,8 +451,8 @@ namespace RL.DAL_SQL
 
 
         /// <summary>
-        /// Updates every row of this staff number regardless of current status, and that includes
-        /// requests reviewed earlier. All of them get the same manager, status and managetime.
+        /// Updates only the pending ('未审核') rows of this staff number, so requests reviewed
+        /// earlier keep their review. All of them get the same manager, status and managetime.
         /// rowscount is the number of rows touched, 0 when the staff number has none.
         /// </summary>
         public transitinfo update_Checked(string strManager, string strChecked, string strStaffnumber)
@@ -462,7 +462,7 @@ namespace RL.DAL_SQL
             {
                 SqlCommand cmd = conn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
-                cmd.CommandText = "UPDATE rl_editworkexperience SET manager=@manager,checked=@checked,managetime=@managetime WHERE staffnumber=@staffnumber";
+                cmd.CommandText = "UPDATE rl_editworkexperience SET manager=@manager,checked=@checked,managetime=@managetime WHERE staffnumber=@staffnumber AND checked='未审核'";
                 cmd.Parameters.AddWithValue("@staffnumber", strStaffnumber);
                 cmd.Parameters.AddWithValue("@manager", strManager);
                 cmd.Parameters.AddWithValue("@checked", strChecked);
