@@ -141,7 +141,11 @@ namespace SY.BLL
                 }
                 for (int i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
                 {
-                    sy_planDAO.Ins(nPaixu, strSemester, strCourse, strGrade, dsinfo.Ds.Tables[0].Rows[i]["class"].ToString(), dsinfo.Ds.Tables[0].Rows[i]["teacherid"].ToString(), dsinfo.Ds.Tables[0].Rows[i]["teachername"].ToString(), strBiaoti, "编辑", strSycontents, strSyzhunbei, strSyattachment);
+                    trinfo = sy_planDAO.Ins(nPaixu, strSemester, strCourse, strGrade, dsinfo.Ds.Tables[0].Rows[i]["class"].ToString(), dsinfo.Ds.Tables[0].Rows[i]["teacherid"].ToString(), dsinfo.Ds.Tables[0].Rows[i]["teachername"].ToString(), strBiaoti, "编辑", strSycontents, strSyzhunbei, strSyattachment);
+                    if (trinfo.StrException != null)
+                    {
+                        return trinfo;
+                    }
                 }
             }
             // The template is updated after the per-class inserts. A failure here leaves those
