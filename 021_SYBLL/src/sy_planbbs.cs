@@ -181,14 +181,17 @@ namespace SY.BLL
                     trinfo.strException = dsinfo.strException;
                     return trinfo;
                 }
-                // Each insert result replaces trinfo and is not checked, so a failed insert for
-                // one class does not stop the loop. Only the final template update decides the
-                // returned result.
+                // Each insert result replaces trinfo and is checked; a failed insert for one
+                // class stops the loop and returns before the template is updated.
                 for (int j = 0; j < dsinfo.ds.Tables[0].Rows.Count; j++)
                 {
                     // Every call of this branch inserts plans again, so saving the same template
                     // as "已发送" twice gives each class duplicate plans.
                     trinfo = sy_planDAO.insPlan1(nPaixu, strSemester, strCourse, strGrade, dsinfo.ds.Tables[0].Rows[j]["class"].ToString(), dsinfo.ds.Tables[0].Rows[j]["teacherid"].ToString(), dsinfo.ds.Tables[0].Rows[j]["teachername"].ToString(),strBiaoti ,"编辑", strSycontents, strSyzhunbei, strSyattachment);
+                    if (trinfo.strException != null)
+                    {
+                        return trinfo;
+                    }
                 }
             }
             // The template is updated after the per-class inserts. A failure here leaves those
