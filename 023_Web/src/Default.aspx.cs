@@ -195,10 +195,6 @@ namespace Web
 
         public static string GetClientIP()
         {
-            if (HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null)
-            {
-                return HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
-            }
             return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
         }
         #endregion
