@@ -76,7 +76,11 @@ namespace Web.WebService
             user = LsC.WXCheckUser(user, staffkey);
             if (!string.IsNullOrWhiteSpace(user))
             {
-                LsC.DelFile("WebService/tempread", LsJSDec.DesEncrypt.Decrypt(FileName));
+                string tempName = LsJSDec.DesEncrypt.Decrypt(FileName);
+                if (IsInsideFolder("WebService/tempread", "WebService/tempread/" + tempName))
+                {
+                    LsC.DelFile("WebService/tempread", tempName);
+                }
             }
         }
 
@@ -89,7 +93,12 @@ namespace Web.WebService
             user = LsC.WXCheckUser(user, staffkey);
             if (!string.IsNullOrWhiteSpace(user))
             {
-                LsC.DelFile( LsJSDec.DesEncrypt.Decrypt(modfolder)+"\\" + LsJSDec.DesEncrypt.Decrypt(Folder), LsJSDec.DesEncrypt.Decrypt(FileName));
+                string delFolder = LsJSDec.DesEncrypt.Decrypt(modfolder) + "\\" + LsJSDec.DesEncrypt.Decrypt(Folder);
+                string delName = LsJSDec.DesEncrypt.Decrypt(FileName);
+                if (IsInsideFolder(string.Empty, delFolder) && IsInsideFolder(delFolder, delFolder + "\\" + delName))
+                {
+                    LsC.DelFile(delFolder, delName);
+                }
             }
         }
     }
