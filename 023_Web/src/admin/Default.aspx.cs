@@ -147,9 +147,7 @@ namespace Web.admin
 
         public static string GetClientIP()
         {
-            return HttpContext.Current.Request.ServerVariables["HTTP_VIA"] == null
-                ? HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"]
-                : HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+            return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
         }
     }
 }
