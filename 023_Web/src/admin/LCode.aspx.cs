@@ -91,9 +91,8 @@ namespace Web.admin //设备管理系统
 
         protected void GridView1RowDeleting(object sender, System.Web.UI.WebControls.GridViewDeleteEventArgs e)
         {
-            // This deletes by the dropdown's current label type, not by the row that was clicked.
-            // e.RowIndex is never used.
-            trinfo = lscodeBLL.DelCode(ddlCodeMod.Text);
+            // This deletes by the label type of the row that was clicked.
+            trinfo = lscodeBLL.DelCode(GridView1.Rows[e.RowIndex].Cells[1].Text);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
