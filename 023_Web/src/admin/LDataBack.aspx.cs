@@ -61,6 +61,17 @@ namespace Web.admin
         //手工备份
         protected void BtBackTempClick(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+                return;
+            }
+            mg = (Mg)Session["mg"];
+            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return;
+            }
             string Pathstr = systemBLL.DataBack(DataBasePath() + "\\");
             string strPath = DataBasePath() + "\\" + Pathstr;
             if (File.Exists(strPath))
