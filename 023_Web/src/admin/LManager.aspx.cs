@@ -183,6 +183,16 @@ namespace Web.admin
         }
         protected void Button2Click(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (mg.MgRank != "超级管理员")
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return;
+            }
             string rankzu = "";
             string[] managerrank = LsC.MultipleSelectiontoString(cblEditRank);
             if (managerrank.Length == 0)
@@ -236,6 +246,16 @@ namespace Web.admin
         [System.Obsolete]
         protected void BtEditPasswordOKClick(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (mg.MgRank != "超级管理员")
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return;
+            }
             string passwordvalue = tbEditPassword1.Text.Trim();
             if(passwordvalue.Length < 32)
             {
