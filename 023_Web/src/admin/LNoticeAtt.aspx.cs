@@ -26,7 +26,7 @@ namespace Web.admin
                     Response.Redirect("LNotice.aspx");
                 }
 
-                LbTitle.Text = Server.HtmlDecode(Request.QueryString["title"]);
+                LbTitle.Text = Server.HtmlEncode(Server.HtmlDecode(Request.QueryString["title"]));
                 List<string> files = new List<string>();
                 string str = NoticeBLL.GetAttachment(LbId.Text);
                 if (!string.IsNullOrWhiteSpace(str))
