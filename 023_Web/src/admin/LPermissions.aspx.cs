@@ -100,6 +100,7 @@ namespace Web.admin
         }
         protected void GvRowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (!HasRight()) return;
             trinfo = lsPermissionBLL.Del(gv.Rows[e.RowIndex].Cells[0].Text);
             if (trinfo.StrException != null)
             {
@@ -124,8 +125,29 @@ namespace Web.admin
             }
         }
         #endregion
+        private bool HasRight()
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+                return false;
+            }
+            mg = (Mg)Session["mg"];
+            if (!mg.MgRank.Equals("超级管理员"))
+            {
+                string[] rankArr = ManagerBLL.SelectRankArr(mg.MgLogin);
+                if (rankArr == null || !rankArr.Contains(lbRole.Text + "管理员"))
+                {
+                    ClientScript.RegisterStartupScript(GetType(), "",
+                        "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                    return false;
+                }
+            }
+            return true;
+        }
         protected void BtAddClick(object sender, EventArgs e)
         {
+            if (!HasRight()) return;
             if (!string.IsNullOrWhiteSpace(lbRole.Text))
             {
                 if (string.IsNullOrWhiteSpace(tbAdd.Text))
