@@ -394,6 +394,9 @@ namespace Web.admin
         [Obsolete]
         protected void BtReSetPsdClick(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) Response.Redirect("Default.aspx");
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
             string aa = FormsAuthentication.HashPasswordForStoringInConfigFile(lbEditPsdAll.Text, "MD5");
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
