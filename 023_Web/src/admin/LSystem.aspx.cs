@@ -107,10 +107,23 @@ namespace Web.admin
 
         protected void UpdateLogoClick(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+            }
+
+            mg = (Mg)Session["mg"];
+
+            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return;
+            }
+
             string strExtension = FileUpload1.FileName;
 
             int intExtension = strExtension.LastIndexOf(".");
-            if (intExtension >= 0 && !string.Equals((strExtension.Substring(intExtension)).ToLower(mg.Cu()), ".png", StringComparison.Ordinal))
+            if (!FileUpload1.HasFile || intExtension >= 0 && !string.Equals((strExtension.Substring(intExtension)).ToLower(mg.Cu()), ".png", StringComparison.Ordinal))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('系统只允许上传png类型的文件。')</script>");
                 return;
@@ -126,10 +139,23 @@ namespace Web.admin
 
         protected void UpdateBgClick(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+            }
+
+            mg = (Mg)Session["mg"];
+
+            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return;
+            }
+
             string strExtension = FileUpload2.FileName;
 
             int intExtension = strExtension.LastIndexOf(".");
-            if (intExtension >= 0 && !string.Equals((strExtension.Substring(intExtension)).ToLower(mg.Cu()), ".jpg", StringComparison.Ordinal))
+            if (!FileUpload2.HasFile || intExtension >= 0 && !string.Equals((strExtension.Substring(intExtension)).ToLower(mg.Cu()), ".jpg", StringComparison.Ordinal))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('系统只允许上传jpg类型的文件。')</script>");
                 return;
