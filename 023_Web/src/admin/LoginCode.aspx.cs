@@ -132,12 +132,12 @@ namespace Web.admin
         }
 
         /// <summary>
-        /// Deletes by the mode currently in ddlCodeMod, not by the row whose delete link was
-        /// clicked.
+        /// Deletes by the mode of the row whose delete link was clicked, not by the mode currently
+        /// in ddlCodeMod.
         /// </summary>
         protected void GridView1_RowDeleting(object sender, System.Web.UI.WebControls.GridViewDeleteEventArgs e)
         {
-            trinfo = lscodeBLL.delCode(ddlCodeMod.Text);
+            trinfo = lscodeBLL.delCode(GridView1.Rows[e.RowIndex].Cells[1].Text);
 
             //先看是否有异常              
             if (trinfo.strException != null)
