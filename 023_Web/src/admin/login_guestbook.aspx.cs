@@ -20,6 +20,12 @@ public partial class login_guestbook : System.Web.UI.Page
     #region 窗体加载事件
     protected void Page_Load(object sender, EventArgs e)
     {
+        //Session判断
+        if (Session["mg"] == null)
+        {
+            Response.Redirect("default.aspx");
+        }
+        mg = (GARTATRO.Model.mg)Session["mg"];
         //判断页面是不是第一次加载，是不是回调
         if (!this.IsPostBack)
         {
