@@ -103,6 +103,15 @@ namespace Web.admin
         }
         protected void Button2_Click(object sender, EventArgs e)
         {
+            //判断管理权限
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            //不是系统管理员访问，返回
+            if (!mg.mgrank.Contains("超级管理员"))
+            { ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>"); return; }
             Int32 _id = Convert.ToInt32(lbEditId.Text, mg.cu());
             string _login = tbEditLoginName.Text.Trim();
             string _name = tbEditManagerName.Text.Trim();
@@ -143,12 +152,25 @@ namespace Web.admin
         }
         protected void btEditPasswordOK_Click(object sender, EventArgs e)
         {
+            //判断管理权限
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
             if (!string.Equals(tbEditPassword1.Text.Trim(), tbEditPassword2.Text.Trim(), StringComparison.Ordinal))
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('两次输入密码不一致。')</script>"); return;
             }
 
             Int32 _id = Convert.ToInt32(lbEditId.Text, mg.cu());
+            //如果不是超级管理员且不是修改本人的密码，返回
+            if (!mg.mgrank.Contains("超级管理员"))
+            {
+                dsinfo = managerBLL.selectmanager(_id);
+                if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0 || !string.Equals(mg.mglogin, dsinfo.ds.Tables[0].Rows[0]["managersloginname"].ToString(), StringComparison.Ordinal))
+                { ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>"); return; }
+            }
             string _password = psd.strPassword_m(tbEditLoginName.Text.Trim(), tbEditPassword1.Text.Trim());
             trinfo= managerBLL.updatemanager(_id, _password);
             Panel2.Visible = false;
