@@ -199,7 +199,7 @@ public partial class login_notice : System.Web.UI.Page
         {
             lspub.uploadfile(FileUpload1, cblFileList, "notice");
         }
-        //删除文件
+        //已选附件
         if (cblFileList.Items.Count > 0)
         {
             for (int i = 0; i < cblFileList.Items.Count; i++)
@@ -207,10 +207,6 @@ public partial class login_notice : System.Web.UI.Page
                 if (cblFileList.Items[i].Selected)
                 {
                     strFileIsSelected += cblFileList.Items[i].Text + "|";
-                }
-                else
-                {
-                    System.IO.File.Delete(lspub.filemappath() + "notice/" + cblFileList.Items[i].Text);
                 }
             }
             strFileIsSelected = strFileIsSelected.TrimEnd('|');
@@ -262,6 +258,14 @@ public partial class login_notice : System.Web.UI.Page
             }
             if (trinfo.rowsnum > 0)
             {
+                //删除文件
+                for (int i = 0; i < cblFileList.Items.Count; i++)
+                {
+                    if (!cblFileList.Items[i].Selected)
+                    {
+                        System.IO.File.Delete(lspub.filemappath() + "notice/" + cblFileList.Items[i].Text);
+                    }
+                }
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('提交成功。')</script>");
             }
             else
@@ -447,7 +451,7 @@ public partial class login_notice : System.Web.UI.Page
             if (cbChild.Checked == true)
             {
                 //如果不是管理员，不能删除他人的信息
-                if (mg.mgrank.Contains("超级管理员") ||(GridView1.Rows[i].Cells[6].Text.Trim() == mg.mglogin))
+                if (mg.mgrank.Contains("超级管理员") ||(GridView1.Rows[i].Cells[6].Text.Trim() == mg.mgid))
                 {
                     int id = Convert.ToInt32(GridView1.Rows[i].Cells[1].Text.Trim(), mg.cu());
                     //删除附件
