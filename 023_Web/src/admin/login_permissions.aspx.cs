@@ -85,8 +85,15 @@ namespace Web.admin
             ddlDepartment.DataBind();
             ddlDepartment.Items.Insert(0, "所有");
         }
+         private bool hasRight()
+         {
+             if (Session["mg"] == null) return false;
+             GARTATRO.Model.mg cur = (GARTATRO.Model.mg)Session["mg"];
+             return cur.mgrank.Contains("超级管理员") || cur.mgrank.Contains(lbRole.Text + "管理员");
+         }
          protected void gv_RowDeleting(object sender, GridViewDeleteEventArgs e)
          {
+             if (!hasRight()) return;
 
              trinfo = lsPermissionBLL.delPermission(gv.Rows[e.RowIndex].Cells[0].Text);
              if (trinfo.strException != null)
@@ -100,6 +107,7 @@ namespace Web.admin
          }
         protected void btAdd_Click(object sender, EventArgs e)
          {
+             if (!hasRight()) return;
              if (!string.IsNullOrWhiteSpace(lbRole.Text))
              {
                  if (string.Equals(ddlDepartment.Text, "所有", StringComparison.Ordinal))
