@@ -89,16 +89,43 @@ namespace Web.admin
         }
         protected void btIPAdd_Click(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+
+            if (!mg.mgrank.Contains("超级管理员"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return;
+            }
             string[] myIp = tbIPStar.Text.Trim().Split('.');
             if (myIp.Length == 4)//判断ip地址时候为true 
             {
-                nIPstar = Convert.ToInt64(myIp[0]) * 1000000000 + Convert.ToInt64(myIp[1]) * 1000000 + Convert.ToInt64(myIp[2]) * 1000 + Convert.ToInt64(myIp[3]);
+                try
+                {
+                    nIPstar = Convert.ToInt64(myIp[0]) * 1000000000 + Convert.ToInt64(myIp[1]) * 1000000 + Convert.ToInt64(myIp[2]) * 1000 + Convert.ToInt64(myIp[3]);
+                }
+                catch
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('填写的IP有误。')</script>");
+                    return;
+                }
             }
 
             string[] myIpEnd = tbIPEnd.Text.Trim().Split('.');
             if (myIpEnd.Length == 4)//判断ip地址时候为true 
             {
-                nIPend = Convert.ToInt64(myIpEnd[0]) * 1000000000 + Convert.ToInt64(myIpEnd[1]) * 1000000 + Convert.ToInt64(myIpEnd[2]) * 1000 + Convert.ToInt64(myIpEnd[3]);
+                try
+                {
+                    nIPend = Convert.ToInt64(myIpEnd[0]) * 1000000000 + Convert.ToInt64(myIpEnd[1]) * 1000000 + Convert.ToInt64(myIpEnd[2]) * 1000 + Convert.ToInt64(myIpEnd[3]);
+                }
+                catch
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('填写的IP有误。')</script>");
+                    return;
+                }
             }
 
             if (myIp.Length != 4 && myIpEnd.Length != 4)
@@ -122,6 +149,17 @@ namespace Web.admin
 
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+
+            if (!mg.mgrank.Contains("超级管理员"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return;
+            }
             trinfo = systemBLL.delIPid(GridView1.Rows[e.RowIndex].Cells[0].Text);
             if (trinfo.strException != null)
             {
@@ -160,6 +198,11 @@ namespace Web.admin
                     return;
                 }
             }
+            if (!FileUpload1.HasFile)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请选择要上传的文件。')</script>");
+                return;
+            }
             string filepath = HttpContext.Current.Server.MapPath("\\") + "share\\login3\\logo.png";
             if (File.Exists(filepath))
             {
@@ -180,6 +223,11 @@ namespace Web.admin
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('系统只允许上传jpg类型的文件。')</script>");
                     return;
                 }
+            }
+            if (!FileUpload2.HasFile)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请选择要上传的文件。')</script>");
+                return;
             }
             string filepath = HttpContext.Current.Server.MapPath("\\") + "share\\login3\\bpic.jpg";
             if (File.Exists(filepath))
@@ -441,8 +489,16 @@ namespace Web.admin
                 ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
                 return;
             }
-            nIcStar = Convert.ToInt64(tbIcstar1.Text.Trim()) * 1000000000 + Convert.ToInt64(tbIcstar2.Text.Trim()) * 1000000 + Convert.ToInt64(tbIcstar3.Text.Trim()) * 1000 + Convert.ToInt64(tbIcstar4.Text.Trim());
-            nIcEnd = Convert.ToInt64(tbIcend1.Text.Trim()) * 1000000000 + Convert.ToInt64(tbIcend2.Text.Trim()) * 1000000 + Convert.ToInt64(tbIcend3.Text.Trim()) * 1000 + Convert.ToInt64(tbIcend4.Text.Trim());
+            try
+            {
+                nIcStar = Convert.ToInt64(tbIcstar1.Text.Trim()) * 1000000000 + Convert.ToInt64(tbIcstar2.Text.Trim()) * 1000000 + Convert.ToInt64(tbIcstar3.Text.Trim()) * 1000 + Convert.ToInt64(tbIcstar4.Text.Trim());
+                nIcEnd = Convert.ToInt64(tbIcend1.Text.Trim()) * 1000000000 + Convert.ToInt64(tbIcend2.Text.Trim()) * 1000000 + Convert.ToInt64(tbIcend3.Text.Trim()) * 1000 + Convert.ToInt64(tbIcend4.Text.Trim());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('填写的IP有误。')</script>");
+                return;
+            }
             GARTATRO.Model.transitinfo icinfo = systemBLL.updateinformation(nIcStar.ToString(), nIcEnd.ToString());
             if (icinfo.strException != null)
             {
