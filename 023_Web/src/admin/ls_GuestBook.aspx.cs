@@ -24,6 +24,11 @@ namespace Web.admin
         {
             if (!Page.IsPostBack)
             {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("Default.aspx");
+                    return;
+                }
                 if (LSPublicBLL.Rows("ls_smslist", "status", "T") > 0)
                 {
                     cbSms.Visible = true;
@@ -249,7 +254,7 @@ namespace Web.admin
                 lbDepartment.Text = dsinfo.Ds.Tables[0].Rows[0]["department"].ToString();
                 lbLiuyanTime.Text = dsinfo.Ds.Tables[0].Rows[0]["留言时间"].ToString();
                 lbLiuyanNeirong.Text = System.Web.HttpUtility.HtmlEncode(dsinfo.Ds.Tables[0].Rows[0]["留言内容"].ToString());
-                tbEditNeirong.Text = dsinfo.Ds.Tables[0].Rows[0]["回复内容"].ToString();
+                tbEditNeirong.Text = System.Web.HttpUtility.HtmlDecode(dsinfo.Ds.Tables[0].Rows[0]["回复内容"].ToString());
             }
         }
 
