@@ -171,14 +171,7 @@ namespace Web.adminm
 
         public static string GetClientIP()
         {
-            if (HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null)
-            {
-                return HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
-            }
-            else
-            {
-                return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
-            }
+            return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
         }
 
 
