@@ -162,7 +162,7 @@ namespace Web.adminm
         {
             if (HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null)
             {
-                return HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+                return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
             }
             else
             {
