@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -75,7 +76,7 @@ namespace Web.adminm.sb
 
                 if (Request.QueryString["devicenumber"] != null)
                 {
-                    lbDeviceNumber.Text = Request.QueryString["devicenumber"];
+                    lbDeviceNumber.Text = HttpUtility.HtmlEncode(Request.QueryString["devicenumber"]);
                 }
 
                 Page.SetFocus(tbStaff);
@@ -114,7 +115,7 @@ namespace Web.adminm.sb
                 // The query-string device is consumed once and cleared before use.
                 if (!string.IsNullOrWhiteSpace(lbDeviceNumber.Text))
                 {
-                    string devicenumber = lbDeviceNumber.Text;
+                    string devicenumber = HttpUtility.HtmlDecode(lbDeviceNumber.Text);
                     lbDeviceNumber.Text = "";
                     PreLend(devicenumber);
                 }
@@ -193,19 +194,25 @@ namespace Web.adminm.sb
                         }
                         // The age since the last inspection is truncated to whole days: 9.8 days
                         // counts as 9.
-                        TimeSpan ts = DateTime.Now - Convert.ToDateTime(dsinfo.Ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.Cu());
-                        // Example: period 30, last inspection 30 days ago gives 30 >= 30, so the
-                        // loan is blocked on the due day itself.
-                        if (Math.Truncate(ts.TotalDays) >= testingdays)
+                        // Without an inspection record the date checks are skipped, as on LLend.
+                        DateTime testingtime;
+                        if (dsinfo.Ds.Tables[0].Rows.Count > 0 &&
+                            DateTime.TryParse(dsinfo.Ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.Cu(), DateTimeStyles.None, out testingtime))
                         {
-                            Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('此设备为强制检测设备，并且已经到达检测期，不可借出。')</script>");
-                            return;
-                        }
-                        // Example: period 30 at 28 days gives 2 remaining, so a warning is shown
-                        // but the loan still proceeds.
-                        if ((testingdays - Math.Truncate(ts.TotalDays)) < 3)
-                        {
-                            Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                            TimeSpan ts = DateTime.Now - testingtime;
+                            // Example: period 30, last inspection 30 days ago gives 30 >= 30, so the
+                            // loan is blocked on the due day itself.
+                            if (Math.Truncate(ts.TotalDays) >= testingdays)
+                            {
+                                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('此设备为强制检测设备，并且已经到达检测期，不可借出。')</script>");
+                                return;
+                            }
+                            // Example: period 30 at 28 days gives 2 remaining, so a warning is shown
+                            // but the loan still proceeds.
+                            if ((testingdays - Math.Truncate(ts.TotalDays)) < 3)
+                            {
+                                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                            }
                         }
                     }
 
