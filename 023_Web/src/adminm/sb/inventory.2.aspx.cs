@@ -49,7 +49,8 @@ namespace Web.adminm.sb
                 mg = (GARTATRO.Model.mg)Session["mg"];
                 if ((mg.mgrank).Contains("超级管理员") == false && mg.mgrank.Contains("设备管理员") == false)
                 {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/adminm/main.aspx'</script>");
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/adminm/main.aspx'</script>");
+                    Response.End();
                     return;
                 }
                 dsinfo = sb_systemBLL.selectCategories();
@@ -86,6 +87,11 @@ namespace Web.adminm.sb
                 Response.Redirect("/adminm/main.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if ((mg.mgrank).Contains("超级管理员") == false && mg.mgrank.Contains("设备管理员") == false)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
 
             if (string.IsNullOrWhiteSpace(tbDevice.Text)|| string.IsNullOrWhiteSpace(tbNumber.Text))
             {
