@@ -211,6 +211,10 @@ namespace Web.adminm.sb
                 Response.Redirect("/adminm/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if ((mg.mgrank).Contains("超级管理员") == false && mg.mgrank.Contains("设备管理员") == false)
+            {
+                return;
+            }
             trinfo = sb_LendandreturnBLL.preReturn(lbStaffnumber.Text, (e.Item.FindControl("lbDevicenumber") as Label).Text, 1, "", mg.mgname);
             if (trinfo.strException != null)
             {
@@ -273,6 +277,10 @@ namespace Web.adminm.sb
                 Response.Redirect("/adminm/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if ((mg.mgrank).Contains("超级管理员") == false && mg.mgrank.Contains("设备管理员") == false)
+            {
+                return;
+            }
             trinfo = sb_LendandreturnBLL.update_Return(lbStaffnumber.Text, mg.mgname);
 
             if (trinfo.strException != null)
@@ -319,6 +327,15 @@ namespace Web.adminm.sb
 
 protected void dlPreReturn_ItemCommand(object source, DataListCommandEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if ((mg.mgrank).Contains("超级管理员") == false && mg.mgrank.Contains("设备管理员") == false)
+            {
+                return;
+            }
             trinfo = sb_LendandreturnBLL.dell_Return((e.Item.FindControl("Label1") as System.Web.UI.WebControls.Label).Text);
 
             if (trinfo.strException != null)
