@@ -31,6 +31,19 @@ namespace Web.adminm.sb
 
                 Page.SetFocus(tbStaff);
             }
+            else
+            {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/adminm/default.aspx");
+                }
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                if ((!mg.mgrank.Contains("超级管理员")) && (!mg.mgrank.Contains("设备管理员")))
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/adminm/main.aspx'</script>");
+                    Response.End();
+                }
+            }
 
         }
 
