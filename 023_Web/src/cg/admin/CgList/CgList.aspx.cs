@@ -82,16 +82,16 @@ namespace Web.cg.admin.CgList
         readonly CG.BLL.CgPayPlan payplanBLL = new CG.BLL.CgPayPlan();
         protected void Page_Load(object sender, EventArgs e)
         {
+            // Response.Redirect ends the response by default, so the cast below never runs
+            // without a logged-in admin in session.
+            if (null == Session["mg"])
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                // Response.Redirect ends the response by default, so the cast below never runs
-                // without a logged-in admin in session.
-                if (null == Session["mg"])
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
                 // A fresh load drops any list stored from an earlier visit, so export and search
                 // start from this page's query.
                 Session.Remove("dt1");
@@ -209,9 +209,12 @@ namespace Web.cg.admin.CgList
                 lbContract.Text = myDt.Rows[0]["contract"].ToString();
                 lbBid.Text = myDt.Rows[0]["bid"].ToString();
                 lbMaintenance.Text = myDt.Rows[0]["maintenance"].ToString();
+                lbCheckerCount.Text = "0";
                 dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");
                 dlCheck.DataBind();
                 lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+                dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");
+                dlCheck.DataBind();
 
                 //购买清单
                 if (lbContract.Text == "否" && lbBid.Text == "直采")
@@ -314,11 +317,16 @@ namespace Web.cg.admin.CgList
             lbBudget.Text = applicationBLL.GetPlanSum(lbAppiouid.Text).ToString(mg.Cu());
             gvAppList.DataSource = applicationBLL.SelectAppList(lbAppiouid.Text);
             gvAppList.DataBind();
-            // The panels change only when the grid has rows. With no items, both panels keep
-            // whatever visibility they had before.
+            // The list panel is shown only when the grid has rows. With no items, both panels
+            // are hidden.
             if (gvAppList.Rows.Count > 0)
             {
                 plAppList.Visible = true;
+                plDirectprocurement.Visible = false;
+            }
+            else
+            {
+                plAppList.Visible = false;
                 plDirectprocurement.Visible = false;
             }
         }
@@ -331,6 +339,11 @@ namespace Web.cg.admin.CgList
             {
                 plAppList.Visible = false;
                 plDirectprocurement.Visible = true;
+            }
+            else
+            {
+                plAppList.Visible = false;
+                plDirectprocurement.Visible = false;
             }
         }
 
