@@ -42,6 +42,10 @@ namespace Web.cg.admin
 
         protected void btAddCategories_Click(object sender, EventArgs e)
         {
+            if (!canManage())
+            {
+                return;
+            }
             trinfo = categoriesBLL.insCategories(tbAddCategories.Text.Trim(), tbCategoriesnumber.Text.Trim());
             if (trinfo.strException != null)
             {
@@ -60,6 +64,10 @@ namespace Web.cg.admin
 
         protected void gvCategories_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (!canManage())
+            {
+                return;
+            }
             trinfo = categoriesBLL.delCategories(Convert.ToInt32(gvCategories.Rows[e.RowIndex].Cells[0].Text));
             if (trinfo.strException != null)
             {
@@ -76,6 +84,10 @@ namespace Web.cg.admin
 
         protected void gvCategories_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
+            if (!canManage())
+            {
+                return;
+            }
             string strCategories = ((TextBox)(gvCategories.Rows[e.RowIndex].Cells[1].Controls[1])).Text.Trim();
             string categoriesnumber = ((TextBox)(gvCategories.Rows[e.RowIndex].Cells[2].Controls[1])).Text.Trim();
 
@@ -106,6 +118,12 @@ namespace Web.cg.admin
             gvCategories.EditIndex = -1;
             showcategories();
             this.Page.SetFocus(tbAddCategories);
+        }
+
+        private bool canManage()
+        {
+            mg = Session["mg"] as mg;
+            return mg != null && (mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains("采购管理员"));
         }
 
         private void showcategories()
