@@ -260,10 +260,11 @@ namespace Web.cg.show
                 rblFunds.SelectedValue
             );
 
-            // The error is only shown. Execution still continues to the redirect or reset below.
+            // The error is shown and the user stays on this page; no redirect or reset follows.
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                return;
             }
 
             switch (rblBid.SelectedValue)
@@ -367,11 +368,13 @@ namespace Web.cg.show
         private void ShowCheck()
         {
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
 
             // DlCheckItemDataBound reads this label to find the last item, so it has to be set
             // before binding; otherwise it still holds the previous request's count.
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
         }
 
         /// <summary>
