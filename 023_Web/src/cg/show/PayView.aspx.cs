@@ -18,24 +18,26 @@ namespace Web.cg.show
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         CG.BLL.CG_Permissioncategories permissioncategoriesBLL = new CG.BLL.CG_Permissioncategories();
         DateTime planpaydate; DateTime planpaydate1;
+        bool hasPermission = false;
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            //判断登录
+            if (Session["mg"] == null)
             {
-                //判断登录
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
+                Response.Redirect("/default.aspx");
 
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='desk.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+            if (dsinfo.strException != null)
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='desk.aspx'</script>");
+                return;
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                hasPermission = true;
+                if (!Page.IsPostBack)
                 {
                     ddlDepartment.DataSource = dsinfo.ds;
                     ddlDepartment.DataTextField = "managedepartment";
@@ -48,11 +50,11 @@ namespace Web.cg.show
                     }
                     viewPayList();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='desk.aspx'</script>");
-                    return;
-                }
+            }
+            else
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='desk.aspx'</script>");
+                return;
             }
 
         }
@@ -135,6 +137,7 @@ namespace Web.cg.show
         //查询
         protected void btCha_Click(object sender, EventArgs e)
         {
+            if (!hasPermission) return;
             viewPayList();
         }
         //设置列表中的隐藏列表头显示
@@ -145,6 +148,7 @@ namespace Web.cg.show
         //选择
         protected void gvPayList_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
         {
+            if (!hasPermission) return;
             lbTiTle.Text = gvPayList.Rows[e.NewSelectedIndex].Cells[1].Text;
             lbConId.Text = gvPayList.Rows[e.NewSelectedIndex].Cells[0].Text;
             gvshow(lbConId.Text);
