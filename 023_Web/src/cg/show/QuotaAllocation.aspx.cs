@@ -192,6 +192,7 @@ namespace Web.cg.show
         private void showPrice(string strAppId)
         {
             CG.BLL.CG_Pmcheck cgPmcheckBLL = new CG.BLL.CG_Pmcheck();
+            lbPrice.Text = "";
             dsinfo = cgPmcheckBLL.selectpmcheck_iouid(strAppId);
             if (dsinfo.strException != null)
             {
@@ -217,7 +218,12 @@ namespace Web.cg.show
         }
         private void showotherprice()
         {
-            double dbPrice = System.Convert.ToDouble(lbPrice.Text.Trim());
+            double dbPrice;
+            if (!double.TryParse(lbPrice.Text.Trim(), out dbPrice))
+            {
+                lbOtherPrice.Text = "";
+                return;
+            }
             if (GridView1.Rows.Count > 0)
             {
                 for (int i = 0; i < GridView1.Rows.Count; i++)
