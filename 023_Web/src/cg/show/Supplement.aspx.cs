@@ -43,7 +43,25 @@ namespace Web.cg.show
 
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                return;
+            }
             string fileName = FileUpload1.FileName;
+            string fileExt = System.IO.Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant();
+            string[] blockedExts = { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cdx", ".cer", ".config", ".cs", ".vb", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".master", ".skin", ".shtml", ".stm", ".dll", ".exe", ".bat", ".cmd", ".php", ".jsp" };
+            if (fileName.IndexOf(':') >= 0 || Array.IndexOf(blockedExts, fileExt) >= 0)
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('不允许上传该类型的文件。');</script>");
+                return;
+            }
             publicBLL.Filename(fileName);//防止文件名称重复
             fileName = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + fileName;
             string serverPath = lspub.filemappath() + "cg/application";
