@@ -210,7 +210,15 @@ namespace Web.cg.show
             DateTime winbiddateend = Convert.ToDateTime("1900-1-1");
             if (!String.IsNullOrWhiteSpace(tbWinbiddateend.Text))
             {
-                winbiddateend = Convert.ToDateTime(tbWinbiddateend.Text.Trim());
+                try
+                {
+                    winbiddateend = Convert.ToDateTime(tbWinbiddateend.Text.Trim());
+                }
+                catch
+                {
+                    Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('中标日期格式不正确。')</script>");
+                    return;
+                }
             }
             if (!String.IsNullOrWhiteSpace(bidnoticetitle))
             {
@@ -412,7 +420,10 @@ namespace Web.cg.show
                 }
             }
 
-            getbidagentinfo();
+            if (String.IsNullOrWhiteSpace(tbContacts.Text) && String.IsNullOrWhiteSpace(tbBidagenttel.Text) && String.IsNullOrWhiteSpace(tbBidagentemail.Text))
+            {
+                getbidagentinfo();
+            }
         }
 
         protected void btUpload_Click(object sender, EventArgs e)
