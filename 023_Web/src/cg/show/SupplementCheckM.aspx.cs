@@ -33,21 +33,23 @@ namespace Web.cg.show
         CG_Application applicationBLL = new CG_Application();
         lspublic lspub = new lspublic();
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
+        bool hasPermission = false;
 
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null) Response.Redirect("/default.aspx");
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid,"财务管理");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
             {
-                if (Session["mg"] == null) Response.Redirect("/default.aspx");
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid,"财务管理");
-                if (dsinfo.strException != null)
-                {
                     ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
                     return;
                     
                 }
+            hasPermission = true;
+            if (!Page.IsPostBack)
+            {
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
                     for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
@@ -113,6 +115,7 @@ namespace Web.cg.show
 
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (!hasPermission) return;
             string iouid = GridView1.Rows[e.RowIndex].Cells[0].Text;
 
             //请款
