@@ -249,14 +249,17 @@ namespace Web.cg.show
                         {
                         }
                     }
-                    try
+                    if (!string.IsNullOrWhiteSpace(strPrice))
                     {
-                        dPrice = Convert.ToDouble(dsinfo.ds.Tables[0].Rows[0]["winbidprice"].ToString());
-                    }
-                    catch
-                    {
-                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('价格格式不正确。')</script>");
-                        return;
+                        try
+                        {
+                            dPrice = Convert.ToDouble(dsinfo.ds.Tables[0].Rows[0]["winbidprice"].ToString());
+                        }
+                        catch
+                        {
+                            this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('价格格式不正确。')</script>");
+                            return;
+                        }
                     }
                     //添加缺少的修订信息
                     trinfo = contractBLL.insContract(lbAppiouid.Text, Title, dPrice, Winbider, mg.mgid, mg.mgname, "补录编辑", Department);
