@@ -66,7 +66,7 @@ namespace Web.cg.show
                         if (!string.IsNullOrWhiteSpace(Request.QueryString["Iouid"]))
                         {
                             lbState.Text = strJS;
-                            lbAppiouid.Text = Request.QueryString["Iouid"];
+                            lbAppiouid.Text = HttpUtility.HtmlEncode(Request.QueryString["Iouid"]);
                             showPrice();
                             gvshow();
                         }
@@ -142,7 +142,8 @@ namespace Web.cg.show
         /// </summary>
         private void showotherprice()
         {
-            double dPrice = Convert.ToDouble(lbPrice.Text.Trim());
+            double dPrice = 0;
+            double.TryParse(lbPrice.Text.Trim(), out dPrice);
             if (GridView1.Rows.Count > 0)
             {
                 for (int a = 0; a < GridView1.Rows.Count; a++)
