@@ -89,6 +89,11 @@ namespace Web.cg.show
             if (!string.IsNullOrWhiteSpace(FileUpload1.FileName))
             {
                 string oldfilename = FileUpload1.FileName;
+                if (IsServerScript(oldfilename))
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('附件类型不允许上传。')</script>");
+                    return;
+                }
                 publicBLL.Filename(oldfilename);//删除未知字符
                 fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + oldfilename;
                 string path = lspub.filemappath() + "cg/pmcheck";
@@ -137,6 +142,13 @@ namespace Web.cg.show
                 return;
             }
             Response.Redirect("SupplementPay.aspx?Iouid="+lbAppiouid.Text);
+        }
+        //服务器可执行的文件类型
+        private static bool IsServerScript(string name)
+        {
+            string ext = Path.GetExtension(name.Trim().TrimEnd('.', ' ')).ToLower();
+            string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".cshtml", ".vbhtml", ".config", ".cs", ".vb", ".exe", ".dll", ".bat", ".cmd", ".php", ".jsp", ".shtml", ".shtm", ".stm", ".cer", ".asa", ".cdx", ".rem", ".soap", ".master", ".ps1" };
+            return ext.Length == 0 ? false : Array.IndexOf(blocked, ext) >= 0;
         }
         //接受路径显示
         void showList()
@@ -238,6 +250,8 @@ namespace Web.cg.show
             {
                 File.Delete(path);
             }
+            LinkButton1.Text = "";
+            btDel.Visible = false;
         }
         //附件下载
         protected void LinkButton1_Click(object sender, EventArgs e)
