@@ -71,7 +71,7 @@ namespace Web.cg.show
             }
             else
             {
-                if (string.IsNullOrWhiteSpace(GridView1.Rows[e.NewSelectedIndex].Cells[3].Text))
+                if (string.IsNullOrWhiteSpace(HttpUtility.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[3].Text)))
                 {
                     Response.Redirect("SupplementAppprocessing.aspx?Iouid=" + GridView1.Rows[e.NewSelectedIndex].Cells[0].Text);
                 }
