@@ -159,6 +159,7 @@ namespace Web.cg.show
                     if (!string.Equals(applicationBLL.getState(lbIouid.Text), "编辑"))//不是编辑状态，非法修改
                     {
                         Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('申请不是编辑状态。');window.location.href='applicationserch.aspx'</script>");
+                        return;
                     }
                     trinfo = applicationBLL.updateapplication(tbTitle.Text.Trim(), strFileIsSelected.Trim(), lbIouid.Text);
                     if (trinfo.strException != null)
