@@ -124,9 +124,12 @@ namespace Web.cg.show.application
         }
         private void ShowCheck()
         {
+            lbCheckerCount.Text = "0";
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
+            dlCheck.DataBind();
             ShowChecking();
         }
         private void AppCheck(string strAppiouid, string strAudited, string strChecknote, string strDepartment, decimal dCount) //审核方法
