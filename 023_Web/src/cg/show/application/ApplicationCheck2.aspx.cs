@@ -201,8 +201,10 @@ namespace Web.cg.show.application
         private void ShowCheck()
         {
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             ShowChecking();
         }
 
