@@ -25,7 +25,7 @@ namespace Web.cg.show.application
             {
                 if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
                 mg = (Mg)Session["mg"];
-                ShowCheckAll();
+                if (CgSystemBLL.GetShareCheck() != "是") { ShowCheckAll(); return; }
                 //权限
                 if (!permissioncategoriesBLL.ExistStaff(mg.MgId, role)) { ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有审批权限。');window.location.href='/cg/show/application/Application.aspx'</script>"); return; }
                 GvShow();
@@ -94,8 +94,10 @@ namespace Web.cg.show.application
         private void ShowCheck()//审批紀錄
         {
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             tableChecking.Visible = checkBLL.PermitCheckState(lbAppiouid.Text, "待审批", type) > 0;
         }
         private void AppCheck(string strAppiouid, string strAudited, string strChecknote)
