@@ -140,9 +140,12 @@ namespace Web.cg.show.application
                 }
                 ShowAppList();//单体列表
 
+                lbCheckerCount.Text = "0";//审核的条数
                 dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");//审核信息
                 dlCheck.DataBind();
                 lbCheckerCount.Text = dlCheck.Items.Count.ToString();//审核的条数
+                dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");//审核信息
+                dlCheck.DataBind();
 
                 btDel.Visible = false;//删除按钮
                 if (string.IsNullOrWhiteSpace(dt.Rows[0]["bid"].ToString()) && dsinfo.Ds.Tables[0].Rows.Count > 0)
