@@ -32,7 +32,7 @@ namespace Web.cg.show.application
                 var iouid = Request.QueryString["iouid"];
                 if (!string.IsNullOrWhiteSpace(iouid))
                 {
-                    lbAppiouid.Text = iouid;
+                    lbAppiouid.Text = Server.HtmlEncode(iouid);
                     dsinfo = applicationBLL.SelectApplicationAppIouid(iouid);
                     if (dsinfo.StrException != null)
                     {
@@ -69,9 +69,11 @@ namespace Web.cg.show.application
                         }
                         lbCheckTitle.Visible = true;
 
+                        lbCheckerCount.Text = "0";
                         dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");//审核信息
                         dlCheck.DataBind();
                         lbCheckerCount.Text = dlCheck.Items.Count.ToString();//审核的条数
+                        dlCheck.DataBind();
                     }
                 }
             }
