@@ -231,9 +231,12 @@ namespace Web.cg.show.application
                 lbContract.Text = dt.Rows[0]["contract"].ToString();
                 lbBid.Text = dt.Rows[0]["bid"].ToString();
                 lbMaintenance.Text = dt.Rows[0]["maintenance"].ToString();
+                lbCheckerCount.Text = "0";
                 dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");
                 dlCheck.DataBind();
                 lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+                dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");
+                dlCheck.DataBind();
 
                 if (string.Equals(lbContract.Text, "否") && string.Equals(lbBid.Text, "直采"))
                 {
