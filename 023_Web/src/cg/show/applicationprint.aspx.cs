@@ -29,7 +29,7 @@ namespace Web.cg.show
             string iouid = Request.QueryString["iouid"];
             if (!string.IsNullOrWhiteSpace(iouid))
             {
-                lbAppiouid.Text = iouid;
+                lbAppiouid.Text = HttpUtility.HtmlEncode(iouid);
                 dsinfo = applicationBLL.selectapplication_appiouid(iouid);
                 if (dsinfo.strException != null)
                 {
@@ -63,7 +63,7 @@ namespace Web.cg.show
                         this.lbCheckTitle.Visible = false;
                         return;
                     }
-                    dsinfo = checkBLL.selectCheck(lbAppiouid.Text, "申请");
+                    dsinfo = checkBLL.selectCheck(iouid, "申请");
                     if (dsinfo.strException != null)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
@@ -79,7 +79,7 @@ namespace Web.cg.show
         private void showAppList()
         {
             double total = 0;
-            dsinfo = applicationBLL.selectApplist(lbAppiouid.Text);
+            dsinfo = applicationBLL.selectApplist(HttpUtility.HtmlDecode(lbAppiouid.Text));
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
