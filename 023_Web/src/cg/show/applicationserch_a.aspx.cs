@@ -107,7 +107,7 @@ namespace Web.cg.show
                 lbBid.Text = dt.Rows[0]["bid"].ToString();
                 lbCategories.Text = dt.Rows[0]["categories"].ToString();
                 lbState.Text = dt.Rows[0]["state"].ToString();
-                viewbiaoti.InnerHtml = dt.Rows[0]["title"].ToString();
+                viewbiaoti.InnerHtml = Server.HtmlEncode(dt.Rows[0]["title"].ToString());
                 viewneirong.InnerHtml = Server.HtmlDecode(dt.Rows[0]["contents"].ToString());
                 if (dt.Rows[0]["attachment"].ToString().Trim() != "")
                 {
