@@ -38,6 +38,7 @@ namespace Web.cg.show.audit
                 if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
                 {
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                    return;
                 }
                 GvShow();
             }
@@ -111,6 +112,11 @@ namespace Web.cg.show.audit
                 Response.Redirect("/Default.aspx");
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
             if (string.IsNullOrWhiteSpace(TbAuditDate.Text))
             {
                 this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('审计报告日期不能为空。')</script>");
