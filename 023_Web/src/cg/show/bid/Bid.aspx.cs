@@ -19,17 +19,19 @@ namespace Web.cg.show.bid
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            if (!permissioncategoriesBLL.ExistStaff(mg.MgId, role))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                if (!permissioncategoriesBLL.ExistStaff(mg.MgId, role))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                }
                 GvShowAdd();
                 GvShow();
                 if (!plAdd.Visible && !plEdit.Visible)
