@@ -119,9 +119,11 @@ namespace Web.cg.show.bid
         /// </summary>
         private void ShowCheck()
         {
+            lbCheckerCount.Text = "0";
             dlCheck.DataSource = checkBLL.Select(lbIouid.Text, type);
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             ShowChecking();
         }
         
