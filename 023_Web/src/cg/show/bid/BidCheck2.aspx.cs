@@ -148,8 +148,10 @@ namespace Web.cg.show.bid
         {
 
             dlCheck.DataSource = checkBLL.Select(lbIouid.Text, type);
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             ShowChecking();
         }
         private void ShowChecking()
