@@ -124,9 +124,11 @@ namespace Web.cg.show.bid
         private void ShowCheck()
         {
 
+            lbCheckerCount.Text = "0";
             dlCheck.DataSource = checkBLL.Select(lbIouid.Text, type);
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             if (checkBLL.PermitCheckState(lbIouid.Text, "待审批", type) > 0)
             {
                 tableChecking.Visible = true;
