@@ -107,6 +107,12 @@ namespace Web.cg.show.bid
 
         protected void BtnQuery2Click(object sender, EventArgs e)
         {
+            GARTATRO.Model.Mg current = Session["mg"] as GARTATRO.Model.Mg;
+            if (current == null || !PermissionCategoriesBLL.ExistStaff(current.MgId, role))
+            {
+                return;
+            }
+
             GvShow();
         }
 
