@@ -77,6 +77,11 @@ namespace Web.cg.show.bid
             }
 
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
             string bidid = lbBidid.Text;
             if(string.Equals(ddlBidagent.Text, "请选择")){
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请选择代理机构。')</script>");
@@ -88,6 +93,7 @@ namespace Web.cg.show.bid
             string bidagentemail = tbBidagentemail.Text.Trim();
             string bidnoticetitle = tbTitle.Text.Trim();
             string bidplan = "";
+            var toDelete = new System.Collections.Generic.List<string>();
             if (!string.IsNullOrWhiteSpace(FileUpload1.FileName))
             {
                 if (cblFileList.Items.Count == 0)
@@ -107,7 +113,7 @@ namespace Web.cg.show.bid
                         }
                         else
                         {
-                            CgC.DelFile(lbBidid.Text, cblFileList.Items[i].Text);
+                            toDelete.Add(cblFileList.Items[i].Text);
                         }
                     }
 
@@ -122,9 +128,20 @@ namespace Web.cg.show.bid
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                     return;
                 }
+                // Unchecked files leave the disk only once the record no longer lists them.
+                foreach (string file in toDelete)
+                {
+                    CgC.DelFile(lbBidid.Text, file);
+                }
 
                 if (CheckBLL.GetCheckDcided(bidid, role, mg.MgId) != string.Empty)
-                { AppCheck(bidid, "审核通过", "", lbDepartment.Text); }
+                {
+                    AppCheck(bidid, "审核通过", "", lbDepartment.Text);
+                    if (Page.ClientScript.IsStartupScriptRegistered(GetType(), ""))
+                    {
+                        return;
+                    }
+                }
                 else
                 {
                     CgC.SendMessageApp0(bidid, type, "待审核");
@@ -271,7 +288,7 @@ namespace Web.cg.show.bid
             }
 
             ddlState.SelectedValue = "编辑";
-            ListItem myitem = ddlBidagent.Items.FindByText(dsinfo.Ds.Tables[0].Rows[0]["bidagent"].ToString());
+            ListItem myitem = dsinfo.Ds.Tables[0].Rows.Count > 0 ? ddlBidagent.Items.FindByText(dsinfo.Ds.Tables[0].Rows[0]["bidagent"].ToString()) : null;
             if (myitem != null)
             {
                 ddlBidagent.SelectedIndex = ddlBidagent.Items.IndexOf(myitem);
