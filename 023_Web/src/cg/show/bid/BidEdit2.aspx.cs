@@ -83,9 +83,15 @@ namespace Web.cg.show.bid
             }
 
             mg = (Mg)Session["mg"];
+            if (!permissioncategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
             string strAppiouid = lbBidid.Text;
             string strBidnoticeid = tbBidnoticeid.Text.Trim();
             string strAttachment = "";
+            var toDelete = new System.Collections.Generic.List<string>();
             if (!string.IsNullOrWhiteSpace(FileUpload1.FileName))
             {
                 if (cblFileList.Items.Count == 0)
@@ -105,7 +111,7 @@ namespace Web.cg.show.bid
                         }
                         else
                         {
-                            CgC.DelFile(lbBidid.Text, cblFileList.Items[i].Text);
+                            toDelete.Add(cblFileList.Items[i].Text);
                         }
                     }
 
@@ -173,7 +179,7 @@ namespace Web.cg.show.bid
             decimal dWinbidprice;
             try
             {
-                 dWinbidprice = Convert.ToDecimal(tbWinbidprice.Text.Trim(), mg.Cu());
+                 dWinbidprice = string.IsNullOrWhiteSpace(tbWinbidprice.Text) ? 0m : Convert.ToDecimal(tbWinbidprice.Text.Trim(), mg.Cu());
             }
             catch
             {
@@ -186,6 +192,11 @@ namespace Web.cg.show.bid
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                 return;
+            }
+            // Unchecked files leave the disk only once the record no longer lists them.
+            foreach (string file in toDelete)
+            {
+                CgC.DelFile(lbBidid.Text, file);
             }
             if (string.Equals(ddlState.SelectedValue, "完成", StringComparison.Ordinal))
             {
