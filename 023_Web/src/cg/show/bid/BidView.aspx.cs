@@ -77,7 +77,7 @@ namespace Web.cg.show.bid
                             blFujian.Items.Add(files[i]);
                         }
                     }
-                    if (!string.IsNullOrWhiteSpace(dt.Rows[0]["bidweb"].ToString()))
+                    if (!string.IsNullOrWhiteSpace(dt.Rows[0]["bidweb"].ToString()) && IsWebUrl(dt.Rows[0]["bidweb"].ToString()))
                     {
                         hlBidWeb.Visible = true;
                         hlBidWeb.NavigateUrl = dt.Rows[0]["bidweb"].ToString();
@@ -114,6 +114,16 @@ namespace Web.cg.show.bid
             }
 
         }
+        private static bool IsWebUrl(string url)
+        {
+            string s = new string(url.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)).ToArray());
+            int colon = s.IndexOf(':');
+            if (colon < 0) return true;
+            int sep = s.IndexOfAny(new[] { '/', '?', '#' });
+            if (sep >= 0 && sep < colon) return true;
+            string scheme = s.Substring(0, colon).ToLowerInvariant();
+            return scheme == "http" || scheme == "https";
+        }
         //下载附件
         protected void BlFujianClick(object sender, BulletedListEventArgs e)
         {
@@ -130,8 +140,10 @@ namespace Web.cg.show.bid
         private void ShowCheck(string Iouid)
         {
             dlCheck.DataSource = checkBLL.Select(Iouid, "竞争性采购");
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
         }
         //审核记录
         protected void DlCheckItemDataBound(object sender, DataListItemEventArgs e)
