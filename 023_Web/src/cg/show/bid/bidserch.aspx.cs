@@ -251,9 +251,11 @@ namespace Web.cg.show.bid
 
         private void ShowCheck(string Iouid)
         {
+            lbCheckerCount.Text = "0";
             dlCheck.DataSource = checkBLL.Select(Iouid,"竞争性采购");//读取审核
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
         }
 
 
