@@ -42,6 +42,18 @@ namespace Web.cg.show
 
         protected void btAddBidagent_Click(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+                return;
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                return;
+            }
             trinfo = bidagentBLL.insBidagent(tbCompany.Text.Trim(), tbCompanyid.Text.Trim(), tbCorporate.Text.Trim(), tbContacts.Text.Trim(), tbAddress.Text.Trim(), tbTel.Text.Trim(), tbEmail.Text.Trim(), "");
             if (trinfo.strException != null)
             {
