@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -87,6 +88,11 @@ namespace Web.cg.show
                 Response.Redirect("/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!hasProcurementPermission())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                return;
+            }
             string bidid = lbBidid.Text;
             string bidagent = ddlBidagent.Text;
             string contacts = tbContacts.Text.Trim();
@@ -97,6 +103,7 @@ namespace Web.cg.show
             // Kept attachment names are joined with '|'. For example, checked "a.pdf" and "b.doc"
             // give "a.pdf|b.doc".
             string attachment = "";
+            List<string> pendingDeletes = new List<string>();
             string filepathurl = lspub.filemappath() + "cg/bid";
             if (cblFileList.Items.Count > 0)
             {
@@ -106,8 +113,8 @@ namespace Web.cg.show
                 {
                     for (int i = 0; i < cblFileList.Items.Count; i++)
                     {
-                        // An unchecked entry is removed from disk right here, before the date,
-                        // price and title checks below run.
+                        // An unchecked entry is queued and removed from disk only after the
+                        // update below succeeds.
                         if (cblFileList.Items[i].Selected)
                         {
                             attachment = attachment + cblFileList.Items[i].Text + "|";
@@ -119,7 +126,7 @@ namespace Web.cg.show
                             string deletepath = resolveInFolder(filepathurl, cblFileList.Items[i].Text);
                             if (deletepath != null)
                             {
-                                File.Delete(deletepath);
+                                pendingDeletes.Add(deletepath);
                             }
                         }
                     }
@@ -195,7 +202,7 @@ namespace Web.cg.show
                             string deletepath = resolveInFolder(filepathurl2, cblWinFilelist.Items[i].Text);
                             if (deletepath != null)
                             {
-                                File.Delete(deletepath);
+                                pendingDeletes.Add(deletepath);
                             }
                         }
                     }
@@ -207,7 +214,15 @@ namespace Web.cg.show
             DateTime winbiddateend = Convert.ToDateTime("1900-1-1");
             if (!string.IsNullOrWhiteSpace(tbWinbiddateend.Text))
             {
-                winbiddateend = Convert.ToDateTime(tbWinbiddateend.Text.Trim());
+                try
+                {
+                    winbiddateend = Convert.ToDateTime(tbWinbiddateend.Text.Trim());
+                }
+                catch
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('中标日期格式不正确。')</script>");
+                    return;
+                }
             }
 
             // The title is the only field that must be filled; without it nothing is saved.
@@ -217,6 +232,10 @@ namespace Web.cg.show
                     attachment, bidweb, biddatestar, bidopendate,
                     winbidnoticeid, winbider, winbidprice, winattachment, winbiddateend, mg.mgid, mg.mgname, ddlState.Text);
                 if (trinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>"); return; }
+                foreach (string deletepath in pendingDeletes)
+                {
+                    File.Delete(deletepath);
+                }
                 // The page leaves for the list only after a successful update.
                 Response.Redirect("bid.aspx");
             }
@@ -401,6 +420,11 @@ namespace Web.cg.show
         /// <param name="e"></param>
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!hasProcurementPermission())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                return;
+            }
             // The file name must pass publicBLL.Filename before anything is written.
             string fileName = FileUpload1.FileName; //文件名           
             if (!publicBLL.Filename(fileName))
@@ -444,6 +468,11 @@ namespace Web.cg.show
         /// </summary>
         protected void btUpload2_Click(object sender, EventArgs e)
         {
+            if (!hasProcurementPermission())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                return;
+            }
             string fileName = FileUpload2.FileName; //文件名     
             if (!publicBLL.Filename(fileName))
             {
@@ -459,6 +488,17 @@ namespace Web.cg.show
             FileUpload2.SaveAs(filesavepath); //保存
             cblWinFilelist.Items.Add(name); cblWinFilelist.Items.FindByValue(name).Selected = true;
             lbFileNameList2.Visible = true;
+        }
+
+        private bool hasProcurementPermission()
+        {
+            GARTATRO.Model.mg user = Session["mg"] as GARTATRO.Model.mg;
+            if (user == null)
+            {
+                return false;
+            }
+            GARTATRO.Model.datasetinfo info = permissioncategoriesBLL.selectPermission_staff(user.mgid, "采购");
+            return info.strException == null && info.ds.Tables[0].Rows.Count > 0;
         }
 
         protected void ddlBidagent_SelectedIndexChanged(object sender, EventArgs e)
