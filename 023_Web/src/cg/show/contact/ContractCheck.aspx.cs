@@ -106,8 +106,10 @@ namespace Web.cg.show.contact
         private void ShowCheck()
         {
             dlCheck.DataSource = CheckBLL.Select(lbIouid.Text, type);
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             ShowChecking();
         }
         //审核人单个审核
