@@ -272,7 +272,16 @@ namespace Web.cg.show.contact
                 return;
             }
             decimal payPrice;           
-            DateTime paydate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            DateTime paydate;
+            try
+            {
+                paydate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
             if (GridView1.Rows.Count > 0 && paydate < Convert.ToDateTime(GridView1.Rows[GridView1.Rows.Count - 1].Cells[2].Text, mg.Cu()))
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('本次支付日期不能小于上次支付日期')</script>");
