@@ -29,19 +29,21 @@ namespace Web.cg.show.contract
         /// <param name="e"></param>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                Response.Write(
+                    "<script language=javascript>alert('您没有管理权限。');" +
+                    "window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "",
-                        "<script language=javascript>alert('您没有管理权限。');" +
-                        "window.location.href='/cg/show/application/Application.aspx'</script>");
-                }
                 GvShowBid();
                 GvShowNotBid();
                 GvShow();
