@@ -139,8 +139,10 @@ namespace Web.cg.show.contract
         private void ShowCheck()
         {
             dlCheck.DataSource = CheckBLL.Select(lbIouid.Text, type);
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             ShowChecking();
         }
 
