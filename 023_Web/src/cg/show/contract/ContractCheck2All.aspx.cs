@@ -33,7 +33,7 @@ namespace Web.cg.show.contract {
                 ShowCheckAll();//判断是否被设置了只显示自己的申请
                 if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, role)) {
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有审批权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                } else {
+                } else if (string.Equals(CgSystemBLL.GetShareCheck(), "是", StringComparison.Ordinal)) {
                     GvShow();
                 }
             }
@@ -98,9 +98,11 @@ namespace Web.cg.show.contract {
 
         #region 显示表单审批轨迹
         private void ShowCheck() {
+            lbCheckerCount.Text = "0";
             dlCheck.DataSource = CheckBLL.Select(lbIouid.Text, type);
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             //如果还没有审核过，就显示“选择意见”和“留言及提交”的板块
             if (CheckBLL.PermitCheckState(lbIouid.Text, "待审批", type) > 0) {
                 tableChecking.Visible = true;
