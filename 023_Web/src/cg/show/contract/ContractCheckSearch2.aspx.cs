@@ -20,15 +20,17 @@ namespace Web.cg.show.contract {
         private readonly CgClass CgC = new CgClass();
 
         protected void Page_Load(object sender, EventArgs e) {
-            if (!Page.IsPostBack) {
-                if (Session["mg"] == null) {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
+            if (Session["mg"] == null) {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
 
-                if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "合同管理")) {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                }
+            if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "合同管理")) {
+                Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+                return;
+            }
+            if (!Page.IsPostBack) {
                 CgC.ShowYears(ddlYears);
                 GvShow();
             }
