@@ -260,9 +260,11 @@ namespace Web.cg.show.contract
                 LbAudit.Text = tab.Rows[0]["audit"].ToString();
                 LbFixedPrice.Text = tab.Rows[0]["fixedprice"].ToString();
 
+                lbCheckerCount.Text = "0";
                 dlCheck.DataSource = CheckBLL.Select(Iouid, "合同");
                 dlCheck.DataBind();
                 lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+                dlCheck.DataBind();
             }
         }
 
