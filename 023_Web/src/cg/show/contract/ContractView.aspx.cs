@@ -70,8 +70,10 @@ namespace Web.cg.show.contract {
                     lbCheckState.Text = dt.Rows[0]["checkstate"].ToString();
                     LbAudit.Text = dt.Rows[0]["audit"].ToString();
                     dlCheck.DataSource = CheckBLL.Select(Request.QueryString["iouid"], "合同");
+                    lbCheckerCount.Text = "0";
                     dlCheck.DataBind();
                     lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+                    dlCheck.DataBind();
                 }
             }
         }
