@@ -280,8 +280,8 @@ namespace CG.DAL_SQL
         public string GetAttachment(string Id)
         {
             string sAtt = string.Empty;
-            // This method does not use a using block, so conn.Close only runs when no exception
-            // occurs.
+            // This method does not use a using block, so conn.Close runs on both the success and
+            // failure paths.
             SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString());
             SqlCommand cmd = conn.CreateCommand();
             cmd.CommandText = "select [attachment] from cg_maintenancedetails where id =@id";
@@ -304,6 +304,7 @@ namespace CG.DAL_SQL
             catch (Exception ex)
             {
                 exlog.InsException("CGMaintenanceDetailsDAO.cs GetAttachment", ex.Message);
+                conn.Close();
                 return sAtt;
             }
             return sAtt;

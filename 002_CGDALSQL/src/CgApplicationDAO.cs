@@ -1026,8 +1026,8 @@ namespace CG.DAL_SQL
             using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
             {
                 SqlCommand cmd = conn.CreateCommand();
-                // The search term is matched as a substring of the title or staff name. The same
-                // '%...%' value is also compared for equality with staffid.
+                // The search term is matched as a substring of the title or staff name, and as is
+                // for equality with staffid.
                 cmd.CommandText = @"select cg_application.[id]
                   ,cg_application.[staffid]
                   ,cg_application.[staff]
@@ -1044,11 +1044,12 @@ namespace CG.DAL_SQL
                   ,cg_application.[state]
                   ,cg_application.[appiouid]
                   ,cg_application.[manager]
-                  ,CONVERT(varchar(100),cg_application.[managertime],20) AS managertime from cg_application where cg_application.applicationdate>=@star AND cg_application.applicationdate<@end AND (cg_application.title LIKE @str OR cg_application.staff LIKE @str OR cg_application.staffid=@str) " + " AND cg_application.appiouid in( select cg_check.iouid from cg_check where cg_check.type='申请'  " + Where + " ) ORDER by cg_application.applicationdate DESC ";
+                  ,CONVERT(varchar(100),cg_application.[managertime],20) AS managertime from cg_application where cg_application.applicationdate>=@star AND cg_application.applicationdate<@end AND (cg_application.title LIKE @str OR cg_application.staff LIKE @str OR cg_application.staffid=@staffid) " + " AND cg_application.appiouid in( select cg_check.iouid from cg_check where cg_check.type='申请'  " + Where + " ) ORDER by cg_application.applicationdate DESC ";
                 cmd.Parameters.AddWithValue("@star", DateStar);
                 cmd.Parameters.AddWithValue("@end", DateEnd);
                 cmd.Parameters.AddWithValue("@checker", Checker);
                 cmd.Parameters.AddWithValue("@str", "%" + Str + "%");
+                cmd.Parameters.AddWithValue("@staffid", Str ?? "");
                 SqlDataAdapter adapter = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 adapter.SelectCommand = cmd;

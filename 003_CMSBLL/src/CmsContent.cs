@@ -64,7 +64,8 @@ namespace CMS.BLL
         
         public string Channelname(string ChannelCode)
         {
-            return Channelname(ChannelCode);
+            DataTable dt = new CmsChannelDAO().SelectChannel(ChannelCode);
+            return dt.Rows.Count > 0 ? dt.Rows[0]["channelname"].ToString() : string.Empty;
         }
         
         /// <summary>

@@ -69,10 +69,11 @@ namespace DC.BLL
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 string strProid = dt.Rows[i]["projectid"].ToString();
-                // The result of each project deletion overwrites trinfo and is not checked, so a
-                // failed project delete does not stop the loop or the title deletion; only the
-                // last project's result survives until the next assignment.
                 trinfo = projectBLL.delProject(strId,strProid);
+                if (trinfo.strException != null)
+                {
+                    return trinfo;
+                }
             }
             // From here each step returns on its first failure, leaving later steps (runtime
             // records, ranges, project links) undone, so a partial deletion is possible.
