@@ -417,9 +417,12 @@ namespace RL.BLL
                         arrAll[j] = ds.Tables["all"].Rows[i][arrEXCEL[j]].ToString();
                     }
                     trinfo = rl_archivaldataDAO.UpdateAll(arrA, arrAll);
-                    // Success is the sum of DAO SuccessRows over all rows. The returned trinfo is
-                    // the last row's result with only this count replaced, so an exception on an
-                    // earlier row is not carried.
+                    // The first failed row stops the import and its result is returned. Otherwise
+                    // success is the sum of DAO SuccessRows over all rows.
+                    if (trinfo.StrException != null)
+                    {
+                        return trinfo;
+                    }
                     int_SuccessRows += trinfo.SuccessRows;
                 }
                 trinfo.SuccessRows = int_SuccessRows;

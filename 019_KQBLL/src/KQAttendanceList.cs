@@ -150,6 +150,10 @@ namespace KQ.BLL
                 return dsinfo;
             }
             dsinfo = attendancelistDAO.SelectAttendance(strStaff, dateStar, dateEnd);
+            if (dsinfo.StrException != null)
+            {
+                return dsinfo;
+            }
             DataSet addDs = dsinfo.Ds;
             // Two rows are appended only when data came back: a blank separator, then a total row.
             // An empty result gets neither.
@@ -217,9 +221,11 @@ namespace KQ.BLL
             if (string.Equals(strDepartment, "所有", StringComparison.Ordinal))
             {
                 dsinfo = attendancelistDAO.SelectAttendance(strStaff, dateStar, dateEnd);
+                if (dsinfo.StrException != null)
+                {
+                    return dsinfo;
+                }
                 DataSet addDs = dsinfo.Ds;
-                // Unlike the first overload, Ds is not checked for null here, so a null data set
-                // throws.
                 if (addDs.Tables[0].Rows.Count > 0)
                 {
                     //校验成功 添加空行
@@ -254,6 +260,10 @@ namespace KQ.BLL
             else
             {
                 dsinfo = attendancelistDAO.SelectAttendanceA(strStaff, strDepartment, dateStar, dateEnd);
+                if (dsinfo.StrException != null)
+                {
+                    return dsinfo;
+                }
                 DataSet addDs = dsinfo.Ds;
                 if (addDs.Tables[0].Rows.Count > 0)
                 {

@@ -18,9 +18,9 @@ namespace RL.DAL_SQL
         mg mg = new mg();
         transitinfo trinfo = new transitinfo();
         /// <summary>
-        /// dsinfo is built once per instance and never reset. A failed query after a successful one
-        /// returns the old ds together with the new strException, and a success after a failure
-        /// keeps the old strException. Callers should use a fresh instance or check both fields.
+        /// dsinfo is built once per instance and never replaced. A failed query after a successful
+        /// one returns the old ds together with the new strException; a successful query resets
+        /// strException.
         /// </summary>
         datasetinfo dsinfo = new datasetinfo();
         ls_exception exlog = new ls_exception();
@@ -44,6 +44,7 @@ namespace RL.DAL_SQL
                 {
                     da.Fill(ds);
                     dsinfo.ds = ds;
+                    dsinfo.strException = null;
                 }
                 catch (Exception err)
                 {
@@ -100,6 +101,7 @@ namespace RL.DAL_SQL
                 {
                     da.Fill(ds);
                     dsinfo.ds = ds;
+                    dsinfo.strException = null;
                 }
                 catch (Exception err)
                 {

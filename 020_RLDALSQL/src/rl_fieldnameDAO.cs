@@ -20,8 +20,8 @@ namespace RL.DAL_SQL
         ls_configstring configstringDAO = new ls_configstring();
 
         /// <summary>
-        /// Returns every field name in id order. The shared dsinfo is not reset, so after a failure
-        /// a later call can still report the old strException.
+        /// Returns every field name in id order. A successful call resets the shared dsinfo's
+        /// strException.
         /// </summary>
         public datasetinfo select_FieldName()
         {
@@ -36,6 +36,7 @@ namespace RL.DAL_SQL
                 {
                     da.Fill(ds);
                     dsinfo.ds = ds;
+                    dsinfo.strException = null;
                 }
                 catch (Exception err)
                 {
