@@ -880,15 +880,17 @@ namespace SB.DAL_SQL
                     int RowCount1 = updateReturncmd.ExecuteNonQuery();
                     int RowCount2 = updatelendcmd.ExecuteNonQuery();
                     int RowCount3 = UpdateStoragecmd.ExecuteNonQuery();
-                    // SuccessRows is 1 only if every statement matched a row. The transaction is
-                    // still committed when one of them matched nothing, so callers must check
-                    // SuccessRows and not rely on the absence of StrException.
+                    // SuccessRows is 1 only if every statement matched a row; when one of them
+                    // matched nothing, all three are rolled back.
                     if (RowCount1 > 0 && RowCount2 > 0 && RowCount3 > 0)
                     {
                         trinfo.SuccessRows = 1;
+                        sqlTransaction.Commit();
                     }
-
-                    sqlTransaction.Commit();
+                    else
+                    {
+                        sqlTransaction.Rollback();
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -169,19 +169,22 @@ namespace Web.m.sb
                                 "<script>alert('" + dsinfo.StrException + "')</script>");
                             return;
                         }
-                        TimeSpan t = DateTime.Now - Convert.ToDateTime(dsinfo.Ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.Cu());
-                        if (Math.Truncate(t.TotalDays) >= iTestingDays)
+                        if (dsinfo.Ds.Tables[0].Rows.Count > 0)
                         {
-                            Page.ClientScript.RegisterStartupScript(GetType(), "",
-                                "<script>alert('设备" + strDevicenumber + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
-                            return;
-                        }
-                        else
-                        {
-                            if (iTestingDays - Math.Truncate(t.TotalDays) < 3)
+                            TimeSpan t = DateTime.Now - Convert.ToDateTime(dsinfo.Ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.Cu());
+                            if (Math.Truncate(t.TotalDays) >= iTestingDays)
                             {
                                 Page.ClientScript.RegisterStartupScript(GetType(), "",
-                                    "<script>alert('设备" + strDevicenumber + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                                    "<script>alert('设备" + strDevicenumber + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
+                                return;
+                            }
+                            else
+                            {
+                                if (iTestingDays - Math.Truncate(t.TotalDays) < 3)
+                                {
+                                    Page.ClientScript.RegisterStartupScript(GetType(), "",
+                                        "<script>alert('设备" + strDevicenumber + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                                }
                             }
                         }
                     }

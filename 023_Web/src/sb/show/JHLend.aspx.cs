@@ -272,15 +272,18 @@ namespace Web.sb.show
                         lbMessage.Text = "设备查询异常。异常提示：" + dsinfo.StrException;
                         return;
                     }
-                    var ss = DateTime.Now - Convert.ToDateTime(dsinfo.Ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.Cu());
-                    if (Math.Truncate(ss.TotalDays) >= testingDays)
+                    if (dsinfo.Ds.Tables[0].Rows.Count > 0)
                     {
-                        lbMessage.Text = "此设备为强制检测设备，并且已经到达检测期，不可借出。";
-                        return;
-                    }
-                    if (testingDays - Math.Truncate(ss.TotalDays) < 3)
-                    {
-                        lbMessage.Text = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                        var ss = DateTime.Now - Convert.ToDateTime(dsinfo.Ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.Cu());
+                        if (Math.Truncate(ss.TotalDays) >= testingDays)
+                        {
+                            lbMessage.Text = "此设备为强制检测设备，并且已经到达检测期，不可借出。";
+                            return;
+                        }
+                        if (testingDays - Math.Truncate(ss.TotalDays) < 3)
+                        {
+                            lbMessage.Text = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                        }
                     }
                 }
                 trinfo = sb_LendandreturnBLL.PreLendAdmin(strDeviceNumber, 1, lbStaffnumber.Text, lbStaffname.Text, "", "预借", mg.MgName);

@@ -433,20 +433,23 @@ namespace Web.sb.show
                             Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
                             return;
                         }
-                        // This reads the first inspection row only. Whole days since that
-                        // inspection are compared with the period.
-                        TimeSpan dtamount = DateTime.Now - Convert.ToDateTime(dsinfo.Ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.Cu());
-                        // For example, a 30-day period with 30 full days elapsed is refused.
-                        if (Math.Truncate(dtamount.TotalDays) >= testingdays)
+                        if (dsinfo.Ds.Tables[0].Rows.Count > 0)
                         {
-                            Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('设备" + HttpUtility.JavaScriptStringEncode(strDevicenumber) + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
-                            return;
-                        }
-                        // With fewer than 3 days left the booking still goes ahead, only with a
-                        // warning. For example, 30 − 28 = 2 gives the warning.
-                        if ((testingdays - Math.Truncate(dtamount.TotalDays)) < 3)
-                        {
-                            Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('设备" + HttpUtility.JavaScriptStringEncode(strDevicenumber) + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                            // This reads the first inspection row only. Whole days since that
+                            // inspection are compared with the period.
+                            TimeSpan dtamount = DateTime.Now - Convert.ToDateTime(dsinfo.Ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.Cu());
+                            // For example, a 30-day period with 30 full days elapsed is refused.
+                            if (Math.Truncate(dtamount.TotalDays) >= testingdays)
+                            {
+                                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('设备" + HttpUtility.JavaScriptStringEncode(strDevicenumber) + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
+                                return;
+                            }
+                            // With fewer than 3 days left the booking still goes ahead, only with a
+                            // warning. For example, 30 − 28 = 2 gives the warning.
+                            if ((testingdays - Math.Truncate(dtamount.TotalDays)) < 3)
+                            {
+                                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('设备" + HttpUtility.JavaScriptStringEncode(strDevicenumber) + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                            }
                         }
                     }
                     trinfo = lendandreturnBLL.PreLendAdmin(strDevicenumber, nshuliang, mg.MgId, mg.MgName, shuoming, "预借", strManager);
