@@ -250,6 +250,7 @@ namespace KH.BLL
         public DataSetInfo SelectFieldListView(string strDepartment)
         {
             dsinfo = projectB_DAO.SelectListView(strDepartment);
+            if (dsinfo.StrException != null) return dsinfo;
             // The third column is renamed 权重 for display. This expects the view to return at least
             // three columns.
             dsinfo.Ds.Tables[0].Columns[2].ColumnName = "权重";

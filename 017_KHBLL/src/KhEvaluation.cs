@@ -621,6 +621,7 @@ namespace KH.BLL
                                 // Stores the staff-only result as state "2" before the blend below
                                 // changes arrDetail.
                                 trinfo = Addlevaluation(arrProject, arrDetail, stafftable.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(mg.Cu()), "2", strSum, strLevel);
+                                if (trinfo.StrException != null) return trinfo;
                                 for (int j = 0; j < arrDetail.Length; j++)
                                 {
                                     // Blends each project score with the state "1" record using
@@ -653,6 +654,7 @@ namespace KH.BLL
                                 }
                                 // The blended result is stored as state "0".
                                 trinfo = Addlevaluation(arrProject, arrDetail, stafftable.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(), "0", strSum, strLevel);
+                                if (trinfo.StrException != null) return trinfo;
                             }
                             //历史有单位，近1年没有人员的单位．
                             else if (staffdatatable.Rows.Count == 0 && depart.Rows.Count > 0)
@@ -666,6 +668,7 @@ namespace KH.BLL
                                 strSum = depart.Rows[0]["考核得分"].ToString();
                                 strLevel = depart.Rows[0]["考核等第"].ToString();
                                 trinfo = Addlevaluation(arrProject, arrDetail, stafftable.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(mg.Cu()), "0", strSum, strLevel);
+                                if (trinfo.StrException != null) return trinfo;
                             }
                             //新单位，近1年有人员，没有历史的数据的单位
                             else if (staffdatatable.Rows.Count > 0 && depart.Rows.Count == 0)
@@ -705,7 +708,9 @@ namespace KH.BLL
                                 // The same values are written as both state "2" and state "0",
                                 // because there is no state "1" record to blend with.
                                 trinfo = Addlevaluation(arrProject, arrDetail, stafftable.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(mg.Cu()), "2", strSum, strLevel);
+                                if (trinfo.StrException != null) return trinfo;
                                 trinfo = Addlevaluation(arrProject, arrDetail, stafftable.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(mg.Cu()), "0", strSum, strLevel);
+                                if (trinfo.StrException != null) return trinfo;
                             }
                             else
                             {
@@ -718,13 +723,14 @@ namespace KH.BLL
                                 strSum = "-1";
                                 strLevel = "无等级";
                                 trinfo = Addlevaluation(arrProject, arrDetail, stafftable.Rows[k]["人员编号"].ToString(), nEvaluationdate.ToString(mg.Cu()), "0", strSum, strLevel);
+                                if (trinfo.StrException != null) return trinfo;
                             }
                         }
                     }
                 }
             }
-            // Runs after the calculation. If the calculation returns early on an error, the period
-            // is not locked.
+            // Runs after the calculation. If the calculation or a save returns early on an error,
+            // the period is not locked.
             trinfo = evaluationDAO.LockEvaluationDate(nEvaluationdate, strLock);
             return trinfo;
         }
@@ -861,11 +867,14 @@ namespace KH.BLL
                     trinfo.StrException = dsinfo.StrException;
                     return trinfo;
                 }
-                // If the staff id is unknown, nothing is written and trinfo is returned unchanged.
-                // A SuccessRows value set by an earlier call can therefore pass through.
+                // If the staff id is unknown, nothing is written and an empty trinfo is returned.
                 if (dsinfo.Ds.Tables[0].Rows.Count > 0)
                 {
                     trinfo = evaluationDAO.Addevaluation(arrProject, arrDetail, strZhengjian, dsinfo.Ds.Tables[0].Rows[0]["姓名"].ToString().Trim(), dsinfo.Ds.Tables[0].Rows[0]["所属机构"].ToString().Trim(), strDate, strLeveler, strSum, strLevel);
+                }
+                else
+                {
+                    trinfo = new TransitInfo();
                 }
             }
             return trinfo;

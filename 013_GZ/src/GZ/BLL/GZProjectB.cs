@@ -161,6 +161,7 @@ namespace GZ.BLL
         public DataSetInfo SelectFieldListView(string ProjectA, string Department)
         {
             dsinfo = ProjectBDAO.SelectFieldListView(ProjectA, Department);
+            if (dsinfo.StrException != null) return dsinfo;
             // The fourth column is relabeled for display; the query must return at least four
             // columns.
             dsinfo.Ds.Tables[0].Columns[3].ColumnName = "字段顺序";

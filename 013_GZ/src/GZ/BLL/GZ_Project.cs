@@ -88,8 +88,13 @@ namespace GZ.BLL
                 trinfo.nException = dsinfo.nException;
                 return trinfo;
             }
+            // An item that does not exist (e.g. already deleted) returns rowsnum 0.
+            if (dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                trinfo = new GARTATRO.Model.transitinfo();
+                return trinfo;
+            }
 
-            // This assumes the item exists. With no matching row, Rows[0] throws.
             trinfo = projectDAO.selectTableRows(dsinfo.ds.Tables[0].Rows[0]["tablename"].ToString());
             if (trinfo.nException > 0) { return trinfo; }
             if (trinfo.rowscount > 0)
