@@ -102,9 +102,9 @@ namespace SY.DAL_SQL
             {
                 SqlCommand cmd = conn.CreateCommand();
                 // The semester filter on sy_plan in the WHERE clause drops rows with no matching
-                // plan, so the first left join behaves as an inner join. The course join compares
-                // coursecode to coursename, so coursename is filled only when those values are
-                // equal.
+                // plan, so the first left join behaves as an inner join. The pages that log a
+                // change store the course name in coursecode, so the course join matches it
+                // against coursename.
                 cmd.CommandText = "select sy_labplanchange.*,sy_course.coursename from [sy_labplanchange] left join sy_plan on sy_labplanchange.planid= sy_plan.id left join sy_course on sy_labplanchange.coursecode= sy_course.coursename where sy_labplanchange.labname=@labname AND sy_plan.semestername=@semestername AND sy_labplanchange.grade=@grade AND sy_labplanchange.classname=@classname order by sy_labplanchange.checkdate";
                 // Filters by lab, semester, grade and class together; SelectC, SelectG and the
                 // two-argument Select are the same query with fewer filters.
