@@ -338,10 +338,6 @@ namespace Web.share.login1
 
         public static String GetClientIP()
         {
-            if (HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null)
-            {
-                return HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
-            }
             return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
         }
     }

@@ -260,13 +260,7 @@ namespace Web.share.wechat.wechatbind
 
         public static string GetClientIP()
         {
-            if (HttpContext.Current.Request.ServerVariables["HTTP_VIA"] == null)
-            {
-                return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
-            }
-
-            return HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"] ??
-                   HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
+            return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
         }
     }
 }
