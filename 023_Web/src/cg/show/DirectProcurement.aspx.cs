@@ -264,8 +264,10 @@ namespace Web.cg.show
         private void ShowCheck()
         {
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
         }
 
         /// <summary>

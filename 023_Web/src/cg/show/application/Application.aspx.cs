@@ -270,6 +270,10 @@ namespace Web.cg.show.application
                         {
                             case "待审核":
                                 AppCheck(lbIouid.Text, strDepartment, mg.MgId, dCount);
+                                if (trinfo.StrException != null)
+                                {
+                                    return;
+                                }
                                 break;
                             case "待审批":
                                 trinfo = ApplicationBLL.UpdateAppCheck1(lbIouid.Text, mg.MgId, "审批通过", "");

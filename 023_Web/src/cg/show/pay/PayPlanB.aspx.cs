@@ -96,7 +96,16 @@ namespace Web.cg.show.pay
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请填入付款日期')</script>");
                 return;
             }
-            var paydate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            DateTime paydate;
+            try
+            {
+                paydate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
             if (GridView1.Rows.Count > 0)
             {
                 //支付日期在已支付的支付日期之前  

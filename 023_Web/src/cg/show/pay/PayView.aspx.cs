@@ -76,6 +76,14 @@ namespace Web.cg.show.pay
                     }
                 }
             }
+            else if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            else if (PermissionCategoriesBLL.ExistStaff(((GARTATRO.Model.Mg)Session["mg"]).MgId, "财务") == false)
+            {
+                Response.Redirect("/cg/show/application/Application.aspx");
+            }
         }
         #region 查询列表
         /// <summary>

@@ -346,7 +346,7 @@ namespace Web.cg.show.supplement
                     }
                     try
                     {
-                        wprice = Convert.ToDouble(dsinfo.ds.Tables[0].Rows[0]["winbidprice"].ToString(), mg.cu());
+                        wprice = string.IsNullOrWhiteSpace(wprice_X) ? 0 : Convert.ToDouble(dsinfo.ds.Tables[0].Rows[0]["winbidprice"].ToString(), mg.cu());
                     }
                     catch
                     {
@@ -493,7 +493,16 @@ namespace Web.cg.show.supplement
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请填入付款日期')</script>");
                 return;
             }
-            DateTime paydate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.cu());
+            DateTime paydate;
+            try
+            {
+                paydate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
 
 
 

@@ -480,7 +480,16 @@ namespace Web.cg.show.supplement
                 return;
             }
 
-            DateTime paydate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.cu());
+            DateTime paydate;
+            try
+            {
+                paydate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.cu());
+            }
+            catch
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
 
             if (GridView1.Rows.Count > 0)
             {

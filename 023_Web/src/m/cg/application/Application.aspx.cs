@@ -216,6 +216,10 @@ namespace Web.m.cg.application
                         {
                             case "待审核":
                                 AppCheck(lbIouid.Text, strDepartmetn, mg.MgId, dCount);
+                                if (trinfo.StrException != null)
+                                {
+                                    return;
+                                }
                                 break;
                             //需要审批
                             case "待审批":

@@ -128,8 +128,10 @@ namespace Web.m.cg.application
         {
             //审核人,如及联系方式
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             //true则显示审核按钮
             ShowChecking();
         }

@@ -130,8 +130,10 @@ namespace Web.m.cg.application {
         /// </summary>
         private void ShowCheck() {
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             ShowChecking();
         }
         /// <summary>

@@ -44,7 +44,7 @@ namespace Web.m.cg.application {
                 if (Session["mg"] == null)
                     Response.Redirect("/m/Default.aspx");
                 mg = (GARTATRO.Model.Mg)Session["mg"];
-                ShowCheckAll();
+                if (CgSystemBLL.GetShareCheck() != "是") { ShowCheckAll(); return; }
                 if (!permissioncategoriesBLL.ExistStaff(mg.MgId, role)) {
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有审批权限。');window.location.href='Application.aspx'</script>");
                     return;
@@ -136,8 +136,10 @@ namespace Web.m.cg.application {
         /// </summary>
         private void ShowCheck() {
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
+            lbCheckerCount.Text = "0";
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             if (checkBLL.PermitCheckState(lbAppiouid.Text, "待审批", type) > 0)
                 tableChecking.Visible = true;
             else

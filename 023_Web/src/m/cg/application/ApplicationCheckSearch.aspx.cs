@@ -97,8 +97,10 @@ namespace Web.m.cg.application
                 }
                 ShowAppList();
                 dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");
+                lbCheckerCount.Text = "0";
                 dlCheck.DataBind();
                 lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+                dlCheck.DataBind();
             }
         }
 

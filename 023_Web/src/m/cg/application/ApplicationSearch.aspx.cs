@@ -100,8 +100,10 @@ namespace Web.m.cg.application
                     btDel.Visible = false;
                     btEdit.Visible = false;
                     dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, "申请");
+                    lbCheckerCount.Text = "0";
                     dlCheck.DataBind();
                     lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+                    dlCheck.DataBind();
                 }
             }
         }

@@ -131,6 +131,7 @@ namespace Web.m.cg.bid
             dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             ShowChecking();
         }
 

@@ -150,6 +150,7 @@ public class BidCheck2all : System.Web.UI.Page
         dlCheck.DataSource = checkBLL.Select(lbAppiouid.Text, type);
         dlCheck.DataBind();
         lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+        dlCheck.DataBind();
         ShowChecking();
     }
     /// <summary>

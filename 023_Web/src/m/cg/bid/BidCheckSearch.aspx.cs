@@ -188,6 +188,7 @@ public class BidCheckSearch : System.Web.UI.Page
         dlCheck.DataSource = checkBLL.Select(Iouid, "竞争性采购");
         dlCheck.DataBind();
         lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+        dlCheck.DataBind();
     }
 
     protected void BlFujianClick(object sender, System.Web.UI.WebControls.BulletedListEventArgs e)

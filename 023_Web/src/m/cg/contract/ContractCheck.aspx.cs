@@ -90,6 +90,7 @@ namespace Web.m.cg.contract
             dlCheck.DataSource = checkBLL.Select(lbIouid.Text, type);
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();//计算审批的总数
+            dlCheck.DataBind();
         }
 
         protected void BtTijiaoClick(object sender, EventArgs e)

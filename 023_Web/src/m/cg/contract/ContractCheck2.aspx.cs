@@ -104,6 +104,7 @@ namespace Web.m.cg.contract
             dlCheck.DataSource = checkBLL.Select(lbIouid.Text, type);
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();//计算审批的总数
+            dlCheck.DataBind();
             ShowChecking();
         }
 

@@ -95,6 +95,7 @@ namespace Web.m.cg.contract
             dlCheck.DataSource = checkBLL.Select(lbIouid.Text, type);
             dlCheck.DataBind();
             lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+            dlCheck.DataBind();
             ShowChecking();
         }
 

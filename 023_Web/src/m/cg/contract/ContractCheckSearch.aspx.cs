@@ -99,6 +99,7 @@ namespace Web.m.cg.contract {
                 dlCheck.DataSource = checkBLL.Select(lbid.Text, "合同");
                 dlCheck.DataBind();
                 lbCheckerCount.Text = dlCheck.Items.Count.ToString();
+                dlCheck.DataBind();
             }
         }
 

@@ -302,7 +302,7 @@ namespace Web.cg.show.supplement.cg
                     }
                     try
                     {
-                        price = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["winbidprice"].ToString(), mg.Cu());
+                        price = string.IsNullOrWhiteSpace(winbidpri) ? 0m : Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["winbidprice"].ToString(), mg.Cu());
                     }
                     catch
                     {
@@ -510,7 +510,16 @@ namespace Web.cg.show.supplement.cg
                 return;
             }
             decimal payprice;
-            var payD = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            DateTime payD;
+            try
+            {
+                payD = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
             if (GridView1.Rows.Count > 0)
             {
                 var lastD = Convert.ToDateTime(GridView1.Rows[GridView1.Rows.Count - 1].Cells[2].Text, mg.Cu());

@@ -414,7 +414,16 @@ namespace Web.cg.show.supplement.cg
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请填入付款日期')</script>");
                 return;
             }
-            var payDate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            DateTime payDate;
+            try
+            {
+                payDate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
             if (GridView1.Rows.Count > 0)
             {
                 var lastPayDate = Convert.ToDateTime(GridView1.Rows[GridView1.Rows.Count - 1].Cells[2].Text, mg.Cu());

@@ -72,7 +72,7 @@ namespace Web.cg.show.supplement.cg
                     Response.Redirect("SupplementContract.aspx?Iouid=" +
                                       GridView1.Rows[e.NewSelectedIndex].Cells[0].Text);
                 }
-                else if (!string.IsNullOrWhiteSpace(GridView1.Rows[e.NewSelectedIndex].Cells[3].Text))//如果没有合同，并且是采购开始的进度，进入合同添加页
+                else if (!string.IsNullOrWhiteSpace(System.Web.HttpUtility.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[3].Text)))//如果没有合同，并且是采购开始的进度，进入合同添加页
                 {
                     //如果是竞争性谈判，查询招投标进入 竞争性谈判招投标编辑页面
                     if (GridView1.Rows[e.NewSelectedIndex].Cells[3].Text == "竞争性采购")

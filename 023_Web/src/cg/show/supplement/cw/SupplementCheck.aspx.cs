@@ -71,7 +71,17 @@ namespace Web.cg.show.supplement.cw
 
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
-           
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+                return;
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "财务"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
             string Iouid = GridView1.Rows[e.RowIndex].Cells[0].Text;
 
             //删除审核

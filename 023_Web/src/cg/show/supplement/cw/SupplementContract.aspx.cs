@@ -378,7 +378,7 @@ namespace Web.cg.show.supplement.cw
                     decimal priceA;
                     try
                     {
-                        priceA = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["winbidprice"].ToString(), mg.Cu());
+                        priceA = string.IsNullOrWhiteSpace(priceS) ? 0m : Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["winbidprice"].ToString(), mg.Cu());
                     }
                     catch
                     {

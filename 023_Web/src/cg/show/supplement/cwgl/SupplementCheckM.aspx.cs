@@ -104,6 +104,17 @@ namespace Web.cg.show.supplement.cwgl
 
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+                return;
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!permissioncategoriesBLL.ExistStaff(mg.MgId, "财务管理"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
             string ioiuid = GridView1.Rows[e.RowIndex].Cells[0].Text;
 
             trinfo = CgSupplementCheckBLL.DelIouid(ioiuid);

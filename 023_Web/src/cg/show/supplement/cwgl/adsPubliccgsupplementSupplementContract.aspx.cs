@@ -295,7 +295,7 @@ namespace Web.cg.show.supplement.cwgl
                     }
                     try
                     {
-                        price = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["winbidprice"].ToString(), mg.Cu());
+                        price = string.IsNullOrWhiteSpace(wbp) ? 0m : Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["winbidprice"].ToString(), mg.Cu());
                     }
                     catch
                     {
@@ -497,7 +497,16 @@ namespace Web.cg.show.supplement.cwgl
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请填入付款日期')</script>");
                 return;
             }
-            DateTime dtDate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            DateTime dtDate;
+            try
+            {
+                dtDate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
             if (GridView1.Rows.Count > 0 && dtDate < Convert.ToDateTime(GridView1.Rows[GridView1.Rows.Count - 1].Cells[2].Text, mg.Cu()))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('本次支付日期不能小于上次支付日期')</script>");
