@@ -150,6 +150,27 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>LS-01 and LS-14: behind a proxy that sends Via but no X-Forwarded-For, staff and managers still log in.</summary>
+        [Fact]
+        public void LoginThroughProxyWithoutForwardedFor()
+        {
+            string id = Base.NewStaff();
+            using (Site site = new Site())
+            {
+                site.Header("Via", "1.1 proxy");
+                Page page = Base.LoginStaff(site, id, Base.Strong);
+                Assert.False(page.IsServerError, page.Html);
+                Assert.DoesNotContain(page.Alerts, a => a.Contains("错误") || a.Contains("禁用"));
+            }
+            using (Site site = new Site())
+            {
+                site.Header("Via", "1.1 proxy");
+                Page page = Base.LoginAdmin(site, "admin", Base.AdminPassword);
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Contains("LStaffDel.aspx", page.Html);
+            }
+        }
+
         /// <summary>LS-14: a wrong password is refused with the tries left; an unknown name likewise.</summary>
         [Fact]
         public void AdminLoginWrongIsRefused()

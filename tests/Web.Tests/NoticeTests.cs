@@ -165,5 +165,25 @@ namespace Web.Tests
             }
             Assert.Equal(0, new LSGuestbook().SelectGuestbook(10, 1, id).Ds.Tables[0].Rows.Count);
         }
+
+        /// <summary>LS-39: a reply with quotes and an ampersand opens again as written, not encoded twice.</summary>
+        [Fact]
+        public void ReplyReopensAsWritten()
+        {
+            string id = Base.NewStaff();
+            string text = Base.Unique("问"), reply = "答 \"A&B\" " + Base.Unique("r");
+            Assert.Equal(1, new LSGuestbook().Ins(id, "员工" + id, "办公室", text).SuccessRows);
+            using (Site site = Base.Admin())
+            {
+                Page page = site.Get("/admin/LGuestBook.aspx");
+                page = site.ClickLink(page, "GridView1", argument: "Select$" + page.RowOf("GridView1", text));
+                page = site.Click(page, "Button2", new Dictionary<string, string> { { "tbEditNeirong", reply } });
+                Assert.False(page.IsServerError, page.Html);
+                page = site.ClickLink(page, "GridView1", argument: "Select$" + page.RowOf("GridView1", text));
+                Assert.Equal(reply, page.Field("tbEditNeirong").Trim());
+                page = site.Click(page, "btDelAll", new Dictionary<string, string> { { page.BoxIn("GridView1", text), "on" } });
+                Assert.Equal(-1, page.RowOf("GridView1", text));
+            }
+        }
     }
 }

@@ -74,6 +74,26 @@ namespace Web.Tests
             Assert.Equal("-3", row["space"].ToString());
         }
 
+        /// <summary>LS-46: deleting a format removes the row clicked, not the type the dropdown shows.</summary>
+        [Fact]
+        public void CodeFormatDeleteRemovesClickedRow()
+        {
+            LSCode codes = new LSCode();
+            Assert.Null(codes.InsCode("条形码", 200, 10, 0, 1).StrException);
+            Assert.Null(codes.InsCode("信息标签", 300, 12, 0, 3).StrException);
+            using (Site site = Base.Admin())
+            {
+                Page page = site.Get("/admin/LCode.aspx");
+                int row = page.RowOf("GridView1", ">信息标签<");
+                Assert.True(row >= 0, page.Html);
+                page = site.ClickLink(page, "GridView1", new Dictionary<string, string> { { "ddlCodeMod", "条形码" } }, "Delete$" + row);
+                Assert.False(page.IsServerError, page.Html);
+            }
+            Assert.Equal(0, codes.SelectCode("信息标签").Ds.Tables[0].Rows.Count);
+            Assert.Equal(1, codes.SelectCode("条形码").Ds.Tables[0].Rows.Count);
+            codes.InsCode("信息标签", 100, 12, 0, 3); // as installed: the SB label print lists it
+        }
+
         /// <summary>LS-49: a logged exception shows in the exception log, and is still there after the admin frames' purge of old entries.</summary>
         [Fact]
         public void ExceptionLogShowsEntries()

@@ -44,6 +44,12 @@ namespace Web.Tests
                 "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36");
         }
 
+        /// <summary>A header sent with every later request (e.g. a proxy's Via).</summary>
+        public void Header(string name, string value)
+        {
+            client.DefaultRequestHeaders.TryAddWithoutValidation(name, value);
+        }
+
         public Uri Url(string path)
         {
             return new Uri(new Uri(BaseUrl + "/"), path.TrimStart('/'));

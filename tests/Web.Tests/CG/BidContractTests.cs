@@ -61,6 +61,17 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { Cg.Reviewer + " 审核通过", Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "竞争性采购"));
         }
 
+        /// <summary>CG-24: a bid link whose record is gone opens the form instead of failing.</summary>
+        [Fact]
+        public void BidEditOfUnknownBidOpens()
+        {
+            using (Site site = Base.Staff(Cg.Buyer))
+            {
+                Page page = site.Get("/cg/show/bid/BidEdit1.aspx?iouid=" + Base.Unique("X"));
+                Assert.False(page.IsServerError, page.Html);
+            }
+        }
+
         /// <summary>CG-31, 33–35: a contract for a direct purchase is written, submitted, reviewed and approved.</summary>
         [Fact]
         public void ContractIsWrittenReviewedAndApproved()
@@ -85,6 +96,24 @@ namespace Web.Tests.CG
             }
             Assert.Equal("审批通过", ContractState(id));
             Assert.Equal(new[] { Cg.Reviewer + " 审核通过", Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "合同"));
+        }
+
+        /// <summary>CG-37: a payment date that is no date is refused with a message, and nothing is planned.</summary>
+        [Fact]
+        public void PaymentWithBadDateIsRefused()
+        {
+            string id = Cg.Processing("直采", "是");
+            CGContract contract = new CGContract();
+            Assert.Null(contract.InsContract(id, "合同" + id, 0, "", Cg.Buyer, "采购人", "编辑", Cg.Dep, "").StrException);
+            Assert.Null(contract.Up("合同" + id, Base.Unique("供应商"), "", "", "", "", "", "", "否", "否", 3000, Cg.Buyer, "采购人", "编辑", id, Cg.Dep, "是").StrException);
+            Assert.Null(contract.Up1(id, "审批通过").StrException);
+            using (Site site = Base.Staff(Cg.Buyer))
+            {
+                Page page = site.Get("/cg/show/contact/ContractEdit2.aspx?iouid=" + id);
+                page = site.Click(page, "btAddPay", Cg.Values("tbPayDate", "2024-02-30", "tbPrice", "100%"));
+                Assert.Contains("付款日期格式不正确。", page.Alerts);
+            }
+            Assert.Equal(0m, new CgPayPlan().GetSumPrice(id));
         }
 
         /// <summary>CG-37: signing needs the full payment plan and the signed file; then the contract goes to 项目实施.</summary>

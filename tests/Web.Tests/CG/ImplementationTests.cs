@@ -41,6 +41,22 @@ namespace Web.Tests.CG
             Assert.Contains("award.pdf", bid["winattachment"].ToString());
         }
 
+        /// <summary>CG-29: the notice of an approved bid is saved (保存) while the winning price is still unknown.</summary>
+        [Fact]
+        public void BidNoticeIsSavedBeforePrice()
+        {
+            string id = Cg.Processing("竞争性采购", "是");
+            Assert.Null(new CGBidlist().InsBidList(id, "招标" + id, Cg.Buyer, "采购人", Cg.Dep, "审批通过").StrException);
+            string notice = Base.Unique("N");
+            using (Site site = Base.Staff(Cg.Buyer))
+            {
+                Page page = site.Get("/cg/show/bid/BidEdit2.aspx?iouid=" + id);
+                page = site.Click(page, "btAddNotice", Cg.Values("tbBidnoticeid", notice, "ddlState", "审批通过"));
+                Assert.DoesNotContain("成交金额不是数字", page.Alerts);
+            }
+            Assert.Equal(notice, new CGBidlist().SelectBidList(id).Ds.Tables[0].Rows[0]["bidnoticeid"].ToString());
+        }
+
         /// <summary>CG-32: the buyer registers a supplier for the department, a second one of the same name is refused, the first is edited.</summary>
         [Fact]
         public void SupplierIsRegisteredAndEdited()

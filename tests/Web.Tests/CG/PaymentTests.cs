@@ -198,6 +198,23 @@ namespace Web.Tests.CG
             Assert.Equal("否", Cg.App(id)["pay"].ToString());
         }
 
+        /// <summary>CG-50: PayView's period ends with its last day: a payment made today is not listed up to yesterday.</summary>
+        [Fact]
+        public void PaidRecordsStayWithinPeriod()
+        {
+            string id = Cg.Signed();
+            Assert.Null(new CGPay().Ins(id, "合同" + id, Cg.Dep, "常规支付", 1, DateTime.Today, 3000, DateTime.Today, 3000, "凭001", "付至100%", "完成", Cg.Buyer, "采购人").StrException);
+            string from = DateTime.Today.AddDays(-7).ToString("yyyy-MM-dd");
+            using (Site site = Base.Staff(Cg.Finance()))
+            {
+                Page page = site.Get("/cg/show/pay/PayView.aspx");
+                Page upToYesterday = site.Click(page, "btCha", Cg.Values("tbDate", from, "tbDate1", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), "tbApp", id));
+                Assert.False(upToYesterday.IsServerError, upToYesterday.Html);
+                Assert.Equal(-1, upToYesterday.RowOf("gvPayList", id));
+                Assert.NotEqual(-1, site.Click(page, "btCha", Cg.Values("tbDate", from, "tbDate1", Today, "tbApp", id)).RowOf("gvPayList", id));
+            }
+        }
+
         /// <summary>CG-46, CG-50: the buyer prints the request (PayPrint, from PayAdd) and, once paid, sees it on PayView1.</summary>
         [Fact]
         public void RequestIsPrintedAndPaidRecordShown()

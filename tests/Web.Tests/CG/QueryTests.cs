@@ -55,6 +55,18 @@ namespace Web.Tests.CG
             }
         }
 
+        /// <summary>CG-17: the reviewer's history finds an application by the applicant's staff id.</summary>
+        [Fact]
+        public void ReviewerHistoryFindsByStaffId()
+        {
+            string id = Cg.Submitted(1000);
+            using (Site site = Base.Staff(Cg.Reviewer))
+            {
+                Page page = site.Click(site.Get("/cg/show/application/ApplicationCheckSearch.aspx"), "btQuery2", Cg.Values("ddlYears", Year, "tbName", Cg.Applicant));
+                Assert.NotEqual(-1, page.RowOf("GridView1", id));
+            }
+        }
+
         /// <summary>CG-28, CG-36: the bid approval history (from the menu) and the reviewer's contract history list the records checked.</summary>
         [Fact]
         public void BidAndContractHistoriesListChecks()

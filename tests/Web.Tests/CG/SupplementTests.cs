@@ -176,6 +176,22 @@ namespace Web.Tests.CG
             Assert.Equal(0, new CGContract().Select(id).Rows.Count);
         }
 
+        /// <summary>CG-53: a back-fill with its lines but no purchase method yet is taken on from SupplementSearch to the method step (SupplementAppprocessing).</summary>
+        [Fact]
+        public void BackFillWithoutMethodGoesToMethodStep()
+        {
+            CGApplication app = new CGApplication();
+            string id = app.GetCgId();
+            Assert.Null(app.InsApplication(id, Cg.Buyer, "采购人", Cg.Dep, Base.Unique("补录"), DateTime.Today).StrException);
+            Assert.Null(app.InsAppList(id, "打印机", 1, 3000, "台", "使用人").StrException);
+            Assert.Null(app.UpdateApplication(id, "补录编辑", 3000, "").StrException);
+            using (Site site = Base.Staff(Cg.Buyer))
+            {
+                Page page = site.Select(site.Get("/cg/show/supplement/cg/SupplementSearch.aspx"), "GridView1", id);
+                Assert.EndsWith("/SupplementAppprocessing.aspx", page.Url.AbsolutePath);
+            }
+        }
+
         /// <summary>CG-53: a deleted back-fill takes its payment plan along; the next back-fill, which gets its number, starts with an empty plan.</summary>
         [Fact]
         public void DeletedBackFillLeavesNoPayPlan()

@@ -66,6 +66,22 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>GZ-11: WageMore totals a period whose salaries were paid in two departments.</summary>
+        [Fact]
+        public void HistoryOverTwoDepartmentsTotalled()
+        {
+            string id = Base.NewStaff(), category = Gz.Category("基本");
+            Gz.Wage(category, id, 20240131, 4100);
+            Gz.Wage(category, id, 20240229, 5200);
+            Hr.Scalar("UPDATE " + Gz.Table(category) + " SET [所属机构]=@p0 WHERE [人员编号]=@p1 AND [日期]=@p2", Base.Unique("机"), id, "20240229");
+            using (Site site = Base.Staff(id))
+            {
+                Page page = Hr.Open(site, "/gz/show/WageMore.aspx");
+                page = Hr.Fine(site.Click(page, "tijiao", Hr.Values("rblProjectA", Gz.Table(category), "date1", "2024-01-01", "date2", "2024-02-29")));
+                Assert.Contains("9300", page.Rows("GridView2").Find(r => r.Contains("合计")));
+            }
+        }
+
         /// <summary>GZ-13: a salary dept manager lists the department's salaries, sums them and prints them; a staff member without the rights is told so.</summary>
         [Fact]
         public void ManagerSeesTheDepartmentsSalaries()

@@ -95,6 +95,19 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>GZ-06: LWageSum's 月平均查询 over a range without salaries says nothing was found.</summary>
+        [Fact]
+        public void MonthlyAverageOfEmptyRange()
+        {
+            string id = Base.NewStaff(), category = Gz.Category("基本");
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.ClickLink(Hr.Open(site, "/gz/admin/LWageSum.aspx"), "rblProjectA", Hr.Values("rblProjectA", category)));
+                var range = Hr.Values("tbStaff", id, "date1", "2024-09-01", "date2", "2024-10-31", "rbWageType", "月平均查询");
+                Assert.Contains("没有查到数据。", Hr.Fine(site.Click(page, "btQuery1", range)).Html);
+            }
+        }
+
         /// <summary>GZ-03: a field saved on LProjectB (修改, then 确定 with the 统计 offered) still counts in LWageSum's 汇总.</summary>
         [Fact]
         public void EditedFieldStillSummed()

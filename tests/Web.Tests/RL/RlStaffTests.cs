@@ -150,6 +150,26 @@ namespace Web.Tests
             Assert.Equal("旧单位" + id, Hr.Scalar("SELECT workplace FROM rl_workexperience WHERE A1=@p0", id));
         }
 
+        /// <summary>RL-18: approving a staff member's new work experience leaves the review of an earlier, rejected entry as it was.</summary>
+        [Fact]
+        public void WorkExperienceApprovalKeepsEarlierReview()
+        {
+            string id = Rl.Person();
+            RLWorkExperience bll = new RLWorkExperience();
+            Hr.Ok(bll.InsEditWorkExperience(id, "员工" + id, "办公室", "200801", "200912", "旧单位" + id, "职员", "", "未审核"));
+            Hr.Ok(bll.UpdateChecked("admin", "审核未通过，原因是：不符", id));
+            Hr.Ok(bll.InsEditWorkExperience(id, "员工" + id, "办公室", "201001", "201212", "新单位" + id, "科员", "", "未审核"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.Click(Hr.Open(site, "/rl/admin/LCheckWorkExperience.aspx"), "btQuery1", Hr.Values("tbStaff", id)));
+                page = Hr.ClickRow(site, page, id, "lbtSelect");
+                Hr.Fine(site.Click(page, "btChecked"));
+            }
+            Assert.Equal("审核未通过，原因是：不符", Hr.Scalar("SELECT checked FROM rl_editworkexperience WHERE workplace=@p0", "旧单位" + id));
+            Assert.Equal("审核通过", Hr.Scalar("SELECT checked FROM rl_editworkexperience WHERE workplace=@p0", "新单位" + id));
+            Assert.Equal("新单位" + id, Hr.Scalar("SELECT workplace FROM rl_workexperience WHERE A1=@p0", id));
+        }
+
         /// <summary>RL-23: a staff member's other-info entry, approved, fills the item's column.</summary>
         [Fact]
         public void OtherInfoEntryApprovedIntoItsColumn()

@@ -1,4 +1,5 @@
 using System;
+using GARTATRO.Model;
 using SB.BLL;
 using Xunit;
 
@@ -39,6 +40,24 @@ namespace Web.Tests
                 Assert.Equal("同意", Sb.Scalar("SELECT ratify FROM sb_lenddatechange WHERE lendid=@p0", lendId));
                 Assert.Equal(date, PlannedReturn(lendId));
             }
+        }
+
+        /// <summary>SB-28: LLendDateChange pages the requests of a date range and its pager counts all of them, not only the page shown.</summary>
+        [Fact]
+        public void ExtensionRequestsPagedWithTheirTotal()
+        {
+            SBLendandreturn lend = new SBLendandreturn();
+            for (int i = 0; i < 2; i++)
+            {
+                Sb.Ok(lend.InsLLendDateChange(int.Parse(Sb.Lent(Sb.Stock("借用", 1))), DateTime.Now.AddDays(40), "123", "张飞"));
+            }
+            DateTime from = DateTime.Today.AddDays(-1), to = DateTime.Today.AddDays(1);
+            DataSetInfo page = new SBLendandreturn().SelectLendDateChange("未审核", from, to, 1, 1);
+            Assert.Null(page.StrException);
+            Assert.Single(page.Ds.Tables[0].Rows);
+            int total = (int)Sb.Scalar("SELECT COUNT(*) FROM sb_lenddatechange WHERE ratify=N'未审核' AND claimdate>=@p0 AND claimdate<=@p1", from, to.AddDays(1));
+            Assert.True(total >= 2);
+            Assert.Equal(total, page.DsRowsCount);
         }
 
         /// <summary>SB-28 staff side: the category's manager refuses an extension on S JHLendDateChange (未批准); the loan keeps its date.</summary>

@@ -33,6 +33,28 @@ namespace Web.Tests
             Assert.Equal(1, Sb.Inventory(device));
         }
 
+        /// <summary>SB-19/SB-21 (M PreLend, M PreGet): a pre-lend and a pre-get cancelled twice by device and staff give their stock back once.</summary>
+        [Fact]
+        public void RepeatedCancelGivesStockBackOnce()
+        {
+            string device = Sb.Stock("借用", 2), item = Sb.Stock("领用", 2);
+            SBLendandreturn lend = new SBLendandreturn();
+            Sb.Ok(lend.PreLendAdmin(device, 1, "123", "张飞", "", "预借", "管理员"));
+            SBGet get = new SBGet();
+            Sb.Ok(get.PreGetAdmin(item, 1, "123", "张飞", "", "预领", "管理员"));
+            Assert.Equal(1, Sb.Inventory(device));
+            Assert.Equal(1, Sb.Inventory(item));
+            for (int i = 0; i < 2; i++)
+            {
+                Sb.Ok(lend.DelLend(device, 1, "123"));
+                Sb.Ok(get.DelGet(item, 1, "123"));
+            }
+            Assert.Null(Sb.Scalar("SELECT id FROM sb_lend WHERE devicenumber=@p0", device));
+            Assert.Null(Sb.Scalar("SELECT id FROM sb_get WHERE devicenumber=@p0", item));
+            Assert.Equal(2, Sb.Inventory(device));
+            Assert.Equal(2, Sb.Inventory(item));
+        }
+
         /// <summary>SB-32: staff 123's own pages list a loan (SearchLend2), its return (ReturnSearch) and a consumable handed out (GetSearch).</summary>
         [Fact]
         public void MyHistoryListsLoansReturnsAndHandOuts()
