@@ -76,11 +76,6 @@ namespace Web.cg.show
                     {
                         attachment = attachment + cblFileList.Items[i].Text + "|";
                     }
-                    else
-                    {
-                        //删除文件
-                        System.IO.File.Delete(hetongpath + "\\" + cblFileList.Items[i].Text);
-                    }
                 }
                 attachment = attachment.TrimEnd('|');
             }
@@ -118,6 +113,17 @@ namespace Web.cg.show
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                     return;
+                }
+                if (cblFileList.Items.Count > 0 && System.IO.Directory.Exists(hetongpath))
+                {
+                    for (int i = 0; i < cblFileList.Items.Count; i++)
+                    {
+                        if (!cblFileList.Items[i].Selected)
+                        {
+                            //删除文件
+                            System.IO.File.Delete(hetongpath + "\\" + cblFileList.Items[i].Text);
+                        }
+                    }
                 }
                 //返回主页面。
                 Response.Redirect("contract.aspx");
@@ -191,7 +197,19 @@ namespace Web.cg.show
 
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)//用户没有登录
+            {
+                Response.Redirect("/default.aspx");
+                return;
+            }
             string fileName = FileUpload1.FileName;
+            string ext = System.IO.Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant();
+            string[] blockedExt = { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".cshtml", ".vbhtml", ".config", ".cer", ".shtml", ".soap", ".rem", ".xamlx" };
+            if (Array.IndexOf(blockedExt, ext) >= 0)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('不允许上传此类型的文件')</script>");
+                return;
+            }
             //文件名含特殊符号替换
             publicBLL.Filename(fileName);
 
