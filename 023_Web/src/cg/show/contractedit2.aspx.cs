@@ -59,6 +59,14 @@ namespace Web.cg.show
             }
             mg = (GARTATRO.Model.mg)(Session["mg"]);
 
+            //查询登录人是否有采购权限
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)//判断员工是否有权限
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                return;
+            }
+
             //合同编号【不用录入】
 
             string conotherid = tbConotherid.Text.Trim();//合同编号
@@ -235,7 +243,7 @@ namespace Web.cg.show
                             break;
                     }
                 }
-                using (System.IO.FileStream iStream = new System.IO.FileStream(path, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream iStream = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
