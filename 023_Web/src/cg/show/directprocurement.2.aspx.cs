@@ -45,6 +45,19 @@ namespace Web.cg.show
                 }
 
             }
+            else
+            {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/default.aspx");
+                }
+                GARTATRO.Model.mg pmg = (GARTATRO.Model.mg)Session["mg"];
+                dsinfo = permissioncategoriesBLL.selectPermission_staff(pmg.mgid, "采购");
+                if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
+                {
+                    Response.Redirect("/cg/show/application/Application.aspx");
+                }
+            }
         }
 
         private void gvshow()
