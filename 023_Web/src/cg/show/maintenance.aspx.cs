@@ -107,7 +107,7 @@ namespace Web.cg.show
 
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            string zlsysq = lspub.filemappath() + @"cg\application\" + BulletedList1.Items[e.Index].Text;
+            string zlsysq = lspub.filemappath() + @"cg/wb\" + BulletedList1.Items[e.Index].Text;
             try
             {
                 string extension = "";
@@ -199,6 +199,12 @@ namespace Web.cg.show
         protected void btUpload_Click(object sender, EventArgs e)
         {
             string fileName = FileUpload1.FileName;
+            string[] blocked = { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cer", ".cdx", ".config", ".cshtml", ".vbhtml", ".master", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".php", ".jsp", ".exe", ".dll", ".bat", ".cmd" };
+            if (Array.IndexOf(blocked, Path.GetExtension(fileName).ToLower()) >= 0)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('不允许上传此类型文件。')</script>");
+                return;
+            }
             string newfileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + fileName;
             string filepath = lspub.filemappath() + @"cg/wb";
             if (!Directory.Exists(filepath))
