@@ -188,6 +188,7 @@ namespace Web.cg.show.maintenance
                     return;
                 }
 
+                cblFileList.Items.Clear();
                 gvshow();
             }
             else
