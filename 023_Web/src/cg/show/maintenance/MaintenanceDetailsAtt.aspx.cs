@@ -27,8 +27,8 @@ namespace Web.cg.show.maintenance
                 if (!IsFolderSegment(lbConid.Text)) { Response.Redirect("MaintenanceList.aspx"); }
                 LbId.Text = Request.QueryString["id"];
                 if (string.IsNullOrWhiteSpace(LbId.Text)) { Response.Redirect("MaintenanceList.aspx"); }
-                LbTitle.Text = Server.HtmlDecode(Request.QueryString["title"]);
-                lbConname.Text = Server.HtmlDecode(Request.QueryString["conname"]);
+                LbTitle.Text = Server.HtmlEncode(Server.HtmlDecode(Request.QueryString["title"]));
+                lbConname.Text = Server.HtmlEncode(Server.HtmlDecode(Request.QueryString["conname"]));
 
                 var viewFiles = new List<string>();
                 string fileName = CgC.UploadFile(FileUpload2, lbConid.Text, FileType);
