@@ -28,7 +28,7 @@ namespace Web.cg.show.maintenance
                 if (Request.QueryString["iouid"] != null)
                 {
                     lbConid.Text = Request.QueryString["iouid"];
-                    lbConname.Text = Server.HtmlDecode(Request.QueryString["conname"]);
+                    lbConname.Text = Server.HtmlEncode(Server.HtmlDecode(Request.QueryString["conname"]));
                     LbId.Text = Request.QueryString["id"];
                     if (string.IsNullOrWhiteSpace(LbId.Text))
                     {
@@ -98,7 +98,7 @@ namespace Web.cg.show.maintenance
         {
             if (Edit() > 0)
             {
-                Response.Redirect("MaintenanceDetailsAtt.aspx?id=" + LbId.Text.ToString() + "&title=" + Server.HtmlEncode(tbTitle.Text.Trim()) + "&iouid=" + lbConid.Text.Trim() + "&conname=" + Server.HtmlEncode(lbConname.Text.Trim()));
+                Response.Redirect("MaintenanceDetailsAtt.aspx?id=" + LbId.Text.ToString() + "&title=" + HttpUtility.UrlEncode(Server.HtmlEncode(tbTitle.Text.Trim())) + "&iouid=" + lbConid.Text.Trim() + "&conname=" + HttpUtility.UrlEncode(lbConname.Text.Trim()));
             }
         }
         /// <summary>
