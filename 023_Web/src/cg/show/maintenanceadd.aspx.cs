@@ -195,6 +195,7 @@ namespace Web.cg.show
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 lbTitle.Text = dsinfo.ds.Tables[0].Rows[0]["title"].ToString();
+                tbupmaintenanceenddate.Text = "";
                 if (dsinfo.ds.Tables[0].Rows[0]["maintenanceenddate"].ToString().Substring(0, 4) != "1900")
                 {
                     try
