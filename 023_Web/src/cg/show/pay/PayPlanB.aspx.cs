@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -115,7 +116,12 @@ namespace Web.cg.show.pay
                     return;
                 }
             }
-            var price = Convert.ToDecimal(tbPrice.Text.Trim(), mg.Cu());
+            decimal price;
+            if (!decimal.TryParse(tbPrice.Text.Trim(), NumberStyles.Number, mg.Cu(), out price))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请填入付款金额')</script>");
+                return;
+            }
             decimal contractprice = Convert.ToDecimal(LbPriceA.Text);//合同剩余金额
             var rowindex = GridView1.Rows.Count + 1;
             CgPayPlanBLL.Ins(lbIouid.Text, lbTitle.Text, rowindex, price, "", paydate);
