@@ -76,7 +76,10 @@ namespace Web.cg.show.pay
                 switch (Dprice)
                 {
                     case "合同金额":
-                        dP = Convert.ToDecimal(LbConPrice.Text);
+                        if (!string.IsNullOrEmpty(LbConPrice.Text))
+                        {
+                            dP = Convert.ToDecimal(LbConPrice.Text);
+                        }
                         break;
                     case "验收结算金额":
                         dP = Convert.ToDecimal(LbFinalPrice.Text);
