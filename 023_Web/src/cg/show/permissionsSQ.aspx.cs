@@ -91,7 +91,11 @@ namespace Web.cg.show
                 {
                     nQuota = Convert.ToInt32(tbQuotaApp.Text.Trim());
                 }
-                catch { }
+                catch
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请输入正确的额度')</script>");
+                    return;
+                }
             }
 
             trinfo = permissionBLL.insPermission(contocca, ddlRank.SelectedItem.Value, strRole, ddlDepartment.Text, nQuota, staffname);
