@@ -218,7 +218,18 @@ namespace Web.cg.show
 
         protected void btUpload_Click(object sender, EventArgs e)
         {
-            string fileName = FileUpload1.FileName;
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+                return;
+            }
+            string fileName = System.IO.Path.GetFileName(FileUpload1.FileName).TrimEnd('.', ' ');
+            string fileExt = System.IO.Path.GetExtension(fileName).ToLowerInvariant();
+            if (Array.IndexOf(new string[] { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".master", ".cshtml", ".vbhtml", ".config", ".cer", ".cdx", ".shtml", ".shtm", ".stm", ".svc", ".soap", ".rem", ".exe", ".dll", ".bat", ".cmd", ".com", ".ps1", ".vbs" }, fileExt) >= 0)
+            {
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('不允许上传此类型的文件。')</script>");
+                return;
+            }
             publicBLL.Filename(fileName);//防止文件名称重复
             fileName = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + fileName;
             string serverPath = lspub.filemappath() + "cg/quota";
