@@ -125,6 +125,12 @@ namespace Web.cg.show.quota
             {
                 mg = (GARTATRO.Model.Mg)Session["mg"];
             }
+            if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "财务管理"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "",
+                "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
             decimal money = 0;
             if (!string.IsNullOrWhiteSpace(TbMoney.Text))
             {
