@@ -358,7 +358,10 @@ namespace Web.cg.show.supplement
                 }
             }
 
-            getbidagentinfo();
+            if (string.IsNullOrWhiteSpace(tbContacts.Text) && string.IsNullOrWhiteSpace(tbBidagenttel.Text) && string.IsNullOrWhiteSpace(tbBidagentemail.Text))
+            {
+                getbidagentinfo();
+            }
         }
 
         protected void btUpload_Click(object sender, EventArgs e)
