@@ -74,6 +74,15 @@ namespace Web.cg.show.supplement
         }
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null) { Response.Redirect("/default.aspx"); return; }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
+
             string iouid =GridView1.Rows[e.RowIndex].Cells[0].Text;
 
             trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(CgSupplementCheckBLL.DelIouid(iouid));
