@@ -84,7 +84,7 @@ namespace Web.cg.show.supplement
                 lbApplicationdate.Text = dt.Rows[0]["applicationdate"].ToString();
                 lbState.Text = dt.Rows[0]["state"].ToString();
                 lbTitle.Text = dt.Rows[0]["title"].ToString();
-                hlPrint.NavigateUrl = "cg/show/application/ApplicationPrint.aspx?iouid=" + lbAppiouid.Text;
+                hlPrint.NavigateUrl = "/cg/show/application/ApplicationPrint.aspx?iouid=" + lbAppiouid.Text;
                 if (!string.IsNullOrWhiteSpace(dt.Rows[0]["attachment"].ToString()))
                 {
                     lbFujian.Visible = true;
