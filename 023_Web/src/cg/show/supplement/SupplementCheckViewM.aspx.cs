@@ -69,7 +69,7 @@ namespace Web.cg.show.supplement
                 lbApplicationdate.Text = dt.Rows[0]["applicationdate"].ToString();
                 lbState.Text = dt.Rows[0]["state"].ToString();
                 lbTitle.Text = dt.Rows[0]["title"].ToString();
-                hlPrint.NavigateUrl = "cg/show/application/ApplicationPrint.aspx?iouid=" + lbAppiouid.Text;
+                hlPrint.NavigateUrl = "~/cg/show/application/ApplicationPrint.aspx?iouid=" + lbAppiouid.Text;
                 if (!string.IsNullOrWhiteSpace(dt.Rows[0]["attachment"].ToString()))
                 {
                     lbFujian.Visible = true;
@@ -206,7 +206,7 @@ namespace Web.cg.show.supplement
             var tb = (BulletedList)sender;
             if (tb != null)
             {
-                lspub.DownFile(cgClass.GetCgPath(lbAppiouid.Text), tb.Text, Page);
+                lspub.DownFile(cgClass.GetCgPath(lbAppiouid.Text), tb.Items[e.Index].Text, Page);
             }
         }
         private void viewcontract()
