@@ -101,6 +101,24 @@ namespace Web.cg.show.supplement
             }
         }
 
+        private bool hasRight()
+        {
+            if (Session["mg"] == null)
+            {
+                return false;
+            }
+            mg m = (mg)Session["mg"];
+            foreach (string c in new string[] { "财务管理", "财务", "采购" })
+            {
+                datasetinfo d = permissioncategoriesBLL.selectPermission_staff(m.mgid, c);
+                if (d.strException == null && d.ds.Tables[0].Rows.Count > 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         protected void btAddNotice_Click(object sender, EventArgs e)
         {
             if (Session["mg"] == null)
@@ -108,6 +126,11 @@ namespace Web.cg.show.supplement
                 Response.Redirect("/default.aspx");
             }
             mg = (mg)Session["mg"];
+            if (!hasRight())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
 
             if (ddlState.SelectedValue != "暂未验收")
             {
@@ -432,6 +455,11 @@ namespace Web.cg.show.supplement
         /// <param name="e"></param>
         protected void btDel_Click(object sender, EventArgs e)
         {
+            if (!hasRight())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
             string filename = lspub.filemappath() + @"cg\pmcheck\" + LinkButton1.Text;
             if (File.Exists(filename))
             {
@@ -474,6 +502,11 @@ namespace Web.cg.show.supplement
                 Response.Redirect("/default.aspx");
             }
             mg = (mg)Session["mg"];
+            if (!hasRight())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
             if (string.IsNullOrWhiteSpace(tbPayDate.Text))
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请填入付款日期')</script>");
@@ -543,6 +576,10 @@ namespace Web.cg.show.supplement
             {
                 planprice = finalprice - alreadyprice;
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('本次支付不能大于" + planprice.ToString(mg.cu()) + "元')</script>");
+                if (planprice <= 0)
+                {
+                    return;
+                }
             }
 
             double cumulativescale = Math.Round((alreadyprice + planprice) * 100 / finalprice, 2);
@@ -624,6 +661,11 @@ namespace Web.cg.show.supplement
 
         protected void delPayPlan_Click(object sender, EventArgs e)
         {
+            if (!hasRight())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
             if (GridView1.Rows.Count > 0)
             {
                 trinfo = CgPayPlanBLL.delPayPlan(lbAppiouid.Text, GridView1.Rows[GridView1.Rows.Count - 1].Cells[0].Text);
@@ -645,6 +687,11 @@ namespace Web.cg.show.supplement
 
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!hasRight())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
             LinkButton1.Text = cg_class.uploadfile(FileUpload1, lbAppiouid.Text, FileType);
             if (string.IsNullOrWhiteSpace(LinkButton1.Text))
             {
@@ -660,6 +707,11 @@ namespace Web.cg.show.supplement
 
         protected void btUpload2_Click(object sender, EventArgs e)
         {
+            if (!hasRight())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
             LinkButton2.Text = cg_class.uploadfile(FileUpload2, lbAppiouid.Text, FileTypeChange);
             if (string.IsNullOrWhiteSpace(LinkButton2.Text))
             {
@@ -675,6 +727,11 @@ namespace Web.cg.show.supplement
 
         protected void btDel2_Click(object sender, EventArgs e)
         {
+            if (!hasRight())
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。')</script>");
+                return;
+            }
             string filename = lspub.filemappath() + @"cg\pmprojectchange\" + LinkButton2.Text;
             if (File.Exists(filename))
             {
