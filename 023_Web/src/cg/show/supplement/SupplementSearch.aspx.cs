@@ -159,6 +159,11 @@ namespace Web.cg.show.supplement
 
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (!hasPermission())
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
             string _Iouid = GridView1.Rows[e.RowIndex].Cells[0].Text;
             
             // 删除补录审核信息
@@ -222,7 +227,22 @@ namespace Web.cg.show.supplement
         }
         protected void RadioButtonList1_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (!hasPermission())
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
             gvshow();
+        }
+        private bool hasPermission()
+        {
+            if (Session["mg"] == null)
+            {
+                return false;
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            GARTATRO.Model.datasetinfo pinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            return pinfo.strException == null && pinfo.ds.Tables[0].Rows.Count > 0;
         }
         protected void GridView1_RowCreated(object sender, GridViewRowEventArgs e)
         {
