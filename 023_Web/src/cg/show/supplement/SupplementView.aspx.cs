@@ -289,7 +289,7 @@ namespace Web.cg.show.supplement
             string _Iouid = Request.QueryString["iouid"];
             if (_sender != null && IsSingleName(_Iouid))
             {
-                lspub.DownFile(cgClass.GetCgPath(_Iouid), _sender.Text, this.Page);
+                lspub.DownFile(cgClass.GetCgPath(_Iouid), _sender.Items[e.Index].Text, this.Page);
             }
         }
 
