@@ -101,10 +101,6 @@ namespace Web.cg.show.supplement.cg
                         {
                             lJsonStrs = lJsonStrs + cblFileList.Items[i].Text + "|";
                         }
-                        else
-                        {
-                            CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
-                        }
                     }
                     lJsonStrs = lJsonStrs.TrimEnd(new char[]{'|'});
                 }
@@ -200,6 +196,13 @@ namespace Web.cg.show.supplement.cg
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                     return;
+                }
+                for (int i = 0; i < cblFileList.Items.Count; i++)
+                {
+                    if (!cblFileList.Items[i].Selected)
+                    {
+                        CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
+                    }
                 }
                 Response.Redirect("SupplementContract.aspx?Iouid=" + lbAppiouid.Text);
 
@@ -303,6 +306,7 @@ namespace Web.cg.show.supplement.cg
             {
                 ddlBidagent.SelectedIndex = ddlBidagent.Items.IndexOf(bidagent);
             }
+            GetBidAgentInfo();
 
             if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["contacts"].ToString()))
             {
@@ -349,8 +353,6 @@ namespace Web.cg.show.supplement.cg
                     cblWinFilelist.Items.FindByValue(strs[i]).Selected = true;
                 }
             }
-
-            GetBidAgentInfo();
     
         }
 
