@@ -27,20 +27,19 @@ namespace Web.cg.show.supplement.cw
         /// <param name="e">默认参数</param>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "财务"))
+            {
+                Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "财务"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "",
-                        "<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-
                 if (!string.IsNullOrWhiteSpace(Request.QueryString["Iouid"]))
                 {
                     lbAppiouid.Text = Server.HtmlEncode(Request.QueryString["Iouid"]);
