@@ -159,6 +159,18 @@ namespace Web.cg.show.supplement.cw
         /// </summary>
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+                return;
+            }
+            mg = (Mg)Session["mg"];
+            if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "财务"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "",
+                    "<script language=javascript>alert('您没有删除权限。');</script>");
+                return;
+            }
             if (e != null)
             {
                 var dtP = CgPayPlanBLL.GetPayPlanTop1(lbAppiouid.Text);
