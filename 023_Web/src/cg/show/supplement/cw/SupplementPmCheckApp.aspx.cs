@@ -483,7 +483,16 @@ namespace Web.cg.show.supplement.cw
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请填入付款日期')</script>");
                 return;
             }
-            DateTime dtCHeckPayDate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            DateTime dtCHeckPayDate;
+            try
+            {
+                dtCHeckPayDate = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
             if (GridView1.Rows.Count > 0)
             {
                 if (dtCHeckPayDate < Convert.ToDateTime(GridView1.Rows[GridView1.Rows.Count - 1].Cells[2].Text,mg.Cu()))
