@@ -64,6 +64,11 @@ namespace Web.cg.show.supplement.cwgl
                 Response.Redirect("/Default.aspx");
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "财务管理"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
 
             if (string.Equals(ddlBidagent.Text, "请选择"))
             {
@@ -313,6 +318,7 @@ namespace Web.cg.show.supplement.cwgl
             {
                 ddlBidagent.SelectedIndex = ddlBidagent.Items.IndexOf(item);
             }
+            GetBidAgentInfo();
 
             if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["contacts"].ToString()))
             {
@@ -367,7 +373,6 @@ namespace Web.cg.show.supplement.cwgl
                     cblWinFilelist.Items.FindByValue(strAttachment1[i]).Selected = true;
                 }
             }
-            GetBidAgentInfo();
         }
 
 
