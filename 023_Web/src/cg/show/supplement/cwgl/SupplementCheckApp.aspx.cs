@@ -14,6 +14,17 @@ namespace Web.cg.show.supplement.cwgl
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Page.IsPostBack)
+            {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/Default.aspx");
+                }
+                if (!PermissionCategoriesBLL.ExistStaff(((GARTATRO.Model.Mg)Session["mg"]).MgId, "财务管理"))
+                {
+                    Response.Redirect("/cg/show/application/Application.aspx");
+                }
+            }
             if (!Page.IsPostBack)
             {
                 if (Session["mg"] == null)
@@ -366,7 +377,16 @@ namespace Web.cg.show.supplement.cwgl
                 ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请填入付款日期')</script>");
                 return;
             }
-            DateTime dy = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            DateTime dy;
+            try
+            {
+                dy = Convert.ToDateTime(tbPayDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款日期格式不正确。')</script>");
+                return;
+            }
             if (GridView1.Rows.Count > 0)
             {
                 if (dy < Convert.ToDateTime(GridView1.Rows[GridView1.Rows.Count - 1].Cells[2].Text, mg.Cu()))
