@@ -331,7 +331,7 @@ namespace Web
         public void uploadfile(FileUpload fu, CheckBoxList cbl, string Iouid, string FileType)
         {
             //附件1
-            if (!String.IsNullOrWhiteSpace(fu.FileName))
+            if (!String.IsNullOrWhiteSpace(fu.FileName) && isAllowedFile(fu.FileName))
             {
                 string strfilename1 = FileType + "_" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + fu.FileName;
                 string strcgpath = lspub.filemappath() + @"cg\item\" + Iouid.Substring(0, 10) + @"\" + Iouid;//uplodfiles
@@ -351,7 +351,7 @@ namespace Web
         {
             string strfilename1 = "";
             //附件1
-            if (!String.IsNullOrWhiteSpace(fu.FileName))
+            if (!String.IsNullOrWhiteSpace(fu.FileName) && isAllowedFile(fu.FileName))
             {
                 strfilename1 = FileType + "_" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + fu.FileName;
                 string strcgpath = lspub.filemappath() + @"cg\item\" + Iouid.Substring(0, 10) + @"\" + Iouid;//uplodfiles
@@ -376,7 +376,7 @@ namespace Web
         {
             string strfilename1 = "";
             //附件1
-            if (!String.IsNullOrWhiteSpace(fu.FileName))
+            if (!String.IsNullOrWhiteSpace(fu.FileName) && isAllowedFile(fu.FileName))
             {
                 strfilename1 = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + fu.FileName;
                 string strcgpath = lspub.filemappath() + @"cg\" + dir + @"\" + strfilename1.Substring(0, 4);
@@ -424,6 +424,18 @@ namespace Web
             {
                 System.IO.Directory.Delete(path, true);
             }
+        }
+        /// <summary>
+        /// 附件类型 服务器可执行类型不保存
+        /// </summary>
+        /// <param name="fileName"></param>
+        /// <returns></returns>
+        private static bool isAllowedFile(string fileName)
+        {
+            if (fileName.IndexOf(':') >= 0) return false;
+            string ext = Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant();
+            string[] denied = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".rem", ".soap", ".cer", ".asa", ".cdx", ".shtml", ".shtm", ".stm", ".php", ".jsp", ".exe", ".dll", ".bat", ".cmd", ".com", ".ps1", ".vbs", ".wsf" };
+            return Array.IndexOf(denied, ext) < 0;
         }
         #endregion
     }
