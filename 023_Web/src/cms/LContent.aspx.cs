@@ -249,7 +249,13 @@ namespace Web.cms
                 strPageTitle = TbPageTitle.Text.Trim();
             }
 
-            CMSContentBLL.Ins(LbId.Text.Trim(), LbChannelValue.Text, mg.MgId, mg.MgName, TbPageKey.Text.Trim(), TbTitle.Text.Trim(), strIsTop, strIsRecommend, strIsHot, strImage, HiddenField1.Value, strPageTitle, TbSummary.Text.Trim());
+            trinfo = CMSContentBLL.Ins(LbId.Text.Trim(), LbChannelValue.Text, mg.MgId, mg.MgName, TbPageKey.Text.Trim(), TbTitle.Text.Trim(), strIsTop, strIsRecommend, strIsHot, strImage, HiddenField1.Value, strPageTitle, TbSummary.Text.Trim());
+            if (trinfo.StrException != null || trinfo.SuccessRows < 1)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + (trinfo.StrException ?? "保存内容异常。") + "')</script>");
+                InitialContent = HiddenField1.Value;
+                return;
+            }
             Literal1.Text = "<script language='javascript'>btnclose();</script>";
             RestAdd();
             Select(LbChannelValue.Text.Trim());
