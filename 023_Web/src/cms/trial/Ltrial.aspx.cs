@@ -272,6 +272,13 @@ namespace Web.cms.trial
         #region 批量删除试用信息BtDelAllClick
         protected void BtDelAllClick(object sender, EventArgs e)
         {
+            //验证用户是否合法进入
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "CMS", mg.MgLogin, mg.MgRank);
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
                 if (((CheckBox)(GridView1.Rows[i].FindControl("CheckBox1"))).Checked == true)
