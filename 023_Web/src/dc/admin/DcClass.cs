@@ -19,7 +19,7 @@ namespace Web.dc.admin
             //获取程序图片目录
             if (!string.IsNullOrWhiteSpace(fu.FileName))
             {
-                FileName = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + fu.FileName.Substring(fu.FileName.LastIndexOf('.'));
+                FileName = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + Path.GetExtension(fu.FileName);
                 string dirpath = LsC.FileMappath() + @"dc\items\" + Iouid;
                 if (!Directory.Exists(dirpath))
                 {
