@@ -502,10 +502,13 @@ namespace Web.dc.admin
                 if (dt.Rows[i]["columntype"].ToString() == "图片单选" || dt.Rows[i]["columntype"].ToString() == "图片复选")
                 {
                     dsinfo = dcItemsBLL.SelectProjectItems(dt.Rows[i]["projectid"].ToString());
-                    // A question whose items fail to load adds no names, so its pictures count as
-                    // unused and are deleted below. The skip does not stop the questionnaire from
-                    // opening.
-                    if (dsinfo.StrException != null) continue;
+                    // If a question's items fail to load, its file names are unknown, so nothing is
+                    // deleted and the questionnaire is not opened.
+                    if (dsinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                        return;
+                    }
                     if (dsinfo.Ds.Tables[0].Rows.Count <= 0) continue;
 
                     for (var j = 0; j < dsinfo.Ds.Tables[0].Rows.Count; j++)
