@@ -165,7 +165,7 @@ namespace Web.dc.admin
                 }
 
                 // Each stored window is treated as half-open, start included and end excluded. A
-                // new start inside one, or a new end inside one, is rejected, while touching
+                // new start inside one, or a new end inside or beyond one, is rejected, while touching
                 // windows such as 08:00-10:00 and 10:00-12:00 are accepted.
                 for (int i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
                 {
@@ -178,7 +178,7 @@ namespace Web.dc.admin
                         return;
                     }
 
-                    if (dtEnd > thisDateStar && dtEnd <= thisDateEnd)
+                    if (dtEnd > thisDateStar && dtStart < thisDateEnd)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('结束时间设置有误，在已经设置的" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.Ds.Tables[0].Rows[i]["datestar"].ToString().Trim() + "-" + dsinfo.Ds.Tables[0].Rows[i]["dateend"].ToString().Trim()) + "时间段内 ')</script>");
                         return;
