@@ -145,7 +145,15 @@ namespace DC.BLL
 
         public GARTATRO.Model.DataSetInfo SelectTitleYear(string strYear,string manager)
         {
-            dsinfo = titleDAO.SelectTitleYear(strYear,manager);
+            // A blank or whitespace manager lists the campaigns of all managers.
+            if (string.IsNullOrWhiteSpace(manager))
+            {
+                dsinfo = titleDAO.SelectTitleYearA(strYear);
+            }
+            else
+            {
+                dsinfo = titleDAO.SelectTitleYear(strYear,manager);
+            }
             if(dsinfo.StrException!=null)
             {
                 return dsinfo;

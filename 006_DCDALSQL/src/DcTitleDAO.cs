@@ -445,6 +445,44 @@ namespace DC.DAL_SQL
             return dsinfo;
         }
         /// <summary>
+        /// 查询问卷列表，根据年份（所有管理员）。
+        /// </summary>
+        /// <param name="strYear"></param>
+        /// <returns></returns>
+        public DataSetInfo SelectTitleYearA(string strYear)
+        {
+            dsinfo = new DataSetInfo();
+
+            using (SqlConnection sqlcon = new SqlConnection(configstringDAO.DecryptLsString()))
+            {
+                SqlCommand sqlcom = sqlcon.CreateCommand();
+                // Same list as the manager overload, but across all managers.
+                sqlcom.CommandText = @"select [id]
+                  ,[title]
+                  ,[remarks]
+                  ,CONVERT(varchar,datestart,20) AS datestart
+                  ,CONVERT(varchar,dateend,20) AS dateend
+                  ,[state]
+                  ,[manager] from dc_title where DATENAME(year,CONVERT(varchar,datestart,23))=@year order by id desc";
+                sqlcom.Parameters.AddWithValue("@year", strYear);
+                SqlDataAdapter sqlda = new SqlDataAdapter();
+                sqlda.SelectCommand = sqlcom;
+                DataSet ds = new DataSet();
+                try
+                {
+                    sqlda.Fill(ds);
+                }
+                catch (Exception ex)
+                {
+                    exlog.InsException("dc_titleDAO.cs selectTitle_year", ex.Message);
+                    dsinfo.StrException = "查询项目列表异常。";
+                    return dsinfo;
+                }
+                dsinfo.Ds = ds;
+            }
+            return dsinfo;
+        }
+        /// <summary>
         /// 按ID删除一个项目。
         /// </summary>
         /// <param name="strId"></param>

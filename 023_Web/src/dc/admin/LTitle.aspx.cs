@@ -127,8 +127,14 @@ namespace Web.dc.admin
 
             mg = ((GARTATRO.Model.Mg)Session["mg"]);
 
-            // The list itself is always filtered by the manager id, whatever the rank.
-            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, mg.MgId);
+            // As with the year list, only the rank 超级管理员 passes an empty manager id; any other
+            // rank filters the list by its own id.
+            string strMgId = "";
+            if (!mg.MgRank.Equals("超级管理员", StringComparison.Ordinal))
+            {
+                strMgId = mg.MgId;
+            }
+            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, strMgId);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
