@@ -410,10 +410,10 @@ namespace Web.dc.admin
             {
                 aat = true;
                 // When the stored range already equals this value nothing is written; otherwise
-                // all range rows are cleared and the single value is added.
+                // any stored row of this value is cleared and the single value is added.
                 if (!LbRange.Text.Equals("公开调查", StringComparison.Ordinal))
                 {
-                    trinfo = rangeBLL.DelRange(GridView1.Rows[e.RowIndex].Cells[1].Text);
+                    trinfo = rangeBLL.DelRange(GridView1.Rows[e.RowIndex].Cells[1].Text, "公开调查");
                     if (trinfo.StrException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
@@ -434,7 +434,7 @@ namespace Web.dc.admin
                 jgall = true;
                 if (!LbRange.Text.Equals("所有机构", StringComparison.Ordinal))
                 {
-                    trinfo = rangeBLL.DelRange(GridView1.Rows[e.RowIndex].Cells[1].Text);
+                    trinfo = rangeBLL.DelRange(GridView1.Rows[e.RowIndex].Cells[1].Text, "所有机构");
                     if (trinfo.StrException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
