@@ -70,23 +70,24 @@ namespace Web.dc.admin
         private DC.BLL.DCItems dcItemsBLL = new DC.BLL.DCItems();
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region 检测管理权限
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+
+            mg = (mg)Session["mg"];
+
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("问卷管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
+
+            #endregion
             if (!Page.IsPostBack)
             {
-                #region 检测管理权限
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");
-                }
-
-                mg = (mg)Session["mg"];
-
-                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("问卷管理员"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
-
-                #endregion
                 #region 检查从URL post过来的编号是否正确
                 if (string.IsNullOrWhiteSpace(Request.QueryString["dcid"]) || string.IsNullOrWhiteSpace(Request.QueryString["projectid"]))
                 {
@@ -681,17 +682,23 @@ namespace Web.dc.admin
         {
             DataTable dt = new DataTable();
             dt.Columns.Add("id");
-            dt.Columns.Add("itemContent");
+            dt.Columns.Add("lbItemId");
+            dt.Columns.Add("lbItem");
+            dt.Columns.Add("pId");
             bool result = true;
             for (int i = 0; i < dl.Items.Count; i++)
             {
                 ImageButton img = (ImageButton)dl.Items[i].FindControl("imgbtn");
+                Label _lbItemId = dl.Items[i].FindControl("lbItemId") as Label;
+                Label _lbPid = dl.Items[i].FindControl("lbPid") as Label;
 
                 if (!string.IsNullOrWhiteSpace(img.AlternateText))
                 {
                     DataRow dr = dt.NewRow();
                     dr[0] = (char)(65 + dt.Rows.Count);
-                    dr[1] = img.AlternateText;
+                    dr[1] = _lbItemId == null ? "" : _lbItemId.Text;
+                    dr[2] = img.AlternateText;
+                    dr[3] = _lbPid == null ? "" : _lbPid.Text;
                     dt.Rows.Add(dr);
                 }
                 else
