@@ -61,6 +61,11 @@ namespace Web.dc.admin
                 Response.Redirect("/admin/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("问卷管理员"))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
             string title = tbTitle.Text.Trim();
             string content = HttpUtility.HtmlEncode(content1.InnerText);
             try
