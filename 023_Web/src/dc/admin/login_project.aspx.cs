@@ -132,7 +132,7 @@ namespace Web.dc.admin
                         trinfo = dcItemsBLL.AddProjectItems(strProjectid, "", Itemids[i]);
                     }
                 }
-                else
+                else if (!string.IsNullOrWhiteSpace(itemContent_Row) && !string.IsNullOrWhiteSpace(itemContent_Column))
                 {
                     string[] _intemContentRow = itemContent_Row.Split('|');
                     for (int i = 0; i < _intemContentRow.Length; i++)
