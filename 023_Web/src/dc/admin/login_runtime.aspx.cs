@@ -140,7 +140,7 @@ namespace Web.dc.admin
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('开始时间设置有误，在已经设置的" + dsinfo.ds.Tables[0].Rows[i]["datestar"].ToString().Trim() + "-" + dsinfo.ds.Tables[0].Rows[i]["dateend"].ToString().Trim() + "时间段内 ')</script>");
                         return;
                     }
-                    if (dEnd > d1 && dEnd <= d2)
+                    if ((dEnd > d1 && dEnd <= d2) || (dStart < d1 && dEnd > d2))
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('结束时间设置有误，在已经设置的" + dsinfo.ds.Tables[0].Rows[i]["datestar"].ToString().Trim() + "-" + dsinfo.ds.Tables[0].Rows[i]["dateend"].ToString().Trim() + "时间段内 ')</script>");
                         return;
