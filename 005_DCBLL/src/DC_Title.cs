@@ -197,7 +197,15 @@ namespace DC.BLL
         /// <returns></returns>
         public datasetinfo selectTitle_year(string strYear,string manager)
         {
-            dsinfo = titleDAO.selectTitle_year(strYear,manager);
+            // A null, empty or whitespace manager lists the titles of all managers.
+            if (string.IsNullOrWhiteSpace(manager))
+            {
+                dsinfo = titleDAO.selectTitle_yearA(strYear);
+            }
+            else
+            {
+                dsinfo = titleDAO.selectTitle_year(strYear,manager);
+            }
             if (dsinfo.strException!=null)
             {
                 return dsinfo;

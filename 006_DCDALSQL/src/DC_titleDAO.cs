@@ -364,6 +364,32 @@ namespace DC.DAL_SQL
             }
             return dsinfo;
         }
+        public GARTATRO.Model.datasetinfo selectTitle_yearA(string strYear)
+        {
+            dsinfo = new datasetinfo();
+            using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
+            {
+                SqlCommand cmd = conn.CreateCommand();
+                // Same list as selectTitle_year, across all managers.
+                cmd.CommandText = "select * from dc_title where CONVERT(varchar,datestart,21) like @year order by id desc";
+                cmd.Parameters.AddWithValue("@year", strYear + "%");
+                SqlDataAdapter da = new SqlDataAdapter();
+                da.SelectCommand = cmd;
+                DataSet ds = new DataSet();
+                try
+                {
+                    da.Fill(ds);
+                }
+                catch (Exception ex)
+                {
+                    exlog.insexception("dc_titleDAO.cs selectTitle_year", ex.Message);
+                    dsinfo.strException = "查询项目列表异常。";
+                    return dsinfo;
+                }
+                dsinfo.ds = ds;
+            }
+            return dsinfo;
+        }
         /// <summary>
         /// 方法说明：删除调查项目
         /// </summary>

@@ -105,7 +105,7 @@ namespace Web.dc.admin
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
 
-            dsinfo = titleBLL.selectTitle_year(ddlYear.SelectedValue, mg.mgid);
+            dsinfo = titleBLL.selectTitle_year(ddlYear.SelectedValue, string.Equals(mg.mgrank, "超级管理员") ? "" : mg.mgid);
             if (dsinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
