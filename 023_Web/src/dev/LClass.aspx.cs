@@ -85,6 +85,7 @@ namespace Web.dev
         {
             if (string.IsNullOrWhiteSpace(LbProjectId.Text))
             {
+                Session.Remove("dt1");
                 GridView1.DataSource = null;
                 GridView1.DataBind();
             }
@@ -240,18 +241,29 @@ namespace Web.dev
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请选择节点')</script>");
                         return;
                     }
-                    DEVClassBLL.Ins(LbProjectId.Text, t, TbClassName.Text.Trim(), TbClassFunction.Text.Trim(), TbClassInput.Text.Trim(), DdlClassOutputType.SelectedItem.Value, TbClassOutput.Text.Trim(), TbErr.Text.Trim());
+                    if (string.IsNullOrEmpty(DEVClassBLL.Ins(LbProjectId.Text, t, TbClassName.Text.Trim(), TbClassFunction.Text.Trim(), TbClassInput.Text.Trim(), DdlClassOutputType.SelectedItem.Value, TbClassOutput.Text.Trim(), TbErr.Text.Trim())))
+                    {
+                        trinfo.StrException = "添加内容异常。";
+                    }
                 }
                 else
                 {
-                    DEVClassBLL.Up(LbId.Text, TbClassName.Text.Trim(), TbClassFunction.Text.Trim(), TbClassInput.Text.Trim(), DdlClassOutputType.SelectedItem.Value, TbClassOutput.Text.Trim(), TbErr.Text.Trim());
-                    Literal1.Text = "<script language='javascript'>btnclose();</script>";
+                    trinfo = DEVClassBLL.Up(LbId.Text, TbClassName.Text.Trim(), TbClassFunction.Text.Trim(), TbClassInput.Text.Trim(), DdlClassOutputType.SelectedItem.Value, TbClassOutput.Text.Trim(), TbErr.Text.Trim());
+                    if (trinfo.StrException == null)
+                    {
+                        Literal1.Text = "<script language='javascript'>btnclose();</script>";
+                    }
+                }
+                if (trinfo.StrException != null)
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
+                    return;
                 }
                 // The form is cleared after both insert and update, so the next add starts empty.
                 RestAdd();
             }
-            // Runs on every save, including the new-entry path that stops early only when no
-            // project is chosen.
+            // Runs on every successful save; the save stops early when no project is chosen or
+            // the write fails.
             Select();
         }
 
