@@ -40,7 +40,7 @@ namespace Web.dev
         protected void BtSearchClick(object sender, EventArgs e)
         {
             {
-                var d = PubBLL.DtSearch((System.Data.DataTable)Session["dt1"], tbSearch.Text.Trim());
+                var d = PubBLL.DtSearch((System.Data.DataTable)Session["dt1All"], tbSearch.Text.Trim());
                 Session["dt1"] = d;
                 GridView1.DataSource = d;
                 GridView1.DataBind();
@@ -87,6 +87,7 @@ namespace Web.dev
             else
             {
                 Session["dt1"] = dsinfo.Ds.Tables[0];
+                Session["dt1All"] = dsinfo.Ds.Tables[0];
                 GridView1.DataSource = dsinfo.Ds.Tables[0];
                 GridView1.DataBind();
                 if (GridView1.Rows.Count > 0)
