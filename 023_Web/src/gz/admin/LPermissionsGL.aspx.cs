@@ -23,8 +23,6 @@ namespace Web.gz.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Page.IsPostBack) return;
-
             if (Session["mg"] == null)
             {
                 Response.Redirect("/admin/Default.aspx");
@@ -32,9 +30,12 @@ namespace Web.gz.admin
             mg = (Mg)Session["mg"];
             if (!string.Equals(mg.MgRank, "超级管理员"))
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Response.Write("<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Response.End();
                 return;
             }
+
+            if (Page.IsPostBack) return;
 
             LsC.SetDepAll(ddlDepartment);
 
