@@ -22,8 +22,6 @@ namespace Web.gz.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Page.IsPostBack) return;
-
             if (Session["mg"] == null)
             {
                 Response.Redirect("/admin/Default.aspx");
@@ -31,9 +29,12 @@ namespace Web.gz.admin
             mg = (Mg)Session["mg"];
             if (!string.Equals(mg.MgRank, "超级管理员"))
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Response.Write("<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Response.End();
                 return;
             }
+
+            if (Page.IsPostBack) return;
 
             ViewProject();
             cblManagers.DataSource = ManagerBLL.SelectRankM("工资管理员");
@@ -225,6 +226,7 @@ namespace Web.gz.admin
                 cbView0.Checked = false;
             }
 
+            cblManagers.ClearSelection();
             var v3 = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text.ToString().Split(',');
             if (v3.Length != 0)
             {
