@@ -20,16 +20,16 @@ namespace Web.gz.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+
+            LsC.PermissionsAdmin(Page, "工资", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-
-                LsC.PermissionsAdmin(Page, "工资", mg.MgLogin, mg.MgRank);
 
                 dsinfo = projectBLL.SelectTree();
                 if (dsinfo.StrException != null)
@@ -124,7 +124,31 @@ namespace Web.gz.admin
 
         protected void BtnQueryClick(object sender, EventArgs e)
         {
-            var sp = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            DateTime dt1;
+            try
+            {
+                dt1 = Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "",
+                    "<script>alert('起始日期格式有误。')</script>");
+                return;
+            }
+
+            DateTime dt2;
+            try
+            {
+                dt2 = Convert.ToDateTime(date2.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "",
+                    "<script>alert('终止日期格式有误。')</script>");
+                return;
+            }
+
+            var sp = dt2 - dt1;
             var daterangeadmin = gzsystemBLL.SelectDateRangeAdmin();
             if (sp.Days > daterangeadmin * 366)
             {
