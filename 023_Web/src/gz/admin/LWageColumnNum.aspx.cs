@@ -44,6 +44,18 @@ namespace Web.gz.admin
 
         protected void BtnEditClick(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+                return;
+            }
+            mg = (Mg)Session["mg"];
+            if (!string.Equals(mg.MgRank, "超级管理员"))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "",
+                    "<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                return;
+            }
             const int id = 10;
             int staff;
             int admin;
