@@ -29,17 +29,17 @@ namespace Web.gz.admin
                 case "sum":
                     GridView1.DataSource = wageBLL.SelectWageSum(project, staff, department, time1, time2);
                     GridView1.DataBind();
-                    lbTitle.Text = Session["company"].ToString() + time1.ToString() + "至" + time2.ToString() + project + "汇总表";
+                    lbTitle.Text = Session["company"].ToString() + time1.ToString() + "至" + time2.ToString() + Server.HtmlEncode(project) + "汇总表";
                     break;
                 case "ave":
                     GridView1.DataSource = wageBLL.SelectWageAve(project, staff, department, time1, time2);
                     GridView1.DataBind();
-                    lbTitle.Text = Session["company"].ToString() + time1.ToString() + "至" + time2.ToString() + project + "月平均数统计表";
+                    lbTitle.Text = Session["company"].ToString() + time1.ToString() + "至" + time2.ToString() + Server.HtmlEncode(project) + "月平均数统计表";
                     break;
                 default:
                     GridView1.DataSource = wageBLL.SelectWage(staff, department, time1, time2, project, 0, 0);
                     GridView1.DataBind();
-                    lbTitle.Text = Session["company"].ToString() + project + "明细表";
+                    lbTitle.Text = Session["company"].ToString() + Server.HtmlEncode(project) + "明细表";
                     break;
             }
         }
