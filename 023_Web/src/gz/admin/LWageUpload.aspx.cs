@@ -89,7 +89,6 @@ namespace Web.gz.admin
             divloadt.Visible = false;
             // The sheet is checked against the fields of the category chosen now.
             ViewSQLField();
-            ViewLoad();
             try
             {
                 System.Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
@@ -99,6 +98,7 @@ namespace Web.gz.admin
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('导入工资日期不正确。')</script>");
                 return;
             }
+            ViewLoad();
             date1.Enabled = false;
             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('本次导入工资日期为：" + date1.Text.Trim() + "')</script>");
         }
@@ -148,7 +148,7 @@ namespace Web.gz.admin
         {
             DataSet th = (DataSet)Session["paper"];
             Session.Remove("paper");
-            LsC.DtToExcel(dsinfo.Ds.Tables[0], Page);
+            LsC.DtToExcel(th.Tables[0], Page);
         }
 
         protected void ImageButton1Click(object sender, ImageClickEventArgs e)
