@@ -63,8 +63,8 @@ namespace Web.gz.admin
         }
         protected void btsearchStaff_Click(object sender, EventArgs e)
         {
-            // The not-found alert only fires for an empty number. An unknown number that returns
-            // an empty name shows nothing.
+            // The not-found alert fires for an empty number and for an unknown number that returns
+            // an empty name; in the latter case the previous person's labels are cleared.
             if (tbStaffnumber.Text.Trim() != "")
             {
                 string strStaffname;
@@ -94,6 +94,14 @@ namespace Web.gz.admin
                         ddlPermission.Text = dsinfo.ds.Tables[0].Rows[0]["权限"].ToString();
                         ddlPermission.Enabled = false;
                     }
+                }
+                else
+                {
+                    lbStaffnumber.Text = "";
+                    lbStaffnumbernote.Text = "";
+                    lbStaffname.Text = "";
+                    lbStaffnamenote.Text = "";
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('没有查到此人员。')</script>");
                 }
             }
             else
