@@ -94,8 +94,25 @@ namespace Web.gz.admin
             }
         }
 
+        private bool CanManage()
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+                return false;
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if ((mg.mgrank.Contains("超级管理员") == false && mg.mgrank.Contains("工资管理员") == false))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return false;
+            }
+            return true;
+        }
+
         protected void btDel_Click(object sender, EventArgs e)
         {
+            if (!CanManage()) return;
             strProjectA = ddlProjectA.Text;
             strDate = date1.Text.Trim();
             GARTATRO.Model.transitinfo trinfo = wageBLL.delData(strProjectA, strDate);
@@ -109,6 +126,7 @@ namespace Web.gz.admin
 
         protected void btDel2_Click(object sender, EventArgs e)
         {
+            if (!CanManage()) return;
             strProjectA = ddlProjectA.Text;
             strDate = Date2.Text.Trim();
             trinfo = wageBLL.delDataDate(strProjectA, strDate);
@@ -122,6 +140,7 @@ namespace Web.gz.admin
 
         protected void btDel3_Click(object sender, EventArgs e)
         {
+            if (!CanManage()) return;
             strProjectA = ddlProjectA.Text;
             string strDateA = Date3A.Text.Trim();
             string strDateB = Date3B.Text.Trim();
