@@ -54,7 +54,7 @@ namespace Web.gz.admin
             }
             if (dsinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                 return;
             }
             GridView1.DataSource = dsinfo.ds;
