@@ -29,14 +29,15 @@ namespace Web.gz.admin
             {
                 Response.Redirect("/admin/default.aspx");
             }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!(mg.mgrank.Contains("超级管理员")|| mg.mgrank.Contains("工资管理员")))//当权限等级等于
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!this.Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!(mg.mgrank.Contains("超级管理员")|| mg.mgrank.Contains("工资管理员")))//当权限等级等于
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }                
                 dsinfo = projectBLL.selecttree();
                 if (dsinfo.strException != null)
                 {
