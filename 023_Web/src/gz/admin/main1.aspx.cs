@@ -18,12 +18,14 @@ namespace Web.gz.admin
             {
                 Session.Clear();
                 Response.Write("<script language=javascript >window.parent.location.href='../../admin/default.aspx'</script>");
+                Response.End();
             }
             else
             {
                 if ((Session["rank"].ToString() != "超级管理员") && (Session["rank"].ToString() != "工资管理员")) //非超级管理员且权限不是工资管理
                 {
                     Response.Write("<script language=javascript >alert('您没有管理权限。');window.parent.location.href='../../admin/main.aspx'</script>");
+                    Response.End();
                 }
             }
         }
