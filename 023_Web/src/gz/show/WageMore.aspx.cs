@@ -97,7 +97,16 @@ namespace Web.gz.show
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
 
-            TimeSpan n = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            TimeSpan n;
+            try
+            {
+                n = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            }
+            catch (FormatException)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('日期格式有误。')</script>");
+                return;
+            }
             int n2 = gzsystemBLL.SelectDateRangeStaff();
             if (n2 == 0)
             {
