@@ -40,7 +40,7 @@ namespace Web.gz.show
                 string id = Request.QueryString["id"];
 
 
-                lbTitle.Text = Session["company"] + StrProject + "明细表";
+                lbTitle.Text = Session["company"] + Server.HtmlEncode(StrProject) + "明细表";
                 if (Dt1 > 0)
                 {
                     GridView1.DataSource = wageBLL.SelectWage(mg.MgId, Dt1, Dt2, StrProject);
