@@ -114,6 +114,7 @@ namespace Web.gz.show
                     strProjectA = Server.UrlDecode(Request.QueryString["pro"]);
                     strDateStar = Server.UrlDecode(Request.QueryString["star"]);
                     strDateEnd = Server.UrlDecode(Request.QueryString["end"]);
+                    if (rblProjectA.Items.FindByValue(strProjectA) != null) rblProjectA.SelectedValue = strProjectA;
                     viewList();
                     date1.Text = strDateStar;
                     date2.Text = strDateEnd;
@@ -297,6 +298,7 @@ namespace Web.gz.show
                     ddlIndustry.DataSource = dsinfo.ds.Tables[0];
                     ddlIndustry.DataTextField = "单位类别";
                     ddlIndustry.DataBind();
+                    if (ddlIndustry.Items.Count > 0) viewDepartment();
                 }
             }
             else
