@@ -150,7 +150,14 @@ namespace Web.gz.show
                     NewName = fileSaveUrl + "\\" + DateTime.Now.ToString("hhmmss") + ".xlsx";
                 }
                 FileUpload1.SaveAs(NewName);
-                dsinfo = xlsBLL.uploadfile_xls(NewName, type);
+                try
+                {
+                    dsinfo = xlsBLL.uploadfile_xls(NewName, type);
+                }
+                finally
+                {
+                    File.Delete(NewName);
+                }
                 if (dsinfo.nException > 0)
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('读取EXCEL文件失败，请检查导入的文件格式是否为EXCEL97以上版本，且数据表名称为sheet1。')</script>");
@@ -319,6 +326,8 @@ namespace Web.gz.show
                     //设置输出文件类型为excel文件。
                     byte[] bt = new byte[objFileStream.Length];
                     objFileStream.Read(bt, 0, (int)objFileStream.Length);
+                    objFileStream.Close();
+                    File.Delete(strpath);
                     Response.BinaryWrite(bt);
                     Response.Flush();
                     Response.End();
@@ -365,6 +374,8 @@ namespace Web.gz.show
                         //设置输出文件类型为excel文件。
                         byte[] bt = new byte[objFileStream.Length];
                         objFileStream.Read(bt, 0, (int)objFileStream.Length);
+                        objFileStream.Close();
+                        File.Delete(strpath);
                         Response.BinaryWrite(bt);
                         Response.Flush();
                         Response.End();
