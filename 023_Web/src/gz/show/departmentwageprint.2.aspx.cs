@@ -35,15 +35,15 @@ namespace Web.gz.show
             {
                 case "sum":
                     dsinfo = wageBLL.selectWage_sum(strProjectA, strStaff, strDepartment, strDateStar, strDateEnd);
-                    lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + strProjectA + "汇总表";
+                    lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(strDateStar) + "至" + HttpUtility.HtmlEncode(strDateEnd) + HttpUtility.HtmlEncode(strProjectA) + "汇总表";
                     break;
                 case "ave":
                     dsinfo = wageBLL.selectWage_ave(strProjectA, strStaff, strDepartment, strDateStar, strDateEnd);
-                    lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + strProjectA + "月平均数统计表";
+                    lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(strDateStar) + "至" + HttpUtility.HtmlEncode(strDateEnd) + HttpUtility.HtmlEncode(strProjectA) + "月平均数统计表";
                     break;
                 default:
                     dsinfo = wageBLL.selectWage(strProjectA, strStaff, strDepartment, strDateStar, strDateEnd);
-                    lbTitle.Text = Session["company"].ToString() + strProjectA + "明细表";
+                    lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(strProjectA) + "明细表";
                     break;
             }
             if (dsinfo.strException != null)
