@@ -135,7 +135,7 @@ namespace Web.gz.show
                 {
                     System.IO.Directory.CreateDirectory(serfilepath);
                 }
-                string serfile = serfilepath + "\\" + System.DateTime.Now.ToString("hhmmss") + filetype;
+                string serfile = serfilepath + "\\" + System.Guid.NewGuid().ToString("N") + filetype;
                 FileUpload1.SaveAs(serfile);
                 dsinfo = xlsBLL.uploadfile_xls(serfile);
                 if (dsinfo.strException != null)
@@ -300,6 +300,10 @@ namespace Web.gz.show
         protected void btExcel_Click(object sender, EventArgs e)
         {
             DataSet exlist = (DataSet)Session["paper"];
+            if (exlist == null)
+            {
+                return;
+            }
             Session.Remove("paper");
             lspub.DtToExcel(exlist.Tables[0], Page);
         }
@@ -500,6 +504,10 @@ namespace Web.gz.show
             string[] sql = sbsql.ToString().TrimStart(',').Split(',');
 
             DataSet paper = (DataSet)Session["paper"];
+            if (paper == null)
+            {
+                return;
+            }
             for (int i = 0; i < excel.Length - 1; i++)
             {
                 for (int j = i + 1; j < excel.Length; j++)
