@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 using System.IO;
+using System.Security.Cryptography;
 
 namespace Web.gz.show
 {
@@ -169,6 +170,16 @@ public class departmentwageupdate1 : System.Web.UI.Page
         trinfo = projectB_BLL.UpdateProjectB_ProjectA();
         if (trinfo.strException != null) Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
 
+    }
+    //生成初始密码
+    private static string NewPassword()
+    {
+        const string chars = "ABCDEFGHJKLMNPQRSTUVWXYZabcdefghjkmnpqrstuvwxyz23456789";
+        byte[] data = new byte[10];
+        using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider()) rng.GetBytes(data);
+        StringBuilder sb = new StringBuilder();
+        foreach (byte b in data) sb.Append(chars[b % chars.Length]);
+        return sb.ToString();
     }
     //选择档案初始表
     private void viewLoad()
@@ -344,7 +355,7 @@ public class departmentwageupdate1 : System.Web.UI.Page
                                 {
                                     DataRow dr = dt.NewRow();
                                     dr["人员编号"] = importdt.Rows[i]["人员编号"].ToString();
-                                    dr["密码"] = "123456";
+                                    dr["密码"] = NewPassword();
                                     if (nameN == "无") dr["姓名"] = ""; else dr["姓名"] = importdt.Rows[i][nameN].ToString().Trim();
                                     dr["单位类别"] = lbIndustry.Text;
                                     dr["单位"] = importdt.Rows[i][Departmentn].ToString().Trim();
@@ -381,7 +392,7 @@ public class departmentwageupdate1 : System.Web.UI.Page
                                 {
                                     DataRow dr = dt.NewRow();
                                     dr["人员编号"] = importdt.Rows[i]["人员编号"].ToString();
-                                    dr["密码"] = "123456";
+                                    dr["密码"] = NewPassword();
                                     if (nameN == "无") dr["姓名"] = ""; else dr["姓名"] = importdt.Rows[i][nameN].ToString().Trim();
                                     dr["单位类别"] = lbIndustry.Text;
                                     dr["单位"] = importdt.Rows[i][Departmentn].ToString().Trim();
@@ -919,7 +930,7 @@ public class departmentwageupdate1 : System.Web.UI.Page
                             {
                                 DataRow dr = dt.NewRow();
                                 dr["人员编号"] = importdt.Rows[i]["人员编号"].ToString();
-                                dr["密码"] = "123456";
+                                dr["密码"] = NewPassword();
                                 if (ddlName.Text == "无") dr["姓名"] = ""; else dr["姓名"] = importdt.Rows[i][ddlName.Text].ToString().Trim();
                                 dr["单位类别"] = lbIndustry.Text;
                                 if (ddlDepartment.Text == "无") dr["单位"] = ""; else dr["单位"] = importdt.Rows[i][ddlDepartment.Text].ToString().Trim();
@@ -948,7 +959,7 @@ public class departmentwageupdate1 : System.Web.UI.Page
                         {
                             DataRow dr = dt.NewRow();
                             dr["人员编号"] = importdt.Rows[i]["人员编号"].ToString();
-                            dr["密码"] = "123456";
+                            dr["密码"] = NewPassword();
                             if (ddlName.Text == "无") dr["姓名"] = ""; else dr["姓名"] = importdt.Rows[i][ddlName.Text].ToString().Trim();
                             dr["单位类别"] = lbIndustry.Text;
                             if (ddlDepartment.Text == "无") dr["单位"] = ""; else dr["单位"] = importdt.Rows[i][ddlDepartment.Text].ToString().Trim();
