@@ -146,7 +146,7 @@ namespace Web.gz.show
         protected void btFileCheck_Click(object sender, EventArgs e)
         {
             DataSet paper = (DataSet)Session["paper"];
-            if (paper.Tables["all"].Rows.Count > 0)
+            if (paper != null && paper.Tables["all"].Rows.Count > 0)
             {
                 if (paper.Tables["all"].Columns[0].ColumnName == "证件号"
                     && paper.Tables["all"].Columns[1].ColumnName == "姓名"
