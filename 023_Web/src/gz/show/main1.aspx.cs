@@ -18,6 +18,7 @@ namespace Web.gz.show
             {
                 Session.Clear();
                 Response.Write("<script language=javascript >window.parent.location.href='../../default.aspx'</script>");
+                Response.End();
             }
         }
     }
