@@ -96,7 +96,14 @@ namespace Web.gz.show
                 Response.Redirect("../../default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
-            TimeSpan l = Convert.ToDateTime(date2.Text.Trim())-Convert.ToDateTime(date1.Text.Trim());
+            DateTime dtStart, dtEnd;
+            if (!DateTime.TryParse(date1.Text.Trim(), out dtStart) || !DateTime.TryParse(date2.Text.Trim(), out dtEnd))
+            {
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "",
+                                "<script>alert('日期格式有误。')</script>");
+                return;
+            }
+            TimeSpan l = dtEnd - dtStart;
             int yearsnum=1;
             dsinfo = gzsystemBLL.selectgzinfo();
             if (dsinfo.strException != null)
