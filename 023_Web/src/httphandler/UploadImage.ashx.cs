@@ -16,7 +16,12 @@ namespace Web.httphandler
             if (file != null && file.ContentLength > 0)
             {
                 string folder = (context.Request["dir"] + "/" + DateTime.Now.ToString("yyyyMM")); // 文件夹
-                string FileName = DateTime.Now.ToString("ddhhmmss") + Path.GetExtension(Path.GetFileName(file.FileName)).ToLower(); // 新的文件名
+                string FileName = DateTime.Now.ToString("ddHHmmss") + "_" + Guid.NewGuid().ToString("N") + Path.GetExtension(Path.GetFileName(file.FileName)).ToLower(); // 新的文件名
+                if (Array.IndexOf(new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp", ".webp" }, Path.GetExtension(FileName)) < 0)
+                {
+                    context.Response.Write("{\"error\":" + "\"Invalid file type.\"" + "}");
+                    return;
+                }
                 string basePath = Path.GetFullPath(context.Server.MapPath("~/editorupload/"));
                 if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal))
                 {
