@@ -91,7 +91,7 @@ namespace Web.install
         {
             //文件删除
             string LotusFile = Server.MapPath("..//install//") + "default.aspx";
-            File.Delete(LotusFile);//删除文件 
+            try { File.Delete(LotusFile); } catch (IOException) { } catch (UnauthorizedAccessException) { }//删除文件 
             if (!File.Exists(LotusFile))
             {
                 Response.Redirect("../admin/default.aspx");
