@@ -191,7 +191,7 @@ namespace Web.installup
                 for (int n = 0; n < AddPermission.Length; n++)
                 {
                     trinfo = publicBLL.AddField("ls_permission", AddPermission[n], "nvarchar(50)", "");
-                    if (trinfo.StrException != null) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('更新失败_permission。')</script>"); break; }
+                    if (trinfo.StrException != null) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('更新失败_permission。')</script>"); return; }
                 }
             }
             //删除更新其它项目
