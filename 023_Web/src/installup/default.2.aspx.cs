@@ -207,7 +207,7 @@ namespace Web.installup
                     if (n < 0)
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('更新失败_permission。')</script>");
-                        break;
+                        return;
                     }
                 }
             }
