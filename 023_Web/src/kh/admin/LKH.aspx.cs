@@ -9,6 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Text;
+using System.Globalization;
 using GARTATRO.BLL;
 using GARTATRO.Model;
 using KH.BLL;
@@ -37,14 +38,14 @@ namespace Web.kh.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "考核", mg.MgLogin, mg.MgRank);
             if (!IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "考核", mg.MgLogin, mg.MgRank);
  
                 //单位
                 LsC.SetDepAll(ddlDepartment);
@@ -119,7 +120,10 @@ namespace Web.kh.admin
             }
             else
             {
-                Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.Cu());
+                if (!int.TryParse(tbNum.Text.Trim(), NumberStyles.Integer, mg.Cu(), out Record_Per_Page))
+                {
+                    Record_Per_Page = 20;
+                }
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
                 strLeveler = RadioButtonList1.SelectedItem.Value;
