@@ -10,6 +10,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Xml.Linq;
 using System.Text;
 using System.IO;
+using System.Globalization;
 using GARTATRO.Model;
 
 namespace Web.kh.admin
@@ -197,7 +198,10 @@ namespace Web.kh.admin
                         if (arrexcel.Contains(dtsub.Rows[s]["字段名称"].ToString().Trim()))
                         {
                             //得分 = 分值×权重
-                            scoreAdd += Convert.ToInt32(paper.Tables["all"].Rows[k][dtsub.Rows[s]["字段名称"].ToString().Trim()].ToString(), mg.Cu()) * Convert.ToInt32(dtsub.Rows[s][ddlDepartment.Text].ToString().Trim(), mg.Cu());
+                            int cellScore;
+                            if (!int.TryParse(paper.Tables["all"].Rows[k][dtsub.Rows[s]["字段名称"].ToString().Trim()].ToString(), NumberStyles.Integer, mg.Cu(), out cellScore))
+                            { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('人员编号为" + HttpUtility.JavaScriptStringEncode(paper.Tables["all"].Rows[k]["人员编号"].ToString()) + "的员工得分不是整数，请确认后重新提交。')</script>"); return; }
+                            scoreAdd += cellScore * Convert.ToInt32(dtsub.Rows[s][ddlDepartment.Text].ToString().Trim(), mg.Cu());
                         }
                     }
                     double result = Math.Round((double)scoreAdd / allsub, 2);
@@ -290,6 +294,8 @@ namespace Web.kh.admin
         protected void BtExcelClick(object sender, EventArgs e)
         {
             DataSet paper = (DataSet)Session["paper"];
+            if (paper == null)
+            { btExcel.Visible = false; Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('没有可导出的数据。')</script>"); return; }
             Session.Remove("paper");
             LsC.DtToExcel(paper.Tables[0], this.Page);
         }
@@ -299,6 +305,8 @@ namespace Web.kh.admin
             ViewSQLField();
             lbRowsNum1.Text = "";
             btExcel.Visible = false;
+            btLoadt.Visible = false;
+            Session.Remove("paper");
         }
         protected void BtLoadtClick(object sender, EventArgs e)
         {
