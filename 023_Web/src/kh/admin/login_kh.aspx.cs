@@ -3,6 +3,7 @@ using System.Data;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.IO;
+using System.Globalization;
 
 
 namespace Web.kh.admin
@@ -39,18 +40,19 @@ namespace Web.kh.admin
         #region 初始页面
         protected void Page_Load(object sender, EventArgs e)
         {            
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");  //返回登录页面
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("考核管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");  //返回登录页面
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("考核管理员"))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
 
                 dsinfo = departBLL.selectdepartment();
                 ddlDepartment.DataSource = dsinfo.ds.Tables[0];
@@ -128,7 +130,10 @@ namespace Web.kh.admin
             }
             else
             {
-                Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.cu());
+                if (!int.TryParse(tbNum.Text.Trim(), NumberStyles.Integer, mg.cu(), out Record_Per_Page))
+                {
+                    Record_Per_Page = 20;
+                }
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
                 strLeveler = RadioButtonList1.SelectedItem.Value;
