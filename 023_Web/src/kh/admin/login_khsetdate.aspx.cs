@@ -20,19 +20,19 @@ namespace Web.kh.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");  //返回登录页面
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("考核管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");  //返回登录页面
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("考核管理员"))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
-
                 viewList_date();  //周期
                 viewSet();        //查询年份
                 viewLevel();      //等第
