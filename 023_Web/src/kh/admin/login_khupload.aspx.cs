@@ -90,6 +90,10 @@ namespace Web.kh.admin
         protected void btExcel_Click(object sender, EventArgs e)
         {
             DataSet ds = (DataSet)Session["paper"];
+            if (ds == null)
+            {
+                return;
+            }
             Session.Remove("paper");
             lspub.DtToExcel(ds.Tables[0], this.Page);
         }
@@ -116,6 +120,8 @@ namespace Web.kh.admin
             viewSQLField();
             lbRowsNum1.Text = "";
             btExcel.Visible = false;
+            btLoadt.Visible = false;
+            Session.Remove("paper");
         }
 
         protected void btLoadt_Click(object sender, EventArgs e)
