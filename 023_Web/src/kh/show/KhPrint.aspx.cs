@@ -55,7 +55,7 @@ namespace Web.kh.show
             }
             if (dsinfo.StrException != null)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>"); return;
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>"); return;
             }
 
             GridView1.DataSource = dsinfo.Ds;
