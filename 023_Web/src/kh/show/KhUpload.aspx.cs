@@ -173,6 +173,7 @@ namespace Web.kh.show
         {
             DataSet ds = (DataSet)Session["paper"];
             Session.Remove("paper");
+            if (ds == null) { return; }
 
             LsC.DtToExcel(ds.Tables[0], Page);
         }
@@ -328,7 +329,13 @@ namespace Web.kh.show
                         if (sEXCEL.Contains(dtP.Rows[fc]["字段名称"].ToString().Trim()))
                         {
                             intBaseTotal += Convert.ToInt32(dtP.Rows[fc][ddlDepartment.Text].ToString().Trim(), mg.Cu());
-                            intExamineTotal += Convert.ToInt32(ds.Tables["all"].Rows[r][dtP.Rows[fc]["字段名称"].ToString().Trim()].ToString(), mg.Cu()) *
+                            int intScore;
+                            if (!int.TryParse(ds.Tables["all"].Rows[r][dtP.Rows[fc]["字段名称"].ToString().Trim()].ToString(), System.Globalization.NumberStyles.Integer, mg.Cu(), out intScore))
+                            {
+                                btLoadt.Visible = false;
+                                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('人员编号为" + ds.Tables["all"].Rows[r]["人员编号"].ToString() + "的员工考核分数不是整数，请确认后重新提交。')</script>"); return;
+                            }
+                            intExamineTotal += intScore *
                                 Convert.ToInt32(dtP.Rows[fc][ddlDepartment.Text].ToString().Trim(), mg.Cu());                                
                         }
                     }
