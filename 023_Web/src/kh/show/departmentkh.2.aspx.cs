@@ -110,7 +110,8 @@ namespace Web.kh.show
             
             else
             {
-                Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.cu());
+                try { Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.cu()); }
+                catch { Record_Per_Page = 20; }
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
                 strLeveler = RadioButtonList1.SelectedItem.Value;
