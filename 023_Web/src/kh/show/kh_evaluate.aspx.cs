@@ -345,6 +345,7 @@ namespace Web.kh.show
             }
                 //重新显示
                 viewList();
+            viewStaff();
             viewlevel();
             cbChoose.Checked = false;
             cblField.ClearSelection();
