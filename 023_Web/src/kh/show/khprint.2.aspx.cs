@@ -45,7 +45,7 @@ namespace Web.kh.show
             }
             if (dsinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                 return;
             }
             this.GridView1.DataSource = dsinfo.ds;
