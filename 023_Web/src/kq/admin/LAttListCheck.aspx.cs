@@ -158,7 +158,8 @@ namespace Web.kq.admin
             {
                 strPageName = System.IO.Path.GetFileName(Request.Path);
                 string strString = "staff=" + Server.UrlEncode(strStaff) + "&dep=" + Server.UrlEncode(strDepartment)
-                    + "&check=" + Server.UrlEncode(strCheck) + "&";
+                    + "&check=" + Server.UrlEncode(strCheck) + "&strDateStar=" + Server.UrlEncode(strDateStar)
+                    + "&strDateEnd=" + Server.UrlEncode(strDateEnd) + "&";
                 allowpage.InnerHtml = LSPublicBLL.Allowpage(dsinfo.DsRowsCount, Record_Per_Page, nPage, strPageName, strString);
             }
             else
