@@ -74,6 +74,11 @@ namespace Web.kq.admin
                 return;
             }
             ViewIpSet();
+            if (cbStaffip.Checked)
+            {
+                ViewStaffIpList();
+                ViewNoIp();
+            }
         }
 
         /// <summary>
@@ -150,7 +155,7 @@ namespace Web.kq.admin
             trinfo = staffipBLL.Ins(staffbh, staffxm, ip);
             if (trinfo.StrException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                 return;
             }
             if (trinfo.SuccessRows > 0)
