@@ -57,6 +57,9 @@ namespace Web.kq.admin
             }
             else
             {
+                if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
+                mg = (GARTATRO.Model.Mg)Session["mg"];
+                LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
                 // The filters come from the form on every postback, so Query, Excel and Print all
@@ -74,7 +77,14 @@ namespace Web.kq.admin
             strDepartment = ddlDepartment.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
-            TimeSpan sp = Convert.ToDateTime(strDateEnd, mg.Cu()) - Convert.ToDateTime(strDateStar, mg.Cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                string jsDate = "<script>alert('日期格式不正确。')</script>";
+                Page.ClientScript.RegisterStartupScript(GetType(), "", jsDate);
+                return;
+            }
+            TimeSpan sp = dtEnd - dtStar;
 
             // A range over 366 days is refused; reversed dates are not checked here.
             if (sp.Days > 366)
