@@ -27,13 +27,13 @@ namespace Web.kq.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            //检验权限
+            LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                    Response.Redirect("/admin/Default.aspx");
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                //检验权限
-                LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
                 //判断系统是否启用网络考勤功能
                 dsinfo = kqsystemBLL.SelectKqInfo();
                 if (dsinfo.StrException != null)
@@ -184,6 +184,8 @@ namespace Web.kq.admin
         protected void BtExcelClick(object sender, EventArgs e)
         {
             System.Data.DataSet ds = (System.Data.DataSet)Session["paper"];
+            if (ds == null)
+                return;
             Session.Remove("paper");
             LsC.DtToExcel(ds.Tables[0], Page);
         }
