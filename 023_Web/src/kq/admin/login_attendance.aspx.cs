@@ -32,8 +32,6 @@ namespace Web.kq.admin
         {
             this.lbRowscountview.Text = "";
 
-            if (!this.Page.IsPostBack)
-            {
                 if ( Session["mg"]==null)
                 {
                     
@@ -46,10 +44,14 @@ namespace Web.kq.admin
 
                     if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("考勤管理员"))
                     {
-                           this.ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                           Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                        Response.End();
                         return;
                     }
                 }
+
+            if (!this.Page.IsPostBack)
+            {
                 
             
 
