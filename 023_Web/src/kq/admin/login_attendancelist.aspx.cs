@@ -76,6 +76,16 @@ namespace Web.kq.admin
             }
             else
             {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/admin/default.aspx");
+                }
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                if ((!mg.mgrank.Contains("超级管理员")) && (!mg.mgrank.Contains("考勤管理员")))
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                    Response.End();
+                }
                 Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.cu()); ;
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
