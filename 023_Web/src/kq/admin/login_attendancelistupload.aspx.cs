@@ -19,19 +19,21 @@ namespace Web.kq.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if ((!mg.mgrank.Contains("超级管理员")) && (!mg.mgrank.Contains("考勤管理员")))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");
-                }
-
-                 mg = (GARTATRO.Model.mg)Session["mg"];
-                if ((!mg.mgrank.Contains("超级管理员")) && (!mg.mgrank.Contains("考勤管理员")))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
 
 
 
@@ -224,6 +226,10 @@ namespace Web.kq.admin
         protected void btExcel_Click(object sender, EventArgs e)
         {
             DataSet dsImport1 = (DataSet)Session["paper"];
+            if (dsImport1 == null)
+            {
+                return;
+            }
 
             Session.Remove("paper");
             lspub.DtToExcel(dsImport1.Tables[0], this.Page);
