@@ -71,8 +71,13 @@ namespace Web.kq.admin
         {
             string field = tbAddField.Text.Trim();
             trinfo = projectB_BLL.insField(field);
-            // The field is added to the attendance list even when insField reports a duplicate
-            // name, because rowscount is checked only after both calls have run.
+            // The field is added to the attendance list only after insField has reported no
+            // duplicate name.
+            if (trinfo.strException == null && trinfo.rowscount > 0)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('字段名重复，请重填。')</script>");
+                return;
+            }
             GARTATRO.Model.transitinfo trinfo1 = attendancelistBLL.insproject(field);
             if (trinfo.strException != null || trinfo1.strException != null)
             {
