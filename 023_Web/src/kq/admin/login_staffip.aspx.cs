@@ -83,9 +83,13 @@ namespace Web.kq.admin
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                 return;
             }
-            // Turning binding on here does not bind the two grids; they fill on the next first
-            // load or after a delete or assign.
+            // Turning binding on here also binds the two grids from the stored value.
             viewIPset();
+            if (cbStaffip.Checked)
+            {
+                viewstaffIPlist();
+                viewNoIP();
+            }
         }
         #region 绑定已分配的员工ip
         private void viewstaffIPlist()
