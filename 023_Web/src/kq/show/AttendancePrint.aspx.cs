@@ -29,11 +29,11 @@ namespace Web.kq.show
                 {
                     case "attendance":
                         dsinfo = AttendancedetailsBLL.SelectAttendanceDetails(mg.MgId, strDateStar, strDateEnd);
-                        lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + "考勤记录明细表";
+                        lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(strDateStar) + "至" + HttpUtility.HtmlEncode(strDateEnd) + "考勤记录明细表";
                         break;
                     case "attendancelist":
                         dsinfo = attendancelistBLL.SelectAttendance(mg.MgId, strDateStar, strDateEnd);
-                        lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + "考勤统计表";
+                        lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(strDateStar) + "至" + HttpUtility.HtmlEncode(strDateEnd) + "考勤统计表";
                         break;
                 }
                 if (dsinfo.StrException != null)
