@@ -154,7 +154,7 @@ namespace Web.kq.show
                 if (Record_Per_Page < dsinfo.DsRowsCount)
                 {
                     strPageName = System.IO.Path.GetFileName(Request.Path);
-                    string strToPage = "staff=" + Server.UrlEncode(this.strStaff) + "&dep=" + Server.UrlEncode(strDepartment) + "&check=" + Server.UrlEncode(strCheck) + "&";
+                    string strToPage = "staff=" + Server.UrlEncode(this.strStaff) + "&dep=" + Server.UrlEncode(strDepartment) + "&check=" + Server.UrlEncode(strCheck) + "&strDateStar=" + Server.UrlEncode(this.strDateStar) + "&strDateEnd=" + Server.UrlEncode(this.strDateEnd) + "&";
                     allowpage.InnerHtml = LSPublicBLL.Allowpage(dsinfo.DsRowsCount, Record_Per_Page, nPage, strPageName, strToPage);
                 }
                 else
