@@ -18,15 +18,15 @@ namespace Web.kq.show
             {
                 case "attendance":          //考勤明细
                     dsinfo = attendancedetailsBLL.SelectAttendanceDetails(strStaff, strDepartment, strDateStar, strDateEnd);
-                    lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + "考勤记录明细表";
+                    lbTitle.Text = Session["company"].ToString() + Server.HtmlEncode(strDateStar) + "至" + Server.HtmlEncode(strDateEnd) + "考勤记录明细表";
                     break;
                 case "attendancelist":      //考勤统计
                     dsinfo = attendancelistBLL.SelectAttendance(strStaff, strDepartment, strDateStar, strDateEnd);
-                    lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + "考勤统计表";
+                    lbTitle.Text = Session["company"].ToString() + Server.HtmlEncode(strDateStar) + "至" + Server.HtmlEncode(strDateEnd) + "考勤统计表";
                     break;
                 case "attendancelistsum":   //考勤统计汇总
                     dsinfo = attendancelistBLL.SelectAttendanceSum(strStaff, strDepartment, strDateStar, strDateEnd);
-                    lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + "考勤统计汇总表";
+                    lbTitle.Text = Session["company"].ToString() + Server.HtmlEncode(strDateStar) + "至" + Server.HtmlEncode(strDateEnd) + "考勤统计汇总表";
                     break;
             }
             if (dsinfo.StrException != null)
