@@ -41,7 +41,7 @@ namespace Web.kq.show
                 }
                 GridView1.DataSource = dsinfo.ds;
                 GridView1.DataBind();
-                GridView1.HeaderRow.Visible = true;
+                if (GridView1.HeaderRow != null) { GridView1.HeaderRow.Visible = true; }
             }
         }
         protected void GridView1_RowCreated(object sender, GridViewRowEventArgs e)
