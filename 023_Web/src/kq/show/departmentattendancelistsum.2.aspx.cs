@@ -127,7 +127,7 @@ namespace Web.kq.show
             dsinfo = attendancelistBLL.selectAttendance_sum(strStaff, strDepartment, strDateStar, strDateEnd);
             if (dsinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                 return;
             }
             lbRowscountview.Text = "共查到 " + dsinfo.dsrowscount.ToString() + " 行数据。";
