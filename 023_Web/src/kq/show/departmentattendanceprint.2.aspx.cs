@@ -39,7 +39,7 @@ namespace Web.kq.show
 
             if (dsinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                 return;
             }
             GridView1.DataSource = dsinfo.ds;
