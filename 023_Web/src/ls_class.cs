@@ -100,6 +100,7 @@ namespace Web
             strlpath = strlpath0 + @"\" + strfilename1;
 
             //小图
+            FileUpload1.PostedFile.InputStream.Position = 0;
             originalImage = System.Drawing.Image.FromStream(FileUpload1.PostedFile.InputStream, false);
             towidth = 0;
             toheight = 0;
@@ -349,6 +350,7 @@ namespace Web
 
             strlpath = strlpath0 + @"\" + strfilename1;
 
+            FileUpload1.PostedFile.InputStream.Position = 0;
             System.Drawing.Image s_originalImage = System.Drawing.Image.FromStream(FileUpload1.PostedFile.InputStream, false);
             towidth = 0;
             toheight = 0;
