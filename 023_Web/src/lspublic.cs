@@ -58,6 +58,15 @@ namespace Web
         }
 
         /// <summary>
+        /// 是否为服务器可执行的脚本文件
+        /// </summary>
+        private static bool isScriptFile(string fileName)
+        {
+            string ext = System.IO.Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant();
+            return new[] { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cer", ".cdx", ".config", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".php", ".jsp", ".exe", ".dll", ".bat", ".cmd" }.Contains(ext);
+        }
+
+        /// <summary>
         ///  File uploads to service器
         /// </summary>
         /// <param name="fu"></param>
@@ -66,6 +75,10 @@ namespace Web
         public void uploadfile(FileUpload fu, CheckBoxList cbl,string dir)
         {
             string filename1 = fu.FileName;
+            if (isScriptFile(filename1))
+            {
+                throw new UnauthorizedAccessException();
+            }
             string filename2 = System.DateTime.Now.ToString("yyyyMMddHHmmss", mg.cu()) + "_" + filename1;
             string path = this.filemappath() + dir;
             if (!System.IO.Directory.Exists(path))
@@ -347,7 +360,7 @@ namespace Web
             try
             {
                 string basePath = filemappath();
-                using (System.IO.FileStream fileStream = new System.IO.FileStream(pathWithin(basePath, basePath + Path + FileName), System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream fileStream = new System.IO.FileStream(pathWithin(basePath, basePath + Path + FileName), System.IO.FileMode.Open))
                 {
                     string Extension = "";
                     int extensionLength = FileName.LastIndexOf(".");
