@@ -104,6 +104,13 @@ namespace Web.m
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('两次输入密码不一致。')</script>");
                     return;
                 }
+                // The form posts the MD5 of a password that passed the length and strength check
+                // (js/login.js); anything shorter skipped that check.
+                if (tbPassword.Text.Trim().Length < 32)
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请规范输入密码。')</script>");
+                    return;
+                }
                 // The new password gets the same Psd(MgId, text) treatment, so the comparison at
                 // the old-password check still works next time.
                 string strCode = psd.Psd(mg.MgId, tbPassword.Text.Trim());
