@@ -258,6 +258,10 @@ namespace Web.m.cg
                     {
 
                         appcheck(lbIouid.Text, dsinfo.ds.Tables[0].Rows[0]["department"].ToString(), mg.mgid);
+                        if (trinfo.strException != null || dsinfo.strException != null)
+                        {
+                            return;
+                        }
                     }
                 }
                 else
@@ -296,6 +300,10 @@ namespace Web.m.cg
             {
                 trinfo = applicationBLL.UpdateApplicationIouid(strAppiouid, "审核中");
                 cg_class.sendmessage_app(strAppiouid);
+            }
+            if (trinfo.strException != null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
             }
         }
 
