@@ -234,7 +234,7 @@ namespace Web.m.cg
                     }
                 }
                 //filePath 文件保存在服务器的路径
-                using (System.IO.FileStream sreader = new System.IO.FileStream(filePath, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream sreader = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
