@@ -231,7 +231,7 @@ namespace Web.m.cg
                 }
                 // Clear runs before the headers so that no page output precedes the file. The file
                 // name is URL-encoded for the Content-Disposition header.
-                using (FileStream fs = new FileStream(filename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
                 {
                     // 清空缓冲流
                     Response.Clear();
