@@ -85,6 +85,7 @@ namespace Web.m.dcopen
         private TransitInfo TitleTimeOut(string id)
         {
             trinfo.StrFail = "1";
+            trinfo.StrException = null;
             dsinfo = titleBLL.SelectTitleId(id);//读取问卷数据
             if (dsinfo.StrException != null)
             {
@@ -209,6 +210,7 @@ namespace Web.m.dcopen
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('问卷已截止')</script>");
                 zong.Visible = false;
+                return;
             }
             if (string.IsNullOrWhiteSpace(lbStaffid.Text))
             {
@@ -236,12 +238,6 @@ namespace Web.m.dcopen
                 var lbid = (Label)DataList1.Items[i].FindControl("lbProjectId");
                 if (lbid != null)
                 {
-                    trinfo = listBLL.DelProject(lbid.Text, lbStaffid.Text);
-                    if (trinfo.StrException != null)
-                    {
-                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
-                        return;
-                    }
                     if (((Label)DataList1.Items[i].FindControl("lbNecessary")).Visible)
                     {
                         var columnType = ((Label)DataList1.Items[i].FindControl("Lablecolumntype")).Text;
@@ -391,6 +387,12 @@ namespace Web.m.dcopen
             {
                 var lbId = (Label)DataList1.Items[i].FindControl("lbProjectId");
                 if (lbId == null) continue;
+                trinfo = listBLL.DelProject(lbId.Text, lbStaffid.Text);
+                if (trinfo.StrException != null)
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                    return;
+                }
                 var columnType = ((Label)DataList1.Items[i].FindControl("Lablecolumntype")).Text;
                 switch (columnType)
                 {
@@ -407,6 +409,7 @@ namespace Web.m.dcopen
                     case "单选":
                         {
                             var lbItem = (RadioButtonList)DataList1.Items[i].FindControl("rbItem");
+                            if (lbItem.SelectedItem == null) break;
                             trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, lbItem.SelectedItem.Value, "");
                             if (trinfo.StrException != null)
                             {
@@ -445,7 +448,7 @@ namespace Web.m.dcopen
                             {
                                 var rbMatrix = (RadioButtonList)lbItem.Rows[j].Cells[1].FindControl("RadioButtonList1");
                                 var label = (Label)lbItem.Rows[j].Cells[0].FindControl("lbProjectValue");
-                                if (label != null && rbMatrix != null)
+                                if (label != null && rbMatrix != null && rbMatrix.SelectedItem != null)
                                 {
                                     trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, label.Text, lbStaffid.Text, rbMatrix.SelectedItem.Value, "");
                                     if (trinfo.StrException != null)
