@@ -248,12 +248,6 @@ namespace Web.m.dcopen
                 System.Web.UI.WebControls.Label lbProjectId = (System.Web.UI.WebControls.Label)DataList1.Items[i].FindControl("lbProjectId");
                 if (lbProjectId != null)
                 {
-                    trinfo = listBLL.delProject(lbProjectId.Text, lbStaffid.Text);
-                    if (trinfo.strException != null)
-                    {
-                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
-                        return;
-                    }
                     if (((System.Web.UI.WebControls.Label)DataList1.Items[i].FindControl("lbNecessary")).Visible)
                     {
                         string Type = ((System.Web.UI.WebControls.Label)DataList1.Items[i].FindControl("Lablecolumntype")).Text;
@@ -390,6 +384,12 @@ namespace Web.m.dcopen
                 System.Web.UI.WebControls.Label lbProjectId = (System.Web.UI.WebControls.Label)DataList1.Items[i].FindControl("lbProjectId");
                 if (lbProjectId != null)
                 {
+                    trinfo = listBLL.delProject(lbProjectId.Text, lbStaffid.Text);
+                    if (trinfo.strException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                        return;
+                    }
                     string Type = ((System.Web.UI.WebControls.Label)DataList1.Items[i].FindControl("Lablecolumntype")).Text;
                     switch (Type)
                     {
@@ -403,6 +403,8 @@ namespace Web.m.dcopen
                             break;
                         case "单选":
                             System.Web.UI.WebControls.RadioButtonList rb = (System.Web.UI.WebControls.RadioButtonList)DataList1.Items[i].FindControl("rbItem");
+                            if (rb.SelectedItem == null)
+                            { break; }
                             trinfo = listBLL.insList(ddlProject.SelectedValue, lbProjectId.Text, "", lbStaffid.Text, rb.SelectedItem.Value, "");
                             if (trinfo.strException != null)
                             {
@@ -438,7 +440,7 @@ namespace Web.m.dcopen
                             {
                                 System.Web.UI.WebControls.RadioButtonList rbl = (System.Web.UI.WebControls.RadioButtonList)gvRadio.Rows[t].Cells[1].FindControl("RadioButtonList1");
                                 System.Web.UI.WebControls.Label lbrid = (System.Web.UI.WebControls.Label)gvRadio.Rows[t].Cells[0].FindControl("lbProjectValue");
-                                if (lbrid != null && rbl != null)
+                                if (lbrid != null && rbl != null && rbl.SelectedItem != null)
                                 {
                                     trinfo = listBLL.insList(ddlProject.SelectedValue, lbProjectId.Text, lbrid.Text, lbStaffid.Text, rbl.SelectedItem.Value, "");
                                     if (trinfo.strException != null)
