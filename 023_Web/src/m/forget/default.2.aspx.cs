@@ -95,6 +95,11 @@ namespace Web.m.forget
                                 Panel2.Visible = true;
                                 this.Page.SetFocus(tbYanzheng);
                             }
+                            else
+                            {
+                                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('短信发送失败：" + HttpUtility.JavaScriptStringEncode(strsms ?? "") + "')</script>");
+                                return;
+                            }
                         }
                     }
                 }
