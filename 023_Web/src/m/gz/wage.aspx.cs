@@ -151,6 +151,8 @@ namespace Web.m.gz
                         }
                     }
                 }
+                DetailsView1.DataSource = dt;
+                DetailsView1.DataBind();
                 lbUp.Text = wageBLL.GetUpId(rblProjectA.SelectedItem.Value, mg.MgId,
                     Convert.ToInt32(dt.Rows[0]["序号"].ToString()),
                     Convert.ToInt32(dt.Rows[0]["日期"].ToString(), mg.Cu()));
