@@ -292,6 +292,7 @@ namespace Web.m.kh
                 return;
             }
             ViewList();
+            ViewStaff();
             ViewLevel();
             cbChoose.Checked = false;
             cblField.ClearSelection();
