@@ -195,6 +195,7 @@ namespace Web.m.kh
             if (!bchoose)
             { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择被评价员工后提交。')</script>"); return; }
             viewList();
+            viewStaff();
             viewlevel();
             cbChoose.Checked = false;
             cblField.ClearSelection();
