@@ -29,15 +29,15 @@ namespace Web.m.sb
                         gvshow_lend();
                         break;
                     case "1":
-                        rblChaxun.Items[1].Selected = true;
+                        rblChaxun.SelectedIndex = 1;
                         gvshow_return();
                         break;
                     case "2":
-                        rblChaxun.Items[2].Selected = true;
+                        rblChaxun.SelectedIndex = 2;
                         gvshow_get();
                         break;
                     case "3":
-                        rblChaxun.Items[3].Selected = true;
+                        rblChaxun.SelectedIndex = 3;
                         gvshow_yanqi();
                         break;
                     default:
