@@ -136,6 +136,12 @@ namespace Web.m.sb
                 Response.Redirect("/m/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = lendandreturnBLL.select_Lend_StateDay(10, "已借", 0, mg.mgid);
+            if (dsinfo.strException == null && dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您有超期未还的设备，无法借用。')</script>");
+                return;
+            }
             dsinfo = storageBLL.select_storage_Devicenumber(strDevicenumber);
             if (dsinfo.strException != null)
             {
@@ -167,16 +173,19 @@ namespace Web.m.sb
                             Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                             return;
                         }
-                        TimeSpan deviceday = DateTime.Now - Convert.ToDateTime(dsinfo.ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.cu());
+                        if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                        {
+                            TimeSpan deviceday = DateTime.Now - Convert.ToDateTime(dsinfo.ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.cu());
 
-                        if (Math.Truncate(deviceday.TotalDays) >= days)
-                        {
-                            Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('设备" + strDevicenumber + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
-                            return;
-                        }
-                        if ((days - Math.Truncate(deviceday.TotalDays)) < 3)
-                        {
-                            Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('设备" + strDevicenumber + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                            if (Math.Truncate(deviceday.TotalDays) >= days)
+                            {
+                                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('设备" + strDevicenumber + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
+                                return;
+                            }
+                            if ((days - Math.Truncate(deviceday.TotalDays)) < 3)
+                            {
+                                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('设备" + strDevicenumber + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                            }
                         }
                     }
                     trinfo = lendandreturnBLL.preLend_Admin(strDevicenumber, 1, mg.mgid, mg.mgname, "", "预借", strManager, "");
@@ -259,7 +268,7 @@ namespace Web.m.sb
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
             int num = Convert.ToInt32(((Label)e.Item.FindControl("Label13")).Text);
-            lendandreturnBLL.delLend(((Label)e.Item.FindControl("Label6")).Text, num, mg.mgid);
+            trinfo = lendandreturnBLL.delLend(((Label)e.Item.FindControl("Label6")).Text, num, mg.mgid);
             if (trinfo.strException != null)
             {
                 return;
