@@ -22,6 +22,7 @@ namespace Web.m.wx
         private readonly WX.BLL.WXRepair repairBLL = new WX.BLL.WXRepair();
         private readonly WX.BLL.WXSystem wxsystemBLL = new WX.BLL.WXSystem();
         private readonly LsClass LsC = new LsClass();
+        private bool detailsSaved;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -228,6 +229,9 @@ namespace Web.m.wx
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
 
             lbEmail.Text = "";
             lbSMS.Text = "";
@@ -263,8 +267,7 @@ namespace Web.m.wx
                     return;
                 }
                 // The first usable channel, in table order, is checked only when none is checked
-                // yet. A choice the user already made is never overridden, and at most one default
-                // gets ticked.
+                // yet. At most one default gets ticked.
                 for (int i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
                 {
                     switch (dsinfo.Ds.Tables[0].Rows[i]["messagetype"].ToString())
@@ -362,6 +365,7 @@ namespace Web.m.wx
 
             mg = (GARTATRO.Model.Mg)Session["mg"];
 
+            detailsSaved = false;
             string str_managerid = "";
             string str_trouble = tb_Trouble.Text.Trim();
 
@@ -433,6 +437,7 @@ namespace Web.m.wx
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                 return;
             }
+            detailsSaved = true;
         }
 
         /// <summary>
@@ -449,6 +454,7 @@ namespace Web.m.wx
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                     return;
                 }
+                lbState.Text = rbl2.SelectedValue;
             }
             if (lbManagerid.Text != mg.MgId)
             {
@@ -521,7 +527,11 @@ namespace Web.m.wx
                             break;
 
                         case "微信":
-                            strresult = wx_class.SendWechatRepairMan(lbChat.Text, tb_Trouble.Text.Trim(), lbId.Text);
+                            GARTATRO.Model.DataSetInfo staffinfo = staffBLL.GetStaffStaffId(strStaffid);
+                            if (staffinfo.StrException == null && staffinfo.Ds.Tables[0].Rows.Count > 0 && !string.IsNullOrWhiteSpace(staffinfo.Ds.Tables[0].Rows[0]["openid"].ToString()))
+                            {
+                                strresult = wx_class.SendWechatRepairMan(staffinfo.Ds.Tables[0].Rows[0]["openid"].ToString(), tb_Trouble.Text.Trim(), lbId.Text);
+                            }
                             break;
                     }
                     if (!string.IsNullOrWhiteSpace(strresult)) break;
@@ -630,6 +640,8 @@ namespace Web.m.wx
                     InsRepairDetails(message);//维修明细
                     break;
             }
+
+            if (!detailsSaved) return;
 
             UpdateStateManager();
 
