@@ -232,6 +232,7 @@ namespace Web.m.wx
             if (!string.IsNullOrWhiteSpace(strFolder) && !string.IsNullOrWhiteSpace(strAttachment))
             {
                 Imagetitle.ImageUrl = @"/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + @"wx\" + strFolder + @"\" + strAttachment);
+                Imagetitle.Visible = true;
             }
             else
             {
@@ -255,6 +256,9 @@ namespace Web.m.wx
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
             lbEmail.Text = "";
             lbSMS.Text = "";
             lbChat.Text = "";
