@@ -25,6 +25,7 @@ namespace Web.m.wx
 
         private readonly LsClass LsC = new LsClass();
         private readonly WX.BLL.WXSystem wXSystem = new WX.BLL.WXSystem();
+        private bool detailsSaved;
         /// <summary>
         /// 打开此网页内容
         /// </summary>
@@ -117,14 +118,14 @@ namespace Web.m.wx
                 return;
             }
 
-            string strMessage = SendMessage();
-            if (!string.IsNullOrWhiteSpace(strMessage))
-            {
-                strMessage = " 已通过" + strMessage + "方式给申请人发送通知";
-            }
+            string strMessage = "";
 
             //修改记录
             InsRepairDetails(strMessage);
+            if (!detailsSaved)
+            {
+                return;
+            }
 
 
             if (string.Equals(rbl2.SelectedValue, "维修完成"))
@@ -148,6 +149,7 @@ namespace Web.m.wx
         /// </summary>
         private void InsRepairDetails(string strMessage)
         {
+            detailsSaved = false;
             if (Session["mg"] == null)
             {
                 Response.Redirect("/m/Default.aspx");
@@ -167,9 +169,6 @@ namespace Web.m.wx
                         break;
                 }
             }
-            //已维修完成，通过微信、邮件还是短信等方式通知了申请人。
-            strTroubleDesc = strTroubleDesc + strMessage;
-
             var strFile = new[] { "", "", "", "" };
             if (!string.IsNullOrWhiteSpace(FileUpload1.FileName))
             {
@@ -181,12 +180,22 @@ namespace Web.m.wx
                 }
             }
 
+            string strSent = SendMessage();
+            if (!string.IsNullOrWhiteSpace(strSent))
+            {
+                strMessage = strMessage + " 已通过" + strSent + "方式给申请人发送通知";
+            }
+
+            //已维修完成，通过微信、邮件还是短信等方式通知了申请人。
+            strTroubleDesc = strTroubleDesc + strMessage;
+
             trinfo = WX_RepairdetailsBLL.Ins(Convert.ToInt32(lbId.Text, mg.Cu()), mg.MgId, mg.MgName, strTroubleDesc, strFile[2], strFile[1], "");
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                 return;
             }
+            detailsSaved = true;
         }
 
         /// <summary>
@@ -303,6 +312,9 @@ namespace Web.m.wx
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
             lbEmail.Text = "";
             lbSMS.Text = "";
             lbChat.Text = "";
