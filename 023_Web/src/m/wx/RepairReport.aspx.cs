@@ -241,6 +241,7 @@ namespace Web.m.wx
             if (!string.IsNullOrWhiteSpace(folder) && !string.IsNullOrWhiteSpace(attachment))
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + LsC.FileMappath() + @"wx\" + folder + @"\" + attachment;
+                Imagetitle.Visible = true;
             }
             else
             {
