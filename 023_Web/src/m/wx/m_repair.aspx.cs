@@ -60,7 +60,10 @@ namespace Web.m.wx
                     ddlManagerlist.Items.Insert(0, "所有");
                     // The technician filter starts on the current user, so staff see their own
                     // requests first.
-                    ddlManagerlist.SelectedValue = mg.mgid;
+                    if (ddlManagerlist.Items.FindByValue(mg.mgid) != null)
+                    {
+                        ddlManagerlist.SelectedValue = mg.mgid;
+                    }
                 }
                 viewList();
             }
@@ -300,7 +303,10 @@ namespace Web.m.wx
             {
                 lbManagerlist.Visible = true;
                 ddlManagerlist.Visible = true;
-                ddlManagerlist.SelectedValue = mg.mgid;
+                if (ddlManagerlist.Items.FindByValue(mg.mgid) != null)
+                {
+                    ddlManagerlist.SelectedValue = mg.mgid;
+                }
             }
             viewList();
         }
@@ -379,6 +385,9 @@ namespace Web.m.wx
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
             lbEmail.Text = "";
             lbSMS.Text = "";
             lbChat.Text = "";
