@@ -28,6 +28,7 @@ namespace Web.m.wx
         WX.BLL.WX_Repair repairBLL = new WX.BLL.WX_Repair();
         WX.BLL.WX_System wxsystemBLL = new WX.BLL.WX_System();
         lspublic lspub = new lspublic();
+        private bool detailsFailed = false;
 
         /// <summary>
         /// 页面加载事件
@@ -333,6 +334,7 @@ namespace Web.m.wx
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
 
+            detailsFailed = true;
             string strStaffid = "";
             string strResult = tb_Trouble.Text.Trim();
 
@@ -394,6 +396,7 @@ namespace Web.m.wx
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                 return;
             }
+            detailsFailed = false;
 
         }
 
@@ -477,7 +480,11 @@ namespace Web.m.wx
                                 strTypes = wx_class.sendsms_repairman(strStaffid, tb_Trouble.Text.Trim(), lbId.Text);
                                 break;
                             case "微信":
-                                strTypes = wx_class.sendwechat_repairman(lbChat.Text, tb_Trouble.Text.Trim(), lbId.Text);
+                                GARTATRO.Model.datasetinfo dsRepairman = staffBLL.selectstaff_zhengjian(strStaffid);
+                                if (dsRepairman.strException == null && dsRepairman.ds.Tables[0].Rows.Count > 0)
+                                {
+                                    strTypes = wx_class.sendwechat_repairman(dsRepairman.ds.Tables[0].Rows[0]["openid"].ToString(), tb_Trouble.Text.Trim(), lbId.Text);
+                                }
                                 break;
                         }
 
@@ -578,6 +585,10 @@ namespace Web.m.wx
                     }
                     insRepairdetails(strResult);
                     break;
+            }
+            if (detailsFailed)
+            {
+                return;
             }
             update_state_manager();
             if (rbl2.SelectedValue == "完成")
