@@ -26,6 +26,7 @@ namespace Web.m.wx
         wx_class wx_class = new wx_class();
         WX.BLL.WX_Repairdetails WX_RepairdetailsBLL = new WX.BLL.WX_Repairdetails();
         lspublic lspub = new lspublic();
+        private bool detailsSaved;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -101,6 +102,10 @@ namespace Web.m.wx
                 message = " 已通过" + message + "方式给申请人发送通知";
             }
             insRepairdetails(message);
+            if (!detailsSaved)
+            {
+                return;
+            }
 
             if (rbl2.SelectedValue == "维修完成")
             {
@@ -154,6 +159,7 @@ namespace Web.m.wx
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                 return;
             }
+            detailsSaved = true;
         }
 
         //发送通知消息
@@ -252,6 +258,9 @@ namespace Web.m.wx
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
             lbEmail.Text = "";
             lbSMS.Text = "";
             lbChat.Text = "";
