@@ -94,7 +94,7 @@ namespace Web.m.ys
         /// <param name="e"></param>
         protected void BulletedList1Click(object sender, BulletedListEventArgs e)
         {
-            LsC.DownFile("ys\\", BulletedList1.Items[e.Index].Text, Page);
+            LsC.DownFile("ys\\", BulletedList1.Items[e.Index].Value, Page);
         }
 
         private void ViewDetails()
