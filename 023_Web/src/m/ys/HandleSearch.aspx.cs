@@ -96,8 +96,8 @@ namespace Web.m.ys
 
         protected void BulletedList1Click(object sender, BulletedListEventArgs e)
         {
-            // Only the displayed file name is used, under the fixed "ys\\" folder.
-            LsC.DownFile("ys\\", BulletedList1.Items[e.Index].Text, Page);
+            // The stored folder and file name are used, under the fixed "ys\\" folder.
+            LsC.DownFile("ys\\", BulletedList1.Items[e.Index].Value, Page);
         }
 
         private void ViewDetails()
