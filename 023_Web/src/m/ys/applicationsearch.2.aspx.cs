@@ -51,7 +51,7 @@ namespace Web.m.ys
             dsinfo = ys_applicationBLL.selectapplication_out(mg.mgid, "完成");
             if (dsinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                 return;
             }
             DataList1.DataSource = dsinfo.ds;
@@ -59,7 +59,7 @@ namespace Web.m.ys
         }
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, this.Page);
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, this.Page);
         }
         private void viewdetails()
         {
@@ -68,7 +68,7 @@ namespace Web.m.ys
                 dsinfo = ys_applicationBLL.selectoperation(lbId.Text);
                 if (dsinfo.strException != null)
                 {
-                    Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                    Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                     return;
                 }
                 DataList2.DataSource = dsinfo.ds;
@@ -118,7 +118,7 @@ namespace Web.m.ys
             trinfo = ys_applicationBLL.delid(lbId.Text);
             if (trinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             backlist();
@@ -136,7 +136,7 @@ namespace Web.m.ys
             trinfo = ys_applicationBLL.updateevaluate(lbId.Text, rblEvaluate.SelectedValue, mg.mgid, mg.mgname);
             if (trinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             backlist();
@@ -150,7 +150,7 @@ namespace Web.m.ys
             dsinfo = ys_applicationBLL.selectapplication(lbId.Text);
             if (dsinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                 return;
             }
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
