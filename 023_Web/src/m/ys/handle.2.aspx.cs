@@ -179,6 +179,7 @@ namespace Web.m.ys
             // Everything starts hidden and unchecked-by-default here, so a channel only appears if
             // the configured message types list it.
             cbEmail.Visible = false; cbSMS.Visible = false; cbChat.Visible = false;
+            cbEmail.Checked = false; cbSMS.Checked = false; cbChat.Checked = false;
             lbEmail.Text = ""; lbSMS.Text = ""; lbChat.Text = "";
             dsinfo = staffBLL.selectstaff_zhengjian(strStaffid);
             if (dsinfo.strException != null)
