@@ -93,10 +93,6 @@ namespace Web.cg.show
                     {
                         strFileIsSelected += cblFileList.Items[i].Text + "|";
                     }
-                    else//删除文件系统中的文件
-                    {
-                        File.Delete(fileFolder + "\\" + cblFileList.Items[i].Text);
-                    }
                 }
                 strFileIsSelected = strFileIsSelected.TrimEnd('|');
             }
@@ -117,6 +113,13 @@ namespace Web.cg.show
                 }
                 if (trinfo.rowsnum > 0)
                 {
+                    for (int i = 0; i < cblFileList.Items.Count; i++)
+                    {
+                        if (!cblFileList.Items[i].Selected && Directory.Exists(fileFolder))//删除文件系统中的文件
+                        {
+                            File.Delete(fileFolder + "\\" + cblFileList.Items[i].Text);
+                        }
+                    }
                     tbApp.Visible = false;
                     pnList.Visible = true;
                     lbTitle.Text = tbTitle.Text.Trim();
