@@ -776,7 +776,7 @@ namespace Web
                     Pg.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('下载失败。')</script>");
                     return;
                 }
-                using (var fs = new System.IO.FileStream(downpath, System.IO.FileMode.OpenOrCreate))
+                using (var fs = new System.IO.FileStream(downpath, System.IO.FileMode.Open))
                 {
                     Pg.Response.Clear();
                     Pg.Response.Buffer = true;

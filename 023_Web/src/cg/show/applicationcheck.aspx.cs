@@ -275,7 +275,7 @@ namespace Web.cg.show
                             break;
                     }
                 }
-                using (FileStream fs = new FileStream(strpath, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(strpath, FileMode.Open, FileAccess.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -227,7 +227,7 @@ namespace Web.cg.show
                 }
 
 
-                using (FileStream iStream = new FileStream(filePath, FileMode.OpenOrCreate))
+                using (FileStream iStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

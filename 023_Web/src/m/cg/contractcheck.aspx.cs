@@ -267,7 +267,7 @@ namespace Web.m.cg
                 // Headers are set after Clear, so nothing already buffered for the page is sent
                 // with the file. The file name is URL-encoded so that non-ASCII names survive in
                 // the header.
-                using (FileStream fs = new FileStream(filename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
                 {
                     // 清空缓冲流
                     Response.Clear();
