@@ -518,6 +518,7 @@ namespace Web
         /// <param name="Dir">上传目录</param>
         public void UploadFile(FileUpload Fu, CheckBoxList Cbl, string Dir)
         {
+            if (IsScriptFile(Fu.FileName)) throw new UnauthorizedAccessException();
             var filename = Fu.FileName;
             //生成文件名
             var newfilename = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + "_" + filename;
@@ -538,6 +539,7 @@ namespace Web
         /// <returns>返回 文件名——日期加上原文件名</returns>
         public string UploadFile(FileUpload Fu, string Dir)
         {
+            if (IsScriptFile(Fu.FileName)) throw new UnauthorizedAccessException();
             var filename = Fu.FileName;
             //生成文件名
             var newfilename = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + "_" + filename;
@@ -557,6 +559,7 @@ namespace Web
         /// <param name="FileName">文件名加后缀名</param>
         public void UploadFile(FileUpload Fu, CheckBoxList Cbl, string Dir, string FileName)
         {
+            if (IsScriptFile(Fu.FileName)) throw new UnauthorizedAccessException();
             //文件物理存放位置
             var folderpath = FileMappath() + Dir;
             if (!System.IO.Directory.Exists(folderpath)) System.IO.Directory.CreateDirectory(folderpath);
@@ -576,6 +579,7 @@ namespace Web
         /// <param name="FileName">文件名加后缀名</param>
         public void UploadFile(FileUpload Fu, string Dir, string FileName)
         {
+            if (IsScriptFile(Fu.FileName)) throw new UnauthorizedAccessException();
             //文件物理存放位置
             var folderpath = FileMappath() + Dir;
             if (!System.IO.Directory.Exists(folderpath)) System.IO.Directory.CreateDirectory(folderpath);
@@ -945,6 +949,14 @@ namespace Web
             if (!root.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal)) root += System.IO.Path.DirectorySeparatorChar;
             var full = System.IO.Path.GetFullPath(FilePath);
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase) && full.Length > root.Length;
+        }
+
+        /// <summary>是否为服务器可执行的脚本文件
+        /// </summary>
+        private static bool IsScriptFile(string FileName)
+        {
+            var ext = System.IO.Path.GetExtension(FileName.TrimEnd('.', ' ')).ToLowerInvariant();
+            return new[] { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cer", ".cdx", ".config", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".php", ".jsp", ".exe", ".dll", ".bat", ".cmd" }.Contains(ext);
         }
 
         #endregion... 删除文件

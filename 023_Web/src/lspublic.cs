@@ -99,6 +99,10 @@ namespace Web
         /// <param name="Filename">File名称</param>
         public void uploadfile(FileUpload fu, CheckBoxList cbl, string dir,string Filename)
         {
+            if (isScriptFile(fu.FileName))
+            {
+                throw new UnauthorizedAccessException();
+            }
             string path = this.filemappath() + dir;
             if (!System.IO.Directory.Exists(path))
             {
@@ -117,6 +121,10 @@ namespace Web
         /// <param name="Filename">File名称</param>
         public void uploadfile(FileUpload fu, string dir, string Filename)
         {
+            if (isScriptFile(fu.FileName))
+            {
+                throw new UnauthorizedAccessException();
+            }
             string path = this.filemappath() + dir;
             if (!System.IO.Directory.Exists(path))
             {
