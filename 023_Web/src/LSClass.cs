@@ -94,6 +94,7 @@ namespace Web
             filepath = FileMappath() + ModFolder + @"\s";
             if (!System.IO.Directory.Exists(filepath)) System.IO.Directory.CreateDirectory(filepath);
             picpath = filepath + @"\" + photoname;
+            Fu.PostedFile.InputStream.Position = 0;
             img = Image.FromStream(Fu.PostedFile.InputStream, false);
             if (img.Size.Height > imgheight || img.Size.Width > imgwidth)
             {
@@ -361,6 +362,7 @@ namespace Web
             filepath = FileMappath() + ModFolder + @"\s";
             if (!System.IO.Directory.Exists(filepath)) System.IO.Directory.CreateDirectory(filepath);
             picpath = filepath + @"\" + photoname;
+            Fu.PostedFile.InputStream.Position = 0;
             img = Image.FromStream(Fu.PostedFile.InputStream, false);
             if (img.Size.Height > imgheight || img.Size.Width > imgwidth)
             {
