@@ -53,6 +53,10 @@ public class BidCheck2all : System.Web.UI.Page
                 return;
             }
             ShowCheckAll();
+            if (!string.Equals(CgSystemBLL.GetShareCheck(), "是", StringComparison.Ordinal))
+            {
+                return;
+            }
             GvShow();
         }
     }
@@ -121,6 +125,10 @@ public class BidCheck2all : System.Web.UI.Page
             Response.Redirect("/m/Default.aspx");
         }
         mg = (GARTATRO.Model.Mg)Session["mg"];
+        if (!string.Equals(CgSystemBLL.GetShareCheck(), "是", StringComparison.Ordinal) || !permissioncategoriesBLL.ExistStaff(mg.MgId, role))
+        {
+            return;
+        }
 
         string Shr;
         Shr = checkBLL.GetChecker(lbAppiouid.Text, type, "待审批");
