@@ -35,6 +35,10 @@ namespace Web.m.cg.contract
                     return;
                 }
                 ShowCheckAll();
+                if (!string.Equals(CgSystemBLL.GetShareCheck(), "是", StringComparison.Ordinal))
+                {
+                    return;
+                }
                 GvShow();
             }
 
