@@ -78,6 +78,7 @@ namespace Web.cg.show.application
         {
             if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
             mg = (Mg)Session["mg"];
+            if (CgSystemBLL.GetShareCheck() != "是" || !permissioncategoriesBLL.ExistStaff(mg.MgId, role)) { return; }
             string strbeforechecker = checkBLL.GetChecker(lbAppiouid.Text, type, "待审批");
             if (strbeforechecker != mg.MgId)//如果当前批准人和转审的不一致，带审状态改为转审
             {
@@ -141,6 +142,7 @@ namespace Web.cg.show.application
         {
             if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
             mg = (Mg)Session["mg"];
+            if (CgSystemBLL.GetShareCheck() != "是" || !permissioncategoriesBLL.ExistStaff(mg.MgId, role)) { return; }
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
                 if (((CheckBox)GridView1.Rows[i].FindControl("CheckBox1")).Checked)

@@ -119,6 +119,9 @@ namespace Web.cg.show.contract {
                 Response.Redirect("/Default.aspx");
             }
             mg = (Mg)Session["mg"];
+            if (!string.Equals(CgSystemBLL.GetShareCheck(), "是", StringComparison.Ordinal) || !PermissionCategoriesBLL.ExistStaff(mg.MgId, role)) {
+                return;
+            }
 
             string strChecker = CheckBLL.GetChecker(lbIouid.Text, type, "待审批");
             if (!string.Equals(strChecker, mg.MgId, StringComparison.Ordinal)) {
@@ -190,6 +193,9 @@ namespace Web.cg.show.contract {
                 Response.Redirect("/Default.aspx");
             }
             mg = (Mg)Session["mg"];
+            if (!string.Equals(CgSystemBLL.GetShareCheck(), "是", StringComparison.Ordinal) || !PermissionCategoriesBLL.ExistStaff(mg.MgId, role)) {
+                return;
+            }
 
             for (int i = 0; i < GridView1.Rows.Count; i++) {
                 CheckBox chk = (CheckBox)GridView1.Rows[i].FindControl("CheckBox1");

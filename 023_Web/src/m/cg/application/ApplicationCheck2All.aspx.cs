@@ -115,6 +115,8 @@ namespace Web.m.cg.application {
             if (Session["mg"] == null)
                 Response.Redirect("/m/Default.aspx");
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (CgSystemBLL.GetShareCheck() != "是" || !permissioncategoriesBLL.ExistStaff(mg.MgId, role))
+                return;
             string chk = checkBLL.GetChecker(lbAppiouid.Text, type, "待审批");
             if (chk != mg.MgId) {
                 trinfo = checkBLL.Up(lbAppiouid.Text, chk, "转审", "由" + mg.MgId + " " + mg.MgName + "操作转审", "待审批", type);

@@ -125,6 +125,10 @@ namespace Web.m.cg.contract
                 Response.Redirect("/m/Default.aspx");
             }
             mg = (Mg)Session["mg"];
+            if (!string.Equals(CgSystemBLL.GetShareCheck(), "是", StringComparison.Ordinal) || !permissioncategoriesBLL.ExistStaff(mg.MgId, role))
+            {
+                return;
+            }
             string checker = checkBLL.GetChecker(lbIouid.Text, type, "待审批");
             if (!string.Equals(checker, mg.MgId, StringComparison.Ordinal))
             {
