@@ -147,5 +147,36 @@ namespace Web.Tests
                 File.Delete(Path.Combine(folder, file));
             }
         }
+
+        /// <summary>LS-37: a notice attachment whose file is gone does not download: 下载失败。, and no empty file is made.</summary>
+        [Fact]
+        public void MobileNoticeMissingAttachment()
+        {
+            string dep = Base.Unique("移");
+            string id = Base.NewStaff(department: dep);
+            string title = Base.Unique("缺件"), file = Base.Unique("m") + ".txt";
+            string path = Path.Combine(Base.RepoRoot, "023_Web", "src", "upload", "notice", file);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            LSNotice notices = new LSNotice();
+            string a = notices.InsNotice(title, "", dep, "管理员", "1", "否").ToString();
+            notices.Up(a, file);
+            try
+            {
+                using (Site site = Base.Staff(id))
+                {
+                    Page page = site.Get("/m/Notice.aspx");
+                    string link = Regex.Match(page.Html, @"__doPostBack\((?:'|&#39;)([^'&]*lbTitle)(?:'|&#39;)[^>]*>" + Regex.Escape(title)).Groups[1].Value;
+                    page = site.ClickLink(page, link);
+                    Assert.Contains(file, page.Html);
+                    Assert.Contains("下载失败。", site.ClickLink(page, "BulletedList1", argument: "0").Alerts);
+                }
+                Assert.False(File.Exists(path));
+            }
+            finally
+            {
+                notices.DelNotice(a);
+                File.Delete(path);
+            }
+        }
     }
 }
