@@ -178,6 +178,19 @@ namespace Web.Tests.CG
             }
         }
 
+        /// <summary>The same rule: with shared approval off the shared bid and contract pages list no waiting item.</summary>
+        [Fact]
+        public void SharedPagesListNothingWhenNotShared()
+        {
+            Cg.Share("否");
+            string bid = Cg.Waiting("竞争性采购", Base.Unique("X")), contract = Cg.Waiting("合同", Base.Unique("X"));
+            using (Site site = Cg.Mobile(Cg.Reviewer))
+            {
+                Assert.DoesNotContain(bid, site.Get("/m/cg/bid/BidCheck2all.aspx").Html);
+                Assert.DoesNotContain(contract, site.Get("/m/cg/contract/ContractCheck2all.aspx").Html);
+            }
+        }
+
         /// <summary>The role gate: staff without the page's role are refused and shown no list.</summary>
         [Fact]
         public void CheckPagesRefuseStaffWithoutRole()
