@@ -19,16 +19,16 @@ namespace Web.gz.admin
         protected void Page_Load(object sender, EventArgs e)
         {
             lbRowscountview.Text = "";
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+
+            LsC.PermissionsAdmin(Page, "工资", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-
-                LsC.PermissionsAdmin(Page, "工资", mg.MgLogin, mg.MgRank);
-
                 dsinfo = projectBLL.SelectTree();
                 if (dsinfo.StrException != null)
                 {

@@ -25,15 +25,14 @@ namespace Web.kh.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "考核", mg.MgLogin, mg.MgRank);
             if (!IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "考核", mg.MgLogin, mg.MgRank);
-                
                 ViewListDate();
                 ViewSet();
                 ViewLevel();

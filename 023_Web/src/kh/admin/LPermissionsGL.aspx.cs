@@ -32,14 +32,14 @@ namespace Web.kh.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "考核", mg.MgLogin, mg.MgRank);//权限验证
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "考核", mg.MgLogin, mg.MgRank);//权限验证
                 LsC.SetDepAll(ddlDepartment);
                 ShowGv();
             }
