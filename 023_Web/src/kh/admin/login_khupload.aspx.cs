@@ -324,7 +324,14 @@ namespace Web.kh.admin
                     {
                         if (excelx.Contains(dt.Rows[j]["字段名称"].ToString().Trim()))
                         {
-                            ksfdlj += Convert.ToInt32(ds.Tables["all"].Rows[i][dt.Rows[j]["字段名称"].ToString().Trim()].ToString(), mg.cu()) * Convert.ToInt32(dt.Rows[j][ddlDepartment.Text].ToString().Trim(), mg.cu());
+                            int score;
+                            if (!int.TryParse(ds.Tables["all"].Rows[i][dt.Rows[j]["字段名称"].ToString().Trim()].ToString(), System.Globalization.NumberStyles.Integer, mg.cu(), out score))
+                            {
+                                btLoadt.Visible = false;
+                                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('人员编号为" + ds.Tables["all"].Rows[i]["人员编号"].ToString() + "的员工得分不是整数，请确认后重新提交。')</script>");
+                                return;
+                            }
+                            ksfdlj += score * Convert.ToInt32(dt.Rows[j][ddlDepartment.Text].ToString().Trim(), mg.cu());
                         }
                     }
                     double ksdf = Math.Round((double)ksfdlj / (double)douDepartmen, 2);

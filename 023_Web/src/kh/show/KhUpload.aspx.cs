@@ -397,6 +397,8 @@ namespace Web.kh.show
             ViewSQLField();
             lbRowsNum1.Text = "";          
             btExcel.Visible = false;
+            btLoadt.Visible = false;
+            Session.Remove("paper");
         }
         protected void GridView1RowCreated(object sender, GridViewRowEventArgs e)
         {
