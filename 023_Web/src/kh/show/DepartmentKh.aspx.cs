@@ -118,7 +118,10 @@ namespace Web.kh.show
             }
             else
             {
-                Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.Cu());
+                if (!int.TryParse(tbNum.Text.Trim(), System.Globalization.NumberStyles.Integer, mg.Cu(), out Record_Per_Page))
+                {
+                    Record_Per_Page = 20;
+                }
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
                 strLeveler = RadioButtonList1.SelectedItem.Value;
