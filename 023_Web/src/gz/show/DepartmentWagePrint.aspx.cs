@@ -21,17 +21,17 @@ namespace Web.gz.show
                 case "sum":
                     GridView1.DataSource = wageBLL.SelectWageSum(pro, staff, dep, dt1, dt2);
                     GridView1.DataBind();
-                    lbTitle.Text = Session["company"].ToString() + dt1.ToString() + "至" + dt2.ToString() + pro + "汇总表";
+                    lbTitle.Text = Session["company"].ToString() + dt1.ToString() + "至" + dt2.ToString() + Server.HtmlEncode(pro) + "汇总表";
                     break;
                 case "ave":
-                    lbTitle.Text = Session["company"].ToString() + dt1.ToString() + "至" + dt2.ToString() + pro + "月平均数统计表";
+                    lbTitle.Text = Session["company"].ToString() + dt1.ToString() + "至" + dt2.ToString() + Server.HtmlEncode(pro) + "月平均数统计表";
                     GridView1.DataSource = wageBLL.SelectWageAve(pro, staff, dep, dt1, dt2);
                     GridView1.DataBind();
                     break;
                 default:
                     GridView1.DataSource = wageBLL.SelectWage(pro, staff, dep, dt1, dt2);
                     GridView1.DataBind();
-                    lbTitle.Text = Session["company"].ToString() + pro + "明细表";
+                    lbTitle.Text = Session["company"].ToString() + Server.HtmlEncode(pro) + "明细表";
                     break;
             }
         }
