@@ -88,7 +88,16 @@ namespace Web.gz.show
 
         protected void BtnQueryClick(object sender, EventArgs e)
         {
-            TimeSpan ttss = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            TimeSpan ttss;
+            try
+            {
+                ttss = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式有误。')</script>");
+                return;
+            }
             int PageNum = gzsystemBLL.SelectDateRangeAdmin();
             if (ttss.Days > PageNum * 366) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询时间间隔超过" + PageNum.ToString() + "年。')</script>"); return; }
             ShowA(1, Convert.ToInt16(DdlNum.SelectedItem.Value));
