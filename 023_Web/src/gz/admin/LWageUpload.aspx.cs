@@ -200,7 +200,7 @@ namespace Web.gz.admin
             string serverpath = LsC.FileMappath() + "temp";
             if (!Directory.Exists(serverpath))
                 Directory.CreateDirectory(serverpath);
-            string path = serverpath + "\\" + DateTime.Now.ToString("hhmmss") + okDp;
+            string path = serverpath + "\\" + Guid.NewGuid().ToString("N") + okDp;
             FileUpload1.SaveAs(path);
             dsinfo = XlsBLL.UploadFileXls(path);
             if (dsinfo.StrException != null)

@@ -116,9 +116,7 @@ namespace Web.gz.show
             {
                 System.IO.Directory.CreateDirectory(p);
             }
-            // The saved name uses only the 12-hour clock time, so two uploads in the same second,
-            // or at the same time in the morning and evening, share one file name.
-            string Wjm = p + "\\" + DateTime.Now.ToString("hhmmss") + houzui;
+            string Wjm = p + "\\" + Guid.NewGuid().ToString("N") + houzui;
             FileUpload1.SaveAs(Wjm);
 
             dsinfo = xlsBLL.UploadFileXls(Wjm);
