@@ -229,6 +229,7 @@ namespace Web.gz.admin
                  cbView0.Checked = false;
              }
 
+             cblManagers.ClearSelection();
              string[] managers = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text.ToString().Split(',');
              if (managers.Count() > 0)
              {
