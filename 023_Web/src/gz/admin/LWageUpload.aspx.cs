@@ -147,6 +147,10 @@ namespace Web.gz.admin
         protected void BtExcelClick(object sender, EventArgs e)
         {
             DataSet th = (DataSet)Session["paper"];
+            if (th == null)
+            {
+                return;
+            }
             Session.Remove("paper");
             LsC.DtToExcel(th.Tables[0], Page);
         }
@@ -468,6 +472,10 @@ namespace Web.gz.admin
             string[] excel = str1.ToString().TrimStart(',').Split(',');
             string[] sql = str2.ToString().TrimStart(',').Split(',');
             DataSet th = (DataSet)Session["paper"];
+            if (th == null)
+            {
+                return;
+            }
             for (int i = 0; i < excel.Length - 1; i++)
             {
                 if (excel[i] != "无数据")

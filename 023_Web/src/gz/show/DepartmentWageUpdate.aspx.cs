@@ -302,9 +302,11 @@ namespace Web.gz.show
         //验证失败导出EXCEL
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            // The saved data is removed after one export, so a second click finds no data in
-            // session.
             DataSet ds = (DataSet)Session["paper"];
+            if (ds == null)
+            {
+                return;
+            }
             Session.Remove("paper");
             LsC.DtToExcel(ds.Tables[0], Page);
         }
@@ -494,6 +496,10 @@ namespace Web.gz.show
             string[] textcolum = textcol.ToString().TrimStart(',').Split(',');
 
             DataSet ds2 = (DataSet)Session["paper"];//取excel的dataset
+            if (ds2 == null)
+            {
+                return;
+            }
             //下拉选中是否重复
             for (int i = 0; i < ecxelcolumn.Length - 1; i++)
             {
