@@ -59,6 +59,22 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM gz_project_a WHERE project=@p0", renamed));
         }
 
+        /// <summary>GZ-02: on LProjectA a category chosen after one with a salary manager keeps only its own managers when saved.</summary>
+        [Fact]
+        public void CategoryEditedAfterAnotherKeepsItsManagers()
+        {
+            string login = SalaryManager(), managed = "类" + Guid.NewGuid().ToString("N").Substring(0, 6), other = "类" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Hr.Ok(new GZProject().AddProject(managed, "否", login));
+            Hr.Ok(new GZProject().AddProject(other, "否", ""));
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.ClickRow(site, Hr.Open(site, "/gz/admin/LProjectA.aspx"), managed, "lbtSelect");
+                page = Hr.ClickRow(site, page, other, "lbtSelect");
+                Assert.Contains("修改成功。", Hr.Fine(site.Click(page, "btEditProject")).Alerts);
+            }
+            Assert.Equal("", Hr.Scalar("SELECT managers FROM gz_project_a WHERE project=@p0", other).ToString());
+        }
+
         /// <summary>GZ-02/GZ-09: only a super administrator manages categories and rights; a salary manager sees only the categories naming them.</summary>
         [Fact]
         public void SalaryManagerSeesOnlyOwnCategories()
