@@ -38,6 +38,21 @@ namespace Web.Tests
             Assert.NotEqual("3000", Hr.Scalar("SELECT TOP 1 A" + Hr.Scalar("SELECT [序号] FROM gz_project_b WHERE [所属模块]=@p0 AND [字段名称]='基本'", category) + " FROM " + Gz.Table(category)));
         }
 
+        /// <summary>GZ-04: LWageUpload with a salary day that is no date says so and imports nothing.</summary>
+        [Fact]
+        public void SheetWithBadDateRefused()
+        {
+            string id = Base.NewStaff(), category = Gz.Category("基本");
+            byte[] sheet = Hr.Xlsx(Hr.Row("人员编号", "基本"), Hr.Row(id, 3000));
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Open(site, "/gz/admin/LWageUpload.aspx");
+                page = Hr.Fine(site.Upload(page, "btLoad1", "FileUpload1", "w.xlsx", sheet, Hr.Values("rblProjectA", category, "ddlDepartment", "办公室", "date1", "2024-02-30")));
+                Assert.Contains("导入工资日期不正确。", page.Alerts);
+            }
+            Assert.Equal(0, Gz.Wages(category, id).Rows.Count);
+        }
+
         /// <summary>GZ-04: a sheet with a column the category lacks is imported by 按表中的列修改工资项目并导入, which adds the field for the department.</summary>
         [Fact]
         public void SheetWithNewColumnAddsTheField()
