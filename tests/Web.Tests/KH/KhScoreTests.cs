@@ -19,7 +19,7 @@ namespace Web.Tests
         }
 
         /// <summary>A score sheet for 办公室: 人员编号, then every item of the department, each row scored <paramref name="score"/>.</summary>
-        private static byte[] Sheet(int score, params string[] ids)
+        private static byte[] Sheet(object score, params string[] ids)
         {
             List<string> head = new List<string> { "人员编号" };
             foreach (DataRow item in Kh.Items().Rows) head.Add(item["字段名称"].ToString());
@@ -93,6 +93,19 @@ namespace Web.Tests
             }
             Assert.Equal(80m, Convert.ToDecimal(Kh.Result(id, period, "1", "考核得分")));
             Assert.Equal("良好", Kh.Result(id, period, "1", "考核等第"));
+            Kh.Lock(period);
+        }
+
+        /// <summary>KH-05: a score sheet on LKhUpload with a score that is not a whole number is refused, naming the staff member.</summary>
+        [Fact]
+        public void AdminImportRefusesNonIntegerScore()
+        {
+            string id = Base.NewStaff(), period = Kh.Period();
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.Upload(Hr.Open(site, "/kh/admin/LKhUpload.aspx"), "btLoad1", "FileUpload1", "k.xlsx", Sheet("80.5", id), Hr.Values("ddlDate", period, "ddlDepartment", "办公室")));
+                Assert.Contains("人员编号为" + id + "的员工得分不是整数，请确认后重新提交。", page.Alerts);
+            }
             Kh.Lock(period);
         }
 
