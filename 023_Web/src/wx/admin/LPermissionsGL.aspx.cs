@@ -16,22 +16,23 @@ namespace Web.wx.admin
         private readonly string strRole = "维修";
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            // Only super administrators or ranks containing "维修管理员" may proceed; others are
+            // sent back to the main page.
+            if (mg.MgRank != "超级管理员" && !mg.MgRank.Contains(strRole + "管理员"))
+            {
+                // The script navigates the parent window, as this page is shown inside a
+                // frame.
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                // Only super administrators or ranks containing "维修管理员" may proceed; others are
-                // sent back to the main page.
-                if (mg.MgRank != "超级管理员" && !mg.MgRank.Contains(strRole + "管理员"))
-                {
-                    // The script navigates the parent window, as this page is shown inside a
-                    // frame.
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
-                    return;
-                }
                 LsC.SetDepAll(ddlDepartment);
                 ShowGv();
             }

@@ -16,7 +16,6 @@ namespace Web.ys.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Page.IsPostBack) return;
             if (Session["mg"] == null)
             {
                 Response.Redirect("/admin/Default.aspx");
@@ -27,10 +26,11 @@ namespace Web.ys.admin
             }
             else
             {
-                ClientScript.RegisterStartupScript(GetType(), "",
-                                                   "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Response.End();
                 return;
             }
+            if (Page.IsPostBack) return;
             LsC.SetDepAll(ddlDepartment);
             //部门权限 管理员
             ShowGv();
