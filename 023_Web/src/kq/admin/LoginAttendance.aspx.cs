@@ -81,6 +81,9 @@ namespace Web.kq.admin
             }
             else
             {
+                if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
+                mg = (GARTATRO.Model.Mg)Session["mg"];
+                LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
                 // On postback the filters are rebuilt from the form; tbNum must hold an integer or
                 // Convert.ToInt32 throws.
                 Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.Cu());
