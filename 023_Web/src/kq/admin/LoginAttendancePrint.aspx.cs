@@ -45,7 +45,7 @@ namespace Web.kq.admin
             }
             if (dsinfo.StrException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
                 return;
             }
             GridView1.DataSource = dsinfo.Ds;

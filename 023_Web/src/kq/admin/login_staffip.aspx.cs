@@ -170,7 +170,7 @@ namespace Web.kq.admin
             trinfo = staffipBLL.insIP(_staff_id, _name, _ip);
             if (trinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             // Both lists are rebound, so the staff member moves from the unassigned grid to the

@@ -38,7 +38,7 @@ namespace Web.kq.show
                 }
                 if (dsinfo.StrException != null)
                 {
-                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
                     return;
                 }
                 GridView1.DataSource = dsinfo.Ds;

@@ -97,7 +97,7 @@ namespace Web.kq.show
             dsinfo = attendancelistBLL.SelectAttendanceSum(this.strStaff, this.strDepartment, this.strDateStar, this.strDateEnd);
             if (dsinfo.StrException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
             }
             else
             {

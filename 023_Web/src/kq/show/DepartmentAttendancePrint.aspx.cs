@@ -31,7 +31,7 @@ namespace Web.kq.show
             }
             if (dsinfo.StrException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
                 return;
             }
             GridView1.DataSource = dsinfo.Ds;

@@ -37,7 +37,7 @@ namespace Web.kq.show
                 }
                 if (dsinfo.strException != null)
                 {
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return;
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>"); return;
                 }
                 GridView1.DataSource = dsinfo.ds;
                 GridView1.DataBind();
