@@ -43,7 +43,7 @@ namespace Web.kq.show
                 }
                 GridView1.DataSource = dsinfo.Ds;
                 GridView1.DataBind();
-                GridView1.HeaderRow.Visible = true;   //设置为false显示不出头，用于自动分页。 
+                if (GridView1.HeaderRow != null) { GridView1.HeaderRow.Visible = true; }   //设置为false显示不出头，用于自动分页。 
             }
         }
         protected void GridView1RowCreated(object sender, GridViewRowEventArgs e)
