@@ -480,7 +480,12 @@ namespace Web.dc.admin
                     if (String.Equals(dt.Rows[i]["columntype"].ToString(), "图片单选", System.StringComparison.Ordinal) || String.Equals(dt.Rows[i]["columntype"].ToString(), "图片复选", System.StringComparison.Ordinal))
                     {
                         dsinfo = dcItemsBLL.selectProjectItems(dt.Rows[i]["projectid"].ToString());
-                        if (dsinfo.strException == null && dsinfo.ds.Tables[0].Rows.Count > 0)
+                        if (dsinfo.strException != null)
+                        {
+                            this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                            return;
+                        }
+                        if (dsinfo.ds.Tables[0].Rows.Count > 0)
                         {
                             for (int j = 0; j < dsinfo.ds.Tables[0].Rows.Count; j++)
                             {
