@@ -119,7 +119,7 @@ namespace Web.dc.admin
             {
 
                 // Choice and picture types fill strItems, and matrix types fill rows and columns.
-                // Text and date leave all three empty, so they fall through to the matrix branch.
+                // Text and date leave all three empty, so they store no items.
                 if (!string.IsNullOrWhiteSpace(strItems))
                 {
                     var arrItems = strItems.Split('|');
@@ -128,11 +128,8 @@ namespace Web.dc.admin
                         trinfo = dcItemsBLL.AddProjectItems(Proid, "", arrItems[i]);
                     }
                 }
-                else
+                else if (!string.IsNullOrWhiteSpace(strMatrixRows) && !string.IsNullOrWhiteSpace(strMatrixColumns))
                 {
-                    // Splitting an empty string gives one empty element. A text or date question,
-                    // or a choice question with no options entered, therefore stores one empty Row
-                    // item and one empty Column item.
                     var arrMatrixRows = strMatrixRows.Split('|');
                     for (var i = 0; i < arrMatrixRows.Length; i++)
                     {
