@@ -615,7 +615,9 @@ namespace Web.dc.admin
             System.Data.DataTable tables = new System.Data.DataTable();
 
             tables.Columns.Add("id");
-            tables.Columns.Add("itemContent");
+            tables.Columns.Add("lbItemId");
+            tables.Columns.Add("lbItem");
+            tables.Columns.Add("pId");
 
             bool isConformity = true;//判断是否符合条件
             for (var i = 0; i < dl.Items.Count; i++)
@@ -626,7 +628,9 @@ namespace Web.dc.admin
                 {
                     var item = tables.NewRow();
                     item[0] = (char)(65 + tables.Rows.Count);
-                    item[1] = imgbtn.AlternateText;
+                    item[1] = ((System.Web.UI.WebControls.Label)dl.Items[i].FindControl("lbItemId")).Text;
+                    item[2] = imgbtn.AlternateText;
+                    item[3] = ((System.Web.UI.WebControls.Label)dl.Items[i].FindControl("lbPid")).Text;
                     tables.Rows.Add(item);
                 }
                 else
@@ -640,7 +644,7 @@ namespace Web.dc.admin
                 //增加一条
                 var item = tables.NewRow();
                 item[0] = (char)(65 + tables.Rows.Count);
-                item[1] = "";
+                item[2] = "";
                 tables.Rows.Add(item);
 
                 dl.DataSource = tables;
