@@ -42,10 +42,8 @@ namespace Web.dev
         protected void BtSearchClick(object sender, EventArgs e)
         {
             {
-                // Filters the table saved by the last load or search and stores the result back,
-                // so a second search narrows the first result rather than the full list.
+                // Filters the table saved by the last load, so each search runs on the full list.
                 var d = PubBLL.DtSearch((System.Data.DataTable)Session["dt1"], tbSearch.Text.Trim());
-                Session["dt1"] = d;
                 GridView1.DataSource = d;
                 GridView1.DataBind();
                 if (GridView1.Rows.Count > 0)
