@@ -68,6 +68,19 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM kq_staffip WHERE staffid=@p0", id));
         }
 
+        /// <summary>KQ-11: switching IP binding on lists the unbound staff at once, on the page it returns.</summary>
+        [Fact]
+        public void SwitchingIpBindingOnListsStaffAtOnce()
+        {
+            string id = Base.NewStaff();
+            Hr.Ok(new KQ.BLL.KQSystem().UpIP("F"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.ClickLink(Hr.Open(site, "/kq/admin/LStaffIp.aspx"), "cbStaffip", Hr.Values("cbStaffip", "on")));
+                Assert.NotEqual("", Hr.Box(page, id, "tbIP"));
+            }
+        }
+
         /// <summary>KQ-12: attendance dept-manager rights granted and taken away on LPermissionsGL.</summary>
         [Fact]
         public void DeptManagerRightsGrantedAndRemoved()
