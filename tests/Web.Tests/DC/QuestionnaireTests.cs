@@ -41,6 +41,20 @@ namespace Web.Tests
             Assert.Equal(2, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_projectitems i JOIN dc_dcproject p ON p.projectid=i.projectid WHERE p.dcid=@p0", dcid));
         }
 
+        /// <summary>DC-03: a text question added on LProject stores no option items.</summary>
+        [Fact]
+        public void AdminAddsTextQuestionWithoutItems()
+        {
+            string dcid = Dc.Title(Base.Unique("文本调查"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/dc/admin/LProject.aspx?dcid=" + dcid);
+                Mod.Fine(site.Click(page, "btAddProject", Mod.Values("tbAddField", Base.Unique("您的建议"), "rblColumntype", "文本", "rblNecessary", "是")));
+            }
+            Assert.Equal("文本", Mod.Text("SELECT columntype FROM dc_dcproject WHERE dcid=@p0", dcid));
+            Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_projectitems i JOIN dc_dcproject p ON p.projectid=i.projectid WHERE p.dcid=@p0", dcid));
+        }
+
         /// <summary>DC-04: Edit (LProjectEdit): an option's text is changed in place.</summary>
         [Fact]
         public void AdminEditsAnOption()
