@@ -90,6 +90,21 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_runtime WHERE dcid=@p0", dcid));
         }
 
+        /// <summary>DC-06: Answer times (LRunTime): a slot that starts before and ends after a stored slot is refused.</summary>
+        [Fact]
+        public void AdminCannotSetAnswerTimeAroundAnother()
+        {
+            string dcid = Dc.Title(Base.Unique("时段调查"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/dc/admin/LRunTime.aspx");
+                page = Mod.Fine(site.ClickLink(page, "ddlTitle", Mod.Values("ddlTitle", dcid)));
+                Mod.Fine(site.Click(page, "btAddProject", Mod.Values("ddlH1", "09", "ddlM1", "00", "ddlH2", "10", "ddlM2", "00")));
+                Mod.Fine(site.Click(page, "btAddProject", Mod.Values("ddlH1", "08", "ddlM1", "00", "ddlH2", "11", "ddlM2", "00")));
+            }
+            Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_runtime WHERE dcid=@p0", dcid));
+        }
+
         /// <summary>DC-09: Managers (LPermissionsGL): a staff member is found and given the 问卷 permission.</summary>
         [Fact]
         public void AdminGrantsQuestionnaireManager()
