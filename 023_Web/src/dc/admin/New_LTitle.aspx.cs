@@ -112,8 +112,14 @@ namespace Web.dc.admin
 
             mg = ((Mg)Session["mg"]);
 
-            // SelectTitleYear(year, manager) is filtered by the selected year and the current manager id.
-            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, mg.MgId);
+            // SelectTitleYear(year, manager) is filtered by the selected year and, except for the
+            // rank 超级管理员 (empty manager id), by the current manager id.
+            string strMgId = "";
+            if (!mg.MgRank.Equals("超级管理员", StringComparison.Ordinal))
+            {
+                strMgId = mg.MgId;
+            }
+            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, strMgId);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
