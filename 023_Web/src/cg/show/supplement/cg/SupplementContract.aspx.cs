@@ -25,7 +25,18 @@ namespace Web.cg.show.supplement.cg
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Page.IsPostBack) return;
+            if (Page.IsPostBack)
+            {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/Default.aspx");
+                }
+                else if (!PermissionCategoriesBLL.ExistStaff(((Mg)Session["mg"]).MgId, "采购"))
+                {
+                    Response.Redirect("/cg/show/application/Application.aspx");
+                }
+                return;
+            }
             if (Session["mg"] == null)
             {
                 Response.Redirect("/Default.aspx");
@@ -142,6 +153,7 @@ namespace Web.cg.show.supplement.cg
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('合同金额不能小于0。')</script>");
                     return;
                 }
+                var remain = tbprice - Convert.ToDecimal(LbPriceA.Text);
                 if (rblCheckstate.Items[1].Selected)
                 {
                     if (GridView1.Rows.Count == 0)
@@ -149,7 +161,7 @@ namespace Web.cg.show.supplement.cg
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请按合同约定录入付款计划。')</script>");
                         return;
                     }
-                    if (Convert.ToDecimal(LbPriceC.Text) > 0)
+                    if (remain > 0)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款计划录入不完整。')</script>");
                         return;
@@ -157,13 +169,13 @@ namespace Web.cg.show.supplement.cg
                 }
                 else
                 {
-                    if (Convert.ToDecimal(LbPriceC.Text) <= 0)
+                    if (remain <= 0)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('项目需要验收，请在验收后录入完整付款计划。')</script>");
                         return;
                     }
                 }
-                if (Convert.ToDecimal(LbPriceC.Text) < 0)
+                if (remain < 0)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('付款计划有误。')</script>");
                     return;
@@ -497,7 +509,16 @@ namespace Web.cg.show.supplement.cg
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请确定是否需要审计')</script>");
                 return;
             }
-            var price = Convert.ToDecimal(tbPrice.Text.Trim());
+            decimal price;
+            try
+            {
+                price = Convert.ToDecimal(tbPrice.Text.Trim());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入的价格不是数字')</script>");
+                return;
+            }
             var sumprice = Convert.ToDecimal(LbPriceA.Text);
             if (price <= 0)
             {
