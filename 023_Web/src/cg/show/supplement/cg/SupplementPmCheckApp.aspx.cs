@@ -30,6 +30,14 @@ namespace Web.cg.show.supplement.cg
                         "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
                 }
             }
+            else if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            else if (!PermissionCategoriesBLL.ExistStaff(((GARTATRO.Model.Mg)Session["mg"]).MgId, "采购"))
+            {
+                Response.Redirect("/cg/show/application/Application.aspx");
+            }
 
         }
         protected void BtAddNoticeClick(object sender, EventArgs e)
@@ -251,6 +259,12 @@ namespace Web.cg.show.supplement.cg
                 {
                     trinfo = CGAuditBLL.Ins(lbAppiouid.Text, lbTitle.Text, auditfileName, auditPrice, auditDate,
                         mg.MgId, mg.MgName);
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "",
+                            "<script>alert('" + trinfo.StrException + "')</script>");
+                        return;
+                    }
                 }
             }
 
@@ -469,6 +483,10 @@ namespace Web.cg.show.supplement.cg
                     }
                 }
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('本次支付不能大于" + prePrice.ToString(mg.Cu()) + "元')</script>");
+                if (prePrice <= 0)
+                {
+                    return;
+                }
             }
             var prop = Math.Round(100 * (prePrice + sumPrice) / finalPrice, 2);
             #endregion
