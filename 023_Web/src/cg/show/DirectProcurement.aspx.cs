@@ -43,6 +43,14 @@ namespace Web.cg.show
                     ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
                 }
             }
+            else if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            else if (!permissioncategoriesBLL.ExistStaff(((GARTATRO.Model.Mg)Session["mg"]).MgId, "采购"))
+            {
+                Response.Redirect("/cg/show/application/Application.aspx");
+            }
         }
 
         /// <summary>

@@ -144,6 +144,12 @@ namespace Web.cg.show
                 Response.Redirect("/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                return;
+            }
             double dbPrice =0;
             if (!string.IsNullOrWhiteSpace(TbMoney.Text))
             {

@@ -53,6 +53,11 @@ namespace Web.cg.show.contact
                 Response.Redirect("/Default.aspx");
             }
             mg = (Mg)Session["mg"];
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
 
             string conatt = "";
             if (!string.IsNullOrWhiteSpace(FileUpload1.FileName) && cblFileList.Items.Count == 0)//存在未提交的附件

@@ -20,6 +20,14 @@ namespace Web.cg.show.supplement.cg
                 }
                 GvShow();
             }
+            else if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            else if (!CGPermissioncCategoriesBLL.ExistStaff(((GARTATRO.Model.Mg)Session["mg"]).MgId, "采购"))
+            {
+                Response.Redirect("/cg/show/application/Application.aspx");
+            }
         }
         /// <summary>
         /// 页面顶部为业务选择绑定
