@@ -98,10 +98,6 @@ namespace Web.cg.show.contact
                     {
                         strFileName = strFileName + cblFileList.Items[intTemp].Text + "|";
                     }
-                    else
-                    {
-                        CgC.DelFile(lbConid.Text, cblFileList.Items[intTemp].Text);
-                    }
                 }
                 strFileName = strFileName.TrimEnd(new char[] { '|' });
             }
@@ -157,6 +153,13 @@ namespace Web.cg.show.contact
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                     return;
+                }
+                for (int intTemp = 0; intTemp < cblFileList.Items.Count; intTemp++)
+                {
+                    if (!cblFileList.Items[intTemp].Selected)
+                    {
+                        CgC.DelFile(lbConid.Text, cblFileList.Items[intTemp].Text);
+                    }
                 }
                 if (CheckBLL.GetCheckDcided(strAppiouid, role, mg.MgId) != string.Empty)
                 {

@@ -111,10 +111,6 @@ namespace Web.cg.show.supplement
                         {
                             attachment = attachment + cblFileList.Items[i].Text + "|";
                         }
-                        else
-                        {
-                            cg_class.delFile(lbAppiouid.Text, cblFileList.Items[i].Text);
-                        }
                     }
                     attachment = attachment.TrimEnd(new char[1] { '|' });
                 }
@@ -184,10 +180,6 @@ namespace Web.cg.show.supplement
                         {
                             winattachment = winattachment + cblWinFilelist.Items[i].Text + "|";
                         }
-                        else
-                        {
-                            cg_class.delFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
-                        }
                     }
                     winattachment = winattachment.TrimEnd(new char[1] { '|' });
                 }
@@ -204,6 +196,20 @@ namespace Web.cg.show.supplement
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                     return;
+                }
+                for (int i = 0; i < cblFileList.Items.Count; i++)
+                {
+                    if (!cblFileList.Items[i].Selected)
+                    {
+                        cg_class.delFile(lbAppiouid.Text, cblFileList.Items[i].Text);
+                    }
+                }
+                for (int i = 0; i < cblWinFilelist.Items.Count; i++)
+                {
+                    if (!cblWinFilelist.Items[i].Selected)
+                    {
+                        cg_class.delFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
+                    }
                 }
                 Response.Redirect("SupplementContract.aspx?Iouid=" + lbAppiouid.Text);
             }

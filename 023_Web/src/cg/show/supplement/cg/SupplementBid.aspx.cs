@@ -169,10 +169,6 @@ namespace Web.cg.show.supplement.cg
                         {
                             winJsonStrs = winJsonStrs + cblWinFilelist.Items[i].Text + "|";
                         }
-                        else
-                        {
-                            CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
-                        }
                     }
                     winJsonStrs = winJsonStrs.TrimEnd(new char[] { '|' });
                 }
@@ -202,6 +198,13 @@ namespace Web.cg.show.supplement.cg
                     if (!cblFileList.Items[i].Selected)
                     {
                         CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
+                    }
+                }
+                for (int i = 0; i < cblWinFilelist.Items.Count; i++)
+                {
+                    if (!cblWinFilelist.Items[i].Selected)
+                    {
+                        CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
                     }
                 }
                 Response.Redirect("SupplementContract.aspx?Iouid=" + lbAppiouid.Text);

@@ -104,11 +104,6 @@ namespace Web.cg.show.supplement.cw
                         //拼接附件字符
                         attachment = attachment + cblFileList.Items[iList].Text + "|";
                     }
-                    else
-                    {
-                        //删除附件
-                        CgC.DelFile(lbAppiouid.Text, cblFileList.Items[iList].Text);
-                    }
                 }
                 attachment = attachment.TrimEnd('|');
             }
@@ -176,11 +171,6 @@ namespace Web.cg.show.supplement.cw
                         //拼接附件字符
                         winattachment = winattachment + cblWinFilelist.Items[iList].Text + "|";
                     }
-                    else
-                    {
-                        //删除附件
-                        CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[iList].Text);
-                    }
                 }
                 winattachment = winattachment.TrimEnd('|');
             }
@@ -201,6 +191,22 @@ namespace Web.cg.show.supplement.cw
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                 return;
+            }
+            for (int iList = 0; iList < cblFileList.Items.Count; iList++)
+            {
+                if (!cblFileList.Items[iList].Selected)
+                {
+                    //删除附件
+                    CgC.DelFile(lbAppiouid.Text, cblFileList.Items[iList].Text);
+                }
+            }
+            for (int iList = 0; iList < cblWinFilelist.Items.Count; iList++)
+            {
+                if (!cblWinFilelist.Items[iList].Selected)
+                {
+                    //删除附件
+                    CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[iList].Text);
+                }
             }
             Response.Redirect("SupplementContract.aspx?Iouid=" + lbAppiouid.Text);
         }
@@ -299,6 +305,7 @@ namespace Web.cg.show.supplement.cw
             {
                 ddlBidagent.SelectedIndex = ddlBidagent.Items.IndexOf(ddlitem);
             }
+            GetBidAgentInfo();
             if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["contacts"].ToString()))
             {
                 tbContacts.Text = dsinfo.Ds.Tables[0].Rows[0]["contacts"].ToString();
@@ -345,7 +352,6 @@ namespace Web.cg.show.supplement.cw
                     cblWinFilelist.Items.FindByValue(winattachment[i]).Selected = true;
                 }
             }
-            GetBidAgentInfo();
         }
 
         #endregion

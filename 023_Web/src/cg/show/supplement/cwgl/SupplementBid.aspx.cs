@@ -104,10 +104,6 @@ namespace Web.cg.show.supplement.cwgl
                     {
                         attachment = attachment + cblFileList.Items[i].Text + "|";
                     }
-                    else
-                    {
-                        CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
-                    }
                 }
                 attachment = attachment.TrimEnd(new char[] { '|' });
             }
@@ -179,10 +175,6 @@ namespace Web.cg.show.supplement.cwgl
                     {
                         winattachment = winattachment + cblWinFilelist.Items[i].Text + "|";
                     }
-                    else
-                    {
-                        CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
-                    }
                 }
                 winattachment = winattachment.TrimEnd(new char[] { '|' });
             }
@@ -207,6 +199,20 @@ namespace Web.cg.show.supplement.cwgl
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                 return;
+            }
+            for (int i = 0; i < cblFileList.Items.Count; i++)
+            {
+                if (!cblFileList.Items[i].Selected)
+                {
+                    CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
+                }
+            }
+            for (int i = 0; i < cblWinFilelist.Items.Count; i++)
+            {
+                if (!cblWinFilelist.Items[i].Selected)
+                {
+                    CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
+                }
             }
 
 
