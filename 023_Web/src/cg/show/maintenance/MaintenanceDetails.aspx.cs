@@ -114,7 +114,7 @@ namespace Web.cg.show.maintenance
         protected void BtEditClick(object sender, EventArgs e)
         {
             Response.Redirect("MaintenanceDetailsEdit.aspx?id=" + LbId.Text.ToString() + "&iouid=" + lbConid.Text.Trim() +
-                              "&conname=" + Server.HtmlEncode(lbConname.Text.Trim()));
+                              "&conname=" + HttpUtility.UrlEncode(Server.HtmlEncode(lbConname.Text.Trim())));
         }
     }
 }

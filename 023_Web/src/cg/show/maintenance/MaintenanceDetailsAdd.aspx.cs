@@ -68,9 +68,9 @@ namespace Web.cg.show.maintenance
             if (id > 0)
             {
                 Response.Redirect("MaintenanceDetailsAtt.aspx?id=" + id.ToString() +
-                                  "&title=" + Server.HtmlEncode(tbTitle.Text.Trim()) +
+                                  "&title=" + HttpUtility.UrlEncode(Server.HtmlEncode(tbTitle.Text.Trim())) +
                                   "&iouid=" + lbConid.Text.Trim() +
-                                  "&conname=" + Server.HtmlEncode(lbConname.Text.Trim()));
+                                  "&conname=" + HttpUtility.UrlEncode(Server.HtmlEncode(lbConname.Text.Trim())));
             }
         }
 
