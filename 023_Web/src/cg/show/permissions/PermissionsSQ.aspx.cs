@@ -82,6 +82,8 @@ namespace Web.cg.show.permissions
                     }
                     catch
                     {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请输入正确的额度')</script>");
+                        return;
                     }
                 }
                 trinfo = permissionBLL.Ins(staffnumber, ddlRank.SelectedItem.Value, strRole, ddlDepartment.SelectedItem.Value, nQuota);

@@ -89,7 +89,11 @@ namespace Web.cg.show.permissions
                 {
                     nQuota = Convert.ToInt32(tbQuotaApp.Text.Trim());
                 }
-                catch { }
+                catch
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请输入正确的额度')</script>");
+                    return;
+                }
             }
 
             trinfo = permissionBLL.insPermission(strStaff, ddlRank.SelectedItem.Value, strRole, ddlDepartment.Text, nQuota, strName);
