@@ -227,7 +227,7 @@ namespace Web
         //附件
         public void UploadFile(FileUpload fu, CheckBoxList cbl, string Iouid, string FileType)
         {
-            if (!string.IsNullOrWhiteSpace(fu.FileName))
+            if (!string.IsNullOrWhiteSpace(fu.FileName) && IsAllowedFile(fu.FileName))
             {
                 string strFile = FileType + "_" + DateTime.Now.ToString("yyyyMMddHHmmss", new Mg().Cu()) + "_" + fu.FileName;
 
@@ -245,7 +245,7 @@ namespace Web
         public string UploadFile(FileUpload fu, string Iouid, string FileType)
         {
             string str = "";
-            if (!string.IsNullOrWhiteSpace(fu.FileName))
+            if (!string.IsNullOrWhiteSpace(fu.FileName) && IsAllowedFile(fu.FileName))
             {
                 str = FileType + "_" + DateTime.Now.ToString("yyyyMMddHHmmss", new Mg().Cu()) + "_" + fu.FileName;
                 string filepath = LsC.FileMappath() + "cg\\item\\" + Iouid.Substring(0, 10) + "\\" + Iouid;
@@ -261,7 +261,7 @@ namespace Web
         public string UploadFileQuota(FileUpload fu, string dir)
         {
             string str = "";
-            if (!string.IsNullOrWhiteSpace(fu.FileName))
+            if (!string.IsNullOrWhiteSpace(fu.FileName) && IsAllowedFile(fu.FileName))
             {
                 str = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + fu.FileName;
                 string filepath = LsC.FileMappath() + "cg\\" + dir + "\\" + str.Substring(0, 4);
@@ -272,6 +272,14 @@ namespace Web
                 fu.SaveAs(uploadPathPath);
             }
             return str;
+        }
+        //附件类型 服务器可执行类型不保存
+        private static bool IsAllowedFile(string fileName)
+        {
+            if (fileName.IndexOf(':') >= 0) return false;
+            string ext = System.IO.Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLowerInvariant();
+            string[] denied = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".rem", ".soap", ".cer", ".asa", ".cdx", ".shtml", ".shtm", ".stm", ".php", ".jsp", ".exe", ".dll", ".bat", ".cmd", ".com", ".ps1", ".vbs", ".wsf" };
+            return Array.IndexOf(denied, ext) < 0;
         }
 
         //人员权限审批级别
