@@ -54,6 +54,20 @@ namespace Web.Tests.CG
             Assert.Equal(0m, new CgPayPlan().GetSumPrice(id));
         }
 
+        /// <summary>CG-45: on PayPlanB (a contract without a fixed price) an instalment with a date but no amount is refused with a message.</summary>
+        [Fact]
+        public void OpenPriceInstalmentNeedsAnAmount()
+        {
+            string id = Cg.Signed();
+            using (Site site = Base.Staff(Cg.Buyer))
+            {
+                Page page = site.Click(site.Get("/cg/show/pay/PayPlanB.aspx?Iouid=" + id), "btAddPay", Cg.Values("tbPayDate", Today, "tbPrice", ""));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Contains("请填入付款金额", page.Alerts);
+            }
+            Assert.Equal(0m, new CgPayPlan().GetSumPrice(id));
+        }
+
         /// <summary>
         /// CG-46: a contract signed on ContractEdit2 with its whole plan due today is offered on PayAdd; a request
         /// above what is unpaid is refused, the due amount is requested (cg_pay 计划).

@@ -176,6 +176,28 @@ namespace Web.Tests.CG
             Assert.Equal(0, new CGContract().Select(id).Rows.Count);
         }
 
+        /// <summary>CG-53: a back-filled bid opened again shows the contact, phone and e-mail saved with it, not its agent's defaults.</summary>
+        [Fact]
+        public void BackFilledBidKeepsItsContacts()
+        {
+            string agent = Base.Unique("代理");
+            Assert.Null(new CGBidAgent().InsDep(agent, Base.Unique("C"), "代理联系人", "", "11111111", "agent@example.com", "", "", "", Cg.Dep, "").StrException);
+            CGApplication app = new CGApplication();
+            string id = app.GetCgId();
+            Assert.Null(app.InsApplication(id, Cg.Buyer, "采购人", Cg.Dep, Base.Unique("补录"), DateTime.Today).StrException);
+            CGBidlist bids = new CGBidlist();
+            Assert.Null(bids.InsBidList(id, "招标" + id, Cg.Buyer, "采购人", Cg.Dep, "补录编辑").StrException);
+            Assert.Null(bids.UpdateBidList(id, agent, "项目联系人", "22222222", "project@example.com", "招标" + id, "", "", "", "", "",
+                Base.Unique("供应商"), 3000, "win.pdf", Cg.Buyer, "采购人", "补录编辑").StrException);
+            using (Site site = Base.Staff(Cg.Buyer))
+            {
+                Page page = site.Get("/cg/show/supplement/cg/SupplementBid.aspx?Iouid=" + id);
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Equal("项目联系人|22222222|project@example.com",
+                    page.Field("tbContacts") + "|" + page.Field("tbBidagenttel") + "|" + page.Field("tbBidagentemail"));
+            }
+        }
+
         /// <summary>CG-53: a back-fill with its lines but no purchase method yet is taken on from SupplementSearch to the method step (SupplementAppprocessing).</summary>
         [Fact]
         public void BackFillWithoutMethodGoesToMethodStep()
