@@ -48,6 +48,11 @@ namespace Web.m
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('两次输入密码不一致。')</script>");
                 return;
             }
+            if (tbPassword.Text.Trim().Length < 32)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请规范输入密码。')</script>");
+                return;
+            }
 
             //获取当前登录人员的记录id
             dsinfo = staffBLL.GetStaffStaffId(mg.MgId);

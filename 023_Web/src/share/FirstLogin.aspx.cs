@@ -76,6 +76,11 @@ namespace Web.share
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('两次输入密码不一致。')</script>");
                 return;
             }
+            if (tbPassword.Text.Trim().Length < 32)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请规范输入密码。')</script>");
+                return;
+            }
             var loginName = tbEditLoginName.Text;
             var tel = tbTel.Text;
             var email = tbEditEmail.Text;

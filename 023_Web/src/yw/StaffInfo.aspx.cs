@@ -123,6 +123,10 @@ namespace Web.yw
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('两次输入密码不一致。')</script>");
                 }
+                else if (tbPassword.Text.Trim().Length < 32)
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请规范输入密码。')</script>");
+                }
                 else
                 {
                     string str22 = psd.Psd(lbEditLoginId.Text,tbPassword.Text.Trim());

@@ -64,6 +64,11 @@ namespace Web.yw
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('两次输入密码不一致。')</script>");
                 return;
             }
+            if (tbPassword.Text.Trim().Length < 32)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请规范输入密码。')</script>");
+                return;
+            }
 
             string strU = psd.Psd(this.lbEditLoginId.Text, tbPassword.Text.Trim());
 

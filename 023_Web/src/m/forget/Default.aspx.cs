@@ -134,7 +134,11 @@ namespace Web.m.forget
                 {
                     // Both entries are trimmed and then compared ordinally, so a case difference
                     // counts as a mismatch.
-                    if (string.Equals(tbPassword.Text.Trim(), tbPasswordRepeat.Text.Trim(), StringComparison.Ordinal))
+                    if (tbPassword.Text.Trim().Length < 32)
+                    {
+                        ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请规范输入密码。')</script>");
+                    }
+                    else if (string.Equals(tbPassword.Text.Trim(), tbPasswordRepeat.Text.Trim(), StringComparison.Ordinal))
                     {
                         var pass = psd.Psd(lbUser.Text.Trim(), tbPassword.Text.Trim());
                         // The code is passed again together with the new hash, so the reset
