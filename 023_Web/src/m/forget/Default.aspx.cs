@@ -109,6 +109,7 @@ namespace Web.m.forget
                                 Page.SetFocus(tbYanzheng);
                                 return;
                             }
+                            ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('短信发送失败：" + System.Web.HttpUtility.JavaScriptStringEncode(strerr ?? "") + "')</script>");
                         }
                     }
                 }

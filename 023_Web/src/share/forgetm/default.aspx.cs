@@ -168,6 +168,7 @@ namespace Web.share.forgetm
                             this.Page.SetFocus(tbYanzheng);
                             return;
                          }
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('短信发送失败：" + System.Web.HttpUtility.JavaScriptStringEncode(strsms ?? "") + "')</script>");
 
                     }
                 }
