@@ -198,13 +198,6 @@ namespace Web.dc.open
                 Label lbProjectId = (Label)DataList1.Items[i].FindControl("lbProjectId");
                 if (lbProjectId != null)
                 {
-                    trinfo = listBLL.DelProject(lbProjectId.Text, lbStaffid.Text);
-                    if (trinfo.StrException != null)
-                    {
-                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
-                        return;
-                    }
-
                     //必填项判断
                     if (((Label)DataList1.Items[i].FindControl("lbNecessary")).Visible)
                     {
@@ -374,6 +367,12 @@ namespace Web.dc.open
                 Label lbProjectId = (Label)DataList1.Items[i].FindControl("lbProjectId");
                 if (lbProjectId != null)
                 {
+                    trinfo = listBLL.DelProject(lbProjectId.Text, lbStaffid.Text);
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                        return;
+                    }
                     string ColumnType = ((Label)DataList1.Items[i].FindControl("Lablecolumntype")).Text;
                     switch (ColumnType)
                     {

@@ -225,12 +225,6 @@ namespace Web.dc.show
                 Label htc = (Label)this.DataList1.Items[i].FindControl("lbProjectId");
                 if (htc != null)
                 {
-                    trinfo = listBLL.DelProject(htc.Text, mg.MgId);//删除重复
-                    if (trinfo.StrException != null)
-                    {
-                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
-                        return;
-                    }
                     #region 是否必填项
                     Label lbNecessary = (Label)this.DataList1.Items[i].FindControl("lbNecessary");
                     if (lbNecessary.Visible)
@@ -376,6 +370,12 @@ namespace Web.dc.show
                 Label htc = (Label)this.DataList1.Items[i].FindControl("lbProjectId");
                 if (htc != null)
                 {
+                    trinfo = listBLL.DelProject(htc.Text, mg.MgId);//删除重复
+                    if (trinfo.StrException != null)
+                    {
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                        return;
+                    }
                     string lablecolumntype = ((Label)this.DataList1.Items[i].FindControl("Lablecolumntype")).Text;
                     switch (lablecolumntype)
                     {

@@ -203,13 +203,6 @@ namespace Web.m.dc
                 var lbProject = (Label)DataList1.Items[i].FindControl("lbProjectId");
                 if (lbProject != null)
                 {
-                    //删
-                    trinfo = listBLL.DelProject(lbProject.Text, mg.MgId);
-                    if (trinfo.StrException != null)
-                    {
-                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
-                        return;
-                    }
                     if (((Label)DataList1.Items[i].FindControl("lbNecessary")).Visible)
                     {
                         var strPtype = ((Label)DataList1.Items[i].FindControl("Lablecolumntype")).Text;
@@ -408,6 +401,13 @@ namespace Web.m.dc
                 Label lbProject = (Label)DataList1.Items[i].FindControl("lbProjectId");
                 if (lbProject != null)
                 {
+                    //删
+                    trinfo = listBLL.DelProject(lbProject.Text, mg.MgId);
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                        return;
+                    }
                     var strPtype = ((Label)DataList1.Items[i].FindControl("Lablecolumntype")).Text;
                     switch (strPtype)
                     {
