@@ -78,6 +78,7 @@ namespace Web.m.dcopen
         private GARTATRO.Model.transitinfo titletimeout(string id)
         {
             trinfo.strFail = "1";
+            trinfo.strException = null;
             dsinfo = titleBLL.selectTitle_id(id);
             if (dsinfo.strException != null)
             {
