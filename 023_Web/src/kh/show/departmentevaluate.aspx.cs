@@ -210,6 +210,7 @@ namespace Web.kh.show
                     return;
                 }
                 viewList();
+                viewStaff();
                 viewlevel();
                 cbChoose.Checked = false;
                 cblField.ClearSelection();
