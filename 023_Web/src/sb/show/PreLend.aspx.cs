@@ -398,6 +398,11 @@ namespace Web.sb.show
         {
             if (Session["mg"] == null) Response.Redirect("/Default.aspx");
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (lendandreturnBLL.SelectLendStateDayConn("已借", 0, mg.MgId) > 0)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您有超期未还的设备，无法借用。')</script>");
+                return;
+            }
             dsinfo = storageBLL.SelectStorageDevicenumber(strDevicenumber);
             if (dsinfo.StrException != null)
             {

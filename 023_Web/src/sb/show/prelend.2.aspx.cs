@@ -358,6 +358,12 @@ namespace Web.sb.show
                 Response.Redirect("/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = lendandreturnBLL.select_Lend_StateDay(10, "已借", 0, mg.mgid);
+            if (dsinfo.strException == null && dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您有超期未还的设备，无法借用。')</script>");
+                return;
+            }
             //原库存
             int nactualinventory;
             //检测周期
