@@ -33,15 +33,15 @@ namespace Web.m.sb
                         GvShowLend();
                         break;
                     case "1":
-                        rblChaxun.Items[1].Selected = true;
+                        rblChaxun.SelectedIndex = 1;
                         GvShowReturn();
                         break;
                     case "2":
-                        rblChaxun.Items[2].Selected = true;
+                        rblChaxun.SelectedIndex = 2;
                         GvShowGet();
                         break;
                     case "3":
-                        rblChaxun.Items[3].Selected = true;
+                        rblChaxun.SelectedIndex = 3;
                         GvShowYanqi();
                         break;
                     default:
