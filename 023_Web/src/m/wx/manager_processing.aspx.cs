@@ -207,6 +207,9 @@ namespace Web.m.wx
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
 
             lbEmail.Text = "";
             lbSMS.Text = "";
@@ -413,6 +416,7 @@ namespace Web.m.wx
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                     return;
                 }
+                lbState.Text = rbl2.SelectedValue;
             }
             //保修单处理人
             if (lbManagerid.Text != mg.mgid)

@@ -23,6 +23,7 @@ namespace Web.wx.show
         readonly WX.BLL.WXRepair repairBLL = new WX.BLL.WXRepair();
         readonly WX.BLL.WXSystem wxsystemBLL = new WX.BLL.WXSystem();
         readonly LsClass LsC = new LsClass();
+        private bool detailsSaved;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!Page.IsPostBack)
@@ -169,6 +170,9 @@ namespace Web.wx.show
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
             lbEmail.Text = "";
             lbSMS.Text = "";
             lbChat.Text = "";
@@ -285,6 +289,7 @@ namespace Web.wx.show
                 Response.Redirect("/Default.aspx");
             }
             mg = (Mg)Session["mg"];
+            detailsSaved = false;
             string staffid = "";
             string strDetails = tb_Trouble.Text.Trim();
             switch (rbl2.SelectedValue)
@@ -339,6 +344,7 @@ namespace Web.wx.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                 return;
             }
+            detailsSaved = true;
         }
         private void UpdateStateManager()
         {
@@ -350,6 +356,7 @@ namespace Web.wx.show
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                     return;
                 }
+                lbState.Text = rbl2.SelectedValue;
             }
             if (lbManagerid.Text != mg.MgId)
             {
@@ -419,7 +426,11 @@ namespace Web.wx.show
                             strMessage = wx_class.SendSmsRepairMan(strStaffid, tb_Trouble.Text.Trim(), lbId.Text);
                             break;
                         case "微信":
-                            strMessage = wx_class.SendWechatRepairMan(lbChat.Text, tb_Trouble.Text.Trim(), lbId.Text);
+                            GARTATRO.Model.DataSetInfo staffinfo = staffBLL.GetStaffStaffId(strStaffid);
+                            if (staffinfo.StrException == null && staffinfo.Ds.Tables[0].Rows.Count > 0 && !string.IsNullOrWhiteSpace(staffinfo.Ds.Tables[0].Rows[0]["openid"].ToString()))
+                            {
+                                strMessage = wx_class.SendWechatRepairMan(staffinfo.Ds.Tables[0].Rows[0]["openid"].ToString(), tb_Trouble.Text.Trim(), lbId.Text);
+                            }
                             break;
                     }
                     if (!string.IsNullOrWhiteSpace(strMessage))
@@ -509,6 +520,7 @@ namespace Web.wx.show
                     InsRepairDetails(message);
                     break;
             }
+            if (!detailsSaved) return;
             UpdateStateManager();
             if (string.Equals(rbl2.SelectedValue, "完成", StringComparison.Ordinal))
             {

@@ -27,6 +27,7 @@ namespace Web.wx.show
         WX_Repair repairBLL = new WX_Repair();
         WX_System wxsystemBLL = new WX_System();
         lspublic lspub = new lspublic();
+        private bool detailsSaved;
 
         /// <summary>
         /// Runs on every request, but setup happens only on the first GET. Later postbacks rely on
@@ -271,6 +272,9 @@ namespace Web.wx.show
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
             lbEmail.Text = "";
             lbSMS.Text = "";
             lbChat.Text = "";
@@ -413,6 +417,7 @@ namespace Web.wx.show
                 Response.Redirect("/default.aspx");
             }
             mg = (mg)Session["mg"];
+            detailsSaved = false;
             string strWorksetting = "";
             string strMessagedetails = tb_Trouble.Text.Trim();
             // Each state has its own text rules. "处理中" gets a default text when none is entered.
@@ -443,8 +448,7 @@ namespace Web.wx.show
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请选择维修人员')</script>");
                         return;
                     }
-                    // The assignee is written before the upload and the history insert. If either
-                    // of those fails afterwards, the assignment remains stored.
+                    // The assignee is written before the upload and the history insert.
                     trinfo = repairBLL.updateRepairman(lbId.Text, rblManagerlist_add.SelectedItem.Value, rblManagerlist_add.SelectedItem.Text);//数据库修改维修状态
                     if (trinfo.strException != null)
                     {
@@ -480,6 +484,7 @@ namespace Web.wx.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
+            detailsSaved = true;
         }
 
         #region 5、修改维修记录Repair的维修状态，并把处理人记入Repair表中
@@ -496,6 +501,7 @@ namespace Web.wx.show
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                     return;
                 }
+                lbState.Text = rbl2.SelectedValue;
             }
 
             if (lbManagerid.Text != mg.mgid)
@@ -586,7 +592,11 @@ namespace Web.wx.show
                                 strMessage = wx_class.sendsms_repairman(strStaffid, tb_Trouble.Text.Trim(), lbId.Text);
                                 break;
                             case "微信":
-                                strMessage = wx_class.sendwechat_repairman(lbChat.Text, tb_Trouble.Text.Trim(), lbId.Text);
+                                datasetinfo dsRepairman = staffBLL.selectstaff_zhengjian(strStaffid);
+                                if (dsRepairman.strException == null && dsRepairman.ds.Tables[0].Rows.Count > 0)
+                                {
+                                    strMessage = wx_class.sendwechat_repairman(dsRepairman.ds.Tables[0].Rows[0]["openid"].ToString(), tb_Trouble.Text.Trim(), lbId.Text);
+                                }
                                 break;
                             default:
                                 break;
@@ -700,8 +710,9 @@ namespace Web.wx.show
                     break;
             }
 
-            // Runs for every chosen state after the cases above, including when insRepairdetails
+            // Runs for every chosen state after the cases above, unless insRepairdetails
             // returned early.
+            if (!detailsSaved) return;
             update_state_manager();
             //当做完了就退出，否则继续填写详细
             if (rbl2.SelectedValue.Equals("完成", StringComparison.Ordinal))
