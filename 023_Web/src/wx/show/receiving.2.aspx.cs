@@ -108,6 +108,9 @@ namespace Web.wx.show
             this.cbEmail.Visible = false;
             this.cbSMS.Visible = false;
             this.cbChat.Visible = false;
+            this.cbEmail.Checked = false;
+            this.cbSMS.Checked = false;
+            this.cbChat.Checked = false;
             this.lbEmail.Text = "";
             this.lbSMS.Text = "";
             this.lbChat.Text = "";

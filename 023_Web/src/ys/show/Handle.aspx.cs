@@ -175,6 +175,9 @@ namespace Web.ys.show
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
 
             lbEmail.Text = "";
             lbSMS.Text = "";
