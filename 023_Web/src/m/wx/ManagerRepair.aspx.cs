@@ -288,6 +288,7 @@ namespace Web.m.wx
             if (!string.IsNullOrWhiteSpace(strFolder) && !string.IsNullOrWhiteSpace(strAttachment))
             {
                 Imagetitle.ImageUrl = @"/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + @"wx\" + strFolder + @"\" + strAttachment);
+                Imagetitle.Visible = true;
             }
             else
             {
