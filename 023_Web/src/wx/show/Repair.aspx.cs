@@ -22,6 +22,7 @@ namespace Web.wx.show
         private readonly WxClass wx_class = new WxClass();
         private readonly LsClass LsC = new LsClass();
         private readonly WXSystem wXSystem = new WXSystem();
+        private bool detailsSaved;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -244,6 +245,7 @@ namespace Web.wx.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                 return;
             }
+            detailsSaved = true;
         }
 
         /// <summary>
@@ -304,6 +306,7 @@ namespace Web.wx.show
             string tzfs = SendMessage();
             if (!string.IsNullOrWhiteSpace(tzfs)) { tzfs = " 已通过" + tzfs + "方式给申请人发送通知"; }
             InsRepairDetails(tzfs);
+            if (!detailsSaved) return;
 
             if (string.Equals(rbl2.SelectedValue, "维修完成", StringComparison.Ordinal))
             {

@@ -27,6 +27,7 @@ namespace Web.wx.show
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         WX.BLL.WX_Repair repairBLL = new WX.BLL.WX_Repair();
         wx_class wx_class = new wx_class();
+        private bool detailsSaved;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!this.Page.IsPostBack)
@@ -247,6 +248,7 @@ namespace Web.wx.show
                 this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                 return;
             }
+            detailsSaved = true;
         }
         string sendmessage()
         {
@@ -298,6 +300,10 @@ namespace Web.wx.show
                 strMessage = @" 已通过" + strMessage + "方式给申请人发送通知";
             }
             insRepairdetails(strMessage);
+            if (!detailsSaved)
+            {
+                return;
+            }
             if (rbl2.SelectedValue == "维修完成")
             {
                 update_state_manager();
