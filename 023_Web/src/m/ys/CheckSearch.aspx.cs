@@ -53,7 +53,7 @@ namespace Web.m.ys
 
         protected void BulletedList1Click(object sender, BulletedListEventArgs e)
         {
-            LsC.DownFile("ys\\", BulletedList1.Items[e.Index].Text, Page);
+            LsC.DownFile("ys\\", BulletedList1.Items[e.Index].Value, Page);
         }
 
         private void ViewDetails()

@@ -52,7 +52,7 @@ namespace Web.m.ys
         }
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, this.Page);
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, this.Page);
         }
         private void viewdetails()
         {

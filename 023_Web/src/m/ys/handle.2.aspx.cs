@@ -119,9 +119,7 @@ namespace Web.m.ys
         }
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            // Uses the item's Text, the bare file name, not its Value; two requests with the same
-            // file name resolve to the same download.
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, this.Page);
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, this.Page);
         }
         private void viewdetails()
         {

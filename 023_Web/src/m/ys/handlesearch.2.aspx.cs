@@ -98,8 +98,8 @@ namespace Web.m.ys
         }
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            // Downloads by the bare file name under "ys\\"; the folder kept in Value is not used.
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, this.Page);
+            // Downloads the stored folder and file name (the item's Value) under "ys\\".
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, this.Page);
         }
         private void viewdetails()
         {

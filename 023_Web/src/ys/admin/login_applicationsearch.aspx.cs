@@ -264,7 +264,7 @@ namespace Web.ys.admin
         #endregion
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, this.Page);
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, this.Page);
         }
 
     }

@@ -85,7 +85,7 @@ namespace Web.ys.show
         }
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, Page);
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, Page);
         }
         private void viewdetails()
         {

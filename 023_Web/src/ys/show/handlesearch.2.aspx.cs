@@ -86,7 +86,7 @@ namespace Web.ys.show
         //附件下载
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, this.Page);
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, this.Page);
         }
         /* 查看办理过程 */
         private void viewdetails()
