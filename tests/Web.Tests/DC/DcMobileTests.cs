@@ -27,5 +27,26 @@ namespace Web.Tests
             }
             Assert.Equal("1:" + answer, Dc.Answers(dcid));
         }
+
+        /// <summary>DC-11 (m/dcopen): a visitor on the phone answers, leaving an optional single choice open, then 修改答卷 with the required answer emptied is refused and keeps the first answer.</summary>
+        [Fact]
+        public void VisitorOnPhoneAnswersThenEditRefusedKeepsAnswer()
+        {
+            string dcid = Dc.Title(Base.Unique("手机公开调查"), "公开调查");
+            Dc.TextQuestion(dcid, "您的意见");
+            string projectid = new DC.BLL.DCProject().Ins(dcid, "是否满意", "否", "是", "单选", "", 2);
+            DC.BLL.DCItems items = new DC.BLL.DCItems();
+            Mod.Ok(items.AddProjectItems(projectid, "", items.AddItems("满意").RowId));
+            Mod.Ok(new DC.BLL.DCTitle().EditTitle("开启", dcid));
+            using (Site site = new Site())
+            {
+                Page page = Mod.Open(site, "/m/dcopen/Default.aspx?id=" + dcid);
+                page = Mod.Fine(site.Click(page, "btSave", Mod.Values("DataList1$ctl00$tbItem", "第一次")));
+                Assert.Equal("1:第一次", Dc.Answers(dcid));
+                page = Mod.Fine(site.Click(page, "btEdit"));
+                Assert.Contains("您的意见为必须完成项。", Mod.Fine(site.Click(page, "btSave", Mod.Values("DataList1$ctl00$tbItem", ""))).Alerts);
+            }
+            Assert.Equal("1:第一次", Dc.Answers(dcid));
+        }
     }
 }
