@@ -90,6 +90,28 @@ namespace Web.Tests
             Assert.Equal(dispatcher, Mod.Text("SELECT managerid FROM wx_repair WHERE id=@p0", id));
         }
 
+        /// <summary>WX-04: on m/wx/ManagerProcessing a request assigned (维修中) and then, in the same view, set back to 处理中 is stored as 处理中.</summary>
+        [Fact]
+        public void MobileDispatcherChangesStateTwice()
+        {
+            string tech = Wx.Member("维修人员");
+            string dispatcher = Wx.Member("业务人员");
+            string trouble = Base.Unique("空调漏水");
+            string id = Wx.Request(trouble, "处理中");
+            using (Site site = Mod.Mobile(dispatcher))
+            {
+                Page page = Mod.Open(site, "/m/wx/ManagerProcessing.aspx");
+                page = Mod.Fine(site.ClickLink(page, Mod.ItemOf(page, "rbl1", "处理中"), Mod.Values("rbl1", "处理中")));
+                page = Mod.ClickRow(site, page, trouble, "lbtView");
+                page = Mod.Fine(site.ClickLink(page, Mod.ItemOf(page, "rbl2", "维修中"), Mod.Values("rbl2", "维修中")));
+                page = Mod.Fine(site.Click(page, "btNext", Mod.Values("rblManagerlist_add", tech)));
+                Assert.Equal("维修中", Wx.State(id));
+                page = Mod.Fine(site.ClickLink(page, Mod.ItemOf(page, "rbl2", "处理中"), Mod.Values("rbl2", "处理中")));
+                Mod.Fine(site.Click(page, "btNext"));
+            }
+            Assert.Equal("处理中", Wx.State(id));
+        }
+
         /// <summary>WX-05: m/wx/ManagerReceiving counts the broadcast jobs and lets a technician take one (维修中, technician set); others are sent to the mobile menu.</summary>
         [Fact]
         public void MobileTechnicianTakesBroadcastJob()
