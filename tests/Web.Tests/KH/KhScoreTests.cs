@@ -155,6 +155,27 @@ namespace Web.Tests
             Kh.Lock(period);
         }
 
+        /// <summary>KH-10: after a submit on the mobile KhEvaluate the colleague just rated is no longer offered for rating.</summary>
+        [Fact]
+        public void ColleagueRatedOnlineNotOfferedAgain()
+        {
+            string id = Base.NewStaff(), evaluator = Base.NewStaff(), period = Kh.Period();
+            using (Site site = Base.Staff(evaluator))
+            {
+                Page page = Hr.Open(site, "/m/kh/KhEvaluate.aspx");
+                page = Hr.Fine(site.ClickLink(page, "ddlDate", Hr.Values("ddlDate", period, "ddlDepartment", "办公室")));
+                var values = Hr.Values().Tick(page, "cblField", "员工" + id);
+                foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Html, "name=\"(GridView2\\$ctl\\d+\\$RadioButtonList1)\""))
+                {
+                    values[m.Groups[1].Value] = "4";
+                }
+                page = Hr.Fine(site.Click(page, "btCount", values));
+                page = Hr.Fine(site.Click(page, "btTiaojiao", values));
+                Assert.DoesNotMatch("<input[^>]*name=\"cblField\\$\\d+\"[^>]*/?>\\s*<label[^>]*>员工" + id + "</label>", page.Html);
+            }
+            Kh.Lock(period);
+        }
+
         /// <summary>KH-12: a staff member writes the period's summary with an attachment on KHAddSummary; an empty summary is refused.</summary>
         [Fact]
         public void SummaryWrittenWithAttachment()
