@@ -41,7 +41,7 @@ namespace Web.dc.admin
         private void ViewYear()
         {
             // This overload takes no manager id, so the year list is not narrowed to the current
-            // manager, while the titles in ViewTitle are.
+            // manager; ViewTitle narrows the titles for every rank but 超级管理员.
             dsinfo = titleBLL.SelectTitleYear();
             if (dsinfo.StrException != null)
             {
@@ -83,8 +83,14 @@ namespace Web.dc.admin
 
             mg = ((GARTATRO.Model.Mg)Session["mg"]);
 
-            // Titles are filtered by the selected year and by the current manager id.
-            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, mg.MgId);
+            // Titles are filtered by the selected year and, except for the rank 超级管理员, by
+            // the current manager id.
+            string strMgId = "";
+            if (!mg.MgRank.Equals("超级管理员", StringComparison.Ordinal))
+            {
+                strMgId = mg.MgId;
+            }
+            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, strMgId);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
