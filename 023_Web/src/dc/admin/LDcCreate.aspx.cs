@@ -52,6 +52,11 @@ namespace Web.dc.admin
                 Response.Redirect("/admin/Default.aspx");
             }
             mg = (Mg)Session["mg"];
+            if (!mg.MgRank.Contains("超级管理员") && !mg.MgRank.Contains("问卷管理员"))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                return;
+            }
 
             if (lbRange.SelectedIndex == -1)
             {
