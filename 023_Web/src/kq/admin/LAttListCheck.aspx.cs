@@ -114,7 +114,13 @@ namespace Web.kq.admin
             strCheck = ddlCheck.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
-            if ((Convert.ToDateTime(strDateEnd, mg.Cu()) - Convert.ToDateTime(strDateStar, mg.Cu())).Days > 366)
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            if ((dtEnd - dtStar).Days > 366)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
                 return;
@@ -225,7 +231,13 @@ namespace Web.kq.admin
             strCheck = ddlCheck.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
-            if ((Convert.ToDateTime(strDateEnd, mg.Cu()) - Convert.ToDateTime(strDateStar, mg.Cu())).Days > 366)
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            if ((dtEnd - dtStar).Days > 366)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
                 return;

@@ -103,9 +103,14 @@ namespace Web.kq.admin
             strDepartment = ddlDepartment.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
-            // Both dates must parse under mg.Cu(), otherwise Convert.ToDateTime throws before the
-            // range check runs.
-            TimeSpan sp = Convert.ToDateTime(strDateEnd, mg.Cu()) - Convert.ToDateTime(strDateStar, mg.Cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                string jsDate = "<script>alert('日期格式不正确。')</script>";
+                Page.ClientScript.RegisterStartupScript(GetType(), "", jsDate);
+                return;
+            }
+            TimeSpan sp = dtEnd - dtStar;
 
             // A span of 366 days is still accepted, so a full leap year passes; an end date before
             // the start gives a negative span and also passes.

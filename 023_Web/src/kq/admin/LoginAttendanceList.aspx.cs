@@ -97,7 +97,14 @@ namespace Web.kq.admin
             strDepartment = ddlDepartment.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();     
-            TimeSpan sp = Convert.ToDateTime(strDateEnd, mg.Cu()) - Convert.ToDateTime(strDateStar, mg.Cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                string jsDate = "<script>alert('日期格式不正确。')</script>";
+                Page.ClientScript.RegisterStartupScript(GetType(), "", jsDate);
+                return;
+            }
+            TimeSpan sp = dtEnd - dtStar;
            
             // Up to 366 days is accepted; a reversed range gives a negative span and is not
             // rejected.

@@ -44,7 +44,13 @@ namespace Web.kq.show
         {
             if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
             mg = (GARTATRO.Model.Mg)Session["mg"];   //把会话状态赋给商家的模型
-            TimeSpan days = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(date2.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(date1.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            TimeSpan days = dtEnd - dtStar;
             if (days.Days > 1096)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过三年。')</script>");
@@ -77,7 +83,13 @@ namespace Web.kq.show
             //如果没有登录,转到登录页面
             if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
             mg = (GARTATRO.Model.Mg)Session["mg"];   //把会话状态赋给商家的模型
-            TimeSpan days = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(date2.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(date1.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            TimeSpan days = dtEnd - dtStar;
             if (days.Days > 1096)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过三年。')</script>");

@@ -62,7 +62,13 @@ namespace Web.kq.show
             this.strDateStar = date1.Text.Trim();
             this.strDateEnd = date2.Text.Trim();
 
-            if ((Convert.ToDateTime(this.strDateEnd, mg.Cu()) - Convert.ToDateTime(this.strDateStar, mg.Cu())).Days > 366)
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(this.strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(this.strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            if ((dtEnd - dtStar).Days > 366)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
                 return;
