@@ -78,8 +78,14 @@ namespace Web.gz.admin
 
         protected void BtnQueryClick(object sender, EventArgs e)
         {
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(date2.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(date1.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
             //限制时间段
-            TimeSpan dateSpan = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            TimeSpan dateSpan = dtEnd - dtStar;
             int years = gzsystemBLL.SelectDateRangeAdmin();
             // The limit is counted as 366 days per year, so a setting of 2 allows a span of up to
             // 732 days. A start date after the end date gives a negative span and passes this

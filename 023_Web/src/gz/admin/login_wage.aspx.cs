@@ -183,7 +183,13 @@ namespace Web.gz.admin
             strDateEnd = date2.Text.Trim();
             strProjectA = rblProjectA.Text;
 
-            TimeSpan daydif = Convert.ToDateTime(strDateEnd, mg.cu()) - Convert.ToDateTime(strDateStar, mg.cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            TimeSpan daydif = dtEnd - dtStar;
             int daymax = 1;
 
             dsinfo = gzsystemBLL.selectgzinfo();

@@ -110,7 +110,13 @@ namespace Web.gz.admin
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
 
-            TimeSpan tt = Convert.ToDateTime(strDateEnd, mg.cu()) - Convert.ToDateTime(strDateStar, mg.cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            TimeSpan tt = dtEnd - dtStar;
             int maxdays = 1;
             dsinfo = gzsystemBLL.selectgzinfo();
             if (dsinfo.strException != null)

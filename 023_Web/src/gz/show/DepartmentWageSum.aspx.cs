@@ -121,8 +121,14 @@ namespace Web.gz.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('终止日期格式有误。')</script>");
                 return;
             }
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(date2.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(date1.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
             //判断查询时间间隔
-            TimeSpan ts = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            TimeSpan ts = dtEnd - dtStar;
             int day = gzsystemBLL.SelectDateRangeAdmin();
             if (ts.Days > day * 366)
             {

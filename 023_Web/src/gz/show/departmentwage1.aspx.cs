@@ -164,7 +164,13 @@ namespace Web.gz.show
             strDepartment = ddlDepartment.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
-            TimeSpan ts = Convert.ToDateTime(strDateEnd) - Convert.ToDateTime(strDateStar);
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, out dtEnd) || !DateTime.TryParse(strDateStar, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            TimeSpan ts = dtEnd - dtStar;
             int ix = 1;
             //系统设置
             dsinfo = systemBLL.selectgzinfo();

@@ -120,9 +120,15 @@ namespace Web.gz.show
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
             
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
             //工资系统中最大查询时段
             //时段时间长度
-            TimeSpan ts = Convert.ToDateTime(strDateEnd, mg.cu()) - Convert.ToDateTime(strDateStar, mg.cu());
+            TimeSpan ts = dtEnd - dtStar;
             Int32 wagerange = 1;//默认时间长度1年
             dsinfo = gzsystemBLL.selectgzinfo();
             if (dsinfo.strException != null)
