@@ -55,10 +55,16 @@ namespace Web.m.kq
                 Response.Redirect("/m/Default.aspx");
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(date2.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(date1.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
             // The limit is 1096 days, which allows three years including a leap day. For example,
             // 2021-01-01 to 2024-01-01 is 1095 days and passes; a later end date fails. A start
             // date after the end date gives a negative span and is not rejected here.
-            if ((Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu())).Days > 1096)
+            if ((dtEnd - dtStar).Days > 1096)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过三年。')</script>");
                 return;

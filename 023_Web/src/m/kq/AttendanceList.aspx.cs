@@ -52,10 +52,16 @@ namespace Web.m.kq
                 Response.Redirect("/m/Default.aspx");
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(date2.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(date1.Text.Trim(), mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
             // At most 1096 days are allowed (three years plus one leap day). For example,
             // 2020-03-01 to 2023-03-01 is 1095 days and passes. A reversed range gives negative
             // days and is passed on.
-            if ((Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu())).Days > 1096)
+            if ((dtEnd - dtStar).Days > 1096)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过三年。')</script>");
                 return;
