@@ -41,6 +41,20 @@ namespace Web.Tests
             Assert.Equal(2, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_projectitems i JOIN dc_dcproject p ON p.projectid=i.projectid WHERE p.dcid=@p0", dcid));
         }
 
+        /// <summary>DC-03: a text question added on LProject stores no option items.</summary>
+        [Fact]
+        public void AdminAddsTextQuestionWithoutItems()
+        {
+            string dcid = Dc.Title(Base.Unique("文本调查"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/dc/admin/LProject.aspx?dcid=" + dcid);
+                Mod.Fine(site.Click(page, "btAddProject", Mod.Values("tbAddField", Base.Unique("您的建议"), "rblColumntype", "文本", "rblNecessary", "是")));
+            }
+            Assert.Equal("文本", Mod.Text("SELECT columntype FROM dc_dcproject WHERE dcid=@p0", dcid));
+            Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_projectitems i JOIN dc_dcproject p ON p.projectid=i.projectid WHERE p.dcid=@p0", dcid));
+        }
+
         /// <summary>DC-04: Edit (LProjectEdit): an option's text is changed in place.</summary>
         [Fact]
         public void AdminEditsAnOption()
@@ -72,6 +86,21 @@ namespace Web.Tests
                 Page refused = Mod.Fine(site.Click(page, "btAddProject", Mod.Values("ddlH1", "10", "ddlM1", "00", "ddlH2", "09", "ddlM2", "00")));
                 Assert.Contains("结束时间要大于开始时间 ", refused.Alerts);
                 Mod.Fine(site.Click(page, "btAddProject", Mod.Values("ddlH1", "00", "ddlM1", "00", "ddlH2", "23", "ddlM2", "59")));
+            }
+            Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_runtime WHERE dcid=@p0", dcid));
+        }
+
+        /// <summary>DC-06: Answer times (LRunTime): a slot that starts before and ends after a stored slot is refused.</summary>
+        [Fact]
+        public void AdminCannotSetAnswerTimeAroundAnother()
+        {
+            string dcid = Dc.Title(Base.Unique("时段调查"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/dc/admin/LRunTime.aspx");
+                page = Mod.Fine(site.ClickLink(page, "ddlTitle", Mod.Values("ddlTitle", dcid)));
+                Mod.Fine(site.Click(page, "btAddProject", Mod.Values("ddlH1", "09", "ddlM1", "00", "ddlH2", "10", "ddlM2", "00")));
+                Mod.Fine(site.Click(page, "btAddProject", Mod.Values("ddlH1", "08", "ddlM1", "00", "ddlH2", "11", "ddlM2", "00")));
             }
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_runtime WHERE dcid=@p0", dcid));
         }

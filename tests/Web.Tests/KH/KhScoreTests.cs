@@ -19,7 +19,7 @@ namespace Web.Tests
         }
 
         /// <summary>A score sheet for 办公室: 人员编号, then every item of the department, each row scored <paramref name="score"/>.</summary>
-        private static byte[] Sheet(int score, params string[] ids)
+        private static byte[] Sheet(object score, params string[] ids)
         {
             List<string> head = new List<string> { "人员编号" };
             foreach (DataRow item in Kh.Items().Rows) head.Add(item["字段名称"].ToString());
@@ -96,6 +96,19 @@ namespace Web.Tests
             Kh.Lock(period);
         }
 
+        /// <summary>KH-05: a score sheet on LKhUpload with a score that is not a whole number is refused, naming the staff member.</summary>
+        [Fact]
+        public void AdminImportRefusesNonIntegerScore()
+        {
+            string id = Base.NewStaff(), period = Kh.Period();
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.Upload(Hr.Open(site, "/kh/admin/LKhUpload.aspx"), "btLoad1", "FileUpload1", "k.xlsx", Sheet("80.5", id), Hr.Values("ddlDate", period, "ddlDepartment", "办公室")));
+                Assert.Contains("人员编号为" + id + "的员工得分不是整数，请确认后重新提交。", page.Alerts);
+            }
+            Kh.Lock(period);
+        }
+
         /// <summary>KH-09: a department's appraisal manager imports its scores on KhUpload; a staff member without the rights cannot.</summary>
         [Fact]
         public void ManagerImportsDepartmentScores()
@@ -139,6 +152,27 @@ namespace Web.Tests
                 Hr.Fine(site.Click(page, "btTiaojiao", values));
             }
             Assert.Equal("良好", Kh.Result(id, period, evaluator, "考核等第"));
+            Kh.Lock(period);
+        }
+
+        /// <summary>KH-10: after a submit on the mobile KhEvaluate the colleague just rated is no longer offered for rating.</summary>
+        [Fact]
+        public void ColleagueRatedOnlineNotOfferedAgain()
+        {
+            string id = Base.NewStaff(), evaluator = Base.NewStaff(), period = Kh.Period();
+            using (Site site = Base.Staff(evaluator))
+            {
+                Page page = Hr.Open(site, "/m/kh/KhEvaluate.aspx");
+                page = Hr.Fine(site.ClickLink(page, "ddlDate", Hr.Values("ddlDate", period, "ddlDepartment", "办公室")));
+                var values = Hr.Values().Tick(page, "cblField", "员工" + id);
+                foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page.Html, "name=\"(GridView2\\$ctl\\d+\\$RadioButtonList1)\""))
+                {
+                    values[m.Groups[1].Value] = "4";
+                }
+                page = Hr.Fine(site.Click(page, "btCount", values));
+                page = Hr.Fine(site.Click(page, "btTiaojiao", values));
+                Assert.DoesNotMatch("<input[^>]*name=\"cblField\\$\\d+\"[^>]*/?>\\s*<label[^>]*>员工" + id + "</label>", page.Html);
+            }
             Kh.Lock(period);
         }
 

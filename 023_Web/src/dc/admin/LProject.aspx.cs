@@ -119,7 +119,7 @@ namespace Web.dc.admin
             {
 
                 // Choice and picture types fill strItems, and matrix types fill rows and columns.
-                // Text and date leave all three empty, so they fall through to the matrix branch.
+                // Text and date leave all three empty, so they store no items.
                 if (!string.IsNullOrWhiteSpace(strItems))
                 {
                     var arrItems = strItems.Split('|');
@@ -128,11 +128,8 @@ namespace Web.dc.admin
                         trinfo = dcItemsBLL.AddProjectItems(Proid, "", arrItems[i]);
                     }
                 }
-                else
+                else if (!string.IsNullOrWhiteSpace(strMatrixRows) && !string.IsNullOrWhiteSpace(strMatrixColumns))
                 {
-                    // Splitting an empty string gives one empty element. A text or date question,
-                    // or a choice question with no options entered, therefore stores one empty Row
-                    // item and one empty Column item.
                     var arrMatrixRows = strMatrixRows.Split('|');
                     for (var i = 0; i < arrMatrixRows.Length; i++)
                     {
@@ -502,10 +499,13 @@ namespace Web.dc.admin
                 if (dt.Rows[i]["columntype"].ToString() == "图片单选" || dt.Rows[i]["columntype"].ToString() == "图片复选")
                 {
                     dsinfo = dcItemsBLL.SelectProjectItems(dt.Rows[i]["projectid"].ToString());
-                    // A question whose items fail to load adds no names, so its pictures count as
-                    // unused and are deleted below. The skip does not stop the questionnaire from
-                    // opening.
-                    if (dsinfo.StrException != null) continue;
+                    // If a question's items fail to load, its file names are unknown, so nothing is
+                    // deleted and the questionnaire is not opened.
+                    if (dsinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                        return;
+                    }
                     if (dsinfo.Ds.Tables[0].Rows.Count <= 0) continue;
 
                     for (var j = 0; j < dsinfo.Ds.Tables[0].Rows.Count; j++)

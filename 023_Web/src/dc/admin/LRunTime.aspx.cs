@@ -41,7 +41,7 @@ namespace Web.dc.admin
         private void ViewYear()
         {
             // This overload takes no manager id, so the year list is not narrowed to the current
-            // manager, while the titles in ViewTitle are.
+            // manager; ViewTitle narrows the titles for every rank but 超级管理员.
             dsinfo = titleBLL.SelectTitleYear();
             if (dsinfo.StrException != null)
             {
@@ -83,8 +83,14 @@ namespace Web.dc.admin
 
             mg = ((GARTATRO.Model.Mg)Session["mg"]);
 
-            // Titles are filtered by the selected year and by the current manager id.
-            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, mg.MgId);
+            // Titles are filtered by the selected year and, except for the rank 超级管理员, by
+            // the current manager id.
+            string strMgId = "";
+            if (!mg.MgRank.Equals("超级管理员", StringComparison.Ordinal))
+            {
+                strMgId = mg.MgId;
+            }
+            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, strMgId);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
@@ -165,7 +171,7 @@ namespace Web.dc.admin
                 }
 
                 // Each stored window is treated as half-open, start included and end excluded. A
-                // new start inside one, or a new end inside one, is rejected, while touching
+                // new start inside one, or a new end inside or beyond one, is rejected, while touching
                 // windows such as 08:00-10:00 and 10:00-12:00 are accepted.
                 for (int i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
                 {
@@ -178,7 +184,7 @@ namespace Web.dc.admin
                         return;
                     }
 
-                    if (dtEnd > thisDateStar && dtEnd <= thisDateEnd)
+                    if (dtEnd > thisDateStar && dtStart < thisDateEnd)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('结束时间设置有误，在已经设置的" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.Ds.Tables[0].Rows[i]["datestar"].ToString().Trim() + "-" + dsinfo.Ds.Tables[0].Rows[i]["dateend"].ToString().Trim()) + "时间段内 ')</script>");
                         return;

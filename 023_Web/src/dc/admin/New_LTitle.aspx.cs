@@ -112,8 +112,14 @@ namespace Web.dc.admin
 
             mg = ((Mg)Session["mg"]);
 
-            // SelectTitleYear(year, manager) is filtered by the selected year and the current manager id.
-            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, mg.MgId);
+            // SelectTitleYear(year, manager) is filtered by the selected year and, except for the
+            // rank 超级管理员 (empty manager id), by the current manager id.
+            string strMgId = "";
+            if (!mg.MgRank.Equals("超级管理员", StringComparison.Ordinal))
+            {
+                strMgId = mg.MgId;
+            }
+            dsinfo = titleBLL.SelectTitleYear(ddlYear.SelectedValue, strMgId);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
@@ -410,10 +416,10 @@ namespace Web.dc.admin
             {
                 aat = true;
                 // When the stored range already equals this value nothing is written; otherwise
-                // all range rows are cleared and the single value is added.
+                // any stored row of this value is cleared and the single value is added.
                 if (!LbRange.Text.Equals("公开调查", StringComparison.Ordinal))
                 {
-                    trinfo = rangeBLL.DelRange(GridView1.Rows[e.RowIndex].Cells[1].Text);
+                    trinfo = rangeBLL.DelRange(GridView1.Rows[e.RowIndex].Cells[1].Text, "公开调查");
                     if (trinfo.StrException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
@@ -434,7 +440,7 @@ namespace Web.dc.admin
                 jgall = true;
                 if (!LbRange.Text.Equals("所有机构", StringComparison.Ordinal))
                 {
-                    trinfo = rangeBLL.DelRange(GridView1.Rows[e.RowIndex].Cells[1].Text);
+                    trinfo = rangeBLL.DelRange(GridView1.Rows[e.RowIndex].Cells[1].Text, "所有机构");
                     if (trinfo.StrException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");

@@ -89,7 +89,6 @@ namespace Web.gz.admin
             divloadt.Visible = false;
             // The sheet is checked against the fields of the category chosen now.
             ViewSQLField();
-            ViewLoad();
             try
             {
                 System.Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
@@ -99,6 +98,7 @@ namespace Web.gz.admin
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('导入工资日期不正确。')</script>");
                 return;
             }
+            ViewLoad();
             date1.Enabled = false;
             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('本次导入工资日期为：" + date1.Text.Trim() + "')</script>");
         }
@@ -147,8 +147,12 @@ namespace Web.gz.admin
         protected void BtExcelClick(object sender, EventArgs e)
         {
             DataSet th = (DataSet)Session["paper"];
+            if (th == null)
+            {
+                return;
+            }
             Session.Remove("paper");
-            LsC.DtToExcel(dsinfo.Ds.Tables[0], Page);
+            LsC.DtToExcel(th.Tables[0], Page);
         }
 
         protected void ImageButton1Click(object sender, ImageClickEventArgs e)
@@ -200,7 +204,7 @@ namespace Web.gz.admin
             string serverpath = LsC.FileMappath() + "temp";
             if (!Directory.Exists(serverpath))
                 Directory.CreateDirectory(serverpath);
-            string path = serverpath + "\\" + DateTime.Now.ToString("hhmmss") + okDp;
+            string path = serverpath + "\\" + Guid.NewGuid().ToString("N") + okDp;
             FileUpload1.SaveAs(path);
             dsinfo = XlsBLL.UploadFileXls(path);
             if (dsinfo.StrException != null)
@@ -468,6 +472,10 @@ namespace Web.gz.admin
             string[] excel = str1.ToString().TrimStart(',').Split(',');
             string[] sql = str2.ToString().TrimStart(',').Split(',');
             DataSet th = (DataSet)Session["paper"];
+            if (th == null)
+            {
+                return;
+            }
             for (int i = 0; i < excel.Length - 1; i++)
             {
                 if (excel[i] != "无数据")

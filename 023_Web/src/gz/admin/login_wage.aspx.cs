@@ -41,6 +41,16 @@ namespace Web.gz.admin
         {
             if (Page.IsPostBack == true)
             {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/admin/default.aspx");
+                }
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                if ((mg.mgrank.Contains("超级管理员") == false && mg.mgrank.Contains("工资管理员") == false))
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                    Response.End();
+                }
                 Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.cu());
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
@@ -173,7 +183,13 @@ namespace Web.gz.admin
             strDateEnd = date2.Text.Trim();
             strProjectA = rblProjectA.Text;
 
-            TimeSpan daydif = Convert.ToDateTime(strDateEnd, mg.cu()) - Convert.ToDateTime(strDateStar, mg.cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            TimeSpan daydif = dtEnd - dtStar;
             int daymax = 1;
 
             dsinfo = gzsystemBLL.selectgzinfo();

@@ -29,14 +29,15 @@ namespace Web.gz.admin
             {
                 Response.Redirect("/admin/default.aspx");
             }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!(mg.mgrank.Contains("超级管理员")|| mg.mgrank.Contains("工资管理员")))//当权限等级等于
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!this.Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!(mg.mgrank.Contains("超级管理员")|| mg.mgrank.Contains("工资管理员")))//当权限等级等于
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }                
                 dsinfo = projectBLL.selecttree();
                 if (dsinfo.strException != null)
                 {
@@ -109,7 +110,13 @@ namespace Web.gz.admin
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
 
-            TimeSpan tt = Convert.ToDateTime(strDateEnd, mg.cu()) - Convert.ToDateTime(strDateStar, mg.cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            TimeSpan tt = dtEnd - dtStar;
             int maxdays = 1;
             dsinfo = gzsystemBLL.selectgzinfo();
             if (dsinfo.strException != null)

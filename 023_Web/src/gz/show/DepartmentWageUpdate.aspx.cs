@@ -116,9 +116,7 @@ namespace Web.gz.show
             {
                 System.IO.Directory.CreateDirectory(p);
             }
-            // The saved name uses only the 12-hour clock time, so two uploads in the same second,
-            // or at the same time in the morning and evening, share one file name.
-            string Wjm = p + "\\" + DateTime.Now.ToString("hhmmss") + houzui;
+            string Wjm = p + "\\" + Guid.NewGuid().ToString("N") + houzui;
             FileUpload1.SaveAs(Wjm);
 
             dsinfo = xlsBLL.UploadFileXls(Wjm);
@@ -304,9 +302,11 @@ namespace Web.gz.show
         //验证失败导出EXCEL
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            // The saved data is removed after one export, so a second click finds no data in
-            // session.
             DataSet ds = (DataSet)Session["paper"];
+            if (ds == null)
+            {
+                return;
+            }
             Session.Remove("paper");
             LsC.DtToExcel(ds.Tables[0], Page);
         }
@@ -496,6 +496,10 @@ namespace Web.gz.show
             string[] textcolum = textcol.ToString().TrimStart(',').Split(',');
 
             DataSet ds2 = (DataSet)Session["paper"];//取excel的dataset
+            if (ds2 == null)
+            {
+                return;
+            }
             //下拉选中是否重复
             for (int i = 0; i < ecxelcolumn.Length - 1; i++)
             {

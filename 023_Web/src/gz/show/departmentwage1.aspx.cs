@@ -114,6 +114,7 @@ namespace Web.gz.show
                     strProjectA = Server.UrlDecode(Request.QueryString["pro"]);
                     strDateStar = Server.UrlDecode(Request.QueryString["star"]);
                     strDateEnd = Server.UrlDecode(Request.QueryString["end"]);
+                    if (rblProjectA.Items.FindByValue(strProjectA) != null) rblProjectA.SelectedValue = strProjectA;
                     viewList();
                     date1.Text = strDateStar;
                     date2.Text = strDateEnd;
@@ -163,7 +164,13 @@ namespace Web.gz.show
             strDepartment = ddlDepartment.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
-            TimeSpan ts = Convert.ToDateTime(strDateEnd) - Convert.ToDateTime(strDateStar);
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, out dtEnd) || !DateTime.TryParse(strDateStar, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            TimeSpan ts = dtEnd - dtStar;
             int ix = 1;
             //系统设置
             dsinfo = systemBLL.selectgzinfo();
@@ -297,6 +304,7 @@ namespace Web.gz.show
                     ddlIndustry.DataSource = dsinfo.ds.Tables[0];
                     ddlIndustry.DataTextField = "单位类别";
                     ddlIndustry.DataBind();
+                    if (ddlIndustry.Items.Count > 0) viewDepartment();
                 }
             }
             else

@@ -114,7 +114,13 @@ namespace Web.kq.admin
             strCheck = ddlCheck.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
-            if ((Convert.ToDateTime(strDateEnd, mg.Cu()) - Convert.ToDateTime(strDateStar, mg.Cu())).Days > 366)
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            if ((dtEnd - dtStar).Days > 366)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
                 return;
@@ -158,7 +164,8 @@ namespace Web.kq.admin
             {
                 strPageName = System.IO.Path.GetFileName(Request.Path);
                 string strString = "staff=" + Server.UrlEncode(strStaff) + "&dep=" + Server.UrlEncode(strDepartment)
-                    + "&check=" + Server.UrlEncode(strCheck) + "&";
+                    + "&check=" + Server.UrlEncode(strCheck) + "&strDateStar=" + Server.UrlEncode(strDateStar)
+                    + "&strDateEnd=" + Server.UrlEncode(strDateEnd) + "&";
                 allowpage.InnerHtml = LSPublicBLL.Allowpage(dsinfo.DsRowsCount, Record_Per_Page, nPage, strPageName, strString);
             }
             else
@@ -224,7 +231,13 @@ namespace Web.kq.admin
             strCheck = ddlCheck.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
-            if ((Convert.ToDateTime(strDateEnd, mg.Cu()) - Convert.ToDateTime(strDateStar, mg.Cu())).Days > 366)
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            if ((dtEnd - dtStar).Days > 366)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
                 return;

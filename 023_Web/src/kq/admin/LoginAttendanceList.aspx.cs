@@ -76,6 +76,9 @@ namespace Web.kq.admin
             }
             else
             {
+                if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
+                mg = (GARTATRO.Model.Mg)Session["mg"];
+                LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
                 // On postback tbNum must contain an integer, otherwise Convert.ToInt32 throws.
                 Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.Cu());
                 strStaff = tbStaff.Text.Trim();
@@ -94,7 +97,14 @@ namespace Web.kq.admin
             strDepartment = ddlDepartment.Text;
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();     
-            TimeSpan sp = Convert.ToDateTime(strDateEnd, mg.Cu()) - Convert.ToDateTime(strDateStar, mg.Cu());
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.Cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                string jsDate = "<script>alert('日期格式不正确。')</script>";
+                Page.ClientScript.RegisterStartupScript(GetType(), "", jsDate);
+                return;
+            }
+            TimeSpan sp = dtEnd - dtStar;
            
             // Up to 366 days is accepted; a reversed range gives a negative span and is not
             // rejected.

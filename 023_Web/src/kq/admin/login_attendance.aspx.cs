@@ -32,8 +32,6 @@ namespace Web.kq.admin
         {
             this.lbRowscountview.Text = "";
 
-            if (!this.Page.IsPostBack)
-            {
                 if ( Session["mg"]==null)
                 {
                     
@@ -46,10 +44,14 @@ namespace Web.kq.admin
 
                     if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("考勤管理员"))
                     {
-                           this.ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                           Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                        Response.End();
                         return;
                     }
                 }
+
+            if (!this.Page.IsPostBack)
+            {
                 
             
 
@@ -105,8 +107,14 @@ namespace Web.kq.admin
             strDateStar = date1.Text.Trim();
             strDateEnd = date2.Text.Trim();
 
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
             //时间间隔不可超过1年
-            if ((Convert.ToDateTime(strDateEnd, mg.cu()) - Convert.ToDateTime(strDateStar, mg.cu())).Days > 366)
+            if ((dtEnd - dtStar).Days > 366)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
                 return;

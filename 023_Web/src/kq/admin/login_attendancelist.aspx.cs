@@ -76,6 +76,16 @@ namespace Web.kq.admin
             }
             else
             {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/admin/default.aspx");
+                }
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                if ((!mg.mgrank.Contains("超级管理员")) && (!mg.mgrank.Contains("考勤管理员")))
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                    Response.End();
+                }
                 Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.cu()); ;
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
@@ -91,7 +101,13 @@ namespace Web.kq.admin
             strDateStar=date1.Text.Trim();
             strDateEnd=date2.Text.Trim();
 
-            if ((Convert.ToDateTime(strDateEnd, mg.cu()) - Convert.ToDateTime(strDateStar, mg.cu())).Days > 366)
+            DateTime dtEnd, dtStar;
+            if (!DateTime.TryParse(strDateEnd, mg.cu(), System.Globalization.DateTimeStyles.None, out dtEnd) || !DateTime.TryParse(strDateStar, mg.cu(), System.Globalization.DateTimeStyles.None, out dtStar))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('日期格式不正确。')</script>");
+                return;
+            }
+            if ((dtEnd - dtStar).Days > 366)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
                 return;

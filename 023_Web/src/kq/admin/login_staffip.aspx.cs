@@ -83,9 +83,13 @@ namespace Web.kq.admin
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
                 return;
             }
-            // Turning binding on here does not bind the two grids; they fill on the next first
-            // load or after a delete or assign.
+            // Turning binding on here also binds the two grids from the stored value.
             viewIPset();
+            if (cbStaffip.Checked)
+            {
+                viewstaffIPlist();
+                viewNoIP();
+            }
         }
         #region 绑定已分配的员工ip
         private void viewstaffIPlist()
@@ -166,7 +170,7 @@ namespace Web.kq.admin
             trinfo = staffipBLL.insIP(_staff_id, _name, _ip);
             if (trinfo.strException != null)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             // Both lists are rebound, so the staff member moves from the unassigned grid to the

@@ -29,21 +29,21 @@ namespace Web.kq.show
                 {
                     case "attendance":
                         dsinfo = AttendancedetailsBLL.SelectAttendanceDetails(mg.MgId, strDateStar, strDateEnd);
-                        lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + "考勤记录明细表";
+                        lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(strDateStar) + "至" + HttpUtility.HtmlEncode(strDateEnd) + "考勤记录明细表";
                         break;
                     case "attendancelist":
                         dsinfo = attendancelistBLL.SelectAttendance(mg.MgId, strDateStar, strDateEnd);
-                        lbTitle.Text = Session["company"].ToString() + strDateStar + "至" + strDateEnd + "考勤统计表";
+                        lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(strDateStar) + "至" + HttpUtility.HtmlEncode(strDateEnd) + "考勤统计表";
                         break;
                 }
                 if (dsinfo.StrException != null)
                 {
-                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
                     return;
                 }
                 GridView1.DataSource = dsinfo.Ds;
                 GridView1.DataBind();
-                GridView1.HeaderRow.Visible = true;   //设置为false显示不出头，用于自动分页。 
+                if (GridView1.HeaderRow != null) { GridView1.HeaderRow.Visible = true; }   //设置为false显示不出头，用于自动分页。 
             }
         }
         protected void GridView1RowCreated(object sender, GridViewRowEventArgs e)

@@ -37,11 +37,11 @@ namespace Web.kq.show
                 }
                 if (dsinfo.strException != null)
                 {
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return;
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>"); return;
                 }
                 GridView1.DataSource = dsinfo.ds;
                 GridView1.DataBind();
-                GridView1.HeaderRow.Visible = true;
+                if (GridView1.HeaderRow != null) { GridView1.HeaderRow.Visible = true; }
             }
         }
         protected void GridView1_RowCreated(object sender, GridViewRowEventArgs e)

@@ -114,7 +114,7 @@ namespace Web.m.ys
 
         protected void BulletedList1Click(object sender, BulletedListEventArgs e)
         {
-            LsC.DownFile("ys\\", BulletedList1.Items[e.Index].Text, Page);
+            LsC.DownFile("ys\\", BulletedList1.Items[e.Index].Value, Page);
         }
 
         private void ViewDetails()
@@ -171,6 +171,9 @@ namespace Web.m.ys
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
             lbEmail.Text = "";
             lbSMS.Text = "";
             lbChat.Text = "";

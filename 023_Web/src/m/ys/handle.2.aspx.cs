@@ -119,9 +119,7 @@ namespace Web.m.ys
         }
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            // Uses the item's Text, the bare file name, not its Value; two requests with the same
-            // file name resolve to the same download.
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, this.Page);
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, this.Page);
         }
         private void viewdetails()
         {
@@ -179,6 +177,7 @@ namespace Web.m.ys
             // Everything starts hidden and unchecked-by-default here, so a channel only appears if
             // the configured message types list it.
             cbEmail.Visible = false; cbSMS.Visible = false; cbChat.Visible = false;
+            cbEmail.Checked = false; cbSMS.Checked = false; cbChat.Checked = false;
             lbEmail.Text = ""; lbSMS.Text = ""; lbChat.Text = "";
             dsinfo = staffBLL.selectstaff_zhengjian(strStaffid);
             if (dsinfo.strException != null)

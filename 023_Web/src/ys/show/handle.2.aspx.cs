@@ -109,7 +109,7 @@ namespace Web.ys.show
         //附件下载
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Text, this.Page);
+            lspub.DownFile("ys\\", BulletedList1.Items[e.Index].Value, this.Page);
         }
         /* 查看办理过程 */
         private void viewdetails()
@@ -171,6 +171,9 @@ namespace Web.ys.show
             cbEmail.Visible = false;
             cbSMS.Visible = false;
             cbChat.Visible = false;
+            cbEmail.Checked = false;
+            cbSMS.Checked = false;
+            cbChat.Checked = false;
             lbEmail.Text = "";
             lbSMS.Text = "";
             lbChat.Text = "";

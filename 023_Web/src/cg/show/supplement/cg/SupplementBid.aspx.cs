@@ -101,10 +101,6 @@ namespace Web.cg.show.supplement.cg
                         {
                             lJsonStrs = lJsonStrs + cblFileList.Items[i].Text + "|";
                         }
-                        else
-                        {
-                            CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
-                        }
                     }
                     lJsonStrs = lJsonStrs.TrimEnd(new char[]{'|'});
                 }
@@ -173,10 +169,6 @@ namespace Web.cg.show.supplement.cg
                         {
                             winJsonStrs = winJsonStrs + cblWinFilelist.Items[i].Text + "|";
                         }
-                        else
-                        {
-                            CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
-                        }
                     }
                     winJsonStrs = winJsonStrs.TrimEnd(new char[] { '|' });
                 }
@@ -200,6 +192,20 @@ namespace Web.cg.show.supplement.cg
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                     return;
+                }
+                for (int i = 0; i < cblFileList.Items.Count; i++)
+                {
+                    if (!cblFileList.Items[i].Selected)
+                    {
+                        CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
+                    }
+                }
+                for (int i = 0; i < cblWinFilelist.Items.Count; i++)
+                {
+                    if (!cblWinFilelist.Items[i].Selected)
+                    {
+                        CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
+                    }
                 }
                 Response.Redirect("SupplementContract.aspx?Iouid=" + lbAppiouid.Text);
 
@@ -303,6 +309,7 @@ namespace Web.cg.show.supplement.cg
             {
                 ddlBidagent.SelectedIndex = ddlBidagent.Items.IndexOf(bidagent);
             }
+            GetBidAgentInfo();
 
             if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["contacts"].ToString()))
             {
@@ -349,8 +356,6 @@ namespace Web.cg.show.supplement.cg
                     cblWinFilelist.Items.FindByValue(strs[i]).Selected = true;
                 }
             }
-
-            GetBidAgentInfo();
     
         }
 

@@ -64,6 +64,11 @@ namespace Web.cg.show.supplement.cwgl
                 Response.Redirect("/Default.aspx");
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "财务管理"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                return;
+            }
 
             if (string.Equals(ddlBidagent.Text, "请选择"))
             {
@@ -98,10 +103,6 @@ namespace Web.cg.show.supplement.cwgl
                     if (cblFileList.Items[i].Selected)
                     {
                         attachment = attachment + cblFileList.Items[i].Text + "|";
-                    }
-                    else
-                    {
-                        CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
                     }
                 }
                 attachment = attachment.TrimEnd(new char[] { '|' });
@@ -174,10 +175,6 @@ namespace Web.cg.show.supplement.cwgl
                     {
                         winattachment = winattachment + cblWinFilelist.Items[i].Text + "|";
                     }
-                    else
-                    {
-                        CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
-                    }
                 }
                 winattachment = winattachment.TrimEnd(new char[] { '|' });
             }
@@ -202,6 +199,20 @@ namespace Web.cg.show.supplement.cwgl
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
                 return;
+            }
+            for (int i = 0; i < cblFileList.Items.Count; i++)
+            {
+                if (!cblFileList.Items[i].Selected)
+                {
+                    CgC.DelFile(lbAppiouid.Text, cblFileList.Items[i].Text);
+                }
+            }
+            for (int i = 0; i < cblWinFilelist.Items.Count; i++)
+            {
+                if (!cblWinFilelist.Items[i].Selected)
+                {
+                    CgC.DelFile(lbAppiouid.Text, cblWinFilelist.Items[i].Text);
+                }
             }
 
 
@@ -313,6 +324,7 @@ namespace Web.cg.show.supplement.cwgl
             {
                 ddlBidagent.SelectedIndex = ddlBidagent.Items.IndexOf(item);
             }
+            GetBidAgentInfo();
 
             if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["contacts"].ToString()))
             {
@@ -367,7 +379,6 @@ namespace Web.cg.show.supplement.cwgl
                     cblWinFilelist.Items.FindByValue(strAttachment1[i]).Selected = true;
                 }
             }
-            GetBidAgentInfo();
         }
 
 
