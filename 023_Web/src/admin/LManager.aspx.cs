@@ -107,6 +107,24 @@ namespace Web.admin
             }
         }
 
+        /// <summary>
+        /// 未登录时转到登录页；不是超级管理员时提示并返回 false。
+        /// </summary>
+        private bool IsSuperAdmin()
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (mg.MgRank != "超级管理员")
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return false;
+            }
+            return true;
+        }
+
         protected void TijiaoClick(object sender, EventArgs e)
         {
             GridView1.DataSource = managerBLL.SelectManagerStaff();
@@ -124,16 +142,7 @@ namespace Web.admin
         }
         protected void GridView1SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-            mg = (GARTATRO.Model.Mg)Session["mg"];
-            if (mg.MgRank != "超级管理员")
-            {
-                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
             dsinfo = managerBLL.SelectManagerLoginName(GridView1.Rows[e.NewSelectedIndex].Cells[1].Text.ToString());
             if (dsinfo.StrException != null)
             {
@@ -183,16 +192,7 @@ namespace Web.admin
         }
         protected void Button2Click(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-            mg = (GARTATRO.Model.Mg)Session["mg"];
-            if (mg.MgRank != "超级管理员")
-            {
-                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
             string rankzu = "";
             string[] managerrank = LsC.MultipleSelectiontoString(cblEditRank);
             if (managerrank.Length == 0)
@@ -246,16 +246,7 @@ namespace Web.admin
         [System.Obsolete]
         protected void BtEditPasswordOKClick(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-            mg = (GARTATRO.Model.Mg)Session["mg"];
-            if (mg.MgRank != "超级管理员")
-            {
-                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
             string passwordvalue = tbEditPassword1.Text.Trim();
             if(passwordvalue.Length < 32)
             {
@@ -279,16 +270,7 @@ namespace Web.admin
         }
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-            mg = (GARTATRO.Model.Mg)Session["mg"];
-            if (mg.MgRank != "超级管理员")
-            {
-                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
             trinfo = managerBLL.DelManager(GridView1.Rows[e.RowIndex].Cells[1].Text.ToString(mg.Cu()));
             if (trinfo.StrException != null)
             {
@@ -310,16 +292,7 @@ namespace Web.admin
         [Obsolete]
         protected void BtAddClick(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-            mg = (GARTATRO.Model.Mg)Session["mg"];
-            if (mg.MgRank != "超级管理员")
-            {
-                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
 
             string passwordvalue = tbAddPassword.Text.Trim();
             if (passwordvalue.Length < 32)

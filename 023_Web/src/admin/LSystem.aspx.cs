@@ -80,6 +80,24 @@ namespace Web.admin
             }
         }
 
+        /// <summary>
+        /// 未登录时转到登录页；不是超级管理员时提示并返回 false。
+        /// </summary>
+        private bool IsSuperAdmin()
+        {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
+                return false;
+            }
+            return true;
+        }
+
         protected void GridView1RowDataBound(object sender, GridViewRowEventArgs e)
         {
 
@@ -107,18 +125,7 @@ namespace Web.admin
 
         protected void UpdateLogoClick(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-
-            mg = (Mg)Session["mg"];
-
-            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal))
-            {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
 
             string strExtension = FileUpload1.FileName;
 
@@ -139,18 +146,7 @@ namespace Web.admin
 
         protected void UpdateBgClick(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-
-            mg = (Mg)Session["mg"];
-
-            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal))
-            {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
 
             string strExtension = FileUpload2.FileName;
 
@@ -170,20 +166,7 @@ namespace Web.admin
         protected void BtXiugaiClick(object sender, EventArgs e)
         {
 
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-
-
-
-            mg = (Mg)Session["mg"];
-
-            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal))
-            {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
 
 
             string strDepartment = tbDepartment.Text.Trim();
@@ -394,18 +377,7 @@ namespace Web.admin
 
         protected void BtIcClick(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("Default.aspx");
-            }
-
-            mg = (Mg)Session["mg"];
-
-            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal))
-            {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!IsSuperAdmin()) return;
 
             nIcStar = Convert.ToInt64(tbIcstar1.Text.Trim(), mg.Cu()) * 1000000000 + Convert.ToInt64(tbIcstar2.Text.Trim(), mg.Cu()) * 1000000 + Convert.ToInt64(tbIcstar3.Text.Trim(), mg.Cu()) * 1000 + Convert.ToInt64(tbIcstar4.Text.Trim(), mg.Cu());
             nIcEnd = Convert.ToInt64(tbIcend1.Text.Trim(), mg.Cu()) * 1000000000 + Convert.ToInt64(tbIcend2.Text.Trim(), mg.Cu()) * 1000000 + Convert.ToInt64(tbIcend3.Text.Trim(), mg.Cu()) * 1000 + Convert.ToInt64(tbIcend4.Text.Trim(), mg.Cu());
