@@ -20,7 +20,8 @@ namespace Web.navigation.admin
 
             Session["headtext"] = "——管理中心";
 
-            managerBLL.ClearManagerLog(mg.MgLogin);
+            if (mg != null)
+                managerBLL.ClearManagerLog(mg.MgLogin);
 
             systemBLL.DelException();
         }
