@@ -30,7 +30,7 @@ namespace Web.navigation.cms.admin
 
                 if (Session["mg"] == null)
                 {
-                    Response.Redirect("Default.aspx");
+                    Response.Redirect("/admin/Default.aspx");
                 }
                 else
                 {
