@@ -21,9 +21,13 @@ namespace Web.navigation.dev.admin
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            // There is no session null check here, so a missing user fails on the MgLogin read
-            // below.
+            // A missing session user sends the parent frame back to the admin login.
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (mg == null)
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>window.parent.location.href='/admin/Default.aspx'</script>");
+                return;
+            }
             LsC.PermissionsAdmin(Page, "DEV", mg.MgLogin, mg.MgRank);
 
             Session["headtext"] = "——DEV管理";
