@@ -17,8 +17,8 @@ namespace Web.navigation.zb.admin
             {
                 if (Session["mg"] == null)
                 {
-                    // The redirect is relative, so it resolves against this page's folder.
-                    Response.Redirect("Default.aspx");
+                    // The redirect goes to the admin login at the site root.
+                    Response.Redirect("/admin/Default.aspx");
                 }
                 mg = (Mg)Session["mg"];
 
