@@ -18,31 +18,30 @@ namespace Web.rl.admin
         GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            else
+            {
+                // The session user is read again in StaffChecked because this field is
+                // recreated on every request.
+                mg = (GARTATRO.Model.Mg)Session["mg"];
+            }
+            // The permission check runs on every request, postbacks included.
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                else
-                {
-                    // The session user is read again in StaffChecked because this field is
-                    // recreated on every request.
-                    mg = (GARTATRO.Model.Mg)Session["mg"];
-                }
-                // The permission check runs only on the first load, so postback handlers rely on
-                // it having passed then.
-                LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
                 lbRowscountview.Text = "";
                 lbRowscountview2.Text = "";
 
                 //年份范围
                 ddlAssessyears.Items.Clear();
                 int myears = System.DateTime.Now.Year;
-                for (int i = 1; i < 10; i++)
+                for (int i = 0; i < 10; i++)
                 {
-                    // The list holds the nine previous years, then the current year is selected by
-                    // text, and the catch-all entry is added last.
+                    // The list holds the current year and the nine previous years, then the current
+                    // year is selected by text, and the catch-all entry is added last.
                     ddlAssessyears.Items.Add((myears - i).ToString(mg.Cu()));
                 }
                 // Setting Text to a value not in the list would throw, so this only works if the
