@@ -52,13 +52,13 @@ namespace Web.rl.admin
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            if (Page.IsPostBack) return;
             if (Session["mg"] == null)
             {
                 Response.Redirect("/admin/Default.aspx");
             }
             mg = (Mg)Session["mg"];
             LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
+            if (Page.IsPostBack) return;
 
             lbFieldView.Items.Clear();
 
@@ -199,7 +199,7 @@ namespace Web.rl.admin
             dsinfo = rl_listBLL.SelectListTiaojian(lbTiaojian.Text, lbXiangmu.Text);
             if (dsinfo.StrException != null)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
                 return;
             }
             lbRowscountview.Text = "共查到 " + dsinfo.Ds.Tables[0].Rows.Count.ToString(mg.Cu()) + " 行数据。";
