@@ -52,7 +52,7 @@ namespace Web.rl.admin
                     break;
                 case "1":
                     string years = Request.QueryString["Years"];
-                    lbTitle.Text = Session["company"] + years + "年度考核汇总表";
+                    lbTitle.Text = Session["company"] + Server.HtmlEncode(years) + "年度考核汇总表";
                     string strStaff = Server.UrlDecode(Request.QueryString["Staff"]);
                     string strDepartment = Server.UrlDecode(Request.QueryString["Department"]);
                     dsinfo = rl_assessBLL.SelectListTiaojian(strStaff, strDepartment, years, zaizhi);
