@@ -22,18 +22,14 @@ namespace Web.rl.admin
         /// <param name="e"></param>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!this.Page.IsPostBack)
+            //登录验证
+            if (Session["mg"] == null)
             {
-                //登录验证
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                // This check runs only on the first request; the sync click runs on a postback and
-                // does not repeat it.
-                LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
+                Response.Redirect("/admin/Default.aspx");
             }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            // This check runs on every request, including the postback of the sync click.
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
         }
         protected void IdUpdateClick(object sender, EventArgs e)
         {
@@ -41,7 +37,7 @@ namespace Web.rl.admin
             trinfo = rl_listBLL.UpdateA1();
             if (trinfo.StrException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                 return;
             }
             // This step runs only after the list sync succeeded, so it never runs against an
@@ -49,7 +45,7 @@ namespace Web.rl.admin
             trinfo = rl_otherinfoBLL.UpdateA1();
             if (trinfo.StrException != null)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                 return;
             }
             // The success alert is shown only when both steps report no exception.
