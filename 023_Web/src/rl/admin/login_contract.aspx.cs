@@ -154,14 +154,14 @@ namespace Web.rl.admin
         {
             if (((CheckBox)GridView1.HeaderRow.FindControl("CheckBox2")).Checked)
             {
-                for (int i = 0; i < GridView1.Rows.Count - 2; i++)
+                for (int i = 0; i < GridView1.Rows.Count; i++)
                 {
                     ((CheckBox)GridView1.Rows[i].FindControl("CheckBox1")).Checked = true;
                 }
             }
             else
             {
-                for (int i = 0; i < GridView1.Rows.Count - 2; i++)
+                for (int i = 0; i < GridView1.Rows.Count; i++)
                 {
                     ((CheckBox)GridView1.Rows[i].FindControl("CheckBox1")).Checked = false;
                 }
