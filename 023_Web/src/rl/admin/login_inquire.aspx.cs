@@ -11,18 +11,23 @@ namespace Web.rl.admin
     {
 		protected void Page_Load(object sender, EventArgs e)
 		{
+            //是否登陆
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/default.aspx");
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("人力资源管理员"))
+            {
+                //没有管理权限
+                if (Page.IsPostBack)
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                    Response.End();
+                }
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
             if (!Page.IsPostBack)
             {
-                //是否登陆
-                if (Session["mg"] == null)
-                    Response.Redirect("/admin/default.aspx");
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("人力资源管理员"))
-                {
-                    //没有管理权限
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
                 lbFieldView.Items.Clear();
                 viewField();
                 viewField_zaizhi();
