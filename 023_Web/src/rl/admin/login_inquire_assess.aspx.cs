@@ -10,8 +10,6 @@ namespace Web.rl.admin
     {
 		protected void Page_Load(object sender, EventArgs e)
 		{
-            if (!Page.IsPostBack)
-            {
                 //是否登陆
                 if (Session["mg"] == null)
                     Response.Redirect("/admin/default.aspx");
@@ -19,13 +17,20 @@ namespace Web.rl.admin
                 if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("人力资源管理员"))
                 {
                     //没有管理权限
+                    if (Page.IsPostBack)
+                    {
+                        Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                        Response.End();
+                    }
                     ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
                     return;
                 }
+            if (!Page.IsPostBack)
+            {
                 viewField_zaizhi();
                 ddlAssessyears.Items.Clear();
                 int currentyear = System.DateTime.Now.Year;
-                for (int i = 1; i < 10; i++)
+                for (int i = 0; i < 10; i++)
                 {
                     ddlAssessyears.Items.Add((currentyear - i).ToString());
                 }
