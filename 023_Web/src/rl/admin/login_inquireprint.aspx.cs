@@ -28,7 +28,7 @@ namespace Web.rl.admin
                     break;
                 case "1": //考核汇总查询
                     string strYears = Request.QueryString["Years"];
-                    lbTitle.Text = Session["company"].ToString() + strYears + "年度考核汇总表";
+                    lbTitle.Text = Session["company"].ToString() + Server.HtmlEncode(strYears) + "年度考核汇总表";
                     string strStaff = Server.UrlDecode(Request.QueryString["Staff"]);
                     string strDepartment = Server.UrlDecode(Request.QueryString["Department"]);
                     dsinfo = rl_assessBLL.selectList_tiaojian(strStaff,strDepartment,strYears,strZaizhi);
