@@ -294,8 +294,11 @@ public class login_rledit : System.Web.UI.Page
     //上传照片
     if (!String.IsNullOrWhiteSpace(FileUpload1.FileName))
     {
+      arr = ls_class.uploadpic_rl_photo("rl\\pic", FileUpload1, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(pic))
+      if (!String.IsNullOrWhiteSpace(pic) && pic != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pic\\s\\" + pic;
@@ -305,17 +308,17 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic_rl_photo("rl\\pic", FileUpload1, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       pic = arr[1];
     }
 
     //上传附加文件
     if (!String.IsNullOrWhiteSpace(upA3A.FileName))
     {
+      arr = ls_class.uploadpic("rl\\pica3a", upA3A, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(strC3))
+      if (!String.IsNullOrWhiteSpace(strC3) && strC3 != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pica3a\\s\\" + strC3;
@@ -325,16 +328,16 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic("rl\\pica3a", upA3A, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       strC3 = arr[1];
     }
 
     if (!String.IsNullOrWhiteSpace(upA3B.FileName))
     {
+      arr = ls_class.uploadpic("rl\\pica3b", upA3B, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(strC4))
+      if (!String.IsNullOrWhiteSpace(strC4) && strC4 != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pica3b\\s\\" + strC4;
@@ -344,9 +347,6 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic("rl\\pica3b", upA3B, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       strC4 = arr[1];
     }
 
@@ -474,8 +474,11 @@ public class login_rledit : System.Web.UI.Page
     //上传附件
     if (!String.IsNullOrWhiteSpace(upA20.FileName))
     {
+      arr = ls_class.uploadpic("rl\\pica20", upA20, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(strB20))
+      if (!String.IsNullOrWhiteSpace(strB20) && strB20 != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pica20\\s\\" + strB20;
@@ -485,15 +488,15 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic("rl\\pica20", upA20, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       strB20 = arr[1];
     }
     if (!String.IsNullOrWhiteSpace(upA25.FileName))
     {
+      arr = ls_class.uploadpic("rl\\pica25", upA25, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(strB25))
+      if (!String.IsNullOrWhiteSpace(strB25) && strB25 != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pica25\\s\\" + strB25;
@@ -503,9 +506,6 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic("rl\\pica25", upA25, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       strB25 = arr[1];
     }
 
@@ -551,8 +551,11 @@ public class login_rledit : System.Web.UI.Page
     //上传附加文件
     if (!String.IsNullOrWhiteSpace(upA35.FileName))
     {
+      arr = ls_class.uploadpic("rl\\pica35", upA35, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(strC35))
+      if (!String.IsNullOrWhiteSpace(strC35) && strC35 != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pica35\\s\\" + strC35;
@@ -562,9 +565,6 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic("rl\\pica35", upA35, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       strC35 = arr[1];
     }
 
@@ -674,8 +674,11 @@ public class login_rledit : System.Web.UI.Page
     //上传附加文件
     if (!String.IsNullOrWhiteSpace(upA47.FileName))
     {
+      arr = ls_class.uploadpic("rl\\pica47", upA47, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(strD47))
+      if (!String.IsNullOrWhiteSpace(strD47) && strD47 != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pica47\\s\\" + strD47;
@@ -685,15 +688,15 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic("rl\\pica47", upA47, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       strD47 = arr[1];
     }
     if (!String.IsNullOrWhiteSpace(upA52.FileName))
     {
+      arr = ls_class.uploadpic("rl\\pica52", upA52, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(strD52))
+      if (!String.IsNullOrWhiteSpace(strD52) && strD52 != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pica52\\s\\" + strD52;
@@ -703,15 +706,15 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic("rl\\pica52", upA52, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       strD52 = arr[1];
     }
     if (!String.IsNullOrWhiteSpace(upA54.FileName))
     {
+      arr = ls_class.uploadpic("rl\\pica54", upA54, A1.Text);
+      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
+
       //判断表中有无附加文件,如有删除
-      if (!String.IsNullOrWhiteSpace(strD54))
+      if (!String.IsNullOrWhiteSpace(strD54) && strD54 != arr[1])
       {
         //保存原文件名下大小图名称
         string smallbefor = lspub.filemappath() + "rl\\pica54\\s\\" + strD54;
@@ -721,9 +724,6 @@ public class login_rledit : System.Web.UI.Page
         if (System.IO.File.Exists(smallbefor)) { System.IO.File.Delete(smallbefor); }
         if (System.IO.File.Exists(largebefor)) { System.IO.File.Delete(largebefor); }
       }
-
-      arr = ls_class.uploadpic("rl\\pica54", upA54, A1.Text);
-      if (arr[0] != "OK") { this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + arr[3] + "')</script>"); return; }
       strD54 = arr[1];
     }
 
@@ -1037,6 +1037,7 @@ public class login_rledit : System.Web.UI.Page
         }
         else
         {
+          pica3a.ToolTip = "";
           pica3a.Visible = false;
         }
 
@@ -1048,6 +1049,7 @@ public class login_rledit : System.Web.UI.Page
         }
         else
         {
+          pica3b.ToolTip = "";
           pica3b.Visible = false;
         }
 
@@ -1126,6 +1128,7 @@ public class login_rledit : System.Web.UI.Page
       }
       else
       {
+        pica20.ToolTip = "";
         pica20.Visible = false;
       }
 
@@ -1137,6 +1140,7 @@ public class login_rledit : System.Web.UI.Page
       }
       else
       {
+        pica25.ToolTip = "";
         pica25.Visible = false;
       }
     }
@@ -1304,6 +1308,7 @@ public class login_rledit : System.Web.UI.Page
       }
       else
       {
+        pica35.ToolTip = "";
         pica35.Visible = false;
       }
     }
@@ -1463,6 +1468,7 @@ public class login_rledit : System.Web.UI.Page
       }
       else
       {
+        pica47.ToolTip = "";
         pica47.Visible = false;
       }
 
@@ -1474,6 +1480,7 @@ public class login_rledit : System.Web.UI.Page
       }
       else
       {
+        pica52.ToolTip = "";
         pica52.Visible = false;
       }
 
@@ -1485,6 +1492,7 @@ public class login_rledit : System.Web.UI.Page
       }
       else
       {
+        pica54.ToolTip = "";
         pica54.Visible = false;
       }
     }
@@ -1533,6 +1541,11 @@ public class login_rledit : System.Web.UI.Page
     }
 
     if (dsinfo.ds.Tables[0].Rows.Count > 0)
+    {
+      gvAssess.DataSource = dsinfo.ds;
+      gvAssess.DataBind();
+    }
+    else
     {
       gvAssess.DataSource = dsinfo.ds;
       gvAssess.DataBind();
@@ -1638,6 +1651,11 @@ public class login_rledit : System.Web.UI.Page
     }
 
     if (dsinfo.ds.Tables[0].Rows.Count > 0)
+    {
+      gvjianli.DataSource = dsinfo.ds;
+      gvjianli.DataBind();
+    }
+    else
     {
       gvjianli.DataSource = dsinfo.ds;
       gvjianli.DataBind();
