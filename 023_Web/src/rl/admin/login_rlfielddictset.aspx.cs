@@ -73,7 +73,7 @@ namespace Web.rl.admin
                 }
                 else
                 {
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + lbList.SelectedItem.Text + "的值“" + lbField.SelectedItem.Text + "”已经使用，不可删除。')</script>");
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(lbList.SelectedItem.Text) + "的值“" + HttpUtility.JavaScriptStringEncode(lbField.SelectedItem.Text) + "”已经使用，不可删除。')</script>");
                     return;
                 }
             }
