@@ -71,6 +71,11 @@ namespace Web.rl.show
             mg = (GARTATRO.Model.Mg)Session["mg"];
 
             trinfo = rl_assessBLL.InsEditAssess(mg.MgId, mg.MgName, mg.MgdDep, ddlAssessyears.Text, ddlasse.Text, "未审核");
+            if (trinfo.StrException != null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                return;
+            }
             ViewEditList();
         }
 
