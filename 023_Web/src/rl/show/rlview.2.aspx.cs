@@ -278,7 +278,7 @@ namespace Web.rl.show
             string filepath = lspub.filemappath() + "rl\\contract\\" + lbdownload.ToolTip + "\\" + lbdownload.Text;
             try
             {
-                using (FileStream fs = new FileStream(filepath, FileMode.Open))
+                using (FileStream fs = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
