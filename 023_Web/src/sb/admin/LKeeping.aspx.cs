@@ -351,11 +351,11 @@ namespace Web.sb.admin
             }
             if (dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
-                int actualinventory;
+                decimal actualinventory;
                 DataTable dttemp = dsinfo.Ds.Tables[0];
                 try
                 {
-                    actualinventory = Convert.ToInt32(dttemp.Rows[0]["actualinventory"].ToString(), mg.Cu());
+                    actualinventory = Convert.ToDecimal(dttemp.Rows[0]["actualinventory"].ToString(), mg.Cu());
                 }
                 catch
                 {
