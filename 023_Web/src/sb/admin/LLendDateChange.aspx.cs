@@ -48,9 +48,10 @@ namespace Web.sb.admin
                 {
                     date1.Text = Server.UrlDecode(Request.QueryString["date1"]);
                     date2.Text = Server.UrlDecode(Request.QueryString["date2"]);
-                    RadioButtonList1.SelectedValue = Server.UrlDecode(Request.QueryString["ratify"]);
-                    // The pager links built in ViewLendDateChange add no Record_Per_Page value, so
-                    // this value decodes from a missing query key.
+                    var ratifyValue = Server.UrlDecode(Request.QueryString["ratify"]);
+                    RadioButtonList1.SelectedValue = string.IsNullOrEmpty(ratifyValue) ? "所有" : ratifyValue;
+                    // The pager links built in ViewLendDateChange carry the Record_Per_Page value,
+                    // so the page size is restored here.
                     DropDownList2.Text = Server.UrlDecode(Request.QueryString["Record_Per_Page"]);
                 }
                 ViewLendDateChange();
@@ -88,6 +89,9 @@ namespace Web.sb.admin
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", $"<script>alert('{dsinfo.StrException}')</script>");
+                DataSet empty = new DataSet();
+                empty.Tables.Add();
+                return empty;
             }
             return dsinfo.Ds;
         }
@@ -128,6 +132,7 @@ namespace Web.sb.admin
                 string SureCondition = "ratify=" + Server.UrlEncode(ratify) +
                     "&date1=" + Server.UrlEncode(date1.Text) +
                     "&date2=" + Server.UrlEncode(date2.Text) +
+                    "&Record_Per_Page=" + Server.UrlEncode(Record_Per_Page.ToString(mg.Cu())) +
                      "&";
                 allowpage.InnerHtml = LSPublicBLL.Allowpage(dsinfo.DsRowsCount, Record_Per_Page, nPage, URL, SureCondition);
             }
