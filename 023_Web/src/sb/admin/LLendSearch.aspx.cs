@@ -41,14 +41,21 @@ namespace Web.sb.admin
 
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            LsC.DtToExcel(SelectDate().Tables[0], Page);
+            var ds = SelectDate();
+            if (ds == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询数据失败。')</script>");
+                return;
+            }
+            LsC.DtToExcel(ds.Tables[0], Page);
         }
 
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
-            // SelectDate can return null on a date parse error or a BLL error. That makes .Tables
-            // throw here and in BtExcelClick.
-            if (SelectDate().Tables[0].Rows.Count > 0)
+            // SelectDate can return null on a date parse error or a BLL error. That is treated
+            // here as no data.
+            var ds = SelectDate();
+            if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
                 Session["selectsbData"] = SelectDate();
                 Response.Redirect("LPrint.aspx?PageType=lend");
@@ -158,7 +165,8 @@ namespace Web.sb.admin
             {
                 for (int i = 0; i < GridView1.Rows.Count; i++)
                 {
-                    ((CheckBox)GridView1.Rows[i].FindControl("CheckBox1")).Checked = true;
+                    var cb = (CheckBox)GridView1.Rows[i].FindControl("CheckBox1");
+                    cb.Checked = cb.Visible;
                 }
             }
             else
