@@ -94,9 +94,9 @@ namespace Web.sb.admin
                 }
             }
             // This caps the loss at the available quantity shown in lbNumber. If no device has
-            // been queried, lbNumber is empty and the conversion throws before the device check
-            // below.
-            if (lossnumber > Convert.ToDecimal(lbNumber.Text))
+            // been queried, lbNumber is empty and the cap is skipped so the device check below
+            // reports it.
+            if (!string.IsNullOrWhiteSpace(lbNumber.Text) && lossnumber > Convert.ToDecimal(lbNumber.Text))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('报损数量不能大于" + HttpUtility.JavaScriptStringEncode(lbNumber.Text + lbUnit1.Text) + "')</script>");
                 return;
