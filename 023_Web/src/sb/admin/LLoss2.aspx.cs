@@ -90,7 +90,7 @@ namespace Web.sb.admin
                     return;
                 }
             }
-            if (lossnumber > Convert.ToDecimal(lbNumber.Text))
+            if (!string.IsNullOrWhiteSpace(lbDevicenumber.Text) && lossnumber > Convert.ToDecimal(lbNumber.Text))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('报损数量不能大于" + HttpUtility.JavaScriptStringEncode(lbNumber.Text + lbUnit1.Text) + "')</script>");
                 return;
