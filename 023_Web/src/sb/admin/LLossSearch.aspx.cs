@@ -186,15 +186,15 @@ namespace Web.sb.admin
                     break;
                 case "审核人":
                     lb.Text = "审核日期";
-                    // The date boxes are hidden for this field, yet SelectDt still parses and
+                    // The date boxes are shown for this field, since SelectDt parses and
                     // passes their values.
-                    spanDate.Visible = false;
+                    spanDate.Visible = true;
                     tb.Visible = true;
                     tb.Text = "";
                     break;
                 case "审批人":
                     lb.Text = "审批日期";
-                    spanDate.Visible = false;
+                    spanDate.Visible = true;
                     tb.Visible = true;
                     tb.Text = "";
                     break;
