@@ -98,11 +98,8 @@ namespace Web.sb.admin
                             if (rblStaff.Items.Count == 1)
                             {
                                 rblStaff.Items[0].Selected = true;
-                                GvLend();
-                                // GvLend runs before ProReturn here, and it clears rblStaff when
-                                // the borrower has nothing lent out; ProReturn then reads
-                                // rblStaff.Items[0].
                                 ProReturn(tbNumber.Text.Trim());
+                                GvLend();
                                 tbNumber.Text = "";
                                 this.Page.SetFocus(tbNumber);
                             }
@@ -116,8 +113,8 @@ namespace Web.sb.admin
             }
             else
             {
-                GvLend();
                 ProReturn(tbNumber.Text.Trim());
+                GvLend();
                 tbNumber.Text = "";
                 this.Page.SetFocus(tbNumber);
             }
@@ -203,6 +200,10 @@ namespace Web.sb.admin
         }
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
             // Cell 11 is the second hidden column set in GridView1RowCreated and is the key passed
             // to the delete.
             trinfo = SbLendandreturnBLL.DelReturnA(GridView1.Rows[e.RowIndex].Cells[11].Text);
