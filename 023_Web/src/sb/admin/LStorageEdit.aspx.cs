@@ -162,8 +162,9 @@ namespace Web.sb.admin
                 lbLocation.Text = dt.Rows[0]["locationname"].ToString();
                 LbLocationId.Text = dt.Rows[0]["location"].ToString();
                 lbState.Text = dt.Rows[0]["state"].ToString();
-                if (dt.Rows[0]["state"].ToString() == "仓库")
-                { rdlStateEdit.Items[1].Selected = true; }
+                rdlStateEdit.ClearSelection();
+                ListItem s = rdlStateEdit.Items.FindByValue(dt.Rows[0]["state"].ToString());
+                if (s != null) { s.Selected = true; }
 
                 string picurl = dt.Rows[0]["picurl"].ToString().Trim();
                 if (!string.IsNullOrWhiteSpace(picurl))
@@ -249,8 +250,6 @@ namespace Web.sb.admin
                 string imgURL = imgBt.AlternateText;
                 if (ReportState == "审核通过")
                 {
-                    if (!string.IsNullOrWhiteSpace(imgBt.AlternateText))
-                    { LsC.DelFile("sb\\s", imgURL); LsC.DelFile("sb\\l", imgURL); }//删除原照片
                     //插入新照片
                     picOK = ls_class.UploadPic("sb", FileUpload1, lbDevicenumber.Text);
                 }
@@ -264,6 +263,8 @@ namespace Web.sb.admin
 
                 trinfo = storageBLL.InsStorageEdit(lbDevicenumber.Text, "设备图片", imgURL, pic_url_new, mg.MgName, ReportState, mg.MgId, mg.MgName);
                 if (trinfo.StrException != null) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>"); return; }
+                if (ReportState == "审核通过" && !string.IsNullOrWhiteSpace(imgURL) && imgURL != pic_url_new)
+                { LsC.DelFile("sb\\s", imgURL); LsC.DelFile("sb\\l", imgURL); }//删除原照片
                 if (trinfo.SuccessRows > 0) { updataLog.Append("图片、"); }
 
             }
