@@ -153,7 +153,7 @@ namespace Web.sb.admin
             mg = (Mg)Session["mg"];
             //借出类型
             string strLendtype = ((TextBox)GridView1.Rows[e.RowIndex].Cells[7].Controls[1]).Text.Trim();
-            if (strLendtype == "送检借出")
+            if (strLendtype != "送检借出")
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请联系管理员办理设备检测借出。')</script>");
                 return;
@@ -228,6 +228,8 @@ namespace Web.sb.admin
         //删除
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");//返回登录
             if (GridView1.EditIndex > -1)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请先取消更新状态再删除。')</script>");
