@@ -110,6 +110,10 @@ namespace Web.sb.admin
 
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
             // Cell 0 holds the record id. RowCreated hides it, but it still renders its text into
             // the row, so it can be read here.
             trinfo = SbLendandreturnBLL.DelReturn(GridView1.Rows[e.RowIndex].Cells[0].Text);
