@@ -167,6 +167,9 @@ namespace Web.sb.admin
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                DataSet empty = new DataSet();
+                empty.Tables.Add();
+                return empty;
             }
             // The columns are renamed to Chinese headers for print and Excel. These names must
             // match the columns returned by SelectTestingDevicenumber.
