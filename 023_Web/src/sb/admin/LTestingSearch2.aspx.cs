@@ -91,10 +91,12 @@ namespace Web.sb.admin
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                DataSet empty = new DataSet();
+                empty.Tables.Add();
+                return empty;
             }
             // The renames depend on SelectLendTesting returning exactly these column names. If it
-            // reports an exception, the alert is registered but the renames still run on whatever
-            // Ds holds.
+            // reports an exception, the alert is registered and an empty table is returned instead.
             dsinfo.Ds.Tables[0].Columns["id"].ColumnName = "序号";
             dsinfo.Ds.Tables[0].Columns["iouid"].ColumnName = "借条编号";
             dsinfo.Ds.Tables[0].Columns["devicenumber"].ColumnName = "设备编号";
