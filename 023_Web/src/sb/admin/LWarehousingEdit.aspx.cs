@@ -213,6 +213,17 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/Default.aspx");
             }
             mg = (Mg)Session["mg"];
+            dsinfo = warehousingBLL.SelectId(lbId.Text);
+            if (dsinfo.StrException != null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                return;
+            }
+            if (dsinfo.Ds.Tables[0].Rows.Count > 0 && mg.MgName != dsinfo.Ds.Tables[0].Rows[0]["manager"].ToString() && mg.MgRank != "超级管理员")
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('此设备为其它管理员添加，您没有操作权限。')</script>");
+                return;
+            }
 
             int testingdays;
             try
