@@ -131,7 +131,7 @@ namespace Web.sb.admin
             tbProducers.Text = dt.Rows[0]["producers"].ToString();
             tbInvoice.Text = dt.Rows[0]["invoice"].ToString();
             tbWarrantydate.Text = dt.Rows[0]["warrantydate"].ToString();
-            if (ddlLocation.Items.FindByText(dt.Rows[0]["location"].ToString()) != null)
+            if (ddlLocation.Items.FindByValue(dt.Rows[0]["location"].ToString()) != null)
             {
                 ddlLocation.Text = dt.Rows[0]["location"].ToString();
             }
@@ -232,11 +232,11 @@ namespace Web.sb.admin
             tbConfiguration.Text = dt.Rows[0]["configuration"].ToString();
             tbProducers.Text = dt.Rows[0]["producers"].ToString();
             tbTestingDays.Text = dt.Rows[0]["testingdays"].ToString();
-            if (ddlLocation.Items.FindByText(dt.Rows[0]["location"].ToString()) != null)
+            if (ddlLocation.Items.FindByValue(dt.Rows[0]["location"].ToString()) != null)
             {
                 ddlLocation.Text = dt.Rows[0]["location"].ToString();
             }
-            if (ddlCategories.Items.FindByText(dt.Rows[0]["categories"].ToString()) != null)
+            if (ddlCategories.Items.FindByValue(dt.Rows[0]["categories"].ToString()) != null)
             {
                 ddlCategories.Text = dt.Rows[0]["categories"].ToString();
             }
