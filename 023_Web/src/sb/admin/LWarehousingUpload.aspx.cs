@@ -181,6 +181,12 @@ namespace Web.sb.admin
         protected void BtExcelClick(object sender, EventArgs e)
         {
             DataSet ds = (DataSet)Session["paper"];
+            if (ds == null)
+            {
+                btExcel.Visible = false;
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请重新选择EXCEL文件后导入。')</script>");
+                return;
+            }
             // The session entry is removed before export, so a second click finds nothing.
             Session.Remove("paper");
             LsC.DtToExcel(ds.Tables[0], this.Page);
