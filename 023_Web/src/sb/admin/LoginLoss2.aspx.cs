@@ -114,6 +114,11 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!(mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains("设备管理员")))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
 
             int lossnumber = 0;
             if (!string.IsNullOrWhiteSpace(tbLossnumber.Text))
@@ -122,7 +127,7 @@ namespace Web.sb.admin
             }
             if (!string.IsNullOrWhiteSpace(lbDevicenumber.Text))
             {
-                if (Convert.ToInt32(lbNumber.Text, mg.cu()) > 0)
+                if (Convert.ToInt32(lbNumber.Text, mg.cu()) > 0 && lossnumber <= Convert.ToInt32(lbNumber.Text, mg.cu()))
                 {
                     trinfo = lossBLL.ins_Loss(lbDevicenumber.Text, lbDevicename.Text, lbCategories.Text,
                         lbType.Text, lbConfiguration.Text, lbUnit.Text, lossnumber, ddlLosscause.Text, tbLossnote.Text.Trim(),
