@@ -66,6 +66,11 @@ namespace Web.sb.admin
         {
             if (Session["mg"] == null) { Response.Redirect("/admin/default.aspx"); }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
             int num = 0;
             if (!string.IsNullOrWhiteSpace(tbLossnumber.Text))
              {
@@ -73,7 +78,7 @@ namespace Web.sb.admin
              }
             if (!string.IsNullOrWhiteSpace(lbDevicenumber.Text))
             {
-                if (Convert.ToInt32(lbNumber.Text, mg.cu()) > 0)
+                if (Convert.ToInt32(lbNumber.Text, mg.cu()) > 0 && num <= Convert.ToInt32(lbNumber.Text, mg.cu()))
                 {
                    trinfo = lossBLL.ins_Loss(lbDevicenumber.Text, lbDevicename.Text, lbCategories.Text, lbType.Text, lbConfiguration.Text, lbUnit.Text, num, ddlLosscause.Text, tbLossnote.Text.Trim(), rblApp.SelectedValue, "", "", mg.mgname, ddlManagerdecided.Text, tbManagernote.Text,"sb_storage",Convert.ToInt32(lbId.Text, mg.cu()), chbfinal.Checked);
                     if (trinfo.strException != null) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>"); return; }
