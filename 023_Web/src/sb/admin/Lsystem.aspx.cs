@@ -2,6 +2,7 @@ using LS.Common;
 using GARTATRO.Model;
 using System;
 using System.Text;
+using System.Web;
 using System.Web.UI;
 
 namespace Web.sb.admin
@@ -20,10 +21,10 @@ namespace Web.sb.admin
         {
             if (Session["mg"] == null)
                 Response.Redirect("/admin/Default.aspx");//返回登录
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
                 //报损原因
                 dsinfo = sbsystemBLL.SelectLosscause();
                 ddlDelLosscause.DataSource = dsinfo.Ds.Tables[0];
@@ -100,7 +101,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.InsUnit(strUnit);
             if (trinfo.StrException != null)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
                 return;
             }
             if (trinfo.SuccessRows > 0)
