@@ -24,6 +24,21 @@ namespace Web.sb.admin
         private GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Page.IsPostBack)
+            {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/admin/default.aspx");
+                    return;
+                }
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');" + "window.parent.location.href='/navigation/admin/main.aspx'" + "</script>");
+                    Response.End();
+                    return;
+                }
+            }
             if (!Page.IsPostBack)
             {
                 if (Session["mg"] == null)
@@ -39,7 +54,7 @@ namespace Web.sb.admin
                 }
                 if(Request.QueryString["devicenumber"]!=null)
                 {
-                    lbDeviceNumber.Text = Request.QueryString["devicenumber"];
+                    lbDeviceNumber.Text = HttpUtility.HtmlEncode(Request.QueryString["devicenumber"]);
                 }
                 Page.SetFocus(tbStaff);
             }
@@ -55,7 +70,7 @@ namespace Web.sb.admin
             }
             else if (!string.IsNullOrWhiteSpace(lbDeviceNumber.Text))
             {
-                string strDeviceNumber = lbDeviceNumber.Text;
+                string strDeviceNumber = HttpUtility.HtmlDecode(lbDeviceNumber.Text);
                 lbDeviceNumber.Text = "";
                 this.preLend(strDeviceNumber);
             }
