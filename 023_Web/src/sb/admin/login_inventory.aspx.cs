@@ -78,6 +78,11 @@ namespace Web.sb.admin
                 return;
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');" + "window.parent.location.href='/navigation/admin/main.aspx'" + "</script>");
+                return;
+            }
             if (string.IsNullOrWhiteSpace(tbDevicenumber.Text )||string.IsNullOrWhiteSpace(tbNumber.Text))
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('设备编号和数量均不能为空。')</script>");
