@@ -146,6 +146,11 @@ namespace Web.sb.admin
                 return;
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');" + "window.parent.location.href='/navigation/admin/main.aspx'" + "</script>");
+                return;
+            }
             DropDownList ddl = (DropDownList)GridView1.Rows[e.RowIndex].FindControl("ddlEditstate");
             TextBox tb = (TextBox)GridView1.Rows[e.RowIndex].FindControl("tbEditremarks");
             if(ddl.Text=="完成")
