@@ -49,6 +49,12 @@ namespace Web.sb.admin
 
         protected void btShengcheng_Click(object sender, EventArgs e)
         {
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (mg == null || (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员")))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');" + "window.parent.location.href='/navigation/admin/main.aspx'" + "</script>");
+                return;
+            }
             trinfo = sb_inventoryBLL.Inventory(ddlCategories.Text);
             if (trinfo.strException != null)
             {
