@@ -249,6 +249,11 @@ namespace Web.sb.admin
                             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                             return;
                         }
+                        if (dsinfo.ds.Tables[0].Rows.Count == 0)
+                        {
+                            div2.Visible = true;
+                            return;
+                        }
                         //检测日期换算
                         TimeSpan Usedtime = DateTime.Now - Convert.ToDateTime(dsinfo.ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.cu());
                         if (Math.Truncate(Usedtime.TotalDays) >= intTestingdays)
@@ -287,6 +292,12 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!(mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains("设备管理员")))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "",
+                   "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
 
             #region 获取信息
             int LocationNumber = lbPost2.Items.Count;
