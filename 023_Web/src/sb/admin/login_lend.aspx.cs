@@ -24,19 +24,19 @@ namespace Web.sb.admin
         
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!(mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains("设备管理员")))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!(mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains("设备管理员")))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "",
-                       "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
                 if(Request.QueryString["devicenumber"] != null)
                 {
                     lbDeviceNumber.Text = Server.HtmlEncode(Request.QueryString["devicenumber"]);
@@ -231,6 +231,7 @@ namespace Web.sb.admin
                 //判断1：设备库存，判断2：设备最近检测日期，如果已到检测期，则报错，距检测期不足3天则发出警告。
                 if (intActualinventory > 0)
                 {
+                    string strWarning = "";
                     if (intTestingdays > 0)
                     {
                         //获取检测对象信息
@@ -249,7 +250,7 @@ namespace Web.sb.admin
                         }
                         if (Math.Truncate(intTestingdays - Math.Truncate(Usedtime.TotalDays)) < 3)
                         {
-                            lbMessage.Text = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                            strWarning = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
                         }
                     }
 
@@ -260,6 +261,10 @@ namespace Web.sb.admin
                         return;
                     }
                     gvbind();
+                    if (strWarning != "")
+                    {
+                        lbMessage.Text = strWarning;
+                    }
                 }
                 else
                 {
@@ -308,7 +313,7 @@ namespace Web.sb.admin
                     }
                     if (trinfo.rowscount>0)
                     {
-                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString() + "有超期未还的设备，无法借用。')</script>");
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString()) + "有超期未还的设备，无法借用。')</script>");
                         lbStaffnumber0.Text = "";
                         lbStaffnumber.Text = "";
                         lbStaffname.Text  ="";
