@@ -40,7 +40,7 @@ namespace Web.sb.admin
                 {
                     date1.Text = Server.UrlDecode(Request.QueryString["date1"]);
                     date2.Text = Server.UrlDecode(Request.QueryString["date2"]);
-                    RadioButtonList1.SelectedValue= Server.UrlDecode(Request.QueryString["ratify"]);
+                    RadioButtonList1.SelectedValue= string.IsNullOrEmpty(Request.QueryString["ratify"]) ? "所有" : Server.UrlDecode(Request.QueryString["ratify"]);
                     DropDownList2.Text= Server.UrlDecode(Request.QueryString["Record_Per_Page"]);
                 }
                 viewlenddatechange();
@@ -71,7 +71,7 @@ namespace Web.sb.admin
             if (RadioButtonList1.Text != "所有"){ str = RadioButtonList1.Text; }
             Record_Per_Page = Convert.ToInt32(DropDownList2.Text, mg.cu());
             dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLendDateChange(str, Convert.ToDateTime(date1.Text,mg.cu()), Convert.ToDateTime(date2.Text,mg.cu())));
-            if (dsinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); }
+            if (dsinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return new DataSet { Tables = { new DataTable() } }; }
             return dsinfo.ds;
         }
         protected void lbtViewlenddatechange_Click(object sender, EventArgs e)
@@ -104,7 +104,7 @@ namespace Web.sb.admin
             if (Record_Per_Page < dsinfo.dsrowscount)
             {
                 string strpath = System.IO.Path.GetFileName(Request.Path);
-                string strurl = "ratify=" + Server.UrlEncode(str) + "&date1=" + Server.UrlEncode(date1.Text) + "&date2=" + Server.UrlEncode(date2.Text) + "&";
+                string strurl = "ratify=" + Server.UrlEncode(str) + "&date1=" + Server.UrlEncode(date1.Text) + "&date2=" + Server.UrlEncode(date2.Text) + "&Record_Per_Page=" + Record_Per_Page.ToString(mg.cu()) + "&";
                 GARTATRO.Model.allowpaging allowpagepar = Allowpages.AllowpageList(dsinfo.dsrowscount, Record_Per_Page, nPage, strpath, strurl);
                 this.allowpage.InnerHtml = allowpagepar.strHtml;
             }
@@ -168,6 +168,11 @@ namespace Web.sb.admin
         {
             if (Session["mg"] == null){Response.Redirect("/admin/default.aspx");}
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
             String strdecided = ddlRatify.Text;
             for (int i = 0; i < GridView2.Rows.Count; i++)
             {
