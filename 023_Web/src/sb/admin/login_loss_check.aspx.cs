@@ -53,6 +53,11 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
             nPage = Convert.ToInt32(Request.QueryString["page"], mg.cu());
             if (!string.IsNullOrWhiteSpace(lbLossnumber.Text))
             {
