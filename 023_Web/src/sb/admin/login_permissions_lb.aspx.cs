@@ -54,8 +54,8 @@ namespace Web.sb.admin
 
         protected void btsearchStaff_Click(object sender, EventArgs e)
         {
-            // An empty number shows the not-found alert, while a number whose name lookup returns
-            // "" leaves the page unchanged with no message.
+            // An empty number shows the not-found alert, and a number whose name lookup returns
+            // "" clears the previous search result and shows the same alert.
             if (tbStaffnumber.Text.Trim() != "")
             {
                 string staffname = staffBLL.getstaffname(tbStaffnumber.Text.Trim());
@@ -70,6 +70,12 @@ namespace Web.sb.admin
                     Page.SetFocus(btCheckergrade);
                     return;
                 }
+                lbStaffnumbernote.Text = "";
+                lbStaffnumber.Text = "";
+                lbStaffnamenote.Text = "";
+                lbStaffname.Text = "";
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('没有查到此员工。')</script>");
+                return;
             }
             else
             {
