@@ -43,8 +43,7 @@ namespace Web.sb.admin
             if (!string.IsNullOrWhiteSpace(tbStaffnumber.Text))
             {
                 string staffname = staffBLL.getstaffname(tbStaffnumber.Text.Trim());
-                // Unlike the lb page, a whitespace-only name also counts as not found, though that
-                // case still shows no alert.
+                // Unlike the lb page, a whitespace-only name also counts as not found.
                 if (!string.IsNullOrWhiteSpace(staffname))
                 {
                     lbStaffnumbernote.Text = "人员编号：";
@@ -54,6 +53,9 @@ namespace Web.sb.admin
                     Page.SetFocus(btCheckergrade);
                     return;
                 }
+                reststaff();
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('没有查到此员工。')</script>");
+                return;
             }
             else
             {
