@@ -39,6 +39,19 @@ namespace Web.sb.admin
                 }
                 this.Page.SetFocus(tbNumber);
             }
+            else
+            {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/admin/default.aspx"); // 返回主页
+                }
+                mg = (mg)Session["mg"];
+                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                    Response.End();
+                }
+            }
         }
         protected void btSelect_Click(object sender, EventArgs e)
         {
@@ -126,7 +139,10 @@ namespace Web.sb.admin
                     }
 
                 }
-                tbNumber.Text = "";
+                if (rblStaff.Items.Count <= 1)
+                {
+                    tbNumber.Text = "";
+                }
                 this.Page.SetFocus(tbNumber);
             }
             else//如果选了人，只输入了设备编号
