@@ -108,13 +108,18 @@ namespace Web.sb.admin
         {
             // Export goes through selectDateName, not selectDate, so it runs the SelectLossName
             // queries with the same filters.
-            lspub.DtToExcel(selectDateName().Tables[0], this.Page);
+            DataSet ds = selectDateName();
+            if (ds != null)
+                lspub.DtToExcel(ds.Tables[0], this.Page);
+            else
+                lbMessage.Text = "没有查到数据。";
         }
         protected void btPrintView_Click(object sender, EventArgs e)
         {
             // Rows are counted with selectDate, but the print page receives the selectDateName
             // result through Session["selectsbData"].
-            if (selectDate().Tables[0].Rows.Count > 0)
+            DataSet ds = selectDate();
+            if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
                 Session["selectsbData"] = selectDateName();
                 Response.Redirect("login_sbprint.aspx?PageType=loss");
