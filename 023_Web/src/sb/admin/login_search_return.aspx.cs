@@ -79,12 +79,15 @@ namespace Web.sb.admin
         {
             // Export and preview both use selectDate, so the files match what the grid shows for
             // the same filters.
-            lspub.DtToExcel(selectDate().Tables[0], this.Page);
+            DataSet dsExcel = selectDate();
+            if (dsExcel != null)
+                lspub.DtToExcel(dsExcel.Tables[0], this.Page);
         }
         protected void btPrintView_Click(object sender, EventArgs e)
         {
             // The query runs once here for the count and again for the data stored in the session.
-            if (selectDate().Tables[0].Rows.Count > 0)
+            DataSet dsView = selectDate();
+            if (dsView != null && dsView.Tables[0].Rows.Count > 0)
             {
                 Session["selectsbData"] = selectDate();
                 Response.Redirect("login_sbprint.aspx?PageType=return");
