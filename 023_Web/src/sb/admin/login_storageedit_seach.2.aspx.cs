@@ -27,7 +27,9 @@ namespace Web.sb.admin
             mg = (GARTATRO.Model.mg)Session["mg"];
             if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
             {
-                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.Clear();
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
                 return;
             }
         }
