@@ -128,7 +128,7 @@ namespace Web.sb.admin // Web.sb.admin
                 ddlChecder.DataBind();
                 for (int i = 1; i < ddlManager.Items.Count; i++)
                 {
-                    ddlChecder.Items.Add(ddlManager.Items[i]);
+                    ddlChecder.Items.Add(new ListItem(ddlManager.Items[i].Text, ddlManager.Items[i].Value));
                 }
                 ddlChecder.Items.Insert(0, "所有"); 
 
@@ -189,6 +189,11 @@ namespace Web.sb.admin // Web.sb.admin
         //查询选项
         protected void btnQuery_Click(object sender, EventArgs e)
         {
+            if (!HasRank())
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
             //确认审核状态
             if (rbl1.Text == "未审核")
             {
@@ -227,6 +232,11 @@ namespace Web.sb.admin // Web.sb.admin
         //输出excel
         protected void btExcel_Click(object sender, EventArgs e)
         {
+            if (!HasRank())
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
             //确认审核状态
             if (rbl1.Text == "未审核")
             {
@@ -275,6 +285,14 @@ namespace Web.sb.admin // Web.sb.admin
             {
                 lspub.DtToExcel(dsinfo.ds.Tables[0], Page);
             }  
+        }
+
+        //检查是否有访问权限
+        private bool HasRank()
+        {
+            GARTATRO.Model.mg m = Session["mg"] as GARTATRO.Model.mg;
+            return m != null && m.mgrank != null
+                && (m.mgrank.Contains("超级管理员") || m.mgrank.Contains("设备管理员"));
         }
 
         //查询输入表格
