@@ -89,7 +89,7 @@ namespace Web.sb.admin
                 dsinfo = sbsystemBLL.select_sb_System();
                 if (dsinfo.strException != null)
                 {
-                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                     return;
                 }
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
@@ -111,7 +111,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.insUnit(unitstring);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowscount > 0)
@@ -135,7 +135,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.delUnit(unitstring);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowsnum > 0)
@@ -151,7 +151,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.updateUnit(uu, tt);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowscount > 0)
@@ -174,7 +174,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.insLosscause(unitstring);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowscount > 0)
@@ -198,7 +198,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.delLosscause(unitstring);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowsnum > 0)
@@ -214,7 +214,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.updateLosscause(uu, tt);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowscount > 0)
@@ -243,7 +243,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.setPredate(i);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowsnum > 0)
@@ -264,7 +264,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.setLenddays(i);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowsnum > 0)
@@ -288,7 +288,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.setRetrundate(dt);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowsnum > 0)
@@ -355,7 +355,7 @@ namespace Web.sb.admin
             dsinfo = sbsystemBLL.select_sb_System();
             if (dsinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                 return;
             }
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
@@ -382,7 +382,7 @@ namespace Web.sb.admin
             trinfo = sbsystemBLL.setDevicecharnumber(i);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowsnum > 0)
@@ -425,7 +425,7 @@ namespace Web.sb.admin
             trinfo = locationBLL.insLocation(locationstring);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
 
@@ -440,7 +440,7 @@ namespace Web.sb.admin
             trinfo = locationBLL.delLocation(ddlDelLocation.SelectedValue);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
             if (trinfo.rowsnum > 0)
@@ -457,7 +457,7 @@ namespace Web.sb.admin
             trinfo = locationBLL.updateLocation(v1, v2);
             if (trinfo.strException != null)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
                 return;
             }
 
