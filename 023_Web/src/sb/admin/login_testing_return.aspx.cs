@@ -61,6 +61,10 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                return;
+            }
 
             this.lbMessage.Text = "";
 
@@ -104,6 +108,15 @@ namespace Web.sb.admin
 
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                return;
+            }
             trinfo = sb_LendandreturnBLL.dell_Return(Convert.ToInt32(GridView1.Rows[e.RowIndex].Cells[0].Text, mg.cu()));
             if (trinfo.strException != null)
             {
@@ -125,6 +138,10 @@ namespace Web.sb.admin
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
             
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                return;
+            }
             DateTime dtTest;
             try
             {
