@@ -308,6 +308,16 @@ public class login_warehousing_edit : System.Web.UI.Page
     }
     protected void rblAudited_SelectedIndexChanged(object sender, EventArgs e)
     {
+        if (Session["mg"] == null)
+        {
+            Response.Redirect("/admin/default.aspx");
+        }
+        mg = (GARTATRO.Model.mg)Session["mg"];
+        if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+        {
+            ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+            return;
+        }
         gvshow();
     }
     protected void imgBt_Click(object sender, ImageClickEventArgs e)
