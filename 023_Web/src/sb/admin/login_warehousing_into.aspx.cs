@@ -25,6 +25,10 @@ namespace Web.sb.admin
             if (Session["mg"] == null)
                 Response.Redirect("/admin/default.aspx");
 
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (this.Page.IsPostBack && !(mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains("设备管理员")))
+                Response.Redirect("/admin/default.aspx");
+
             if (!this.Page.IsPostBack)
             {
                 mg = (GARTATRO.Model.mg)Session["mg"];
@@ -102,7 +106,7 @@ namespace Web.sb.admin
                     tbProducers.Text = dt.Rows[0]["producers"].ToString();
                     tbInvoice.Text = dt.Rows[0]["invoice"].ToString();
                     tbWarrantydate.Text = dt.Rows[0]["warrantydate"].ToString();
-                    if (ddlLocation.Items.FindByText(dt.Rows[0]["location"].ToString()) != null)
+                    if (ddlLocation.Items.FindByValue(dt.Rows[0]["location"].ToString()) != null)
                         ddlLocation.Text = dt.Rows[0]["location"].ToString();
 
                     string strPicurl = dt.Rows[0]["picurl"].ToString();
@@ -202,7 +206,7 @@ namespace Web.sb.admin
             tbConfiguration.Text = dt.Rows[0]["configuration"].ToString();
             tbProducers.Text = dt.Rows[0]["producers"].ToString();
             tbTestingDays.Text = dt.Rows[0]["testingdays"].ToString();
-            if (ddlLocation.Items.FindByText(dt.Rows[0]["location"].ToString()) != null)
+            if (ddlLocation.Items.FindByValue(dt.Rows[0]["location"].ToString()) != null)
                 ddlLocation.Text = dt.Rows[0]["location"].ToString();
             if (ddlCategories.Items.FindByText(dt.Rows[0]["categories"].ToString()) != null)
                 ddlCategories.Text = dt.Rows[0]["categories"].ToString();
@@ -217,7 +221,16 @@ namespace Web.sb.admin
             mg = (GARTATRO.Model.mg)Session["mg"];
 
             //强检测日期、间隔天数 =     int 数值 ； 0不参加强检计划
-            int testingdays = Convert.ToInt32(tbTestingDays.Text.Trim(), mg.cu());
+            int testingdays = 0;
+            try
+            {
+                testingdays = Convert.ToInt32(tbTestingDays.Text.Trim(), mg.cu());
+            }
+            catch
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请在强检间隔天数处输入整数。')</script>");
+                return;
+            }
             string testingtime = "";
             if (testingdays != 0)
             {
@@ -227,7 +240,15 @@ namespace Web.sb.admin
                     return;
                 }
 
-                testingtime = Convert.ToDateTime(tbFistTestingTime.Text.Trim(), mg.cu()).ToString(mg.cu());
+                try
+                {
+                    testingtime = Convert.ToDateTime(tbFistTestingTime.Text.Trim(), mg.cu()).ToString(mg.cu());
+                }
+                catch
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请在首次检测时间处输入正确的时间格式。')</script>");
+                    return;
+                }
 
                 if (tbInitialinventory.Text.Trim() != "1")
                 {
