@@ -43,17 +43,17 @@ namespace Web.sb.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            { Response.Redirect("/admin/default.aspx"); }
+            mg = (mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!this.Page.IsPostBack)
             {
-
-                if (Session["mg"] == null)
-                { Response.Redirect("/admin/default.aspx"); }
-                mg = (mg)Session["mg"];
-                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
 
                 dsinfo = sb_systemBLL.selectCategories();
                 ddlCategories.DataSource = dsinfo.ds.Tables[0];
@@ -167,9 +167,9 @@ namespace Web.sb.admin
                     tb.Visible = true;
                     break;
                 case "审核人":
-                    ddlCategories.Visible = true;
+                    ddlCategories.Visible = false;
                     spanDate.Visible = true;
-                    tb.Visible = false;
+                    tb.Visible = true;
                     break;
                 case "供货商":
                     ddlCategories.Visible = false;
