@@ -43,7 +43,8 @@ namespace Web.sb.show
                 dsinfo = PermissionBLL.SelectCategories(mg.MgId, "借用");
                 if (dsinfo.StrException != null)
                 {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='Desk.aspx'</script>");
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='Desk.aspx'</script>");
+                    Response.End();
                     return;
                 }
 
@@ -60,11 +61,29 @@ namespace Web.sb.show
                 }
                 else
                 {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='Desk.aspx'</script>");
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='Desk.aspx'</script>");
+                    Response.End();
                     return;
                 }
 
                 Page.SetFocus(tbNumber);
+            }
+            else
+            {
+                //验证权限
+                if (this.Session["mg"] == null)
+                {
+                    Response.Redirect("/Default.aspx");
+                }
+
+                mg = (Mg)Session["mg"];
+
+                dsinfo = PermissionBLL.SelectCategories(mg.MgId, "借用");
+                if (dsinfo.StrException != null || dsinfo.Ds.Tables[0].Rows.Count == 0)
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='Desk.aspx'</script>");
+                    Response.End();
+                }
             }
         }
 
