@@ -82,7 +82,7 @@ namespace Web.sb.show
 
                 if (Request.QueryString["devicenumber"] != null)
                 {
-                    lbDeviceNumber.Text = Request.QueryString["devicenumber"];
+                    lbDeviceNumber.Text = HttpUtility.HtmlEncode(Request.QueryString["devicenumber"]);
                 }
                 Page.SetFocus(tbStaff);
             }
@@ -97,7 +97,7 @@ namespace Web.sb.show
             {
                 if (!string.IsNullOrWhiteSpace(lbDeviceNumber.Text))
                 {
-                    var strDeviceNumber = lbDeviceNumber.Text;
+                    var strDeviceNumber = HttpUtility.HtmlDecode(lbDeviceNumber.Text);
                     lbDeviceNumber.Text = "";
                     PreLend(strDeviceNumber);
                 }
@@ -253,6 +253,7 @@ namespace Web.sb.show
 
                 var sopInventory = storageBLL.GetActualinventory(strDeviceNumber);
                 var testingDays = storageBLL.GetTestingdays(strDeviceNumber);
+                var warning = "";
 
                 if (systemBLL.GetType(category) != "借用")
                 {
@@ -282,7 +283,7 @@ namespace Web.sb.show
                         }
                         if (testingDays - Math.Truncate(ss.TotalDays) < 3)
                         {
-                            lbMessage.Text = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                            warning = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
                         }
                     }
                 }
@@ -294,6 +295,10 @@ namespace Web.sb.show
                 }
 
                 Gvbind();
+                if (warning.Length > 0)
+                {
+                    lbMessage.Text = warning;
+                }
             }
             else
             {
