@@ -80,13 +80,16 @@ namespace Web.sb.show
         }
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            LsC.DtToExcel(SelectDate().Tables[0], Page);
+            var ds = SelectDate();
+            if (ds.Tables.Count > 0)
+                LsC.DtToExcel(ds.Tables[0], Page);
         }
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
-            if (SelectDate().Tables[0].Rows.Count > 0)
+            var ds = SelectDate();
+            if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                Session["selectsbData"] = SelectDate();
+                Session["selectsbData"] = ds;
                 Response.Redirect("JHPrint.aspx?PageType=lenddatechange");
             }
             else
@@ -122,7 +125,8 @@ namespace Web.sb.show
                 }
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    if (cblCategories.Items.FindByText(dt.Rows[i]["设备类别"].ToString().Trim()) != null)
+                    var item = cblCategories.Items.FindByText(dt.Rows[i]["设备类别"].ToString().Trim());
+                    if (item != null && item.Selected)
                     {
                         var dr = dtt.NewRow();
                         for (var j = 0; j < dtt.Columns.Count; j++)
@@ -167,7 +171,8 @@ namespace Web.sb.show
                 }
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    if (cblCategories.Items.FindByValue(dt.Rows[i]["categories"].ToString().Trim()) != null)
+                    var item = cblCategories.Items.FindByValue(dt.Rows[i]["categories"].ToString().Trim());
+                    if (item != null && item.Selected)
                     {
                         var dr = dtt.NewRow();
                         for (var j = 0; j < dtt.Columns.Count; j++)
