@@ -37,7 +37,7 @@ namespace Web.sb.show
             dsinfo = sb_LendandreturnBLL.SelectLend(lend);
             if (dsinfo.StrException != null)
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
                 return;
             }
             if (dsinfo.Ds.Tables[0].Rows.Count <= 0)
