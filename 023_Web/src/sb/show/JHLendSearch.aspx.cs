@@ -43,13 +43,20 @@ namespace Web.sb.show
         }
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            LsC.DtToExcel(SelectDate().Tables[0], Page);
+            DataSet ds = SelectDate();
+            if (ds == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('没有查到数据。')</script>");
+                return;
+            }
+            LsC.DtToExcel(ds.Tables[0], Page);
         }
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
-            if (SelectDate().Tables[0].Rows.Count > 0)
+            DataSet ds = SelectDate();
+            if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
-                Session["selectsbData"] = SelectDate();
+                Session["selectsbData"] = ds;
                 Response.Redirect("JHPrint.aspx?PageType=lend");
             }
             else
