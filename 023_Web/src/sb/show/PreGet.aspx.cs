@@ -193,9 +193,8 @@ namespace Web.sb.show
             // The reserved quantity is read as decimal from Label1 and Cells[9] holds the
             // requisition id, which GridView2RowCreated hides.
             decimal num = Convert.ToDecimal(((Label)GridView2.Rows[e.RowIndex].FindControl("Label1")).Text.Trim(), mg.Cu());
-            getBLL.DelGet(GridView2.Rows[e.RowIndex].Cells[1].Text, num, GridView2.Rows[e.RowIndex].Cells[9].Text);
-            // trinfo is not assigned by the DelGet call above, so this check and the success alert
-            // read whatever trinfo held earlier in this request.
+            trinfo = getBLL.DelGet(GridView2.Rows[e.RowIndex].Cells[1].Text, num, GridView2.Rows[e.RowIndex].Cells[9].Text);
+            // The result of the DelGet call above decides the error alert and the success alert.
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
@@ -365,7 +364,7 @@ namespace Web.sb.show
             mg = (Mg)Session["mg"];
             // Uses the device number, quantity and id that GridView2SelectedIndexChanging put into
             // the dialog labels.
-            getBLL.DelGet(lbDevicenumber.Text, Convert.ToDecimal(lbInitialinventory.Text.Trim(), mg.Cu()), LbGetId.Text);
+            trinfo = getBLL.DelGet(lbDevicenumber.Text, Convert.ToDecimal(lbInitialinventory.Text.Trim(), mg.Cu()), LbGetId.Text);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
