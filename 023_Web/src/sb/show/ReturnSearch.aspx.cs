@@ -1,6 +1,7 @@
 using GARTATRO.BLL;
 using System;
 using System.Data;
+using System.Globalization;
 using System.Web;
 using System.Web.UI.WebControls;
 
@@ -37,10 +38,13 @@ namespace Web.sb.show
         {
             if (Session["mg"] == null) Response.Redirect("/Default.aspx");
             mg = (GARTATRO.Model.Mg)Session["mg"];
-            // A badly formed date throws an exception here, because this page has no catch around
-            // the conversion.
-            DateTime startTime = Convert.ToDateTime(tbStar.Text.Trim(), mg.Cu());
-            DateTime endTime = Convert.ToDateTime(tbEnd.Text.Trim(), mg.Cu());
+            // A badly formed date shows a message here instead of running the query.
+            DateTime startTime, endTime;
+            if (!DateTime.TryParse(tbStar.Text.Trim(), mg.Cu(), DateTimeStyles.None, out startTime) || !DateTime.TryParse(tbEnd.Text.Trim(), mg.Cu(), DateTimeStyles.None, out endTime))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确')</script>");
+                return;
+            }
             // The query covers only the current user's returns.
             dsinfo = lendandreturnBLL.SelectReturnStaffId(mg.MgId, startTime, endTime);
             if (dsinfo.StrException != null)
