@@ -155,14 +155,14 @@ namespace Web.sb.show{
 
                 case "审核人":
                     lb.Text = "审核日期";
-                    spanDate.Visible = false;
+                    spanDate.Visible = true;
                     tb.Visible = true;
                     tb.Text = "";
                     break;
 
                 case "审批人":
                     lb.Text = "审批日期";
-                    spanDate.Visible = false;
+                    spanDate.Visible = true;
                     tb.Visible = true;
                     tb.Text = "";
                     break;
