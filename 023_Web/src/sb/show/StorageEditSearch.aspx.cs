@@ -40,7 +40,7 @@ namespace Web.sb.show{
 
                 for (int i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++){
                     ListItem it = new ListItem{
-                        Value = dsinfo.Ds.Tables[0].Rows[i]["shenfenzheng"].ToString(),
+                        Value = dsinfo.Ds.Tables[0].Rows[i]["managersname"].ToString(),
                         Text = dsinfo.Ds.Tables[0].Rows[i]["managersname"].ToString()
                     };
                     ddlManager.Items.Add(it);
@@ -56,7 +56,7 @@ namespace Web.sb.show{
                 }
                 ddlChecder.DataSource = dsinfo.Ds.Tables[0];
                 ddlChecder.DataTextField = "staffname";
-                ddlChecder.DataValueField = "staffnumber";
+                ddlChecder.DataValueField = "staffname";
                 ddlChecder.DataBind();
 
                 for (int i = 1; i < ddlManager.Items.Count; i++)
