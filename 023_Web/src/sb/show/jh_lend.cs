@@ -210,7 +210,7 @@ namespace Web.sb.show
                 DataTable resultTable = sourceTable.Clone();
                 for (int i = 0; i < sourceTable.Rows.Count; i++)
                 {
-                    if (cblCategories.Items.FindByText(sourceTable.Rows[i]["categories"].ToString().Trim()) != null)
+                    if (cblCategories.Items.FindByText(sourceTable.Rows[i]["categories"].ToString().Trim()) != null && cblCategories.Items.FindByText(sourceTable.Rows[i]["categories"].ToString().Trim()).Selected)
                     {
                         DataRow dr = resultTable.NewRow();
                         for (int s = 0; s < resultTable.Columns.Count; s++)
@@ -299,6 +299,7 @@ namespace Web.sb.show
 
                 if (inventory > 0)
                 {
+                    string warning = "";
                     //判断设备是否过检测期
                     if (testingdays > 0)
                     {
@@ -308,17 +309,20 @@ namespace Web.sb.show
                             lbMessage.Text = "设备查询异常。异常提示：" + dsinfo.strException;
                             return;
                         }
-                        TimeSpan ts = DateTime.Now - Convert.ToDateTime(dsinfo.ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.cu());
-                        if (Math.Truncate(ts.TotalDays) >= testingdays)
+                        if (dsinfo.ds.Tables[0].Rows.Count > 0)
                         {
-                            lbMessage.Text = "此设备为强制检测设备，并且已经到达检测期，不可借出。";
-                            return;
-                        }
-                        else
-                        {
-                            if (testingdays - Math.Truncate(ts.TotalDays) < 3)
+                            TimeSpan ts = DateTime.Now - Convert.ToDateTime(dsinfo.ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.cu());
+                            if (Math.Truncate(ts.TotalDays) >= testingdays)
                             {
-                                lbMessage.Text = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                                lbMessage.Text = "此设备为强制检测设备，并且已经到达检测期，不可借出。";
+                                return;
+                            }
+                            else
+                            {
+                                if (testingdays - Math.Truncate(ts.TotalDays) < 3)
+                                {
+                                    warning = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                                }
                             }
                         }
                     }
@@ -331,6 +335,10 @@ namespace Web.sb.show
                         return;
                     }
                     gvbind();
+                    if (warning.Length > 0)
+                    {
+                        lbMessage.Text = warning;
+                    }
                 }
                 else
                 {
@@ -372,7 +380,7 @@ namespace Web.sb.show
                     }
                     if (trinfo.rowscount > 0)
                     {
-                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString() + "有超期未还的设备，无法借用。')</script>");
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString()) + "有超期未还的设备，无法借用。')</script>");
                         lbStaffnumber0.Text = "";
                         lbStaffnumber.Text = "";
                         lbStaffname.Text = "";
