@@ -57,14 +57,23 @@ namespace Web.sb.show
 
         protected void btExcel_Click(object sender, EventArgs e)
         {
-            lspub.DtToExcel(selectDate().Tables[0], this.Page);
+            DataSet ds = selectDate();
+            if (ds.Tables.Count > 0)
+            {
+                lspub.DtToExcel(ds.Tables[0], this.Page);
+            }
+            else
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('没有导出数据。')</script>");
+            }
         }
 
         protected void btPrintView_Click(object sender, EventArgs e)
         {
-            if (selectDate().Tables[0].Rows.Count > 0)
+            DataSet ds = selectDate();
+            if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                Session["selectsbData"] = selectDate();
+                Session["selectsbData"] = ds;
                 Response.Redirect("jh_sbprint.aspx?PageType=lenddatechange");
             }
             else
@@ -99,7 +108,7 @@ namespace Web.sb.show
                 }
                 for (int j = 0; j < dtOld.Rows.Count; j++)
                 {
-                    if (cblCategories.Items.FindByText(dtOld.Rows[j]["设备类别"].ToString().Trim()) != null)
+                    if (cblCategories.Items.FindByText(dtOld.Rows[j]["设备类别"].ToString().Trim()) != null && cblCategories.Items.FindByText(dtOld.Rows[j]["设备类别"].ToString().Trim()).Selected)
                     {
                         DataRow dr = dt.NewRow();
                         for (int k = 0; k < dt.Columns.Count; k++)
@@ -142,7 +151,7 @@ namespace Web.sb.show
                 }
                 for (int j = 0; j < dtOld.Rows.Count; j++)
                 {
-                    if (cblCategories.Items.FindByText(dtOld.Rows[j]["categories"].ToString().Trim()) != null)
+                    if (cblCategories.Items.FindByText(dtOld.Rows[j]["categories"].ToString().Trim()) != null && cblCategories.Items.FindByText(dtOld.Rows[j]["categories"].ToString().Trim()).Selected)
                     {
                         DataRow dr = dt.NewRow();
                         for (int k = 0; k < dt.Columns.Count; k++)
