@@ -27,6 +27,13 @@ namespace Web.sb.show
                 Response.Redirect("/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            //登录账户管理权限检测（每次请求）
+            dsinfo = PermissionBLL.selectCategories(mg.mgid, "领用");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count <= 0)
+            {
+                Response.Write("<script>alert('您没有管理权限。');window.location.href='desk.aspx'</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
                 #region
