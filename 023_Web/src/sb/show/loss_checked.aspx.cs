@@ -137,6 +137,7 @@ namespace Web.sb.show
             }
 
             strCheckdecided = ddlManagerdecided.Text;
+            strChecknote = tbManagernote0.Text;
             String strApplicantkinds = lbApplicantkinds.Text;
             
             if (!string.IsNullOrWhiteSpace(lbId.Text))
