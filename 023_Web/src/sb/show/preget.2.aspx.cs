@@ -164,7 +164,7 @@ namespace Web.sb.show
             }
             int actualinventory = Convert.ToInt32(((Label)GridView2.Rows[e.RowIndex].FindControl("Label1")).Text.Trim(), mg.cu());
             string devicenumber = GridView2.Rows[e.RowIndex].Cells[1].Text;
-            getBLL.delGet(devicenumber, actualinventory, mg.mgid);
+            trinfo = getBLL.delGet(devicenumber, actualinventory, mg.mgid);
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -331,7 +331,7 @@ namespace Web.sb.show
             Panel3.Visible = false;
             int actualinventory = Convert.ToInt32(lbInitialinventory.Text.Trim(), mg.cu());
             string devicenumber = lbDevicenumber.Text;
-            getBLL.delGet(devicenumber, actualinventory, mg.mgid);
+            trinfo = getBLL.delGet(devicenumber, actualinventory, mg.mgid);
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
