@@ -344,9 +344,9 @@ namespace Web.sb.show
                         }
                     }
                     prolend(GridView1.Rows[i].Cells[3].Text, intnum, tbProlendshuoming.Text.Trim(), tbProlendshijian.Text.Trim());
-                    gvshow();
                 }
             }
+            gvshow();
         }
 
 
@@ -398,19 +398,22 @@ namespace Web.sb.show
                             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                             return;
                         }
-                        //计算检测时间
-                        TimeSpan tiCheck = DateTime.Now - Convert.ToDateTime(dsinfo.ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.cu());
-                        //判断检测时间，大于上限
-                        if (Math.Truncate(tiCheck.TotalDays) >= intquipdays)
+                        if (dsinfo.ds.Tables[0].Rows.Count > 0)
                         {
-                            this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('设备" + strDevicenumber + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
-                            return;
-                        }
-                        else
-                        {
-                            if (intquipdays - Math.Truncate(tiCheck.TotalDays) < 3)
+                            //计算检测时间
+                            TimeSpan tiCheck = DateTime.Now - Convert.ToDateTime(dsinfo.ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.cu());
+                            //判断检测时间，大于上限
+                            if (Math.Truncate(tiCheck.TotalDays) >= intquipdays)
                             {
-                                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('设备" + strDevicenumber + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('设备" + strDevicenumber + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
+                                return;
+                            }
+                            else
+                            {
+                                if (intquipdays - Math.Truncate(tiCheck.TotalDays) < 3)
+                                {
+                                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('设备" + strDevicenumber + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
+                                }
                             }
                         }
                     }
