@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -62,8 +63,14 @@ namespace Web.sb.show
             mg = (GARTATRO.Model.mg)Session["mg"];
 
 
-            DateTime dt1 = Convert.ToDateTime(tbStar.Text.Trim(), mg.cu());
-            DateTime dt2 = Convert.ToDateTime(tbEnd.Text.Trim(), mg.cu());
+            DateTime dt1, dt2;
+            if (!DateTime.TryParse(tbStar.Text.Trim(), mg.cu(), DateTimeStyles.None, out dt1)
+                || !DateTime.TryParse(tbEnd.Text.Trim(), mg.cu(), DateTimeStyles.None, out dt2))
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "",
+                    "<script>alert('日期格式不正确')</script>");
+                return;
+            }
 
             dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectReturnStaffId(mg.mgid, dt1, dt2));
             if (dsinfo.strException != null)
