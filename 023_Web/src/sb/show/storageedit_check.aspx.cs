@@ -34,6 +34,10 @@ namespace Web.sb.show
         private int nPage;
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
             mg = (GARTATRO.Model.mg)Session["mg"];
             dsinfo = sb_systemBLL.select_checkergrade(mg.mgid);
             if (dsinfo.strException != null)
@@ -212,6 +216,7 @@ namespace Web.sb.show
                                     {
                                         Page.ClientScript.RegisterStartupScript(this.GetType(), "",
                                     "<script>alert('新类别中存在同名设备图片，请先修改设备图片后再修改设备类别。')</script>");                                        
+                                        movePicsBack(picurlstr, nPic - 1, strold, strolds, strnew, strnews);
                                         return;
                                     }
                                     File.Move(strold + picurlstr[nPic], strnew + picurlstr[nPic]);
@@ -221,6 +226,7 @@ namespace Web.sb.show
                                 {
                                     Page.ClientScript.RegisterStartupScript(this.GetType(), "",
                                     "<script>alert('转移文件异常。')</script>");
+                                    movePicsBack(picurlstr, nPic, strold, strolds, strnew, strnews);
                                     return;
                                 }
                             }
@@ -236,6 +242,27 @@ namespace Web.sb.show
         }
         #endregion
 
+
+        private void movePicsBack(string[] picurlstr, int nCount, string strold, string strolds, string strnew, string strnews)
+        {
+            for (int nBack = 0; nBack <= nCount && nBack < picurlstr.Length; nBack++)
+            {
+                try
+                {
+                    if (File.Exists(strnew + picurlstr[nBack]) && !File.Exists(strold + picurlstr[nBack]))
+                    {
+                        File.Move(strnew + picurlstr[nBack], strold + picurlstr[nBack]);
+                    }
+                    if (File.Exists(strnews + picurlstr[nBack]) && !File.Exists(strolds + picurlstr[nBack]))
+                    {
+                        File.Move(strnews + picurlstr[nBack], strolds + picurlstr[nBack]);
+                    }
+                }
+                catch
+                {
+                }
+            }
+        }
 
         private bool hasCheckergrade()
         {
