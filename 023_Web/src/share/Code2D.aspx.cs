@@ -90,7 +90,7 @@ namespace Web.share
             {
                 System.IO.Directory.CreateDirectory(tempPath);
             }
-            string tempIamgeName = tempPath + "\\sb_" + mg.MgId + "_code.png";
+            string tempIamgeName = tempPath + "\\sb_" + mg.MgId + "_" + Guid.NewGuid().ToString("N") + "_code.png";
             bitmapBorder.Save(tempIamgeName.Replace('\\', System.IO.Path.DirectorySeparatorChar), System.Drawing.Imaging.ImageFormat.Png);
 
             var objfileread = new System.IO.FileStream(tempIamgeName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
@@ -99,6 +99,7 @@ namespace Web.share
             Response.BinaryWrite(bytes);
             objfileread.Dispose();
             br.Dispose();
+            System.IO.File.Delete(tempIamgeName);
             Response.End();
 
         }
