@@ -11,7 +11,7 @@ namespace Web.share
         {
             var imgurl = Server.UrlDecode(Request.QueryString["imgurl"]);
 
-            if (File.Exists(imgurl))
+            if (IsAllowedImage(imgurl))
             {
                 SaveImage(imgurl);
             }
@@ -33,6 +33,17 @@ namespace Web.share
             fs.Dispose();
             br.Dispose();
             Response.End();
+        }
+
+        private bool IsAllowedImage(string path)
+        {
+            if (string.IsNullOrEmpty(path) || !File.Exists(path)) return false;
+            var fullPath = Path.GetFullPath(path);
+            var root = Path.GetFullPath(Server.MapPath("~/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            var ext = Path.GetExtension(fullPath).ToLowerInvariant();
+            return (fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase)
+                    || fullPath.StartsWith(Path.GetFullPath(new LsClass().FileMappath()), StringComparison.OrdinalIgnoreCase))
+                && (ext == ".gif" || ext == ".jpg" || ext == ".jpeg" || ext == ".png" || ext == ".bmp");
         }
     }
 }
