@@ -109,7 +109,7 @@ namespace Web.Tests
                 Assert.False(print.IsServerError, print.Html);
                 Assert.Contains("123456789", print.Html);
                 string img = WebUtility.HtmlDecode(Regex.Match(print.Html, "src=\"(ImgCode2DN\\.aspx\\?[^\"]*)\"").Groups[1].Value);
-                Assert.StartsWith("ImgCode2DN.aspx?code=123456789|2|", img);
+                Assert.StartsWith("ImgCode2DN.aspx?code=123456789|2|", WebUtility.UrlDecode(img));
                 Assert.True(IsPng(Bytes(site, "/share/" + img)));
                 Assert.DoesNotContain("123456789", site.Get(url).Html);
 

@@ -91,7 +91,7 @@ namespace Web.share
             pl.Attributes.Add("style", "margin-top :" + bj + "px;");
             imgstr.Font.Size = fs;
             imgmod.ImageUrl = "ImgCode2DN.aspx?" +
-                              "code=" + Server.HtmlEncode(codestr + "|" + mod + "|" + w);
+                              "code=" + Server.UrlEncode(codestr + "|" + mod + "|" + w);
         }
     }
 }

@@ -101,7 +101,7 @@ namespace Web.Tests
                 Page label = site.Get(Regex.Match(page.Html, @"window\.open\('([^']+)'").Groups[1].Value);
                 Assert.Contains(">" + device + "<", label.Html);
                 string img = WebUtility.HtmlDecode(Regex.Match(label.Html, "src=\"([^\"]*ImgCode2DN[^\"]*)\"").Groups[1].Value);
-                Assert.Contains("/m/sb/2d/Default.aspx?did=" + device + "|3|", img);
+                Assert.Contains("/m/sb/2d/Default.aspx?did=" + device + "|3|", WebUtility.UrlDecode(img));
                 Assert.StartsWith("\uFFFDPNG", site.Get("/share/" + img).Html);
 
                 Page info = site.Get("/m/sb/2d/Default.aspx?did=" + device);
