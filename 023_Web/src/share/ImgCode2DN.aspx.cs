@@ -82,7 +82,7 @@ namespace Web.share
                     {
                         Directory.CreateDirectory(path1);
                     }
-                    var filename = path1 + "\\sb_code.png";
+                    var filename = path1 + "\\sb_code_" + Guid.NewGuid().ToString("N") + ".png";
                     img.Save(filename.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
 
                     var fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
@@ -91,6 +91,7 @@ namespace Web.share
                     Response.BinaryWrite(imgBuffer);
                     fs.Dispose();
                     br.Dispose();
+                    File.Delete(filename);
                     Response.End();
                 }
             }
