@@ -77,7 +77,7 @@ namespace Web.share
                 Label1.Font.Size = fs;
                 Label1.Text = leastr;
                 Image1.ImageUrl = "ImgCode2DN.aspx?" +
-                                  "code=" + Server.HtmlEncode(code[0] + "|" + mod + "|" + w);
+                                  "code=" + Server.UrlEncode(code[0] + "|" + mod + "|" + w);
             }
         }
     }
