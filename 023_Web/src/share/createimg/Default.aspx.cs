@@ -12,7 +12,7 @@ namespace Web.share.createimg
         protected void Page_Load(object sender, EventArgs e)
          {
             string path = Server.UrlDecode(Request.QueryString["imgurl"]);
-            if (IsUnderSiteRoot(path) && File.Exists(path))
+            if (IsUnderSiteRoot(path) && IsImageFile(path) && File.Exists(path))
             {
                 SaveImage(path);
             }
@@ -20,6 +20,12 @@ namespace Web.share.createimg
             {
                 SaveImage(Server.MapPath("//") + "//css//images//nopic60.gif");
             }
+        }
+
+        private bool IsImageFile(string path)
+        {
+            string ext = Path.GetExtension(path).ToLowerInvariant();
+            return ext == ".gif" || ext == ".jpg" || ext == ".jpeg" || ext == ".png" || ext == ".bmp";
         }
 
         private bool IsUnderSiteRoot(string path)
