@@ -11,7 +11,11 @@ namespace Web.share.createimg
         protected void Page_Load(object sender, EventArgs e)
         {
             string strpath = Server.UrlDecode(Request.QueryString["imgurl"]);
-            if (File.Exists(strpath))
+            string root = Path.GetFullPath(Server.MapPath("~/"));
+            string[] imageExts = { ".jpg", ".jpeg", ".gif", ".png", ".bmp" };
+            if (File.Exists(strpath)
+                && Path.GetFullPath(strpath).StartsWith(root, StringComparison.OrdinalIgnoreCase)
+                && Array.IndexOf(imageExts, Path.GetExtension(strpath).ToLowerInvariant()) >= 0)
             {
                 SaveImage(strpath);
             }
