@@ -124,6 +124,7 @@ namespace Web.share
                 else
                 {
                     Response.Write("<script language=javascript >window.top.location.href='../default.aspx'</script>");
+                    return;
                 }
             }
 
