@@ -16,11 +16,12 @@ namespace Web.share
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (File.Exists((string)Session["imgurl"]))
-            {
-                SaveImage((string)Session["imgurl"]);
-            }
+            string path = (string)Session["imgurl"];
             Session.Remove("imgurl");
+            if (File.Exists(path))
+            {
+                SaveImage(path);
+            }
         }
 
         /// <summary>
