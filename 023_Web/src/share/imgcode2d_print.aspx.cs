@@ -66,9 +66,9 @@ namespace Web.share
                 }
                 Panel1.Attributes.Add("style", "margin-top :" + space.ToString() + "px;");
                 Label1.Font.Size = fontsize;
-                Label1.Text = alname;
+                Label1.Text = Server.HtmlEncode(alname);
 
-                Image1.ImageUrl = "imgcode2dn.aspx?code=" + Server.HtmlEncode(inparam[0] + "|" + BarCode + "|" + codewidth);
+                Image1.ImageUrl = "imgcode2dn.aspx?code=" + Server.UrlEncode(inparam[0] + "|" + BarCode + "|" + codewidth);
             }
         }
     }
