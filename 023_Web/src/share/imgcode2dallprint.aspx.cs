@@ -88,7 +88,7 @@ namespace Web.share
             
             panel.Attributes.Add("style","margin-top :"+sp.ToString()+"px;");
             lb.Font.Size = fontsize;
-            img.ImageUrl = "imgcode2dn.aspx?code=" + Server.HtmlEncode(lbdata + "|" + mod + "|" + codewidth);
+            img.ImageUrl = "imgcode2dn.aspx?code=" + Server.UrlEncode(lbdata + "|" + mod + "|" + codewidth);
 
         }
     }
