@@ -87,14 +87,17 @@ namespace Web.share
 
                     Graphics g = Graphics.FromImage(result1);
                     g.DrawImage(pic, rs1);
+                    g.Dispose();
+                    pic.Dispose();
 
                     //输出图片
                     string newpath = lspub.filemappath() + "temp";
                     if (!Directory.Exists(newpath))
                         Directory.CreateDirectory(newpath);
-                    string mapath = newpath + "\\sb_code.png";
+                    string mapath = newpath + "\\sb_code_" + Guid.NewGuid().ToString("N") + ".png";
 
                     result1.Save(mapath, ImageFormat.Png);
+                    result1.Dispose();
 
                     FileStream fs = new FileStream(mapath, FileMode.Open, FileAccess.Read);
                     BinaryReader r = new BinaryReader(fs);
@@ -102,6 +105,7 @@ namespace Web.share
                     Response.BinaryWrite(bytes);
                     fs.Dispose();
                     r.Dispose();
+                    File.Delete(mapath);
                     Response.End();
                 }
             }
