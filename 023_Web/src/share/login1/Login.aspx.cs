@@ -331,7 +331,7 @@ namespace Web.share.login1
             {
                 return System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
             }
-            return System.Web.HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+            return System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
         }
     }
 }
