@@ -157,24 +157,34 @@ namespace Web.share.login2
         public static string GetIP4Address()
         {
             string IP4Address = string.Empty;
-            foreach (IPAddress IPA in Dns.GetHostAddresses(GetClientIP()))
+            try
             {
-                if (IPA.AddressFamily.ToString() == "InterNetwork")
+                foreach (IPAddress IPA in Dns.GetHostAddresses(GetClientIP()))
                 {
-                    IP4Address = IPA.ToString();
-                    break;
+                    if (IPA.AddressFamily.ToString() == "InterNetwork")
+                    {
+                        IP4Address = IPA.ToString();
+                        break;
+                    }
                 }
             }
+            catch (ArgumentException) { }
+            catch (System.Net.Sockets.SocketException) { }
             if (!string.IsNullOrWhiteSpace(IP4Address))
                 return IP4Address;
-            foreach (IPAddress IPA in Dns.GetHostEntry(GetClientIP()).AddressList)
+            try
             {
-                if (IPA.AddressFamily.ToString() == "InterNetwork")
+                foreach (IPAddress IPA in Dns.GetHostEntry(GetClientIP()).AddressList)
                 {
-                    IP4Address = IPA.ToString();
-                    break;
+                    if (IPA.AddressFamily.ToString() == "InterNetwork")
+                    {
+                        IP4Address = IPA.ToString();
+                        break;
+                    }
                 }
             }
+            catch (ArgumentException) { }
+            catch (System.Net.Sockets.SocketException) { }
             return IP4Address;
         }
 
