@@ -183,7 +183,7 @@ namespace Web.share.login3
             }
             else//使用了负载均衡
             {
-                return HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+                return HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
             }
         }
         #endregion
