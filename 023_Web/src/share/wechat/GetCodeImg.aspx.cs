@@ -81,7 +81,7 @@ namespace Web.share.wechat
                         Directory.CreateDirectory(path1);
                     }
 
-                    var filename = path1 + "\\code.png";
+                    var filename = path1 + "\\code_" + Guid.NewGuid().ToString("N") + ".png";
                     img.Save(filename.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
 
                     var fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
@@ -90,6 +90,7 @@ namespace Web.share.wechat
                     Response.BinaryWrite(imgBuffer);
                     fs.Dispose();
                     br.Dispose();
+                    File.Delete(filename);
                     Response.End();
                 }
             }
