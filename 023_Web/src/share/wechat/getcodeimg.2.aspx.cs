@@ -69,7 +69,7 @@ namespace Web.share.wechat
                 }
 
                 //存到本地
-                string filepath = str_Path + "\\" + "code.png";
+                string filepath = str_Path + "\\" + "code_" + Guid.NewGuid().ToString("N") + ".png";
                 bit.Save(filepath, ImageFormat.Png);
 
                 //打开文件，读取文件流
@@ -79,6 +79,7 @@ namespace Web.share.wechat
                 Response.BinaryWrite(byt);
                 fp.Dispose();
                 br.Dispose();
+                System.IO.File.Delete(filepath);
                 Response.End();
             }
         }
