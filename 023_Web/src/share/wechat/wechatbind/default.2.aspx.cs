@@ -227,10 +227,11 @@ namespace Web.share.wechat.wechatbind
         /// </summary >
         public static string GetClientIP()
         {
-            if (System.Web.HttpContext.Current.Request.ServerVariables["HTTP_VIA"] == null)
+            string forwarded = System.Web.HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+            if (System.Web.HttpContext.Current.Request.ServerVariables["HTTP_VIA"] == null || string.IsNullOrWhiteSpace(forwarded))
                 return System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
             else
-                return System.Web.HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+                return forwarded.Split(',')[0].Trim();
         }
     }
 }
