@@ -19,15 +19,20 @@ namespace Web.sy.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
+            mg = (Mg)Session["mg"];
+            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal) && !mg.MgRank.Contains(strRole + "管理员"))
+            {
+                if (Page.IsPostBack)
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                    Response.End();
+                }
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                return;
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
-                mg = (Mg)Session["mg"];
-                if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal) && !mg.MgRank.Contains(strRole + "管理员"))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
-                    return;
-                }
                 LsC.SetDepAll(ddlDepartment);
                 ShowGv();
             }
