@@ -365,14 +365,18 @@ namespace Web.sy.admin
             }
 
             // Lab and grade cells hold names joined with "、". Each name is found again by text in
-            // the edit lists; a name missing from a list gives IndexOf -1 and the indexer throws.
+            // the edit lists; a name missing from a list is skipped.
             string[] strLab = GridView2.Rows[e.NewSelectedIndex].Cells[6].Text.Trim().Split('、');
             for (int i = 0; i < strLab.Length; i++)
             {
                 if (strLab[i] != "&nbsp;")
                 {
                     ListItem li = new ListItem() { Text = strLab[i] };
-                    cblEditLab.Items[cblEditLab.Items.IndexOf(li)].Selected = true;
+                    int idx = cblEditLab.Items.IndexOf(li);
+                    if (idx >= 0)
+                    {
+                        cblEditLab.Items[idx].Selected = true;
+                    }
                 }
             }
 
@@ -382,7 +386,11 @@ namespace Web.sy.admin
                 if (strGrade[i] != "&nbsp;")
                 {
                     ListItem li = new ListItem() { Text = strGrade[i] };
-                    cblEditGrade.Items[cblEditGrade.Items.IndexOf(li)].Selected = true;
+                    int idx = cblEditGrade.Items.IndexOf(li);
+                    if (idx >= 0)
+                    {
+                        cblEditGrade.Items[idx].Selected = true;
+                    }
                 }
             }
         }
@@ -411,6 +419,7 @@ namespace Web.sy.admin
                     // unique staff number is asked for instead.
                     if (dsinfo.Ds.Tables[0].Rows.Count == 1)
                     {
+                        strTeacher = dsinfo.Ds.Tables[0].Rows[0]["人员编号"].ToString();
                         strTeacher1 = dsinfo.Ds.Tables[0].Rows[0]["姓名"].ToString();
                     }
                     else
