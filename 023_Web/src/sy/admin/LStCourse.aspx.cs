@@ -23,21 +23,19 @@ namespace Web.sy.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {   //权限验证
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+                return;
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                else
-                {
-                    mg = (Mg)Session["mg"];
-                    LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
-                    ShowSemester();
-                    ShowCourse();
-                    ShowLab();
-                    ShowCourseGrade();
-                }
+                ShowSemester();
+                ShowCourse();
+                ShowLab();
+                ShowCourseGrade();
             }
         }
 
@@ -170,7 +168,7 @@ namespace Web.sy.admin
             cblEditLab.ClearSelection();
             lbEditId.Text = (GridView2.Rows[e.NewSelectedIndex].Cells[0]).Text.Trim();
             lbEditCourse.Text = (GridView2.Rows[e.NewSelectedIndex].Cells[1]).Text.Trim();
-            if ((GridView2.Rows[e.NewSelectedIndex].Cells[5]).Text.Trim() != "&nbsp;")
+            if ((GridView2.Rows[e.NewSelectedIndex].Cells[3]).Text.Trim() != "&nbsp;")
             {
                 tbEditTeacher.Text = (GridView2.Rows[e.NewSelectedIndex].Cells[3]).Text.Trim() + "，" + (GridView2.Rows[e.NewSelectedIndex].Cells[4]).Text.Trim();
             }
@@ -179,8 +177,11 @@ namespace Web.sy.admin
             {
                 if (lab[i] != "&nbsp;")
                 {
-                    ListItem li = new ListItem { Text = lab[i] };
-                    cblEditLab.Items[cblEditLab.Items.IndexOf(li)].Selected = true;
+                    ListItem li = cblEditLab.Items.FindByText(HttpUtility.HtmlDecode(lab[i]));
+                    if (li != null)
+                    {
+                        li.Selected = true;
+                    }
                 }
             }
         }
