@@ -175,9 +175,10 @@ namespace Web.sy.admin
             cblEditLab.ClearSelection();
             lbEditId.Text = GridView2.Rows[e.NewSelectedIndex].Cells[0].Text.Trim();
             lbEditCourse.Text = GridView2.Rows[e.NewSelectedIndex].Cells[1].Text.Trim();
-            // GridView renders an empty cell as "&nbsp;". Teacher text is only filled when the lab
+            // GridView renders an empty cell as "&nbsp;". Teacher text is only filled when the teacher
             // cell is non-empty.
-            if (GridView2.Rows[e.NewSelectedIndex].Cells[5].Text.Trim() != "&nbsp;")
+            tbEditTeacher.Text = "";
+            if (GridView2.Rows[e.NewSelectedIndex].Cells[3].Text.Trim() != "&nbsp;")
             {
                 // The teacher is shown as "code，name" with a full-width comma; btEDit cuts at that
                 // comma.
