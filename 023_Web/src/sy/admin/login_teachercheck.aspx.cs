@@ -34,23 +34,28 @@ namespace Web.sy.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region 检查session
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+
+            //设置权限
+            if ((mg.mgrank.Contains("超级管理员") == false) && (mg.mgrank.Contains("教务管理员") == false))
+            {
+                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                if (Page.IsPostBack)
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                    Response.End();
+                }
+                return;
+            }
+            #endregion
+
             if (!Page.IsPostBack)
             {
-                #region 检查session
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-
-                //设置权限
-                if ((mg.mgrank.Contains("超级管理员") == false) && (mg.mgrank.Contains("教务管理员") == false))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
-                #endregion
-
                 showcheckdate();
 
                 showsemester();
