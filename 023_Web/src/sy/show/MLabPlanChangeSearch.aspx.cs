@@ -124,6 +124,10 @@ namespace Web.sy.show
         }
         private void ViewLabPlan()
         {
+            if (rblLab.SelectedItem == null)
+            {
+                return;
+            }
             dsinfo = this.sy_labplanchangeBLL.Select(rblLab.SelectedItem.Text, lbSemester.Text, ddlGrade.Text, ddlClass.Text);
             if (dsinfo.StrException != null)
             {
