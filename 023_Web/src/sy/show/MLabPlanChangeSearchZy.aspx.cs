@@ -124,6 +124,13 @@ namespace Web.sy.show
         }
         private void ViewLabPlan()
         {
+            if (rblLab.SelectedItem == null)
+            {
+                btPrintView.Visible = false;
+                btExcel.Visible = false;
+                lb_m.Text = "没有查到数据。";
+                return;
+            }
             dsinfo = this.sy_labplanchangeBLL.Select(rblLab.SelectedItem.Text, lbSemester.Text, ddlGrade.Text, ddlClass.Text);
             if (dsinfo.StrException != null)
             {
