@@ -128,6 +128,10 @@ namespace Web.sy.show
         }
         private void ViewLabPlan()
         {
+            if (rblLab.SelectedItem == null)
+            {
+                return;
+            }
             dsinfo = sy_labplanBLL.SelectDetails(rblLab.SelectedItem.Text, lbSemester.Text, ddlGrade.Text, ddlClass.Text);
             if (dsinfo.StrException != null)
             {
