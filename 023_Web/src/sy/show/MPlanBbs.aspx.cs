@@ -257,9 +257,18 @@ namespace Web.sy.show
         {
             // The edit templates must contain tbeditplanname and tbeditpaixu.
             string planname = ((System.Web.UI.WebControls.TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditplanname")).Text.Trim();
-            // Convert.ToInt16 throws on blank or non-numeric text, and on values outside -32768 to
-            // 32767.
-            int paixu = Convert.ToInt16(((System.Web.UI.WebControls.TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(),mg.Cu());
+            // Blank or non-numeric text is refused with a message; Convert.ToInt16 still throws on
+            // values outside -32768 to 32767.
+            int paixu;
+            try
+            {
+                paixu = Convert.ToInt16(((System.Web.UI.WebControls.TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(),mg.Cu());
+            }
+            catch (FormatException)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('序号必须为数字。')</script>");
+                return;
+            }
             trinfo = sy_planbbsBLL.UpState(GridView2.Rows[e.RowIndex].Cells[0].Text, paixu, planname);
             if (trinfo.StrException != null)
             {
