@@ -445,6 +445,11 @@ namespace Web.sy.show
             else
             {
                 //添加
+                if (ddlTeacher.SelectedItem == null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择教师。')</script>");
+                    return;
+                }
                 trinfo = sy_teachercheckBLL.InsTeacherChecked(lbSemester.Text,
                  rblCourse.SelectedValue, ddlTeacher.SelectedValue, ddlTeacher.SelectedItem.Text,
                  "stjh", zongfen, tbJihuaNote.Text.Trim(), "", mg.MgId, mg.MgName);
@@ -496,6 +501,11 @@ namespace Web.sy.show
             else
             {
                 //添加
+                if (ddlTeacher.SelectedItem == null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择教师。')</script>");
+                    return;
+                }
                 trinfo = sy_teachercheckBLL.InsTeacherChecked(lbSemester.Text,
                  rblCourse.SelectedValue, ddlTeacher.SelectedValue, ddlTeacher.SelectedItem.Text,
                  "stzj", zongfen, tbZongjieNote.Text.Trim(), "", mg.MgId, mg.MgName);
@@ -530,6 +540,11 @@ namespace Web.sy.show
             catch
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('分数格式不正确。')</script>");
+                return;
+            }
+            if (ddlTeacher.SelectedItem == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择教师。')</script>");
                 return;
             }
             if (gvSuibiScore.Rows.Count > 0)
@@ -592,6 +607,11 @@ namespace Web.sy.show
             catch
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('分数格式不正确。')</script>");
+                return;
+            }
+            if (ddlTeacher.SelectedItem == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择教师。')</script>");
                 return;
             }
             if (gvJiaoanview.Rows.Count > 0)
