@@ -40,12 +40,14 @@ namespace Web.sy.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Page.IsPostBack && Session["mg"] != null)
+            { mg = (GARTATRO.Model.Mg)Session["mg"]; }
             if (!Page.IsPostBack)
             {
                 if (Session["mg"] == null)
                 { Response.Redirect("/Default.aspx"); }
-                // Only the first load copies the session user into mg. On postbacks mg is the
-                // freshly constructed instance.
+                // The first load copies the session user into mg here. Postbacks copy it
+                // above.
                 mg = (GARTATRO.Model.Mg)Session["mg"];
 
                 ShowCheckDate();
