@@ -443,6 +443,12 @@ namespace Web.sy.show
             }
             else
             {//新增
+                if (ddlTeacher.SelectedItem == null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "",
+                        "<script>alert('请选择教师。')</script>");
+                    return;
+                }
                 trinfo = sy_teachercheckBLL.InsTeacherChecked(lbSemester.Text, rblCourse.SelectedValue, ddlTeacher.SelectedValue, ddlTeacher.SelectedItem.Text,
                     "jxjh", d, tbJihuaNote.Text.Trim(), "", mg.MgId, mg.MgName);
             }
@@ -489,6 +495,12 @@ namespace Web.sy.show
             }
             else
             {//新增
+                if (ddlTeacher.SelectedItem == null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "",
+                        "<script>alert('请选择教师。')</script>");
+                    return;
+                }
                 trinfo = sy_teachercheckBLL.InsTeacherChecked(lbSemester.Text, rblCourse.SelectedValue, ddlTeacher.SelectedValue, ddlTeacher.SelectedItem.Text,
                     "jxzj", d, tbZongjieNote.Text.Trim(), "", mg.MgId, mg.MgName);
             }
@@ -522,6 +534,12 @@ namespace Web.sy.show
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "",
                     "<script>alert('分数格式不正确。')</script>");
+                return;
+            }
+            if (ddlTeacher.SelectedItem == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "",
+                    "<script>alert('请选择教师。')</script>");
                 return;
             }
             if (gvSuibiScore.Rows.Count > 0)
@@ -581,6 +599,12 @@ namespace Web.sy.show
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "",
                     "<script>alert('分数格式不正确。')</script>");
+                return;
+            }
+            if (ddlTeacher.SelectedItem == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "",
+                    "<script>alert('请选择教师。')</script>");
                 return;
             }
             if (gvJiaoanview.Rows.Count > 0)
