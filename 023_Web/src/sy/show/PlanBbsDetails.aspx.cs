@@ -141,6 +141,7 @@ namespace Web.sy.show
 
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            InitialContent = HiddenField1.Value;
             var filename = (LinkButton)GridView1.Rows[e.RowIndex].FindControl("filename");
             string delfilename = LsC.FileMappath() + @"sy\attachment\" + filename.Text.Substring(0, 6) + "\\" + filename.Text.Trim();
 
@@ -290,6 +291,7 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            InitialContent = HiddenField1.Value;
             string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + "_";
             LsC.UploadFile(FileUpload1, @"sy/attachment/" + DateTime.Now.ToString("yyyyMM", mg.Cu()), newFileName + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
 
