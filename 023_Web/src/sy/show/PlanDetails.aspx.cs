@@ -202,7 +202,16 @@ namespace Web.sy.show
         }
         protected void BtTijiaoClick(object sender, EventArgs e)
         {
-            DateTime dt = Convert.ToDateTime(tbDate.Text.Trim(), mg.Cu());
+            DateTime dt;
+            try
+            {
+                dt = Convert.ToDateTime(tbDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
             trinfo = sy_labplanBLL.Ins(ddlLab.Text, dt, rblClaaid.SelectedValue, lbId.Text);
             if (trinfo.StrException != null)
             {
