@@ -32,6 +32,7 @@ namespace Web.sy.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
+            if (dsinfo.Ds.Tables[0].Rows.Count == 0) return;
             var arrDay = dsinfo.Ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             bool intIsEnough = false;
             int i = 1;
