@@ -165,7 +165,16 @@ namespace Web.sy.show
         /// </summary>
         protected void BtTijiaoClick(object sender, EventArgs e)
         {
-            DateTime labdate = Convert.ToDateTime(tbDate.Text.Trim(),mg.Cu());
+            DateTime labdate;
+            try
+            {
+                labdate = Convert.ToDateTime(tbDate.Text.Trim(),mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
 
             trinfo = sy_labplanBLL.Ins(ddlLab.Text, labdate, rblClaaid.SelectedValue, lbId.Text);
             if (trinfo.StrException != null)
@@ -462,6 +471,10 @@ namespace Web.sy.show
         }
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string strHead = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, @"sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strHead + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
 
