@@ -51,7 +51,7 @@ namespace Web.sy.show
                                 dsinfo = sy_planBLL.SelectPlan(strSemester, strPara[2], strPara[0], strPara[1]);
                                 if (dsinfo.StrException != null)
                                 {
-                                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
+                                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");
                                     return;
                                 }
 
