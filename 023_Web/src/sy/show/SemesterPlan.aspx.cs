@@ -212,6 +212,29 @@ namespace Web.sy.show
                     string sytitle = lbSemester.Text + str[0] + "年级" + str[1] + "班" + str[2] + "教学计划";
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, str[2], str[0], str[1], mg.MgId, mg.MgName,
                         sytitle, HiddenField1.Value, "", "待审核", "jxjh");
+                    if (trinfo.StrException != null)
+                    {
+                        this.Page.ClientScript
+                            .RegisterStartupScript(this.GetType(), "",
+                            "<script>alert('" +
+                                trinfo.StrException + "')</script>");
+                        InitialContent = HiddenField1.Value;
+                        return;
+                    }
+                    if (trinfo.SuccessRows > 0)
+                    {
+                        this.Page.ClientScript
+                            .RegisterStartupScript(this.GetType(), "",
+                            "<script>alert('保存成功。')</script>");
+                    }
+                    else
+                    {
+                        this.Page.ClientScript
+                           .RegisterStartupScript(this.GetType(), "",
+                           "<script>alert('保存失败。')</script>");
+                        InitialContent = HiddenField1.Value;
+                        return;
+                    }
 
 
                 }
@@ -287,6 +310,29 @@ namespace Web.sy.show
                     string sytitle = lbSemester.Text + str[0] + "年级" + str[1] + "班" + str[2] + "教学计划";
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, str[2], str[0], str[1], mg.MgId, mg.MgName,
                         sytitle, HiddenField1.Value, "", "编辑", "jxjh");
+                    if (trinfo.StrException != null)
+                    {
+                        this.Page.ClientScript
+                            .RegisterStartupScript(this.GetType(), "",
+                            "<script>alert('" +
+                                trinfo.StrException + "')</script>");
+                        InitialContent = HiddenField1.Value;
+                        return;
+                    }
+                    if (trinfo.SuccessRows > 0)
+                    {
+                        this.Page.ClientScript
+                            .RegisterStartupScript(this.GetType(), "",
+                            "<script>alert('保存成功。')</script>");
+                    }
+                    else
+                    {
+                        this.Page.ClientScript
+                           .RegisterStartupScript(this.GetType(), "",
+                           "<script>alert('保存失败。')</script>");
+                        InitialContent = HiddenField1.Value;
+                        return;
+                    }
 
 
                 }
