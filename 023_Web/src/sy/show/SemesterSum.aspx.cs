@@ -239,6 +239,13 @@ namespace Web.sy.show
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, idstrs[2], idstrs[0], idstrs[1],
                                                      mg.MgId, mg.MgName, sytitle, HiddenField1.Value, "", "待审核",
                                                      "jxzj");
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "",
+                                                                "<script>alert('" + trinfo.StrException + "')</script>");
+                        this.InitialContent = this.HiddenField1.Value;
+                        return;
+                    }
                 }
             }
 
@@ -301,6 +308,13 @@ namespace Web.sy.show
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, idstrs[2], idstrs[0], idstrs[1],
                                                      mg.MgId, mg.MgName, sytitle, HiddenField1.Value, "", "编辑",
                                                      "jxzj");
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "",
+                                                                "<script>alert('" + trinfo.StrException + "')</script>");
+                        this.InitialContent = this.HiddenField1.Value;
+                        return;
+                    }
                 }
 
                 ShowPlan();
