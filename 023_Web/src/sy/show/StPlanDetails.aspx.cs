@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Linq;
+using System.Globalization;
 
 
 namespace Web.sy.show
@@ -150,8 +151,23 @@ namespace Web.sy.show
 
 		protected void BtTijiaoClick(object sender, EventArgs e)
 		{
-			DateTime d = Convert.ToDateTime(tbDate.Text.Trim(), mg.Cu());
-			trinfo = sy_labplanBLL.Ins(ddlLab.Text, d, rblClaaid.SelectedValue, this.lbId.Text);
+			DateTime d;
+			if (!DateTime.TryParse(tbDate.Text.Trim(), mg.Cu(), DateTimeStyles.None, out d))
+			{
+				this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+				return;
+			}
+			string classid = rblClaaid.SelectedValue;
+			ShowClass();
+			ListItem item = rblClaaid.Items.FindByValue(classid);
+			if (string.IsNullOrEmpty(classid) || item == null)
+			{
+				this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('选定节次不可用。')</script>");
+				return;
+			}
+			rblClaaid.ClearSelection();
+			item.Selected = true;
+			trinfo = sy_labplanBLL.Ins(ddlLab.Text, d, classid, this.lbId.Text);
 			if (trinfo.StrException != null)
 			{
 				this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
