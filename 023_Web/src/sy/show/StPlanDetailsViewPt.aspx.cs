@@ -74,6 +74,7 @@ namespace Web.sy.show
                     {
                         lbzhunbei.Text = "教学准备：" + dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim();
                     }
+                    BulletedList1.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString()))
                     {
                         string[] syattachment = dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -82,6 +83,7 @@ namespace Web.sy.show
                             BulletedList1.Items.Add(syattachment[i]);
                         }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString()))
                     {
                         string[] syattachment_bbs = dsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');
