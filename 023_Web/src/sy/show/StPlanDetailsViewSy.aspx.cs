@@ -60,6 +60,8 @@ namespace Web.sy.show
                     lbzhunbei.Text = dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString();
                     
                     viewneirong.InnerHtml = HttpUtility.UrlDecode(dsinfo.Ds.Tables[0].Rows[0]["sycontents"].ToString());
+                    BulletedList1.Items.Clear();
+                    BulletedList_bbs.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim()))
                     {
                         string[] syattachment = dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
