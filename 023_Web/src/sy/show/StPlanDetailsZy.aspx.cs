@@ -126,8 +126,27 @@ namespace Web.sy.show
 
         protected void BtTijiaoClick(object sender, EventArgs e)
         {
-            DateTime labdate = Convert.ToDateTime(tbDate.Text.Trim());
-            trinfo = sy_labplanBLL.Ins(ddlLab.Text, labdate, rblClaaid.SelectedValue, lbId.Text);
+            DateTime labdate;
+            try
+            { labdate = Convert.ToDateTime(tbDate.Text.Trim(), mg.Cu()); }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
+            if ((labdate.Date - DateTime.Now.Date).Days <= 0)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请提前一天预定。')</script>");
+                return;
+            }
+            string classid = rblClaaid.SelectedValue;
+            ShowClass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
+            trinfo = sy_labplanBLL.Ins(ddlLab.Text, labdate, classid, lbId.Text);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
