@@ -140,6 +140,7 @@ namespace Web.sy.show
 
         protected void DdlSemesterSelectedIndexChanged(object sender, EventArgs e)
         {
+            ShowCourse();
             ShowGrade();
             ShowGv();
         }
