@@ -133,6 +133,10 @@ namespace Web.sy.show
         //查看上课计划
         private void viewlabplan()
         {
+            if (rblLab.SelectedItem == null)
+            {
+                return;
+            }
             dsinfo = sy_labplanchangeBLL.selectlab_Labplanchange_cn(rblLab.SelectedItem.Text, lbSemester.Text, ddlGrade.Text, ddlClass.Text);
             if (dsinfo.strException != null)
             {
