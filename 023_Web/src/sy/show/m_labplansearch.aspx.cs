@@ -151,6 +151,10 @@ namespace Web.sy.show
         //查看当前实验室的实验安排
         private void viewlabplan()
         {
+            if (rblLab.SelectedItem == null)
+            {
+                return;
+            }
             // The display texts are passed as filters, and "所有" stands for any grade or class.
             dsinfo = sy_labplanBLL.selectlab_lab_details(rblLab.SelectedItem.Text, lbSemester.Text, ddlGrade.Text, ddlClass.Text);
             if (dsinfo.strException != null)
