@@ -150,6 +150,13 @@ namespace Web.sy.show
         //查看当前实验室的实验安排
         private void viewlabplan()
         {
+            if (rblLab.SelectedItem == null)
+            {
+                this.btPrintView.Visible = false;
+                this.btExcel.Visible = false;
+                this.lb_m.Text = "没有查到数据。";
+                return;
+            }
             dsinfo = sy_labplanBLL.selectlab_lab_details(rblLab.SelectedItem.Text, lbSemester.Text, ddlGrade.Text, ddlClass.Text);
             if (dsinfo.strException != null)
             {
