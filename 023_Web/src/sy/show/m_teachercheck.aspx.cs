@@ -576,6 +576,11 @@ namespace Web.sy.show
             }
             else
             {
+                if (ddlTeacher.SelectedItem == null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择授课老师。')</script>");
+                    return;
+                }
                 // The teacher's display name is stored together with the id, taken from the
                 // drop-down text.
                 trinfo = sy_teachercheckBLL.insteacherchecked(lbSemester.Text, rblCourse.SelectedValue, ddlTeacher.SelectedValue, ddlTeacher.SelectedItem.Text, "jxjh", score, tbJihuaNote.Text.Trim(), "", mg.mgid, mg.mgname);
@@ -625,6 +630,11 @@ namespace Web.sy.show
             }
             else
             {
+                if (ddlTeacher.SelectedItem == null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择授课老师。')</script>");
+                    return;
+                }
                 trinfo = sy_teachercheckBLL.insteacherchecked(lbSemester.Text, rblCourse.SelectedValue, ddlTeacher.SelectedValue, ddlTeacher.SelectedItem.Text, "jxzj", score, tbZongjieNote.Text.Trim(), "", mg.mgid, mg.mgname);
 
             }
@@ -659,6 +669,11 @@ namespace Web.sy.show
             catch
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('分数格式不正确。')</script>");
+                return;
+            }
+            if (ddlTeacher.SelectedItem == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择授课老师。')</script>");
                 return;
             }
             // Essays can be scored repeatedly. The last grid row is treated as the latest check.
@@ -716,6 +731,11 @@ namespace Web.sy.show
             catch
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('分数格式不正确。')</script>");
+                return;
+            }
+            if (ddlTeacher.SelectedItem == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择授课老师。')</script>");
                 return;
             }
             // Lesson plans follow the same per-day rule as essays. The count comes from the
