@@ -55,6 +55,7 @@ namespace Web.sy.show
                     {
                         lbzhunbei.Text = "教学准备：" + dsinfo.ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim();
                     }
+                    BulletedList1.Items.Clear();
                     if (!String.IsNullOrWhiteSpace(dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim()))
                     {
                         string[] str_fjs = dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
