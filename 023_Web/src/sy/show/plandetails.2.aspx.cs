@@ -166,9 +166,30 @@ namespace Web.sy.show
 
         protected void btTiaojiao_Click(object sender, EventArgs e)
         {
-            DateTime labdate = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+            DateTime labdate;
+            try
+            {
+                labdate = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
+            if ((labdate.Date - DateTime.Now.Date).Days <= 0)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请提前一天预定。')</script>");
+                return;
+            }
+            string classid = rblClaaid.SelectedValue;
+            showclass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
 
-            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, labdate, rblClaaid.SelectedValue,lbId.Text);
+            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, labdate, classid,lbId.Text);
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -563,6 +584,11 @@ namespace Web.sy.show
 
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请选择文件。')</script>");
+                return;
+            }
             string _newFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
 
             lspub.uploadfile(FileUpload1, @"sy/attachment/" + DateTime.Now.ToString("yyyyMM"), _newFileName);
