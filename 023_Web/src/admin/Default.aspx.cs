@@ -135,11 +135,17 @@ namespace Web.admin
 
             if (!string.IsNullOrWhiteSpace(ip4)) return ip4;
 
-            foreach (var ipa in Dns.GetHostEntry(GetClientIP()).AddressList)
+            try
             {
-                if (ipa.AddressFamily.ToString() != "InterNetwork") continue;
-                ip4 = ipa.ToString();
-                break;
+                foreach (var ipa in Dns.GetHostEntry(GetClientIP()).AddressList)
+                {
+                    if (ipa.AddressFamily.ToString() != "InterNetwork") continue;
+                    ip4 = ipa.ToString();
+                    break;
+                }
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
             }
 
             return ip4;

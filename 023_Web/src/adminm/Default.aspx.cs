@@ -157,13 +157,19 @@ namespace Web.adminm
                 return IP4Address;
             }
 
-            foreach (IPAddress IPA in Dns.GetHostEntry(GetClientIP()).AddressList)
+            try
             {
-                if (IPA.AddressFamily.ToString() == "InterNetwork")
+                foreach (IPAddress IPA in Dns.GetHostEntry(GetClientIP()).AddressList)
                 {
-                    IP4Address = IPA.ToString();
-                    break;
+                    if (IPA.AddressFamily.ToString() == "InterNetwork")
+                    {
+                        IP4Address = IPA.ToString();
+                        break;
+                    }
                 }
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
             }
 
             return IP4Address;

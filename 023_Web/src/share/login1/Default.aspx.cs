@@ -324,13 +324,19 @@ namespace Web.share.login1
                 return IP4Address;
             }
 
-            foreach (IPAddress IPA in Dns.GetHostEntry(GetClientIP()).AddressList)
+            try
             {
-                if (IPA.AddressFamily.ToString() == "InterNetwork")
+                foreach (IPAddress IPA in Dns.GetHostEntry(GetClientIP()).AddressList)
                 {
-                    IP4Address = IPA.ToString();
-                    break;
+                    if (IPA.AddressFamily.ToString() == "InterNetwork")
+                    {
+                        IP4Address = IPA.ToString();
+                        break;
+                    }
                 }
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
             }
 
             return IP4Address;

@@ -248,11 +248,17 @@ namespace Web.share.wechat.wechatbind
 
             if (!string.IsNullOrWhiteSpace(IP4Address)) return IP4Address;
 
-            foreach (var IPA in Dns.GetHostEntry(GetClientIP()).AddressList)
+            try
             {
-                if (IPA.AddressFamily.ToString() != "InterNetwork") continue;
-                IP4Address = IPA.ToString();
-                break;
+                foreach (var IPA in Dns.GetHostEntry(GetClientIP()).AddressList)
+                {
+                    if (IPA.AddressFamily.ToString() != "InterNetwork") continue;
+                    IP4Address = IPA.ToString();
+                    break;
+                }
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
             }
 
             return IP4Address;
