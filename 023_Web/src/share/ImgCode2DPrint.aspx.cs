@@ -75,7 +75,7 @@ namespace Web.share
 
                 Panel1.Attributes.Add("style", "margin-top :" + bj + "px;");
                 Label1.Font.Size = fs;
-                Label1.Text = leastr;
+                Label1.Text = Server.HtmlEncode(leastr);
                 Image1.ImageUrl = "ImgCode2DN.aspx?" +
                                   "code=" + Server.UrlEncode(code[0] + "|" + mod + "|" + w);
             }
