@@ -92,6 +92,9 @@ namespace Web.share
             }
             string tempIamgeName = tempPath + "\\sb_" + mg.MgId + "_" + Guid.NewGuid().ToString("N") + "_code.png";
             bitmapBorder.Save(tempIamgeName.Replace('\\', System.IO.Path.DirectorySeparatorChar), System.Drawing.Imaging.ImageFormat.Png);
+            graph.Dispose();
+            bitmap.Dispose();
+            bitmapBorder.Dispose();
 
             var objfileread = new System.IO.FileStream(tempIamgeName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             var br = new System.IO.BinaryReader(objfileread);

@@ -76,7 +76,8 @@ namespace Web.share
                     var img = new Bitmap(w1, h1);
 
                     var imgd = new Rectangle(x1, y1, w, x);
-                    Graphics.FromImage(img).DrawImage(code2d, imgd);
+                    using (var g = Graphics.FromImage(img)) g.DrawImage(code2d, imgd);
+                    code2d.Dispose();
                     var path1 = LsC.FileMappath() + "temp";
                     if (!Directory.Exists(path1))
                     {
@@ -84,6 +85,7 @@ namespace Web.share
                     }
                     var filename = path1 + "\\sb_code_" + Guid.NewGuid().ToString("N") + ".png";
                     img.Save(filename.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
+                    img.Dispose();
 
                     var fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
                     var br = new BinaryReader(fs);

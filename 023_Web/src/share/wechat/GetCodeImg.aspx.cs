@@ -74,7 +74,8 @@ namespace Web.share.wechat
                     var img = new Bitmap(w2, wx);
 
                     var imgd = new Rectangle(x, y, w, w1);
-                    Graphics.FromImage(img).DrawImage(code2d, imgd);
+                    using (var g = Graphics.FromImage(img)) g.DrawImage(code2d, imgd);
+                    code2d.Dispose();
                     var path1 = LsC.FileMappath() + "temp";
                     if (!Directory.Exists(path1))
                     {
@@ -83,6 +84,7 @@ namespace Web.share.wechat
 
                     var filename = path1 + "\\code_" + Guid.NewGuid().ToString("N") + ".png";
                     img.Save(filename.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
+                    img.Dispose();
 
                     var fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
                     var br = new BinaryReader(fs);
