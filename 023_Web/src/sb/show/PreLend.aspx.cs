@@ -204,9 +204,8 @@ namespace Web.sb.show
             decimal numbers = Convert.ToDecimal(((Label)GridView2.Rows[e.RowIndex].FindControl("Label1")).Text.Trim(), mg.Cu());
             // Cell 1 is the device number and cell 10 is the lend id. Cell 10 is hidden in
             // GridView2RowCreated but still rendered into view state.
-            lendandreturnBLL.DelLend(GridView2.Rows[e.RowIndex].Cells[1].Text, numbers, GridView2.Rows[e.RowIndex].Cells[10].Text);
-            // trinfo is not assigned by DelLend, so this check only sees a value set earlier in
-            // the same request.
+            trinfo = lendandreturnBLL.DelLend(GridView2.Rows[e.RowIndex].Cells[1].Text, numbers, GridView2.Rows[e.RowIndex].Cells[10].Text);
+            // trinfo holds the result of DelLend, so this check sees its outcome.
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
@@ -312,7 +311,7 @@ namespace Web.sb.show
             mg = (GARTATRO.Model.Mg)Session["mg"];
             // The device number, quantity and lend id all come from labels filled by
             // GridView2SelectedIndexChanging.
-            lendandreturnBLL.DelLend(lbDevicenumber.Text, Convert.ToDecimal(lbInitialinventory.Text.Trim(), mg.Cu()), LbLendId.Text);
+            trinfo = lendandreturnBLL.DelLend(lbDevicenumber.Text, Convert.ToDecimal(lbInitialinventory.Text.Trim(), mg.Cu()), LbLendId.Text);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
