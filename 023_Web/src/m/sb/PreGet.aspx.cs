@@ -236,7 +236,7 @@ namespace Web.m.sb
             mg = (Mg)Session["mg"];
             string str_devicenumber = ((Label)e.Item.FindControl("Label6")).Text;
             int int_id = Convert.ToInt32(((Label)e.Item.FindControl("Label13")).Text, mg.Cu());
-            getBLL.DelGet(str_devicenumber, int_id, mg.MgId);
+            trinfo = getBLL.DelGet(str_devicenumber, int_id, mg.MgId);
             if (trinfo.StrException != null)
             {
                 return;

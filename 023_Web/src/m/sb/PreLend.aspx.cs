@@ -279,7 +279,7 @@ namespace Web.m.sb
             mg = (GARTATRO.Model.Mg)Session["mg"];
             string strDevicenumber = ((Label)e.Item.FindControl("Label6")).Text;
             int iNumber = Convert.ToInt32(((Label)e.Item.FindControl("Label13")).Text, mg.Cu());
-            lendandreturnBLL.DelLend(strDevicenumber, iNumber, mg.MgId);
+            trinfo = lendandreturnBLL.DelLend(strDevicenumber, iNumber, mg.MgId);
             if (trinfo.StrException != null)
             {
                 return;
