@@ -55,12 +55,12 @@ namespace Web.sb.admin
                     return;
                 }
                 // Device managers are appended after the super administrators bound above, so the
-                // list holds both ranks, the second carrying an ID-number value.
+                // list holds both ranks, each carrying the name stored in sb_storageedit.manager.
                 for (var i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
                 {
                     var li = new System.Web.UI.WebControls.ListItem
                     {
-                        Value = dsinfo.Ds.Tables[0].Rows[i]["shenfenzheng"].ToString(),
+                        Value = dsinfo.Ds.Tables[0].Rows[i]["managersname"].ToString(),
                         Text = dsinfo.Ds.Tables[0].Rows[i]["managersname"].ToString()
                     };
                     ddlManager.Items.Add(li);
@@ -77,7 +77,7 @@ namespace Web.sb.admin
                 }
                 ddlChecder.DataSource = dsinfo.Ds.Tables[0];
                 ddlChecder.DataTextField = "staffname";
-                ddlChecder.DataValueField = "staffnumber";
+                ddlChecder.DataValueField = "staffname";
                 ddlChecder.DataBind();
                 // Starts at 1 to skip the "所有" entry just inserted; the same ListItem objects are
                 // shared with ddlManager, so every manager also appears as a reviewer choice.
