@@ -25,7 +25,7 @@ namespace Web.sb.admin
                 LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 if (Request.QueryString["devicenumber"] != null)
                 {
-                    lbDeviceNumber.Text = Request.QueryString["devicenumber"];
+                    lbDeviceNumber.Text = HttpUtility.HtmlEncode(Request.QueryString["devicenumber"]);
                 }
                 Page.SetFocus(tbStaff);
             }
@@ -38,7 +38,7 @@ namespace Web.sb.admin
             }
             else if (!string.IsNullOrWhiteSpace(lbDeviceNumber.Text))
             {//传过来的设备ID
-                string deviceNumber = lbDeviceNumber.Text;
+                string deviceNumber = HttpUtility.HtmlDecode(lbDeviceNumber.Text);
                 lbDeviceNumber.Text = "";
                 PreLend(deviceNumber);
             }
