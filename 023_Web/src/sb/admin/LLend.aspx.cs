@@ -168,6 +168,7 @@ namespace Web.sb.admin
                 decimal decActualinventory = storageBLL.GetActualinventory(strDeviceNumber);
                 int intTestingdays = storageBLL.GetTestingdays(strDeviceNumber);
                 string strCategories = storageBLL.GetCategories(strDeviceNumber);
+                string strWarning = "";
                 if (systemBLL.GetType(strCategories) != "借用")
                 {
                     lbMessage.Text = "此设备不可借用。";
@@ -189,7 +190,7 @@ namespace Web.sb.admin
                             }
                             if ((intTestingdays - Math.Truncate(varTimeLong.TotalDays)) < 3)
                             {
-                                lbMessage.Text = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                                strWarning = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
                             }
                         }
                     }
@@ -201,6 +202,7 @@ namespace Web.sb.admin
                         return;
                     }
                     Gvbind();
+                    if (strWarning.Length > 0) { lbMessage.Text = strWarning; }
                 }
                 else { lbMessage.Text = "此设备没有库存，无法借用。"; }
             }
