@@ -10,6 +10,18 @@ namespace Web.sb.show
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            dsinfo = PermissionBLL.SelectCategories(mg.MgId, "借用");
+            if (dsinfo.StrException != null || dsinfo.Ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='Desk.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (this.Page.IsPostBack)
             {
                 return;
