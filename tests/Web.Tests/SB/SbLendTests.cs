@@ -55,6 +55,28 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>SB-18: the category manager's desk (S JHLend) pre-lends a device two days short of its inspection date and shows the warning.</summary>
+        [Fact]
+        public void StaffDeskWarnsNearInspectionDate()
+        {
+            string category = Sb.Code();
+            Sb.Ok(new SBSystem().InsCategories("类别" + category, category, "借用"));
+            SBWarehousing warehousing = new SBWarehousing();
+            string device = warehousing.GeDeviceNumber(category);
+            Sb.Ok(warehousing.InsWarehousing(device, category, "量具" + category, "", "", 30, System.DateTime.Now.AddDays(-28).ToString("yyyy-MM-dd"), 1, "台", device, 0, "", "", "", "", "",
+                System.DateTime.Now.AddYears(1).ToString("yyyy-MM-dd"), "管理员", "L0", "", "正常"));
+            Sb.Ok(warehousing.UpdateWarehousing(Sb.Scalar("SELECT id FROM sb_warehousing WHERE devicenumber=@p0", device).ToString(), "admin", "管理员", "通过"));
+            string managerId = Base.NewStaff();
+            Sb.Ok(new SBPermission().InsCategories(category, managerId, "员工" + managerId));
+            using (Site staff = Base.Staff(managerId))
+            {
+                Page page = staff.Click(Sb.Open(staff, "/sb/show/JHLend.aspx"), "btSelect", Sb.Values("tbStaff", "123"));
+                page = staff.Click(page, "btSelect", Sb.Values("tbStaff", device));
+                Assert.Equal("预借", Sb.Scalar("SELECT devicestate FROM sb_lend WHERE devicenumber=@p0 AND lenderid='123'", device));
+                Assert.Contains("此设备距检测期不足3天", page.Html);
+            }
+        }
+
         /// <summary>SB-23: LReturn takes a scanned lent device back (待还 → 已还, receipt, loan closed); a second scan of the same unit adds nothing.</summary>
         [Fact]
         public void ReturnScannedDeviceRestoresStockOnce()

@@ -121,5 +121,22 @@ namespace Web.Tests
                 Assert.Contains("M9" + device, page.Html);
             }
         }
+
+        /// <summary>SB-17: S StorageEditSearch finds a change by its submitter when the submitter is a 设备管理员 (the filter holds the stored name).</summary>
+        [Fact]
+        public void StaffChangeHistoryFiltersByDeviceManager()
+        {
+            string device = Sb.Stock("借用", 1);
+            string name = Base.Unique("设管");
+            Sb.Ok(new GARTATRO.BLL.LSManager().InsManager(Base.Unique("m"), "x", name, "110", "设备管理员", "正常"));
+            Sb.Ok(new SBStorage().InsStorageEdit(device, "设备型号", "M1", "M9" + device, name, "审核通过", "admin", "管理员"));
+            using (Site staff = Base.Staff("123", Base.AdminPassword))
+            {
+                Page page = Sb.Open(staff, "/sb/show/StorageEditSearch.aspx");
+                Assert.Contains("value=\"" + name + "\"", page.Html);
+                page = staff.Click(page, "Button1", Sb.Values("ddlManager", name, "tbDevicenumber", device));
+                Assert.Contains("M9" + device, page.Html);
+            }
+        }
     }
 }

@@ -72,6 +72,18 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>SB-32: S ReturnSearch answers a date that does not exist with a message, not an error page.</summary>
+        [Fact]
+        public void ReturnSearchAnswersBadDateWithMessage()
+        {
+            using (Site staff = Base.Staff("123", Base.AdminPassword))
+            {
+                Page page = staff.Click(Sb.Open(staff, "/sb/show/ReturnSearch.aspx"), "tbSub", Sb.Values("tbStar", "2024-02-30"));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Contains("输入日期格式不正确", page.Alerts);
+            }
+        }
+
         /// <summary>SB-33: LOverView lists a fresh pre-lend and, once a day, deletes pre-lends held past the predate days, restoring their stock.</summary>
         [Fact]
         public void DashboardListsPreLendsAndPurgesExpiredOnes()
