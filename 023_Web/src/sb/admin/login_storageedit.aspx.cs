@@ -116,7 +116,8 @@ namespace Web.sb.admin
                     ddlLocationEdit.SelectedIndex = ddlLocationEdit.Items.IndexOf(ddlLocationEdit.Items.FindByText(dt.Rows[0]["location"].ToString()));
                 }
                 lbState.Text = dt.Rows[0]["state"].ToString();
-                if (dt.Rows[0]["state"].ToString() == "仓库") { rdlStateEdit.Items[1].Selected = true; }//全部|仓库|领用 
+                rdlStateEdit.ClearSelection();
+                if (rdlStateEdit.Items.FindByValue(dt.Rows[0]["state"].ToString()) != null) { rdlStateEdit.Items.FindByValue(dt.Rows[0]["state"].ToString()).Selected = true; }//全部|仓库|领用 
                 //图片
                 string picurl = dt.Rows[0]["picurl"].ToString().Trim();
                 if (!string.IsNullOrWhiteSpace(picurl))
