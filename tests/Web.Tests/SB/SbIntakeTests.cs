@@ -63,6 +63,27 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>SB-09: on LWarehousingInto a serial already taken in fills the form with that intake's category (a new number in it) and storeroom.</summary>
+        [Fact]
+        public void IntakeBySerialTakesCategoryAndStoreroom()
+        {
+            string category = Sb.Code(), other = Sb.Code();
+            Sb.Ok(new SBSystem().InsCategories("类别" + category, category, "借用"));
+            Sb.Ok(new SBSystem().InsCategories("类别" + other, other, "借用"));
+            Sb.Ok(new SBLocation().InsLocation("库" + category));
+            string location = (string)Sb.Scalar("SELECT locationid FROM sb_location WHERE locationname=@p0", "库" + category);
+            SBWarehousing warehousing = new SBWarehousing();
+            Sb.Ok(warehousing.InsWarehousing(warehousing.GeDeviceNumber(category), category, "设备" + category, "", "", 0, "", 1, "台", "SN" + category, 0, "", "", "", "", "", "", "管理员", location, "", "正常"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LWarehousingInto.aspx");
+                page = site.Click(page, "btSelectStorage", Sb.Values("ddlCategories", other, "tbSn", "SN" + category));
+                Assert.Equal(category, page.Field("ddlCategories"));
+                Assert.StartsWith(category, page.Field("tbDevicenumber"));
+                Assert.Equal(location, page.Field("ddlLocation"));
+            }
+        }
+
         /// <summary>SB-12: a rejected intake is only recorded, it does not reach the stock.</summary>
         [Fact]
         public void RejectedIntakeStaysOutOfStock()

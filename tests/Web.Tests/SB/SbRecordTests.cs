@@ -93,6 +93,27 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>SB-15: LStorageEdit shows each selected device's own stock state, so saving a 仓库 device and then a 正常 one unchanged files no change.</summary>
+        [Fact]
+        public void StockStateShownPerSelectedDevice()
+        {
+            string stored = Sb.Stock("借用", 1), normal = Sb.Stock("借用", 1);
+            Sb.Scalar("UPDATE sb_storage SET state=N'仓库' WHERE devicenumber=@p0", stored);
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LStorageEdit.aspx");
+                page = site.Click(page, "tbSub", Sb.Values("tbDevicename", stored, "rdlState", "仓库"));
+                page = Sb.ClickRow(site, page, stored, "LinkButton1");
+                page = site.Click(page, "btEdit");
+                Assert.Contains("未作任何修改。", page.Alerts);
+                page = site.Click(page, "tbSub", Sb.Values("tbDevicename", normal, "rdlState", "正常"));
+                page = Sb.ClickRow(site, page, normal, "LinkButton1");
+                Assert.Contains("未作任何修改。", site.Click(page, "btEdit").Alerts);
+                Assert.Equal("仓库", Sb.Scalar("SELECT state FROM sb_storage WHERE devicenumber=@p0", stored));
+                Assert.Equal("正常", Sb.Scalar("SELECT state FROM sb_storage WHERE devicenumber=@p0", normal));
+            }
+        }
+
         /// <summary>SB-16: LStorageEditCheck approves a pending quantity change, which is applied to the stock.</summary>
         [Fact]
         public void StockChangeApprovedIsApplied()
