@@ -272,7 +272,15 @@ namespace Web.sb.admin
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('此设备为强制检测设备，请设置设备首次检测时间。')</script>");
                     return;
                 }
-                dFistTESTINGTIME = Convert.ToDateTime(tbFistTestingTime.Text.Trim(), mg.Cu()).ToString(mg.Cu());
+                try
+                {
+                    dFistTESTINGTIME = Convert.ToDateTime(tbFistTestingTime.Text.Trim(), mg.Cu()).ToString(mg.Cu());
+                }
+                catch
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请在首次检测时间处输入正确的时间格式。')</script>");
+                    return;
+                }
 
                 // Devices that need mandatory testing are logged one per record. A quantity other
                 // than 1 is overwritten with 1 and a warning is shown, but the save continues with
