@@ -84,6 +84,23 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>SB-09: LWarehousingInto refuses a device with a testing cycle whose first testing time is no date, with an alert.</summary>
+        [Fact]
+        public void IntakeRefusesFirstTestingTimeThatIsNoDate()
+        {
+            string category = Sb.Code();
+            Sb.Ok(new SBSystem().InsCategories("类别" + category, category, "借用"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LWarehousingInto.aspx");
+                page = site.Click(page, "btGetDevicenumber", Sb.Values("ddlCategories", category));
+                page = site.Click(page, "btAddDevice", Sb.Values("tbDevicename", "仪器" + category, "tbInitialinventory", "1", "tbTestingDays", "30", "tbFistTestingTime", "下月"));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Contains("请在首次检测时间处输入正确的时间格式。", page.Alerts);
+                Assert.Null(Sb.Scalar("SELECT id FROM sb_warehousing WHERE categories=@p0", category));
+            }
+        }
+
         /// <summary>SB-12: a rejected intake is only recorded, it does not reach the stock.</summary>
         [Fact]
         public void RejectedIntakeStaysOutOfStock()
