@@ -376,6 +376,10 @@ namespace Web.adminm.sb
         #region 删除
         protected void DataList1ItemCommand(object source, DataListCommandEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/Default.aspx");
+            }
             // The row id comes from the lbId label in the clicked item; the list is rebound
             // afterwards to drop it.
             trinfo = sb_GetBLL.DelGet(((Label)e.Item.FindControl("lbId")).Text);

@@ -417,6 +417,10 @@ namespace Web.adminm.sb
         #region 删除
         protected void DataList1ItemCommand(object source, DataListCommandEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/Default.aspx");
+            }
             // Deletes the pending row named by the item's lbId label, then rebinds the list.
             trinfo = sb_LendandreturnBLL.DelLend(((Label)e.Item.FindControl("lbId")).Text);
             if (trinfo.StrException != null)

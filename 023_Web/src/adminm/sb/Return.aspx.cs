@@ -346,6 +346,10 @@ namespace Web.adminm.sb
         /// <param name="e"></param>
         protected void DlPreReturnItemCommand(object source, DataListCommandEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/Default.aspx");
+            }
             trinfo = sb_LendandreturnBLL.DelReturn(((Label)e.Item.FindControl("Label1")).Text);
             if (trinfo.StrException != null)
             {

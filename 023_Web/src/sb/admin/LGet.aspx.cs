@@ -342,6 +342,10 @@ namespace Web.sb.admin
         /// </summary>
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
             // While a row is being edited, deleting is blocked, so the index of the edited row
             // cannot shift under it.
             if (GridView1.EditIndex > -1)

@@ -117,6 +117,7 @@ namespace Web.sb.admin
 
         protected void GridView1RowDeleting(object sender, System.Web.UI.WebControls.GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
             if (GridView1.EditIndex > -1)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请先取消更新状态再删除。')</script>");
