@@ -253,7 +253,7 @@ namespace Web.sb.admin
             }
             if (strDevicenumber != "")
             {
-                if (Convert.ToInt32(lbNumber.Text) > 0)
+                if (Convert.ToInt32(lbNumber.Text) > 0 && nLossnumber <= Convert.ToInt32(lbNumber.Text))
                 {
                     trinfo = lossBLL.ins_Loss(strDevicenumber, strDevicename, strCategories, strType, strConfiguration, strUnit,nLossnumber,
                     strLosscause, strLossnote, strApplicantkinds, strLossapplicantid,
