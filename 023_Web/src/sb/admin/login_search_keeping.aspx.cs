@@ -377,8 +377,11 @@ namespace Web.sb.admin
             dsinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBLendandreturn().SelectLend(ddlLocal.SelectedValue, ddlCategories.Text, tbDevicenumber.Text, tbDevicename.Text.Trim(), ddlState.SelectedValue));
             if (dsinfo.strException != null)
             {
-                // On failure the message is shown and dsinfo.ds is still returned to the caller.
+                // On failure the message is shown and an empty table is returned to the caller.
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                DataSet empty = new DataSet();
+                empty.Tables.Add();
+                return empty;
             }
 
 
@@ -388,6 +391,7 @@ namespace Web.sb.admin
         protected void btExcel_Click(object sender, EventArgs e)
         {
             ds = this.selectDate();
+            if (ds.Tables[0].Rows.Count == 0) { return; }
             // Export removes the id and place-number columns, the same two the print preview
             // removes.
             ds.Tables[0].Columns.Remove("id");

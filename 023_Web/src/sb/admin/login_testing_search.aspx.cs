@@ -235,6 +235,9 @@ namespace Web.sb.admin
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                DataSet empty = new DataSet();
+                empty.Tables.Add();
+                return empty;
             }
             dsinfo.ds.Tables[0].Columns["id"].ColumnName = "序号";
             dsinfo.ds.Tables[0].Columns["devicenumber"].ColumnName = "设备编号";
@@ -278,6 +281,9 @@ namespace Web.sb.admin
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                DataSet empty = new DataSet();
+                empty.Tables.Add();
+                return empty;
             }
             dsinfo.ds.Tables[0].Columns["id"].ColumnName = "序号";
             dsinfo.ds.Tables[0].Columns["iouid"].ColumnName = "借条编号";
