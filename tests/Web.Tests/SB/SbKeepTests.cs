@@ -120,5 +120,27 @@ namespace Web.Tests
                 Assert.Equal(1, Sb.Inventory(device));
             }
         }
+
+        /// <summary>SB-40: on LTestingLend a 送检借出 pre-lend row is edited and its new return date is saved.</summary>
+        [Fact]
+        public void InspectionPreLendRowEdited()
+        {
+            string category = Sb.Code();
+            Sb.Ok(new SBSystem().InsCategories("类别" + category, category, "借用"));
+            SBWarehousing warehousing = new SBWarehousing();
+            string device = warehousing.GeDeviceNumber(category);
+            Sb.Ok(warehousing.InsWarehousing(device, category, "量具" + category, "", "", 30, DateTime.Now.ToString("yyyy-MM-dd"), 1, "台", device, 0, "", "", "", "", "",
+                DateTime.Now.AddYears(1).ToString(new Mg().Cu()), "管理员", "L0", "", "正常"));
+            Sb.Ok(warehousing.UpdateWarehousing(Sb.Scalar("SELECT id FROM sb_warehousing WHERE devicenumber=@p0", device).ToString(), "admin", "管理员", "通过"));
+            string date = DateTime.Now.AddDays(20).ToString("yyyy-MM-dd");
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LTestingLend.aspx");
+                page = site.Click(page, "btSelect", Sb.Values("tbStaff", "123"));
+                page = Sb.ClickRow(site, site.Click(page, "btSelect", Sb.Values("tbStaff", device)), device, "Edit$");
+                Sb.ClickRow(site, page, device, "Update$", Sb.Values(page.BoxIn("GridView1", device, "tbPlansreturndate"), date));
+            }
+            Assert.Equal(date, ((DateTime)Sb.Scalar("SELECT plansreturndate FROM sb_lend WHERE devicenumber=@p0", device)).ToString("yyyy-MM-dd"));
+        }
     }
 }

@@ -99,5 +99,24 @@ namespace Web.Tests
                 Assert.Equal(1, Sb.Inventory(device));
             }
         }
+
+        /// <summary>SB-23: LReturn keeps the borrower after a confirmed return; scanning the device again, with nothing left lent, answers without error.</summary>
+        [Fact]
+        public void ScanAfterConfirmedReturnAnswersWithoutError()
+        {
+            string device = Sb.Stock("借用", 1), staff = Base.NewStaff();
+            SBLendandreturn lend = new SBLendandreturn();
+            Sb.Ok(lend.PreLendAdmin(device, 1, staff, "员工" + staff, "", "预借", "管理员"));
+            Sb.Ok(lend.Lend(staff, "管理员"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LReturn.aspx");
+                page = site.Click(page, "btSelect", Sb.Values("tbNumber", device));
+                page = site.Click(page, "btReturn");
+                Assert.Equal("已还", Sb.Scalar("SELECT devicestate FROM sb_lend WHERE devicenumber=@p0", device));
+                page = site.Click(page, "btSelect", Sb.Values("tbNumber", device));
+                Assert.False(page.IsServerError, page.Html);
+            }
+        }
     }
 }

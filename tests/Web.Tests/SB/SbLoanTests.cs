@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Text.RegularExpressions;
 using GARTATRO.Model;
 using SB.BLL;
 using Xunit;
@@ -113,6 +115,25 @@ namespace Web.Tests
                 Assert.Contains("提交成功。", page.Alerts);
                 Assert.Equal("同意", Sb.Scalar("SELECT ratify FROM sb_lenddatechange WHERE lendid=@p0", lendId));
                 Assert.Equal(date, PlannedReturn(lendId));
+            }
+        }
+
+        /// <summary>SB-28: LLendDateChange on 所有 at 10 a page follows its pager link to page 2 with the filter and the page size kept.</summary>
+        [Fact]
+        public void ExtensionRequestsPagerLinkKeepsFilterAndPageSize()
+        {
+            SBLendandreturn lend = new SBLendandreturn();
+            for (int i = 0; i < 11; i++)
+            {
+                Sb.Ok(lend.InsLLendDateChange(int.Parse(Sb.Lent(Sb.Stock("借用", 1))), DateTime.Now.AddDays(40), "123", "张飞"));
+            }
+            using (Site site = Base.Admin())
+            {
+                Page page = site.Click(Sb.Open(site, "/sb/admin/LLendDateChange.aspx"), "tijiao", Sb.Values("RadioButtonList1", "所有", "DropDownList2", "10"));
+                page = site.Get("/sb/admin/" + WebUtility.HtmlDecode(Regex.Match(page.Html, "href=\"([^\"]*Page=2)\"").Groups[1].Value));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Equal("所有", page.Field("RadioButtonList1"));
+                Assert.Equal("10", page.Field("DropDownList2"));
             }
         }
     }
