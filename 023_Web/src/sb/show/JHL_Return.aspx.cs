@@ -159,11 +159,11 @@ namespace Web.sb.show
                     {
                         rblStaff.Items[0].Selected = true;
 
-                        //显示借出数据
-                        GvLend();
-
                         //归还
                         ProReturn(tbNumber.Text.Trim());
+
+                        //显示借出数据
+                        GvLend();
                         tbNumber.Text = "";
                         Page.SetFocus(tbNumber);
 
@@ -182,9 +182,9 @@ namespace Web.sb.show
             else
             {
                 //已确定借用人，直接归还
-                GvLend();
-
                 ProReturn(tbNumber.Text.Trim());
+
+                GvLend();
                 tbNumber.Text = "";
                 Page.SetFocus(tbNumber);
             }
