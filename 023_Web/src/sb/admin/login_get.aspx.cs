@@ -247,7 +247,7 @@ namespace Web.sb.admin
                     }
                     if (trinfo.rowscount > 0)
                     {
-                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString() + "有超期未还的设备，无法借用。')</script>");
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString()) + "有超期未还的设备，无法借用。')</script>");
                         lbStaffnumber0.Text = "";
                         lbStaffnumber.Text = "";
                         lbStaffname.Text = "";
