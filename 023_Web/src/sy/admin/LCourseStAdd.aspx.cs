@@ -31,17 +31,17 @@ namespace Web.sy.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (this.Session["mg"] == null)
+            {
+                this.Response.Redirect("/admin/Default.aspx");
+            }
+
+            this.mg = (GARTATRO.Model.Mg)this.Session["mg"];
+
+            this.LsC.PermissionsAdmin(this.Page, "教务", this.mg.MgLogin, this.mg.MgRank);
+
             if (!this.Page.IsPostBack)
             {
-                if (this.Session["mg"] == null)
-                {
-                    this.Response.Redirect("/admin/Default.aspx");
-                }
-
-                this.mg = (GARTATRO.Model.Mg)this.Session["mg"];
-
-                this.LsC.PermissionsAdmin(this.Page, "教务", this.mg.MgLogin, this.mg.MgRank);
-
                 this.ShowSemester();
 
                 this.ShowCourse();

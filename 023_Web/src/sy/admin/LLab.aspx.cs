@@ -28,17 +28,17 @@ namespace Web.sy.admin
         private Mg mg = new Mg();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                this.Response.Redirect("/admin/Default.aspx");
+            }
+
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            LsC.PermissionsAdmin(this.Page, "教务", this.mg.MgLogin, this.mg.MgRank);
+
             if (!this.Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    this.Response.Redirect("/admin/Default.aspx");
-                }
-
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                LsC.PermissionsAdmin(this.Page, "教务", this.mg.MgLogin, this.mg.MgRank);
-
                 ShowLab();
             }
         }
