@@ -207,6 +207,7 @@ namespace Web.sy.admin
                 {
                     if (dsinfo.Ds.Tables[0].Rows.Count == 1)
                     {
+                        id = dsinfo.Ds.Tables[0].Rows[0]["人员编号"].ToString();
                         staffname = dsinfo.Ds.Tables[0].Rows[0]["姓名"].ToString();
                     }
                     else
