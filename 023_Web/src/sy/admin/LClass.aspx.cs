@@ -117,7 +117,13 @@ namespace Web.sy.admin
         protected void GridView1_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
             string gridbianhaotemp = ((TextBox)GridView1.Rows[e.RowIndex].FindControl("gv_tbEditclass")).Text.TrimEnd('、');
-            int gridpaixutemp = Convert.ToInt16(((TextBox)GridView1.Rows[e.RowIndex].FindControl("gv_tbEditpaixu")).Text.TrimEnd('、'), mg.Cu());
+            int gridpaixutemp;
+            try
+            {
+                gridpaixutemp = Convert.ToInt16(((TextBox)GridView1.Rows[e.RowIndex].FindControl("gv_tbEditpaixu")).Text.TrimEnd('、'), mg.Cu());
+            }
+            catch (FormatException)
+            { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('序号必须为数字。')</script>"); return; }
             trinfo = sy_classBLL.UpdateClass(GridView1.Rows[e.RowIndex].Cells[0].Text, gridbianhaotemp, gridpaixutemp);
             if (trinfo.StrException != null)
             { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>"); return; }

@@ -322,8 +322,17 @@ namespace Web.sy.show
         {
             string strPlanname = ((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditplanname")).Text.Trim();
             // The order box must hold an integer in Int16 range (−32768 to 32767). Empty or
-            // non-numeric text throws here, before any update is made.
-            int intPaixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), mg.Cu());
+            // non-numeric text is refused before any update is made.
+            int intPaixu;
+            try
+            {
+                intPaixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), mg.Cu());
+            }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('序号必须为数字。')</script>");
+                return;
+            }
             // This overload of UpdateState takes the order and the name, not a state, so the plan
             // keeps its current state.
             trinfo = sy_planBLL.UpdateState(GridView2.Rows[e.RowIndex].Cells[0].Text, intPaixu, strPlanname);

@@ -622,8 +622,16 @@ namespace Web.sy.show
             string planname =
                 ((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditplanname")).Text.Trim();
 
-            int paixu =
-               ( Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(),mg.Cu()));
+            int paixu;
+            try
+            {
+                paixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(),mg.Cu());
+            }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('序号必须为数字。')</script>");
+                return;
+            }
 
             trinfo = sy_planBLL.UpdateState(GridView2.Rows[e.RowIndex].Cells[0].Text, paixu,planname);
             if (trinfo.StrException != null)

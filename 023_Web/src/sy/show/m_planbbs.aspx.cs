@@ -236,8 +236,17 @@ namespace Web.sy.show
         protected void GridView2_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
             string planname = ((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditplanname")).Text.Trim();
-            // The order text must parse as a 16-bit integer; anything else makes Convert throw.
-            int paixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), mg.cu());
+            // The order text must parse as a 16-bit integer; blank or non-numeric text is refused.
+            int paixu;
+            try
+            {
+                paixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), mg.cu());
+            }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('序号必须为数字。')</script>");
+                return;
+            }
             trinfo = sy_planbbsBLL.updatestate(GridView2.Rows[e.RowIndex].Cells[0].Text, paixu, planname);
             if (trinfo.strException != null)
             {

@@ -183,7 +183,16 @@ namespace Web.sy.show
         protected void GridView2_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
             string planname = ((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditplanname")).Text.Trim();
-            int paixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), (IFormatProvider)mg.cu());
+            int paixu;
+            try
+            {
+                paixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(), (IFormatProvider)mg.cu());
+            }
+            catch (FormatException)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('序号必须为数字。')</script>");
+                return;
+            }
             trinfo = sy_planBLL.updatestate(GridView2.Rows[e.RowIndex].Cells[0].Text, paixu, planname);
             if (trinfo.strException != null)
             {
