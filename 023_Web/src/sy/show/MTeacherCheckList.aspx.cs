@@ -18,6 +18,8 @@ namespace Web.sy.show
         SY.BLL.SYTeacherCheck sy_teachercheckBLL = new SY.BLL.SYTeacherCheck();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Page.IsPostBack && Session["mg"] != null)
+            { mg = (GARTATRO.Model.Mg)Session["mg"]; }
             if (!Page.IsPostBack)
             {
                 if (Session["mg"] == null)

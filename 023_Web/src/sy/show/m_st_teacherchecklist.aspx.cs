@@ -24,6 +24,8 @@ namespace Web.sy.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (this.Page.IsPostBack && Session["mg"] != null)
+            { mg = (GARTATRO.Model.mg)Session["mg"]; }
             if (!this.Page.IsPostBack)
             {
                 if (Session["mg"] == null)
