@@ -67,6 +67,7 @@ namespace Web.sy.show
                     lbzhunbei.Text = "教学准备：" + dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim();
                 }
 
+                BulletedList1.Items.Clear();
                 if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim()))
                 {
                     var fjsyattach = dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split(new[] { '|' });

@@ -47,11 +47,13 @@ namespace Web.sy.show
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString()))
                     { lbzhunbei.Text = "教学准备：" + dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim(); }
 
+                    BulletedList1.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString()))
                     {
                         string[] attr = dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
                         for (int i = 0; i < attr.Length; i++) { BulletedList1.Items.Add(attr[i]); }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString()))
                     {
                         string[] attr = dsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');

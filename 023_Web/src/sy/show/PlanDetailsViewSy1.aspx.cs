@@ -43,11 +43,13 @@ namespace Web.sy.show
                     viewneirong.InnerHtml = System.Web.HttpUtility.UrlDecode(dsinfo.Ds.Tables[0].Rows[0]["sycontents"].ToString());
 
 
+                    BulletedList1.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim()))
                     {
                         string[] attr = dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
                         for (int i = 0; i < attr.Length; i++) { BulletedList1.Items.Add(attr[i]); }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim()))
                     {
                         string[] attr = dsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');

@@ -60,6 +60,7 @@ namespace Web.sy.show
             {
                 lbzhunbei.Text = "教学准备：" + _mDsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim();
             }
+            BulletedList1.Items.Clear();
             if (!string.IsNullOrWhiteSpace(_mDsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString()))
             {
                 var arr = _mDsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -68,6 +69,7 @@ namespace Web.sy.show
                     BulletedList1.Items.Add(t);
                 }
             }
+            BulletedList_bbs.Items.Clear();
             if (!string.IsNullOrWhiteSpace(_mDsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString()))
             {
                 var arr = _mDsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');

@@ -56,6 +56,7 @@ namespace Web.sy.show
                     {
                         lbzhunbei.Text = "教学准备：" + dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim() + "";
                     }
+                    BulletedList1.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString()))
                     {
                         string[] strFiles = dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -64,6 +65,7 @@ namespace Web.sy.show
                             BulletedList1.Items.Add(strFiles[i]);
                         }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString()))
                     {
                         string[] strFiles = dsinfo.Ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');

@@ -62,6 +62,7 @@ namespace Web.sy.show
                     {
                         lbzhunbei.Text = "教学准备：" + dsinfo.ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim() ;
                     }
+                    BulletedList1.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim() != "")
                     {
                         string[] fj = dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -70,6 +71,7 @@ namespace Web.sy.show
                             BulletedList1.Items.Add(fj[i]);
                         }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim() != "")
                     {
                         string[] fj1 = dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');

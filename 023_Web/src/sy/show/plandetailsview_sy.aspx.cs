@@ -52,6 +52,7 @@ namespace Web.sy.show
                     lbBiaoti.Text = dsinfo.ds.Tables[0].Rows[0]["planname"].ToString();
                     lbZhunbei.Text = dsinfo.ds.Tables[0].Rows[0]["syzhunbei"].ToString();
                     viewneirong.InnerHtml = Server.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["sycontents"].ToString());
+                    BulletedList1.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim() != "")
                     {
                         string[] fj = dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -60,6 +61,7 @@ namespace Web.sy.show
                             BulletedList1.Items.Add(fj[i]);
                         }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim() != "")
                     {
                         string[] fj1 = dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');

@@ -51,6 +51,7 @@ namespace Web.sy.show
                     lbzhunbei.Text = dsinfo.ds.Tables[0].Rows[0]["syzhunbei"].ToString();
                     viewneirong.InnerHtml = Server.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["sycontents"].ToString());
 
+                    BulletedList1.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim() != "")
                     {
                         string[] array = dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -59,6 +60,7 @@ namespace Web.sy.show
                             BulletedList1.Items.Add(array[m]);
                         }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim() != "")
                     {
                         string[] array = dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');

@@ -55,6 +55,7 @@ namespace Web.sy.show
                     {
                         lbzhunbei.Text = "教学准备：" + dsinfo.ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim();
                     }
+                    BulletedList1.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim() != "")
                     {
                         string[] strbbsatt = dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -63,6 +64,7 @@ namespace Web.sy.show
                             BulletedList1.Items.Add(strbbsatt[i]);
                         }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim() != "")
                     {
                         string[] strbbsatt = dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');
