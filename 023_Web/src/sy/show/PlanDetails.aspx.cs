@@ -212,7 +212,14 @@ namespace Web.sy.show
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
                 return;
             }
-            trinfo = sy_labplanBLL.Ins(ddlLab.Text, dt, rblClaaid.SelectedValue, lbId.Text);
+            string classid = rblClaaid.SelectedValue;
+            ShowClass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
+            trinfo = sy_labplanBLL.Ins(ddlLab.Text, dt, classid, lbId.Text);
             if (trinfo.StrException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");

@@ -175,8 +175,15 @@ namespace Web.sy.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
                 return;
             }
+            string classid = rblClaaid.SelectedValue;
+            ShowClass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
 
-            trinfo = sy_labplanBLL.Ins(ddlLab.Text, labdate, rblClaaid.SelectedValue, lbId.Text);
+            trinfo = sy_labplanBLL.Ins(ddlLab.Text, labdate, classid, lbId.Text);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");

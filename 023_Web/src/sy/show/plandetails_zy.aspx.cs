@@ -530,9 +530,25 @@ namespace Web.sy.show
         /// <param name="e"></param>
         protected void btTiaojiao_Click(object sender, EventArgs e)
         {
-            DateTime temp = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+            DateTime temp;
+            try
+            {
+                temp = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
+            string classid = rblClaaid.SelectedValue;
+            showclass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
 
-            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, temp, rblClaaid.SelectedValue, lbId.Text);
+            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, temp, classid, lbId.Text);
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

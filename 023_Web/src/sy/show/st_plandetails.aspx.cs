@@ -147,8 +147,24 @@ namespace Web.sy.show
         //提交实验室
         protected void btTiaojiao_Click(object sender, EventArgs e)
         {
-            DateTime dt = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
-            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dt, rblClaaid.SelectedValue, lbId.Text);
+            DateTime dt;
+            try
+            {
+                dt = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+            }
+            catch
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
+            string classid = rblClaaid.SelectedValue;
+            showclass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
+            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dt, classid, lbId.Text);
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
