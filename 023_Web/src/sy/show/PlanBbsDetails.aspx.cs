@@ -292,6 +292,10 @@ namespace Web.sy.show
         protected void BtUploadClick(object sender, EventArgs e)
         {
             InitialContent = HiddenField1.Value;
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + "_";
             LsC.UploadFile(FileUpload1, @"sy/attachment/" + DateTime.Now.ToString("yyyyMM", mg.Cu()), newFileName + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
 

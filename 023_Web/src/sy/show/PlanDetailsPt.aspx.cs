@@ -510,6 +510,10 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string strPrefix = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strPrefix + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
             for (int i = 0; i < GridView1.Rows.Count; i++)

@@ -542,6 +542,10 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             var strFlag = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strFlag + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
             for (var i = 0; i < GridView1.Rows.Count; i++)

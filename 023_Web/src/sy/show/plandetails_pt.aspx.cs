@@ -586,6 +586,10 @@ namespace Web.sy.show
 
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string fileguid = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + System.DateTime.Now.ToString("yyyyMM"), fileguid);
             for (int i = 0; i < GridView1.Rows.Count; i++)

@@ -478,6 +478,10 @@ namespace Web.sy.show
         /// <param name="e"></param>
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string ss = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), ss);
             for (int i = 0; i < GridView1.Rows.Count; i++)

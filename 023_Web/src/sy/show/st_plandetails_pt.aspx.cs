@@ -558,6 +558,10 @@ namespace Web.sy.show
         }
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string addflag = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), addflag);
             for (int i = 0; i < GridView1.Rows.Count; i++)

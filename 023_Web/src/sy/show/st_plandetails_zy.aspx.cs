@@ -385,6 +385,10 @@ namespace Web.sy.show
         }
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string newfilename = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + System.DateTime.Now.ToString("yyyyMM"), newfilename);
             for (int i = 0; i < GridView1.Rows.Count; i++)
