@@ -51,6 +51,7 @@ namespace Web.sy.show
                     "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
+            if (dsinfo.Ds.Tables[0].Rows.Count == 0) return;
             var strings = dsinfo.Ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             var b = false;
             var o = 1;

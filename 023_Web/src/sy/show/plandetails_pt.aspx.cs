@@ -68,6 +68,7 @@ namespace Web.sy.show
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                 return;
             }
+            if (dsinfo.ds.Tables[0].Rows.Count == 0) return;
             string[] d = dsinfo.ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             bool flag = false;
             int k = 1;

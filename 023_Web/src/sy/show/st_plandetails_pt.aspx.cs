@@ -55,6 +55,7 @@ namespace Web.sy.show
 
             }
 
+            if (dsinfo.ds.Tables[0].Rows.Count == 0) return;
             string[] wdaystr = dsinfo.ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             bool bb = false;
             int jj = 1;
