@@ -156,7 +156,7 @@ namespace Web.sy.show
                     }
                 }
                 //打开文件
-                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
                 {
                     Response.Clear();
                     Response.Buffer = true;

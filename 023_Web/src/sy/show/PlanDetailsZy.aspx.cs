@@ -396,7 +396,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -452,7 +452,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (FileStream fileStream = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fileStream = new FileStream(strPath + strFilename, FileMode.Open))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -360,7 +360,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream iStream = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream iStream = new FileStream(strPath + strFilename, FileMode.Open))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -498,7 +498,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (System.IO.FileStream stream = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream stream = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
                 {
                     Response.Clear();
                     Response.Buffer = true;

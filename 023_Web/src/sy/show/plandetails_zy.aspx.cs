@@ -389,7 +389,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -220,7 +220,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream fileStrm = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fileStrm = new FileStream(strPath + strFilename, FileMode.Open))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -317,7 +317,7 @@ namespace Web.sy.show
                 }
 
 
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -182,7 +182,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (System.IO.FileStream myFile = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream myFile = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
                 {
                     Response.Clear();
 
