@@ -181,6 +181,11 @@ namespace Web.sy.show
                 {
                     string develop_name = lbSemester.Text + resultAr[0] + "活动计划";
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, resultAr[2], resultAr[0], resultAr[1], mg.MgId, mg.MgName, develop_name, HiddenField1.Value, "", "待审核", "stjh");
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                        return;
+                    }
                 }
             }
 
@@ -236,6 +241,11 @@ namespace Web.sy.show
                 {
                     string develop_name = lbSemester.Text + resultAr[0] + "活动计划";
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, resultAr[2], resultAr[0], resultAr[1], mg.MgId, mg.MgName, develop_name, HiddenField1.Value, "", "编辑", "stjh");
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                        return;
+                    }
                 }
                 ShowPlan();
             }

@@ -185,6 +185,11 @@ namespace Web.sy.show
                 {
                     string title = lbSemester.Text + str[0] + "活动总结";
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, str[2], str[0], str[1], mg.MgId, mg.MgName, title, HiddenField1.Value, "", "待审核", "stzj");
+                    if (trinfo.StrException != null)
+                    {
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                        return;
+                    }
                 }
             }
             Show();
@@ -238,6 +243,11 @@ namespace Web.sy.show
                 {
                     string title = lbSemester.Text + str[0] + "活动总结";
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, str[2], str[0], str[1], mg.MgId, mg.MgName, title, HiddenField1.Value, "", "编辑", "stzj");
+                    if (trinfo.StrException != null)
+                    {
+                        this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                        return;
+                    }
                 }
                 ShowPlan();
             }            

@@ -173,6 +173,11 @@ namespace Web.sy.show
 
                     string title = lbSemester.Text + ss[0] + "年级" + ss[1] + "班" + ss[2] + "教学总结";
                     trinfo = sy_semester_planBLL.ins_Semester_plan(lbSemester.Text, ss[2], ss[0], ss[1], mg.mgid, mg.mgname, title, contents, "", "待审核", "jxzj");
+                    if (trinfo.strException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                        return;
+                    }
                 }
             }
             show();
@@ -223,6 +228,11 @@ namespace Web.sy.show
 
                     string title = lbSemester.Text + ss[0] + "年级" + ss[1] + "班" + ss[2] + "教学总结";
                     trinfo = sy_semester_planBLL.ins_Semester_plan(lbSemester.Text, ss[2], ss[0], ss[1], mg.mgid, mg.mgname, title, contents, "", "编辑", "jxzj");
+                    if (trinfo.strException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                        return;
+                    }
 
                 }
                 showplan();

@@ -202,6 +202,11 @@ public partial class st_semester_plan : System.Web.UI.Page
             {
                 string sytitle = lbSemester.Text + strvalue[0] + "活动计划";
                 trinfo = sy_semester_planBLL.ins_Semester_plan(lbSemester.Text, strvalue[2], strvalue[0], strvalue[1], this.mg.mgid, this.mg.mgname, sytitle, strcontents, "", "待审核", "stjh");
+                if (trinfo.strException != null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                    return;
+                }
             }
         }
         this.show();
@@ -259,6 +264,11 @@ public partial class st_semester_plan : System.Web.UI.Page
             {
                 string sytitle = lbSemester.Text + strvalue[0] + "活动计划";
                 trinfo = sy_semester_planBLL.ins_Semester_plan(lbSemester.Text, strvalue[2], strvalue[0], strvalue[1], this.mg.mgid, this.mg.mgname, sytitle, strcontents, "", "编辑", "stjh");
+                if (trinfo.strException != null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                    return;
+                }
             }
             showplan();
 

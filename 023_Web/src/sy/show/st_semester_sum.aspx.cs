@@ -156,6 +156,11 @@ namespace Web.sy.show
                 {
                     string title = lbSemester.Text + strinfo[0] + "活动总结";
                     trinfo = sy_semester_planBLL.ins_Semester_plan(lbSemester.Text, strinfo[2], strinfo[0], strinfo[1], mg.mgid, mg.mgname, title, content, "", "待审核", "stzj");
+                    if (trinfo.strException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                        return;
+                    }
                 }
             }
             show();
@@ -203,6 +208,11 @@ namespace Web.sy.show
                 {
                     string title = lbSemester.Text + strinfo[0] + "活动总结";
                     trinfo = sy_semester_planBLL.ins_Semester_plan(lbSemester.Text, strinfo[2], strinfo[0], strinfo[1], mg.mgid, mg.mgname, title, content, "", "编辑", "stzj");
+                    if (trinfo.strException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                        return;
+                    }
                 }
                 showplan();
             }
