@@ -206,6 +206,7 @@ namespace Web.sy.show
         //学期改变事件
         protected void DdlSemesterSelectedIndexChanged(object sender, EventArgs e)
         {
+            ShowCourse();
             ShowGrade();
         }
         //年级改变事件

@@ -235,6 +235,7 @@ namespace Web.sy.show
         /// </summary>
         protected void ddlSemester_SelectedIndexChanged(object sender, EventArgs e)
         {
+            showCourse();
             showGrade();
         }
 
@@ -343,6 +344,7 @@ namespace Web.sy.show
             }
             for (int i = 0; i < cblClass.Items.Count; i++)
             {
+                if (!cblClass.Items[i].Selected) continue;
                 for (int j = 0; j < GridView1.Rows.Count; j++)
                 {
                     // Every grid row is copied to each checked class, with j + 1 as a sequence

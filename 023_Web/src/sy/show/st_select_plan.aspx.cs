@@ -154,6 +154,7 @@ public partial class st_select_plan : System.Web.UI.Page
     /// <param name="e"></param>
     protected void ddlSemester_SelectedIndexChanged(object sender, EventArgs e)
     {
+        showCourse();
         showGrade();
         showgv();
     }
@@ -333,6 +334,7 @@ public partial class st_select_plan : System.Web.UI.Page
         this.mg = ((GARTATRO.Model.mg)Session["mg"]);
         for (int j = 0; j < cblClass.Items.Count; j++)
         {
+            if (!cblClass.Items[j].Selected) continue;
             for (int k = 0; k < GridView1.Rows.Count; k++)
             {
                 trinfo = sy_planBLL.insPlan_copy(GridView1.Rows[k].Cells[0].Text, k + 1, lbSemester_now.Text, lbCourse_now.Text, cblClass.Items[j].Value, "0", mg.mgid, mg.mgname, "编辑");
