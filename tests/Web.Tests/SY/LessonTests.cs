@@ -126,6 +126,19 @@ namespace Web.Tests.SY
             Assert.Equal(t.Lab + " 2", Booking(id));
         }
 
+        /// <summary>SY-19: the upload button without a chosen file stores no attachment and gives no error.</summary>
+        [Fact]
+        public void UploadWithoutFileStoresNothing()
+        {
+            string id = new Term("专业").Claim().Plan("编辑");
+            using (Site site = Base.Staff(Sy.Teacher))
+            {
+                Page page = site.Click(site.Get("/sy/show/PlanDetailsZy.aspx?id=" + id), "btUpload");
+                Assert.False(page.IsServerError, page.Html);
+            }
+            Assert.True(string.IsNullOrEmpty(Sy.Value("SELECT syattachment FROM sy_plan WHERE id=@p0", Id(id))));
+        }
+
         /// <summary>SY-20: the teacher saves a 普通 lesson, then books a lab for it: equipment confirmed, booking made.</summary>
         [Fact]
         public void OrdinaryLessonIsWrittenAndLabBooked()

@@ -118,6 +118,23 @@ namespace Web.Tests.SY
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_labplan WHERE labname=@p0", t.Lab));
         }
 
+        /// <summary>SY-18: a period found for one day is not booked for another day typed in before submitting.</summary>
+        [Fact]
+        public void BookingIsCheckedAgainForTheSubmittedDay()
+        {
+            Term t = new Term().Claim();
+            string id = t.Plan("器材确认");
+            using (Site site = Base.Staff(Sy.Teacher))
+            {
+                Page page = site.Get("/sy/show/PlanDetails.aspx?id=" + id);
+                page = site.Click(page, "btCha", Sy.Values("ddlLab", t.Lab, "tbDate", DateTime.Now.Date.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)));
+                page = site.Click(page, "btTiaojiao", Sy.Values("rblClaaid", "2", "tbDate", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Contains("选定日期无可用节次。", page.Alerts);
+            }
+            Assert.Equal(0, Sy.Count("SELECT count(*) FROM sy_labplan WHERE planid=@p0", Id(id)));
+        }
+
         /// <summary>SY-24: the lab manager evaluates today's lesson: the booking holds the marks, the lesson is 完成 with its absentees.</summary>
         [Fact]
         public void LabManagerEvaluatesTodaysLesson()

@@ -59,6 +59,24 @@ namespace Web.Tests.SY
                 t.Semester, t.Code, t.Grade));
         }
 
+        /// <summary>SY-05: a subject whose lab was deleted still opens for editing; a lead given by name is stored by staff number.</summary>
+        [Fact]
+        public void SubjectLeadGivenByNameIsStoredByNumber()
+        {
+            Term t = new Term();
+            Assert.Null(new SYLab().Del(Sy.Value("SELECT id FROM sy_lab WHERE labname=@p0", t.Lab)).StrException);
+            using (Site site = Base.Admin())
+            {
+                Page page = site.Get("/sy/admin/LCourse.aspx");
+                page = Sy.Grid(site, page, "GridView2", "Select$" + page.RowOf("GridView2", t.Code));
+                Assert.False(page.IsServerError, page.Html);
+                page = site.Click(page, "btEDit", Sy.Values("tbEditTeacher", Sy.LeadName));
+                Assert.False(page.IsServerError, page.Html);
+            }
+            Assert.Equal(Sy.Lead + " " + Sy.LeadName, Sy.Value(
+                "SELECT managerid+' '+managername FROM sy_coursegrade WHERE semestername=@p0 AND coursecode=@p1", t.Semester, t.Code));
+        }
+
         /// <summary>SY-08: a lab is added with its open days; editing sets its manager and periods and keeps the days.</summary>
         [Fact]
         public void LabIsAddedThenGivenManagerAndPeriods()
