@@ -305,15 +305,10 @@ namespace Web.rl.admin
             string pica3b = this.pica3b.ToolTip;
 
             // When a new photo is chosen, both the small (s) and large (l) copies of the old one
-            // are removed before uploading. The upload routine is expected to produce both sizes
-            // under the name it returns in arr[1].
+            // are removed once the upload has succeeded. The upload routine is expected to produce
+            // both sizes under the name it returns in arr[1].
             if (!string.IsNullOrWhiteSpace(FileUpload1.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pic))
-                {
-                    LsC.DelFile("rl\\pic\\s", pic);
-                    LsC.DelFile("rl\\pic\\l", pic);
-                }
                 // The photo goes through UploadPicRlPhoto, while attachments use UploadPic. Each
                 // gets the staff key A1 as its last argument.
                 arr = ls_class.UploadPicRlPhoto("rl\\pic", FileUpload1, this.A1.Text);
@@ -325,38 +320,43 @@ namespace Web.rl.admin
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
                 }
+                if (!string.IsNullOrWhiteSpace(pic) && pic != arr[1])
+                {
+                    LsC.DelFile("rl\\pic\\s", pic);
+                    LsC.DelFile("rl\\pic\\l", pic);
+                }
                 pic = arr[1];
             }
 
-            // Each attachment follows the same pattern: drop the old s/l copies, upload, then keep
+            // Each attachment follows the same pattern: upload, drop the old s/l copies, then keep
             // the new name. Without a new file, the existing name is saved back unchanged.
             if (!string.IsNullOrWhiteSpace(upA3A.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pica3a))
-                {
-                    LsC.DelFile("rl\\pica3a\\s", pica3a);
-                    LsC.DelFile("rl\\pica3a\\l", pica3a);
-                }   
                 arr = ls_class.UploadPic("rl\\pica3a", upA3A, this.A1.Text);
                 if (arr[0] != "OK")
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
                 }
+                if (!string.IsNullOrWhiteSpace(pica3a) && pica3a != arr[1])
+                {
+                    LsC.DelFile("rl\\pica3a\\s", pica3a);
+                    LsC.DelFile("rl\\pica3a\\l", pica3a);
+                }
                 pica3a = arr[1];
             }
             if (!string.IsNullOrWhiteSpace(upA3B.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pica3b))
-                {
-                    LsC.DelFile("rl\\pica3b\\s", pica3b);
-                    LsC.DelFile("rl\\pica3b\\l", pica3b);
-                }
                 arr = ls_class.UploadPic("rl\\pica3b", upA3B, this.A1.Text);
                 if (arr[0] != "OK")
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
+                }
+                if (!string.IsNullOrWhiteSpace(pica3b) && pica3b != arr[1])
+                {
+                    LsC.DelFile("rl\\pica3b\\s", pica3b);
+                    LsC.DelFile("rl\\pica3b\\l", pica3b);
                 }
                 pica3b = arr[1];
             }
@@ -486,16 +486,16 @@ namespace Web.rl.admin
             string pica20 = this.pica20.ToolTip;
             if (!string.IsNullOrWhiteSpace(upA20.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pica20))
-                {
-                    LsC.DelFile("rl\\pica20\\s", pica20);
-                    LsC.DelFile("rl\\pica20\\l", pica20);
-                }
                 arr = ls_class.UploadPic("rl\\pica20", upA20, this.A1.Text);
                 if (arr[0] != "OK")
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
+                }
+                if (!string.IsNullOrWhiteSpace(pica20) && pica20 != arr[1])
+                {
+                    LsC.DelFile("rl\\pica20\\s", pica20);
+                    LsC.DelFile("rl\\pica20\\l", pica20);
                 }
                 pica20 = arr[1];
             }
@@ -503,16 +503,16 @@ namespace Web.rl.admin
             string pica25 = this.pica25.ToolTip;
             if (!string.IsNullOrWhiteSpace(upA25.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pica25))
-                {
-                    LsC.DelFile("rl\\pica25\\s", pica25);
-                    LsC.DelFile("rl\\pica25\\l", pica25);
-                }
                 arr = ls_class.UploadPic("rl\\pica25", upA25, this.A1.Text);
                 if (arr[0] != "OK")
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
+                }
+                if (!string.IsNullOrWhiteSpace(pica25) && pica25 != arr[1])
+                {
+                    LsC.DelFile("rl\\pica25\\s", pica25);
+                    LsC.DelFile("rl\\pica25\\l", pica25);
                 }
                 pica25 = arr[1];
             }
@@ -567,16 +567,16 @@ namespace Web.rl.admin
             string pica35 = this.pica35.ToolTip;
             if (!string.IsNullOrWhiteSpace(upA35.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pica35))
-                {
-                    LsC.DelFile("rl\\pica35\\s", pica35);
-                    LsC.DelFile("rl\\pica35\\l", pica35);
-                }
                 arr = ls_class.UploadPic("rl\\pica35", upA35, this.A1.Text);
                 if (arr[0] != "OK")
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
+                }
+                if (!string.IsNullOrWhiteSpace(pica35) && pica35 != arr[1])
+                {
+                    LsC.DelFile("rl\\pica35\\s", pica35);
+                    LsC.DelFile("rl\\pica35\\l", pica35);
                 }
                 pica35 = arr[1];
             }
@@ -688,16 +688,16 @@ namespace Web.rl.admin
             string pica47 = this.pica47.ToolTip;
             if (!string.IsNullOrWhiteSpace(upA47.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pica47))
-                {
-                    LsC.DelFile("rl\\pica47\\s", pica47);
-                    LsC.DelFile("rl\\pica47\\l", pica47);
-                }
                 arr = ls_class.UploadPic("rl\\pica47", upA47, this.A1.Text);
                 if (arr[0] != "OK")
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
+                }
+                if (!string.IsNullOrWhiteSpace(pica47) && pica47 != arr[1])
+                {
+                    LsC.DelFile("rl\\pica47\\s", pica47);
+                    LsC.DelFile("rl\\pica47\\l", pica47);
                 }
                 pica47 = arr[1];
             }
@@ -705,16 +705,16 @@ namespace Web.rl.admin
             string pica52 = this.pica52.ToolTip;
             if (!string.IsNullOrWhiteSpace(upA52.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pica52))
-                {
-                    LsC.DelFile("rl\\pica52\\s", pica52);
-                    LsC.DelFile("rl\\pica52\\l", pica52);
-                }
                 arr = ls_class.UploadPic("rl\\pica52", upA52, this.A1.Text);
                 if (arr[0] != "OK")
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
+                }
+                if (!string.IsNullOrWhiteSpace(pica52) && pica52 != arr[1])
+                {
+                    LsC.DelFile("rl\\pica52\\s", pica52);
+                    LsC.DelFile("rl\\pica52\\l", pica52);
                 }
                 pica52 = arr[1];
             }
@@ -722,16 +722,16 @@ namespace Web.rl.admin
             string pica54 = this.pica54.ToolTip;
             if (!string.IsNullOrWhiteSpace(upA54.FileName))
             {
-                if (!string.IsNullOrWhiteSpace(pica54))
-                {
-                    LsC.DelFile("rl\\pica54\\s", pica54);
-                    LsC.DelFile("rl\\pica54\\l", pica54);
-                }
                 arr = ls_class.UploadPic("rl\\pica54", upA54, this.A1.Text);
                 if (arr[0] != "OK")
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + arr[3] + "')</script>");
                     return;
+                }
+                if (!string.IsNullOrWhiteSpace(pica54) && pica54 != arr[1])
+                {
+                    LsC.DelFile("rl\\pica54\\s", pica54);
+                    LsC.DelFile("rl\\pica54\\l", pica54);
                 }
                 pica54 = arr[1];
             }
