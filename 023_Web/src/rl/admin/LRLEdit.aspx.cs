@@ -1026,8 +1026,7 @@ namespace Web.rl.admin
                     }
                     //附件
                     string a3a = dsinfo.Ds.Tables[0].Rows[0]["pica3a"].ToString().Trim();
-                    // The attachment link is shown only when a name is stored. When none is
-                    // stored, only Visible is changed and ToolTip is left as it was.
+                    // The attachment link is shown only when a name is stored.
                     if (!string.IsNullOrWhiteSpace(a3a))
                     {
                         pica3a.ToolTip = a3a;
@@ -1035,6 +1034,7 @@ namespace Web.rl.admin
                     }
                     else
                     {
+                        pica3a.ToolTip = "";
                         pica3a.Visible = false;
                     }
                     string a3b = dsinfo.Ds.Tables[0].Rows[0]["pica3b"].ToString().Trim();
@@ -1045,6 +1045,7 @@ namespace Web.rl.admin
                     }
                     else
                     {
+                        pica3b.ToolTip = "";
                         pica3b.Visible = false;
                     }
                     //附件
@@ -1122,6 +1123,7 @@ namespace Web.rl.admin
                 }
                 else
                 {
+                    pica20.ToolTip = "";
                     pica20.Visible = false;
                 }
                 string pic2 = dsinfo.Ds.Tables[0].Rows[0]["pica25"].ToString().Trim();
@@ -1132,6 +1134,7 @@ namespace Web.rl.admin
                 }
                 else
                 {
+                    pica25.ToolTip = "";
                     pica25.Visible = false;
                 }
                 //附件
@@ -1279,6 +1282,7 @@ namespace Web.rl.admin
                 }
                 else
                 {
+                    pica35.ToolTip = "";
                     pica35.Visible = false;
                 }
                 //附件
@@ -1419,6 +1423,7 @@ namespace Web.rl.admin
                 }
                 else
                 {
+                    pica47.ToolTip = "";
                     pica47.Visible = false;
                 }
                 string pic2 = dsinfo.Ds.Tables[0].Rows[0]["pica52"].ToString().Trim();
@@ -1429,6 +1434,7 @@ namespace Web.rl.admin
                 }
                 else
                 {
+                    pica52.ToolTip = "";
                     pica52.Visible = false;
                 }
                 string pic3 = dsinfo.Ds.Tables[0].Rows[0]["pica54"].ToString().Trim();
@@ -1439,6 +1445,7 @@ namespace Web.rl.admin
                 }
                 else
                 {
+                    pica54.ToolTip = "";
                     pica54.Visible = false;
                 }
                 //附件
