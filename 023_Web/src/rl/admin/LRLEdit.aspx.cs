@@ -1588,13 +1588,8 @@ namespace Web.rl.admin
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
-            // With no rows the grid is not rebound, so after the last entry is deleted the grid
-            // still shows its earlier rows until the page is rebuilt.
-            if (dsinfo.Ds.Tables[0].Rows.Count > 0)
-            {
-                gvAssess.DataSource = dsinfo.Ds;
-                gvAssess.DataBind();
-            }
+            gvAssess.DataSource = dsinfo.Ds;
+            gvAssess.DataBind();
         }
 
         protected void GvAssessRowDeleting(object sender, GridViewDeleteEventArgs e)
@@ -1698,12 +1693,8 @@ namespace Web.rl.admin
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
-            // As with assessments, an empty result leaves the grid's previous rows in place.
-            if (dsinfo.Ds.Tables[0].Rows.Count > 0)
-            {
-                gvjianli.DataSource = dsinfo.Ds;
-                gvjianli.DataBind();
-            }
+            gvjianli.DataSource = dsinfo.Ds;
+            gvjianli.DataBind();
         }
 
         protected void ImgBtClick(object sender, ImageClickEventArgs e)
