@@ -126,7 +126,7 @@ namespace Web.rl.admin
 
             ddlAssessyears.Items.Clear();
             int years = DateTime.Now.Year;
-            for (int i = 1; i < 10; i++)
+            for (int i = 0; i < 10; i++)
             {
                 ddlAssessyears.Items.Add((years - i).ToString());
             }

@@ -54,13 +54,12 @@ namespace Web.rl.admin
                 lbRowscountview.Text = "";
                 lbRowscountview2.Text = "";
                 ddlAssessyears.Items.Clear();
-                // The year list is the nine previous years plus "所有". For example, in 2024 the
-                // list holds 2023 down to 2015.
+                // The year list is the current year, the nine previous years and "所有". For
+                // example, in 2024 the list holds 2024 down to 2015.
                 int year = System.DateTime.Now.Year;
-                for (int i = 1; i < 10; i++)
+                for (int i = 0; i < 10; i++)
                     ddlAssessyears.Items.Add((year - i).ToString());
-                // Setting Text selects the item with that value. The current year is never added,
-                // so a match can only come from the list contents.
+                // Setting Text selects the item with that value, the current year.
                 ddlAssessyears.Text = year.ToString();
                 ddlAssessyears.Items.Add("所有");
                 ddlDepartment.Items.Clear();

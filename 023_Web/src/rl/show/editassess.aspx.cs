@@ -34,7 +34,7 @@ namespace Web.rl.show
             {
                 ddlAssessyears.Items.Clear();
                 int y = DateTime.Now.Year;
-                for (int i = 1; i < 10; i++)
+                for (int i = 0; i < 10; i++)
                 {
                     ddlAssessyears.Items.Add((y - i).ToString(mg.Cu()));
                 }
