@@ -333,7 +333,7 @@ namespace Web.rl.show
             string strfile = LsC.FileMappath() + @"rl\contract\" + lbwj.ToolTip + @"\" + lbwj.Text;
             try
             {
-                using (FileStream fs = new FileStream(strfile, FileMode.Open))
+                using (FileStream fs = new FileStream(strfile, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
