@@ -64,6 +64,11 @@ namespace Web.rl.show
             {
                 mg = (GARTATRO.Model.mg)Session["mg"];
                 trinfo = rl_assessBLL.inseditassess(mg.mgid, mg.mgname, mg.mgdep, ddlAssessyears.Text, ddlasse.Text, "未审核");
+                if (trinfo.strException != null)
+                {
+                    this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                    return;
+                }
                 vieweditlist();
             }
         }
