@@ -50,6 +50,22 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_contract WHERE contractid=@p0", number));
         }
 
+        /// <summary>RL-15: 全选 ticks every listed contract, so 删除选中 then deletes them all.</summary>
+        [Fact]
+        public void SelectAllThenDeleteTakesEveryContract()
+        {
+            string id = Rl.Person();
+            Hr.Ok(new RLContract().InsContract(id, "员工" + id, "单位", "HT" + id, new DateTime(2020, 1, 1), new DateTime(2090, 1, 1), "", "2020", ""));
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.Click(Hr.Open(site, "/rl/admin/LContract.aspx"), "btSelect0", Hr.Values("tbStaff", id, "rblState", "有效")));
+                string all = Hr.Box(page, "全选", "CheckBox2");
+                page = Hr.Fine(site.ClickLink(page, all, Hr.Values(all, "on")));
+                Hr.Fine(site.Click(page, "btDelAll"));
+            }
+            Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_contract WHERE staffid=@p0", id));
+        }
+
         /// <summary>RL-15: a contract needs a staff member found first, a number, and a number not used before.</summary>
         [Fact]
         public void ContractNeedsStaffAndNewNumber()

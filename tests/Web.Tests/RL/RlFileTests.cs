@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using RL.BLL;
 using Xunit;
 
@@ -8,6 +9,9 @@ namespace Web.Tests
     [Collection("Site")]
     public class RlFileTests
     {
+        /// <summary>A 1×1 PNG.</summary>
+        private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+
         public RlFileTests()
         {
             Rl.Ready();
@@ -54,6 +58,41 @@ namespace Web.Tests
             Assert.Equal("籍贯" + id, Rl.File(id, "A7"));
             Assert.Equal("1990-01-02", Rl.File(id, "A8"));
             Assert.Equal(Hr.Scalar("SELECT id FROM rl_fielddict WHERE fieldid='A6' AND fielditems=@p0", nation).ToString(), Rl.File(id, "A6"));
+        }
+
+        /// <summary>RL-02: a photo saved on LRLEdit stays when a file that is not a picture is chosen to replace it.</summary>
+        [Fact]
+        public void PhotoStaysWhenItsReplacementIsRefused()
+        {
+            string id = Rl.Person();
+            string photo = Path.Combine(Base.RepoRoot, "023_Web", "src", "upload", "rl", "pic", "l", id + ".png");
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.Upload(Rl.EditFile(site, id), "btsavejiben", "FileUpload1", "me.png", Png));
+                Assert.Contains("保存成功。", page.Alerts);
+                Assert.True(File.Exists(photo), photo);
+                Assert.Contains("请上传jpg、gif、png格式的图片。", Hr.Fine(site.Upload(page, "btsavejiben", "FileUpload1", "me.txt", Png)).Alerts);
+            }
+            Assert.Equal(id + ".png", Rl.File(id, "pic"));
+            Assert.True(File.Exists(photo), photo);
+        }
+
+        /// <summary>RL-02: saving, on LRLEdit, the file of a person without a scan after one with a scan stores no scan for the second.</summary>
+        [Fact]
+        public void NextFileSavedWithoutTheScanOfTheOneBefore()
+        {
+            string had = Rl.Person(), none = Rl.Person();
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Fine(site.Upload(Rl.EditFile(site, had), "btsavejiben", "upA3A", "id.png", Png));
+                Assert.Contains("保存成功。", page.Alerts);
+                page = Hr.Fine(site.ClickLink(page, "linkback"));
+                page = Hr.Fine(site.Click(page, "btQuery1", Hr.Values("tbStaff", none, "ddlDepartment", "所有", "ddlZaizhi", "0")));
+                page = Hr.ClickRow(site, page, none, "lbtEdit");
+                Assert.Contains("保存成功。", Hr.Fine(site.Click(page, "btsavejiben")).Alerts);
+            }
+            Assert.Equal(had + ".png", Rl.File(had, "pica3a"));
+            Assert.Equal("", Rl.File(none, "pica3a") ?? "");
         }
 
         /// <summary>RL-02: on the file, a year's appraisal grade is added, and a work-experience row added then deleted.</summary>
