@@ -782,7 +782,7 @@ namespace Web
                     Pg.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('下载失败。')</script>");
                     return;
                 }
-                using (var fs = new System.IO.FileStream(downpath, System.IO.FileMode.Open))
+                using (var fs = new System.IO.FileStream(downpath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Pg.Response.Clear();
                     Pg.Response.Buffer = true;

@@ -368,7 +368,7 @@ namespace Web
             try
             {
                 string basePath = filemappath();
-                using (System.IO.FileStream fileStream = new System.IO.FileStream(pathWithin(basePath, basePath + Path + FileName), System.IO.FileMode.Open))
+                using (System.IO.FileStream fileStream = new System.IO.FileStream(pathWithin(basePath, basePath + Path + FileName), System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     string Extension = "";
                     int extensionLength = FileName.LastIndexOf(".");

@@ -252,7 +252,7 @@ namespace Web.cg.show
                 
 
                 //为读取创建FileStream
-                using (fs = new FileStream(filePath, FileMode.Open))
+                using (fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     //把附件添加到流中
                     Response.Clear();

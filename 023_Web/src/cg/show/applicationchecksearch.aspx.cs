@@ -210,7 +210,7 @@ namespace Web.cg.show
                 }
 
                 //打开文件
-                using (FileStream fs = new FileStream(filepath, FileMode.Open))
+                using (FileStream fs = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     //返回客户端浏览器
                     Response.Clear();

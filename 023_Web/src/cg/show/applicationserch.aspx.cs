@@ -174,7 +174,7 @@ namespace Web.cg.show
                             break;
                     }
                 }
-                using (System.IO.FileStream reader = new System.IO.FileStream(strFileName, System.IO.FileMode.Open))
+                using (System.IO.FileStream reader = new System.IO.FileStream(strFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

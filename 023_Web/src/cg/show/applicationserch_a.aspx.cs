@@ -194,7 +194,7 @@ namespace Web.cg.show
                     }
                 }
 
-                using (FileStream fs = new FileStream(spath, FileMode.Open))
+                using (FileStream fs = new FileStream(spath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

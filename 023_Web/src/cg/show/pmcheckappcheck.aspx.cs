@@ -254,7 +254,7 @@ namespace Web.cg.show
                     }
                 }
 
-                using (FileStream fs = new FileStream(path, FileMode.Open))
+                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;//存放在缓冲区

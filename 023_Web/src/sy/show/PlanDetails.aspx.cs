@@ -441,7 +441,7 @@ namespace Web.sy.show
                             ContentType = "application/octet-stream"; break;//二进制流
                     }
                 }
-                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
+                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     this.Response.Clear();
                     this.Response.Buffer = true;

@@ -225,7 +225,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (var fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
+                using (var fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

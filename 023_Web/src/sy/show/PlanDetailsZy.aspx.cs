@@ -396,7 +396,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
+                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -452,7 +452,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (FileStream fileStream = new FileStream(strPath + strFilename, FileMode.Open))
+                using (FileStream fileStream = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -360,7 +360,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream iStream = new FileStream(strPath + strFilename, FileMode.Open))
+                using (FileStream iStream = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

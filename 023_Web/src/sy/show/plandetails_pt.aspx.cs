@@ -498,7 +498,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (System.IO.FileStream stream = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
+                using (System.IO.FileStream stream = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

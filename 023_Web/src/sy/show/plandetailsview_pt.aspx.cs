@@ -225,7 +225,7 @@ namespace Web.sy.show
 
 
 
-                using (FileStream MyFileStream = new FileStream(strPath + strFilename, FileMode.Open))
+                using (FileStream MyFileStream = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
 
                     Response.Clear();

@@ -220,7 +220,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream fileStrm = new FileStream(strPath + strFilename, FileMode.Open))
+                using (FileStream fileStrm = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

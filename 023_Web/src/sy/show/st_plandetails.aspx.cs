@@ -437,7 +437,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (FileStream objFileStream = new FileStream(strPath + strFilename, FileMode.Open))
+                using (FileStream objFileStream = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {//清空缓冲区，设置输出流
                     Response.Clear();
                     Response.Buffer = true;

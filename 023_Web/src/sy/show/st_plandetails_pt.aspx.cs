@@ -473,7 +473,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

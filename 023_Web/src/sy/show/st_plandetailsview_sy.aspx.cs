@@ -182,7 +182,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (System.IO.FileStream myFile = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open))
+                using (System.IO.FileStream myFile = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Response.Clear();
 
