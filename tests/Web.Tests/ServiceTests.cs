@@ -109,13 +109,36 @@ namespace Web.Tests
                 Assert.False(print.IsServerError, print.Html);
                 Assert.Contains("123456789", print.Html);
                 string img = WebUtility.HtmlDecode(Regex.Match(print.Html, "src=\"(ImgCode2DN\\.aspx\\?[^\"]*)\"").Groups[1].Value);
-                Assert.StartsWith("ImgCode2DN.aspx?code=123456789|2|", img);
+                Assert.StartsWith("ImgCode2DN.aspx?code=123456789|2|", WebUtility.UrlDecode(img));
                 Assert.True(IsPng(Bytes(site, "/share/" + img)));
                 Assert.DoesNotContain("123456789", site.Get(url).Html);
 
                 byte[] code = Bytes(site, "/share/Code2D.aspx?content=" + Base.Unique("c") + "&mode=2&width=150&height=150&title=T");
                 Assert.True(IsPng(code));
                 Assert.Equal(150, (code[16] << 24) | (code[17] << 16) | (code[18] << 8) | code[19]);
+            }
+            DeleteNew(Path.Combine(Upload, "temp"), started);
+        }
+
+        /// <summary>LS-47: code images that several staff members ask for at the same time each come back in the size asked.</summary>
+        [Fact]
+        public void CodeImagesAskedTogetherKeepTheirSize()
+        {
+            DateTime started = DateTime.Now.AddSeconds(-1);
+            Site[] sites = Enumerable.Range(0, 3).Select(i => Base.Staff(Base.NewStaff())).ToArray();
+            try
+            {
+                int[] widths = Enumerable.Range(120, 30).ToArray();
+                int[] drawn = widths.AsParallel().AsOrdered().WithDegreeOfParallelism(6).Select(w =>
+                {
+                    byte[] code = Bytes(sites[w % 3], "/share/Code2D.aspx?content=c" + w + "&mode=2&width=" + w + "&height=" + w + "&title=T");
+                    return IsPng(code) ? (code[16] << 24) | (code[17] << 16) | (code[18] << 8) | code[19] : 0;
+                }).ToArray();
+                Assert.Equal(widths, drawn);
+            }
+            finally
+            {
+                foreach (Site site in sites) site.Dispose();
             }
             DeleteNew(Path.Combine(Upload, "temp"), started);
         }

@@ -90,8 +90,11 @@ namespace Web.share
             {
                 System.IO.Directory.CreateDirectory(tempPath);
             }
-            string tempIamgeName = tempPath + "\\sb_" + mg.MgId + "_code.png";
+            string tempIamgeName = tempPath + "\\sb_" + mg.MgId + "_" + Guid.NewGuid().ToString("N") + "_code.png";
             bitmapBorder.Save(tempIamgeName.Replace('\\', System.IO.Path.DirectorySeparatorChar), System.Drawing.Imaging.ImageFormat.Png);
+            graph.Dispose();
+            bitmap.Dispose();
+            bitmapBorder.Dispose();
 
             var objfileread = new System.IO.FileStream(tempIamgeName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             var br = new System.IO.BinaryReader(objfileread);
@@ -99,6 +102,7 @@ namespace Web.share
             Response.BinaryWrite(bytes);
             objfileread.Dispose();
             br.Dispose();
+            System.IO.File.Delete(tempIamgeName);
             Response.End();
 
         }

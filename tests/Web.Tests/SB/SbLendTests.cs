@@ -55,6 +55,28 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>SB-18: the category manager's desk (S JHLend) pre-lends a device two days short of its inspection date and shows the warning.</summary>
+        [Fact]
+        public void StaffDeskWarnsNearInspectionDate()
+        {
+            string category = Sb.Code();
+            Sb.Ok(new SBSystem().InsCategories("类别" + category, category, "借用"));
+            SBWarehousing warehousing = new SBWarehousing();
+            string device = warehousing.GeDeviceNumber(category);
+            Sb.Ok(warehousing.InsWarehousing(device, category, "量具" + category, "", "", 30, System.DateTime.Now.AddDays(-28).ToString("yyyy-MM-dd"), 1, "台", device, 0, "", "", "", "", "",
+                System.DateTime.Now.AddYears(1).ToString("yyyy-MM-dd"), "管理员", "L0", "", "正常"));
+            Sb.Ok(warehousing.UpdateWarehousing(Sb.Scalar("SELECT id FROM sb_warehousing WHERE devicenumber=@p0", device).ToString(), "admin", "管理员", "通过"));
+            string managerId = Base.NewStaff();
+            Sb.Ok(new SBPermission().InsCategories(category, managerId, "员工" + managerId));
+            using (Site staff = Base.Staff(managerId))
+            {
+                Page page = staff.Click(Sb.Open(staff, "/sb/show/JHLend.aspx"), "btSelect", Sb.Values("tbStaff", "123"));
+                page = staff.Click(page, "btSelect", Sb.Values("tbStaff", device));
+                Assert.Equal("预借", Sb.Scalar("SELECT devicestate FROM sb_lend WHERE devicenumber=@p0 AND lenderid='123'", device));
+                Assert.Contains("此设备距检测期不足3天", page.Html);
+            }
+        }
+
         /// <summary>SB-23: LReturn takes a scanned lent device back (待还 → 已还, receipt, loan closed); a second scan of the same unit adds nothing.</summary>
         [Fact]
         public void ReturnScannedDeviceRestoresStockOnce()
@@ -75,6 +97,25 @@ namespace Web.Tests
                 Assert.Contains(receipt, page.Html);
                 Assert.Equal("已还", Sb.Scalar("SELECT devicestate FROM sb_lend WHERE devicenumber=@p0", device));
                 Assert.Equal(1, Sb.Inventory(device));
+            }
+        }
+
+        /// <summary>SB-23: LReturn keeps the borrower after a confirmed return; scanning the device again, with nothing left lent, answers without error.</summary>
+        [Fact]
+        public void ScanAfterConfirmedReturnAnswersWithoutError()
+        {
+            string device = Sb.Stock("借用", 1), staff = Base.NewStaff();
+            SBLendandreturn lend = new SBLendandreturn();
+            Sb.Ok(lend.PreLendAdmin(device, 1, staff, "员工" + staff, "", "预借", "管理员"));
+            Sb.Ok(lend.Lend(staff, "管理员"));
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LReturn.aspx");
+                page = site.Click(page, "btSelect", Sb.Values("tbNumber", device));
+                page = site.Click(page, "btReturn");
+                Assert.Equal("已还", Sb.Scalar("SELECT devicestate FROM sb_lend WHERE devicenumber=@p0", device));
+                page = site.Click(page, "btSelect", Sb.Values("tbNumber", device));
+                Assert.False(page.IsServerError, page.Html);
             }
         }
     }

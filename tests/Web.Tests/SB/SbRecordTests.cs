@@ -93,6 +93,27 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>SB-15: LStorageEdit shows each selected device's own stock state, so saving a 仓库 device and then a 正常 one unchanged files no change.</summary>
+        [Fact]
+        public void StockStateShownPerSelectedDevice()
+        {
+            string stored = Sb.Stock("借用", 1), normal = Sb.Stock("借用", 1);
+            Sb.Scalar("UPDATE sb_storage SET state=N'仓库' WHERE devicenumber=@p0", stored);
+            using (Site site = Base.Admin())
+            {
+                Page page = Sb.Open(site, "/sb/admin/LStorageEdit.aspx");
+                page = site.Click(page, "tbSub", Sb.Values("tbDevicename", stored, "rdlState", "仓库"));
+                page = Sb.ClickRow(site, page, stored, "LinkButton1");
+                page = site.Click(page, "btEdit");
+                Assert.Contains("未作任何修改。", page.Alerts);
+                page = site.Click(page, "tbSub", Sb.Values("tbDevicename", normal, "rdlState", "正常"));
+                page = Sb.ClickRow(site, page, normal, "LinkButton1");
+                Assert.Contains("未作任何修改。", site.Click(page, "btEdit").Alerts);
+                Assert.Equal("仓库", Sb.Scalar("SELECT state FROM sb_storage WHERE devicenumber=@p0", stored));
+                Assert.Equal("正常", Sb.Scalar("SELECT state FROM sb_storage WHERE devicenumber=@p0", normal));
+            }
+        }
+
         /// <summary>SB-16: LStorageEditCheck approves a pending quantity change, which is applied to the stock.</summary>
         [Fact]
         public void StockChangeApprovedIsApplied()
@@ -118,6 +139,23 @@ namespace Web.Tests
             {
                 Page page = Sb.Open(site, "/sb/admin/LStorageEditSearch.aspx");
                 page = site.Click(page, "Button1", Sb.Values("tbDevicenumber", device));
+                Assert.Contains("M9" + device, page.Html);
+            }
+        }
+
+        /// <summary>SB-17: S StorageEditSearch finds a change by its submitter when the submitter is a 设备管理员 (the filter holds the stored name).</summary>
+        [Fact]
+        public void StaffChangeHistoryFiltersByDeviceManager()
+        {
+            string device = Sb.Stock("借用", 1);
+            string name = Base.Unique("设管");
+            Sb.Ok(new GARTATRO.BLL.LSManager().InsManager(Base.Unique("m"), "x", name, "110", "设备管理员", "正常"));
+            Sb.Ok(new SBStorage().InsStorageEdit(device, "设备型号", "M1", "M9" + device, name, "审核通过", "admin", "管理员"));
+            using (Site staff = Base.Staff("123", Base.AdminPassword))
+            {
+                Page page = Sb.Open(staff, "/sb/show/StorageEditSearch.aspx");
+                Assert.Contains("value=\"" + name + "\"", page.Html);
+                page = staff.Click(page, "Button1", Sb.Values("ddlManager", name, "tbDevicenumber", device));
                 Assert.Contains("M9" + device, page.Html);
             }
         }

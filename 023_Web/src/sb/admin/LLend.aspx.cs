@@ -25,7 +25,7 @@ namespace Web.sb.admin
                 LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 if (Request.QueryString["devicenumber"] != null)
                 {
-                    lbDeviceNumber.Text = Request.QueryString["devicenumber"];
+                    lbDeviceNumber.Text = HttpUtility.HtmlEncode(Request.QueryString["devicenumber"]);
                 }
                 Page.SetFocus(tbStaff);
             }
@@ -38,7 +38,7 @@ namespace Web.sb.admin
             }
             else if (!string.IsNullOrWhiteSpace(lbDeviceNumber.Text))
             {//传过来的设备ID
-                string deviceNumber = lbDeviceNumber.Text;
+                string deviceNumber = HttpUtility.HtmlDecode(lbDeviceNumber.Text);
                 lbDeviceNumber.Text = "";
                 PreLend(deviceNumber);
             }
@@ -117,6 +117,7 @@ namespace Web.sb.admin
 
         protected void GridView1RowDeleting(object sender, System.Web.UI.WebControls.GridViewDeleteEventArgs e)
         {
+            if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
             if (GridView1.EditIndex > -1)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请先取消更新状态再删除。')</script>");
@@ -168,6 +169,7 @@ namespace Web.sb.admin
                 decimal decActualinventory = storageBLL.GetActualinventory(strDeviceNumber);
                 int intTestingdays = storageBLL.GetTestingdays(strDeviceNumber);
                 string strCategories = storageBLL.GetCategories(strDeviceNumber);
+                string strWarning = "";
                 if (systemBLL.GetType(strCategories) != "借用")
                 {
                     lbMessage.Text = "此设备不可借用。";
@@ -189,7 +191,7 @@ namespace Web.sb.admin
                             }
                             if ((intTestingdays - Math.Truncate(varTimeLong.TotalDays)) < 3)
                             {
-                                lbMessage.Text = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                                strWarning = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
                             }
                         }
                     }
@@ -201,6 +203,7 @@ namespace Web.sb.admin
                         return;
                     }
                     Gvbind();
+                    if (strWarning.Length > 0) { lbMessage.Text = strWarning; }
                 }
                 else { lbMessage.Text = "此设备没有库存，无法借用。"; }
             }

@@ -131,7 +131,7 @@ namespace Web.sb.admin
             tbProducers.Text = dt.Rows[0]["producers"].ToString();
             tbInvoice.Text = dt.Rows[0]["invoice"].ToString();
             tbWarrantydate.Text = dt.Rows[0]["warrantydate"].ToString();
-            if (ddlLocation.Items.FindByText(dt.Rows[0]["location"].ToString()) != null)
+            if (ddlLocation.Items.FindByValue(dt.Rows[0]["location"].ToString()) != null)
             {
                 ddlLocation.Text = dt.Rows[0]["location"].ToString();
             }
@@ -232,11 +232,11 @@ namespace Web.sb.admin
             tbConfiguration.Text = dt.Rows[0]["configuration"].ToString();
             tbProducers.Text = dt.Rows[0]["producers"].ToString();
             tbTestingDays.Text = dt.Rows[0]["testingdays"].ToString();
-            if (ddlLocation.Items.FindByText(dt.Rows[0]["location"].ToString()) != null)
+            if (ddlLocation.Items.FindByValue(dt.Rows[0]["location"].ToString()) != null)
             {
                 ddlLocation.Text = dt.Rows[0]["location"].ToString();
             }
-            if (ddlCategories.Items.FindByText(dt.Rows[0]["categories"].ToString()) != null)
+            if (ddlCategories.Items.FindByValue(dt.Rows[0]["categories"].ToString()) != null)
             {
                 ddlCategories.Text = dt.Rows[0]["categories"].ToString();
             }
@@ -272,7 +272,15 @@ namespace Web.sb.admin
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('此设备为强制检测设备，请设置设备首次检测时间。')</script>");
                     return;
                 }
-                dFistTESTINGTIME = Convert.ToDateTime(tbFistTestingTime.Text.Trim(), mg.Cu()).ToString(mg.Cu());
+                try
+                {
+                    dFistTESTINGTIME = Convert.ToDateTime(tbFistTestingTime.Text.Trim(), mg.Cu()).ToString(mg.Cu());
+                }
+                catch
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请在首次检测时间处输入正确的时间格式。')</script>");
+                    return;
+                }
 
                 // Devices that need mandatory testing are logged one per record. A quantity other
                 // than 1 is overwritten with 1 and a warning is shown, but the save continues with

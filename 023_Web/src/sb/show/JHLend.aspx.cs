@@ -51,6 +51,16 @@ namespace Web.sb.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            dsinfo = PermissionBLL.SelectCategories(mg.MgId, "借用");
+            if (dsinfo.StrException != null || dsinfo.Ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='Desk.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!Page.IsPostBack)
             {
                 if (Session["mg"] == null)
@@ -82,7 +92,7 @@ namespace Web.sb.show
 
                 if (Request.QueryString["devicenumber"] != null)
                 {
-                    lbDeviceNumber.Text = Request.QueryString["devicenumber"];
+                    lbDeviceNumber.Text = HttpUtility.HtmlEncode(Request.QueryString["devicenumber"]);
                 }
                 Page.SetFocus(tbStaff);
             }
@@ -97,7 +107,7 @@ namespace Web.sb.show
             {
                 if (!string.IsNullOrWhiteSpace(lbDeviceNumber.Text))
                 {
-                    var strDeviceNumber = lbDeviceNumber.Text;
+                    var strDeviceNumber = HttpUtility.HtmlDecode(lbDeviceNumber.Text);
                     lbDeviceNumber.Text = "";
                     PreLend(strDeviceNumber);
                 }
@@ -253,6 +263,7 @@ namespace Web.sb.show
 
                 var sopInventory = storageBLL.GetActualinventory(strDeviceNumber);
                 var testingDays = storageBLL.GetTestingdays(strDeviceNumber);
+                var warning = "";
 
                 if (systemBLL.GetType(category) != "借用")
                 {
@@ -282,7 +293,7 @@ namespace Web.sb.show
                         }
                         if (testingDays - Math.Truncate(ss.TotalDays) < 3)
                         {
-                            lbMessage.Text = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
+                            warning = "此设备距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。";
                         }
                     }
                 }
@@ -294,6 +305,10 @@ namespace Web.sb.show
                 }
 
                 Gvbind();
+                if (warning.Length > 0)
+                {
+                    lbMessage.Text = warning;
+                }
             }
             else
             {

@@ -10,6 +10,18 @@ namespace Web.sb.show
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            dsinfo = PermissionBLL.SelectCategories(mg.MgId, "借用");
+            if (dsinfo.StrException != null || dsinfo.Ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='Desk.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (this.Page.IsPostBack)
             {
                 return;
@@ -43,13 +55,20 @@ namespace Web.sb.show
         }
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            LsC.DtToExcel(SelectDate().Tables[0], Page);
+            DataSet ds = SelectDate();
+            if (ds == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('没有查到数据。')</script>");
+                return;
+            }
+            LsC.DtToExcel(ds.Tables[0], Page);
         }
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
-            if (SelectDate().Tables[0].Rows.Count > 0)
+            DataSet ds = SelectDate();
+            if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
-                Session["selectsbData"] = SelectDate();
+                Session["selectsbData"] = ds;
                 Response.Redirect("JHPrint.aspx?PageType=lend");
             }
             else

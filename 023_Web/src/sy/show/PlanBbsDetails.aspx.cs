@@ -141,6 +141,7 @@ namespace Web.sy.show
 
         protected void GridView1RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            InitialContent = HiddenField1.Value;
             var filename = (LinkButton)GridView1.Rows[e.RowIndex].FindControl("filename");
             string delfilename = LsC.FileMappath() + @"sy\attachment\" + filename.Text.Substring(0, 6) + "\\" + filename.Text.Trim();
 
@@ -228,7 +229,7 @@ namespace Web.sy.show
                     }
                 }
                 //打开文件   
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
@@ -290,6 +291,11 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            InitialContent = HiddenField1.Value;
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + "_";
             LsC.UploadFile(FileUpload1, @"sy/attachment/" + DateTime.Now.ToString("yyyyMM", mg.Cu()), newFileName + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
 

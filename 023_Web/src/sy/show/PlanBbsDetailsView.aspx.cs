@@ -67,6 +67,7 @@ namespace Web.sy.show
                     lbzhunbei.Text = "教学准备：" + dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim();
                 }
 
+                BulletedList1.Items.Clear();
                 if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim()))
                 {
                     var fjsyattach = dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split(new[] { '|' });
@@ -171,7 +172,7 @@ namespace Web.sy.show
                     }
                 }
                 //打开文件   
-                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

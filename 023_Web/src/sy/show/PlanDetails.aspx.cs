@@ -202,8 +202,24 @@ namespace Web.sy.show
         }
         protected void BtTijiaoClick(object sender, EventArgs e)
         {
-            DateTime dt = Convert.ToDateTime(tbDate.Text.Trim(), mg.Cu());
-            trinfo = sy_labplanBLL.Ins(ddlLab.Text, dt, rblClaaid.SelectedValue, lbId.Text);
+            DateTime dt;
+            try
+            {
+                dt = Convert.ToDateTime(tbDate.Text.Trim(), mg.Cu());
+            }
+            catch
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
+            string classid = rblClaaid.SelectedValue;
+            ShowClass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
+            trinfo = sy_labplanBLL.Ins(ddlLab.Text, dt, classid, lbId.Text);
             if (trinfo.StrException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -425,7 +441,7 @@ namespace Web.sy.show
                             ContentType = "application/octet-stream"; break;//二进制流
                     }
                 }
-                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     this.Response.Clear();
                     this.Response.Buffer = true;
@@ -511,6 +527,10 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string strTag = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strTag + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
             for (int i = 0; i < GridView1.Rows.Count; i++)

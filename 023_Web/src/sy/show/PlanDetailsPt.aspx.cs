@@ -32,6 +32,7 @@ namespace Web.sy.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
+            if (dsinfo.Ds.Tables[0].Rows.Count == 0) return;
             var arrDay = dsinfo.Ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             bool intIsEnough = false;
             int i = 1;
@@ -425,7 +426,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
@@ -509,6 +510,10 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string strPrefix = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strPrefix + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
             for (int i = 0; i < GridView1.Rows.Count; i++)

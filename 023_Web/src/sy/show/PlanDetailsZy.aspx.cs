@@ -165,9 +165,25 @@ namespace Web.sy.show
         /// </summary>
         protected void BtTijiaoClick(object sender, EventArgs e)
         {
-            DateTime labdate = Convert.ToDateTime(tbDate.Text.Trim(),mg.Cu());
+            DateTime labdate;
+            try
+            {
+                labdate = Convert.ToDateTime(tbDate.Text.Trim(),mg.Cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
+            string classid = rblClaaid.SelectedValue;
+            ShowClass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
 
-            trinfo = sy_labplanBLL.Ins(ddlLab.Text, labdate, rblClaaid.SelectedValue, lbId.Text);
+            trinfo = sy_labplanBLL.Ins(ddlLab.Text, labdate, classid, lbId.Text);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -380,7 +396,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream fs = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
@@ -462,6 +478,10 @@ namespace Web.sy.show
         }
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string strHead = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, @"sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strHead + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
 

@@ -239,6 +239,13 @@ namespace Web.sy.show
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, idstrs[2], idstrs[0], idstrs[1],
                                                      mg.MgId, mg.MgName, sytitle, HiddenField1.Value, "", "待审核",
                                                      "jxzj");
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "",
+                                                                "<script>alert('" + trinfo.StrException + "')</script>");
+                        this.InitialContent = this.HiddenField1.Value;
+                        return;
+                    }
                 }
             }
 
@@ -301,6 +308,13 @@ namespace Web.sy.show
                     trinfo = sy_semester_planBLL.Ins(lbSemester.Text, idstrs[2], idstrs[0], idstrs[1],
                                                      mg.MgId, mg.MgName, sytitle, HiddenField1.Value, "", "编辑",
                                                      "jxzj");
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "",
+                                                                "<script>alert('" + trinfo.StrException + "')</script>");
+                        this.InitialContent = this.HiddenField1.Value;
+                        return;
+                    }
                 }
 
                 ShowPlan();
@@ -608,8 +622,16 @@ namespace Web.sy.show
             string planname =
                 ((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditplanname")).Text.Trim();
 
-            int paixu =
-               ( Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(),mg.Cu()));
+            int paixu;
+            try
+            {
+                paixu = Convert.ToInt16(((TextBox)GridView2.Rows[e.RowIndex].FindControl("tbeditpaixu")).Text.Trim(),mg.Cu());
+            }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('序号必须为数字。')</script>");
+                return;
+            }
 
             trinfo = sy_planBLL.UpdateState(GridView2.Rows[e.RowIndex].Cells[0].Text, paixu,planname);
             if (trinfo.StrException != null)

@@ -51,6 +51,7 @@ namespace Web.sy.show
                     "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
+            if (dsinfo.Ds.Tables[0].Rows.Count == 0) return;
             var strings = dsinfo.Ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             var b = false;
             var o = 1;
@@ -451,7 +452,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (FileStream fileStream = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fileStream = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
@@ -542,6 +543,10 @@ namespace Web.sy.show
 
         protected void BtUploadClick(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             var strFlag = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             LsC.UploadFile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strFlag + System.IO.Path.GetFileNameWithoutExtension(FileUpload1.FileName));
             for (var i = 0; i < GridView1.Rows.Count; i++)

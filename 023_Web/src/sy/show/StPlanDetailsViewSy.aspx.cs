@@ -60,6 +60,8 @@ namespace Web.sy.show
                     lbzhunbei.Text = dsinfo.Ds.Tables[0].Rows[0]["syzhunbei"].ToString();
                     
                     viewneirong.InnerHtml = HttpUtility.UrlDecode(dsinfo.Ds.Tables[0].Rows[0]["sycontents"].ToString());
+                    BulletedList1.Items.Clear();
+                    BulletedList_bbs.Items.Clear();
                     if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim()))
                     {
                         string[] syattachment = dsinfo.Ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -182,7 +184,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -68,6 +68,7 @@ namespace Web.sy.show
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                 return;
             }
+            if (dsinfo.ds.Tables[0].Rows.Count == 0) return;
             string[] d = dsinfo.ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             bool flag = false;
             int k = 1;
@@ -497,7 +498,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (System.IO.FileStream stream = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.OpenOrCreate))
+                using (System.IO.FileStream stream = new System.IO.FileStream(strPath + strFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
@@ -586,6 +587,10 @@ namespace Web.sy.show
 
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string fileguid = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + System.DateTime.Now.ToString("yyyyMM"), fileguid);
             for (int i = 0; i < GridView1.Rows.Count; i++)

@@ -389,7 +389,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
@@ -478,6 +478,10 @@ namespace Web.sy.show
         /// <param name="e"></param>
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string ss = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), ss);
             for (int i = 0; i < GridView1.Rows.Count; i++)
@@ -530,9 +534,25 @@ namespace Web.sy.show
         /// <param name="e"></param>
         protected void btTiaojiao_Click(object sender, EventArgs e)
         {
-            DateTime temp = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+            DateTime temp;
+            try
+            {
+                temp = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+            }
+            catch
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
+            string classid = rblClaaid.SelectedValue;
+            showclass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
 
-            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, temp, rblClaaid.SelectedValue, lbId.Text);
+            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, temp, classid, lbId.Text);
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

@@ -62,6 +62,7 @@ namespace Web.sy.show
                         lbzhunbei.Text = "教学准备：" + dsinfo.ds.Tables[0].Rows[0]["syzhunbei"].ToString().Trim();
                     }
                     string strteacherid;
+                    BulletedList1.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim() != "")
                     {
                         string[] array = dsinfo.ds.Tables[0].Rows[0]["syattachment"].ToString().Trim().Split('|');
@@ -70,6 +71,7 @@ namespace Web.sy.show
                             BulletedList1.Items.Add(array[i]);
                         }
                     }
+                    BulletedList_bbs.Items.Clear();
                     if (dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim() != "")
                     {
                         string[] array = dsinfo.ds.Tables[0].Rows[0]["syattachment_bbs"].ToString().Trim().Split('|');
@@ -218,7 +220,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream fileStrm = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fileStrm = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;

@@ -147,8 +147,24 @@ namespace Web.sy.show
         //提交实验室
         protected void btTiaojiao_Click(object sender, EventArgs e)
         {
-            DateTime dt = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
-            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dt, rblClaaid.SelectedValue, lbId.Text);
+            DateTime dt;
+            try
+            {
+                dt = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+            }
+            catch
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
+                return;
+            }
+            string classid = rblClaaid.SelectedValue;
+            showclass();
+            if (rblClaaid.Items.FindByValue(classid) == null)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('选定日期无可用节次。')</script>");
+                return;
+            }
+            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dt, classid, lbId.Text);
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
@@ -421,7 +437,7 @@ namespace Web.sy.show
                     }
                 }
 
-                using (FileStream objFileStream = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream objFileStream = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {//清空缓冲区，设置输出流
                     Response.Clear();
                     Response.Buffer = true;
@@ -511,6 +527,10 @@ namespace Web.sy.show
         /// <param name="e"></param>
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string strStffix = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strStffix);
             for (int i = 0; i < GridView1.Rows.Count; i++)

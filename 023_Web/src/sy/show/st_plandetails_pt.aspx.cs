@@ -55,6 +55,7 @@ namespace Web.sy.show
 
             }
 
+            if (dsinfo.ds.Tables[0].Rows.Count == 0) return;
             string[] wdaystr = dsinfo.ds.Tables[0].Rows[0]["days"].ToString().Split('、');
             bool bb = false;
             int jj = 1;
@@ -472,7 +473,7 @@ namespace Web.sy.show
                             break;
                     }
                 }
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
@@ -558,6 +559,10 @@ namespace Web.sy.show
         }
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string addflag = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), addflag);
             for (int i = 0; i < GridView1.Rows.Count; i++)

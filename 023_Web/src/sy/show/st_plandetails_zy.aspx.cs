@@ -112,8 +112,14 @@ namespace Web.sy.show
         }
         protected void btTiaojiao_Click(object sender, System.EventArgs e)
         {
-            DateTime dyreg = System.Convert.ToDateTime(tbDate.Text.Trim());
-            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dyreg, rblClaaid.SelectedValue, lbId.Text);
+            DateTime dyreg;
+            try
+            { dyreg = System.Convert.ToDateTime(tbDate.Text.Trim(), mg.cu()); }
+            catch { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('输入日期格式不正确。')</script>"); return; }
+            string classid = rblClaaid.SelectedValue;
+            showclass();
+            if (rblClaaid.Items.FindByValue(classid) == null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('选定日期无可用节次。')</script>"); return; }
+            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dyreg, classid, lbId.Text);
             if (trinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>"); return; }
             showlabplan(); show();
 
@@ -311,7 +317,7 @@ namespace Web.sy.show
                 }
 
 
-                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.OpenOrCreate))
+                using (FileStream fs = new FileStream(strPath + strFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     Response.Clear();
                     Response.Buffer = true;
@@ -379,6 +385,10 @@ namespace Web.sy.show
         }
         protected void btUpload_Click(object sender, EventArgs e)
         {
+            if (!FileUpload1.HasFile)
+            {
+                return;
+            }
             string newfilename = System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
             lspub.uploadfile(FileUpload1, "sy/attachment/" + System.DateTime.Now.ToString("yyyyMM"), newfilename);
             for (int i = 0; i < GridView1.Rows.Count; i++)
