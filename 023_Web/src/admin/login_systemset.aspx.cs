@@ -87,19 +87,26 @@ namespace Web.admin
             GridView1.DataSource = dsinfo.ds;
             GridView1.DataBind();
         }
-        protected void btIPAdd_Click(object sender, EventArgs e)
+        /// <summary>
+        /// 未登录时转到登录页；不是超级管理员时提示并返回 false。
+        /// </summary>
+        private bool isSuperAdmin()
         {
             if (Session["mg"] == null)
             {
                 Response.Redirect("default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
-
             if (!mg.mgrank.Contains("超级管理员"))
             {
                 ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
+                return false;
             }
+            return true;
+        }
+        protected void btIPAdd_Click(object sender, EventArgs e)
+        {
+            if (!isSuperAdmin()) return;
             string[] myIp = tbIPStar.Text.Trim().Split('.');
             if (myIp.Length == 4)//判断ip地址时候为true 
             {
@@ -149,17 +156,7 @@ namespace Web.admin
 
         protected void GridView1_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("default.aspx");
-            }
-            mg = (GARTATRO.Model.mg)Session["mg"];
-
-            if (!mg.mgrank.Contains("超级管理员"))
-            {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!isSuperAdmin()) return;
             trinfo = systemBLL.delIPid(GridView1.Rows[e.RowIndex].Cells[0].Text);
             if (trinfo.strException != null)
             {
@@ -239,17 +236,7 @@ namespace Web.admin
         }
         protected void btxiugai_Click(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("default.aspx");
-            }
-            mg = (GARTATRO.Model.mg)Session["mg"];
-
-            if (!mg.mgrank.Contains("超级管理员"))
-            {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!isSuperAdmin()) return;
 
             string sDepartment = tbDepartment.Text.Trim();
             string sTel = tbTel.Text.Trim();
@@ -478,17 +465,7 @@ namespace Web.admin
         }
         protected void btIc_Click(object sender, EventArgs e)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("default.aspx");
-            }
-            mg = (GARTATRO.Model.mg)Session["mg"];
-
-            if (!mg.mgrank.Contains("超级管理员"))
-            {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有修改权限。')</script>");
-                return;
-            }
+            if (!isSuperAdmin()) return;
             try
             {
                 nIcStar = Convert.ToInt64(tbIcstar1.Text.Trim()) * 1000000000 + Convert.ToInt64(tbIcstar2.Text.Trim()) * 1000000 + Convert.ToInt64(tbIcstar3.Text.Trim()) * 1000 + Convert.ToInt64(tbIcstar4.Text.Trim());
