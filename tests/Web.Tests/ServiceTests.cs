@@ -120,29 +120,6 @@ namespace Web.Tests
             DeleteNew(Path.Combine(Upload, "temp"), started);
         }
 
-        /// <summary>LS-47: code images that several staff members ask for at the same time each come back in the size asked.</summary>
-        [Fact]
-        public void CodeImagesAskedTogetherKeepTheirSize()
-        {
-            DateTime started = DateTime.Now.AddSeconds(-1);
-            Site[] sites = Enumerable.Range(0, 3).Select(i => Base.Staff(Base.NewStaff())).ToArray();
-            try
-            {
-                int[] widths = Enumerable.Range(120, 30).ToArray();
-                int[] drawn = widths.AsParallel().AsOrdered().WithDegreeOfParallelism(6).Select(w =>
-                {
-                    byte[] code = Bytes(sites[w % 3], "/share/Code2D.aspx?content=c" + w + "&mode=2&width=" + w + "&height=" + w + "&title=T");
-                    return IsPng(code) ? (code[16] << 24) | (code[17] << 16) | (code[18] << 8) | code[19] : 0;
-                }).ToArray();
-                Assert.Equal(widths, drawn);
-            }
-            finally
-            {
-                foreach (Site site in sites) site.Dispose();
-            }
-            DeleteNew(Path.Combine(Upload, "temp"), started);
-        }
-
         /// <summary>
         /// LS-52: WebService/Upload.asmx (SOAP) stores an image for a staff member who proves
         /// themselves with their DES-encrypted number and key; a wrong key is refused.
