@@ -32,7 +32,7 @@ namespace Web.sy.show
                                 dsinfo = sy_planBLL.selectPlan(strSem, strParm[2], strParm[0], strParm[1]);
                                 if (dsinfo.strException != null)
                                 {
-                                    this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+                                    this.Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.strException) + "')</script>");
                                     return;
                                 }
                                 dsinfo.ds.Tables[0].Columns["semestername"].ColumnName = "学期";
