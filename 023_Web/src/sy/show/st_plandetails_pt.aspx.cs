@@ -71,7 +71,7 @@ namespace Web.sy.show
                 }
                 jj++;
             }
-            while (bb == false);
+            while (bb == false && (jj <= 7 || ddlDate.Items.Count > 0));
         }
         void show()
         {
@@ -145,7 +145,7 @@ namespace Web.sy.show
                     lbCourse.Text = dt.Rows[0]["coursename"].ToString().Trim();
                     lbCoursecode.Text = dt.Rows[0]["coursecode"].ToString().Trim();
                     content1.InnerHtml = Server.HtmlDecode(dt.Rows[0]["sycontents"].ToString());
-                    lbSemestername.Text = dsinfo.ds.Tables[0].Rows[0]["semestername"].ToString().Trim();
+                    lbSemestername.Text = dt.Rows[0]["semestername"].ToString().Trim();
                     show_syatt();//显示课前课后附件
                     viewclass();//设置上课教室列表
                 }
