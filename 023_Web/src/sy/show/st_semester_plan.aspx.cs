@@ -108,7 +108,7 @@ public partial class st_semester_plan : System.Web.UI.Page
                 {
                     plEDit.Visible = true;
                     plView.Visible = false;
-                    content1.InnerHtml = Server.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["sycontents"].ToString());
+                    content1.InnerText = Server.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["sycontents"].ToString());
                 }
                 else
                 {
