@@ -83,7 +83,7 @@ namespace Web.sy.show
                     {
                         plEDit.Visible = true;
                         plView.Visible = false;
-                        content1.InnerHtml = Server.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["sycontents"].ToString());
+                        content1.InnerText = Server.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["sycontents"].ToString());
                     }
                     else
                     {
