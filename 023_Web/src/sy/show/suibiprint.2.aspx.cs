@@ -32,8 +32,8 @@ namespace Web.sy.show
                                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                                 return;
                             }
-                            lbTitle.Text = Session["company"].ToString() + sem + "社团随笔列表";
-                            lbbianhao.Text = "学期：" + sem + " 社团类别：" + strinfo[0] + " 教师：" + strinfo[1];
+                            lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(sem) + "社团随笔列表";
+                            lbbianhao.Text = "学期：" + HttpUtility.HtmlEncode(sem) + " 社团类别：" + HttpUtility.HtmlEncode(strinfo[0]) + " 教师：" + HttpUtility.HtmlEncode(strinfo[1]);
                             lbDate.Text = "打印时间：" + System.DateTime.Now.ToShortDateString();
                             DataList1.DataSource = dsinfo.ds.Tables[0];
                             DataList1.DataBind();
@@ -54,8 +54,8 @@ namespace Web.sy.show
                                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                                 return;
                             }
-                            lbTitle.Text = Session["company"].ToString() + sem + "教学随笔列表";
-                            lbbianhao.Text = "学期：" + sem + " 学科：" + strinfo[0] + " 教师：" + strinfo[1];
+                            lbTitle.Text = Session["company"].ToString() + HttpUtility.HtmlEncode(sem) + "教学随笔列表";
+                            lbbianhao.Text = "学期：" + HttpUtility.HtmlEncode(sem) + " 学科：" + HttpUtility.HtmlEncode(strinfo[0]) + " 教师：" + HttpUtility.HtmlEncode(strinfo[1]);
                             lbDate.Text = "打印时间：" + System.DateTime.Now.ToShortDateString();
                             DataList1.DataSource = dsinfo.ds.Tables[0];
                             DataList1.DataBind();
