@@ -70,9 +70,17 @@ namespace Web.wx.admin
         /// </summary>
         protected void BtnQueryClick(object sender, EventArgs e)
         {
-            if (Convert.ToDateTime(date2.Text.Trim(), mg.Cu()).Subtract(Convert.ToDateTime(date1.Text.Trim(), mg.Cu())).Days > 366)
+            try
             {
-                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
+                if (Convert.ToDateTime(date2.Text.Trim(), mg.Cu()).Subtract(Convert.ToDateTime(date1.Text.Trim(), mg.Cu())).Days > 366)
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");
+                    return;
+                }
+            }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('时间格式不正确。')</script>");
                 return;
             }
             ViewList();
@@ -283,6 +291,7 @@ namespace Web.wx.admin
             string attachment = GridView1.Rows[e.NewSelectedIndex].Cells[15].Text.Trim();
             if (!string.IsNullOrWhiteSpace(folder)&& !string.IsNullOrWhiteSpace(attachment))
             {
+                Imagetitle.Visible = true;
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl="
                     + Server.UrlEncode( LsC.FileMappath() + "wx\\" + folder + "\\" + attachment)  ;
             }
