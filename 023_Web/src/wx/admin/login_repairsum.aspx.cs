@@ -50,27 +50,25 @@ namespace Web.wx.admin
 
         #region Page_Load(object sender, EventArgs e) 页面载入代码段
         /// <summary>
-        /// Session check, role check and setup run only on the first request; postbacks skip all of
-        /// them.
+        /// Session check and role check run on every request; setup runs only on the first request.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            // A postback that outlives the session reaches the handlers with no login check,
-            // because the checks sit inside this branch.
+            // The login and rights checks run before the handlers on every request.
+            if (Session["mg"] == null)
+                Response.Redirect("../../admin/default.aspx");
+
+            // The session object must carry mgrank; the page goes on to read it with no null
+            // guard.
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("维修管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='../../navigation/admin/main.aspx'</script>");
+                Response.End();
+            }
+
             if (!this.IsPostBack)
             {
-                if (Session["mg"] == null)
-                    Response.Redirect("../../admin/default.aspx");
-
-                // The session object must carry mgrank; the page goes on to read it with no null
-                // guard.
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("维修管理员"))
-                {
-                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='../../navigation/admin/main.aspx'</script>");
-                    Response.End();
-                }
-
                 // On a lookup failure the method returns early, so the date boxes and the
                 // overdue-task update are skipped.
                 dsinfo = wx_systemBLL.selectRepairman_category("维修人员");
@@ -302,12 +300,12 @@ namespace Web.wx.admin
                     plOutput.Visible = true;
 
                     // strDateStar and strDateEnd are set only by the print handler, so on a query
-                    // they are null and the boxes fall back to the default month range, replacing
-                    // what the user typed.
-                    date1.Text = strDateStar;
-                    if (strDateStar == "" || strDateStar == null) { date1.Text = System.DateTime.Now.AddMonths(-1).ToString("yyyy-MM-dd"); }
-                    date2.Text = strDateEnd;
-                    if (strDateEnd == "" || strDateEnd == null) { date2.Text = System.DateTime.Now.ToString("yyyy-MM-dd"); }
+                    // they are null and the boxes keep what the user typed; empty boxes fall back
+                    // to the default month range.
+                    if (strDateStar != "" && strDateStar != null) { date1.Text = strDateStar; }
+                    if (date1.Text.Trim() == "") { date1.Text = System.DateTime.Now.AddMonths(-1).ToString("yyyy-MM-dd"); }
+                    if (strDateEnd != "" && strDateEnd != null) { date2.Text = strDateEnd; }
+                    if (date2.Text.Trim() == "") { date2.Text = System.DateTime.Now.ToString("yyyy-MM-dd"); }
                 }
                 else
                 {
