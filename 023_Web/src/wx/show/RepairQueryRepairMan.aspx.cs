@@ -135,6 +135,7 @@ namespace Web.wx.show
             if (!string.IsNullOrWhiteSpace(_attachment) && !string.IsNullOrWhiteSpace(_folder))
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath()+"wx\\" + _folder + "\\" + _attachment);
+                Imagetitle.Visible = true;
             }
             else
             {
