@@ -57,7 +57,7 @@ namespace Web.wx.show
             if (Convert.ToInt32(Request.QueryString["Record_Per_Page"], mg.Cu()) == 0) { Record_Per_Page = 20; }
 
             nPage = Convert.ToInt32(Request.QueryString["Page"], mg.Cu());
-            if (nPage > 0)
+            if (nPage > 0 && !Page.IsPostBack)
             {
                 date1.Text = Server.UrlDecode(Request.QueryString["star"]);
 
@@ -104,7 +104,14 @@ namespace Web.wx.show
         #region BtnQuery2Click(object sender, EventArgs e)
         protected void BtnQuery2Click(object sender, EventArgs e)
         {
-            TimeSpan ts = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            TimeSpan ts;
+            try
+            { ts = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu()); }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
             int n = 1;
             if (ts.Days > n * 366)
             {
