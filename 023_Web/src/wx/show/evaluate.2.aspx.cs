@@ -125,15 +125,20 @@ namespace Web.wx.show
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 // Any failure in the batch update, including a missing or non-numeric daysgood
-                // value, is swallowed without a message.
+                // value, is reported with an alert.
                 try
                 {
                     //批量更新
-                    repairBLL.updateRepair("所有", Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.cu()),
+                    transitinfo trinfo = repairBLL.updateRepair("所有", Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.cu()),
                         "好评");
+                    if (trinfo.strException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                    }
                 }
                 catch
                 {
+                    Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('批量更新失败。')</script>");
                 }
             }
             //更新结束
