@@ -169,6 +169,7 @@ namespace Web.wx.show
             if (string.IsNullOrWhiteSpace(GridView1.Rows[e.NewSelectedIndex].Cells[7].Text.Trim()) == false && string.IsNullOrWhiteSpace(GridView1.Rows[e.NewSelectedIndex].Cells[8].Text.Trim()) == false)
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(lspub.filemappath() + "wx\\" +  GridView1.Rows[e.NewSelectedIndex].Cells[7].Text.Trim()  + "\\" +  GridView1.Rows[e.NewSelectedIndex].Cells[8].Text.Trim() );
+                Imagetitle.Visible = true;
             }
             else { Imagetitle.Visible = false; }
 
