@@ -52,7 +52,7 @@ namespace Web.wx.show
             if (Convert.ToInt32(Request.QueryString["Record_Per_Page"], mg.cu()) == 0) { Record_Per_Page = 20; }
 
             //检查是否存在页数(Page)参数传递，如果没有则默认为第一页，否则为传进的值。
-            nPage = Convert.ToInt32(Request.QueryString["Page"], mg.cu());
+            nPage = Page.IsPostBack ? 0 : Convert.ToInt32(Request.QueryString["Page"], mg.cu());
             if (nPage > 0)
             {
                 date1.Text = Server.UrlDecode(Request.QueryString["star"]);
@@ -95,7 +95,11 @@ namespace Web.wx.show
 
         protected void btnQuery2_Click(object sender, EventArgs e) //数据查询
         {
-            TimeSpan ds = Convert.ToDateTime(date2.Text.Trim(), mg.cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.cu());
+            TimeSpan ds;
+            try
+            { ds = Convert.ToDateTime(date2.Text.Trim(), mg.cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.cu()); }
+            catch (FormatException)
+            { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('时间格式不正确。')</script>"); return; }
             int nyear = 1;
             if (ds.Days > nyear * 366)
             {
@@ -126,8 +130,8 @@ namespace Web.wx.show
             lbDate.Text = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text;
 
             //图片加载
-            string fd = GridView1.Rows[e.NewSelectedIndex].Cells[6].Text.Trim();
-            string at = GridView1.Rows[e.NewSelectedIndex].Cells[7].Text.Trim();
+            string fd = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[6].Text).Trim();
+            string at = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[7].Text).Trim();
             if (!string.IsNullOrWhiteSpace(fd) && !string.IsNullOrWhiteSpace(at))
             {  
                 Imagetitle.Visible = true;
