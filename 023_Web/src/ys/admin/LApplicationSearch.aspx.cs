@@ -192,7 +192,7 @@ namespace Web.ys.admin
                 return;
             }
             string objFileName = LsC.FileMappath() + "ys";
-            if (System.IO.Directory.Exists(objFileName))
+            if (System.IO.Directory.Exists(objFileName) && dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
                 System.IO.File.Delete(objFileName + "\\" + dsinfo.Ds.Tables[0].Rows[0]["folder"].ToString() + "\\" + dsinfo.Ds.Tables[0].Rows[0]["filename"].ToString());
             }
