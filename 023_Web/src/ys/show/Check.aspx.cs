@@ -90,7 +90,7 @@ namespace Web.ys.show
             }
             if (dsinfo.Ds.Tables[0].Rows.Count <= 0) return;
             lbId.Text = GridView2.Rows[e.NewSelectedIndex].Cells[0].Text.Trim();
-            lbName.Text = dsinfo.Ds.Tables[0].Rows[0]["name"].ToString();
+            lbName.Text = HttpUtility.HtmlEncode(dsinfo.Ds.Tables[0].Rows[0]["name"].ToString());
             lbPagetype.Text = dsinfo.Ds.Tables[0].Rows[0]["pagetype"].ToString();
             lbPagedouble.Text = dsinfo.Ds.Tables[0].Rows[0]["pagedouble"].ToString();
             lbEachnumber.Text = dsinfo.Ds.Tables[0].Rows[0]["eachnumber"].ToString();
@@ -99,7 +99,7 @@ namespace Web.ys.show
 
             lbState.Text = dsinfo.Ds.Tables[0].Rows[0]["state"].ToString();
             lbStaffid.Text = dsinfo.Ds.Tables[0].Rows[0]["staffid"].ToString();
-            lbStaffname.Text = dsinfo.Ds.Tables[0].Rows[0]["staffname"].ToString();
+            lbStaffname.Text = HttpUtility.HtmlEncode(dsinfo.Ds.Tables[0].Rows[0]["staffname"].ToString());
             BulletedList1.Items.Clear();
             ListItem li = new ListItem
             {
@@ -308,8 +308,8 @@ namespace Web.ys.show
             {
                 if (!string.IsNullOrWhiteSpace(emailBLL.GetEmailName()))
                 {
-                    var b = lbStaffname.Text + "，您的印刷申请已退回";
-                    var content = "<DIV style=\"FONT-SIZE: 14px\">您的印刷材料申请：" + HttpUtility.HtmlEncode(lbName.Text) + "，因" + HttpUtility.HtmlEncode(tbRemarks.Text.Trim()) +
+                    var b = HttpUtility.HtmlDecode(lbStaffname.Text) + "，您的印刷申请已退回";
+                    var content = "<DIV style=\"FONT-SIZE: 14px\">您的印刷材料申请：" + lbName.Text + "，因" + HttpUtility.HtmlEncode(tbRemarks.Text.Trim()) +
                                   "被退回。详情请登录查看。 <BR><BR>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp; " +
                                   DateTime.Now.ToString(mg.Cu()) +
                                   "</DIV>";
@@ -347,7 +347,7 @@ namespace Web.ys.show
                             var template = dsinfo.Ds.Tables[0].Rows[0]["template"].ToString().Trim();
                             var sign = dsinfo.Ds.Tables[0].Rows[0]["smssign"].ToString().Trim();
 
-                            var str1 = lbName.Text.Trim();
+                            var str1 = HttpUtility.HtmlDecode(lbName.Text.Trim());
                             if (str1.Length > 18)
                             {
                                 str1 = str1.Substring(0, 14) + "...";//文件名
@@ -375,7 +375,7 @@ namespace Web.ys.show
                                 }
                             }
                             str2 = str2.Replace(',', '，');
-                            var param = new[] { lbStaffname.Text, str1, str2 };
+                            var param = new[] { HttpUtility.HtmlDecode(lbStaffname.Text), str1, str2 };
                             sms.SmsMT(param, mobile, template, sign, fieldname);
                         }
 
