@@ -193,6 +193,10 @@ namespace Web.yw
                     myRPP = Convert.ToInt16(this.DdlNum.SelectedItem.Value);
                 }
                 Department = Server.UrlDecode(Request.QueryString["dep"]);
+                if (Department == null || ddlDepartment.Items.FindByValue(Department) == null)
+                {
+                    Department = ddlDepartment.SelectedValue;
+                }
                 Key = Server.UrlDecode(Request.QueryString["key"]);
             }
 
