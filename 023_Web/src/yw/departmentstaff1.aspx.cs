@@ -118,6 +118,12 @@ namespace Web.yw
                 {
                     strStaff = Server.UrlDecode(Request.QueryString["key"]);
                     strDepartment = Server.UrlDecode(Request.QueryString["dep"]);
+                    string strIndustry = Server.UrlDecode(Request.QueryString["ind"]);
+                    if (Panel4.Visible && strIndustry != null && ddlIndustry.Items.FindByText(strIndustry) != null)
+                    {
+                        ddlIndustry.Text = strIndustry;
+                        viewDepartment();
+                    }
 
                     Record_Per_Page = 10;
                     if (Request.QueryString["Record_Per_Page"] != null)
@@ -186,6 +192,7 @@ namespace Web.yw
         /// </summary>
         protected void tijiao_Click(object sender, System.EventArgs e)
         {
+            nPage = -1;
             viewList();
         }
 
@@ -382,7 +389,10 @@ namespace Web.yw
             strStaff = tbStaff.Text.Trim();
             strDepartment = ddlDepartment.Text;
 
-            nPage = System.Convert.ToInt32(Request.QueryString["Page"]);
+            if (nPage < 0)
+                nPage = 0;
+            else
+                nPage = System.Convert.ToInt32(Request.QueryString["Page"]);
             dsinfo = staffBLL.selectstaff(Record_Per_Page, nPage, strStaff, strDepartment, ddlIndustry.Text);
             //出错给用户提示。
             if (dsinfo.strException != null)
@@ -394,7 +404,7 @@ namespace Web.yw
             if (dsinfo.dsrowscount > Record_Per_Page)
             {
                 strPageName = Path.GetFileName(Request.Path);
-                string allowpagestr = "key="+ Server.UrlEncode(strStaff) + "&dep=" + Server.UrlEncode(strDepartment)+ "&";
+                string allowpagestr = "key="+ Server.UrlEncode(strStaff) + "&dep=" + Server.UrlEncode(strDepartment) + "&ind=" + Server.UrlEncode(ddlIndustry.Text) + "&";
                 GARTATRO.Model.allowpaging pl = new GARTATRO.Model.allowpaging();
                 pl = Allowpages.AllowpageList(dsinfo.dsrowscount, Record_Per_Page, nPage, strPageName, allowpagestr);
                 allowpage.InnerHtml = pl.strHtml;
