@@ -196,7 +196,7 @@ namespace Web.yw
             lbLiuyanTime.Text = dsinfo.ds.Tables[0].Rows[0]["留言时间"].ToString();
             lbLiuyanNeirong.Text = dsinfo.ds.Tables[0].Rows[0]["留言内容"].ToString();
             // Prefills any existing reply so it can be edited rather than retyped.
-            tbEditNeirong.Text = dsinfo.ds.Tables[0].Rows[0]["回复内容"].ToString();
+            tbEditNeirong.Text = HttpUtility.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["回复内容"].ToString());
             Page.SetFocus("tbEditNeirong");
         }
     }
