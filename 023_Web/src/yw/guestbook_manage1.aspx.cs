@@ -133,11 +133,12 @@ namespace Web.yw
             {
                 if (cbSms.Checked)
                 {
-                    dsinfo = staffBLL.selectstaff_zhengjian(mg.mgid);
+                    dsinfo = staffBLL.selectstaff_zhengjian(lbZhengjian.Text);
                     if (dsinfo.strException != null) { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
                     if (dsinfo.ds.Tables[0].Rows.Count > 0)
                     {
-                        if (System.Text.RegularExpressions.Regex.IsMatch(dsinfo.ds.Tables[0].Rows[0]["电话"].ToString().Trim(), @"^1\d{10}$"))
+                        string phone = dsinfo.ds.Tables[0].Rows[0]["电话"].ToString().Trim();
+                        if (System.Text.RegularExpressions.Regex.IsMatch(phone, @"^1\d{10}$"))
                         {
                             dsinfo = smsBLL.selectsmsset_status("T");
                             if (dsinfo.strException != null) { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
@@ -147,7 +148,7 @@ namespace Web.yw
                                 int chars = 40 - dsinfo.ds.Tables[0].Rows[0]["sign"].ToString().Trim().Length;
                                 if (tbEditNeirong.Text.Length < chars) neirong = "您的留言已经回复，回复内容为：" + tbEditNeirong.Text;
                                 else neirong = "您的留言已经回复，回复内容为：" + tbEditNeirong.Text.Substring(0, chars) + "...";
-                                string sendsms = sms.smsMT(neirong, dsinfo.ds.Tables[0].Rows[0]["电话"].ToString().Trim());
+                                string sendsms = sms.smsMT(neirong, phone);
                                 if (sendsms != "发送成功") lbSms.Text = "短信发送错误：" + sendsms;
                             }
                         }
