@@ -350,10 +350,10 @@ namespace Web.yw
 
 
 
+                BulletedList1.Items.Clear();
                 if (ds.Tables[0].Rows[0]["attachment"].ToString().Trim() != "")
                 {
                     string[] arr_file_name = ds.Tables[0].Rows[0]["attachment"].ToString().Trim().Split('|');
-                    BulletedList1.Items.Clear();
                     for (int i = 0; i < arr_file_name.Length; i++)
                     {
                         BulletedList1.Items.Add(arr_file_name[i]);//切割字符重新赋值
@@ -613,8 +613,8 @@ namespace Web.yw
                 table_Edit.Visible = true;
 
                 lbEditId.Text = ds.Tables[0].Rows[0]["id"].ToString();
-                tbEditNoticetitle.Text = ds.Tables[0].Rows[0]["noticetitle"].ToString();
-                tbEditNeirong.Text = ds.Tables[0].Rows[0]["noticecontent"].ToString();
+                tbEditNoticetitle.Text = HttpUtility.HtmlDecode(ds.Tables[0].Rows[0]["noticetitle"].ToString());
+                tbEditNeirong.Text = HttpUtility.HtmlDecode(ds.Tables[0].Rows[0]["noticecontent"].ToString());
 
                 if (ddlEditDepartment.Items.FindByText(ds.Tables[0].Rows[0]["department"].ToString()) != null)
                 {
