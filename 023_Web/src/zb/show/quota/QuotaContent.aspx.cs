@@ -22,17 +22,18 @@ namespace Web.zb.show.quota
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!LSPermissionBLL.ExistStaff(mg.MgId, "资金指标"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                if (!LSPermissionBLL.ExistStaff(mg.MgId, "资金指标"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
-                }
                 if (!string.IsNullOrWhiteSpace(Request.QueryString["iouid"]))
                 {
                     LbIouId.Text = Request.QueryString["iouid"];
