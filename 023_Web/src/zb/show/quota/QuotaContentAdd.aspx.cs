@@ -31,6 +31,7 @@ namespace Web.zb.show.quota
                 if (!LSPermissionBLL.ExistStaff(mg.MgId, "资金指标"))
                 {
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                    return;
                 }
                 if (!string.IsNullOrWhiteSpace(Request.QueryString["iouid"]))
                 {
@@ -104,6 +105,11 @@ namespace Web.zb.show.quota
                 Response.Redirect("/Default.aspx");
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!LSPermissionBLL.ExistStaff(mg.MgId, "资金指标"))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                return;
+            }
             if (string.IsNullOrWhiteSpace(TbMoney.Text))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('金额不能为空。')</script>");
