@@ -52,6 +52,11 @@ namespace Web.zb.show.quota
                 Response.Redirect("/Default.aspx");
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!LSPermissionBLL.ExistStaff(mg.MgId, "资金指标"))
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                return;
+            }
             if (string.IsNullOrWhiteSpace(tbTitle.Text))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('项目名称不能为空。')</script>");
