@@ -33,10 +33,11 @@ namespace Web.zb.show.quota
                 if (LSPermissionBLL.ExistStaff(mg.MgId, "资金指标") == false)
                 {
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                    return;
                 }
                 if (!string.IsNullOrWhiteSpace(Request.QueryString["iouid"]))
                 {
-                    LbIouId.Text = Request.QueryString["iouid"];
+                    LbIouId.Text = Server.HtmlEncode(Request.QueryString["iouid"]);
                     ShowQutaInfo();
                 }
             }
