@@ -186,7 +186,7 @@ namespace Web.zb.show.search
                 e.Row.Cells[8].Text = DSum.ToString();
                 e.Row.Cells[13].Text = DUsed.ToString();
                 e.Row.Cells[14].Text = DRemain.ToString();
-                e.Row.Cells[15].Text = Math.Round((DRemain * 100) / DSum, 2).ToString();
+                e.Row.Cells[15].Text = DSum == 0 ? "" : Math.Round((DRemain * 100) / DSum, 2).ToString();
             }
             
         }
@@ -377,6 +377,7 @@ namespace Web.zb.show.search
         protected void DdlYearsSelectedIndexChanged(object sender, EventArgs e)
         {
             ShowDate();
+            ShowQuotaTitle();
             ShowA(1, Convert.ToInt16(DdlNum.SelectedItem.Value));
         }
 
