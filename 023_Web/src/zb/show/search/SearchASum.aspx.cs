@@ -71,6 +71,17 @@ namespace Web.zb.show.search
 
         protected void BtExcelClick(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+                return;
+            }
+            mg = (Mg)Session["mg"];
+            if ((!LSPermissionBLL.ExistStaff(mg.MgId, "资金指标")) && (!ZBAgencyBLL.ExistStaff(mg.MgId, "查询")))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                return;
+            }
             var dt = ZBQuotaBLL.SelectAllSum(DdlYears.SelectedItem.Value, Convert.ToDateTime(date1.Text.Trim(),mg.Cu()), Convert.ToDateTime(date2.Text.Trim(),mg.Cu()), DdlDisburseType.SelectedItem.Value, DdlEconomicCategory.SelectedItem.Value, DdlFunctionalCategory.SelectedItem.Value, DdlFundCategory.SelectedItem.Value);
                LsC.DtToExcel(dt, Page); 
         }
