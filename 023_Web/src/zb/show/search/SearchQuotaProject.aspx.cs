@@ -30,6 +30,7 @@ namespace Web.zb.show.search
                     if (!ZBAgencyBLL.ExistStaff(mg.MgId, "查询"))
                     {
                         ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                        return;
                     }
                 }
                 Session.Remove("dt1");
