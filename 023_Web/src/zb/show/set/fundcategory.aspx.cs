@@ -32,18 +32,19 @@ namespace Web.zb.show.@set
         #region 事件
         protected void Page_Load(object sender, System.EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            //验证权限-先取mgid然后检验权限
+            if (LSPermissionBLL.ExistStaff(mg.MgId, "资金指标") == false)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                Response.End();
+            }
             if (this.Page.IsPostBack == false)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                //验证权限-先取mgid然后检验权限
-                if (LSPermissionBLL.ExistStaff(mg.MgId, "资金指标") == false)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
-                }
                 Show();
             }
         }
