@@ -246,8 +246,8 @@ namespace Web.zb.show.use
                 e.Row.Cells[13].Text = DUsed.ToString();
                 e.Row.Cells[14].Text = DRemain.ToString();
                 // Remaining percentage of quota, rounded to two places: e.g. remaining 250 of 1000
-                // gives 25.00; a zero quota total throws here.
-                e.Row.Cells[15].Text = Math.Round((DRemain * 100 / DSum), 2).ToString();
+                // gives 25.00; a zero quota total leaves the cell blank.
+                e.Row.Cells[15].Text = DSum == 0 ? "" : Math.Round((DRemain * 100 / DSum), 2).ToString();
             }
         }
 
