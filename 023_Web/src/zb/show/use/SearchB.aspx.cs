@@ -67,6 +67,7 @@ namespace Web.zb.show.use
                 else
                 {
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                    return;
                 }
                 // Drops any cached result from another page so the in-page filter starts from this
                 // page's data.
