@@ -69,6 +69,7 @@ namespace Web.zb.show.usecheck1
             {
                 ClientScript.RegisterStartupScript(GetType(), "",
                     "<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                return;
             }
 
             // Clears any cached result from an earlier visit so BtSearchClick never filters a
@@ -158,8 +159,8 @@ namespace Web.zb.show.usecheck1
                     e.Row.Cells[13].Text = DUsed.ToString();
                     e.Row.Cells[14].Text = DRemain.ToString();
                     // Remaining as a percentage of the page total, to 2 places. Example: 250
-                    // remaining of 1000 gives 25.00. A zero DSum throws DivideByZeroException.
-                    e.Row.Cells[15].Text = (Math.Round(DRemain * 100 / DSum, 2)).ToString();
+                    // remaining of 1000 gives 25.00. A zero DSum leaves the cell empty.
+                    e.Row.Cells[15].Text = DSum == 0 ? "" : (Math.Round(DRemain * 100 / DSum, 2)).ToString();
                 }
             }
         }
