@@ -289,7 +289,7 @@ namespace Web.zb.show.usecheck1
             // Reloads projects, since removing an entry can bring a fully used project back to the
             // list before Remain runs.
             ShowQuotaProject(DdlYears.SelectedItem.Value,DdlAgency.SelectedItem.Value);
-            Remain();
+            if (DdlQuotaProject.Items.Count > 0) Remain();
         }
     }
 }
