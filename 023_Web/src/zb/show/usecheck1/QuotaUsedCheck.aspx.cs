@@ -58,6 +58,7 @@ namespace Web.zb.show.usecheck1
                 else
                 {
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                    return;
                 }
 
                 Session.Remove("dt1");
@@ -132,6 +133,12 @@ namespace Web.zb.show.usecheck1
                     if (!string.IsNullOrWhiteSpace(Request.QueryString["M"]))
                     {
                         TbMoney.Text = Request.QueryString["M"];
+                    }
+                    //排序
+                    ListItem fiO = DdlOrder.Items.FindByValue(Request.QueryString["O"]);
+                    if (fiO != null)
+                    {
+                        DdlOrder.SelectedIndex = DdlOrder.Items.IndexOf(fiO);
                     }
                 }
                 if (!string.IsNullOrWhiteSpace(Request.QueryString["Record_Per_Page"]))
@@ -219,7 +226,7 @@ namespace Web.zb.show.usecheck1
 
             if (num > PageRows)
             {
-                string UrlString = "Y=" + Server.UrlEncode(DdlYears.SelectedItem.Value) + "&A=" + Server.UrlEncode(DdlAgency.SelectedItem.Value) + "&D=" + Server.UrlEncode(DdlDisburseType.SelectedItem.Value) + "&E=" + Server.UrlEncode(DdlEconomicCategory.SelectedItem.Value) + "&Fc=" + Server.UrlEncode(DdlFunctionalCategory.SelectedItem.Value) + "&F=" + Server.UrlEncode(DdlFundCategory.SelectedItem.Value) + "&Dt1=" + Server.UrlEncode(date1.Text.Trim()) + "&Dt2=" + Server.UrlEncode(date2.Text.Trim()) + "&S=" + Server.UrlEncode(DdlState.SelectedItem.Value) + "&M=" + Server.UrlEncode(TbMoney.Text.Trim()) + "&";
+                string UrlString = "Y=" + Server.UrlEncode(DdlYears.SelectedItem.Value) + "&A=" + Server.UrlEncode(DdlAgency.SelectedItem.Value) + "&D=" + Server.UrlEncode(DdlDisburseType.SelectedItem.Value) + "&E=" + Server.UrlEncode(DdlEconomicCategory.SelectedItem.Value) + "&Fc=" + Server.UrlEncode(DdlFunctionalCategory.SelectedItem.Value) + "&F=" + Server.UrlEncode(DdlFundCategory.SelectedItem.Value) + "&Dt1=" + Server.UrlEncode(date1.Text.Trim()) + "&Dt2=" + Server.UrlEncode(date2.Text.Trim()) + "&S=" + Server.UrlEncode(DdlState.SelectedItem.Value) + "&M=" + Server.UrlEncode(TbMoney.Text.Trim()) + "&O=" + Server.UrlEncode(DdlOrder.SelectedItem.Value) + "&";
                 allowpage.InnerHtml = LsPublicBLL.Allowpage(num, PageRows, PageNum, System.IO.Path.GetFileName(Request.Path), UrlString);
             }
             else
