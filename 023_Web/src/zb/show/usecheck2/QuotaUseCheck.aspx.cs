@@ -140,8 +140,14 @@ namespace Web.zb.show.usecheck2
             else
             {
                 DivAgency.Visible = false;
-                // With no units the list is not rebuilt, so rows from an earlier bind can stay in
-                // the grid.
+                // With no units the grid, the buttons and the cached table are cleared.
+                Session.Remove("dt1");
+                GridView1.DataSource = null;
+                GridView1.DataBind();
+                BtCheck.Visible = false;
+                BtCheck2.Visible = false;
+                RadioButtonList1.Visible = false;
+                divSearch.Visible = false;
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + DdlYears.SelectedItem.Value + "年度目前没有待复审指标。')</script>");
             }
         }
