@@ -171,6 +171,13 @@ namespace Web.zb.show.usecheck2
                     // -1, and that clears the selection, so a missing checker value leaves no item
                     // chosen.
                     DdlChecker.SelectedIndex = DdlChecker.Items.IndexOf(li3A);
+
+                    //排序
+                    ListItem liO = DdlOrder.Items.FindByValue(Request.QueryString["O"]);
+                    if (liO != null)
+                    {
+                        DdlOrder.SelectedIndex = DdlOrder.Items.IndexOf(liO);
+                    }
                 }
 
                 //判断行数是否为空，当行数不为空时
@@ -319,7 +326,8 @@ namespace Web.zb.show.usecheck2
                 + "&Dt1=" + Server.UrlEncode(date1.Text.Trim()) + "&Dt2=" + Server.UrlEncode(date2.Text.Trim())
                 + "&S=" + Server.UrlEncode(DdlState.SelectedItem.Value)
                 + "&M=" + Server.UrlEncode(TbMoney.Text.Trim())
-                + "&C=" + Server.UrlEncode(DdlChecker.SelectedItem.Value) + "&";
+                + "&C=" + Server.UrlEncode(DdlChecker.SelectedItem.Value)
+                + "&O=" + Server.UrlEncode(DdlOrder.SelectedItem.Value) + "&";
                 // St ends in "&" so the pager can append its own page and page-size parameters
                 // after it. Page_Load reads these back as Page and Record_Per_Page.
                 allowpage.InnerHtml = LsPublicBLL.Allowpage(Rows, PageRows, PageNum, System.IO.Path.GetFileName(Request.Path), St);
@@ -388,7 +396,7 @@ namespace Web.zb.show.usecheck2
             {
                 e.Row.Attributes.Add("onmouseover", "c=this.style.backgroundColor;this.style.backgroundColor='#99CCFF'");
                 e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=c");
-                // The footer reuses DSum, so the grid has to be bound once per request, or the
+                // The footer reuses DSum, so DSum has to be reset before the grid is bound again, or the
                 // footer total counts rows from an earlier bind as well. Column 10 must hold a
                 // plain number; an empty or formatted cell makes Convert.ToDecimal throw.
                 DSum += Convert.ToDecimal(e.Row.Cells[10].Text);
@@ -479,6 +487,8 @@ namespace Web.zb.show.usecheck2
 
                 //重新保存会话
                 Session["dt1"] = dt;
+
+                DSum = 0;
 
                 //绑定数据
                 GridView1.DataSource = dt;
