@@ -259,7 +259,7 @@ namespace WX.BLL
                 }
                 else
                 {
-                        dsinfo = repairDAO.selectRepairD(strDepartment, strstaff, strRepairmanid);
+                        dsinfo = repairDAO.selectRepairD(strDepartment, strstaff, strRepairstate);
                 }
             }
 
@@ -559,7 +559,7 @@ namespace WX.BLL
             int nStartRow = Allowpages.GetStarRows(nconn, PageRows, nPage);
 
             dsinfo = repairDAO.selectRepair(nStartRow, PageRows, strStaff, dtDateStar, dtDateEnd.AddDays(1));
-            dsinfo.dsrowscount = trinfo.rowscount;
+            dsinfo.dsrowscount = nconn;
 
             return dsinfo;
         }
