@@ -416,10 +416,9 @@ namespace WX.DAL_SQL
             using (SqlConnection OleConn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand OleCmd = OleConn.CreateCommand();
-                // The != tests are false for a null evaluate in SQL, so rows never rated (null)
-                // are not returned here, while empty or any other text is; this differs from the
-                // update overloads, which test null or empty.
-                OleCmd.CommandText = "select * from [wx_repair] where evaluate !='好评' AND  evaluate !='中评' AND evaluate !='差评' AND repairstate='完成' AND repairdateend<@repairdateend Order by id";
+                // Rows never rated (null) are returned, as are empty or any other text; this
+                // differs from the update overloads, which test null or empty.
+                OleCmd.CommandText = "select * from [wx_repair] where (evaluate is null OR (evaluate !='好评' AND  evaluate !='中评' AND evaluate !='差评')) AND repairstate='完成' AND repairdateend<@repairdateend Order by id";
                 OleCmd.Parameters.AddWithValue("@repairdateend", DateTime.Now.AddDays(nDays * -1));
                 SqlDataAdapter OleAdapter = new SqlDataAdapter();
                 OleAdapter.SelectCommand = OleCmd;
@@ -532,7 +531,7 @@ namespace WX.DAL_SQL
             using (SqlConnection OleConn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand OleCmd = OleConn.CreateCommand();
-                OleCmd.CommandText = "select * from [wx_repair] where evaluate !='好评' AND  evaluate !='中评' AND evaluate !='差评' AND repairstate='完成' AND repairdateend<@repairdateend  AND [staffid]=@staffid Order by id";
+                OleCmd.CommandText = "select * from [wx_repair] where (evaluate is null OR (evaluate !='好评' AND  evaluate !='中评' AND evaluate !='差评')) AND repairstate='完成' AND repairdateend<@repairdateend  AND [staffid]=@staffid Order by id";
                 OleCmd.Parameters.AddWithValue("@repairdateend", DateTime.Now.AddDays(nDays * -1));
                 OleCmd.Parameters.AddWithValue("@staffid", strStaffid);
                 SqlDataAdapter OleAdapter = new SqlDataAdapter();
