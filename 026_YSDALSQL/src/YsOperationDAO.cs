@@ -35,7 +35,7 @@ namespace YS.DAL_SQL
                 cmd.Parameters.AddWithValue("@operation", operation);
                 // The table column allows NULL, but AddWithValue with a C# null sends no value at
                 // all. Only DBNull.Value is stored as NULL.
-                cmd.Parameters.AddWithValue("@remarks", remarks);
+                cmd.Parameters.AddWithValue("@remarks", (object)remarks ?? DBNull.Value);
                 // The value is sent as a datetime parameter. DateTime values before 1753-01-01,
                 // such as default(DateTime), are outside the SQL datetime range and make the
                 // insert fail.
