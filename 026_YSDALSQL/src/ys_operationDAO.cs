@@ -36,9 +36,9 @@ namespace YS.DAL_SQL
                 mycmd.Parameters.AddWithValue("@staffid", staffid);
                 mycmd.Parameters.AddWithValue("@staffname", staffname);
                 mycmd.Parameters.AddWithValue("@operation", operation);
-                // remarks maps to a nullable column, but a null string still leaves the parameter
-                // without a value and fails. An empty string is stored as empty text.
-                mycmd.Parameters.AddWithValue("@remarks", remarks);
+                // remarks maps to a nullable column, so a null string is stored as NULL.
+                // An empty string is stored as empty text.
+                mycmd.Parameters.AddWithValue("@remarks", (object)remarks ?? DBNull.Value);
                 // The time is taken from the caller, not the server clock, so record timestamps
                 // depend on the calling machine.
                 mycmd.Parameters.AddWithValue("@operationtime", operationtime);
