@@ -222,9 +222,9 @@ namespace ZB.BLL
                 if (trinfo.StrException == null && trinfo.SuccessRows > 0)
                 {
                     ErrorCount++;
-                    Ds.Tables[0].Rows[i].Delete();
-                    // Stepping the index back keeps the next row from being skipped if the deleted
-                    // row is removed from the collection.
+                    Ds.Tables[0].Rows.RemoveAt(i);
+                    // Stepping the index back keeps the next row from being skipped, since the
+                    // removed row is taken out of the collection.
                     i--;
                 }
             }
