@@ -279,7 +279,7 @@ namespace ZB.BLL
                     var decRemain = decAmount - decUse;
                     // The ratio is the remaining share as a percentage rounded to two places. For
                     // example, 250 remaining out of 1000 gives 25.00.
-                    var decBl = Math.Round(decRemain * 100 / decAmount, 2);
+                    var decBl = decAmount != 0 ? Math.Round(decRemain * 100 / decAmount, 2) : 0;
 
                     dsinfo.Ds.Tables[0].Rows[i]["used"] = decUse;
                     dsinfo.Ds.Tables[0].Rows[i]["remain"] = decRemain;
@@ -315,7 +315,7 @@ namespace ZB.BLL
                 {
                     var decAmount = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[i]["money"].ToString());
                     var decUse = ZBQuotaUseDAO.Sum(dsinfo.Ds.Tables[0].Rows[i]["id"].ToString());
-                    var decBl = Math.Round((decAmount - decUse) * 100 / decAmount, 2);
+                    var decBl = decAmount != 0 ? Math.Round((decAmount - decUse) * 100 / decAmount, 2) : 0;
 
                     dsinfo.Ds.Tables[0].Rows[i]["used"] = decUse;
                     dsinfo.Ds.Tables[0].Rows[i]["remain"] = decAmount - decUse;
@@ -354,7 +354,7 @@ namespace ZB.BLL
                 var decAmount = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[i]["money"].ToString());
                 var decUse = ZBQuotaUseDAO.Sum(dsinfo.Ds.Tables[0].Rows[i]["id"].ToString());
 
-                var decBl = Math.Round((decAmount - decUse) * 100 / decAmount, 2);
+                var decBl = decAmount != 0 ? Math.Round((decAmount - decUse) * 100 / decAmount, 2) : 0;
 
                 dsinfo.Ds.Tables[0].Rows[i]["used"] = decUse;
                 dsinfo.Ds.Tables[0].Rows[i]["remain"] = decAmount - decUse;
@@ -657,7 +657,7 @@ namespace ZB.BLL
                 {
                     sbRow.Append("金额不能为空，");
                 }
-                else if (!Regex.IsMatch(dtA.Rows[i]["金额"].ToString().Trim(), @"^(?:[1-9][0-9]*|0)(?:\.[0-9]+)?$"))
+                else if (!Regex.IsMatch(dtA.Rows[i]["金额"].ToString().Trim(), @"^(?:[1-9][0-9]*(?:\.[0-9]+)?|0\.[0-9]*[1-9][0-9]*)$"))
                 {
                     sbRow.Append("金额应为大于0的数字，");
                 }
@@ -1015,7 +1015,7 @@ namespace ZB.BLL
                 var decAmount = Convert.ToDecimal(dt.Rows[i]["money"].ToString());
                 var decUse = ZBQuotaUseDAO.Sum(dt.Rows[i]["id"].ToString());
                 var decRemain = decAmount - decUse;
-                var decBl = Math.Round(decRemain * 100 / decAmount, 2);
+                var decBl = decAmount != 0 ? Math.Round(decRemain * 100 / decAmount, 2) : 0;
 
                 dt.Rows[i]["used"] = decUse;
                 dt.Rows[i]["remain"] = decRemain;
@@ -1335,7 +1335,7 @@ namespace ZB.BLL
                     var decAmount = Convert.ToDecimal(dt.Rows[i]["money"].ToString());
                     var decUse = ZBQuotaUseDAO.Sum(dt.Rows[i]["id"].ToString());
                     var decRemain = decAmount - decUse;
-                    var decBl = Math.Round(decRemain * 100 / decAmount, 2);
+                    var decBl = decAmount != 0 ? Math.Round(decRemain * 100 / decAmount, 2) : 0;
 
                     dt.Rows[i]["used"] = decUse;
                     dt.Rows[i]["remain"] = decRemain;
