@@ -109,7 +109,7 @@ namespace RENRERA.DAL_SQL
                 myCommand.Parameters.AddWithValue("@staffid", StaffId);
                 // @role is always added, even when the role filter is not in the SQL, and SQL
                 // Server ignores the unused parameter.
-                myCommand.Parameters.AddWithValue("@role", Role);
+                myCommand.Parameters.AddWithValue("@role", (object)Role ?? DBNull.Value);
                 myCommand.CommandType = CommandType.Text;
                 try
                 {
