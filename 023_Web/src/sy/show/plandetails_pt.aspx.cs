@@ -83,7 +83,7 @@ namespace Web.sy.show
                     flag = true;
                 }
                 k++;
-            } while (!flag);
+            } while (!flag && (k <= 7 || ddlDate.Items.Count > 0));
         }
 
         private void show()
