@@ -230,8 +230,7 @@ namespace Web.sy.show
             viewClass_now();
         }
         /// <summary>
-        /// A semester change reloads grades and classes but not courses, and it does not rerun the
-        /// search.
+        /// A semester change reloads courses, grades and classes, and reruns the search.
         /// </summary>
         protected void ddlSemester_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -316,9 +315,9 @@ namespace Web.sy.show
                     }
                 }
             }
-            // The copy panel is shown only when at least one target class exists. This overrides
-            // the visibility set in showcheck.
-            if (cblClass.Items.Count == 0)
+            // The copy panel is shown only when the grid shows plans and at least one target class
+            // exists. This overrides the visibility set in showcheck.
+            if (cblClass.Items.Count == 0 || GridView1.Rows.Count == 0)
             {
                 divfuzhi.Visible = false;
             }
