@@ -290,9 +290,9 @@ namespace Web.sy.show
                 }
             }
             // This overrides the visibility set in ShowCheck, so the copy panel appears only when
-            // there is at least one class without a plan. The lb*_now labels may still hold values
-            // from an earlier search.
-            if (cblClass.Items.Count == 0)
+            // the grid shows plans and there is at least one class without a plan. The lb*_now
+            // labels may still hold values from an earlier search.
+            if (cblClass.Items.Count == 0 || GridView1.Rows.Count == 0)
             {
                 divfuzhi.Visible = false;
             }
