@@ -51,6 +51,24 @@ namespace Web.Tests.SY
                 "SELECT checked+' '+managerid FROM sy_plancheck WHERE semestername=@p0 AND coursecode=@p1 AND classname=2", t.Semester, t.Code));
         }
 
+        /// <summary>SY-15: a search that shows no lessons offers no copy, though the search before it did.</summary>
+        [Fact]
+        public void EmptySearchOffersNoCopy()
+        {
+            Term t = new Term("普通").Claim("1").Claim("2");
+            string source = t.Plan("编辑");
+            using (Site site = Base.Staff(Sy.Teacher))
+            {
+                Page page = site.Get("/sy/show/SelectPlan.aspx");
+                Assert.Contains(Title(source), page.Html);
+                Assert.True(page.Buttons.ContainsKey("btTiaojiao"));
+                page = site.Click(page, "btCha", Sy.Values("ddlClass", "2"));
+                Assert.False(page.IsServerError, page.Html);
+                Assert.DoesNotContain(Title(source), page.Html);
+                Assert.False(page.Buttons.ContainsKey("btTiaojiao"));
+            }
+        }
+
         /// <summary>SY-15: a club's lesson list is copied to the teacher's other club of the category, as 编辑.</summary>
         [Fact]
         public void ClubLessonListIsCopiedToOtherClub()
