@@ -68,7 +68,7 @@ namespace Web.sy.show
                 }
 
                 o++;
-            } while (!b);
+            } while (!b && (o <= 7 || ddlDate.Items.Count > 0));
         }
 
         private void Show()
