@@ -325,7 +325,7 @@ namespace Web.wx.show
                     strDetails = strDetails + strMessage;
                     break;
                 case "完成": //维修人员反馈完成
-                    strDetails = "处理完成，请及时作出评价。" + strMessage;
+                    strDetails = "处理完成，请及时作出评价。" + strDetails + strMessage;
                     break;
             }
             string[] enclosure = { "", "", "", "" };
