@@ -410,7 +410,7 @@ namespace Web.m.wx
                     break;
 
                 case "完成":
-                    str_trouble = "处理完成，请及时作出评价。" + strMessage;
+                    str_trouble = "处理完成，请及时作出评价。" + str_trouble + strMessage;
                     break;
             }
 

@@ -380,7 +380,7 @@ namespace Web.m.wx
                     strResult += strMessage;
                     break;
                 case "完成":
-                    strResult = "处理完成，请及时作出评价。" + strMessage;
+                    strResult = "处理完成，请及时作出评价。" + strResult + strMessage;
                     break;
             }
             string[] strResult_updatepic = new string[] { "", "", "", "" };

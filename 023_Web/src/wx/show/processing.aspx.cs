@@ -422,8 +422,8 @@ namespace Web.wx.show
             string strMessagedetails = tb_Trouble.Text.Trim();
             // Each state has its own text rules. "处理中" gets a default text when none is entered.
             // "派发中" requires text and stores the notification summary as the work setting instead
-            // of appending it. "完成" replaces any entered text with a fixed request for an
-            // evaluation.
+            // of appending it. "完成" puts a fixed request for an evaluation before any entered
+            // text.
             switch (rbl2.SelectedValue)
             {
                 case "处理中":
@@ -458,7 +458,7 @@ namespace Web.wx.show
                     strMessagedetails += strMessage;
                     break;
                 case "完成":
-                    strMessagedetails = "处理完成，请及时作出评价。" + strMessage;
+                    strMessagedetails = "处理完成，请及时作出评价。" + strMessagedetails + strMessage;
                     break;
                 default:
                     break;
