@@ -89,8 +89,16 @@ namespace Web.wx.admin
             {
                 ddlRepairman.Text = "所有";
             }
-            dtDateStar = Convert.ToDateTime(date1.Text.Trim(), mg.cu());
-            dtDateEnd = Convert.ToDateTime(date2.Text.Trim(), mg.cu());
+            try
+            {
+                dtDateStar = Convert.ToDateTime(date1.Text.Trim(), mg.cu());
+                dtDateEnd = Convert.ToDateTime(date2.Text.Trim(), mg.cu());
+            }
+            catch (FormatException)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
             TimeSpan ts = dtDateEnd - dtDateStar;
             //查询时间间隔不要超过1年
             if (ts.Days>366)
