@@ -37,20 +37,21 @@ namespace Web.wx.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+
+            if (mg.mgrank.Contains("超级管理员") == false && mg.mgrank.Contains("维修管理员") == false)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
+
             if (Page.IsPostBack == false)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-
-                if (mg.mgrank.Contains("超级管理员") == false && mg.mgrank.Contains("维修管理员") == false)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
-
                 dsinfo = departBLL.selectdepartment();
                 if (dsinfo.strException != null)
                 {
