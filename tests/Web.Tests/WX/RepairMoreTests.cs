@@ -126,6 +126,17 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>WX-10: a date LRepairQuery cannot read (2024-02-30 fits the box's pattern) is refused with the format message.</summary>
+        [Fact]
+        public void AdminQueryRefusesImpossibleDate()
+        {
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/wx/admin/LRepairQuery.aspx");
+                Assert.Contains("时间格式不正确。", Mod.Fine(site.Click(page, "btQuery1", Mod.Values("date1", "2024-02-30"))).Alerts);
+            }
+        }
+
         /// <summary>WX-12: LPermissionsGL grants 维修 for a department; without a staff number it is refused.</summary>
         [Fact]
         public void AdminGrantsRepairPermission()

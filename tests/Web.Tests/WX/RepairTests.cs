@@ -70,6 +70,26 @@ namespace Web.Tests
             Assert.Equal("派发中", Wx.State(id));
         }
 
+        /// <summary>WX-04: the dispatcher marks a request 完成; the note typed with it is kept in the request's history.</summary>
+        [Fact]
+        public void DispatcherCompletesWithNote()
+        {
+            string dispatcher = Wx.Member("业务人员");
+            string trouble = Base.Unique("插座松动");
+            string note = Base.Unique("已更换插座");
+            string id = Wx.Request(trouble, "处理中");
+            using (Site site = Base.Staff(dispatcher))
+            {
+                Page page = Mod.Open(site, "/wx/show/Processing.aspx");
+                page = Mod.Fine(site.ClickLink(page, Mod.ItemOf(page, "rbl1", "处理中"), Mod.Values("rbl1", "处理中")));
+                page = Mod.ClickRow(site, page, trouble, "Select$");
+                page = Mod.Fine(site.ClickLink(page, Mod.ItemOf(page, "rbl2", "完成"), Mod.Values("rbl2", "完成")));
+                Mod.Fine(site.Click(page, "btNext", Mod.Values("tb_Trouble", note)));
+            }
+            Assert.Equal("完成", Wx.State(id));
+            Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repairdetails WHERE trouble=@p0 AND details LIKE @p1", int.Parse(id), "%" + note + "%"));
+        }
+
         /// <summary>WX-05: a technician takes a broadcast job (维修中, technician set); a non-technician is refused the page.</summary>
         [Fact]
         public void TechnicianTakesBroadcastJob()
