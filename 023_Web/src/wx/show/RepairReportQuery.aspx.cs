@@ -155,6 +155,7 @@ namespace Web.wx.show
             if (!string.IsNullOrWhiteSpace(folder) && !string.IsNullOrWhiteSpace(attachment))
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "wx\\" + folder + "\\" + attachment);
+                Imagetitle.Visible = true;
             }
             else
             {
