@@ -130,8 +130,8 @@ namespace Web.wx.show
             Label _lbTrouble = (Label)GridView1.Rows[e.NewSelectedIndex].Cells[5].FindControl("lb_Trouble");
             lbTrouble.Text = _lbTrouble.Text;
             lbDate.Text = GridView1.Rows[e.NewSelectedIndex].Cells[4].Text;
-            string _attachment = GridView1.Rows[e.NewSelectedIndex].Cells[7].Text.Trim();
-            string _folder = GridView1.Rows[e.NewSelectedIndex].Cells[8].Text.Trim();
+            string _attachment = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[7].Text).Trim();
+            string _folder = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[8].Text).Trim();
             if (!string.IsNullOrWhiteSpace(_attachment) && !string.IsNullOrWhiteSpace(_folder))
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath()+"wx\\" + _folder + "\\" + _attachment);

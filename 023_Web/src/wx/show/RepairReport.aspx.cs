@@ -138,8 +138,8 @@ namespace Web.wx.show
             lbTrouble.Text = lbTroubleTemp.Text;
 
 
-            string folder = GridView2.Rows[e.NewSelectedIndex].Cells[7].Text.Trim();
-            string attachment = GridView2.Rows[e.NewSelectedIndex].Cells[8].Text.Trim();
+            string folder = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[7].Text).Trim();
+            string attachment = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[8].Text).Trim();
             if (!string.IsNullOrWhiteSpace(folder) && !string.IsNullOrWhiteSpace(attachment))
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "wx\\" + folder + "\\" + attachment);

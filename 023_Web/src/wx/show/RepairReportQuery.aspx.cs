@@ -150,8 +150,8 @@ namespace Web.wx.show
             lbTrouble.Text = lbtrouble.Text;
             lbDate.Text = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text;
 
-            string folder = GridView1.Rows[e.NewSelectedIndex].Cells[6].Text.Trim();
-            string attachment = GridView1.Rows[e.NewSelectedIndex].Cells[7].Text.Trim();
+            string folder = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[6].Text).Trim();
+            string attachment = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[7].Text).Trim();
             if (!string.IsNullOrWhiteSpace(folder) && !string.IsNullOrWhiteSpace(attachment))
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "wx\\" + folder + "\\" + attachment);
