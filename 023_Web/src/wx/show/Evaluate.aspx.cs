@@ -61,7 +61,14 @@ namespace Web.wx.show
 
         protected void BtnQuery2Click(object sender, EventArgs e)
         {
-            var cha = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            TimeSpan cha;
+            try
+            { cha = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu()); }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
             int nian = 1; //检索时间不超过nian年
             if (cha.Days > nian*366)
             {

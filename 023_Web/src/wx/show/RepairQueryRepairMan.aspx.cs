@@ -66,7 +66,15 @@ namespace Web.wx.show
         }
         protected void BtnQuery2Click(object sender, EventArgs e)
         {
-            System.TimeSpan t = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu()); int YearAdd = 1;
+            System.TimeSpan t;
+            try
+            { t = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu()); }
+            catch (FormatException)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
+            int YearAdd = 1;
             if (t.Days > YearAdd * 366)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('查询时间间隔超过" + YearAdd + "年。')</script>");

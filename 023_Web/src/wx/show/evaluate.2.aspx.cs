@@ -91,10 +91,17 @@ namespace Web.wx.show
         //查询
         protected void btnQuery2_Click(object sender, EventArgs e)
         {
-            // Both parses sit outside any try, so a malformed date here throws on the page instead
-            // of showing the format alert that viewList gives.
-            TimeSpan ts = Convert.ToDateTime(date2.Text.Trim(), mg.cu()) - 
-                Convert.ToDateTime(date1.Text.Trim(), mg.cu());
+            TimeSpan ts;
+            try
+            {
+                ts = Convert.ToDateTime(date2.Text.Trim(), mg.cu()) - 
+                    Convert.ToDateTime(date1.Text.Trim(), mg.cu());
+            }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
             int year = 1;
             // Allows up to 366 days, so a range spanning a leap day still counts as one year; a
             // negative span from reversed dates passes this check.
