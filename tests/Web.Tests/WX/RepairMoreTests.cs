@@ -72,6 +72,26 @@ namespace Web.Tests
             Assert.Equal(tech, Mod.Text("SELECT repairmanid FROM wx_repair WHERE id=@p0", id));
         }
 
+        /// <summary>WX-08: a job without a photo opens with no image; a job with one, opened after it, shows its photo.</summary>
+        [Fact]
+        public void TechnicianSeesPhotoOnlyWhereThereIsOne()
+        {
+            string tech = Wx.Member("维修人员");
+            string plain = Base.Unique("插座松动"), pictured = Base.Unique("玻璃破裂");
+            string folder = Base.Unique("wxf");
+            Wx.Request(plain, "完成", repairman: tech);
+            string id = Wx.Request(pictured, "完成", repairman: tech);
+            Mod.Scalar("UPDATE wx_repair SET folder=@p0, attachment=@p1 WHERE id=@p2", folder, "photo.jpg", int.Parse(id));
+            using (Site site = Base.Staff(tech))
+            {
+                Page page = Mod.ClickRow(site, Mod.Open(site, "/wx/show/RepairQueryRepairMan.aspx"), plain, "Select$");
+                Assert.DoesNotContain("id=\"Imagetitle\"", page.Html);
+                page = Mod.ClickRow(site, Mod.Fine(site.Click(page, "BtC")), pictured, "Select$");
+                Assert.Contains("id=\"Imagetitle\"", page.Html);
+                Assert.Contains(folder, page.Html);
+            }
+        }
+
         /// <summary>WX-09: LEvaluate's auto-rating rates an overdue finished job 好评 and counts it for its technician.</summary>
         [Fact]
         public void AdminAutoRatesOverdueJobs()

@@ -145,5 +145,32 @@ namespace Web.Tests
             Assert.Equal("已评价", Wx.State(id));
             Assert.Equal("中评", Mod.Text("SELECT evaluate FROM wx_repair WHERE id=@p0", id));
         }
+
+        /// <summary>WX-03: a date the yyyy-MM-dd validator passes but no calendar has gets the format alert on query, not a server error.</summary>
+        [Fact]
+        public void RequesterQueryWithImpossibleDateIsRefused()
+        {
+            using (Site site = Base.Staff(Base.NewStaff()))
+            {
+                Page page = Mod.Open(site, "/wx/show/RepairReportQuery.aspx");
+                Assert.Contains("时间格式不正确。", Mod.Fine(site.Click(page, "btQuery2", Mod.Values("date1", "2024-02-30"))).Alerts);
+            }
+        }
+
+        /// <summary>WX-03: on a later result page (a pager link carrying its dates), the dates typed and queried are the ones searched.</summary>
+        [Fact]
+        public void RequesterQueriesNewDatesFromLaterPage()
+        {
+            string staff = Base.NewStaff();
+            string trouble = Base.Unique("水管漏水");
+            Wx.Request(trouble, "完成", staff);
+            using (Site site = Base.Staff(staff))
+            {
+                Page page = Mod.Open(site, "/wx/show/RepairReportQuery.aspx?star=2000-01-01&end=2000-01-31&Page=2");
+                Assert.DoesNotContain(trouble, page.Html);
+                page = Mod.Fine(site.Click(page, "btQuery2", Mod.Values("date1", System.DateTime.Now.AddMonths(-1).ToString("yyyy-MM-dd"), "date2", System.DateTime.Now.ToString("yyyy-MM-dd"))));
+                Assert.Contains(trouble, page.Html);
+            }
+        }
     }
 }
