@@ -190,7 +190,7 @@ namespace Web.ys.admin
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return;
             }
             string ysfolder = lspub.filemappath() + "ys";
-            if (System.IO.Directory.Exists(ysfolder))
+            if (System.IO.Directory.Exists(ysfolder) && dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 System.IO.File.Delete(ysfolder + "\\" + dsinfo.ds.Tables[0].Rows[0]["folder"].ToString() + "\\" + dsinfo.ds.Tables[0].Rows[0]["filename"].ToString());
             }
