@@ -140,7 +140,7 @@ namespace Web.ys.show
 
         protected void BulletedList1_Click(object sender, BulletedListEventArgs e)
         {
-            lspub.DownFile(@"ys\", this.BulletedList1.Items[e.Index].Text, this.Page);
+            lspub.DownFile(@"ys\", this.BulletedList1.Items[e.Index].Value, this.Page);
         }
 
         /// <summary>
