@@ -258,7 +258,7 @@ namespace Web.m.ys
                 //邮件可用
                 if (!string.IsNullOrWhiteSpace(emailBLL.GetEmailName()))
                 {
-                    string strtitle = lbStaffname.Text + "，您的印刷申请已退回";
+                    string strtitle = HttpUtility.HtmlDecode(lbStaffname.Text) + "，您的印刷申请已退回";
                     var strBody =
                         "<DIV style=\"FONT-SIZE: 14px\">您的印刷材料申请：" + lbName.Text + "，因" + tbRemarks.Text.Trim() + "被退回。详情请登录查看。" + " <BR><BR>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp; " +
                             DateTime.Now.ToString(mg.Cu()) + "</DIV>";
@@ -299,7 +299,7 @@ namespace Web.m.ys
                             string strTemplate = dsinfo.Ds.Tables[0].Rows[0]["template"].ToString().Trim();
                             string strSign = dsinfo.Ds.Tables[0].Rows[0]["smssign"].ToString().Trim();
 
-                            string strType = lbName.Text.Trim();
+                            string strType = HttpUtility.HtmlDecode(lbName.Text.Trim());
                             if (strType.Length > 18)
                             {
                                 strType = strType.Substring(0, 14) + "...";
@@ -330,7 +330,7 @@ namespace Web.m.ys
 
                             strMakeSure = strMakeSure.Replace(',', '，');
 
-                            string[] strPara = { lbStaffname.Text, strType, strMakeSure };
+                            string[] strPara = { HttpUtility.HtmlDecode(lbStaffname.Text), strType, strMakeSure };
                             sms.SmsMT(strPara, strMobile, strTemplate, strSign, smsSdkAppid);
                         }
                     }
@@ -355,7 +355,7 @@ namespace Web.m.ys
             }
             if (dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
-                lbName.Text = dsinfo.Ds.Tables[0].Rows[0]["name"].ToString();
+                lbName.Text = HttpUtility.HtmlEncode(dsinfo.Ds.Tables[0].Rows[0]["name"].ToString());
                 lbPagetype.Text = dsinfo.Ds.Tables[0].Rows[0]["pagetype"].ToString();
                 lbPagedouble.Text = dsinfo.Ds.Tables[0].Rows[0]["pagedouble"].ToString();
                 lbEachnumber.Text = dsinfo.Ds.Tables[0].Rows[0]["eachnumber"].ToString();
@@ -363,7 +363,7 @@ namespace Web.m.ys
                 lbPagenumber.Text = dsinfo.Ds.Tables[0].Rows[0]["pagenumber"].ToString();
                 lbState.Text = dsinfo.Ds.Tables[0].Rows[0]["state"].ToString();
                 lbStaffid.Text = dsinfo.Ds.Tables[0].Rows[0]["staffid"].ToString();
-                lbStaffname.Text = dsinfo.Ds.Tables[0].Rows[0]["staffname"].ToString();
+                lbStaffname.Text = HttpUtility.HtmlEncode(dsinfo.Ds.Tables[0].Rows[0]["staffname"].ToString());
 
 
                 BulletedList1.Items.Clear();

@@ -235,8 +235,8 @@ namespace Web.m.ys
                 {
                     if (!string.IsNullOrWhiteSpace(dsinfo.ds.Tables[0].Rows[0]["emailname"].ToString()))
                     {
-                        string strsubject = lbStaffname.Text + "，您的印刷申请已退回";
-                        string strbody = "<DIV style=\"FONT-SIZE: 14px\">您的印刷材料申请：" + HttpUtility.HtmlEncode(lbName.Text) + "，因" + HttpUtility.HtmlEncode(tbRemarks.Text.Trim()) + "被退回。详情请登录查看。 <BR><BR>" +
+                        string strsubject = HttpUtility.HtmlDecode(lbStaffname.Text) + "，您的印刷申请已退回";
+                        string strbody = "<DIV style=\"FONT-SIZE: 14px\">您的印刷材料申请：" + lbName.Text + "，因" + HttpUtility.HtmlEncode(tbRemarks.Text.Trim()) + "被退回。详情请登录查看。 <BR><BR>" +
                             "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp; " + DateTime.Now.ToString() + "</DIV>";
 
                         trinfo = emailBLL.toEmail(lbEmail.Text.Trim(), strsubject, strbody);
@@ -274,7 +274,7 @@ namespace Web.m.ys
                             string template = dsinfo.ds.Tables[0].Rows[0]["template"].ToString().Trim();
                             string smssign = dsinfo.ds.Tables[0].Rows[0]["smssign"].ToString().Trim();
 
-                            string str1 = lbName.Text.Trim();
+                            string str1 = HttpUtility.HtmlDecode(lbName.Text.Trim());
                             if (str1.Length > 18)
                             {
                                 str1 = str1.Substring(0, 14) + "...";
@@ -296,7 +296,7 @@ namespace Web.m.ys
                             }
                             str2 = str2.Replace(',', '，');
 
-                            string[] templateargument = { lbStaffname.Text, str1, str2, };
+                            string[] templateargument = { HttpUtility.HtmlDecode(lbStaffname.Text), str1, str2, };
                             sms.smsMT(templateargument, mobile, template, smssign, smsname);                            
                         }
                     }
@@ -323,7 +323,7 @@ namespace Web.m.ys
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
 
-                lbName.Text = dsinfo.ds.Tables[0].Rows[0]["name"].ToString();
+                lbName.Text = HttpUtility.HtmlEncode(dsinfo.ds.Tables[0].Rows[0]["name"].ToString());
                 lbPagetype.Text = dsinfo.ds.Tables[0].Rows[0]["pagetype"].ToString();
                 lbPagedouble.Text = dsinfo.ds.Tables[0].Rows[0]["pagedouble"].ToString();
                 lbEachnumber.Text = dsinfo.ds.Tables[0].Rows[0]["eachnumber"].ToString();
@@ -331,7 +331,7 @@ namespace Web.m.ys
                 lbPagenumber.Text = dsinfo.ds.Tables[0].Rows[0]["pagenumber"].ToString();
                 lbState.Text = dsinfo.ds.Tables[0].Rows[0]["state"].ToString();
                 lbStaffid.Text = dsinfo.ds.Tables[0].Rows[0]["staffid"].ToString();
-                lbStaffname.Text = dsinfo.ds.Tables[0].Rows[0]["staffname"].ToString();
+                lbStaffname.Text = HttpUtility.HtmlEncode(dsinfo.ds.Tables[0].Rows[0]["staffname"].ToString());
                 BulletedList1.Items.Clear();
                 ListItem item = new ListItem();
                 item.Value = dsinfo.ds.Tables[0].Rows[0]["folder"].ToString() + "\\" + dsinfo.ds.Tables[0].Rows[0]["filename"].ToString();

@@ -111,7 +111,7 @@ namespace Web.ys.show
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 this.lbId.Text = this.GridView2.Rows[e.NewSelectedIndex].Cells[0].Text.Trim();
-                this.lbName.Text = dsinfo.ds.Tables[0].Rows[0]["name"].ToString();
+                this.lbName.Text = HttpUtility.HtmlEncode(dsinfo.ds.Tables[0].Rows[0]["name"].ToString());
                 this.lbPagetype.Text = dsinfo.ds.Tables[0].Rows[0]["pagetype"].ToString();
                 this.lbPagedouble.Text = dsinfo.ds.Tables[0].Rows[0]["pagedouble"].ToString();
                 this.lbEachnumber.Text = dsinfo.ds.Tables[0].Rows[0]["eachnumber"].ToString();
@@ -119,7 +119,7 @@ namespace Web.ys.show
                 this.lbPagenumber.Text = dsinfo.ds.Tables[0].Rows[0]["pagenumber"].ToString();
                 this.lbState.Text = dsinfo.ds.Tables[0].Rows[0]["state"].ToString();
                 this.lbStaffid.Text = dsinfo.ds.Tables[0].Rows[0]["staffid"].ToString();
-                this.lbStaffname.Text = dsinfo.ds.Tables[0].Rows[0]["staffname"].ToString();
+                this.lbStaffname.Text = HttpUtility.HtmlEncode(dsinfo.ds.Tables[0].Rows[0]["staffname"].ToString());
 
                 this.BulletedList1.Items.Clear();
 
@@ -319,8 +319,8 @@ namespace Web.ys.show
                 }
                 if (dsinfo.ds.Tables[0].Rows.Count > 0 && !string.IsNullOrWhiteSpace(dsinfo.ds.Tables[0].Rows[0]["emailname"].ToString()))
                 {
-                    string subject = lbStaffname.Text + "，您的印刷申请已退回";
-                    string body = "<DIV style=\"FONT-SIZE: 14px\">您的印刷材料申请：" + HttpUtility.HtmlEncode(lbName.Text) + "，因" + HttpUtility.HtmlEncode(tbRemarks.Text.Trim()) + "被退回。详情请登录查看。 <BR><BR>" +
+                    string subject = HttpUtility.HtmlDecode(lbStaffname.Text) + "，您的印刷申请已退回";
+                    string body = "<DIV style=\"FONT-SIZE: 14px\">您的印刷材料申请：" + lbName.Text + "，因" + HttpUtility.HtmlEncode(tbRemarks.Text.Trim()) + "被退回。详情请登录查看。 <BR><BR>" +
                           "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp; " + System.DateTime.Now.ToString() + "</DIV>";
                     trinfo = emailBLL.toEmail(lbEmail.Text.Trim(), subject, body);
                     if (trinfo.strException != null)
@@ -356,7 +356,7 @@ namespace Web.ys.show
                             string template = dsinfo.ds.Tables[0].Rows[0]["template"].ToString().Trim();
                             string smssign = dsinfo.ds.Tables[0].Rows[0]["smssign"].ToString().Trim();
 
-                            string strName = lbName.Text.Trim();
+                            string strName = HttpUtility.HtmlDecode(lbName.Text.Trim());
                             if (strName.Length > 18)
                             {
                                 strName = strName.Substring(0, 14) + "...";
@@ -378,7 +378,7 @@ namespace Web.ys.show
                             }
                             strmemo = strmemo.Replace(',', '，');
 
-                            string[] strparams = new string[] { lbStaffname.Text,strName, strmemo };
+                            string[] strparams = new string[] { HttpUtility.HtmlDecode(lbStaffname.Text),strName, strmemo };
                             sms.smsMT(strparams, strtel, template, smssign
                                 , smsname);
                         }
