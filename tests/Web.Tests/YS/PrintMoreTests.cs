@@ -1,3 +1,4 @@
+using System.Text;
 using GARTATRO.BLL;
 using YS.BLL;
 using Xunit;
@@ -67,6 +68,27 @@ namespace Web.Tests
                 Assert.DoesNotContain(title, page.Html);
             }
             Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM ys_application WHERE id=@p0", int.Parse(id)));
+        }
+
+        /// <summary>YS-08: LApplicationSearch's bulk delete of a ticked job that was removed meanwhile gives no error (the print files' folder exists).</summary>
+        [Fact]
+        public void AdminBulkDeleteOfJobAlreadyRemoved()
+        {
+            string staff = Base.NewStaff();
+            string title = Base.Unique("简报");
+            string id = Ys.Job(title, "完成", requester: staff);
+            using (Site site = Base.Staff(staff))
+            {
+                Mod.Fine(site.Upload(Mod.Open(site, "/ys/show/Application.aspx"), "btUpload", "FileUpload1", "notice.docx", Encoding.UTF8.GetBytes("PK docx")));
+            }
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/ys/admin/LApplicationSearch.aspx");
+                page = Mod.Fine(site.Click(page, "btQuery1", Mod.Values("tbStaff", staff, "rbl1", "完成")));
+                Mod.Ok(new YSApplication().DelId(id));
+                page = Mod.Fine(site.Click(page, "btDelAll", Mod.Values(page.BoxIn("GridView1", title), "on")));
+                Assert.DoesNotContain(title, page.Html);
+            }
         }
 
         /// <summary>YS-11: LPermissionsGL grants 文印 for a department.</summary>
