@@ -224,7 +224,7 @@ namespace Web.yw
                         lbDepartment.Text = dsinfo.Ds.Tables[0].Rows[0]["department"].ToString();
                         lbLiuyanTime.Text = dsinfo.Ds.Tables[0].Rows[0]["留言时间"].ToString();
                         lbLiuyanNeirong.Text = dsinfo.Ds.Tables[0].Rows[0]["留言内容"].ToString();
-                        tbEditNeirong.Text = dsinfo.Ds.Tables[0].Rows[0]["回复内容"].ToString();
+                        tbEditNeirong.Text = System.Web.HttpUtility.HtmlDecode(dsinfo.Ds.Tables[0].Rows[0]["回复内容"].ToString());
                     }
                 }
             }

@@ -201,7 +201,7 @@ namespace Web.yw
                 lbDepartment.Text = dsinfo.ds.Tables[0].Rows[0]["department"].ToString();
                 lbLiuyanTime.Text = dsinfo.ds.Tables[0].Rows[0]["留言时间"].ToString();
                 lbLiuyanNeirong.Text = HttpUtility.HtmlEncode(dsinfo.ds.Tables[0].Rows[0]["留言内容"].ToString());
-                tbEditNeirong.Text = dsinfo.ds.Tables[0].Rows[0]["回复内容"].ToString();
+                tbEditNeirong.Text = HttpUtility.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["回复内容"].ToString());
 
                 //设置焦点
                 Page.SetFocus("tbEditNeirong");
