@@ -426,7 +426,7 @@ namespace Web.yw
             }
 
             lbEditId.Text = ds.Tables[0].Rows[0]["id"].ToString();
-            tbNoticetitle.Text = ds.Tables[0].Rows[0]["noticetitle"].ToString();
+            tbNoticetitle.Text = Server.HtmlDecode(ds.Tables[0].Rows[0]["noticetitle"].ToString());
             content1.InnerHtml = Server.HtmlDecode(ds.Tables[0].Rows[0]["noticecontent"].ToString());
 
             for (int j = 0; j < cblAddDepartment.Items.Count; j++)
