@@ -111,6 +111,7 @@ namespace Web.yw
                 else
                 {
                     lbFujian.Visible = false;
+                    BulletedList1.Items.Clear();
                 }
             }
         }

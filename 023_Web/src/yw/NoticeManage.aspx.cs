@@ -115,6 +115,7 @@ namespace Web.yw
                 else
                 {
                     lbFujian.Visible = false;
+                    BulletedList1.Items.Clear();
                 }
                 if (!string.Equals(LbNoticemanageId.Text, mg.MgId, StringComparison.Ordinal))
                 {
