@@ -18,6 +18,11 @@ namespace Web.yw
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
+            string[] departmentPower = new LSPermission().GetDepartment(((Mg)Session["mg"]).MgId, string.Empty);
+            if (Array.IndexOf(departmentPower, "所有") < 0 && Array.IndexOf(departmentPower, Server.UrlDecode(Request.QueryString["dep"])) < 0)
+            {
+                return;
+            }
             GridView1.DataSource = dsinfo.Ds;
             GridView1.DataBind();
 
