@@ -58,6 +58,34 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>YW-02: a notice without attachments, opened after one with attachments, lists no files.</summary>
+        [Fact]
+        public void NoticeWithoutAttachmentListsNoFiles()
+        {
+            string withFile = Base.Unique("附件通知"), without = Base.Unique("无附件通知"), file = Base.Unique("y") + ".txt";
+            LSNotice notices = new LSNotice();
+            string first = notices.InsNotice(withFile, Uri.EscapeDataString("<p>甲</p>"), "所有", "管理员", "1", "是").ToString();
+            notices.Up(first, file);
+            string second = notices.InsNotice(without, Uri.EscapeDataString("<p>乙</p>"), "所有", "管理员", "1", "是").ToString();
+            try
+            {
+                using (Site site = Base.Staff(Base.NewStaff()))
+                {
+                    Page page = site.Get("/yw/Notice.aspx");
+                    page = site.ClickLink(page, "GridView1", argument: "Select$" + page.RowOf("GridView1", withFile));
+                    Assert.Contains(file, page.Html);
+                    page = site.ClickLink(page, "GridView1", argument: "Select$" + page.RowOf("GridView1", without));
+                    Assert.Contains("<p>乙</p>", page.Html);
+                    Assert.DoesNotContain(file, page.Html);
+                }
+            }
+            finally
+            {
+                notices.DelNotice(first);
+                notices.DelNotice(second);
+            }
+        }
+
         /// <summary>YW-03: a department manager posts a notice to their department, finds it in their list, and deletes it.</summary>
         [Fact]
         public void ManagerPostsThenDeletesNotice()
@@ -142,6 +170,26 @@ namespace Web.Tests
                 {
                     Assert.Contains(reply, staff.Get("/yw/GuestBook.aspx").Html);
                 }
+            }
+        }
+
+        /// <summary>YW-05: a reply holding "&amp;", opened again and saved as it stands, keeps its text.</summary>
+        [Fact]
+        public void ReplySavedAgainKeepsItsText()
+        {
+            string dep, id;
+            string text = Base.Unique("问");
+            using (Site site = Manager(out dep, out id))
+            {
+                string writer = Base.NewStaff(department: dep);
+                Assert.Equal(1, new LSGuestbook().Ins(writer, "员工" + writer, dep, text).SuccessRows);
+                Page page = site.Get("/yw/GuestbookManage.aspx");
+                page = site.ClickLink(page, "GridView1", argument: "Select$" + page.RowOf("GridView1", text));
+                page = site.Click(page, "Button2", new Dictionary<string, string> { { "tbEditNeirong", "甲&乙" } });
+                page = site.ClickLink(page, "GridView1", argument: "Select$" + page.RowOf("GridView1", text));
+                page = site.Click(page, "Button2");
+                Assert.False(page.IsServerError, page.Html);
+                Assert.Equal("甲&amp;乙", new LSGuestbook().SelectGuestbook(10, 1, writer).Ds.Tables[0].Rows[0]["回复内容"].ToString().Trim());
             }
         }
 
