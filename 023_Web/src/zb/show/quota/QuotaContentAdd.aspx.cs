@@ -35,7 +35,7 @@ namespace Web.zb.show.quota
                 }
                 if (!string.IsNullOrWhiteSpace(Request.QueryString["iouid"]))
                 {
-                    LbIouId.Text = Request.QueryString["iouid"];
+                    LbIouId.Text = Server.HtmlEncode(Request.QueryString["iouid"]);
                     ShowQutaInfo();
                     ShowAgency();
                     ZbC.ShowDisbursetype(DdlDisburseType);
