@@ -342,6 +342,7 @@ namespace Web.zb.show.search
         protected void DdlYearsSelectedIndexChanged(object sender, EventArgs e)
         {
             ShowDate();
+            ShowQuotaTitle();
             ShowA(1, Convert.ToInt16(DdlNum.SelectedItem.Value));
         }
 
