@@ -114,7 +114,7 @@ namespace Web.zb.show.quota
                 e.Row.Cells[6].Text = DSum.ToString();
                 e.Row.Cells[11].Text = DUsed.ToString();
                 e.Row.Cells[12].Text = DRemain.ToString();
-                e.Row.Cells[13].Text = (Math.Round(DRemain * 100 / DSum, 2)).ToString();
+                e.Row.Cells[13].Text = DSum == 0 ? "" : (Math.Round(DRemain * 100 / DSum, 2)).ToString();
             }
         }
 
