@@ -158,6 +158,38 @@ namespace Web.Tests
             Assert.Equal(quota, Mod.Text("SELECT quotaid FROM zb_quotause WHERE note=@p0", paid));
         }
 
+        /// <summary>ZB-14: SearchA lists an agency whose only quota line is of 0 (its footer has no 余额比例 to show).</summary>
+        [Fact]
+        public void SearcherListsZeroQuotaLine()
+        {
+            string agency = Zb.Agency();
+            string note = Base.Unique("指标");
+            Zb.Quota(agency, 0m, note);
+            using (Site site = Base.Staff(Zb.Member(Zb.Agency(), "查询")))
+            {
+                Assert.Contains(note, Mod.Open(site, "/zb/show/search/SearchA.aspx?Page=1&Y=" + DateTime.Now.Year + "&A=" + agency).Html);
+            }
+        }
+
+        /// <summary>ZB-14: choosing another year on SearchA lists that year's projects under 指标项目.</summary>
+        [Fact]
+        public void SearcherYearChangeListsThatYearsProjects()
+        {
+            int last = DateTime.Now.Year - 1;
+            Zb.Project(1000m);
+            ZBQuota quota = new ZBQuota();
+            string iou = quota.GetId();
+            Mod.Ok(quota.InsQuotaProject(last.ToString(), iou, "项目" + iou, 3000m, "", "admin", "管理员"));
+            Mod.Ok(quota.InsQuota(last, iou, Zb.Agency(), 3000m, "01", "301", "205", "11", Base.Unique("指标"), "admin", "管理员"));
+            using (Site site = Base.Staff(Zb.Member(Zb.Agency(), "查询")))
+            {
+                Page page = Mod.Open(site, "/zb/show/search/SearchA.aspx");
+                page = Mod.Fine(site.ClickLink(page, "DdlYears", Mod.Values("DdlYears", last.ToString())));
+                string titles = System.Text.RegularExpressions.Regex.Match(page.Html, "<select[^>]*DdlQuotaTitle.*?</select>", System.Text.RegularExpressions.RegexOptions.Singleline).Value;
+                Assert.Contains("value=\"" + iou + "\"", titles);
+            }
+        }
+
         /// <summary>ZB-15: the four help pages open (they have no code and no data).</summary>
         [Fact]
         public void HelpPagesOpen()
