@@ -127,9 +127,10 @@ namespace Web.zb.show.use
                 }
                 else
                 {
-                    // With no agencies the alert sends the browser back to the desk page, but the
-                    // server still carries on building the page below.
+                    // With no agencies the alert sends the browser back to the desk page, and the
+                    // page stops here.
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                    return;
                 }
                 // Drops the previous search's table so that searching within results starts from
                 // this page's data.
