@@ -765,7 +765,7 @@ namespace ZB.BLL
                 if (trinfo.SuccessRows > 0)
                 {
                     iRow += 1;
-                    Ds.Tables[0].Rows[i].Delete();
+                    Ds.Tables[0].Rows.RemoveAt(i);
                     i -= 1;
                 }
             }
