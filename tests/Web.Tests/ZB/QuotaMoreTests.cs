@@ -140,6 +140,40 @@ namespace Web.Tests
             Assert.Equal(agency, Mod.Text("SELECT agencycode FROM zb_quotause WHERE note=@p0", paid));
         }
 
+        /// <summary>ZB-13/ZB-10/ZB-11: a staff member with no unit opening the quota and payment searches is told 您没有查询权限 and sent back, not shown an error.</summary>
+        [Fact]
+        public void StaffWithoutUnitIsSentBackFromSearches()
+        {
+            using (Site site = Base.Staff(Base.NewStaff()))
+            {
+                foreach (string path in new[] { "/zb/show/use/SearchA.aspx", "/zb/show/use/SearchB.aspx", "/zb/show/usecheck1/QuotaSearch.aspx", "/zb/show/usecheck1/QuotaUsedCheck.aspx" })
+                {
+                    Assert.Contains("您没有查询权限。", Mod.Open(site, path).Alerts);
+                }
+            }
+        }
+
+        /// <summary>ZB-13/ZB-10/ZB-14: a quota line of 0 (as QuotaContentAdd takes it) is listed on use/SearchA, QuotaSearch and search/SearchA.</summary>
+        [Fact]
+        public void ZeroQuotaLineIsListed()
+        {
+            string agency = Zb.Agency();
+            string note = Base.Unique("指标");
+            Zb.Quota(agency, 0m, note);
+            using (Site site = Base.Staff(Zb.Member(agency, "使用")))
+            {
+                Assert.Contains(note, Mod.Open(site, "/zb/show/use/SearchA.aspx").Html);
+            }
+            using (Site site = Base.Staff(Zb.Member(agency, "审核")))
+            {
+                Assert.Contains(note, Mod.Open(site, "/zb/show/usecheck1/QuotaSearch.aspx").Html);
+            }
+            using (Site site = Base.Staff(Zb.Member(Zb.Agency(), "查询")))
+            {
+                Assert.Contains(note, Mod.Open(site, "/zb/show/search/SearchA.aspx?Page=1&Y=" + DateTime.Now.Year + "&A=" + agency).Html);
+            }
+        }
+
         /// <summary>ZB-14: a 查询 member searches any agency's quotas (SearchA) and opens one quota's payments (SearchQuotaUsed).</summary>
         [Fact]
         public void SearcherOpensQuotaPayments()
@@ -156,19 +190,6 @@ namespace Web.Tests
                 Assert.Contains(paid, page.Html);
             }
             Assert.Equal(quota, Mod.Text("SELECT quotaid FROM zb_quotause WHERE note=@p0", paid));
-        }
-
-        /// <summary>ZB-14: SearchA lists an agency whose only quota line is of 0 (its footer has no 余额比例 to show).</summary>
-        [Fact]
-        public void SearcherListsZeroQuotaLine()
-        {
-            string agency = Zb.Agency();
-            string note = Base.Unique("指标");
-            Zb.Quota(agency, 0m, note);
-            using (Site site = Base.Staff(Zb.Member(Zb.Agency(), "查询")))
-            {
-                Assert.Contains(note, Mod.Open(site, "/zb/show/search/SearchA.aspx?Page=1&Y=" + DateTime.Now.Year + "&A=" + agency).Html);
-            }
         }
 
         /// <summary>ZB-14: choosing another year on SearchA lists that year's projects under 指标项目.</summary>

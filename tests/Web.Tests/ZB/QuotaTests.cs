@@ -160,5 +160,26 @@ namespace Web.Tests
             Assert.Equal("复审通过", Mod.Text("SELECT checkstate FROM zb_quotause WHERE note=@p0", note));
             Assert.Equal(reviewer, Mod.Text("SELECT checkerid FROM zb_quotause WHERE note=@p0", note));
         }
+
+        /// <summary>ZB-12: the reviewer approves the last pending payment in a batch (BtCheck, BtSubmit); it leaves the list with the batch buttons.</summary>
+        [Fact]
+        public void ReviewerBatchApprovesLastPayment()
+        {
+            string agency = Zb.Agency();
+            string reviewer = Zb.Member(agency, "复审");
+            string quota = Zb.Quota(agency, 5000m, Base.Unique("指标"));
+            string note = Base.Unique("会议费");
+            Mod.Ok(new ZBQuota().InsQuotaUse(agency, DateTime.Now.Year, Mod.Text("SELECT iouid FROM zb_quota WHERE id=@p0", quota), quota, 600m, note, "admin", "管理员"));
+            using (Site site = Base.Staff(reviewer))
+            {
+                Page page = Mod.Fine(site.Click(Mod.Open(site, "/zb/show/usecheck2/QuotaUseCheck.aspx"), "btQuery2"));
+                string box = page.BoxIn("GridView1", note);
+                page = Mod.Fine(site.Click(page, "BtCheck", Mod.Values(box, "on")));
+                page = Mod.Fine(site.ClickLink(page, "BtSubmit", Mod.Values(box, "on", "RadioButtonList1", "复审通过")));
+                Assert.DoesNotContain(note, page.Html);
+                Assert.DoesNotContain("BtCheck", page.Buttons.Keys);
+            }
+            Assert.Equal("复审通过", Mod.Text("SELECT checkstate FROM zb_quotause WHERE note=@p0", note));
+        }
     }
 }
