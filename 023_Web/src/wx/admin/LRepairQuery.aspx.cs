@@ -287,8 +287,8 @@ namespace Web.wx.admin
 
             lbDate.Text = GridView1.Rows[e.NewSelectedIndex].Cells[5].Text;
 
-            string folder = GridView1.Rows[e.NewSelectedIndex].Cells[14].Text.Trim();
-            string attachment = GridView1.Rows[e.NewSelectedIndex].Cells[15].Text.Trim();
+            string folder = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[14].Text).Trim();
+            string attachment = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[15].Text).Trim();
             if (!string.IsNullOrWhiteSpace(folder)&& !string.IsNullOrWhiteSpace(attachment))
             {
                 Imagetitle.Visible = true;

@@ -112,8 +112,8 @@ namespace Web.wx.show
             lbManagerid.Text = GridView2.Rows[e.NewSelectedIndex].Cells[7].Text;
             lbRepairmanid.Text = GridView2.Rows[e.NewSelectedIndex].Cells[10].Text;
             lbState.Text = GridView2.Rows[e.NewSelectedIndex].Cells[6].Text;
-            string folder = GridView2.Rows[e.NewSelectedIndex].Cells[14].Text.Trim();
-            string attachment = GridView2.Rows[e.NewSelectedIndex].Cells[15].Text.Trim();
+            string folder = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[14].Text).Trim();
+            string attachment = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[15].Text).Trim();
             if(!string.IsNullOrWhiteSpace(folder) && !string.IsNullOrWhiteSpace(attachment))
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "wx\\" +

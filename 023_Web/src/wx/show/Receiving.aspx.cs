@@ -86,8 +86,8 @@ namespace Web.wx.show
             lbStaffname.Text = GridView2.Rows[e.NewSelectedIndex].Cells[2].Text;
             lbState.Text = GridView2.Rows[e.NewSelectedIndex].Cells[6].Text;
 
-            string strfolder = GridView2.Rows[e.NewSelectedIndex].Cells[12].Text.Trim();
-            string attachment = GridView2.Rows[e.NewSelectedIndex].Cells[13].Text.Trim();
+            string strfolder = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[12].Text).Trim();
+            string attachment = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[13].Text).Trim();
             if (!string.IsNullOrWhiteSpace(strfolder) && !string.IsNullOrWhiteSpace(attachment))
             {
                 Imagetitle.Visible = true;

@@ -92,8 +92,8 @@ namespace Web.wx.show
 
             lbState.Text = GridView2.Rows[e.NewSelectedIndex].Cells[6].Text;
 
-            string strfolder = GridView2.Rows[e.NewSelectedIndex].Cells[14].Text.Trim();
-            string attachment = GridView2.Rows[e.NewSelectedIndex].Cells[15].Text.Trim();
+            string strfolder = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[14].Text).Trim();
+            string attachment = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[15].Text).Trim();
             if (!string.IsNullOrWhiteSpace(strfolder) && !string.IsNullOrWhiteSpace(attachment))
             {
                 Imagetitle.Visible = true;
