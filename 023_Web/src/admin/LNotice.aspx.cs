@@ -122,6 +122,7 @@ namespace Web.admin
                     else
                     {
                         lbFujian.Visible = false;
+                        BulletedList1.Items.Clear();
                     }
                     // 只允许发布人或管理员删除或修改
                     if (!mg.MgRank.Equals("超级管理员") && !LbNoticemanageId.Text.Equals(mg.MgId))
