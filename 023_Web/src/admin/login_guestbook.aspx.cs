@@ -100,7 +100,7 @@ public partial class login_guestbook : System.Web.UI.Page
         lbDepartment.Text = dsinfo.ds.Tables[0].Rows[0]["department"].ToString();
         lbLiuyanTime.Text = dsinfo.ds.Tables[0].Rows[0]["留言时间"].ToString();
         lbLiuyanNeirong.Text = dsinfo.ds.Tables[0].Rows[0]["留言内容"].ToString();
-        tbEditNeirong.Text = dsinfo.ds.Tables[0].Rows[0]["回复内容"].ToString();
+        tbEditNeirong.Text = HttpUtility.HtmlDecode(dsinfo.ds.Tables[0].Rows[0]["回复内容"].ToString());
 
         this.Page.SetFocus("tbEditNeirong");
     }

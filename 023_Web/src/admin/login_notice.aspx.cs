@@ -108,7 +108,7 @@ public partial class login_notice : System.Web.UI.Page
         ds = dsinfo.ds;
 
         lbEditId.Text= ds.Tables[0].Rows[0]["id"].ToString();
-        tbNoticetitle.Text = ds.Tables[0].Rows[0]["noticetitle"].ToString();
+        tbNoticetitle.Text = Server.HtmlDecode(ds.Tables[0].Rows[0]["noticetitle"].ToString());
         content1.InnerHtml = Server.HtmlDecode(ds.Tables[0].Rows[0]["noticecontent"].ToString());
 
         for (int i = 0; i < cblAddDepartment.Items.Count; i++)
