@@ -54,9 +54,16 @@ namespace Web.wx.admin
             {
                 try
                 {
-                    repairBLL.UpdateRepair("所有", Convert.ToInt32(dsinfo.Ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.Cu()), "好评");
+                    var trinfo = repairBLL.UpdateRepair("所有", Convert.ToInt32(dsinfo.Ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.Cu()), "好评");
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                    }
                 }
-                catch { }
+                catch
+                {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('批量更新失败。')</script>");
+                }
             }
             ViewList();
         }

@@ -66,11 +66,15 @@ namespace Web.wx.admin
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 try{
-                    repairBLL.updateRepair("所有", Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.cu()),"好评");
+                    var trinfo = repairBLL.updateRepair("所有", Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.cu()),"好评");
+                    if (trinfo.strException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                    }
                 }
                 catch
                 {
-
+                    Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('批量更新失败。')</script>");
                 }
             }
             viewList();
