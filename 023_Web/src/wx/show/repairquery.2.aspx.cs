@@ -103,7 +103,14 @@ namespace Web.wx.show
         }
         protected void btnQuery2_Click(object sender, EventArgs e)
         {
-            TimeSpan ts = Convert.ToDateTime(date2.Text.Trim(), mg.cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.cu());
+            TimeSpan ts;
+            try
+            { ts = Convert.ToDateTime(date2.Text.Trim(), mg.cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.cu()); }
+            catch (FormatException)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
             int year = 1;//查询时间间年
             if (ts.Days > year * 366)
             {
