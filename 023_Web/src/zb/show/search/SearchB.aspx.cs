@@ -138,6 +138,11 @@ namespace Web.zb.show.search
                 //审核状态
                 ListItem liChecker = DdlChecker.Items.FindByValue(Request.QueryString["C"]);
                 DdlChecker.SelectedIndex = DdlChecker.Items.IndexOf(liChecker);
+
+                //排序
+                ListItem liOrder = DdlOrder.Items.FindByValue(Request.QueryString["O"]);
+                if (liOrder != null)
+                    DdlOrder.SelectedIndex = DdlOrder.Items.IndexOf(liOrder);
             }
             if (!string.IsNullOrWhiteSpace(Request.QueryString["Record_Per_Page"]))
             {
@@ -330,7 +335,7 @@ namespace Web.zb.show.search
                     + "&E=" + Server.UrlEncode(DdlEconomicCategory.SelectedItem.Value) + "&Fc=" + Server.UrlEncode(DdlFunctionalCategory.SelectedItem.Value)
                     + "&F=" + Server.UrlEncode(DdlFundCategory.SelectedItem.Value) + "&Dt1=" + Server.UrlEncode(date1.Text.Trim()) + "&Dt2=" + Server.UrlEncode(date2.Text.Trim())
                     + "&S=" + Server.UrlEncode(DdlState.SelectedItem.Value) + "&Q=" + Server.UrlEncode(DdlQuotaTitle.SelectedItem.Value)
-                    + "&M=" + Server.UrlEncode(TbMoney.Text.Trim())+ "&C=" + Server.UrlEncode(DdlChecker.SelectedItem.Value) + "&";
+                    + "&M=" + Server.UrlEncode(TbMoney.Text.Trim())+ "&C=" + Server.UrlEncode(DdlChecker.SelectedItem.Value) + "&O=" + Server.UrlEncode(DdlOrder.SelectedItem.Value) + "&";
                 allowpage.InnerHtml = LsPublicBLL.Allowpage(rowsum, PageRows, PageNum, System.IO.Path.GetFileName(Request.Path), Urlstr);
             }
             else
