@@ -70,6 +70,26 @@ namespace Web.Tests
             Assert.Equal("派发中", Wx.State(id));
         }
 
+        /// <summary>WX-04: the dispatcher marks a request 完成; the note typed with it is kept in the request's history.</summary>
+        [Fact]
+        public void DispatcherCompletesWithNote()
+        {
+            string dispatcher = Wx.Member("业务人员");
+            string trouble = Base.Unique("插座松动");
+            string note = Base.Unique("已更换插座");
+            string id = Wx.Request(trouble, "处理中");
+            using (Site site = Base.Staff(dispatcher))
+            {
+                Page page = Mod.Open(site, "/wx/show/Processing.aspx");
+                page = Mod.Fine(site.ClickLink(page, Mod.ItemOf(page, "rbl1", "处理中"), Mod.Values("rbl1", "处理中")));
+                page = Mod.ClickRow(site, page, trouble, "Select$");
+                page = Mod.Fine(site.ClickLink(page, Mod.ItemOf(page, "rbl2", "完成"), Mod.Values("rbl2", "完成")));
+                Mod.Fine(site.Click(page, "btNext", Mod.Values("tb_Trouble", note)));
+            }
+            Assert.Equal("完成", Wx.State(id));
+            Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repairdetails WHERE trouble=@p0 AND details LIKE @p1", int.Parse(id), "%" + note + "%"));
+        }
+
         /// <summary>WX-05: a technician takes a broadcast job (维修中, technician set); a non-technician is refused the page.</summary>
         [Fact]
         public void TechnicianTakesBroadcastJob()
@@ -124,6 +144,33 @@ namespace Web.Tests
             }
             Assert.Equal("已评价", Wx.State(id));
             Assert.Equal("中评", Mod.Text("SELECT evaluate FROM wx_repair WHERE id=@p0", id));
+        }
+
+        /// <summary>WX-03: a date the yyyy-MM-dd validator passes but no calendar has gets the format alert on query, not a server error.</summary>
+        [Fact]
+        public void RequesterQueryWithImpossibleDateIsRefused()
+        {
+            using (Site site = Base.Staff(Base.NewStaff()))
+            {
+                Page page = Mod.Open(site, "/wx/show/RepairReportQuery.aspx");
+                Assert.Contains("时间格式不正确。", Mod.Fine(site.Click(page, "btQuery2", Mod.Values("date1", "2024-02-30"))).Alerts);
+            }
+        }
+
+        /// <summary>WX-03: on a later result page (a pager link carrying its dates), the dates typed and queried are the ones searched.</summary>
+        [Fact]
+        public void RequesterQueriesNewDatesFromLaterPage()
+        {
+            string staff = Base.NewStaff();
+            string trouble = Base.Unique("水管漏水");
+            Wx.Request(trouble, "完成", staff);
+            using (Site site = Base.Staff(staff))
+            {
+                Page page = Mod.Open(site, "/wx/show/RepairReportQuery.aspx?star=2000-01-01&end=2000-01-31&Page=2");
+                Assert.DoesNotContain(trouble, page.Html);
+                page = Mod.Fine(site.Click(page, "btQuery2", Mod.Values("date1", System.DateTime.Now.AddMonths(-1).ToString("yyyy-MM-dd"), "date2", System.DateTime.Now.ToString("yyyy-MM-dd"))));
+                Assert.Contains(trouble, page.Html);
+            }
         }
     }
 }

@@ -37,20 +37,21 @@ namespace Web.wx.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+
+            if (mg.mgrank.Contains("超级管理员") == false && mg.mgrank.Contains("维修管理员") == false)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+                return;
+            }
+
             if (Page.IsPostBack == false)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-
-                if (mg.mgrank.Contains("超级管理员") == false && mg.mgrank.Contains("维修管理员") == false)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
-
                 dsinfo = departBLL.selectdepartment();
                 if (dsinfo.strException != null)
                 {
@@ -89,8 +90,16 @@ namespace Web.wx.admin
             {
                 ddlRepairman.Text = "所有";
             }
-            dtDateStar = Convert.ToDateTime(date1.Text.Trim(), mg.cu());
-            dtDateEnd = Convert.ToDateTime(date2.Text.Trim(), mg.cu());
+            try
+            {
+                dtDateStar = Convert.ToDateTime(date1.Text.Trim(), mg.cu());
+                dtDateEnd = Convert.ToDateTime(date2.Text.Trim(), mg.cu());
+            }
+            catch (FormatException)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
             TimeSpan ts = dtDateEnd - dtDateStar;
             //查询时间间隔不要超过1年
             if (ts.Days>366)

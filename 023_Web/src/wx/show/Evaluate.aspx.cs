@@ -61,7 +61,14 @@ namespace Web.wx.show
 
         protected void BtnQuery2Click(object sender, EventArgs e)
         {
-            var cha = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu());
+            TimeSpan cha;
+            try
+            { cha = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu()); }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
             int nian = 1; //检索时间不超过nian年
             if (cha.Days > nian*366)
             {
@@ -90,10 +97,15 @@ namespace Web.wx.show
             {
                 try
                 {
-                    repairBLL.UpdateRepair("所有", Convert.ToInt32(dsinfo.Ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.Cu()), "好评");
+                    var trinfo = repairBLL.UpdateRepair("所有", Convert.ToInt32(dsinfo.Ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.Cu()), "好评");
+                    if (trinfo.StrException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
+                    }
                 }
                 catch
                 {
+                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('批量更新失败。')</script>");
                 }
             }
             ViewList();

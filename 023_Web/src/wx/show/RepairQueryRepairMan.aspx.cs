@@ -66,7 +66,15 @@ namespace Web.wx.show
         }
         protected void BtnQuery2Click(object sender, EventArgs e)
         {
-            System.TimeSpan t = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu()); int YearAdd = 1;
+            System.TimeSpan t;
+            try
+            { t = Convert.ToDateTime(date2.Text.Trim(), mg.Cu()) - Convert.ToDateTime(date1.Text.Trim(), mg.Cu()); }
+            catch (FormatException)
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
+            int YearAdd = 1;
             if (t.Days > YearAdd * 366)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('查询时间间隔超过" + YearAdd + "年。')</script>");
@@ -130,11 +138,12 @@ namespace Web.wx.show
             Label _lbTrouble = (Label)GridView1.Rows[e.NewSelectedIndex].Cells[5].FindControl("lb_Trouble");
             lbTrouble.Text = _lbTrouble.Text;
             lbDate.Text = GridView1.Rows[e.NewSelectedIndex].Cells[4].Text;
-            string _attachment = GridView1.Rows[e.NewSelectedIndex].Cells[7].Text.Trim();
-            string _folder = GridView1.Rows[e.NewSelectedIndex].Cells[8].Text.Trim();
+            string _attachment = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[7].Text).Trim();
+            string _folder = Server.HtmlDecode(GridView1.Rows[e.NewSelectedIndex].Cells[8].Text).Trim();
             if (!string.IsNullOrWhiteSpace(_attachment) && !string.IsNullOrWhiteSpace(_folder))
             {
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath()+"wx\\" + _folder + "\\" + _attachment);
+                Imagetitle.Visible = true;
             }
             else
             {

@@ -91,10 +91,17 @@ namespace Web.wx.show
         //查询
         protected void btnQuery2_Click(object sender, EventArgs e)
         {
-            // Both parses sit outside any try, so a malformed date here throws on the page instead
-            // of showing the format alert that viewList gives.
-            TimeSpan ts = Convert.ToDateTime(date2.Text.Trim(), mg.cu()) - 
-                Convert.ToDateTime(date1.Text.Trim(), mg.cu());
+            TimeSpan ts;
+            try
+            {
+                ts = Convert.ToDateTime(date2.Text.Trim(), mg.cu()) - 
+                    Convert.ToDateTime(date1.Text.Trim(), mg.cu());
+            }
+            catch (FormatException)
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('时间格式不正确。')</script>");
+                return;
+            }
             int year = 1;
             // Allows up to 366 days, so a range spanning a leap day still counts as one year; a
             // negative span from reversed dates passes this check.
@@ -125,15 +132,20 @@ namespace Web.wx.show
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
                 // Any failure in the batch update, including a missing or non-numeric daysgood
-                // value, is swallowed without a message.
+                // value, is reported with an alert.
                 try
                 {
                     //批量更新
-                    repairBLL.updateRepair("所有", Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.cu()),
+                    transitinfo trinfo = repairBLL.updateRepair("所有", Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["daysgood"].ToString().Trim(), mg.cu()),
                         "好评");
+                    if (trinfo.strException != null)
+                    {
+                        Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
+                    }
                 }
                 catch
                 {
+                    Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('批量更新失败。')</script>");
                 }
             }
             //更新结束

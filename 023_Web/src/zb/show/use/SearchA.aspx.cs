@@ -127,9 +127,10 @@ namespace Web.zb.show.use
                 }
                 else
                 {
-                    // With no agencies the alert sends the browser back to the desk page, but the
-                    // server still carries on building the page below.
+                    // With no agencies the alert sends the browser back to the desk page, and the
+                    // page stops here.
                     ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                    return;
                 }
                 // Drops the previous search's table so that searching within results starts from
                 // this page's data.
@@ -246,8 +247,8 @@ namespace Web.zb.show.use
                 e.Row.Cells[13].Text = DUsed.ToString();
                 e.Row.Cells[14].Text = DRemain.ToString();
                 // Remaining percentage of quota, rounded to two places: e.g. remaining 250 of 1000
-                // gives 25.00; a zero quota total throws here.
-                e.Row.Cells[15].Text = Math.Round((DRemain * 100 / DSum), 2).ToString();
+                // gives 25.00; a zero quota total leaves the cell blank.
+                e.Row.Cells[15].Text = DSum == 0 ? "" : Math.Round((DRemain * 100 / DSum), 2).ToString();
             }
         }
 
