@@ -195,13 +195,14 @@ namespace Web.wx.show
 
             // Columns 14 and 15 are hidden in RowCreated but are still read here for the
             // attachment path.
-            string folder = GridView2.Rows[e.NewSelectedIndex].Cells[14].Text.Trim();
-            string attachment = GridView2.Rows[e.NewSelectedIndex].Cells[15].Text.Trim();
+            string folder = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[14].Text).Trim();
+            string attachment = Server.HtmlDecode(GridView2.Rows[e.NewSelectedIndex].Cells[15].Text).Trim();
             if (!string.IsNullOrWhiteSpace(folder) && !string.IsNullOrWhiteSpace(attachment))
             {
                 // The full physical path is URL-encoded so its backslashes and any non-ASCII
                 // characters survive the query string to img.aspx.
                 Imagetitle.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(lspub.filemappath() + "wx\\" + folder + "\\" + attachment);
+                Imagetitle.Visible = true;
             }
             else
             {
