@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Login styles and notices, IC and IM logins, forgotten password, manager log, open questionnaires, fund-quota lists, approvers' mail, the footer (LS-02, 03, 04, 06, 07, 09, 32, 54, 56, 57, 61).</summary>
+    /// <summary>Login styles and notices, IC and IM logins, forgotten password, manager log, open questionnaires, fund-quota lists, approvers' mail, the footer.</summary>
     [Collection("Site")]
     public class BaseJobsTests
     {
@@ -48,7 +48,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-02: with login style 2 the staff login moves to share/login2, where a right password opens the staff portal.</summary>
+        /// <summary>With login style 2 the staff login moves to share/login2, where a right password opens the staff portal.</summary>
         [Fact]
         public void LoginStyleTwoPageLogsIn()
         {
@@ -70,7 +70,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-03: login style 1 lists the notices before login; one for 所有 opens with its content,
+        /// Login style 1 lists the notices before login; one for 所有 opens with its content,
         /// one for a department is refused until login.
         /// </summary>
         [Fact]
@@ -105,7 +105,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-04: on the IC kiosk page an unknown card logs no one in; a staff member's card opens the portal and is logged as an IC login.</summary>
+        /// <summary>On the IC kiosk page an unknown card logs no one in; a staff member's card opens the portal and is logged as an IC login.</summary>
         [Fact]
         public void IcCardLogsIn()
         {
@@ -126,7 +126,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-06: with the IM login on, the login page's 微信登录 goes to the open platform with the
+        /// With the IM login on, the login page's 微信登录 goes to the open platform with the
         /// bind page as callback; the sign-in service (a stand-in that knows no one) answers no user,
         /// so the callback refuses, binds nothing and logs no one in.
         /// </summary>
@@ -153,7 +153,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-07: a logged-in staff member's binding 2-D code is a PNG (258 px); its callback with a code
+        /// A logged-in staff member's binding 2-D code is a PNG (258 px); its callback with a code
         /// the IM service (stand-in) does not know binds no openid.
         /// </summary>
         [Fact]
@@ -208,7 +208,7 @@ namespace Web.Tests
             return page;
         }
 
-        /// <summary>LS-09: a code is mailed to the staff member's address; with it they set a new password, which then logs in.</summary>
+        /// <summary>A code is mailed to the staff member's address; with it they set a new password, which then logs in.</summary>
         [Fact]
         public void ForgottenPasswordResetByEmailCode()
         {
@@ -231,7 +231,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-09's rule: a wrong code is refused and the password stays.</summary>
+        /// <summary>A wrong code is refused and the password stays.</summary>
         [Fact]
         public void ForgottenPasswordWrongCodeRefused()
         {
@@ -247,7 +247,7 @@ namespace Web.Tests
             Assert.Equal(new Password().Psd(id, Site.Md5(Base.Strong)), Base.StaffField(id, "密码"));
         }
 
-        /// <summary>LS-32: a manager's login shows in the manager login log.</summary>
+        /// <summary>A manager's login shows in the manager login log.</summary>
         [Fact]
         public void ManagerLoginShowsInLog()
         {
@@ -264,7 +264,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-54: a visitor answers a public questionnaire on the mobile page; a required question left empty saves nothing.</summary>
+        /// <summary>A visitor answers a public questionnaire on the mobile page; a required question left empty saves nothing.</summary>
         [Fact]
         public void VisitorAnswersMobileQuestionnaire()
         {
@@ -282,7 +282,7 @@ namespace Web.Tests
             Assert.Equal("1:" + answer, Dc.Answers(dcid));
         }
 
-        /// <summary>LS-57: the fund-quota search page's drop-downs list the years and every payment method as "code name".</summary>
+        /// <summary>The fund-quota search page's drop-downs list the years and every payment method as "code name".</summary>
         [Fact]
         public void ZbSearchListsPaymentMethods()
         {
@@ -302,7 +302,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-56: when an applicant submits a purchase application, CgClass mails the reviewer by their
+        /// When an applicant submits a purchase application, CgClass mails the reviewer by their
         /// first enabled channel that has an address (e-mail here).
         /// </summary>
         [Fact]
@@ -329,7 +329,7 @@ namespace Web.Tests
             MailArrives(email);
         }
 
-        /// <summary>LS-61: the footer (share/Foot) shows the contact details only under a licence: with LSOA01 refusing it stays empty.</summary>
+        /// <summary>The footer (share/Foot) shows the contact details only under a licence: with LSOA01 refusing it stays empty.</summary>
         [Fact]
         public void FooterStaysEmptyWithoutLicence()
         {

@@ -4,11 +4,11 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Logins, first login, the frames and their menus, logout (LS-01, 08, 13, 14, 15).</summary>
+    /// <summary>Logins, first login, the frames and their menus, logout.</summary>
     [Collection("Site")]
     public class LoginTests
     {
-        /// <summary>LS-01: a right password opens the staff portal (behind the licence's quit.htm redirect).</summary>
+        /// <summary>A right password opens the staff portal (behind the licence's quit.htm redirect).</summary>
         [Fact]
         public void StaffLoginRightOpensPortal()
         {
@@ -23,7 +23,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-01 and the rule behind it: each wrong password counts down, the last one locks the account.</summary>
+        /// <summary>Each wrong password counts down, the last one locks the account.</summary>
         [Fact]
         public void StaffWrongPasswordCountsDownThenLocks()
         {
@@ -44,7 +44,7 @@ namespace Web.Tests
             Assert.Equal("锁定", Base.StaffField(id, "帐号状态"));
         }
 
-        /// <summary>LS-01: a disabled account is refused with its right password.</summary>
+        /// <summary>A disabled account is refused with its right password.</summary>
         [Fact]
         public void DisabledStaffIsRefused()
         {
@@ -71,7 +71,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-01 first-login redirect and LS-08: a new account goes to share/FirstLogin, which sets the
+        /// The first-login redirect: a new account goes to share/FirstLogin, which sets the
         /// password, login name, tel and e-mail and clears the must-change tag; the new password works.
         /// </summary>
         [Fact]
@@ -105,7 +105,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-13: the staff frames, the header with the name, the menu, and logout.</summary>
+        /// <summary>The staff frames, the header with the name, the menu, and logout.</summary>
         [Fact]
         public void StaffFramesMenuAndLogout()
         {
@@ -130,7 +130,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-14: a manager's right password logs in; the licence's staff-count check then sends them
+        /// A manager's right password logs in; the licence's staff-count check then sends them
         /// to LStaffDel, which lists the staff.
         /// </summary>
         [Fact]
@@ -150,7 +150,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-01 and LS-14: behind a proxy that sends Via but no X-Forwarded-For, staff and managers still log in.</summary>
+        /// <summary>Behind a proxy that sends Via but no X-Forwarded-For, staff and managers still log in.</summary>
         [Fact]
         public void LoginThroughProxyWithoutForwardedFor()
         {
@@ -171,7 +171,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-14: a wrong password is refused with the tries left; an unknown name likewise.</summary>
+        /// <summary>A wrong password is refused with the tries left; an unknown name likewise.</summary>
         [Fact]
         public void AdminLoginWrongIsRefused()
         {
@@ -187,7 +187,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-15: the admin frames, the super administrator's menu, and logout.</summary>
+        /// <summary>The admin frames, the super administrator's menu, and logout.</summary>
         [Fact]
         public void AdminFramesMenuAndLogout()
         {

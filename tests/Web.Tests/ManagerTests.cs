@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Manager accounts (LS-30, 31, 33).</summary>
+    /// <summary>Manager accounts.</summary>
     [Collection("Site")]
     public class ManagerTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests
             return d.Ds.Tables[0].Rows.Count == 0 ? null : d.Ds.Tables[0].Rows[0][column].ToString();
         }
 
-        /// <summary>LS-30: add a manager (who can then log in), edit them, delete them.</summary>
+        /// <summary>Add a manager (who can then log in), edit them, delete them.</summary>
         [Fact]
         public void ManagerAddEditDelete()
         {
@@ -52,7 +52,7 @@ namespace Web.Tests
             Assert.Null(ManagerField(login, "id"));
         }
 
-        /// <summary>LS-31: a manager changes their own password; the new one logs in, the old one no longer does.</summary>
+        /// <summary>A manager changes their own password; the new one logs in, the old one no longer does.</summary>
         [Fact]
         public void OwnPassword()
         {
@@ -77,7 +77,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-33: admin's password recovery. The page deletes its own folder when clicked, so the test
+        /// Admin's password recovery. The page deletes its own folder when clicked, so the test
         /// opens it and then calls what its button calls (LSInstall.ManagerSet with L@yyyyMMdd).
         /// </summary>
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Mobile logins and pages, the repair workers' entries (LS-10, 11, 12, 16, 17, 37).</summary>
+    /// <summary>Mobile logins and pages, the repair workers' entries.</summary>
     [Collection("Site")]
     public class MobileTests
     {
@@ -32,7 +32,7 @@ namespace Web.Tests
             });
         }
 
-        /// <summary>LS-10: a staff member logs in on the mobile page and gets the mobile home menu.</summary>
+        /// <summary>A staff member logs in on the mobile page and gets the mobile home menu.</summary>
         [Fact]
         public void MobileLoginOpensHomeMenu()
         {
@@ -46,7 +46,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-11: a repair worker (rank 其他) logs in on the mobile page and gets the short menu.</summary>
+        /// <summary>A repair worker (rank 其他) logs in on the mobile page and gets the short menu.</summary>
         [Fact]
         public void MobileOtherRankGetsOtherHome()
         {
@@ -62,7 +62,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-12: on the desktop a repair worker goes to navigation/other, which opens the repair frames
+        /// On the desktop a repair worker goes to navigation/other, which opens the repair frames
         /// for 维修人员 (their menu shows the repair links) and refuses others.
         /// </summary>
         [Fact]
@@ -85,7 +85,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-16 and LS-17: a manager logs in on the mobile admin page, finds a staff member and resets their password to L@yyyyMMdd.</summary>
+        /// <summary>A manager logs in on the mobile admin page, finds a staff member and resets their password to L@yyyyMMdd.</summary>
         [Fact]
         public void MobileAdminResetsStaffPassword()
         {
@@ -111,7 +111,7 @@ namespace Web.Tests
             Assert.Equal("0", Base.StaffField(id, "密码标记"));
         }
 
-        /// <summary>LS-37: the mobile notices list the own department's notices (not another's); one opens with its attachment, which downloads.</summary>
+        /// <summary>The mobile notices list the own department's notices (not another's); one opens with its attachment, which downloads.</summary>
         [Fact]
         public void MobileNoticesOfOwnDepartment()
         {
@@ -148,7 +148,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-37: a notice attachment whose file is gone does not download: 下载失败。, and no empty file is made.</summary>
+        /// <summary>A notice attachment whose file is gone does not download: 下载失败。, and no empty file is made.</summary>
         [Fact]
         public void MobileNoticeMissingAttachment()
         {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Notices and their attachments, the guestbook (LS-34, 35, 36, 38, 39).</summary>
+    /// <summary>Notices and their attachments, the guestbook.</summary>
     [Collection("Site")]
     public class NoticeTests
     {
@@ -40,7 +40,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-34 and LS-35: post a notice to one department, not visible before login, go on to its
+        /// Post a notice to one department, not visible before login, go on to its
         /// attachments: upload two, download one, delete one, finish.
         /// </summary>
         [Fact]
@@ -85,7 +85,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-36: edit a notice's title and content, then view and delete it with its attachment.</summary>
+        /// <summary>Edit a notice's title and content, then view and delete it with its attachment.</summary>
         [Fact]
         public void EditThenDeleteNotice()
         {
@@ -121,7 +121,7 @@ namespace Web.Tests
             Assert.False(File.Exists(Path.Combine(NoticeFolder, file)));
         }
 
-        /// <summary>LS-38: a staff member posts a message on the mobile guestbook and sees it there.</summary>
+        /// <summary>A staff member posts a message on the mobile guestbook and sees it there.</summary>
         [Fact]
         public void StaffPostsGuestbookMessage()
         {
@@ -139,7 +139,7 @@ namespace Web.Tests
             Assert.Equal(text, d.Ds.Tables[0].Rows[0]["留言内容"].ToString());
         }
 
-        /// <summary>LS-39: the admin replies to a message (the staff member sees the reply), then deletes it.</summary>
+        /// <summary>The admin replies to a message (the staff member sees the reply), then deletes it.</summary>
         [Fact]
         public void AdminRepliesThenDeletesMessage()
         {
@@ -166,7 +166,7 @@ namespace Web.Tests
             Assert.Equal(0, new LSGuestbook().SelectGuestbook(10, 1, id).Ds.Tables[0].Rows.Count);
         }
 
-        /// <summary>LS-39: a reply with quotes and an ampersand opens again as written, not encoded twice.</summary>
+        /// <summary>A reply with quotes and an ampersand opens again as written, not encoded twice.</summary>
         [Fact]
         public void ReplyReopensAsWritten()
         {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Files out and in: staff export and print, code images and label print, the upload service and handler, image streams (LS-24, 47, 52, 53, 55).</summary>
+    /// <summary>Files out and in: staff export and print, code images and label print, the upload service and handler, image streams.</summary>
     [Collection("Site")]
     public class ServiceTests
     {
@@ -57,7 +57,7 @@ namespace Web.Tests
             foreach (string f in Directory.GetFiles(folder).Where(f => File.GetLastWriteTime(f) >= since)) File.Delete(f);
         }
 
-        /// <summary>LS-24: the staff list found by a keyword exports to a spreadsheet holding them, and prints.</summary>
+        /// <summary>The staff list found by a keyword exports to a spreadsheet holding them, and prints.</summary>
         [Fact]
         public void StaffExportAndPrint()
         {
@@ -92,7 +92,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-47: the code format page's preview puts a sample in the session for the label print page,
+        /// The code format page's preview puts a sample in the session for the label print page,
         /// whose label images are drawn; share/Code2D draws a code image of the size asked.
         /// </summary>
         [Fact]
@@ -121,7 +121,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-52: WebService/Upload.asmx (SOAP) stores an image for a staff member who proves
+        /// WebService/Upload.asmx (SOAP) stores an image for a staff member who proves
         /// themselves with their DES-encrypted number and key; a wrong key is refused.
         /// </summary>
         [Fact]
@@ -156,7 +156,7 @@ namespace Web.Tests
             File.Delete(file);
         }
 
-        /// <summary>LS-53: httphandler/UploadImage.ashx stores a posted image under editorupload and answers its URL.</summary>
+        /// <summary>httphandler/UploadImage.ashx stores a posted image under editorupload and answers its URL.</summary>
         [Fact]
         public void EditorImageUpload()
         {
@@ -185,7 +185,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-55: share/createimg and share/Img stream an image file of the site; a file outside the site gets the placeholder.</summary>
+        /// <summary>share/createimg and share/Img stream an image file of the site; a file outside the site gets the placeholder.</summary>
         [Fact]
         public void ImagePagesStreamFiles()
         {

@@ -10,12 +10,12 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>System settings: message channels and e-mail, code formats, the exception log (LS-43, 46, 49).</summary>
+    /// <summary>System settings: message channels and e-mail, code formats, the exception log.</summary>
     [Collection("Site")]
     public class SettingsTests
     {
         /// <summary>
-        /// LS-43: switch the e-mail channel on and save the SMTP settings (the sink started with the
+        /// Switch the e-mail channel on and save the SMTP settings (the sink started with the
         /// site); the daily test e-mail then goes out and lands in run/mail.
         /// </summary>
         [Fact]
@@ -52,7 +52,7 @@ namespace Web.Tests
             Assert.True(found, "no message to " + to + " in " + mail);
         }
 
-        /// <summary>LS-46: save the 2-D code print format.</summary>
+        /// <summary>Save the 2-D code print format.</summary>
         [Fact]
         public void CodeFormatSaved()
         {
@@ -74,7 +74,7 @@ namespace Web.Tests
             Assert.Equal("-3", row["space"].ToString());
         }
 
-        /// <summary>LS-46: deleting a format removes the row clicked, not the type the dropdown shows.</summary>
+        /// <summary>Deleting a format removes the row clicked, not the type the dropdown shows.</summary>
         [Fact]
         public void CodeFormatDeleteRemovesClickedRow()
         {
@@ -94,7 +94,7 @@ namespace Web.Tests
             codes.InsCode("信息标签", 100, 12, 0, 3); // as installed: the SB label print lists it
         }
 
-        /// <summary>LS-49: a logged exception shows in the exception log, and is still there after the admin frames' purge of old entries.</summary>
+        /// <summary>A logged exception shows in the exception log, and is still there after the admin frames' purge of old entries.</summary>
         [Fact]
         public void ExceptionLogShowsEntries()
         {

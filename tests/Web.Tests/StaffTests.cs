@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Staff, departments and permissions in the admin pages (LS-18 … 28).</summary>
+    /// <summary>Staff, departments and permissions in the admin pages.</summary>
     [Collection("Site")]
     public class StaffTests
     {
@@ -26,7 +26,7 @@ namespace Web.Tests
             return site.Click(page, "Button3", new Dictionary<string, string> { { "tbStaff", key } });
         }
 
-        /// <summary>LS-18: filtering by department lists that department's staff only.</summary>
+        /// <summary>Filtering by department lists that department's staff only.</summary>
         [Fact]
         public void ListFiltersByDepartment()
         {
@@ -43,7 +43,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-19: add a staff member; the initial password is L@yyyyMMdd and must be changed.</summary>
+        /// <summary>Add a staff member; the initial password is L@yyyyMMdd and must be changed.</summary>
         [Fact]
         public void AddStaff()
         {
@@ -65,7 +65,7 @@ namespace Web.Tests
             Assert.Equal("0", Base.StaffField(id, "密码标记"));
         }
 
-        /// <summary>LS-20: edit a staff member's details through the grid's 编辑.</summary>
+        /// <summary>Edit a staff member's details through the grid's 编辑.</summary>
         [Fact]
         public void EditStaff()
         {
@@ -91,7 +91,7 @@ namespace Web.Tests
             Assert.Equal("退休", Base.StaffField(id, "在职状态"));
         }
 
-        /// <summary>LS-21: set the account state of the ticked staff in one go.</summary>
+        /// <summary>Set the account state of the ticked staff in one go.</summary>
         [Fact]
         public void BatchAccountState()
         {
@@ -113,7 +113,7 @@ namespace Web.Tests
             Assert.Equal("禁用", Base.StaffField(b, "帐号状态"));
         }
 
-        /// <summary>LS-22: reset a ticked staff member's password to L@yyyyMMdd (to be changed at next login).</summary>
+        /// <summary>Reset a ticked staff member's password to L@yyyyMMdd (to be changed at next login).</summary>
         [Fact]
         public void ResetPassword()
         {
@@ -128,7 +128,7 @@ namespace Web.Tests
             Assert.Equal("0", Base.StaffField(id, "密码标记"));
         }
 
-        /// <summary>LS-23: delete a ticked staff member (super administrator).</summary>
+        /// <summary>Delete a ticked staff member (super administrator).</summary>
         [Fact]
         public void DeleteStaff()
         {
@@ -145,7 +145,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-25: import a small .xlsx (plain passwords hashed, its new department created); a number
+        /// Import a small .xlsx (plain passwords hashed, its new department created); a number
         /// already there is reported as a duplicate.
         /// </summary>
         [Fact]
@@ -197,7 +197,7 @@ namespace Web.Tests
             Base.Staff(a).Dispose();
         }
 
-        /// <summary>LS-26: a staff login shows in the staff login log.</summary>
+        /// <summary>A staff login shows in the staff login log.</summary>
         [Fact]
         public void StaffLoginLog()
         {
@@ -211,7 +211,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-27: add a department, rename it, delete it.</summary>
+        /// <summary>Add a department, rename it, delete it.</summary>
         [Fact]
         public void DepartmentAddRenameDelete()
         {
@@ -236,7 +236,7 @@ namespace Web.Tests
             Assert.False(new LSPublic().ExistValue("ls_department", "department", renamed));
         }
 
-        /// <summary>LS-28: give a staff member a module role over a department, then take it away.</summary>
+        /// <summary>Give a staff member a module role over a department, then take it away.</summary>
         [Fact]
         public void PermissionAddDelete()
         {
@@ -257,7 +257,7 @@ namespace Web.Tests
             Assert.False(new LSPermission().ExistStaff(id, "采购", dep));
         }
 
-        /// <summary>LS-40: on the mobile profile a staff member changes their details and their password.</summary>
+        /// <summary>On the mobile profile a staff member changes their details and their password.</summary>
         [Fact]
         public void MobileProfile()
         {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Issue 2: the program starts and serves its install and login pages.</summary>
+    /// <summary>The program starts and serves its install and login pages.</summary>
     [Collection("Site")]
     public class StartTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>Settings, the scheduled test e-mail, backup, install and upgrade (LS-41, 44, 48, 50, 51).</summary>
+    /// <summary>Settings, the scheduled test e-mail, backup, install and upgrade.</summary>
     [Collection("Site")]
     public class SystemTests
     {
@@ -23,7 +23,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-41: admin/LSystem stops at the licence check (Server.Transfer to quit.htm), so the settings go through what
+        /// admin/LSystem stops at the licence check (Server.Transfer to quit.htm), so the settings go through what
         /// it saves with: LSSystem.Up. The contact details are kept, and the password-error limit
         /// changes how many wrong passwords LSStaff.Login takes before it locks the account.
         /// </summary>
@@ -63,7 +63,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-41, DC-01, DC-02: the pages the licence check sends on to quit.htm (Server.Transfer) answer with it, and the session stays.</summary>
+        /// <summary>The pages the licence check sends on to quit.htm (Server.Transfer) answer with it, and the session stays.</summary>
         [Fact]
         public void LicenceRefusalShowsQuitPage()
         {
@@ -80,7 +80,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-44: the site's daily schedule (Global.asax's Lsup) runs at the saved test time
+        /// The site's daily schedule (Global.asax's Lsup) runs at the saved test time
         /// (09:05 when that is not HH:mm), and its job sends the test e-mail.
         /// </summary>
         [Fact]
@@ -119,7 +119,7 @@ namespace Web.Tests
             Assert.True(found, "no message to " + to + " in " + mail);
         }
 
-        /// <summary>LS-48: back the database up from admin/LDataBack, see the file listed, delete it.</summary>
+        /// <summary>Back the database up from admin/LDataBack, see the file listed, delete it.</summary>
         [Fact]
         public void DatabaseBackupListedThenDeleted()
         {
@@ -148,7 +148,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>LS-50: the install wizard shows the agreement, tests the configured connection, and goes on to the module step.</summary>
+        /// <summary>The install wizard shows the agreement, tests the configured connection, and goes on to the module step.</summary>
         [Fact]
         public void InstallWizardAgreementAndConnection()
         {
@@ -167,7 +167,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// LS-51: installup's button deletes its own folder, so the page is only opened; the upgrade of
+        /// The installup page's button deletes its own folder, so the page is only opened; the upgrade of
         /// ls_staff and ls_permission it runs goes through the same LSPublic calls on a table in the
         /// older layout: 登录选择 becomes 在职状态 (default 在职), the permission columns are added, and
         /// a second run changes nothing.

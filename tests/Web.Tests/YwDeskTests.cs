@@ -3,12 +3,12 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>The staff home desk under yw/ (YW-01).</summary>
+    /// <summary>The staff home desk under yw/.</summary>
     [Collection("Site")]
     public class YwDeskTests
     {
         /// <summary>
-        /// YW-01: a staff member holding a permission gets the management menu; with 微信 enabled and
+        /// A staff member holding a permission gets the management menu; with 微信 enabled and
         /// no binding the desk reminds them to bind it; no module tile shows without a licence.
         /// </summary>
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>The staff portal pages under yw/ (YW-02 … 09).</summary>
+    /// <summary>The staff portal pages under yw/.</summary>
     [Collection("Site")]
     public class YwTests
     {
@@ -28,7 +28,7 @@ namespace Web.Tests
             return d.Ds.Tables[0].Rows.Count == 0 ? null : d.Ds.Tables[0].Rows[0][column].ToString();
         }
 
-        /// <summary>YW-02: a staff member lists the notices, opens one and downloads its attachment.</summary>
+        /// <summary>A staff member lists the notices, opens one and downloads its attachment.</summary>
         [Fact]
         public void ViewNoticeAndAttachment()
         {
@@ -58,7 +58,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>YW-02: a notice without attachments, opened after one with attachments, lists no files.</summary>
+        /// <summary>A notice without attachments, opened after one with attachments, lists no files.</summary>
         [Fact]
         public void NoticeWithoutAttachmentListsNoFiles()
         {
@@ -86,7 +86,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>YW-03: a department manager posts a notice to their department, finds it in their list, and deletes it.</summary>
+        /// <summary>A department manager posts a notice to their department, finds it in their list, and deletes it.</summary>
         [Fact]
         public void ManagerPostsThenDeletesNotice()
         {
@@ -128,7 +128,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>YW-04: a staff member posts a message on the desktop guestbook, sees it, and deletes it while unanswered.</summary>
+        /// <summary>A staff member posts a message on the desktop guestbook, sees it, and deletes it while unanswered.</summary>
         [Fact]
         public void GuestbookPostThenDelete()
         {
@@ -150,7 +150,7 @@ namespace Web.Tests
             Assert.Equal(0, new LSGuestbook().SelectGuestbook(10, 1, id).Ds.Tables[0].Rows.Count);
         }
 
-        /// <summary>YW-05: a department manager replies to a message from their department; the writer sees the reply.</summary>
+        /// <summary>A department manager replies to a message from their department; the writer sees the reply.</summary>
         [Fact]
         public void ManagerRepliesToDepartmentMessage()
         {
@@ -173,7 +173,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>YW-05: a reply holding "&amp;", opened again and saved as it stands, keeps its text.</summary>
+        /// <summary>A reply holding "&amp;", opened again and saved as it stands, keeps its text.</summary>
         [Fact]
         public void ReplySavedAgainKeepsItsText()
         {
@@ -193,7 +193,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>YW-06: a staff member's own login log lists their logins.</summary>
+        /// <summary>A staff member's own login log lists their logins.</summary>
         [Fact]
         public void OwnLoginLog()
         {
@@ -208,7 +208,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>YW-07: on the desktop profile a staff member changes their tel and e-mail, then their password (the old one is checked).</summary>
+        /// <summary>On the desktop profile a staff member changes their tel and e-mail, then their password (the old one is checked).</summary>
         [Fact]
         public void ProfileAndPassword()
         {
@@ -241,7 +241,7 @@ namespace Web.Tests
             Base.Staff(login, newPassword).Dispose();
         }
 
-        /// <summary>YW-08: a login with a weak password is sent to yw/StaffPassword, where the new password is set.</summary>
+        /// <summary>A login with a weak password is sent to yw/StaffPassword, where the new password is set.</summary>
         [Fact]
         public void WeakPasswordMustBeChanged()
         {
@@ -261,7 +261,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// YW-09: a department manager adds a staff member to their department, edits one, and resets
+        /// A department manager adds a staff member to their department, edits one, and resets
         /// their password to L@yyyyMMdd; staff of other departments are not listed.
         /// </summary>
         [Fact]
@@ -295,7 +295,7 @@ namespace Web.Tests
             Assert.Equal(new Password().Psd(added, Site.Md5(Base.AdminPassword)), Base.StaffField(added, "密码"));
         }
 
-        /// <summary>YW-09: a department manager follows 人员管理 in the yw menu to StaffManage and adds a staff member there.</summary>
+        /// <summary>A department manager follows 人员管理 in the yw menu to StaffManage and adds a staff member there.</summary>
         [Fact]
         public void ManagerReachesStaffManageFromMenu()
         {
@@ -312,7 +312,7 @@ namespace Web.Tests
             Assert.Equal(dep, Base.StaffField(added, "所属机构"));
         }
 
-        /// <summary>YW-09: the department manager's print view lists their department's staff only.</summary>
+        /// <summary>The department manager's print view lists their department's staff only.</summary>
         [Fact]
         public void ManagerPrintsDepartmentStaff()
         {
