@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Admin frames, mobile menu and help, registers of bid agencies and suppliers: CG-03, CG-04, CG-05, CG-09, CG-58, CG-59.</summary>
+    /// <summary>Admin frames, mobile menu and help, registers of bid agencies and suppliers.</summary>
     [Collection("Site")]
     public class AdminTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-09, CG-58, CG-59: without the licence's cg component the admin frame refuses and clears the session, and the
+        /// Without the licence's cg component the admin frame refuses and clears the session, and the
         /// mobile home shows a reviewer no procurement entries; the flow chart help is served.
         /// </summary>
         [Fact]
@@ -35,7 +35,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-03: the admin adds a bid agency (审核通过), a second with the same credit code is refused, the first is deleted.</summary>
+        /// <summary>The admin adds a bid agency (审核通过), a second with the same credit code is refused, the first is deleted.</summary>
         [Fact]
         public void BidAgencyIsRegisteredAndDeleted()
         {
@@ -54,7 +54,7 @@ namespace Web.Tests.CG
             Assert.DoesNotContain(new CGBidAgent().Select().Ds.Tables[0].Rows.Cast<System.Data.DataRow>(), r => r["company"].ToString() == company);
         }
 
-        /// <summary>CG-04: a department's bid agency shows in the admin's all-departments list and is deleted there.</summary>
+        /// <summary>A department's bid agency shows in the admin's all-departments list and is deleted there.</summary>
         [Fact]
         public void DepartmentBidAgencyIsDeleted()
         {
@@ -70,7 +70,7 @@ namespace Web.Tests.CG
             Assert.Equal(0, new CGBidAgent().SelectDep(Cg.Dep).Select("company='" + company + "'").Length);
         }
 
-        /// <summary>CG-05: a department's supplier shows in the admin's all-departments list and is deleted there.</summary>
+        /// <summary>A department's supplier shows in the admin's all-departments list and is deleted there.</summary>
         [Fact]
         public void SupplierIsDeletedByAdmin()
         {

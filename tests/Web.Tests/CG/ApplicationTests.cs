@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Application, review and approval: CG-11, CG-15, CG-16 and the quota rule between them.</summary>
+    /// <summary>Application, review and approval, and the quota rule between them.</summary>
     [Collection("Site")]
     public class ApplicationTests
     {
@@ -13,7 +13,7 @@ namespace Web.Tests.CG
             Cg.Ensure();
         }
 
-        /// <summary>CG-11: the applicant writes an application with one line and submits it: it waits for the department reviewer.</summary>
+        /// <summary>The applicant writes an application with one line and submits it: it waits for the department reviewer.</summary>
         [Fact]
         public void ApplicationIsSubmittedToReviewer()
         {
@@ -36,7 +36,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-15: the reviewer passes one application under the approval quota (it is approved by the
+        /// The reviewer passes one application under the approval quota (it is approved by the
         /// system at once) and refuses another.
         /// </summary>
         [Fact]
@@ -53,7 +53,7 @@ namespace Web.Tests.CG
             Assert.Equal("审核未通过", new CGApplication().GetState(refuse));
         }
 
-        /// <summary>CG-16: at or above the quota the reviewed application waits for the approver, who approves it.</summary>
+        /// <summary>At or above the quota the reviewed application waits for the approver, who approves it.</summary>
         [Fact]
         public void AboveQuotaWaitsForApproval()
         {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Competitive purchase and contract: CG-23–27, CG-31, CG-33–35, CG-37.</summary>
+    /// <summary>Competitive purchase and contract.</summary>
     [Collection("Site")]
     public class BidContractTests
     {
@@ -25,7 +25,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-23–27: the buyer opens a bid, registers an agency, submits the plan; the reviewer passes it
+        /// The buyer opens a bid, registers an agency, submits the plan; the reviewer passes it
         /// (mobile BidCheck1, the desktop page runs the licence check) and the approver approves it.
         /// </summary>
         [Fact]
@@ -61,7 +61,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { Cg.Reviewer + " 审核通过", Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "竞争性采购"));
         }
 
-        /// <summary>CG-24: a bid link whose record is gone opens the form instead of failing.</summary>
+        /// <summary>A bid link whose record is gone opens the form instead of failing.</summary>
         [Fact]
         public void BidEditOfUnknownBidOpens()
         {
@@ -72,7 +72,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-31, 33–35: a contract for a direct purchase is written, submitted, reviewed and approved.</summary>
+        /// <summary>A contract for a direct purchase is written, submitted, reviewed and approved.</summary>
         [Fact]
         public void ContractIsWrittenReviewedAndApproved()
         {
@@ -98,7 +98,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { Cg.Reviewer + " 审核通过", Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "合同"));
         }
 
-        /// <summary>CG-37: a payment date that is no date is refused with a message, and nothing is planned.</summary>
+        /// <summary>A payment date that is no date is refused with a message, and nothing is planned.</summary>
         [Fact]
         public void PaymentWithBadDateIsRefused()
         {
@@ -116,7 +116,7 @@ namespace Web.Tests.CG
             Assert.Equal(0m, new CgPayPlan().GetSumPrice(id));
         }
 
-        /// <summary>CG-37: signing needs the full payment plan and the signed file; then the contract goes to 项目实施.</summary>
+        /// <summary>Signing needs the full payment plan and the signed file; then the contract goes to 项目实施.</summary>
         [Fact]
         public void ApprovedContractIsSigned()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Bid result, suppliers, implementation and audit: CG-29, CG-32, CG-39, CG-40, CG-42.</summary>
+    /// <summary>Bid result, suppliers, implementation and audit.</summary>
     [Collection("Site")]
     public class ImplementationTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests.CG
             Cg.Ensure();
         }
 
-        /// <summary>CG-29: an approved bid gets its result; 完成 needs the award notice, then the bid waits for its contract.</summary>
+        /// <summary>An approved bid gets its result; 完成 needs the award notice, then the bid waits for its contract.</summary>
         [Fact]
         public void BidResultIsRecorded()
         {
@@ -41,7 +41,7 @@ namespace Web.Tests.CG
             Assert.Contains("award.pdf", bid["winattachment"].ToString());
         }
 
-        /// <summary>CG-29: the notice of an approved bid is saved (保存) while the winning price is still unknown.</summary>
+        /// <summary>The notice of an approved bid is saved (保存) while the winning price is still unknown.</summary>
         [Fact]
         public void BidNoticeIsSavedBeforePrice()
         {
@@ -57,7 +57,7 @@ namespace Web.Tests.CG
             Assert.Equal(notice, new CGBidlist().SelectBidList(id).Ds.Tables[0].Rows[0]["bidnoticeid"].ToString());
         }
 
-        /// <summary>CG-32: the buyer registers a supplier for the department, a second one of the same name is refused, the first is edited.</summary>
+        /// <summary>The buyer registers a supplier for the department, a second one of the same name is refused, the first is edited.</summary>
         [Fact]
         public void SupplierIsRegisteredAndEdited()
         {
@@ -79,7 +79,7 @@ namespace Web.Tests.CG
             Assert.Equal("李四", Assert.Single(rows)["contacts"].ToString());
         }
 
-        /// <summary>CG-39: a project without maintenance is finished from PmList: project and application 完成.</summary>
+        /// <summary>A project without maintenance is finished from PmList: project and application 完成.</summary>
         [Fact]
         public void ProjectIsFinished()
         {
@@ -94,7 +94,7 @@ namespace Web.Tests.CG
             Assert.Equal("完成", new CGApplication().GetState(id));
         }
 
-        /// <summary>CG-39: a contract that needs acceptance (验收) cannot be finished from PmList.</summary>
+        /// <summary>A contract that needs acceptance (验收) cannot be finished from PmList.</summary>
         [Fact]
         public void ProjectNeedingAcceptanceHasNoFinish()
         {
@@ -106,7 +106,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-40: the buyer adds an implementation entry (PmAdd), edits it with an attachment (PmEdit, PmAtt) and reads it on PmView.</summary>
+        /// <summary>The buyer adds an implementation entry (PmAdd), edits it with an attachment (PmEdit, PmAtt) and reads it on PmView.</summary>
         [Fact]
         public void ImplementationEntryIsLogged()
         {
@@ -134,7 +134,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-42: a contract with audit, accepted (验收合格; acceptance is older only, so in-process, and shown on
+        /// A contract with audit, accepted (验收合格; acceptance is older only, so in-process, and shown on
         /// PmCheckView), gets its audit result; an audit amount below the payment plan is refused.
         /// </summary>
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Maintenance (维保): CG-43, CG-44.</summary>
+    /// <summary>Maintenance (维保).</summary>
     [Collection("Site")]
     public class MaintenanceTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests.CG
             Cg.Ensure();
         }
 
-        /// <summary>CG-43: a finished project with maintenance goes to 维保中 (PmList), is kept up on MaintenanceList and closed (→ 完成).</summary>
+        /// <summary>A finished project with maintenance goes to 维保中 (PmList), is kept up on MaintenanceList and closed (→ 完成).</summary>
         [Fact]
         public void MaintenanceIsOpenedAndClosed()
         {
@@ -35,7 +35,7 @@ namespace Web.Tests.CG
             Assert.Equal("维保公司", new CGMaintenance().Select(id).Rows[0]["maintenancecom"].ToString());
         }
 
-        /// <summary>CG-43: a direct purchase completed with maintenance is registered on MaintenanceAdd; the company is required.</summary>
+        /// <summary>A direct purchase completed with maintenance is registered on MaintenanceAdd; the company is required.</summary>
         [Fact]
         public void CompletedPurchaseIsRegisteredForMaintenance()
         {
@@ -56,7 +56,7 @@ namespace Web.Tests.CG
             Assert.Equal("维保中", app.GetState(id));
         }
 
-        /// <summary>CG-44: a service entry is logged with an attachment, edited, and read on MaintenanceView.</summary>
+        /// <summary>A service entry is logged with an attachment, edited, and read on MaintenanceView.</summary>
         [Fact]
         public void ServiceEntryIsLogged()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Re-assigning, payables, the desk and the admin overview: CG-08, CG-21, CG-51, CG-56, CG-57.</summary>
+    /// <summary>Re-assigning, payables, the desk and the admin overview.</summary>
     [Collection("Site")]
     public class ManagementTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests.CG
             Cg.Ensure();
         }
 
-        /// <summary>CG-21: the buyer hands a bid in progress to another buyer of the department: application and bid follow.</summary>
+        /// <summary>The buyer hands a bid in progress to another buyer of the department: application and bid follow.</summary>
         [Fact]
         public void ProcurementIsHandedOver()
         {
@@ -34,7 +34,7 @@ namespace Web.Tests.CG
             Assert.Equal(other, new CGBidlist().SelectBidList(id).Ds.Tables[0].Rows[0]["manager"].ToString());
         }
 
-        /// <summary>CG-51: a signed contract with a plan due today shows on PaySearch as owed in full.</summary>
+        /// <summary>A signed contract with a plan due today shows on PaySearch as owed in full.</summary>
         [Fact]
         public void PayablesAreListed()
         {
@@ -49,7 +49,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-56: a new buyer's desk counts an approved application of the department and a bid being edited.</summary>
+        /// <summary>A new buyer's desk counts an approved application of the department and a bid being edited.</summary>
         [Fact]
         public void DeskCountsPendingWork()
         {
@@ -71,7 +71,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-08: the admin finds a procurement on CgList and deletes it with its contract; one with payments cannot be deleted.</summary>
+        /// <summary>The admin finds a procurement on CgList and deletes it with its contract; one with payments cannot be deleted.</summary>
         [Fact]
         public void AdminDeletesProcurement()
         {
@@ -92,7 +92,7 @@ namespace Web.Tests.CG
             Assert.Equal(1, new CGApplication().SelectApplicationAppIouid(paid).Ds.Tables[0].Rows.Count);
         }
 
-        /// <summary>CG-57: the module menu follows the roles: buying for the buyer, paying and quotas for finance, neither for the applicant.</summary>
+        /// <summary>The module menu follows the roles: buying for the buyer, paying and quotas for finance, neither for the applicant.</summary>
         [Fact]
         public void MenuFollowsRoles()
         {

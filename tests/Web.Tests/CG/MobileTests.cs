@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>The mobile procurement pages (m/cg): CG-11, 13, 15–17, 27, 28, 34–36 on the phone.</summary>
+    /// <summary>The procurement pages on the phone (m/cg).</summary>
     [Collection("Site")]
     public class CgMobileTests
     {
@@ -23,7 +23,7 @@ namespace Web.Tests.CG
             return new CGContract().Select(id).Rows[0]["state"].ToString();
         }
 
-        /// <summary>CG-11: the applicant writes an application with one line on the phone and submits it to the reviewer.</summary>
+        /// <summary>The applicant writes an application with one line on the phone and submits it to the reviewer.</summary>
         [Fact]
         public void ApplicationIsWrittenAndSubmitted()
         {
@@ -60,7 +60,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-13: my applications: one opens with its lines and check trail.</summary>
+        /// <summary>My applications: one opens with its lines and check trail.</summary>
         [Fact]
         public void MyApplicationShowsTrail()
         {
@@ -75,7 +75,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-13: a draft (编辑) can be deleted from my applications.</summary>
+        /// <summary>A draft (编辑) can be deleted from my applications.</summary>
         [Fact]
         public void DraftIsDeleted()
         {
@@ -93,7 +93,7 @@ namespace Web.Tests.CG
             Assert.Equal(0, app.SelectApplicationAppIouid(id).Ds.Tables[0].Rows.Count);
         }
 
-        /// <summary>CG-15: the reviewer passes an application at or above the quota on the phone: it goes on to the approver.</summary>
+        /// <summary>The reviewer passes an application at or above the quota on the phone: it goes on to the approver.</summary>
         [Fact]
         public void ReviewPassesToApprover()
         {
@@ -106,7 +106,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { Cg.Reviewer + " 审核通过", Cg.Reviewer + " 待审批" }, Cg.Checks(id, "申请"));
         }
 
-        /// <summary>CG-16: the approver approves an application waiting for them.</summary>
+        /// <summary>The approver approves an application waiting for them.</summary>
         [Fact]
         public void ApproverApproves()
         {
@@ -119,7 +119,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "申请"));
         }
 
-        /// <summary>CG-16 shared approval: another approver takes over an application waiting for someone else (转审) and approves it.</summary>
+        /// <summary>Shared approval: another approver takes over an application waiting for someone else (转审) and approves it.</summary>
         [Fact]
         public void SharedApprovalTakesOverApplication()
         {
@@ -134,7 +134,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { other + " 转审", Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "申请"));
         }
 
-        /// <summary>CG-27: another approver takes over a bid waiting for someone else and approves it.</summary>
+        /// <summary>Another approver takes over a bid waiting for someone else and approves it.</summary>
         [Fact]
         public void SharedApprovalTakesOverBid()
         {
@@ -149,7 +149,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { other + " 转审", Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "竞争性采购"));
         }
 
-        /// <summary>CG-35: another approver takes over a contract waiting for someone else and approves it.</summary>
+        /// <summary>Another approver takes over a contract waiting for someone else and approves it.</summary>
         [Fact]
         public void SharedApprovalTakesOverContract()
         {
@@ -209,7 +209,7 @@ namespace Web.Tests.CG
             Assert.Equal("待审核", new CGApplication().GetState(id));
         }
 
-        /// <summary>CG-17: the reviewer's record lists an application they were asked to check, with its trail.</summary>
+        /// <summary>The reviewer's record lists an application they were asked to check, with its trail.</summary>
         [Fact]
         public void ReviewerRecordListsApplication()
         {
@@ -224,7 +224,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-27: the bid approver approves a bid waiting for them.</summary>
+        /// <summary>The bid approver approves a bid waiting for them.</summary>
         [Fact]
         public void BidApproverApproves()
         {
@@ -237,7 +237,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "竞争性采购"));
         }
 
-        /// <summary>CG-28: the reviewer's bid record lists a bid they checked.</summary>
+        /// <summary>The reviewer's bid record lists a bid they checked.</summary>
         [Fact]
         public void BidRecordListsBid()
         {
@@ -251,7 +251,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-34: the contract reviewer passes a contract: it goes on to the contract approver.</summary>
+        /// <summary>The contract reviewer passes a contract: it goes on to the contract approver.</summary>
         [Fact]
         public void ContractReviewPassesToApprover()
         {
@@ -264,7 +264,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { Cg.Reviewer + " 审核通过", Cg.Reviewer + " 待审批" }, Cg.Checks(id, "合同"));
         }
 
-        /// <summary>CG-35: the contract approver approves a contract waiting for them.</summary>
+        /// <summary>The contract approver approves a contract waiting for them.</summary>
         [Fact]
         public void ContractApproverApproves()
         {
@@ -277,7 +277,7 @@ namespace Web.Tests.CG
             Assert.Equal(new[] { Cg.Reviewer + " 审批通过" }, Cg.Checks(id, "合同"));
         }
 
-        /// <summary>CG-36: the reviewer's contract record lists a contract they were asked to check.</summary>
+        /// <summary>The reviewer's contract record lists a contract they were asked to check.</summary>
         [Fact]
         public void ContractRecordListsContract()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Payment plans, requests, quotas and payments: CG-45–50.</summary>
+    /// <summary>Payment plans, requests, quotas and payments.</summary>
     [Collection("Site")]
     public class PaymentTests
     {
@@ -20,7 +20,7 @@ namespace Web.Tests.CG
             get { return DateTime.Today.ToString("yyyy-MM-dd"); }
         }
 
-        /// <summary>CG-45: an accepted contract is planned on its settlement amount in two instalments; then it leaves PayPlan.</summary>
+        /// <summary>An accepted contract is planned on its settlement amount in two instalments; then it leaves PayPlan.</summary>
         [Fact]
         public void PaymentIsPlannedOnSettlement()
         {
@@ -40,7 +40,7 @@ namespace Web.Tests.CG
             Assert.Equal("是", new CGApplication().GetPayPlan(id));
         }
 
-        /// <summary>CG-45: a contract awaiting its audit cannot be planned in full.</summary>
+        /// <summary>A contract awaiting its audit cannot be planned in full.</summary>
         [Fact]
         public void FullPlanWaitsForAudit()
         {
@@ -54,7 +54,7 @@ namespace Web.Tests.CG
             Assert.Equal(0m, new CgPayPlan().GetSumPrice(id));
         }
 
-        /// <summary>CG-45: on PayPlanB (a contract without a fixed price) an instalment with a date but no amount is refused with a message.</summary>
+        /// <summary>On PayPlanB (a contract without a fixed price) an instalment with a date but no amount is refused with a message.</summary>
         [Fact]
         public void OpenPriceInstalmentNeedsAnAmount()
         {
@@ -69,7 +69,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-46: a contract signed on ContractEdit2 with its whole plan due today is offered on PayAdd; a request
+        /// A contract signed on ContractEdit2 with its whole plan due today is offered on PayAdd; a request
         /// above what is unpaid is refused, the due amount is requested (cg_pay 计划).
         /// </summary>
         [Fact]
@@ -110,7 +110,7 @@ namespace Web.Tests.CG
             return id;
         }
 
-        /// <summary>CG-49: finance pays a request in full (常规支付): cg_pay 完成 with the amount and voucher, the application paid.</summary>
+        /// <summary>Finance pays a request in full (常规支付): cg_pay 完成 with the amount and voucher, the application paid.</summary>
         [Fact]
         public void RequestIsPaid()
         {
@@ -137,7 +137,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-47, CG-49: a 专项支付 request gets a quota (QuotaAllocation); paying above it is refused, paying
+        /// A 专项支付 request gets a quota (QuotaAllocation); paying above it is refused, paying
         /// below it closes the quota and gives the rest back to the balance.
         /// </summary>
         [Fact]
@@ -165,7 +165,7 @@ namespace Web.Tests.CG
             Assert.Equal("完成", new CGQuota().GetState(Quota(payId)["id"].ToString()));
         }
 
-        /// <summary>CG-48: the finance manager adds quota for a funding institution; an unused allocation is taken back.</summary>
+        /// <summary>The finance manager adds quota for a funding institution; an unused allocation is taken back.</summary>
         [Fact]
         public void QuotaIsAddedAndRecovered()
         {
@@ -188,7 +188,7 @@ namespace Web.Tests.CG
             Assert.Equal("完成", new CGQuota().GetState(Quota(payId)["id"].ToString()));
         }
 
-        /// <summary>CG-50: finance corrects a paid record (voucher, file) on PayView, then undoes it: the record goes, the application is unpaid.</summary>
+        /// <summary>Finance corrects a paid record (voucher, file) on PayView, then undoes it: the record goes, the application is unpaid.</summary>
         [Fact]
         public void PaidRecordIsCorrectedAndUndone()
         {
@@ -212,7 +212,7 @@ namespace Web.Tests.CG
             Assert.Equal("否", Cg.App(id)["pay"].ToString());
         }
 
-        /// <summary>CG-50: PayView's period ends with its last day: a payment made today is not listed up to yesterday.</summary>
+        /// <summary>PayView's period ends with its last day: a payment made today is not listed up to yesterday.</summary>
         [Fact]
         public void PaidRecordsStayWithinPeriod()
         {
@@ -229,7 +229,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-46, CG-50: the buyer prints the request (PayPrint, from PayAdd) and, once paid, sees it on PayView1.</summary>
+        /// <summary>The buyer prints the request (PayPrint, from PayAdd) and, once paid, sees it on PayView1.</summary>
         [Fact]
         public void RequestIsPrintedAndPaidRecordShown()
         {

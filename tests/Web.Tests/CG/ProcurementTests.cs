@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Processing and direct purchase: CG-20, CG-22.</summary>
+    /// <summary>Processing and direct purchase.</summary>
     [Collection("Site")]
     public class ProcurementTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests.CG
             Cg.Ensure();
         }
 
-        /// <summary>CG-20: the buyer takes an approved application as a direct purchase without contract and is sent to DirectProcurement.</summary>
+        /// <summary>The buyer takes an approved application as a direct purchase without contract and is sent to DirectProcurement.</summary>
         [Fact]
         public void BuyerTakesApprovedApplication()
         {
@@ -38,7 +38,7 @@ namespace Web.Tests.CG
             Assert.Equal(Cg.Buyer, app["manager"].ToString());
         }
 
-        /// <summary>CG-22: the buyer records the line as bought, plans the whole payment and closes the purchase (采购完成).</summary>
+        /// <summary>The buyer records the line as bought, plans the whole payment and closes the purchase (采购完成).</summary>
         [Fact]
         public void DirectPurchaseIsCompleted()
         {

@@ -5,11 +5,11 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Applying on behalf, histories and searches: CG-12, CG-13, CG-17, CG-18, CG-28, CG-30, CG-36, CG-38.</summary>
+    /// <summary>Applying on behalf, histories and searches.</summary>
     [Collection("Site")]
     public class QueryTests
     {
-        /// <summary>The searches offer the years set up on CGSystem (CG-02); this year is chosen in them.</summary>
+        /// <summary>The searches offer the years set up on CGSystem; this year is chosen in them.</summary>
         private static readonly string Year = DateTime.Today.Year.ToString();
 
         public QueryTests()
@@ -23,7 +23,7 @@ namespace Web.Tests.CG
             return Cg.App(id)["title"].ToString();
         }
 
-        /// <summary>CG-13, CG-14: the applicant finds the submitted application of this year, opens it and prints it with its check trail.</summary>
+        /// <summary>The applicant finds the submitted application of this year, opens it and prints it with its check trail.</summary>
         [Fact]
         public void ApplicantFindsOwnApplication()
         {
@@ -42,7 +42,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-17: the reviewer's history lists an application the reviewer decided.</summary>
+        /// <summary>The reviewer's history lists an application the reviewer decided.</summary>
         [Fact]
         public void ReviewerHistoryListsDecision()
         {
@@ -55,7 +55,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-17: the reviewer's history finds an application by the applicant's staff id.</summary>
+        /// <summary>The reviewer's history finds an application by the applicant's staff id.</summary>
         [Fact]
         public void ReviewerHistoryFindsByStaffId()
         {
@@ -67,7 +67,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-28, CG-36: the bid approval history (from the menu) and the reviewer's contract history list the records checked.</summary>
+        /// <summary>The bid approval history (from the menu) and the reviewer's contract history list the records checked.</summary>
         [Fact]
         public void BidAndContractHistoriesListChecks()
         {
@@ -86,7 +86,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-18, CG-30, CG-38: the buyer finds the procurement, its bid and its contract in the searches and opens them.</summary>
+        /// <summary>The buyer finds the procurement, its bid and its contract in the searches and opens them.</summary>
         [Fact]
         public void BuyerSearchesFindRecords()
         {
@@ -106,7 +106,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-12: the buyer applies on behalf of the department: the application is the department's and goes to its reviewer.</summary>
+        /// <summary>The buyer applies on behalf of the department: the application is the department's and goes to its reviewer.</summary>
         [Fact]
         public void BuyerAppliesOnBehalf()
         {

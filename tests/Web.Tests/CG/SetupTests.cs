@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Set-up and roles: CG-02 (system settings), CG-06 (admin roles), CG-07 (staff delegation).</summary>
+    /// <summary>Set-up and roles: system settings, admin roles, staff delegation.</summary>
     [Collection("Site")]
     public class SetupTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests.CG
             Cg.Ensure();
         }
 
-        /// <summary>CG-02: the admin adds a unit, a funding source and a year and switches shared approval.</summary>
+        /// <summary>The admin adds a unit, a funding source and a year and switches shared approval.</summary>
         [Fact]
         public void SystemSettingsAreAdded()
         {
@@ -41,7 +41,7 @@ namespace Web.Tests.CG
             Assert.Contains(year, system.SelectYears().Ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["years"].ToString()));
         }
 
-        /// <summary>CG-02, a field the page checks: the year is required before the form posts.</summary>
+        /// <summary>A field the page checks: the year is required before the form posts.</summary>
         [Fact]
         public void EmptyYearIsRefused()
         {
@@ -51,7 +51,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-06: the admin makes a staff member a rank-1 reviewer with a quota; the same grant again is refused.</summary>
+        /// <summary>The admin makes a staff member a rank-1 reviewer with a quota; the same grant again is refused.</summary>
         [Fact]
         public void AdminGrantsReviewerOnce()
         {
@@ -74,7 +74,7 @@ namespace Web.Tests.CG
             Assert.Equal("1", grant["rank"].ToString());
         }
 
-        /// <summary>CG-07: a buyer delegates the review role within the buyer's own department and takes it back; outside it, refused.</summary>
+        /// <summary>A buyer delegates the review role within the buyer's own department and takes it back; outside it, refused.</summary>
         [Fact]
         public void BuyerDelegatesReviewWithinOwnDepartment()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.CG
 {
-    /// <summary>Supplementary entry (补录) of purchases made offline: CG-53–55.</summary>
+    /// <summary>Supplementary entry (补录) of purchases made offline.</summary>
     [Collection("Site")]
     public class SupplementTests
     {
@@ -21,7 +21,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-53: the buyer back-fills a direct purchase: application, one line, method, the contract with its
+        /// The buyer back-fills a direct purchase: application, one line, method, the contract with its
         /// full payment plan and file, then submits it (补录待审核).
         /// </summary>
         [Fact]
@@ -84,7 +84,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-54: finance checks a back-filled 常规支付 purchase: passing needs the paid records (SupplementPay),
+        /// Finance checks a back-filled 常规支付 purchase: passing needs the paid records (SupplementPay),
         /// then the purchase is settled (合同签订) with its payments 完成.
         /// </summary>
         [Fact]
@@ -110,7 +110,7 @@ namespace Web.Tests.CG
             Assert.Equal("审核通过", Decisions(id));
         }
 
-        /// <summary>CG-54: finance returns a back-filled purchase; the reason is required and logged (补录退回).</summary>
+        /// <summary>Finance returns a back-filled purchase; the reason is required and logged (补录退回).</summary>
         [Fact]
         public void FinanceReturnsBackFill()
         {
@@ -128,7 +128,7 @@ namespace Web.Tests.CG
         }
 
         /// <summary>
-        /// CG-54, CG-55: a 专项支付 back-fill passes finance (补录待复核) and the finance manager's re-check (with its print
+        /// A 专项支付 back-fill passes finance (补录待复核) and the finance manager's re-check (with its print
         /// link and its contract form): 签订合同, in 项目实施, payments 完成 and the purchase paid.
         /// </summary>
         [Fact]
@@ -156,7 +156,7 @@ namespace Web.Tests.CG
             Assert.Equal("申请复核,复核通过", Decisions(id));
         }
 
-        /// <summary>CG-53: a returned back-fill is deleted from SupplementSearch with its contract; one awaiting the check cannot be.</summary>
+        /// <summary>A returned back-fill is deleted from SupplementSearch with its contract; one awaiting the check cannot be.</summary>
         [Fact]
         public void ReturnedBackFillIsDeleted()
         {
@@ -176,7 +176,7 @@ namespace Web.Tests.CG
             Assert.Equal(0, new CGContract().Select(id).Rows.Count);
         }
 
-        /// <summary>CG-53: a back-filled bid opened again shows the contact, phone and e-mail saved with it, not its agent's defaults.</summary>
+        /// <summary>A back-filled bid opened again shows the contact, phone and e-mail saved with it, not its agent's defaults.</summary>
         [Fact]
         public void BackFilledBidKeepsItsContacts()
         {
@@ -198,7 +198,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-53: a back-fill with its lines but no purchase method yet is taken on from SupplementSearch to the method step (SupplementAppprocessing).</summary>
+        /// <summary>A back-fill with its lines but no purchase method yet is taken on from SupplementSearch to the method step (SupplementAppprocessing).</summary>
         [Fact]
         public void BackFillWithoutMethodGoesToMethodStep()
         {
@@ -214,7 +214,7 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>CG-53: a deleted back-fill takes its payment plan along; the next back-fill, which gets its number, starts with an empty plan.</summary>
+        /// <summary>A deleted back-fill takes its payment plan along; the next back-fill, which gets its number, starts with an empty plan.</summary>
         [Fact]
         public void DeletedBackFillLeavesNoPayPlan()
         {
