@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>CMS-04 include files, CMS-05 tag reference, CMS-07 trial application, CMS-08 trial status, CMS-10 desk and frames.</summary>
+    /// <summary>Include files, tag reference, trial application, trial status, desk and frames.</summary>
     [Collection("Site")]
     public class CmsMoreTests
     {
@@ -19,7 +19,7 @@ namespace Web.Tests
             Cms.Ready();
         }
 
-        /// <summary>CMS-04: LInclude makes a new include file and saves its text; the same name again is refused; 删除文件 removes it.</summary>
+        /// <summary>LInclude makes a new include file and saves its text; the same name again is refused; 删除文件 removes it.</summary>
         [Fact]
         public void IncludeFileAddedSavedAndDeleted()
         {
@@ -41,7 +41,7 @@ namespace Web.Tests
             Assert.False(File.Exists(file));
         }
 
-        /// <summary>CMS-05: LTemplateTag lists the template tags with what each inserts.</summary>
+        /// <summary>LTemplateTag lists the template tags with what each inserts.</summary>
         [Fact]
         public void TagReferenceListed()
         {
@@ -54,7 +54,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// CMS-07: on the public trial page a visitor asks for a code by e-mail (sent through the SMTP sink); a wrong
+        /// On the public trial page a visitor asks for a code by e-mail (sent through the SMTP sink); a wrong
         /// code is refused, the right one opens the form, which needs a product and stores the request.
         /// </summary>
         [Fact]
@@ -103,7 +103,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// CMS-07: with the SMS channel on, a visitor asks for a code by SMS (recorded by the SMS stand-in); the code
+        /// With the SMS channel on, a visitor asks for a code by SMS (recorded by the SMS stand-in); the code
         /// opens the form, the request is stored as 短信, and 申请查询 finds it with the mobile number and the code.
         /// </summary>
         [Fact]
@@ -143,7 +143,7 @@ namespace Web.Tests
             Assert.Equal("短信", Mod.Text("SELECT type FROM cms_softtrialapply WHERE contact=@p0", mobile));
         }
 
-        /// <summary>CMS-08: on trialview a wrong code is refused with the tries left; contact and code show the request.</summary>
+        /// <summary>On trialview a wrong code is refused with the tries left; contact and code show the request.</summary>
         [Fact]
         public void ApplicantViewsTrialWithCode()
         {
@@ -161,7 +161,7 @@ namespace Web.Tests
             Assert.Equal("1", Mod.Text("SELECT COUNT(*) FROM cms_loginlog WHERE account=@p0 AND state='ok'", contact));
         }
 
-        /// <summary>CMS-08: the eleventh wrong code in a row locks the contact from that IP; the right code is then refused too.</summary>
+        /// <summary>The eleventh wrong code in a row locks the contact from that IP; the right code is then refused too.</summary>
         [Fact]
         public void RepeatedWrongCodesLockTheContact()
         {
@@ -181,7 +181,7 @@ namespace Web.Tests
             Assert.Equal("1", Mod.Text("SELECT COUNT(*) FROM cms_iplock WHERE account=@p0", contact));
         }
 
-        /// <summary>CMS-10: the desk sends 内容管理 to LContent; the menu leads to the desk; the frame refuses without the licence's cms component and clears the session.</summary>
+        /// <summary>The desk sends 内容管理 to LContent; the menu leads to the desk; the frame refuses without the licence's cms component and clears the session.</summary>
         [Fact]
         public void DeskLeadsToPagesAndFrameRefusedWithoutLicence()
         {

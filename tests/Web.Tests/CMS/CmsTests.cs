@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>CMS: CMS-01 channels (add, edit, delete), CMS-02 articles, CMS-03 templates and CMS-06 page generation, CMS-09 trial requests.</summary>
+    /// <summary>CMS: channels (add, edit, delete), articles, templates and page generation, trial requests.</summary>
     [Collection("Site")]
     public class CmsTests
     {
@@ -16,7 +16,7 @@ namespace Web.Tests
             Cms.Ready();
         }
 
-        /// <summary>CMS-01: LChannel adds a channel under 首页; a channel without name and code is refused.</summary>
+        /// <summary>LChannel adds a channel under 首页; a channel without name and code is refused.</summary>
         [Fact]
         public void AdminAddsChannelButNotWithoutNameAndCode()
         {
@@ -31,7 +31,7 @@ namespace Web.Tests
             Assert.Equal("index", Mod.Text("SELECT parentmenu FROM cms_channel WHERE channelcode=@p0", code));
         }
 
-        /// <summary>CMS-01: LChannel 修改 (LbtEdit, BtEdit) renames a channel.</summary>
+        /// <summary>LChannel 修改 (LbtEdit, BtEdit) renames a channel.</summary>
         [Fact]
         public void AdminRenamesChannel()
         {
@@ -45,7 +45,7 @@ namespace Web.Tests
             Assert.Equal("团队" + code, Cms.ChannelName(code));
         }
 
-        /// <summary>CMS-01: LChannel 删除 (LbtDel): a channel with an article is kept; an empty one is deleted.</summary>
+        /// <summary>LChannel 删除 (LbtDel): a channel with an article is kept; an empty one is deleted.</summary>
         [Fact]
         public void AdminDeletesOnlyEmptyChannel()
         {
@@ -62,7 +62,7 @@ namespace Web.Tests
             Assert.Null(Cms.ChannelName(empty));
         }
 
-        /// <summary>CMS-02: LContent: picking a channel on the tree (TreeView2) opens a new article, 保存 stores it (the editor's HTML sent URL-encoded).</summary>
+        /// <summary>LContent: picking a channel on the tree (TreeView2) opens a new article, 保存 stores it (the editor's HTML sent URL-encoded).</summary>
         [Fact]
         public void AdminWritesArticleInChannel()
         {
@@ -80,7 +80,7 @@ namespace Web.Tests
             Assert.Equal(code, Mod.Text("SELECT channelcode FROM cms_content WHERE title=@p0", title));
         }
 
-        /// <summary>CMS-03 + CMS-01: LTemplate saves the channel template (raw text); LChannel 生成 (LbtGenerate) then writes the channel page from it.</summary>
+        /// <summary>LTemplate saves the channel template (raw text); LChannel 生成 (LbtGenerate) then writes the channel page from it.</summary>
         [Fact]
         public void TemplateSavedThenChannelPageGenerated()
         {
@@ -101,7 +101,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>CMS-06: LGenerateFileAll 全部生成 writes the home page and reports each part done.</summary>
+        /// <summary>LGenerateFileAll 全部生成 writes the home page and reports each part done.</summary>
         [Fact]
         public void GenerateAllWritesHomePage()
         {
@@ -117,7 +117,7 @@ namespace Web.Tests
             Assert.True(File.Exists(index) && File.GetLastWriteTime(index) >= before);
         }
 
-        /// <summary>CMS-09: Ltrial opens a trial request (已开通, address and days stored); opening without an address is refused.</summary>
+        /// <summary>Ltrial opens a trial request (已开通, address and days stored); opening without an address is refused.</summary>
         [Fact]
         public void AdminOpensTrialRequestOnlyWithAddress()
         {
