@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>DC on the phone: m/dc/Dc.aspx (DC-10).</summary>
+    /// <summary>DC on the phone: m/dc/Dc.aspx.</summary>
     [Collection("Site")]
     public class DcMobileTests
     {
@@ -11,7 +11,7 @@ namespace Web.Tests
             Dc.Ready();
         }
 
-        /// <summary>DC-10 (m/dc/Dc.aspx): staff logged in on the phone answer an open questionnaire; a required question left empty is refused and saves nothing.</summary>
+        /// <summary>m/dc/Dc.aspx: staff logged in on the phone answer an open questionnaire; a required question left empty is refused and saves nothing.</summary>
         [Fact]
         public void StaffAnswersOnPhoneButNotLeavingRequiredEmpty()
         {
@@ -28,7 +28,7 @@ namespace Web.Tests
             Assert.Equal("1:" + answer, Dc.Answers(dcid));
         }
 
-        /// <summary>DC-11 (m/dcopen): a visitor on the phone answers, leaving an optional single choice open, then 修改答卷 with the required answer emptied is refused and keeps the first answer.</summary>
+        /// <summary>m/dcopen: a visitor on the phone answers, leaving an optional single choice open, then 修改答卷 with the required answer emptied is refused and keeps the first answer.</summary>
         [Fact]
         public void VisitorOnPhoneAnswersThenEditRefusedKeepsAnswer()
         {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>DC-08 statistics (LDcSum): LDcSum ends the request at its licence check, so the totals are read
+    /// <summary>Statistics (LDcSum): LDcSum ends the request at its licence check, so the totals are read
     /// through DCProject.SelectChoice / DCList.SelectListSum / SelectListMatrixSum as the page calls them.</summary>
     [Collection("Site")]
     public class DcSumTests
@@ -17,7 +17,7 @@ namespace Web.Tests
             Dc.Ready();
         }
 
-        /// <summary>DC-08: Two staff answer a single choice (both 满意) and a matrix (食堂: 好/好, 宿舍: 差/好) over HTTP; the statistics count them.</summary>
+        /// <summary>Two staff answer a single choice (both 满意) and a matrix (食堂: 好/好, 宿舍: 差/好) over HTTP; the statistics count them.</summary>
         [Fact]
         public void StatisticsCountTheAnswersGiven()
         {

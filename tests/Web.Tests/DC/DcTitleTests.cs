@@ -9,7 +9,7 @@ using Xunit;
 namespace Web.Tests
 {
     /// <summary>
-    /// DC-01 create, DC-02 questionnaire list, DC-05 preview, DC-07 answers, DC-12 desks and frames. LDcCreate, LTitle
+    /// Create, questionnaire list, preview, answers, desks and frames. LDcCreate, LTitle
     /// and LDc end the request at their licence check, so their jobs are done through the classes they call.
     /// </summary>
     [Collection("Site")]
@@ -25,7 +25,7 @@ namespace Web.Tests
             Dc.Ready();
         }
 
-        /// <summary>DC-01: LDcCreate shows no form behind the licence; its 保存 stores the title, closed, with the chosen departments as range.</summary>
+        /// <summary>LDcCreate shows no form behind the licence; its 保存 stores the title, closed, with the chosen departments as range.</summary>
         [Fact]
         public void QuestionnaireCreatedForChosenDepartments()
         {
@@ -43,7 +43,7 @@ namespace Web.Tests
             Assert.Equal(departments, new DCRange().SelectRange(t.RowId).Ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["range"].ToString()).ToArray());
         }
 
-        /// <summary>DC-02: as LTitle's 更新 and 删除 do, a questionnaire is renamed, opened to the public (range replaced), then deleted.</summary>
+        /// <summary>As LTitle's 更新 and 删除 do, a questionnaire is renamed, opened to the public (range replaced), then deleted.</summary>
         [Fact]
         public void QuestionnaireEditedOpenedToPublicThenDeleted()
         {
@@ -60,7 +60,7 @@ namespace Web.Tests
             Assert.Null(Mod.Scalar("SELECT id FROM dc_title WHERE id=@p0", dcid));
         }
 
-        /// <summary>DC-05: LProjectView previews a public questionnaire's questions with its link and QR code; 进入测试 ends the session and opens the public page.</summary>
+        /// <summary>LProjectView previews a public questionnaire's questions with its link and QR code; 进入测试 ends the session and opens the public page.</summary>
         [Fact]
         public void PreviewShowsPublicLinkAndQrCode()
         {
@@ -78,7 +78,7 @@ namespace Web.Tests
             Assert.Equal("公开调查", new DCRange().DelectRangeTop1(dcid));
         }
 
-        /// <summary>DC-05: a questionnaire for staff (所有机构) is previewed without public link, QR code or 进入测试.</summary>
+        /// <summary>A questionnaire for staff (所有机构) is previewed without public link, QR code or 进入测试.</summary>
         [Fact]
         public void PreviewOfStaffQuestionnaireHasNoPublicLink()
         {
@@ -94,7 +94,7 @@ namespace Web.Tests
             Assert.Equal("所有机构", new DCRange().DelectRangeTop1(dcid));
         }
 
-        /// <summary>DC-07: LDc ends the request at its licence check; DCList.SelectList, as it lists answers, gives a header row, then each respondent with name and answer.</summary>
+        /// <summary>LDc ends the request at its licence check; DCList.SelectList, as it lists answers, gives a header row, then each respondent with name and answer.</summary>
         [Fact]
         public void AnswersListedByRespondent()
         {
@@ -114,7 +114,7 @@ namespace Web.Tests
             Assert.Equal(new object[] { staffid, "员工" + staff, "多开窗" }, new[] { list.Rows[1][0], list.Rows[1][1], list.Rows[1][3] });
         }
 
-        /// <summary>DC-12: the admin desk sends 问卷管理 to LTitle; the admin frame refuses without the licence's dc component and clears the session; behind the licence the staff menu leads back and the staff desk goes to the questionnaires.</summary>
+        /// <summary>The admin desk sends 问卷管理 to LTitle; the admin frame refuses without the licence's dc component and clears the session; behind the licence the staff menu leads back and the staff desk goes to the questionnaires.</summary>
         [Fact]
         public void DeskLeadsToPagesAndFrameRefusedWithoutLicence()
         {

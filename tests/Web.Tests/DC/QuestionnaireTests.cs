@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>DC: DC-03 design, DC-04 edit, DC-06 answer times, DC-09 managers, DC-10 staff and DC-11 public answering.</summary>
+    /// <summary>DC: design, edit, answer times, managers, staff and public answering.</summary>
     [Collection("Site")]
     public class QuestionnaireTests
     {
@@ -16,7 +16,7 @@ namespace Web.Tests
             Dc.Ready();
         }
 
-        /// <summary>DC-03: Design (LProject): a single-choice question (the default type) with its options is added and 完成设计 opens the questionnaire.</summary>
+        /// <summary>Design (LProject): a single-choice question (the default type) with its options is added and 完成设计 opens the questionnaire.</summary>
         [Fact]
         public void AdminDesignsQuestionnaireAndOpensIt()
         {
@@ -41,7 +41,7 @@ namespace Web.Tests
             Assert.Equal(2, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_projectitems i JOIN dc_dcproject p ON p.projectid=i.projectid WHERE p.dcid=@p0", dcid));
         }
 
-        /// <summary>DC-03: a text question added on LProject stores no option items.</summary>
+        /// <summary>A text question added on LProject stores no option items.</summary>
         [Fact]
         public void AdminAddsTextQuestionWithoutItems()
         {
@@ -55,7 +55,7 @@ namespace Web.Tests
             Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_projectitems i JOIN dc_dcproject p ON p.projectid=i.projectid WHERE p.dcid=@p0", dcid));
         }
 
-        /// <summary>DC-04: Edit (LProjectEdit): an option's text is changed in place.</summary>
+        /// <summary>Edit (LProjectEdit): an option's text is changed in place.</summary>
         [Fact]
         public void AdminEditsAnOption()
         {
@@ -74,7 +74,7 @@ namespace Web.Tests
             Assert.Equal(text, Mod.Text("SELECT itemcontent FROM dc_items WHERE id=@p0", item));
         }
 
-        /// <summary>DC-06: Answer times (LRunTime): a slot ending before it starts is refused; a whole-day slot is kept.</summary>
+        /// <summary>Answer times (LRunTime): a slot ending before it starts is refused; a whole-day slot is kept.</summary>
         [Fact]
         public void AdminSetsAnswerTimeButNotBackwards()
         {
@@ -90,7 +90,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_runtime WHERE dcid=@p0", dcid));
         }
 
-        /// <summary>DC-06: Answer times (LRunTime): a slot that starts before and ends after a stored slot is refused.</summary>
+        /// <summary>Answer times (LRunTime): a slot that starts before and ends after a stored slot is refused.</summary>
         [Fact]
         public void AdminCannotSetAnswerTimeAroundAnother()
         {
@@ -105,7 +105,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_runtime WHERE dcid=@p0", dcid));
         }
 
-        /// <summary>DC-09: Managers (LPermissionsGL): a staff member is found and given the 问卷 permission.</summary>
+        /// <summary>Managers (LPermissionsGL): a staff member is found and given the 问卷 permission.</summary>
         [Fact]
         public void AdminGrantsQuestionnaireManager()
         {
@@ -119,7 +119,7 @@ namespace Web.Tests
             Assert.True(new LSPermission().ExistStaff(staff, "问卷"));
         }
 
-        /// <summary>DC-10: Staff answering (dc/show/Dc.aspx): a required question left empty saves nothing; the answer is then saved.</summary>
+        /// <summary>Staff answering (dc/show/Dc.aspx): a required question left empty saves nothing; the answer is then saved.</summary>
         [Fact]
         public void StaffAnswersButNotLeavingRequiredEmpty()
         {
@@ -137,7 +137,7 @@ namespace Web.Tests
             Assert.Equal("1:" + answer, Dc.Answers(dcid));
         }
 
-        /// <summary>DC-11: Public answering (dc/open/Default.aspx?id=): a visitor answers, then 修改答卷 replaces the answer.</summary>
+        /// <summary>Public answering (dc/open/Default.aspx?id=): a visitor answers, then 修改答卷 replaces the answer.</summary>
         [Fact]
         public void VisitorAnswersPublicQuestionnaireThenEdits()
         {
