@@ -4,11 +4,11 @@ using Xunit;
 
 namespace Web.Tests.DEV
 {
-    /// <summary>DEV-03 the DEV frame, menu and desk; DEV-04 the DEV install.</summary>
+    /// <summary>The DEV frame, menu and desk; the DEV install.</summary>
     [Collection("Site")]
     public class DevFrameTests
     {
-        /// <summary>DEV-03: the menu offers only the way back, the desk opens, and the frame refuses without the licence's dev component and clears the session.</summary>
+        /// <summary>The menu offers only the way back, the desk opens, and the frame refuses without the licence's dev component and clears the session.</summary>
         [Fact]
         public void FrameRefusedWithoutLicence()
         {
@@ -26,7 +26,7 @@ namespace Web.Tests.DEV
         }
 
         /// <summary>
-        /// DEV-04: the install wizard does not offer DEV管理系统 without the licence; the class behind the item
+        /// The install wizard does not offer DEV管理系统 without the licence; the class behind the item
         /// (run once per run by DevTests' fixture, as tables other tests use are not dropped again) makes
         /// the two tables with one root project at grade 0.
         /// </summary>

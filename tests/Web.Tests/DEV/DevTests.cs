@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests.DEV
 {
-    /// <summary>The DEV catalogue: DEV-01 the project tree, DEV-02 classes under level-2 projects.</summary>
+    /// <summary>The DEV catalogue: the project tree, classes under level-2 projects.</summary>
     [Collection("Site")]
     public class DevTests
     {
@@ -44,7 +44,7 @@ namespace Web.Tests.DEV
             return Sy.Value("SELECT projectname FROM dev_project WHERE id=@p0", int.Parse(id));
         }
 
-        /// <summary>DEV-01: a level-1 project is added under the root and a level-2 under it; a level-2 project takes no children.</summary>
+        /// <summary>A level-1 project is added under the root and a level-2 under it; a level-2 project takes no children.</summary>
         [Fact]
         public void ProjectsAreAddedTwoLevelsDeep()
         {
@@ -66,7 +66,7 @@ namespace Web.Tests.DEV
             Assert.Equal("2 " + oneId, Sy.Value("SELECT CAST(grade AS nvarchar(5))+' '+parentid FROM dev_project WHERE projectname=@p0", two));
         }
 
-        /// <summary>DEV-01: a project with classes is not deleted; an empty one is.</summary>
+        /// <summary>A project with classes is not deleted; an empty one is.</summary>
         [Fact]
         public void OnlyEmptyProjectIsDeleted()
         {
@@ -87,7 +87,7 @@ namespace Web.Tests.DEV
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM dev_class WHERE projectid=@p0", full));
         }
 
-        /// <summary>DEV-02: a class entry is added under a level-2 project.</summary>
+        /// <summary>A class entry is added under a level-2 project.</summary>
         [Fact]
         public void ClassIsAddedUnderLevelTwoProject()
         {
