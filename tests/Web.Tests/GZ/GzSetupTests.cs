@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>GZ-20 install, GZ-02 categories, GZ-03 fields, GZ-08 payslip layout, GZ-09 dept-manager rights, GZ-01/GZ-19 desks and menus.</summary>
+    /// <summary>Install, categories, fields, payslip layout, dept-manager rights, desks and menus.</summary>
     [Collection("Site")]
     public class GzSetupTests
     {
@@ -23,7 +23,7 @@ namespace Web.Tests
             return login;
         }
 
-        /// <summary>GZ-20: GZInstall creates the tables and its example: categories 工资 and 奖金, 工资's fields for 办公室 and a payslip for staff 123.</summary>
+        /// <summary>GZInstall creates the tables and its example: categories 工资 and 奖金, 工资's fields for 办公室 and a payslip for staff 123.</summary>
         [Fact]
         public void InstallCreatesTablesAndExample()
         {
@@ -33,7 +33,7 @@ namespace Web.Tests
             Assert.Equal("5000", Gz.Wages("工资", "123").Rows[0]["级别工资"].ToString());
         }
 
-        /// <summary>GZ-02: on LProjectA a category gets its own table; a second of the same name is refused; it is renamed, then deleted with its table.</summary>
+        /// <summary>On LProjectA a category gets its own table; a second of the same name is refused; it is renamed, then deleted with its table.</summary>
         [Fact]
         public void CategoryAddedRenamedDeletedWithItsTable()
         {
@@ -59,7 +59,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM gz_project_a WHERE project=@p0", renamed));
         }
 
-        /// <summary>GZ-02: on LProjectA a category chosen after one with a salary manager keeps only its own managers when saved.</summary>
+        /// <summary>On LProjectA a category chosen after one with a salary manager keeps only its own managers when saved.</summary>
         [Fact]
         public void CategoryEditedAfterAnotherKeepsItsManagers()
         {
@@ -75,7 +75,7 @@ namespace Web.Tests
             Assert.Equal("", Hr.Scalar("SELECT managers FROM gz_project_a WHERE project=@p0", other).ToString());
         }
 
-        /// <summary>GZ-02/GZ-09: only a super administrator manages categories and rights; a salary manager sees only the categories naming them.</summary>
+        /// <summary>Only a super administrator manages categories and rights; a salary manager sees only the categories naming them.</summary>
         [Fact]
         public void SalaryManagerSeesOnlyOwnCategories()
         {
@@ -92,7 +92,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>GZ-03: on LProjectB a field is added to a category (its table column made), shown to 办公室 in order, marked not counted, then deleted.</summary>
+        /// <summary>On LProjectB a field is added to a category (its table column made), shown to 办公室 in order, marked not counted, then deleted.</summary>
         [Fact]
         public void FieldAddedShownOrderedMarkedDeleted()
         {
@@ -120,7 +120,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM gz_project_b WHERE [所属模块]=@p0 AND [字段名称]=@p1", category, field));
         }
 
-        /// <summary>GZ-08: LWageColumnNum keeps the staff and admin query ranges as whole numbers.</summary>
+        /// <summary>LWageColumnNum keeps the staff and admin query ranges as whole numbers.</summary>
         [Fact]
         public void QueryRangesSaved()
         {
@@ -134,7 +134,7 @@ namespace Web.Tests
             Assert.Equal(3, new GZSystem().SelectDateRangeAdmin());
         }
 
-        /// <summary>GZ-09: salary dept-manager rights granted and taken away on LPermissionsGL.</summary>
+        /// <summary>Salary dept-manager rights granted and taken away on LPermissionsGL.</summary>
         [Fact]
         public void DeptManagerRightsGrantedAndRemoved()
         {
@@ -142,7 +142,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// GZ-01/GZ-19: the admin desk and menu answer and the admin frame opens; the staff menu shows the
+        /// The admin desk and menu answer and the admin frame opens; the staff menu shows the
         /// department pages only to a salary dept manager; behind the licence the staff desk goes to the payslip.
         /// </summary>
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>GZ-10/GZ-12 payslips, GZ-11 salary history, GZ-13..GZ-15 a department's salary manager.</summary>
+    /// <summary>Payslips, salary history, a department's salary manager.</summary>
     [Collection("Site")]
     public class GzStaffTests
     {
@@ -21,7 +21,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// GZ-10/GZ-12: the payslip pages (desktop, mobile, IC-card kiosk) end on the licence check and
+        /// The payslip pages (desktop, mobile, IC-card kiosk) end on the licence check and
         /// clear the session, so the latest payslip and the one before it are read through the classes behind them.
         /// </summary>
         [Fact]
@@ -45,7 +45,7 @@ namespace Web.Tests
             Assert.Equal("4100", wages.SelectWageId(category, previous).Rows[0]["基本"].ToString());
         }
 
-        /// <summary>GZ-11: on WageMore a staff member lists the own salaries of a period, prints them (WagePrint) and exports them.</summary>
+        /// <summary>On WageMore a staff member lists the own salaries of a period, prints them (WagePrint) and exports them.</summary>
         [Fact]
         public void OwnHistoryQueriedPrintedExported()
         {
@@ -66,7 +66,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>GZ-11: WageMore totals a period whose salaries were paid in two departments.</summary>
+        /// <summary>WageMore totals a period whose salaries were paid in two departments.</summary>
         [Fact]
         public void HistoryOverTwoDepartmentsTotalled()
         {
@@ -82,7 +82,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>GZ-13: a salary dept manager lists the department's salaries, sums them and prints them; a staff member without the rights is told so.</summary>
+        /// <summary>A salary dept manager lists the department's salaries, sums them and prints them; a staff member without the rights is told so.</summary>
         [Fact]
         public void ManagerSeesTheDepartmentsSalaries()
         {
@@ -109,7 +109,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>GZ-14: a salary dept manager imports the department's salaries on DepartmentWageUpdate.</summary>
+        /// <summary>A salary dept manager imports the department's salaries on DepartmentWageUpdate.</summary>
         [Fact]
         public void ManagerImportsTheDepartmentsSalaries()
         {
@@ -125,7 +125,7 @@ namespace Web.Tests
             Assert.Equal("7100", Gz.Wages(category, id).Rows[0]["基本"].ToString());
         }
 
-        /// <summary>GZ-15: a salary dept manager adds a field on ProjectB and shows it to the own department.</summary>
+        /// <summary>A salary dept manager adds a field on ProjectB and shows it to the own department.</summary>
         [Fact]
         public void ManagerSetsTheDepartmentsFields()
         {

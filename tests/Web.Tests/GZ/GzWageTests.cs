@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>GZ-04 salary import, GZ-05 salary records, GZ-06 sums and averages, GZ-07 clearing.</summary>
+    /// <summary>Salary import, salary records, sums and averages, clearing.</summary>
     [Collection("Site")]
     public class GzWageTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// GZ-04: LWageUpload imports a sheet for a category, department and day (values stored
+        /// LWageUpload imports a sheet for a category, department and day (values stored
         /// encrypted, read back plain); a staff number not on the roster is held back until ignored.
         /// </summary>
         [Fact]
@@ -38,7 +38,7 @@ namespace Web.Tests
             Assert.NotEqual("3000", Hr.Scalar("SELECT TOP 1 A" + Hr.Scalar("SELECT [序号] FROM gz_project_b WHERE [所属模块]=@p0 AND [字段名称]='基本'", category) + " FROM " + Gz.Table(category)));
         }
 
-        /// <summary>GZ-04: LWageUpload with a salary day that is no date says so and imports nothing.</summary>
+        /// <summary>LWageUpload with a salary day that is no date says so and imports nothing.</summary>
         [Fact]
         public void SheetWithBadDateRefused()
         {
@@ -53,7 +53,7 @@ namespace Web.Tests
             Assert.Equal(0, Gz.Wages(category, id).Rows.Count);
         }
 
-        /// <summary>GZ-04: a sheet with a column the category lacks is imported by 按表中的列修改工资项目并导入, which adds the field for the department.</summary>
+        /// <summary>A sheet with a column the category lacks is imported by 按表中的列修改工资项目并导入, which adds the field for the department.</summary>
         [Fact]
         public void SheetWithNewColumnAddsTheField()
         {
@@ -70,7 +70,7 @@ namespace Web.Tests
             Assert.Equal("500", Gz.Wages(category, id).Rows[0]["奖励"].ToString());
         }
 
-        /// <summary>GZ-05: LWage lists a staff member's salaries in a category, prints and exports them, and deletes a ticked one.</summary>
+        /// <summary>LWage lists a staff member's salaries in a category, prints and exports them, and deletes a ticked one.</summary>
         [Fact]
         public void SalariesQueriedPrintedExportedDeleted()
         {
@@ -93,7 +93,7 @@ namespace Web.Tests
             Assert.Equal(1, Hr.Count("SELECT COUNT(*) FROM " + Gz.Table(category) + " WHERE [人员编号]=@p0", id));
         }
 
-        /// <summary>GZ-06: LWageSum adds up a staff member's salaries over the range, or averages them by month.</summary>
+        /// <summary>LWageSum adds up a staff member's salaries over the range, or averages them by month.</summary>
         [Fact]
         public void SumsAndMonthlyAverages()
         {
@@ -110,7 +110,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>GZ-06: LWageSum's 月平均查询 over a range without salaries says nothing was found.</summary>
+        /// <summary>LWageSum's 月平均查询 over a range without salaries says nothing was found.</summary>
         [Fact]
         public void MonthlyAverageOfEmptyRange()
         {
@@ -123,7 +123,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>GZ-03: a field saved on LProjectB (修改, then 确定 with the 统计 offered) still counts in LWageSum's 汇总.</summary>
+        /// <summary>A field saved on LProjectB (修改, then 确定 with the 统计 offered) still counts in LWageSum's 汇总.</summary>
         [Fact]
         public void EditedFieldStillSummed()
         {
@@ -139,7 +139,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>GZ-07: LWageClear deletes a category's salaries of one day, then all up to a day.</summary>
+        /// <summary>LWageClear deletes a category's salaries of one day, then all up to a day.</summary>
         [Fact]
         public void SalariesClearedByDayAndUpToADay()
         {
@@ -160,7 +160,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// GZ-03/GZ-04 with two admins at once: one adds and deletes departments (LProjectB adds and drops their
+        /// With two admins at once: one adds and deletes departments (LProjectB adds and drops their
         /// gz_project_b columns with the default 0) while the other imports sheets that each add a field; each gets what it gets alone.
         /// </summary>
         [Fact]
