@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>KH-02 results for the admin, KH-07 a staff member's own results, KH-08 a manager's department results.</summary>
+    /// <summary>Results for the admin, a staff member's own results, a manager's department results.</summary>
     [Collection("Site")]
     public class KhResultTests
     {
@@ -21,7 +21,7 @@ namespace Web.Tests
             return period;
         }
 
-        /// <summary>KH-02: LKH shows a locked period's final results with the grade chart, prints them (LKhPrint) and exports them.</summary>
+        /// <summary>LKH shows a locked period's final results with the grade chart, prints them (LKhPrint) and exports them.</summary>
         [Fact]
         public void ResultsQueriedChartedPrintedExported()
         {
@@ -40,7 +40,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>KH-07: on Kh a staff member sees the own final result of a locked period, not a colleague's; the mobile page answers.</summary>
+        /// <summary>On Kh a staff member sees the own final result of a locked period, not a colleague's; the mobile page answers.</summary>
         [Fact]
         public void StaffSeesOwnResult()
         {
@@ -55,7 +55,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>KH-08: an appraisal dept manager sees the department's results on DepartmentKh; a staff member without the rights is told so.</summary>
+        /// <summary>An appraisal dept manager sees the department's results on DepartmentKh; a staff member without the rights is told so.</summary>
         [Fact]
         public void ManagerSeesDepartmentResults()
         {

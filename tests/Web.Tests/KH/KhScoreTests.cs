@@ -7,8 +7,8 @@ using Xunit;
 namespace Web.Tests
 {
     /// <summary>
-    /// KH-03 locking computes the final scores, KH-05/KH-09 score imports, KH-10 online evaluation,
-    /// KH-12 the staff summary.
+    /// Locking computes the final scores, score imports, online evaluation,
+    /// the staff summary.
     /// </summary>
     [Collection("Site")]
     public class KhScoreTests
@@ -34,7 +34,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KH-03: locking a period on LKhSetdate blends the department's score with the staff's
+        /// Locking a period on LKhSetdate blends the department's score with the staff's
         /// evaluations (averaged, ×20) by the period's department ratio, and grades the result.
         /// </summary>
         [Fact]
@@ -55,7 +55,7 @@ namespace Web.Tests
             Assert.Equal("良好", Kh.Result(id, period, "0", "考核等第"));
         }
 
-        /// <summary>KH-03: locking on LKhSetdate with no department score grades the staff's evaluations alone, averaged ×20.</summary>
+        /// <summary>Locking on LKhSetdate with no department score grades the staff's evaluations alone, averaged ×20.</summary>
         [Fact]
         public void LockGradesStaffScoresWithoutDepartmentScore()
         {
@@ -71,7 +71,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KH-05: LKhUpload imports a department's scores into an open period (weighted score and grade
+        /// LKhUpload imports a department's scores into an open period (weighted score and grade
         /// computed); a sheet whose items differ, or with a staff member not in the department, is refused.
         /// </summary>
         [Fact]
@@ -96,7 +96,7 @@ namespace Web.Tests
             Kh.Lock(period);
         }
 
-        /// <summary>KH-05: a score sheet on LKhUpload with a score that is not a whole number is refused, naming the staff member.</summary>
+        /// <summary>A score sheet on LKhUpload with a score that is not a whole number is refused, naming the staff member.</summary>
         [Fact]
         public void AdminImportRefusesNonIntegerScore()
         {
@@ -109,7 +109,7 @@ namespace Web.Tests
             Kh.Lock(period);
         }
 
-        /// <summary>KH-09: a department's appraisal manager imports its scores on KhUpload; a staff member without the rights cannot.</summary>
+        /// <summary>A department's appraisal manager imports its scores on KhUpload; a staff member without the rights cannot.</summary>
         [Fact]
         public void ManagerImportsDepartmentScores()
         {
@@ -130,7 +130,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KH-10: on the mobile KhEvaluate a staff member scores a colleague on every item, computes the
+        /// On the mobile KhEvaluate a staff member scores a colleague on every item, computes the
         /// total and grade, and submits (not before computing); the evaluation is stored under the evaluator.
         /// </summary>
         [Fact]
@@ -155,7 +155,7 @@ namespace Web.Tests
             Kh.Lock(period);
         }
 
-        /// <summary>KH-10: after a submit on the mobile KhEvaluate the colleague just rated is no longer offered for rating.</summary>
+        /// <summary>After a submit on the mobile KhEvaluate the colleague just rated is no longer offered for rating.</summary>
         [Fact]
         public void ColleagueRatedOnlineNotOfferedAgain()
         {
@@ -176,7 +176,7 @@ namespace Web.Tests
             Kh.Lock(period);
         }
 
-        /// <summary>KH-12: a staff member writes the period's summary with an attachment on KHAddSummary; an empty summary is refused.</summary>
+        /// <summary>A staff member writes the period's summary with an attachment on KHAddSummary; an empty summary is refused.</summary>
         [Fact]
         public void SummaryWrittenWithAttachment()
         {
@@ -194,7 +194,7 @@ namespace Web.Tests
             Kh.Lock(period);
         }
 
-        /// <summary>KH-12: the attachment of a summary written on KHAddSummary downloads from its 附件 list.</summary>
+        /// <summary>The attachment of a summary written on KHAddSummary downloads from its 附件 list.</summary>
         [Fact]
         public void SummaryAttachmentDownloads()
         {

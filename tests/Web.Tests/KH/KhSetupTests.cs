@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>KH-14 install, KH-03 periods, grades and query ranges, KH-04 items, KH-06 dept-manager rights, KH-13 menus.</summary>
+    /// <summary>Install, periods, grades and query ranges, items, dept-manager rights, menus.</summary>
     [Collection("Site")]
     public class KhSetupTests
     {
@@ -13,7 +13,7 @@ namespace Web.Tests
             Kh.Ready();
         }
 
-        /// <summary>KH-14: KHInstall creates the tables and its example: four items weighted for 办公室, four grades, an open period.</summary>
+        /// <summary>KHInstall creates the tables and its example: four items weighted for 办公室, four grades, an open period.</summary>
         [Fact]
         public void InstallCreatesTablesAndExample()
         {
@@ -24,7 +24,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KH-03: on LKhSetdate a period must be six digits with a ratio of 0-100 and not repeat; an open
+        /// On LKhSetdate a period must be six digits with a ratio of 0-100 and not repeat; an open
         /// period lists the departments yet to submit; it is locked, then deleted.
         /// </summary>
         [Fact]
@@ -52,7 +52,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM kh_evaluationset WHERE evaluationdate=@p0", period));
         }
 
-        /// <summary>KH-03: grades can be added and deleted only while every period is locked; the query ranges are kept as whole numbers.</summary>
+        /// <summary>Grades can be added and deleted only while every period is locked; the query ranges are kept as whole numbers.</summary>
         [Fact]
         public void GradesOnlyWhileAllLockedAndRangesKept()
         {
@@ -76,7 +76,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KH-04: LKhXiangmu is closed while a period is open; with all locked an item is added (its
+        /// LKhXiangmu is closed while a period is open; with all locked an item is added (its
         /// kh_evaluation column made), given to 办公室 and weighted, then deleted.
         /// </summary>
         [Fact]
@@ -105,7 +105,7 @@ namespace Web.Tests
             Assert.Equal(4, Kh.Items().Rows.Count);
         }
 
-        /// <summary>KH-06: appraisal dept-manager rights granted and taken away on LPermissionsGL.</summary>
+        /// <summary>Appraisal dept-manager rights granted and taken away on LPermissionsGL.</summary>
         [Fact]
         public void DeptManagerRightsGrantedAndRemoved()
         {
@@ -113,7 +113,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KH-13: the admin menu answers and the module frame checks the licence; the staff menu shows the
+        /// The admin menu answers and the module frame checks the licence; the staff menu shows the
         /// department pages only to an appraisal dept manager; the staff desk opens the results page.
         /// </summary>
         [Fact]
