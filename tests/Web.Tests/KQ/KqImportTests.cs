@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>KQ-04 punch import, KQ-07 statistics import (both only while network attendance is off).</summary>
+    /// <summary>Punch import, statistics import (both only while network attendance is off).</summary>
     [Collection("Site")]
     public class KqImportTests
     {
@@ -16,7 +16,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KQ-04: punches imported on LoginAttendanceUpload; a row whose time cannot be read is
+        /// Punches imported on LoginAttendanceUpload; a row whose time cannot be read is
         /// returned as an error row; the same punches again are flagged as already there and cannot be imported.
         /// </summary>
         [Fact]
@@ -42,7 +42,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KQ-07: period statistics imported on LoginAttendanceListUpload with a column for every item;
+        /// Period statistics imported on LoginAttendanceListUpload with a column for every item;
         /// a sheet with a row whose period is not a date is refused; a period already there is flagged.
         /// </summary>
         [Fact]

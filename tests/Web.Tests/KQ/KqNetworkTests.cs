@@ -6,8 +6,8 @@ using Xunit;
 namespace Web.Tests
 {
     /// <summary>
-    /// Network attendance: KQ-02 settings and recompute (LSystem), KQ-01 the desk's recompute,
-    /// KQ-10/KQ-15 reviewing computed days, and the imports and reviews each state closes.
+    /// Network attendance: settings and recompute (LSystem), the desk's recompute,
+    /// reviewing computed days, and the imports and reviews each state closes.
     /// </summary>
     [Collection("Site")]
     public class KqNetworkTests
@@ -23,7 +23,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KQ-02: on LSystem network attendance is switched on (its statistic items made), an IP range,
+        /// On LSystem network attendance is switched on (its statistic items made), an IP range,
         /// rest days and a shift are set (a work time needs its clock-in window), and a past day is recomputed (not today).
         /// </summary>
         [Fact]
@@ -57,7 +57,7 @@ namespace Web.Tests
             Assert.Equal(1, Hr.Count("SELECT COUNT(*) FROM kq_attendancelist WHERE [人员编号]=@p0 AND [起始日期]=@p1", id, Yesterday));
         }
 
-        /// <summary>KQ-01: the desk's 更新 recomputes from the last update to yesterday only while network attendance is on.</summary>
+        /// <summary>The desk's 更新 recomputes from the last update to yesterday only while network attendance is on.</summary>
         [Fact]
         public void DeskRecomputesSinceLastUpdateOnlyWhenOn()
         {
@@ -80,7 +80,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KQ-10: on LAttListCheck a computed day is adjusted and approved (一天事假); more than a day
+        /// On LAttListCheck a computed day is adjusted and approved (一天事假); more than a day
         /// of leave, or lateness on a full day of leave, is refused.
         /// </summary>
         [Fact]
@@ -120,7 +120,7 @@ namespace Web.Tests
             return Hr.Scalar("SELECT [摘要] FROM kq_attendancelist WHERE [人员编号]=@p0", id).ToString();
         }
 
-        /// <summary>KQ-15: a department's attendance manager adjusts and approves a computed day on DeAttLisTCheck; a staff member without the rights cannot.</summary>
+        /// <summary>A department's attendance manager adjusts and approves a computed day on DeAttLisTCheck; a staff member without the rights cannot.</summary>
         [Fact]
         public void ManagerReviewsTheDepartmentsDays()
         {

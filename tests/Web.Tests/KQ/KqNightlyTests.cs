@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>KQ-16 the nightly recompute that the site schedules (Global.asax's Kqup).</summary>
+    /// <summary>The nightly recompute that the site schedules (Global.asax's Kqup).</summary>
     [Collection("Site")]
     public class KqNightlyTests
     {
@@ -21,8 +21,8 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KQ-16: the site runs the recompute every day at 01:10; its job asks the licence for the kq component first, so under
-        /// the licence stand-in it recomputes nothing even while network attendance is on (the recompute itself: KQ-01).
+        /// The site runs the recompute every day at 01:10; its job asks the licence for the kq component first, so under
+        /// the licence stand-in it recomputes nothing even while network attendance is on (the recompute itself is tested through the desk's 更新).
         /// </summary>
         [Fact]
         public void NightlyRecomputeScheduledAndGatedByLicence()

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>KQ-03 punches, KQ-05 period list, KQ-06 per-staff totals, KQ-08 their print page.</summary>
+    /// <summary>Punches, period list, per-staff totals, their print page.</summary>
     [Collection("Site")]
     public class KqQueryTests
     {
@@ -11,7 +11,7 @@ namespace Web.Tests
             Kq.Ready();
         }
 
-        /// <summary>KQ-03 + KQ-08: LoginAttendance lists a staff member's punches, prints and exports them, and deletes a ticked one.</summary>
+        /// <summary>LoginAttendance lists a staff member's punches, prints and exports them, and deletes a ticked one.</summary>
         [Fact]
         public void PunchesQueriedPrintedExportedDeleted()
         {
@@ -33,7 +33,7 @@ namespace Web.Tests
             Assert.Equal(1, Hr.Count("SELECT COUNT(*) FROM kq_attendancedetails WHERE staffid=@p0", id));
         }
 
-        /// <summary>KQ-05 + KQ-08: LoginAttendanceList lists a staff member's period, prints it, and deletes it.</summary>
+        /// <summary>LoginAttendanceList lists a staff member's period, prints it, and deletes it.</summary>
         [Fact]
         public void PeriodListQueriedPrintedDeleted()
         {
@@ -51,7 +51,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM kq_attendancelist WHERE [人员编号]=@p0", id));
         }
 
-        /// <summary>KQ-06: LoginAttendanceListSum adds up a staff member's periods in the range.</summary>
+        /// <summary>LoginAttendanceListSum adds up a staff member's periods in the range.</summary>
         [Fact]
         public void TotalsAddUpThePeriods()
         {

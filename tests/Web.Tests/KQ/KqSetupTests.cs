@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>KQ-18 install, KQ-09 statistic items, KQ-11 staff IPs, KQ-12 dept-manager rights, KQ-01/KQ-17 desks and menus.</summary>
+    /// <summary>Install, statistic items, staff IPs, dept-manager rights, desks and menus.</summary>
     [Collection("Site")]
     public class KqSetupTests
     {
@@ -12,7 +12,7 @@ namespace Web.Tests
             Kq.Ready();
         }
 
-        /// <summary>KQ-18: KQInstall creates the tables and seeds the one settings row.</summary>
+        /// <summary>KQInstall creates the tables and seeds the one settings row.</summary>
         [Fact]
         public void InstallCreatesTablesAndSettingsRow()
         {
@@ -20,7 +20,7 @@ namespace Web.Tests
             Assert.Equal(1, Hr.Count("SELECT COUNT(*) FROM kq_info"));
         }
 
-        /// <summary>KQ-09: on LProjectB an item is added (its own kq_attendancelist column), a duplicate refused, the item renamed, then deleted.</summary>
+        /// <summary>On LProjectB an item is added (its own kq_attendancelist column), a duplicate refused, the item renamed, then deleted.</summary>
         [Fact]
         public void StatisticItemAddedRenamedDeleted()
         {
@@ -46,7 +46,7 @@ namespace Web.Tests
             Assert.False(new GARTATRO.DAL_SQL.LSPublicClassDAO().ExistProject("kq_attendancelist", renamed));
         }
 
-        /// <summary>KQ-11: with IP binding switched on LStaffIp lists unbound staff; a staff member is bound to an IP (an IP is required), then unbound.</summary>
+        /// <summary>With IP binding switched on LStaffIp lists unbound staff; a staff member is bound to an IP (an IP is required), then unbound.</summary>
         [Fact]
         public void StaffBoundToAnIpAndUnbound()
         {
@@ -68,7 +68,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM kq_staffip WHERE staffid=@p0", id));
         }
 
-        /// <summary>KQ-11: switching IP binding on lists the unbound staff at once, on the page it returns.</summary>
+        /// <summary>Switching IP binding on lists the unbound staff at once, on the page it returns.</summary>
         [Fact]
         public void SwitchingIpBindingOnListsStaffAtOnce()
         {
@@ -81,7 +81,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>KQ-12: attendance dept-manager rights granted and taken away on LPermissionsGL.</summary>
+        /// <summary>Attendance dept-manager rights granted and taken away on LPermissionsGL.</summary>
         [Fact]
         public void DeptManagerRightsGrantedAndRemoved()
         {
@@ -89,7 +89,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KQ-01/KQ-17: the admin desk and menu answer; the module frame checks the licence and clears the
+        /// The admin desk and menu answer; the module frame checks the licence and clears the
         /// session; the staff menu shows the department pages only to an attendance dept manager; the staff desk opens the punch list.
         /// </summary>
         [Fact]

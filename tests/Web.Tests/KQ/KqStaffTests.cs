@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>KQ-13 own attendance, KQ-14 a department manager's attendance pages.</summary>
+    /// <summary>Own attendance, a department manager's attendance pages.</summary>
     [Collection("Site")]
     public class KqStaffTests
     {
@@ -16,7 +16,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KQ-13: the staff attendance pages (desktop and mobile) end on the licence check and clear the
+        /// The staff attendance pages (desktop and mobile) end on the licence check and clear the
         /// session, so the own punches and periods they show are read through the classes behind them.
         /// </summary>
         [Fact]
@@ -42,7 +42,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// KQ-14: an attendance dept manager sees the department's punches, periods and totals and their
+        /// An attendance dept manager sees the department's punches, periods and totals and their
         /// print page; a staff member without the rights is told so.
         /// </summary>
         [Fact]
