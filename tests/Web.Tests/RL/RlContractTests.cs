@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>RL-15 labour contracts.</summary>
+    /// <summary>Labour contracts.</summary>
     [Collection("Site")]
     public class RlContractTests
     {
@@ -23,7 +23,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// RL-15: a contract with its PDF is added for a staff member found on LContract; the 有效 query
+        /// A contract with its PDF is added for a staff member found on LContract; the 有效 query
         /// lists it and not an expired one; its file downloads; print preview shows it; it is deleted.
         /// </summary>
         [Fact]
@@ -50,7 +50,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_contract WHERE contractid=@p0", number));
         }
 
-        /// <summary>RL-15: 全选 ticks every listed contract, so 删除选中 then deletes them all.</summary>
+        /// <summary>全选 ticks every listed contract, so 删除选中 then deletes them all.</summary>
         [Fact]
         public void SelectAllThenDeleteTakesEveryContract()
         {
@@ -66,7 +66,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_contract WHERE staffid=@p0", id));
         }
 
-        /// <summary>RL-15: a contract needs a staff member found first, a number, and a number not used before.</summary>
+        /// <summary>A contract needs a staff member found first, a number, and a number not used before.</summary>
         [Fact]
         public void ContractNeedsStaffAndNewNumber()
         {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>RL-25 install, RL-07 roster sync, RL-02 editing a file, RL-03 viewing it.</summary>
+    /// <summary>Install, roster sync, editing a file, viewing it.</summary>
     [Collection("Site")]
     public class RlFileTests
     {
@@ -17,7 +17,7 @@ namespace Web.Tests
             Rl.Ready();
         }
 
-        /// <summary>RL-25: RLInstall creates the tables and its example file for staff 123 (the base example staff).</summary>
+        /// <summary>RLInstall creates the tables and its example file for staff 123 (the base example staff).</summary>
         [Fact]
         public void InstallCreatesTablesAndExampleFile()
         {
@@ -27,7 +27,7 @@ namespace Web.Tests
             Assert.Equal(1, Hr.Count("SELECT COUNT(*) FROM rl_archivaldata WHERE A1='123'"));
         }
 
-        /// <summary>RL-07: 同步 on LstaffUpdate files a new staff member and drops one gone from the roster.</summary>
+        /// <summary>同步 on LstaffUpdate files a new staff member and drops one gone from the roster.</summary>
         [Fact]
         public void SyncFilesNewStaffAndDropsLeavers()
         {
@@ -43,7 +43,7 @@ namespace Web.Tests
             Assert.Null(Rl.File(leaves, "A2"));
         }
 
-        /// <summary>RL-02: the basic section is saved from LRLEdit; a value typed for 民族 joins its dropdown dictionary.</summary>
+        /// <summary>The basic section is saved from LRLEdit; a value typed for 民族 joins its dropdown dictionary.</summary>
         [Fact]
         public void BasicSectionSavedAndTypedValueJoinsDictionary()
         {
@@ -60,7 +60,7 @@ namespace Web.Tests
             Assert.Equal(Hr.Scalar("SELECT id FROM rl_fielddict WHERE fieldid='A6' AND fielditems=@p0", nation).ToString(), Rl.File(id, "A6"));
         }
 
-        /// <summary>RL-02: a photo saved on LRLEdit stays when a file that is not a picture is chosen to replace it.</summary>
+        /// <summary>A photo saved on LRLEdit stays when a file that is not a picture is chosen to replace it.</summary>
         [Fact]
         public void PhotoStaysWhenItsReplacementIsRefused()
         {
@@ -77,7 +77,7 @@ namespace Web.Tests
             Assert.True(File.Exists(photo), photo);
         }
 
-        /// <summary>RL-02: saving, on LRLEdit, the file of a person without a scan after one with a scan stores no scan for the second.</summary>
+        /// <summary>Saving, on LRLEdit, the file of a person without a scan after one with a scan stores no scan for the second.</summary>
         [Fact]
         public void NextFileSavedWithoutTheScanOfTheOneBefore()
         {
@@ -95,7 +95,7 @@ namespace Web.Tests
             Assert.Equal("", Rl.File(none, "pica3a") ?? "");
         }
 
-        /// <summary>RL-02: on the file, a year's appraisal grade is added, and a work-experience row added then deleted.</summary>
+        /// <summary>On the file, a year's appraisal grade is added, and a work-experience row added then deleted.</summary>
         [Fact]
         public void AppraisalAndWorkExperienceKeptOnTheFile()
         {
@@ -117,7 +117,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// RL-03: the view pages end the request on the licence check (the session is cleared), so the
+        /// The view pages end the request on the licence check (the session is cleared), so the
         /// file they show is read through the classes behind them: the basic data, grades and contracts.
         /// </summary>
         [Fact]

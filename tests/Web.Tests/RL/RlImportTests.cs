@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>RL-04 archive import with column mapping, RL-05 appraisal import, RL-06 other-info import.</summary>
+    /// <summary>Archive import with column mapping, appraisal import, other-info import.</summary>
     [Collection("Site")]
     public class RlImportTests
     {
@@ -14,7 +14,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// RL-04: a sheet's columns are mapped by their headers on LRlUpload and imported into the
+        /// A sheet's columns are mapped by their headers on LRlUpload and imported into the
         /// files; a dictionary value (民族) is stored as its id; a row for an unknown staff number changes nothing.
         /// </summary>
         [Fact]
@@ -35,7 +35,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_archivaldata WHERE A1=@p0", "X" + id));
         }
 
-        /// <summary>RL-04: with the staff-number column unmapped nothing is imported.</summary>
+        /// <summary>With the staff-number column unmapped nothing is imported.</summary>
         [Fact]
         public void ArchiveImportNeedsTheStaffNumberColumn()
         {
@@ -50,7 +50,7 @@ namespace Web.Tests
             Assert.Equal("", Rl.File(id, "A7") ?? "");
         }
 
-        /// <summary>RL-05: grades imported for the chosen year; an unknown staff number is skipped; a sheet without 考核等第 is refused.</summary>
+        /// <summary>Grades imported for the chosen year; an unknown staff number is skipped; a sheet without 考核等第 is refused.</summary>
         [Fact]
         public void AppraisalGradesImportedForTheYear()
         {
@@ -71,7 +71,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>RL-06: other info imported into the item's column; the sample sheet lists the items; a row for an unknown staff number is skipped.</summary>
+        /// <summary>Other info imported into the item's column; the sample sheet lists the items; a row for an unknown staff number is skipped.</summary>
         [Fact]
         public void OtherInfoImportedIntoItemColumns()
         {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>RL on the phone: m/rl/RLView.aspx (RL-03).</summary>
+    /// <summary>RL on the phone: m/rl/RLView.aspx.</summary>
     [Collection("Site")]
     public class RlMobileTests
     {
@@ -13,7 +13,7 @@ namespace Web.Tests
             Rl.Ready();
         }
 
-        /// <summary>RL-03 (m/rl/RLView.aspx): staff logged in on the phone see their own file, appraisal and contract, and download the contract's PDF.</summary>
+        /// <summary>m/rl/RLView.aspx: staff logged in on the phone see their own file, appraisal and contract, and download the contract's PDF.</summary>
         [Fact]
         public void StaffSeesOwnFileAndDownloadsContractOnPhone()
         {

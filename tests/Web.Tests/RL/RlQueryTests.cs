@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>RL-10 archive query, RL-11 other-info query, RL-12 work-experience query, RL-13 appraisal query.</summary>
+    /// <summary>Archive query, other-info query, work-experience query, appraisal query.</summary>
     [Collection("Site")]
     public class RlQueryTests
     {
@@ -13,7 +13,7 @@ namespace Web.Tests
             Rl.Ready();
         }
 
-        /// <summary>RL-10: LInquire finds the file by a range condition and shows the chosen columns; print preview and export carry it.</summary>
+        /// <summary>LInquire finds the file by a range condition and shows the chosen columns; print preview and export carry it.</summary>
         [Fact]
         public void ArchiveQueriedByConditionPrintedAndExported()
         {
@@ -33,7 +33,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>RL-11: LInquireOtherInfo finds staff by an item's value; a condition needs a value.</summary>
+        /// <summary>LInquireOtherInfo finds staff by an item's value; a condition needs a value.</summary>
         [Fact]
         public void OtherInfoQueriedByItemValue()
         {
@@ -52,7 +52,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>RL-12: LInquireWorkExperience lists a person's work experience, exports it, and deletes a row.</summary>
+        /// <summary>LInquireWorkExperience lists a person's work experience, exports it, and deletes a row.</summary>
         [Fact]
         public void WorkExperienceQueriedExportedAndDeleted()
         {
@@ -71,7 +71,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_workexperience WHERE A1=@p0", id));
         }
 
-        /// <summary>RL-13: LInquireAssess lists a person's grades, prints them, and deletes a row.</summary>
+        /// <summary>LInquireAssess lists a person's grades, prints them, and deletes a row.</summary>
         [Fact]
         public void AppraisalRecordsQueriedPrintedAndDeleted()
         {

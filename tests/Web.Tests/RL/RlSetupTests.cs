@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>RL-08 dictionaries, RL-09 other-info items, RL-14 dept-manager rights, RL-01/RL-24 desks and menus.</summary>
+    /// <summary>Dictionaries, other-info items, dept-manager rights, desks and menus.</summary>
     [Collection("Site")]
     public class RlSetupTests
     {
@@ -14,7 +14,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// RL-08: a value added to a dropdown dictionary on LRLFieldDictSet can be deleted while unused;
+        /// A value added to a dropdown dictionary on LRLFieldDictSet can be deleted while unused;
         /// one in use by a file (the department) cannot; nothing chosen, nothing deleted.
         /// </summary>
         [Fact]
@@ -40,7 +40,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>RL-09: an item added on LProjectB gets its own rl_otherinfo column; a second one of the same name is refused; deleting drops both.</summary>
+        /// <summary>An item added on LProjectB gets its own rl_otherinfo column; a second one of the same name is refused; deleting drops both.</summary>
         [Fact]
         public void OtherInfoItemGetsItsColumnAndIsDeletedWithIt()
         {
@@ -61,7 +61,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>RL-14: HR dept-manager rights granted and taken away on LPermissionsGL.</summary>
+        /// <summary>HR dept-manager rights granted and taken away on LPermissionsGL.</summary>
         [Fact]
         public void DeptManagerRightsGrantedAndRemoved()
         {
@@ -69,7 +69,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// RL-01/RL-24: the admin desk and menu answer (behind the licence the menu offers only the way
+        /// The admin desk and menu answer (behind the licence the menu offers only the way
         /// back); the module frame (Main) checks the licence and clears the session; the staff desk's 修改档案 opens the edit page.
         /// </summary>
         [Fact]

@@ -5,8 +5,8 @@ using Xunit;
 namespace Web.Tests
 {
     /// <summary>
-    /// Staff submissions and their review: RL-19/RL-16 file corrections and photos, RL-20 withdrawing,
-    /// RL-21/RL-17 appraisal entries, RL-22/RL-18 work experience, RL-23 other info.
+    /// Staff submissions and their review: file corrections and photos, withdrawing,
+    /// appraisal entries, work experience, other info.
     /// </summary>
     [Collection("Site")]
     public class RlStaffTests
@@ -36,7 +36,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>RL-19 + RL-16: a staff member's correction and new photo wait unreviewed on Edit, and approving them writes them into the file.</summary>
+        /// <summary>A staff member's correction and new photo wait unreviewed on Edit, and approving them writes them into the file.</summary>
         [Fact]
         public void CorrectionAndPhotoApprovedIntoTheFile()
         {
@@ -55,7 +55,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_editarchivaldata WHERE staffnumber=@p0 AND checked='未审核'", id));
         }
 
-        /// <summary>RL-19: submitting nothing new is refused; an item already waiting is not submitted twice.</summary>
+        /// <summary>Submitting nothing new is refused; an item already waiting is not submitted twice.</summary>
         [Fact]
         public void UnchangedOrWaitingItemIsNotSubmitted()
         {
@@ -70,7 +70,7 @@ namespace Web.Tests
             Assert.Equal(1, Hr.Count("SELECT COUNT(*) FROM rl_editarchivaldata WHERE staffnumber=@p0", id));
         }
 
-        /// <summary>RL-16: a change is rejected only with a reason; the file keeps its value and the staff member sees the reason.</summary>
+        /// <summary>A change is rejected only with a reason; the file keeps its value and the staff member sees the reason.</summary>
         [Fact]
         public void RejectionNeedsAReason()
         {
@@ -92,7 +92,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>RL-20: the staff member withdraws a waiting change on editarchivaldata.</summary>
+        /// <summary>The staff member withdraws a waiting change on editarchivaldata.</summary>
         [Fact]
         public void WaitingChangeWithdrawn()
         {
@@ -106,7 +106,7 @@ namespace Web.Tests
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_editarchivaldata WHERE staffnumber=@p0", id));
         }
 
-        /// <summary>RL-21 + RL-17: a staff member's appraisal entry, approved on LCheckAssess, becomes the year's grade.</summary>
+        /// <summary>A staff member's appraisal entry, approved on LCheckAssess, becomes the year's grade.</summary>
         [Fact]
         public void AppraisalEntryApprovedIntoGrades()
         {
@@ -129,7 +129,7 @@ namespace Web.Tests
             Assert.Equal("审核通过", Hr.Scalar("SELECT checked FROM rl_editassess WHERE staffnumber=@p0", id));
         }
 
-        /// <summary>RL-22 + RL-18: a staff member's work experience, approved on LCheckWorkExperience, joins the file.</summary>
+        /// <summary>A staff member's work experience, approved on LCheckWorkExperience, joins the file.</summary>
         [Fact]
         public void WorkExperienceApprovedIntoTheFile()
         {
@@ -150,7 +150,7 @@ namespace Web.Tests
             Assert.Equal("旧单位" + id, Hr.Scalar("SELECT workplace FROM rl_workexperience WHERE A1=@p0", id));
         }
 
-        /// <summary>RL-18: approving a staff member's new work experience leaves the review of an earlier, rejected entry as it was.</summary>
+        /// <summary>Approving a staff member's new work experience leaves the review of an earlier, rejected entry as it was.</summary>
         [Fact]
         public void WorkExperienceApprovalKeepsEarlierReview()
         {
@@ -170,7 +170,7 @@ namespace Web.Tests
             Assert.Equal("新单位" + id, Hr.Scalar("SELECT workplace FROM rl_workexperience WHERE A1=@p0", id));
         }
 
-        /// <summary>RL-23: a staff member's other-info entry, approved, fills the item's column.</summary>
+        /// <summary>A staff member's other-info entry, approved, fills the item's column.</summary>
         [Fact]
         public void OtherInfoEntryApprovedIntoItsColumn()
         {
