@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-01 categories, SB-09 intake, SB-12 intake audit.</summary>
+    /// <summary>Categories, intake, intake audit.</summary>
     [Collection("Site")]
     public class SbIntakeTests
     {
@@ -12,7 +12,7 @@ namespace Web.Tests
             Sb.Ready();
         }
 
-        /// <summary>SB-01: a category is added on LCategories; one in use by an intake cannot be deleted, an unused one can.</summary>
+        /// <summary>A category is added on LCategories; one in use by an intake cannot be deleted, an unused one can.</summary>
         [Fact]
         public void CategoryAddedAndDeletedOnlyWhileUnused()
         {
@@ -38,7 +38,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-09 + SB-12: a device taken in on LWarehousingInto waits unaudited; approving it on LWarehousingAudit puts it in stock.</summary>
+        /// <summary>A device taken in on LWarehousingInto waits unaudited; approving it on LWarehousingAudit puts it in stock.</summary>
         [Fact]
         public void IntakeByHandThenAuditPutsItInStock()
         {
@@ -63,7 +63,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-09: on LWarehousingInto a serial already taken in fills the form with that intake's category (a new number in it) and storeroom.</summary>
+        /// <summary>On LWarehousingInto a serial already taken in fills the form with that intake's category (a new number in it) and storeroom.</summary>
         [Fact]
         public void IntakeBySerialTakesCategoryAndStoreroom()
         {
@@ -84,7 +84,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-09: LWarehousingInto refuses a device with a testing cycle whose first testing time is no date, with an alert.</summary>
+        /// <summary>LWarehousingInto refuses a device with a testing cycle whose first testing time is no date, with an alert.</summary>
         [Fact]
         public void IntakeRefusesFirstTestingTimeThatIsNoDate()
         {
@@ -101,7 +101,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-12: a rejected intake is only recorded, it does not reach the stock.</summary>
+        /// <summary>A rejected intake is only recorded, it does not reach the stock.</summary>
         [Fact]
         public void RejectedIntakeStaysOutOfStock()
         {

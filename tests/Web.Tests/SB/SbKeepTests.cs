@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-04 use-locations, SB-24/25 custody, SB-40 inspection.</summary>
+    /// <summary>Use-locations, custody, inspection.</summary>
     [Collection("Site")]
     public class SbKeepTests
     {
@@ -25,7 +25,7 @@ namespace Web.Tests
             return (string)Sb.Scalar("SELECT locationid FROM sb_locationuser WHERE location=@p0", name);
         }
 
-        /// <summary>SB-04: LLocationUser adds a use-location and makes staff 123 responsible for it (edit row → 更新).</summary>
+        /// <summary>LLocationUser adds a use-location and makes staff 123 responsible for it (edit row → 更新).</summary>
         [Fact]
         public void UseLocationAddedWithResponsibleStaff()
         {
@@ -42,7 +42,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-24: LKeeping hands one unit to a use-location (custody loan to 'system', stock down); more than the stock is refused.</summary>
+        /// <summary>LKeeping hands one unit to a use-location (custody loan to 'system', stock down); more than the stock is refused.</summary>
         [Fact]
         public void CustodyHandsStockToUseLocation()
         {
@@ -62,7 +62,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-25: LKeepingSearch lists the custody of the locations staff 123 is responsible for; taking it back returns the stock.</summary>
+        /// <summary>LKeepingSearch lists the custody of the locations staff 123 is responsible for; taking it back returns the stock.</summary>
         [Fact]
         public void CustodyTakenBackRestoresStock()
         {
@@ -83,7 +83,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// SB-40: a device past its inspection cycle is listed on LTestingSearch1, sent out on LTestingLend (送检中),
+        /// A device past its inspection cycle is listed on LTestingSearch1, sent out on LTestingLend (送检中),
         /// listed on LTestingSearch2 and returned on LTestingReturn as passed (检测合格, back in stock).
         /// </summary>
         [Fact]
@@ -121,7 +121,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-40: on LTestingLend a 送检借出 pre-lend row is edited and its new return date is saved.</summary>
+        /// <summary>On LTestingLend a 送检借出 pre-lend row is edited and its new return date is saved.</summary>
         [Fact]
         public void InspectionPreLendRowEdited()
         {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-18 desk lending, SB-23 return.</summary>
+    /// <summary>Desk lending, return.</summary>
     [Collection("Site")]
     public class SbLendTests
     {
@@ -12,7 +12,7 @@ namespace Web.Tests
             Sb.Ready();
         }
 
-        /// <summary>SB-18: LLend lends the scanned device to staff 123 (预借 → 已借, voucher, stock down); the last unit cannot be lent twice.</summary>
+        /// <summary>LLend lends the scanned device to staff 123 (预借 → 已借, voucher, stock down); the last unit cannot be lent twice.</summary>
         [Fact]
         public void LendAtDeskThenNoStockLeftForASecondLoan()
         {
@@ -37,7 +37,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-18: LLend asks for the borrower when the box is empty, and refuses a consumable (领用) item.</summary>
+        /// <summary>LLend asks for the borrower when the box is empty, and refuses a consumable (领用) item.</summary>
         [Fact]
         public void LendRefusesEmptyStaffAndConsumables()
         {
@@ -55,7 +55,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-18: the category manager's desk (S JHLend) pre-lends a device two days short of its inspection date and shows the warning.</summary>
+        /// <summary>The category manager's desk (S JHLend) pre-lends a device two days short of its inspection date and shows the warning.</summary>
         [Fact]
         public void StaffDeskWarnsNearInspectionDate()
         {
@@ -77,7 +77,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-23: LReturn takes a scanned lent device back (待还 → 已还, receipt, loan closed); a second scan of the same unit adds nothing.</summary>
+        /// <summary>LReturn takes a scanned lent device back (待还 → 已还, receipt, loan closed); a second scan of the same unit adds nothing.</summary>
         [Fact]
         public void ReturnScannedDeviceRestoresStockOnce()
         {
@@ -100,7 +100,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-23: LReturn keeps the borrower after a confirmed return; scanning the device again, with nothing left lent, answers without error.</summary>
+        /// <summary>LReturn keeps the borrower after a confirmed return; scanning the device again, with nothing left lent, answers without error.</summary>
         [Fact]
         public void ScanAfterConfirmedReturnAnswersWithoutError()
         {

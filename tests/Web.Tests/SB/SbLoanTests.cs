@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-26 new return date at the desk, SB-27/28 loan extensions (admin and staff desk), SB-29 my extension requests.</summary>
+    /// <summary>New return date at the desk, loan extensions (admin and staff desk), my extension requests.</summary>
     [Collection("Site")]
     public class SbLoanTests
     {
@@ -21,7 +21,7 @@ namespace Web.Tests
             return ((DateTime)Sb.Scalar("SELECT plansreturndate FROM sb_lend WHERE id=@p0", lendId)).ToString("yyyy-MM-dd");
         }
 
-        /// <summary>SB-27 + SB-28: staff 123 asks on S LendSearch for a later return date; LLendDateChange approves it with a date of its own, which the loan takes.</summary>
+        /// <summary>Staff 123 asks on S LendSearch for a later return date; LLendDateChange approves it with a date of its own, which the loan takes.</summary>
         [Fact]
         public void ExtensionRequestedThenApproved()
         {
@@ -44,7 +44,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-28: LLendDateChange pages the requests of a date range and its pager counts all of them, not only the page shown.</summary>
+        /// <summary>LLendDateChange pages the requests of a date range and its pager counts all of them, not only the page shown.</summary>
         [Fact]
         public void ExtensionRequestsPagedWithTheirTotal()
         {
@@ -62,7 +62,7 @@ namespace Web.Tests
             Assert.Equal(total, page.DsRowsCount);
         }
 
-        /// <summary>SB-28 staff side: the category's manager refuses an extension on S JHLendDateChange (未批准); the loan keeps its date.</summary>
+        /// <summary>Staff side: the category's manager refuses an extension on S JHLendDateChange (未批准); the loan keeps its date.</summary>
         [Fact]
         public void CategoryManagerRefusesExtension()
         {
@@ -81,7 +81,7 @@ namespace Web.Tests
             Assert.Equal(before, PlannedReturn(lendId));
         }
 
-        /// <summary>SB-29: S YanqiSearch lists staff 123's pending extension request and cancels it.</summary>
+        /// <summary>S YanqiSearch lists staff 123's pending extension request and cancels it.</summary>
         [Fact]
         public void PendingExtensionRequestCancelled()
         {
@@ -96,7 +96,7 @@ namespace Web.Tests
             Assert.Equal(0, (int)Sb.Scalar("SELECT COUNT(*) FROM sb_lenddatechange WHERE lendid=@p0", lendId));
         }
 
-        /// <summary>SB-26: LLendSearch finds a loan by device and sets a later return date directly (an approved change); a past date is refused.</summary>
+        /// <summary>LLendSearch finds a loan by device and sets a later return date directly (an approved change); a past date is refused.</summary>
         [Fact]
         public void DeskSetsNewReturnDateDirectly()
         {
@@ -118,7 +118,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-28: LLendDateChange on 所有 at 10 a page follows its pager link to page 2 with the filter and the page size kept.</summary>
+        /// <summary>LLendDateChange on 所有 at 10 a page follows its pager link to page 2 with the filter and the page size kept.</summary>
         [Fact]
         public void ExtensionRequestsPagerLinkKeepsFilterAndPageSize()
         {

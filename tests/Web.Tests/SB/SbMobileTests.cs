@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>The mobile pages: adminm/sb (desk lending SB-18/44, hand-out SB-20, returns SB-23, searches SB-14/25, inventory SB-41), m/sb (pre-lend SB-19, pre-get SB-21, overview and extension SB-27/32).</summary>
+    /// <summary>The mobile pages: adminm/sb (desk lending, hand-out, returns, searches, inventory), m/sb (pre-lend, pre-get, overview and extension).</summary>
     [Collection("Site")]
     public class SbMobileTests
     {
@@ -56,7 +56,7 @@ namespace Web.Tests
             Assert.Equal(0, Sb.Inventory(device));
         }
 
-        /// <summary>SB-20 (adminm/sb/Get): admin on the phone hands a consumable to staff 123 (voucher, stock down); a lend-only device is refused.</summary>
+        /// <summary>adminm/sb/Get: admin on the phone hands a consumable to staff 123 (voucher, stock down); a lend-only device is refused.</summary>
         [Fact]
         public void MobileAdminHandsOutConsumableButNotLendDevice()
         {
@@ -73,7 +73,7 @@ namespace Web.Tests
             Assert.Equal(1, Sb.Inventory(lendOnly));
         }
 
-        /// <summary>SB-23 (adminm/sb/Return): admin on the phone finds staff 123's loans, returns one unit (待还) and confirms it: receipt, loan 已还, stock back.</summary>
+        /// <summary>adminm/sb/Return: admin on the phone finds staff 123's loans, returns one unit (待还) and confirms it: receipt, loan 已还, stock back.</summary>
         [Fact]
         public void MobileAdminTakesBackByStaff()
         {
@@ -91,7 +91,7 @@ namespace Web.Tests
             Assert.Equal(1, Sb.Inventory(device));
         }
 
-        /// <summary>SB-23 (adminm/sb/ReturnDevice): admin on the phone scans a lent device, which finds its lender; the unit returned and confirmed closes the loan.</summary>
+        /// <summary>adminm/sb/ReturnDevice: admin on the phone scans a lent device, which finds its lender; the unit returned and confirmed closes the loan.</summary>
         [Fact]
         public void MobileAdminTakesBackByDevice()
         {
@@ -108,7 +108,7 @@ namespace Web.Tests
             Assert.Equal(1, Sb.Inventory(device));
         }
 
-        /// <summary>SB-41 (adminm/sb/Inventory): admin on the phone counts a device of a started inventory (完成 at its stock); a count that is not a whole number is refused.</summary>
+        /// <summary>adminm/sb/Inventory: admin on the phone counts a device of a started inventory (完成 at its stock); a count that is not a whole number is refused.</summary>
         [Fact]
         public void MobileAdminCountsInventoryButNotNonNumber()
         {
@@ -124,7 +124,7 @@ namespace Web.Tests
             Assert.Equal("完成", Sb.Scalar("SELECT inventorystate FROM sb_inventory WHERE devicenumber=@p0", device));
         }
 
-        /// <summary>SB-25 (adminm/sb/SearchLend): the loans of a scanned device, with their lender.</summary>
+        /// <summary>adminm/sb/SearchLend: the loans of a scanned device, with their lender.</summary>
         [Fact]
         public void MobileSearchLendShowsLoanOfDevice()
         {
@@ -138,7 +138,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-14 (adminm/sb/SearchStorage): stock of a category found by name, with its quantity.</summary>
+        /// <summary>adminm/sb/SearchStorage: stock of a category found by name, with its quantity.</summary>
         [Fact]
         public void MobileSearchStorageShowsStock()
         {
@@ -152,7 +152,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-21 (m/sb/PreGet): staff 123 finds a consumable and pre-gets one unit (预领, stock held).</summary>
+        /// <summary>m/sb/PreGet: staff 123 finds a consumable and pre-gets one unit (预领, stock held).</summary>
         [Fact]
         public void MobileStaffPreGetsConsumable()
         {
@@ -167,7 +167,7 @@ namespace Web.Tests
             Assert.Equal(1, Sb.Inventory(device));
         }
 
-        /// <summary>SB-27 (m/sb/OverView): staff 123 sees their loan and asks for an extension of it.</summary>
+        /// <summary>m/sb/OverView: staff 123 sees their loan and asks for an extension of it.</summary>
         [Fact]
         public void MobileStaffAsksExtensionOfLoan()
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-02 settings, SB-10 spreadsheet intake, SB-14/43 labels, SB-36 loss of a lent item, immediate loss.</summary>
+    /// <summary>Settings, spreadsheet intake, labels, loss of a lent item, immediate loss.</summary>
     [Collection("Site")]
     public class SbMoreTests
     {
@@ -17,7 +17,7 @@ namespace Web.Tests
             Sb.Ready();
         }
 
-        /// <summary>SB-02: Lsystem adds a unit, a storeroom and a loss cause, sets the lend days, and deletes the unit again.</summary>
+        /// <summary>Lsystem adds a unit, a storeroom and a loss cause, sets the lend days, and deletes the unit again.</summary>
         [Fact]
         public void SettingsAddMasterDataAndSetLendDays()
         {
@@ -40,7 +40,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-10: LWarehousingUpload refuses a sheet with an unknown unit, then checks and imports a good one as an unaudited intake.</summary>
+        /// <summary>LWarehousingUpload refuses a sheet with an unknown unit, then checks and imports a good one as an unaudited intake.</summary>
         [Fact]
         public void SpreadsheetIntakeImportsCheckedRows()
         {
@@ -86,7 +86,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// SB-14 + SB-43: LStorageSearch prints an information label for a checked device: the label page shows
+        /// LStorageSearch prints an information label for a checked device: the label page shows
         /// the number, its image is a PNG, and the URL it encodes opens the device's public page.
         /// </summary>
         [Fact]
@@ -111,7 +111,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// SB-36: staff 123 reports the loss of a lent unit on S LendSearch (pending, so it cannot be reported twice);
+        /// Staff 123 reports the loss of a lent unit on S LendSearch (pending, so it cannot be reported twice);
         /// approved on LLossCheck, the loss counts as returned and closes the loan.
         /// </summary>
         [Fact]
@@ -140,7 +140,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-36 immediate: on LLoss2 the admin records a lent unit's loss with chbfinal ticked; it is approved at once and closes the loan.</summary>
+        /// <summary>Immediate loss: on LLoss2 the admin records a lent unit's loss with chbfinal ticked; it is approved at once and closes the loan.</summary>
         [Fact]
         public void ImmediateLossOfLentItemAppliesAtOnce()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-11 intake edit, SB-13 intake search + SB-42 print, SB-15/16/17 stock changes, SB-42 export.</summary>
+    /// <summary>Intake edit, intake search + print, stock changes, export.</summary>
     [Collection("Site")]
     public class SbRecordTests
     {
@@ -20,7 +20,7 @@ namespace Web.Tests
             return Sb.Scalar("SELECT id FROM sb_warehousing WHERE devicenumber=@p0", device).ToString();
         }
 
-        /// <summary>SB-11: LWarehousingEdit resubmits a rejected intake with a new name (未审核 again), then deletes it.</summary>
+        /// <summary>LWarehousingEdit resubmits a rejected intake with a new name (未审核 again), then deletes it.</summary>
         [Fact]
         public void RejectedIntakeEditedThenDeleted()
         {
@@ -42,7 +42,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-13 + SB-42: LWarehousingSerch lists a category's intakes; its print preview shows them on LPrint.</summary>
+        /// <summary>LWarehousingSerch lists a category's intakes; its print preview shows them on LPrint.</summary>
         [Fact]
         public void IntakeSearchListsAndPrintsCategory()
         {
@@ -59,7 +59,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-42: LStorageSearch exports the listed stock as a spreadsheet holding the device.</summary>
+        /// <summary>LStorageSearch exports the listed stock as a spreadsheet holding the device.</summary>
         [Fact]
         public void StockListExportedAsSpreadsheet()
         {
@@ -74,7 +74,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-15: LStorageEdit, 直接生效 unticked, files a name change for approval (stock unchanged); submitting no change is refused.</summary>
+        /// <summary>LStorageEdit, 直接生效 unticked, files a name change for approval (stock unchanged); submitting no change is refused.</summary>
         [Fact]
         public void StockChangeRequestedForApproval()
         {
@@ -93,7 +93,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-15: LStorageEdit shows each selected device's own stock state, so saving a 仓库 device and then a 正常 one unchanged files no change.</summary>
+        /// <summary>LStorageEdit shows each selected device's own stock state, so saving a 仓库 device and then a 正常 one unchanged files no change.</summary>
         [Fact]
         public void StockStateShownPerSelectedDevice()
         {
@@ -114,7 +114,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-16: LStorageEditCheck approves a pending quantity change, which is applied to the stock.</summary>
+        /// <summary>LStorageEditCheck approves a pending quantity change, which is applied to the stock.</summary>
         [Fact]
         public void StockChangeApprovedIsApplied()
         {
@@ -129,7 +129,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-17: LStorageEditSearch finds a device's approved change with its old and new value.</summary>
+        /// <summary>LStorageEditSearch finds a device's approved change with its old and new value.</summary>
         [Fact]
         public void StockChangeHistoryShowsApprovedChange()
         {
@@ -143,7 +143,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-17: S StorageEditSearch finds a change by its submitter when the submitter is a 设备管理员 (the filter holds the stored name).</summary>
+        /// <summary>S StorageEditSearch finds a change by its submitter when the submitter is a 设备管理员 (the filter holds the stored name).</summary>
         [Fact]
         public void StaffChangeHistoryFiltersByDeviceManager()
         {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-30 return search, SB-31 hand-out search.</summary>
+    /// <summary>Return search, hand-out search.</summary>
     [Collection("Site")]
     public class SbSearchTests
     {
@@ -12,7 +12,7 @@ namespace Web.Tests
             Sb.Ready();
         }
 
-        /// <summary>SB-30: LReturnSearch finds a device's return.</summary>
+        /// <summary>LReturnSearch finds a device's return.</summary>
         [Fact]
         public void ReturnSearchFindsDeviceReturn()
         {
@@ -27,7 +27,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-31: LGetSearch finds the hand-outs of a consumable.</summary>
+        /// <summary>LGetSearch finds the hand-outs of a consumable.</summary>
         [Fact]
         public void HandOutSearchFindsConsumable()
         {

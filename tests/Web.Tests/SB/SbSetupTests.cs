@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-05/06/07 rights, SB-44 navigation and licence gate, SB-45 install.</summary>
+    /// <summary>Rights, navigation and licence gate, install.</summary>
     [Collection("Site")]
     public class SbSetupTests
     {
@@ -13,7 +13,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// SB-45: SBInstall, as the install wizard's 设备借还系统 item (behind the licence, see Sb.Ready), made the module's
+        /// SBInstall, as the install wizard's 设备借还系统 item (behind the licence, see Sb.Ready), made the module's
         /// tables with the system defaults, the reviewer 999 and the example laptop approved into stock.
         /// </summary>
         [Fact]
@@ -25,7 +25,7 @@ namespace Web.Tests
             Assert.Equal(1, Sb.Inventory("71170200001"));
         }
 
-        /// <summary>SB-05: LPermissionsGL grants a staff member the 设备 role and lists it; granting it twice is refused.</summary>
+        /// <summary>LPermissionsGL grants a staff member the 设备 role and lists it; granting it twice is refused.</summary>
         [Fact]
         public void EquipmentAdminRightGranted()
         {
@@ -43,7 +43,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-06: LPermissionsLB makes a staff member manager of a lending category; the staff desk (S JHLend) then opens on it.</summary>
+        /// <summary>LPermissionsLB makes a staff member manager of a lending category; the staff desk (S JHLend) then opens on it.</summary>
         [Fact]
         public void CategoryManagerRunsStaffDesk()
         {
@@ -69,7 +69,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-07: LPermissionsSH makes a staff member 审核人; they then audit an intake on S WarehousingChecked.</summary>
+        /// <summary>LPermissionsSH makes a staff member 审核人; they then audit an intake on S WarehousingChecked.</summary>
         [Fact]
         public void ReviewerAuditsIntakeOnStaffSide()
         {
@@ -91,7 +91,7 @@ namespace Web.Tests
             Assert.Equal(1, Sb.Inventory(device));
         }
 
-        /// <summary>SB-44: the module frame refuses without the licence's sb component and clears the session; the module pages then send to the login.</summary>
+        /// <summary>The module frame refuses without the licence's sb component and clears the session; the module pages then send to the login.</summary>
         [Fact]
         public void ModuleFrameRefusedWithoutLicence()
         {
@@ -103,7 +103,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// SB-44: without a licensed project the admin Left menu offers only the way back; the staff Left menu gives a
+        /// Without a licensed project the admin Left menu offers only the way back; the staff Left menu gives a
         /// 领用 category manager the desk block with the stock search.
         /// </summary>
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-19 staff pre-lend, SB-32 my history, SB-33 dashboard, SB-34 desks, SB-39 loss searches.</summary>
+    /// <summary>Staff pre-lend, my history, dashboard, desks, loss searches.</summary>
     [Collection("Site")]
     public class SbStaffTests
     {
@@ -13,7 +13,7 @@ namespace Web.Tests
             Sb.Ready();
         }
 
-        /// <summary>SB-19: staff 123 pre-lends a device on S PreLend (预借, stock held, return date planned) and cancels it (stock back).</summary>
+        /// <summary>Staff 123 pre-lends a device on S PreLend (预借, stock held, return date planned) and cancels it (stock back).</summary>
         [Fact]
         public void StaffPreLendHoldsStockUntilCancelled()
         {
@@ -33,7 +33,7 @@ namespace Web.Tests
             Assert.Equal(1, Sb.Inventory(device));
         }
 
-        /// <summary>SB-19/SB-21 (M PreLend, M PreGet): a pre-lend and a pre-get cancelled twice by device and staff give their stock back once.</summary>
+        /// <summary>M PreLend, M PreGet: a pre-lend and a pre-get cancelled twice by device and staff give their stock back once.</summary>
         [Fact]
         public void RepeatedCancelGivesStockBackOnce()
         {
@@ -55,7 +55,7 @@ namespace Web.Tests
             Assert.Equal(2, Sb.Inventory(item));
         }
 
-        /// <summary>SB-32: staff 123's own pages list a loan (SearchLend2), its return (ReturnSearch) and a consumable handed out (GetSearch).</summary>
+        /// <summary>Staff 123's own pages list a loan (SearchLend2), its return (ReturnSearch) and a consumable handed out (GetSearch).</summary>
         [Fact]
         public void MyHistoryListsLoansReturnsAndHandOuts()
         {
@@ -72,7 +72,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-32: S ReturnSearch answers a date that does not exist with a message, not an error page.</summary>
+        /// <summary>S ReturnSearch answers a date that does not exist with a message, not an error page.</summary>
         [Fact]
         public void ReturnSearchAnswersBadDateWithMessage()
         {
@@ -84,7 +84,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-33: LOverView lists a fresh pre-lend and, once a day, deletes pre-lends held past the predate days, restoring their stock.</summary>
+        /// <summary>LOverView lists a fresh pre-lend and, once a day, deletes pre-lends held past the predate days, restoring their stock.</summary>
         [Fact]
         public void DashboardListsPreLendsAndPurgesExpiredOnes()
         {
@@ -105,7 +105,7 @@ namespace Web.Tests
             Assert.Equal(0, Sb.Inventory(fresh));
         }
 
-        /// <summary>SB-34: the admin desk (LDesk) and the staff desk (S Desk) lead to the lending pages.</summary>
+        /// <summary>The admin desk (LDesk) and the staff desk (S Desk) lead to the lending pages.</summary>
         [Fact]
         public void DesksLeadToLendingPages()
         {
@@ -122,7 +122,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// SB-39: staff 123 sees a pending loss report of theirs on S LossSearch and cancels it; LLossSearch finds reports
+        /// Staff 123 sees a pending loss report of theirs on S LossSearch and cancels it; LLossSearch finds reports
         /// by device, and the 审批人 filter answers without error.
         /// </summary>
         [Fact]

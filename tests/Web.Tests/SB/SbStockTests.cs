@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>SB-20/21 consumables, SB-35/37 stock loss, SB-41 inventory count.</summary>
+    /// <summary>Consumables, stock loss, inventory count.</summary>
     [Collection("Site")]
     public class SbStockTests
     {
@@ -11,7 +11,7 @@ namespace Web.Tests
             Sb.Ready();
         }
 
-        /// <summary>SB-21 + SB-20: staff 123 pre-gets a consumable on S PreGet (预领, stock down); the desk hands it out on LGet (已领, voucher).</summary>
+        /// <summary>Staff 123 pre-gets a consumable on S PreGet (预领, stock down); the desk hands it out on LGet (已领, voucher).</summary>
         [Fact]
         public void StaffPreGetThenDeskHandsOut()
         {
@@ -42,7 +42,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// SB-35 + SB-37: a stock loss reported on LLoss1 waits (stock kept, its quantity held back from
+        /// A stock loss reported on LLoss1 waits (stock kept, its quantity held back from
         /// further reports); approved on LLossCheck it leaves the stock.
         /// </summary>
         [Fact]
@@ -72,7 +72,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>SB-41: LInventoryStar lists the category's stock to count; scans on LInventory add up until the count reaches the stock (盘点中 → 完成).</summary>
+        /// <summary>LInventoryStar lists the category's stock to count; scans on LInventory add up until the count reaches the stock (盘点中 → 完成).</summary>
         [Fact]
         public void InventoryCountCompletesAtStock()
         {
