@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Web.Tests.SY
 {
-    /// <summary>Teachers and classes: SY-12 a teacher claims a class, SY-13 the lead approves.</summary>
+    /// <summary>Teachers and classes: a teacher claims a class, the lead approves.</summary>
     [Collection("Site")]
     public class ClassTests
     {
@@ -12,7 +12,7 @@ namespace Web.Tests.SY
                 t.Semester, t.Code, t.Grade, int.Parse(cls));
         }
 
-        /// <summary>SY-12: the teacher claims class 1 of the grade; the other class stays free.</summary>
+        /// <summary>The teacher claims class 1 of the grade; the other class stays free.</summary>
         [Fact]
         public void TeacherClaimsClass()
         {
@@ -29,7 +29,7 @@ namespace Web.Tests.SY
             Assert.Equal("", Slot(t, "2", "teacherid"));
         }
 
-        /// <summary>SY-12: a claim is released; an approved claim offers no release.</summary>
+        /// <summary>A claim is released; an approved claim offers no release.</summary>
         [Fact]
         public void OnlyUnapprovedClaimIsReleased()
         {
@@ -47,7 +47,7 @@ namespace Web.Tests.SY
             Assert.Equal("", Slot(t, "2", "teacherid"));
         }
 
-        /// <summary>SY-13: the lead approves the grade's claimed classes; unclaimed ones stay unapproved.</summary>
+        /// <summary>The lead approves the grade's claimed classes; unclaimed ones stay unapproved.</summary>
         [Fact]
         public void LeadApprovesClaimedClasses()
         {

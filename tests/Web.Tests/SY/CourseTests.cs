@@ -6,8 +6,8 @@ using Xunit;
 namespace Web.Tests.SY
 {
     /// <summary>
-    /// The admin's set-up: SY-02 grades and classes, SY-03 subjects, SY-04 club categories, SY-06 club
-    /// categories per semester, SY-07 clubs, SY-09 the 教务 permission, SY-11 desk shortcuts.
+    /// The admin's set-up: grades and classes, subjects, club categories, club
+    /// categories per semester, clubs, the 教务 permission, desk shortcuts.
     /// </summary>
     [Collection("Site")]
     public class CourseTests
@@ -22,7 +22,7 @@ namespace Web.Tests.SY
             return page.Fields.Keys.First(k => k.EndsWith("$" + control, StringComparison.Ordinal));
         }
 
-        /// <summary>SY-02: a grade of three classes is added to the current semester.</summary>
+        /// <summary>A grade of three classes is added to the current semester.</summary>
         [Fact]
         public void GradeIsAddedWithItsClasses()
         {
@@ -38,7 +38,7 @@ namespace Web.Tests.SY
             Assert.Equal("1、2、3", Sy.Value("SELECT classname FROM sy_class WHERE semestername=@p0 AND grade=@p1", t.Semester, grade));
         }
 
-        /// <summary>SY-02: a grade a subject is taught in is not deleted.</summary>
+        /// <summary>A grade a subject is taught in is not deleted.</summary>
         [Fact]
         public void GradeInUseIsNotDeleted()
         {
@@ -52,7 +52,7 @@ namespace Web.Tests.SY
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_class WHERE semestername=@p0 AND grade=@p1", t.Semester, t.Grade));
         }
 
-        /// <summary>SY-03: a regular subject is added with its kind, renamed, then deleted.</summary>
+        /// <summary>A regular subject is added with its kind, renamed, then deleted.</summary>
         [Fact]
         public void SubjectIsAddedRenamedAndDeleted()
         {
@@ -76,7 +76,7 @@ namespace Web.Tests.SY
             Assert.Equal(0, Sy.Count("SELECT count(*) FROM sy_course WHERE coursecode=@p0", code));
         }
 
-        /// <summary>SY-03: a subject with lessons is not deleted.</summary>
+        /// <summary>A subject with lessons is not deleted.</summary>
         [Fact]
         public void SubjectWithLessonsIsNotDeleted()
         {
@@ -91,7 +91,7 @@ namespace Web.Tests.SY
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_course WHERE coursecode=@p0", t.Code));
         }
 
-        /// <summary>SY-04: a club category is added as 社团 and listed with the club categories only.</summary>
+        /// <summary>A club category is added as 社团 and listed with the club categories only.</summary>
         [Fact]
         public void ClubCategoryIsAdded()
         {
@@ -107,7 +107,7 @@ namespace Web.Tests.SY
             Assert.Equal("普通 社团", Sy.Value("SELECT categories+' '+categories0 FROM sy_course WHERE coursecode=@p0", code));
         }
 
-        /// <summary>SY-06: a club category is given to the current semester, then a manager and a room.</summary>
+        /// <summary>A club category is given to the current semester, then a manager and a room.</summary>
         [Fact]
         public void ClubCategoryIsGivenToSemesterManagerAndRoom()
         {
@@ -128,7 +128,7 @@ namespace Web.Tests.SY
                 "SELECT managerid+' '+managername+' '+labname FROM sy_coursegrade WHERE semestername=@p0 AND coursecode=@p1", t.Semester, t.ClubCode));
         }
 
-        /// <summary>SY-06: a manager who is no staff member is refused.</summary>
+        /// <summary>A manager who is no staff member is refused.</summary>
         [Fact]
         public void UnknownClubManagerIsRefused()
         {
@@ -148,7 +148,7 @@ namespace Web.Tests.SY
             return Sy.Value("SELECT " + column + " FROM sy_teacherclass WHERE semestername=@p0 AND coursecode=@p1 AND grade=@p2", t.Semester, t.ClubCode, t.Club);
         }
 
-        /// <summary>SY-07: the admin creates a club under a category, gives it a teacher and approves it.</summary>
+        /// <summary>The admin creates a club under a category, gives it a teacher and approves it.</summary>
         [Fact]
         public void AdminCreatesClubSetsTeacherAndApproves()
         {
@@ -167,7 +167,7 @@ namespace Web.Tests.SY
             Assert.Equal("0 " + Sy.Teacher + " " + Sy.TeacherName + " 已审核", Club(t, "CAST(class AS nvarchar(10))+' '+teacherid+' '+teachername+' '+checked"));
         }
 
-        /// <summary>SY-07: a teacher registers a club of his own under a category.</summary>
+        /// <summary>A teacher registers a club of his own under a category.</summary>
         [Fact]
         public void TeacherRegistersClub()
         {
@@ -183,7 +183,7 @@ namespace Web.Tests.SY
             Assert.Equal("0 " + Sy.Teacher, Club(t, "CAST(class AS nvarchar(10))+' '+teacherid"));
         }
 
-        /// <summary>SY-07: the club manager gives an empty club its teacher and approves it.</summary>
+        /// <summary>The club manager gives an empty club its teacher and approves it.</summary>
         [Fact]
         public void ClubManagerSetsTeacherAndApproves()
         {
@@ -201,7 +201,7 @@ namespace Web.Tests.SY
             Assert.Equal(Sy.Teacher + " 已审核", Club(t, "teacherid+' '+checked"));
         }
 
-        /// <summary>SY-07: a club that already has a lesson is not deleted by its teacher.</summary>
+        /// <summary>A club that already has a lesson is not deleted by its teacher.</summary>
         [Fact]
         public void ClubWithLessonIsNotDeleted()
         {
@@ -216,7 +216,7 @@ namespace Web.Tests.SY
             Assert.Equal(Sy.Teacher, Club(t, "teacherid"));
         }
 
-        /// <summary>SY-09: a staff member is granted 教务 for a department, then revoked; an unknown number is refused.</summary>
+        /// <summary>A staff member is granted 教务 for a department, then revoked; an unknown number is refused.</summary>
         [Fact]
         public void JiaowuPermissionIsGrantedAndRevoked()
         {
@@ -239,7 +239,7 @@ namespace Web.Tests.SY
             Assert.Equal(0, Sy.Count("SELECT count(*) FROM ls_permission WHERE staffid=@p0", staff));
         }
 
-        /// <summary>SY-11: the desks' shortcuts open their pages (admin: purge, lab use; staff: lesson list).</summary>
+        /// <summary>The desks' shortcuts open their pages (admin: purge, lab use; staff: lesson list).</summary>
         [Fact]
         public void DeskShortcutsOpenTheirPages()
         {

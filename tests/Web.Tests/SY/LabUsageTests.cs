@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests.SY
 {
-    /// <summary>Lab usage: SY-25 bookings of a lab, SY-26 special-room bookings and their cancelling, SY-27 the change log.</summary>
+    /// <summary>Lab usage: bookings of a lab, special-room bookings and their cancelling, the change log.</summary>
     [Collection("Site")]
     public class LabUsageTests
     {
@@ -16,7 +16,7 @@ namespace Web.Tests.SY
             return Sy.Value("SELECT planname FROM sy_plan WHERE id=@p0", int.Parse(planId, CultureInfo.InvariantCulture));
         }
 
-        /// <summary>SY-25: the lab manager sees the lab's bookings narrowed to a grade's class; the admin sees all of the lab's.</summary>
+        /// <summary>The lab manager sees the lab's bookings narrowed to a grade's class; the admin sees all of the lab's.</summary>
         [Fact]
         public void LabBookingsAreListedByClass()
         {
@@ -43,7 +43,7 @@ namespace Web.Tests.SY
             Assert.Equal(2, Sy.Count("SELECT count(*) FROM sy_labplan WHERE labname=@p0", t.Lab));
         }
 
-        /// <summary>SY-26: the room manager cancels a special-room booking: logged as 取消, the booking goes, the lesson is open again; a finished lesson offers no cancel.</summary>
+        /// <summary>The room manager cancels a special-room booking: logged as 取消, the booking goes, the lesson is open again; a finished lesson offers no cancel.</summary>
         [Fact]
         public void RoomBookingIsCancelledUnlessDone()
         {
@@ -65,7 +65,7 @@ namespace Web.Tests.SY
             Assert.Equal("审核通过", t.State(id));
         }
 
-        /// <summary>SY-27: a cancelled lab booking shows in the lab manager's change log with its reason.</summary>
+        /// <summary>A cancelled lab booking shows in the lab manager's change log with its reason.</summary>
         [Fact]
         public void CancelledBookingShowsInChangeLog()
         {

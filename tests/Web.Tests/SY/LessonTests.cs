@@ -7,8 +7,8 @@ using Xunit;
 namespace Web.Tests.SY
 {
     /// <summary>
-    /// Lessons: SY-15 copy a lesson list, SY-17 the club manager's list, SY-18 an attachment, SY-19 a
-    /// 专业 lesson and its room, SY-20 a 普通 lesson and its booking, SY-21 completion and the note, SY-23 the admin's list.
+    /// Lessons: copy a lesson list, the club manager's list, an attachment, a
+    /// 专业 lesson and its room, a 普通 lesson and its booking, completion and the note, the admin's list.
     /// </summary>
     [Collection("Site")]
     public class LessonTests
@@ -30,7 +30,7 @@ namespace Web.Tests.SY
             return Sy.Value("SELECT labname+' '+CAST(classid AS nvarchar(10)) FROM sy_labplan WHERE planid=@p0", Id(id));
         }
 
-        /// <summary>SY-15: an approved 实验 lesson list is copied to the teacher's class without lessons, approved, logged as 系统.</summary>
+        /// <summary>An approved 实验 lesson list is copied to the teacher's class without lessons, approved, logged as 系统.</summary>
         [Fact]
         public void ApprovedLessonListIsCopiedToEmptyClass()
         {
@@ -51,7 +51,7 @@ namespace Web.Tests.SY
                 "SELECT checked+' '+managerid FROM sy_plancheck WHERE semestername=@p0 AND coursecode=@p1 AND classname=2", t.Semester, t.Code));
         }
 
-        /// <summary>SY-15: a search that shows no lessons offers no copy, though the search before it did.</summary>
+        /// <summary>A search that shows no lessons offers no copy, though the search before it did.</summary>
         [Fact]
         public void EmptySearchOffersNoCopy()
         {
@@ -69,7 +69,7 @@ namespace Web.Tests.SY
             }
         }
 
-        /// <summary>SY-15: a club's lesson list is copied to the teacher's other club of the category, as 编辑.</summary>
+        /// <summary>A club's lesson list is copied to the teacher's other club of the category, as 编辑.</summary>
         [Fact]
         public void ClubLessonListIsCopiedToOtherClub()
         {
@@ -89,7 +89,7 @@ namespace Web.Tests.SY
                 "SELECT planname+' '+state+' '+CAST(classname AS nvarchar(10)) FROM sy_plan WHERE semestername=@p0 AND coursecode=@p1 AND grade=@p2", t.Semester, t.ClubCode, other));
         }
 
-        /// <summary>SY-17: the club manager sees the club's lessons and deletes one; a booked one is refused.</summary>
+        /// <summary>The club manager sees the club's lessons and deletes one; a booked one is refused.</summary>
         [Fact]
         public void ClubManagerDeletesLessonButNotBookedOne()
         {
@@ -109,7 +109,7 @@ namespace Web.Tests.SY
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_plan WHERE id=@p0", Id(booked)));
         }
 
-        /// <summary>SY-18: an attachment the teacher uploads to a 实验 lesson downloads as uploaded, twenty times in a row, without the page after it.</summary>
+        /// <summary>An attachment the teacher uploads to a 实验 lesson downloads as uploaded, twenty times in a row, without the page after it.</summary>
         [Fact]
         public void LessonAttachmentDownloadsAsUploaded()
         {
@@ -123,7 +123,7 @@ namespace Web.Tests.SY
             }
         }
 
-        /// <summary>SY-19: the teacher saves a 专业 lesson's content and books the subject's room for tomorrow.</summary>
+        /// <summary>The teacher saves a 专业 lesson's content and books the subject's room for tomorrow.</summary>
         [Fact]
         public void SpecialLessonIsWrittenAndRoomBooked()
         {
@@ -144,7 +144,7 @@ namespace Web.Tests.SY
             Assert.Equal(t.Lab + " 2", Booking(id));
         }
 
-        /// <summary>SY-19: the upload button without a chosen file stores no attachment and gives no error.</summary>
+        /// <summary>The upload button without a chosen file stores no attachment and gives no error.</summary>
         [Fact]
         public void UploadWithoutFileStoresNothing()
         {
@@ -157,7 +157,7 @@ namespace Web.Tests.SY
             Assert.True(string.IsNullOrEmpty(Sy.Value("SELECT syattachment FROM sy_plan WHERE id=@p0", Id(id))));
         }
 
-        /// <summary>SY-20: the teacher saves a 普通 lesson, then books a lab for it: equipment confirmed, booking made.</summary>
+        /// <summary>The teacher saves a 普通 lesson, then books a lab for it: equipment confirmed, booking made.</summary>
         [Fact]
         public void OrdinaryLessonIsWrittenAndLabBooked()
         {
@@ -181,7 +181,7 @@ namespace Web.Tests.SY
             Assert.Equal(t.Lab + " 2", Booking(id));
         }
 
-        /// <summary>SY-21: the teacher records a 普通 lesson as given (period, absentees), then writes a note on it.</summary>
+        /// <summary>The teacher records a 普通 lesson as given (period, absentees), then writes a note on it.</summary>
         [Fact]
         public void OrdinaryLessonIsCompletedAndNoted()
         {
@@ -204,7 +204,7 @@ namespace Web.Tests.SY
                 "SELECT categories+' '+teacherid+' '+CAST(sycontents AS nvarchar(200)) FROM sy_suibi WHERE sourceid=@p0", Id(id)));
         }
 
-        /// <summary>SY-21: a 专业 lesson is recorded as given with its absentees once its booked day is past, not before.</summary>
+        /// <summary>A 专业 lesson is recorded as given with its absentees once its booked day is past, not before.</summary>
         [Fact]
         public void SpecialLessonIsCompletedOnlyAfterItsDay()
         {
@@ -225,7 +225,7 @@ namespace Web.Tests.SY
             Assert.Equal("编辑", t.State(coming));
         }
 
-        /// <summary>SY-23: the admin lists a class's lessons, prints them and deletes one.</summary>
+        /// <summary>The admin lists a class's lessons, prints them and deletes one.</summary>
         [Fact]
         public void AdminListsPrintsAndDeletesLessons()
         {

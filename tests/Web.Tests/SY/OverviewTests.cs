@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.SY
 {
-    /// <summary>Overviews and frames: SY-41 progress, SY-42 absences, SY-43 the print view, SY-44 the admin frame, SY-45 the staff frame and menu.</summary>
+    /// <summary>Overviews and frames: progress, absences, the print view, the admin frame, the staff frame and menu.</summary>
     [Collection("Site")]
     public class OverviewTests
     {
@@ -19,7 +19,7 @@ namespace Web.Tests.SY
         }
 
         /// <summary>
-        /// SY-41: the admin sees a lab subject's progress per class: one of two lessons done is 完成50%, no
+        /// The admin sees a lab subject's progress per class: one of two lessons done is 完成50%, no
         /// lessons is 尚未制订计划. The lead's overview stops at the licence's staff check, which empties the session (back to the login).
         /// </summary>
         [Fact]
@@ -42,7 +42,7 @@ namespace Web.Tests.SY
             Assert.Equal(2, Sy.Count("SELECT count(*) FROM sy_plan WHERE semestername=@p0 AND classname=1", t.Semester));
         }
 
-        /// <summary>SY-41, SY-43: the class overview's export and the club overview's export and print show the progress their screens show.</summary>
+        /// <summary>The class overview's export and the club overview's export and print show the progress their screens show.</summary>
         [Fact]
         public void ExportAndPrintShowScreensProgress()
         {
@@ -63,7 +63,7 @@ namespace Web.Tests.SY
             }
         }
 
-        /// <summary>SY-42: the admin lists the absentees of one class of a subject.</summary>
+        /// <summary>The admin lists the absentees of one class of a subject.</summary>
         [Fact]
         public void AdminListsAbsencesOfClass()
         {
@@ -83,7 +83,7 @@ namespace Web.Tests.SY
             Assert.Equal(one, Sy.Value("SELECT att FROM sy_plan WHERE planname=@p0", title));
         }
 
-        /// <summary>SY-43: printing the absences opens the print view with the same rows.</summary>
+        /// <summary>Printing the absences opens the print view with the same rows.</summary>
         [Fact]
         public void AbsencesPrintView()
         {
@@ -103,7 +103,7 @@ namespace Web.Tests.SY
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_plan WHERE planname=@p0 AND att=@p1", title, absent));
         }
 
-        /// <summary>SY-44: the admin frame refuses without the licence's sy component and clears the session; the admin menu offers only the way back.</summary>
+        /// <summary>The admin frame refuses without the licence's sy component and clears the session; the admin menu offers only the way back.</summary>
         [Fact]
         public void AdminFrameRefusedWithoutLicence()
         {
@@ -118,7 +118,7 @@ namespace Web.Tests.SY
         }
 
         /// <summary>
-        /// SY-45: the staff frame refuses without the licence and clears the session; the staff menu shows
+        /// The staff frame refuses without the licence and clears the session; the staff menu shows
         /// the lead's and lab manager's blocks only to them.
         /// </summary>
         [Fact]

@@ -6,8 +6,8 @@ using Xunit;
 namespace Web.Tests.SY
 {
     /// <summary>
-    /// Lab lessons: SY-14 the teacher writes and submits, SY-16 the lead approves, SY-18 the teacher
-    /// confirms equipment and books the lab, SY-24 the lab manager evaluates the lesson.
+    /// Lab lessons: the teacher writes and submits, the lead approves, the teacher
+    /// confirms equipment and books the lab, the lab manager evaluates the lesson.
     /// </summary>
     [Collection("Site")]
     public class PlanTests
@@ -17,7 +17,7 @@ namespace Web.Tests.SY
             return int.Parse(id, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>SY-14: a lesson is added as 编辑 beside a draft; submitting sends the drafts to review and leaves an approved lesson alone.</summary>
+        /// <summary>A lesson is added as 编辑 beside a draft; submitting sends the drafts to review and leaves an approved lesson alone.</summary>
         [Fact]
         public void LessonIsAddedAndSubmitted()
         {
@@ -43,7 +43,7 @@ namespace Web.Tests.SY
             Assert.Equal("审核通过", t.State(approved));
         }
 
-        /// <summary>SY-14: the lesson title is required before the form posts.</summary>
+        /// <summary>The lesson title is required before the form posts.</summary>
         [Fact]
         public void LessonWithoutTitleIsRefused()
         {
@@ -54,7 +54,7 @@ namespace Web.Tests.SY
             }
         }
 
-        /// <summary>SY-16: the lead approves a class's submitted lessons; the review is logged.</summary>
+        /// <summary>The lead approves a class's submitted lessons; the review is logged.</summary>
         [Fact]
         public void LeadApprovesSubmittedLessons()
         {
@@ -74,7 +74,7 @@ namespace Web.Tests.SY
             Assert.Equal(1, new SYCheck().SelectCheck1(t.Semester, t.Code, t.Grade, "1", "计划审核").Ds.Tables[0].Rows.Count);
         }
 
-        /// <summary>SY-18: the teacher confirms the equipment of an approved lesson and books the lab for tomorrow.</summary>
+        /// <summary>The teacher confirms the equipment of an approved lesson and books the lab for tomorrow.</summary>
         [Fact]
         public void ApprovedLessonIsConfirmedAndBooked()
         {
@@ -97,7 +97,7 @@ namespace Web.Tests.SY
             Assert.Equal(t.Lab + " 2", Sy.Value("SELECT labname+' '+CAST(classid AS nvarchar(10)) FROM sy_labplan WHERE planid=@p0", Id(id)));
         }
 
-        /// <summary>SY-18: a period already booked in the lab that day is not offered again; a day not ahead is refused.</summary>
+        /// <summary>A period already booked in the lab that day is not offered again; a day not ahead is refused.</summary>
         [Fact]
         public void BookedPeriodIsNotOfferedAgain()
         {
@@ -118,7 +118,7 @@ namespace Web.Tests.SY
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_labplan WHERE labname=@p0", t.Lab));
         }
 
-        /// <summary>SY-18: a period found for one day is not booked for another day typed in before submitting.</summary>
+        /// <summary>A period found for one day is not booked for another day typed in before submitting.</summary>
         [Fact]
         public void BookingIsCheckedAgainForTheSubmittedDay()
         {
@@ -135,7 +135,7 @@ namespace Web.Tests.SY
             Assert.Equal(0, Sy.Count("SELECT count(*) FROM sy_labplan WHERE planid=@p0", Id(id)));
         }
 
-        /// <summary>SY-24: the lab manager evaluates today's lesson: the booking holds the marks, the lesson is 完成 with its absentees.</summary>
+        /// <summary>The lab manager evaluates today's lesson: the booking holds the marks, the lesson is 完成 with its absentees.</summary>
         [Fact]
         public void LabManagerEvaluatesTodaysLesson()
         {

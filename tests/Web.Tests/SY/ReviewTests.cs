@@ -5,8 +5,8 @@ using Xunit;
 namespace Web.Tests.SY
 {
     /// <summary>
-    /// Plans, notes and inspections: SY-33 club plans, SY-35 the admin's semester plans, SY-36 the admin's notes,
-    /// SY-37 the lead scores, SY-38 the lead's records, SY-39 the teacher's scores, SY-40 the admin's records.
+    /// Plans, notes and inspections: club plans, the admin's semester plans, the admin's notes,
+    /// the lead scores, the lead's records, the teacher's scores, the admin's records.
     /// </summary>
     [Collection("Site")]
     public class ReviewTests
@@ -19,7 +19,7 @@ namespace Web.Tests.SY
             return note;
         }
 
-        /// <summary>SY-33: the club teacher saves the club's activity plan as 编辑, then submits it: 待审核.</summary>
+        /// <summary>The club teacher saves the club's activity plan as 编辑, then submits it: 待审核.</summary>
         [Fact]
         public void ClubPlanIsSavedThenSubmitted()
         {
@@ -40,7 +40,7 @@ namespace Web.Tests.SY
             Assert.Equal("待审核 stjh " + t.Semester + club + "活动计划", Sy.Value(sql, t.Semester, club));
         }
 
-        /// <summary>SY-35: the admin finds a class's semester plan in the list, opens it and deletes it.</summary>
+        /// <summary>The admin finds a class's semester plan in the list, opens it and deletes it.</summary>
         [Fact]
         public void AdminDeletesSemesterPlan()
         {
@@ -59,7 +59,7 @@ namespace Web.Tests.SY
             Assert.Equal(0, Sy.Count("SELECT count(*) FROM sy_semester_plan WHERE semestername=@p0", t.Semester));
         }
 
-        /// <summary>SY-36: the admin lists a teacher's notes of a subject and deletes one.</summary>
+        /// <summary>The admin lists a teacher's notes of a subject and deletes one.</summary>
         [Fact]
         public void AdminDeletesNote()
         {
@@ -78,7 +78,7 @@ namespace Web.Tests.SY
             Assert.Equal(0, Sy.Count("SELECT count(*) FROM sy_suibi WHERE sycontents=@p0", text));
         }
 
-        /// <summary>SY-37: the lead scores a teacher's notes; a second score the same day replaces the first.</summary>
+        /// <summary>The lead scores a teacher's notes; a second score the same day replaces the first.</summary>
         [Fact]
         public void LeadScoresNotesOncePerDay()
         {
@@ -99,7 +99,7 @@ namespace Web.Tests.SY
                 "SELECT categories+' '+CAST(score AS nvarchar(10))+' '+checkerid FROM sy_teachercheck WHERE checknote=@p0", note));
         }
 
-        /// <summary>SY-38: the lead lists the notes inspections of a teacher.</summary>
+        /// <summary>The lead lists the notes inspections of a teacher.</summary>
         [Fact]
         public void LeadListsInspections()
         {
@@ -115,7 +115,7 @@ namespace Web.Tests.SY
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_teachercheck WHERE checknote=@p0", note));
         }
 
-        /// <summary>SY-39: the teacher sees the plan score given in the subject as its grade (86: 优秀) with the note.</summary>
+        /// <summary>The teacher sees the plan score given in the subject as its grade (86: 优秀) with the note.</summary>
         [Fact]
         public void TeacherSeesOwnScore()
         {
@@ -131,7 +131,7 @@ namespace Web.Tests.SY
             Assert.Equal(Sy.Teacher, Sy.Value("SELECT teacherid FROM sy_teachercheck WHERE checknote=@p0", note));
         }
 
-        /// <summary>SY-40: the admin lists a teacher's plan inspections and deletes one.</summary>
+        /// <summary>The admin lists a teacher's plan inspections and deletes one.</summary>
         [Fact]
         public void AdminDeletesInspection()
         {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests.SY
 {
-    /// <summary>Semester plans: SY-32 the teacher writes and submits, SY-34 the lead reviews.</summary>
+    /// <summary>Semester plans: the teacher writes and submits, the lead reviews.</summary>
     [Collection("Site")]
     public class SemesterPlanTests
     {
@@ -14,7 +14,7 @@ namespace Web.Tests.SY
             return Sy.Value("SELECT id FROM sy_semester_plan WHERE semestername=@p0", t.Semester);
         }
 
-        /// <summary>SY-32: the teacher submits the class's semester plan: 待审核, shown read-only.</summary>
+        /// <summary>The teacher submits the class's semester plan: 待审核, shown read-only.</summary>
         [Fact]
         public void TeacherSubmitsSemesterPlan()
         {
@@ -33,7 +33,7 @@ namespace Web.Tests.SY
                 t.Semester, t.Code, t.Grade));
         }
 
-        /// <summary>SY-34: the lead passes a submitted plan: 完成, logged, and the teacher sees the review.</summary>
+        /// <summary>The lead passes a submitted plan: 完成, logged, and the teacher sees the review.</summary>
         [Fact]
         public void LeadPassesSemesterPlan()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests.SY
 {
-    /// <summary>The admin's set-up: SY-01 semesters, SY-05 subjects per grade, SY-08 labs, SY-10 purge.</summary>
+    /// <summary>The admin's set-up: semesters, subjects per grade, labs, purge.</summary>
     [Collection("Site")]
     public class SetupTests
     {
@@ -15,7 +15,7 @@ namespace Web.Tests.SY
             Sy.Ensure();
         }
 
-        /// <summary>SY-01: a semester added as current becomes the only current one.</summary>
+        /// <summary>A semester added as current becomes the only current one.</summary>
         [Fact]
         public void SemesterIsAddedAsTheOnlyCurrentOne()
         {
@@ -33,7 +33,7 @@ namespace Web.Tests.SY
             Assert.Equal(1, Sy.Count("SELECT count(*) FROM sy_semester WHERE state=N'是'"));
         }
 
-        /// <summary>SY-05: a subject is given to a grade, then a lead and a lab, then its empty teacher slots.</summary>
+        /// <summary>A subject is given to a grade, then a lead and a lab, then its empty teacher slots.</summary>
         [Fact]
         public void SubjectIsGivenToGradeLeadLabAndSlots()
         {
@@ -59,7 +59,7 @@ namespace Web.Tests.SY
                 t.Semester, t.Code, t.Grade));
         }
 
-        /// <summary>SY-05: a subject whose lab was deleted still opens for editing; a lead given by name is stored by staff number.</summary>
+        /// <summary>A subject whose lab was deleted still opens for editing; a lead given by name is stored by staff number.</summary>
         [Fact]
         public void SubjectLeadGivenByNameIsStoredByNumber()
         {
@@ -77,7 +77,7 @@ namespace Web.Tests.SY
                 "SELECT managerid+' '+managername FROM sy_coursegrade WHERE semestername=@p0 AND coursecode=@p1", t.Semester, t.Code));
         }
 
-        /// <summary>SY-08: a lab is added with its open days; editing sets its manager and periods and keeps the days.</summary>
+        /// <summary>A lab is added with its open days; editing sets its manager and periods and keeps the days.</summary>
         [Fact]
         public void LabIsAddedThenGivenManagerAndPeriods()
         {
@@ -101,7 +101,7 @@ namespace Web.Tests.SY
                 "SELECT labmanagerid+' '+labmanagername+' '+days+' '+labclassnum FROM sy_lab WHERE labname=@p0", lab));
         }
 
-        /// <summary>SY-08: a lab's usable periods may not exceed the current semester's lessons a day.</summary>
+        /// <summary>A lab's usable periods may not exceed the current semester's lessons a day.</summary>
         [Fact]
         public void LabPeriodBeyondLessonsPerDayIsRefused()
         {
@@ -118,7 +118,7 @@ namespace Web.Tests.SY
             Assert.Equal("1、2", Sy.Value("SELECT labclassnum FROM sy_lab WHERE labname=@p0", t.Lab));
         }
 
-        /// <summary>SY-10: a semester's data is purged; so are the bookings in a date range.</summary>
+        /// <summary>A semester's data is purged; so are the bookings in a date range.</summary>
         [Fact]
         public void SemesterDataAndBookingsInRangeArePurged()
         {
@@ -147,7 +147,7 @@ namespace Web.Tests.SY
             }
         }
 
-        /// <summary>SY-01: a semester without a name is refused.</summary>
+        /// <summary>A semester without a name is refused.</summary>
         [Fact]
         public void SemesterWithoutNameIsRefused()
         {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests.SY
 {
-    /// <summary>Collective preparation: SY-28 the lead sets topics, SY-29 the main teacher writes and sends, SY-30 others comment, SY-31 the admin's list.</summary>
+    /// <summary>Collective preparation: the lead sets topics, the main teacher writes and sends, others comment, the admin's list.</summary>
     [Collection("Site")]
     public class TopicTests
     {
@@ -23,7 +23,7 @@ namespace Web.Tests.SY
             return Sy.Value("SELECT state FROM sy_planbbs WHERE id=@p0", int.Parse(id, CultureInfo.InvariantCulture));
         }
 
-        /// <summary>SY-28: the lead adds a topic with its main teacher, then deletes it while 编辑.</summary>
+        /// <summary>The lead adds a topic with its main teacher, then deletes it while 编辑.</summary>
         [Fact]
         public void LeadAddsAndDeletesTopic()
         {
@@ -45,7 +45,7 @@ namespace Web.Tests.SY
             Assert.Equal(0, Sy.Count("SELECT count(*) FROM sy_planbbs WHERE planname=@p0", title));
         }
 
-        /// <summary>SY-28: with no teacher in the grade a topic is refused.</summary>
+        /// <summary>With no teacher in the grade a topic is refused.</summary>
         [Fact]
         public void TopicWithoutTeacherIsRefused()
         {
@@ -60,7 +60,7 @@ namespace Web.Tests.SY
         }
 
         /// <summary>
-        /// SY-29: the main teacher finds the topic, a draft offers only the next state; a closed topic is
+        /// The main teacher finds the topic, a draft offers only the next state; a closed topic is
         /// finished and sent: 已发送, with one 编辑 lesson per class of the grade.
         /// </summary>
         [Fact]
@@ -84,7 +84,7 @@ namespace Web.Tests.SY
                 title, Sy.Teacher, t.Semester));
         }
 
-        /// <summary>SY-30: another teacher comments on an open topic; the comment is kept as jtbk and shown.</summary>
+        /// <summary>Another teacher comments on an open topic; the comment is kept as jtbk and shown.</summary>
         [Fact]
         public void OpenTopicTakesComment()
         {
@@ -102,7 +102,7 @@ namespace Web.Tests.SY
                 text, int.Parse(id, CultureInfo.InvariantCulture)));
         }
 
-        /// <summary>SY-30: a sent topic is shown without the comment box.</summary>
+        /// <summary>A sent topic is shown without the comment box.</summary>
         [Fact]
         public void SentTopicTakesNoComment()
         {
@@ -116,7 +116,7 @@ namespace Web.Tests.SY
             }
         }
 
-        /// <summary>SY-31: the admin lists the current semester's topics of a subject and deletes one.</summary>
+        /// <summary>The admin lists the current semester's topics of a subject and deletes one.</summary>
         [Fact]
         public void AdminDeletesTopic()
         {
