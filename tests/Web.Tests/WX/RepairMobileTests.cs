@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>WX on the mobile pages m/wx/*: filing and rating (WX-01/03), for another (WX-02), triage (WX-04), taking (WX-05), repairing (WX-06), queries (WX-07/08).</summary>
+    /// <summary>WX on the mobile pages m/wx/*: filing and rating, filing for another, triage, taking, repairing, queries.</summary>
     [Collection("Site")]
     public class RepairMobileTests
     {
@@ -11,7 +11,7 @@ namespace Web.Tests
             Wx.Ready();
         }
 
-        /// <summary>WX-01: m/wx/RepairReport files a request (已申请, listed) and withdraws it while still 已申请.</summary>
+        /// <summary>m/wx/RepairReport files a request (已申请, listed) and withdraws it while still 已申请.</summary>
         [Fact]
         public void MobileStaffFilesAndWithdrawsRequest()
         {
@@ -30,7 +30,7 @@ namespace Web.Tests
             Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repair WHERE trouble=@p0", trouble));
         }
 
-        /// <summary>WX-03: m/wx/RepairReport rates a finished request (已评价, a note logged); a finished one can no longer be withdrawn.</summary>
+        /// <summary>m/wx/RepairReport rates a finished request (已评价, a note logged); a finished one can no longer be withdrawn.</summary>
         [Fact]
         public void MobileRequesterRatesFinishedRequest()
         {
@@ -48,7 +48,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repairdetails WHERE trouble=@p0 AND details=@p1", int.Parse(id), "已评价"));
         }
 
-        /// <summary>WX-02: m/wx/ManagerRepairReportStaff lets a dispatcher file for a staff member found by number; others are sent to the mobile menu.</summary>
+        /// <summary>m/wx/ManagerRepairReportStaff lets a dispatcher file for a staff member found by number; others are sent to the mobile menu.</summary>
         [Fact]
         public void MobileDispatcherFilesForAnother()
         {
@@ -67,7 +67,7 @@ namespace Web.Tests
             Assert.Equal("已申请", Mod.Text("SELECT repairstate FROM wx_repair WHERE trouble=@p0 AND staffid=@p1", trouble, staff));
         }
 
-        /// <summary>WX-04: m/wx/ManagerProcessing assigns a request to a technician (维修中); without one chosen it is refused.</summary>
+        /// <summary>m/wx/ManagerProcessing assigns a request to a technician (维修中); without one chosen it is refused.</summary>
         [Fact]
         public void MobileDispatcherAssignsTechnician()
         {
@@ -90,7 +90,7 @@ namespace Web.Tests
             Assert.Equal(dispatcher, Mod.Text("SELECT managerid FROM wx_repair WHERE id=@p0", id));
         }
 
-        /// <summary>WX-04: on m/wx/ManagerProcessing a request assigned (维修中) and then, in the same view, set back to 处理中 is stored as 处理中.</summary>
+        /// <summary>On m/wx/ManagerProcessing a request assigned (维修中) and then, in the same view, set back to 处理中 is stored as 处理中.</summary>
         [Fact]
         public void MobileDispatcherChangesStateTwice()
         {
@@ -112,7 +112,7 @@ namespace Web.Tests
             Assert.Equal("处理中", Wx.State(id));
         }
 
-        /// <summary>WX-05: m/wx/ManagerReceiving counts the broadcast jobs and lets a technician take one (维修中, technician set); others are sent to the mobile menu.</summary>
+        /// <summary>m/wx/ManagerReceiving counts the broadcast jobs and lets a technician take one (维修中, technician set); others are sent to the mobile menu.</summary>
         [Fact]
         public void MobileTechnicianTakesBroadcastJob()
         {
@@ -134,7 +134,7 @@ namespace Web.Tests
             Assert.Equal(tech, Mod.Text("SELECT repairmanid FROM wx_repair WHERE id=@p0", id));
         }
 
-        /// <summary>WX-06: m/wx/ManagerRepair counts the technician's jobs, logs a 维修中 note without changing the state, then 维修完成 finishes the job.</summary>
+        /// <summary>m/wx/ManagerRepair counts the technician's jobs, logs a 维修中 note without changing the state, then 维修完成 finishes the job.</summary>
         [Fact]
         public void MobileTechnicianNotesThenFinishes()
         {
@@ -156,7 +156,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repairdetails WHERE trouble=@p0 AND details LIKE @p1", int.Parse(id), note + "%"));
         }
 
-        /// <summary>WX-07: m/wx/ManamgerRepairQuery finds a requester's request and opens its notes.</summary>
+        /// <summary>m/wx/ManamgerRepairQuery finds a requester's request and opens its notes.</summary>
         [Fact]
         public void MobileDispatcherQueriesRequests()
         {
@@ -172,7 +172,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>WX-08: m/wx/ManamgerRepairQueryRepairman lists the technician's own jobs only.</summary>
+        /// <summary>m/wx/ManamgerRepairQueryRepairman lists the technician's own jobs only.</summary>
         [Fact]
         public void MobileTechnicianSeesOwnHistory()
         {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>WX: filing for another (WX-02), queries (WX-07, WX-08), ratings (WX-09), admin delete (WX-10), permission (WX-12), desks (WX-13).</summary>
+    /// <summary>WX: filing for another, queries, ratings, admin delete, permission, desks.</summary>
     [Collection("Site")]
     public class RepairMoreTests
     {
@@ -14,7 +14,7 @@ namespace Web.Tests
             Wx.Ready();
         }
 
-        /// <summary>WX-02: RepairReportStaff finds another staff member and files the request for them; an unknown one is not found.</summary>
+        /// <summary>RepairReportStaff finds another staff member and files the request for them; an unknown one is not found.</summary>
         [Fact]
         public void StaffFilesRequestForAnother()
         {
@@ -30,7 +30,7 @@ namespace Web.Tests
             Assert.Equal("已申请", Mod.Text("SELECT repairstate FROM wx_repair WHERE trouble=@p0 AND staffid=@p1", trouble, staff));
         }
 
-        /// <summary>WX-07: the dispatcher's RepairQuery finds a requester's request and prints it; a span over a year is refused.</summary>
+        /// <summary>The dispatcher's RepairQuery finds a requester's request and prints it; a span over a year is refused.</summary>
         [Fact]
         public void DispatcherQueriesAndPrints()
         {
@@ -52,7 +52,7 @@ namespace Web.Tests
             Assert.Equal(staff, Mod.Text("SELECT staffid FROM wx_repair WHERE id=@p0", id));
         }
 
-        /// <summary>WX-08: RepairQueryRepairMan lists the technician's own jobs only, and prints them.</summary>
+        /// <summary>RepairQueryRepairMan lists the technician's own jobs only, and prints them.</summary>
         [Fact]
         public void TechnicianSeesOwnHistory()
         {
@@ -72,7 +72,7 @@ namespace Web.Tests
             Assert.Equal(tech, Mod.Text("SELECT repairmanid FROM wx_repair WHERE id=@p0", id));
         }
 
-        /// <summary>WX-08: a job without a photo opens with no image; a job with one, opened after it, shows its photo.</summary>
+        /// <summary>A job without a photo opens with no image; a job with one, opened after it, shows its photo.</summary>
         [Fact]
         public void TechnicianSeesPhotoOnlyWhereThereIsOne()
         {
@@ -92,7 +92,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>WX-09: LEvaluate's auto-rating rates an overdue finished job 好评 and counts it for its technician.</summary>
+        /// <summary>LEvaluate's auto-rating rates an overdue finished job 好评 and counts it for its technician.</summary>
         [Fact]
         public void AdminAutoRatesOverdueJobs()
         {
@@ -109,7 +109,7 @@ namespace Web.Tests
             Assert.Equal("好评", Mod.Text("SELECT evaluate FROM wx_repair WHERE id=@p0", id));
         }
 
-        /// <summary>WX-10: LRepairQuery finds a requester's request and deletes the ticked one with its notes.</summary>
+        /// <summary>LRepairQuery finds a requester's request and deletes the ticked one with its notes.</summary>
         [Fact]
         public void AdminDeletesTickedRequests()
         {
@@ -128,7 +128,7 @@ namespace Web.Tests
             Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repairdetails WHERE trouble=@p0", int.Parse(id)));
         }
 
-        /// <summary>WX-10: with the state 所有, LRepairQuery's print preview and export hold the request the list shows.</summary>
+        /// <summary>With the state 所有, LRepairQuery's print preview and export hold the request the list shows.</summary>
         [Fact]
         public void AdminPrintsAndExportsAllStates()
         {
@@ -146,7 +146,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>WX-10: a date LRepairQuery cannot read (2024-02-30 fits the box's pattern) is refused with the format message.</summary>
+        /// <summary>A date LRepairQuery cannot read (2024-02-30 fits the box's pattern) is refused with the format message.</summary>
         [Fact]
         public void AdminQueryRefusesImpossibleDate()
         {
@@ -157,7 +157,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>WX-12: LPermissionsGL grants 维修 for a department; without a staff number it is refused.</summary>
+        /// <summary>LPermissionsGL grants 维修 for a department; without a staff number it is refused.</summary>
         [Fact]
         public void AdminGrantsRepairPermission()
         {
@@ -174,7 +174,7 @@ namespace Web.Tests
             Assert.True(new LSPermission().ExistStaff(staff, "维修"));
         }
 
-        /// <summary>WX-13: the staff desk sends a technician to Repair and the menu shows the technician's links; the module frame refuses (no licence) and ends the session.</summary>
+        /// <summary>The staff desk sends a technician to Repair and the menu shows the technician's links; the module frame refuses (no licence) and ends the session.</summary>
         [Fact]
         public void DeskRoutesTechnicianFrameRefusesWithoutLicence()
         {

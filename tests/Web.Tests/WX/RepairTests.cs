@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>WX: settings (WX-11), filing (WX-01), triage (WX-04), taking (WX-05), repairing (WX-06), rating (WX-03).</summary>
+    /// <summary>WX: settings, filing, triage, taking, repairing, rating.</summary>
     [Collection("Site")]
     public class RepairTests
     {
@@ -11,7 +11,7 @@ namespace Web.Tests
             Wx.Ready();
         }
 
-        /// <summary>WX-11: System finds a staff member and registers them as technician; adding before a search is refused.</summary>
+        /// <summary>System finds a staff member and registers them as technician; adding before a search is refused.</summary>
         [Fact]
         public void AdminRegistersTechnicianAfterSearchOnly()
         {
@@ -28,7 +28,7 @@ namespace Web.Tests
             Assert.Equal("维修人员", Mod.Text("SELECT staffcategory FROM wx_repairman WHERE staffid=@p0", staff));
         }
 
-        /// <summary>WX-01: RepairReport files the request (已申请, own list); the text is required before the form posts.</summary>
+        /// <summary>RepairReport files the request (已申请, own list); the text is required before the form posts.</summary>
         [Fact]
         public void StaffFilesRequestButNotAnEmptyOne()
         {
@@ -45,7 +45,7 @@ namespace Web.Tests
             Assert.Equal("已申请", Mod.Text("SELECT repairstate FROM wx_repair WHERE trouble=@p0 AND staffid=@p1", trouble, staff));
         }
 
-        /// <summary>WX-04: the dispatcher accepts a request (处理中, manager set) then broadcasts it (派发中) with a task.</summary>
+        /// <summary>The dispatcher accepts a request (处理中, manager set) then broadcasts it (派发中) with a task.</summary>
         [Fact]
         public void DispatcherAcceptsThenBroadcasts()
         {
@@ -70,7 +70,7 @@ namespace Web.Tests
             Assert.Equal("派发中", Wx.State(id));
         }
 
-        /// <summary>WX-04: the dispatcher marks a request 完成; the note typed with it is kept in the request's history.</summary>
+        /// <summary>The dispatcher marks a request 完成; the note typed with it is kept in the request's history.</summary>
         [Fact]
         public void DispatcherCompletesWithNote()
         {
@@ -90,7 +90,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repairdetails WHERE trouble=@p0 AND details LIKE @p1", int.Parse(id), "%" + note + "%"));
         }
 
-        /// <summary>WX-05: a technician takes a broadcast job (维修中, technician set); a non-technician is refused the page.</summary>
+        /// <summary>A technician takes a broadcast job (维修中, technician set); a non-technician is refused the page.</summary>
         [Fact]
         public void TechnicianTakesBroadcastJob()
         {
@@ -111,7 +111,7 @@ namespace Web.Tests
             Assert.Equal(tech, Mod.Text("SELECT repairmanid FROM wx_repair WHERE id=@p0", id));
         }
 
-        /// <summary>WX-06: the technician notes the work and reports 维修完成.</summary>
+        /// <summary>The technician notes the work and reports 维修完成.</summary>
         [Fact]
         public void TechnicianFinishesAssignedJob()
         {
@@ -129,7 +129,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM wx_repairdetails WHERE trouble=@p0 AND details LIKE @p1", int.Parse(id), "%" + note + "%"));
         }
 
-        /// <summary>WX-03: the requester rates a finished request (已评价 with the rating).</summary>
+        /// <summary>The requester rates a finished request (已评价 with the rating).</summary>
         [Fact]
         public void RequesterRatesFinishedRequest()
         {
@@ -146,7 +146,7 @@ namespace Web.Tests
             Assert.Equal("中评", Mod.Text("SELECT evaluate FROM wx_repair WHERE id=@p0", id));
         }
 
-        /// <summary>WX-03: a date the yyyy-MM-dd validator passes but no calendar has gets the format alert on query, not a server error.</summary>
+        /// <summary>A date the yyyy-MM-dd validator passes but no calendar has gets the format alert on query, not a server error.</summary>
         [Fact]
         public void RequesterQueryWithImpossibleDateIsRefused()
         {
@@ -157,7 +157,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>WX-03: on a later result page (a pager link carrying its dates), the dates typed and queried are the ones searched.</summary>
+        /// <summary>On a later result page (a pager link carrying its dates), the dates typed and queried are the ones searched.</summary>
         [Fact]
         public void RequesterQueriesNewDatesFromLaterPage()
         {
