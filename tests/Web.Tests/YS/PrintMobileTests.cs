@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>YS on the mobile pages m/ys/*: submit (YS-01), track and rate (YS-02/03), check (YS-04/05), print (YS-06/07).</summary>
+    /// <summary>YS on the mobile pages m/ys/*: submit, track and rate, check, print.</summary>
     [Collection("Site")]
     public class PrintMobileTests
     {
@@ -14,7 +14,7 @@ namespace Web.Tests
             Ys.Ready();
         }
 
-        /// <summary>YS-01: m/ys/Application refuses a file of a type not allowed; with a .docx the job is filed (已申请, pages × copies) and listed on ApplicationSearch.</summary>
+        /// <summary>m/ys/Application refuses a file of a type not allowed; with a .docx the job is filed (已申请, pages × copies) and listed on ApplicationSearch.</summary>
         [Fact]
         public void MobileStaffSubmitsPrintJob()
         {
@@ -34,7 +34,7 @@ namespace Web.Tests
             Assert.Equal("20", Mod.Text("SELECT pagenumber FROM ys_application WHERE name=@p0", title));
         }
 
-        /// <summary>YS-02: m/ys/ApplicationSearch deletes the requester's 已申请 job; an approved job offers no delete.</summary>
+        /// <summary>m/ys/ApplicationSearch deletes the requester's 已申请 job; an approved job offers no delete.</summary>
         [Fact]
         public void MobileRequesterDeletesOnlyUncheckedJob()
         {
@@ -52,7 +52,7 @@ namespace Web.Tests
             Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM ys_application WHERE id=@p0", int.Parse(id)));
         }
 
-        /// <summary>YS-02/YS-03: m/ys/ApplicationSearch rates a printed job (完成), which then shows on m/ys/ApplicationFinished.</summary>
+        /// <summary>m/ys/ApplicationSearch rates a printed job (完成), which then shows on m/ys/ApplicationFinished.</summary>
         [Fact]
         public void MobileRequesterRatesPrintedJob()
         {
@@ -69,7 +69,7 @@ namespace Web.Tests
             Assert.Equal("2", Mod.Text("SELECT evaluate FROM ys_application WHERE id=@p0", id));
         }
 
-        /// <summary>YS-04: m/ys/Check returns a job of the checker's department with a reason (审核退回); without a reason it is refused.</summary>
+        /// <summary>m/ys/Check returns a job of the checker's department with a reason (审核退回); without a reason it is refused.</summary>
         [Fact]
         public void MobileCheckerReturnsJobWithReason()
         {
@@ -90,7 +90,7 @@ namespace Web.Tests
             Assert.Equal(reason, Mod.Text("SELECT remarks FROM ys_operation WHERE appid=@p0 AND operation=@p1", int.Parse(id), "审核退回"));
         }
 
-        /// <summary>YS-05: m/ys/CheckSearch lists the jobs this checker decided (not others') and opens one.</summary>
+        /// <summary>m/ys/CheckSearch lists the jobs this checker decided (not others') and opens one.</summary>
         [Fact]
         public void MobileCheckerSeesOwnHistory()
         {
@@ -107,7 +107,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>YS-06: m/ys/Handle changes the paper and counts, refuses a return without a reason, and completes the job at a pickup place.</summary>
+        /// <summary>m/ys/Handle changes the paper and counts, refuses a return without a reason, and completes the job at a pickup place.</summary>
         [Fact]
         public void MobileWorkerChangesPaperAndPrints()
         {
@@ -127,7 +127,7 @@ namespace Web.Tests
             Assert.Equal(new[] { "A3", "双面", "20", "一楼文印室" }, new[] { "pagetype", "pagedouble", "pagenumber", "place" }.Select(c => Mod.Text("SELECT " + c + " FROM ys_application WHERE id=@p0", id)));
         }
 
-        /// <summary>YS-07: m/ys/HandleSearch lists the jobs this worker printed (not others') and opens one.</summary>
+        /// <summary>m/ys/HandleSearch lists the jobs this worker printed (not others') and opens one.</summary>
         [Fact]
         public void MobileWorkerSeesOwnHistory()
         {

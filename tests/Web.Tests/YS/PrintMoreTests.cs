@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>YS: checker's history (YS-05), worker's history (YS-07), admin search (YS-08), permission (YS-11), desks (YS-12).</summary>
+    /// <summary>YS: checker's history, worker's history, admin search, permission, desks.</summary>
     [Collection("Site")]
     public class PrintMoreTests
     {
@@ -14,7 +14,7 @@ namespace Web.Tests
             Ys.Ready();
         }
 
-        /// <summary>YS-05: CheckSearch lists the jobs this checker approved (not others') and opens one.</summary>
+        /// <summary>CheckSearch lists the jobs this checker approved (not others') and opens one.</summary>
         [Fact]
         public void CheckerSeesOwnHistory()
         {
@@ -34,7 +34,7 @@ namespace Web.Tests
             Assert.Equal(checker, Mod.Text("SELECT staffid FROM ys_operation WHERE appid=@p0 AND operation=@p1", int.Parse(id), "审核通过"));
         }
 
-        /// <summary>YS-07: HandleSearch lists the jobs this worker printed or returned (not others').</summary>
+        /// <summary>HandleSearch lists the jobs this worker printed or returned (not others').</summary>
         [Fact]
         public void WorkerSeesOwnHistory()
         {
@@ -52,7 +52,7 @@ namespace Web.Tests
             Assert.Equal("退回", Ys.State(id));
         }
 
-        /// <summary>YS-08: LApplicationSearch finds a requester's finished job, prints it, and deletes the ticked one.</summary>
+        /// <summary>LApplicationSearch finds a requester's finished job, prints it, and deletes the ticked one.</summary>
         [Fact]
         public void AdminSearchesPrintsAndDeletes()
         {
@@ -70,7 +70,7 @@ namespace Web.Tests
             Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM ys_application WHERE id=@p0", int.Parse(id)));
         }
 
-        /// <summary>YS-08: LApplicationSearch's bulk delete of a ticked job that was removed meanwhile gives no error (the print files' folder exists).</summary>
+        /// <summary>LApplicationSearch's bulk delete of a ticked job that was removed meanwhile gives no error (the print files' folder exists).</summary>
         [Fact]
         public void AdminBulkDeleteOfJobAlreadyRemoved()
         {
@@ -91,7 +91,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>YS-11: LPermissionsGL grants 文印 for a department.</summary>
+        /// <summary>LPermissionsGL grants 文印 for a department.</summary>
         [Fact]
         public void AdminGrantsPrintPermission()
         {
@@ -107,7 +107,7 @@ namespace Web.Tests
             Assert.True(new LSPermission().ExistStaff(staff, "文印"));
         }
 
-        /// <summary>YS-12: the staff menu shows 审核 to a department's checker only; the desk opens Application; the module frame refuses (no licence) and ends the session.</summary>
+        /// <summary>The staff menu shows 审核 to a department's checker only; the desk opens Application; the module frame refuses (no licence) and ends the session.</summary>
         [Fact]
         public void MenuShowsCheckerLinksFrameRefusesWithoutLicence()
         {

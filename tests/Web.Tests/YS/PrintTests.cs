@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>YS: lookup lists (YS-09), checker and worker (YS-10), submit (YS-01), approve (YS-04), print (YS-06), rate (YS-02/03).</summary>
+    /// <summary>YS: lookup lists, checker and worker, submit, approve, print, rate.</summary>
     [Collection("Site")]
     public class PrintTests
     {
@@ -13,7 +13,7 @@ namespace Web.Tests
             Ys.Ready();
         }
 
-        /// <summary>YS-09: LCategories and LPlace add a document category and a pickup place.</summary>
+        /// <summary>LCategories and LPlace add a document category and a pickup place.</summary>
         [Fact]
         public void AdminAddsCategoryAndPlace()
         {
@@ -30,7 +30,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM ys_place WHERE place=@p0", place));
         }
 
-        /// <summary>YS-10: LDepartment makes a staff member a department's checker (not without a department); LWorker adds a print worker.</summary>
+        /// <summary>LDepartment makes a staff member a department's checker (not without a department); LWorker adds a print worker.</summary>
         [Fact]
         public void AdminSetsCheckerAndWorker()
         {
@@ -52,7 +52,7 @@ namespace Web.Tests
             Assert.Equal(1, (int)Mod.Scalar("SELECT COUNT(*) FROM ys_worker WHERE workerid=@p0", worker));
         }
 
-        /// <summary>YS-01: Application refuses a job without a file; after the upload the job is filed (已申请, pages × copies).</summary>
+        /// <summary>Application refuses a job without a file; after the upload the job is filed (已申请, pages × copies).</summary>
         [Fact]
         public void StaffSubmitsPrintJobWithItsFile()
         {
@@ -70,7 +70,7 @@ namespace Web.Tests
             Assert.Equal("60", Mod.Text("SELECT pagenumber FROM ys_application WHERE name=@p0", title));
         }
 
-        /// <summary>YS-04: the department's checker approves a job; a return needs a reason.</summary>
+        /// <summary>The department's checker approves a job; a return needs a reason.</summary>
         [Fact]
         public void CheckerApprovesButReturnNeedsReason()
         {
@@ -90,7 +90,7 @@ namespace Web.Tests
             Assert.Equal("审核通过", Ys.State(id));
         }
 
-        /// <summary>YS-06: a print worker completes an approved job at a pickup place (which must be chosen).</summary>
+        /// <summary>A print worker completes an approved job at a pickup place (which must be chosen).</summary>
         [Fact]
         public void WorkerPrintsApprovedJob()
         {
@@ -109,7 +109,7 @@ namespace Web.Tests
             Assert.Equal("一楼文印室", Mod.Text("SELECT place FROM ys_application WHERE id=@p0", id));
         }
 
-        /// <summary>YS-02/YS-03: the requester rates a printed job, which becomes 完成 and shows among the finished ones.</summary>
+        /// <summary>The requester rates a printed job, which becomes 完成 and shows among the finished ones.</summary>
         [Fact]
         public void RequesterRatesPrintedJob()
         {
