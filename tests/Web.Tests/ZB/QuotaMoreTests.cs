@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>ZB: projects (ZB-02), xls import (ZB-04), clerk's search (ZB-10) and payments (ZB-11), 使用 (ZB-13), 查询 (ZB-14), help (ZB-15), desks (ZB-16).</summary>
+    /// <summary>ZB: projects, xls import, clerk's search and payments, 使用, 查询, help, desks.</summary>
     [Collection("Site")]
     public class QuotaMoreTests
     {
@@ -33,7 +33,7 @@ namespace Web.Tests
             return id;
         }
 
-        /// <summary>ZB-02: Quota edits a project's title and amount; an amount below what is already given out is refused.</summary>
+        /// <summary>Quota edits a project's title and amount; an amount below what is already given out is refused.</summary>
         [Fact]
         public void ManagerEditsProjectNotBelowAllocated()
         {
@@ -50,7 +50,7 @@ namespace Web.Tests
             Assert.Equal(8000m, Convert.ToDecimal(Mod.Scalar("SELECT money FROM zb_quotaproject WHERE iouid=@p0", iou)));
         }
 
-        /// <summary>ZB-03: a quota line's amount changed on QuotaContent (修改) sets its 余额 to the new amount less what is paid.</summary>
+        /// <summary>A quota line's amount changed on QuotaContent (修改) sets its 余额 to the new amount less what is paid.</summary>
         [Fact]
         public void EditedQuotaLineBalanceFollowsAmount()
         {
@@ -65,7 +65,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>ZB-04: QuotaUpdate imports quota lines from an xlsx; a file naming an unknown agency is refused.</summary>
+        /// <summary>QuotaUpdate imports quota lines from an xlsx; a file naming an unknown agency is refused.</summary>
         [Fact]
         public void ManagerImportsQuotaLinesFromXlsx()
         {
@@ -84,7 +84,7 @@ namespace Web.Tests
             Assert.Equal(3000m, Convert.ToDecimal(Mod.Scalar("SELECT money FROM zb_quota WHERE iouid=@p0 AND agencycode=@p1 AND note=@p2", iou, agency, note)));
         }
 
-        /// <summary>ZB-10: the clerk's QuotaSearch shows the agency's quota with its balance.</summary>
+        /// <summary>The clerk's QuotaSearch shows the agency's quota with its balance.</summary>
         [Fact]
         public void ClerkSeesQuotaBalance()
         {
@@ -100,7 +100,7 @@ namespace Web.Tests
             Assert.Equal(3800m, new ZBQuota().Money(quota) - new ZBQuota().QuotaUseSum(quota));
         }
 
-        /// <summary>ZB-11: in QuotaUsedCheck the clerk edits a rejected payment and resubmits it (待复审); an approved one offers no edit.</summary>
+        /// <summary>In QuotaUsedCheck the clerk edits a rejected payment and resubmits it (待复审); an approved one offers no edit.</summary>
         [Fact]
         public void ClerkResubmitsRejectedPayment()
         {
@@ -121,7 +121,7 @@ namespace Web.Tests
             Assert.Equal(fixedNote, Mod.Text("SELECT note FROM zb_quotause WHERE id=@p0", id));
         }
 
-        /// <summary>ZB-13: a 使用 member sees their agency's quotas (SearchA) and payments (SearchB), not another agency's.</summary>
+        /// <summary>A 使用 member sees their agency's quotas (SearchA) and payments (SearchB), not another agency's.</summary>
         [Fact]
         public void UserViewsOwnAgencyOnly()
         {
@@ -140,7 +140,7 @@ namespace Web.Tests
             Assert.Equal(agency, Mod.Text("SELECT agencycode FROM zb_quotause WHERE note=@p0", paid));
         }
 
-        /// <summary>ZB-13/ZB-10/ZB-11: a staff member with no unit opening the quota and payment searches is told 您没有查询权限 and sent back, not shown an error.</summary>
+        /// <summary>A staff member with no unit opening the quota and payment searches is told 您没有查询权限 and sent back, not shown an error.</summary>
         [Fact]
         public void StaffWithoutUnitIsSentBackFromSearches()
         {
@@ -153,7 +153,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>ZB-13/ZB-10/ZB-14: a quota line of 0 (as QuotaContentAdd takes it) is listed on use/SearchA, QuotaSearch and search/SearchA.</summary>
+        /// <summary>A quota line of 0 (as QuotaContentAdd takes it) is listed on use/SearchA, QuotaSearch and search/SearchA.</summary>
         [Fact]
         public void ZeroQuotaLineIsListed()
         {
@@ -174,7 +174,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>ZB-14: a 查询 member searches any agency's quotas (SearchA) and opens one quota's payments (SearchQuotaUsed).</summary>
+        /// <summary>A 查询 member searches any agency's quotas (SearchA) and opens one quota's payments (SearchQuotaUsed).</summary>
         [Fact]
         public void SearcherOpensQuotaPayments()
         {
@@ -192,7 +192,7 @@ namespace Web.Tests
             Assert.Equal(quota, Mod.Text("SELECT quotaid FROM zb_quotause WHERE note=@p0", paid));
         }
 
-        /// <summary>ZB-14: choosing another year on SearchA lists that year's projects under 指标项目.</summary>
+        /// <summary>Choosing another year on SearchA lists that year's projects under 指标项目.</summary>
         [Fact]
         public void SearcherYearChangeListsThatYearsProjects()
         {
@@ -211,7 +211,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>ZB-15: the four help pages open (they have no code and no data).</summary>
+        /// <summary>The four help pages open (they have no code and no data).</summary>
         [Fact]
         public void HelpPagesOpen()
         {
@@ -225,7 +225,7 @@ namespace Web.Tests
         }
 
         /// <summary>
-        /// ZB-16: the staff frame opens a clerk's QuotaUse but refuses without the licence's zb component and ends the
+        /// The staff frame opens a clerk's QuotaUse but refuses without the licence's zb component and ends the
         /// session; the staff desk shows a clerk 支付录入 (not 支付复审) and opens QuotaUse.
         /// </summary>
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Web.Tests
 {
-    /// <summary>ZB: code lists (ZB-05), agencies (ZB-06), roles (ZB-07), managers (ZB-08), projects (ZB-01), quota lines (ZB-03), payments (ZB-09), review (ZB-12).</summary>
+    /// <summary>ZB: code lists, agencies, roles, managers, projects, quota lines, payments, review.</summary>
     [Collection("Site")]
     public class QuotaTests
     {
@@ -14,7 +14,7 @@ namespace Web.Tests
             Zb.Ready();
         }
 
-        /// <summary>ZB-05: LDisbursetype adds a payment method; code and name are required before the form posts.</summary>
+        /// <summary>LDisbursetype adds a payment method; code and name are required before the form posts.</summary>
         [Fact]
         public void AdminAddsPaymentMethodButNotAnEmptyOne()
         {
@@ -28,7 +28,7 @@ namespace Web.Tests
             Assert.Equal("支付" + code, Mod.Text("SELECT name FROM zb_disbursetype WHERE code=@p0", code));
         }
 
-        /// <summary>ZB-06: LAgency adds an agency.</summary>
+        /// <summary>LAgency adds an agency.</summary>
         [Fact]
         public void AdminAddsAgency()
         {
@@ -41,7 +41,7 @@ namespace Web.Tests
             Assert.Equal("单位" + code, Mod.Text("SELECT name FROM zb_agency WHERE code=@p0", code));
         }
 
-        /// <summary>ZB-08: PermissionsGl grants 资金指标 to a staff member.</summary>
+        /// <summary>PermissionsGl grants 资金指标 to a staff member.</summary>
         [Fact]
         public void AdminGrantsQuotaManager()
         {
@@ -54,7 +54,7 @@ namespace Web.Tests
             Assert.True(new LSPermission().ExistStaff(staff, "资金指标"));
         }
 
-        /// <summary>ZB-07: PermissionsSh gives a staff member the 复审 role for an agency.</summary>
+        /// <summary>PermissionsSh gives a staff member the 复审 role for an agency.</summary>
         [Fact]
         public void AdminAssignsAgencyRole()
         {
@@ -72,7 +72,7 @@ namespace Web.Tests
             Assert.Equal("复审", Mod.Text("SELECT role FROM zb_agencychecker WHERE staffid=@p0 AND agencycode=@p1", staff, agency));
         }
 
-        /// <summary>ZB-01: a quota manager creates a project (文号 shown); an empty title is refused.</summary>
+        /// <summary>A quota manager creates a project (文号 shown); an empty title is refused.</summary>
         [Fact]
         public void ManagerCreatesProjectButNotWithoutTitle()
         {
@@ -91,7 +91,7 @@ namespace Web.Tests
             Assert.Equal(100000m, Convert.ToDecimal(Mod.Scalar("SELECT money FROM zb_quotaproject WHERE title=@p0", title)));
         }
 
-        /// <summary>ZB-03: QuotaContentAdd gives part of a project to an agency; more than the remainder is refused.</summary>
+        /// <summary>QuotaContentAdd gives part of a project to an agency; more than the remainder is refused.</summary>
         [Fact]
         public void ManagerSplitsProjectIntoQuotaLine()
         {
@@ -110,7 +110,7 @@ namespace Web.Tests
             Assert.Equal(30000m, Convert.ToDecimal(Mod.Scalar("SELECT money FROM zb_quota WHERE iouid=@p0 AND agencycode=@p1 AND note=@p2", iou, agency, note)));
         }
 
-        /// <summary>ZB-09: the agency's clerk (审核) records a payment (待复审); more than the balance is refused.</summary>
+        /// <summary>The agency's clerk (审核) records a payment (待复审); more than the balance is refused.</summary>
         [Fact]
         public void ClerkRecordsPaymentWithinBalance()
         {
@@ -128,7 +128,7 @@ namespace Web.Tests
             Assert.Equal(3800m, new ZBQuota().Money(quota) - new ZBQuota().QuotaUseSum(quota));
         }
 
-        /// <summary>ZB-09/ZB-10: a payment recorded on QuotaUse lowers the quota line's balance, as the mobile QuotaSearch shows it.</summary>
+        /// <summary>A payment recorded on QuotaUse lowers the quota line's balance, as the mobile QuotaSearch shows it.</summary>
         [Fact]
         public void PaymentLowersQuotaBalance()
         {
@@ -142,7 +142,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>ZB-12: the reviewer (复审) approves a payment from QuotaUseCheck (复审通过).</summary>
+        /// <summary>The reviewer (复审) approves a payment from QuotaUseCheck (复审通过).</summary>
         [Fact]
         public void ReviewerApprovesPayment()
         {
@@ -161,7 +161,7 @@ namespace Web.Tests
             Assert.Equal(reviewer, Mod.Text("SELECT checkerid FROM zb_quotause WHERE note=@p0", note));
         }
 
-        /// <summary>ZB-12: the reviewer approves the last pending payment in a batch (BtCheck, BtSubmit); it leaves the list with the batch buttons.</summary>
+        /// <summary>The reviewer approves the last pending payment in a batch (BtCheck, BtSubmit); it leaves the list with the batch buttons.</summary>
         [Fact]
         public void ReviewerBatchApprovesLastPayment()
         {
