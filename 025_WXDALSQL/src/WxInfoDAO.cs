@@ -58,19 +58,19 @@ namespace WX.DAL_SQL
 
             using (var conn = new SqlConnection(this.configstringDAO.DecryptLsString()))
             {
-                var uomm = conn.CreateCommand();
-                uomm.CommandText = "update wx_info set daysgood=@daysgood,wxnote=@note";
-                uomm.Parameters.AddWithValue("@daysgood", nDaysgood);
+                var cmd = conn.CreateCommand();
+                cmd.CommandText = "update wx_info set daysgood=@daysgood,wxnote=@note";
+                cmd.Parameters.AddWithValue("@daysgood", nDaysgood);
                 // A null strNote makes AddWithValue send no value and the command fails, so
                 // callers pass an empty string to clear the note.
-                uomm.Parameters.AddWithValue("@note",strNote);
+                cmd.Parameters.AddWithValue("@note",strNote);
                 try
                 {
                     if (conn.State == ConnectionState.Closed)
                     {
                         conn.Open();
                     }
-                    trinfo.SuccessRows = uomm.ExecuteNonQuery();
+                    trinfo.SuccessRows = cmd.ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {

@@ -56,12 +56,12 @@ namespace WX.DAL_SQL
                     {
                         conn.Open();
                     }
-                    Object pntcont = comm.ExecuteScalar();
+                    Object newId = comm.ExecuteScalar();
                     // RowId stays unset when the scalar is null or blank, so callers must check
                     // RowId as well as StrException to know the insert gave an id.
-                    if (pntcont != null && !string.IsNullOrWhiteSpace(pntcont.ToString()))
+                    if (newId != null && !string.IsNullOrWhiteSpace(newId.ToString()))
                     {
-                        trinfo.RowId = pntcont.ToString();
+                        trinfo.RowId = newId.ToString();
                     }
                 }
                 catch (Exception e)
