@@ -118,11 +118,11 @@ namespace YS.DAL_SQL
             {               
                 strary.Append("@operation" + i + ",");
             }
-            string aa = strary.ToString();
+            string strOperations = strary.ToString();
             // Drops the trailing comma left by the loop.
-            if (string.Equals(aa.Substring(aa.Length-1,1),","))
+            if (string.Equals(strOperations.Substring(strOperations.Length-1,1),","))
             {
-                aa = aa.Substring(0, strary.ToString().Length - 1);
+                strOperations = strOperations.Substring(0, strary.ToString().Length - 1);
             }
             this.dsinfo = new DataSetInfo();
             using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
@@ -131,7 +131,7 @@ namespace YS.DAL_SQL
                 // Filters on the staff member recorded in ys_operation, so this lists applications
                 // that person acted on, not ones they requested. DISTINCT collapses an application
                 // that has several matching operations into one row. Newest ids come first.
-                cmd.CommandText = @"select distinct ys_application.* from ys_application ,ys_operation where ys_application.id = ys_operation.appid and ys_operation.staffid = @staffid and ys_operation.operation in ("+ aa + ") order by ys_application.id desc";
+                cmd.CommandText = @"select distinct ys_application.* from ys_application ,ys_operation where ys_application.id = ys_operation.appid and ys_operation.staffid = @staffid and ys_operation.operation in ("+ strOperations + ") order by ys_application.id desc";
                 cmd.Parameters.AddWithValue("@staffid", strStaffid);
                 for (int i = 0; i < arrState.Length; i++)
                 {
