@@ -123,11 +123,11 @@ namespace Web.zb.show.quota
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('金额不能为空。')</script>");
                 return;
             }
-            decimal m = 0;
+            decimal decMoney = 0;
             try
             {
-                m = Convert.ToDecimal(TbMoney.Text.Trim(), mg.Cu());
-                if (m < Convert.ToDecimal(LbMoney.Text))
+                decMoney = Convert.ToDecimal(TbMoney.Text.Trim(), mg.Cu());
+                if (decMoney < Convert.ToDecimal(LbMoney.Text))
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('已经分配" + LbMoney.Text + "元，修改后金额不能少于" + LbMoney.Text + "元。')</script>");
                     return;
@@ -139,7 +139,7 @@ namespace Web.zb.show.quota
                 return;
             }
 
-            trinfo = ZBQuotaBLL.UpdateProject(LbIouId.Text, tbTitle.Text.Trim(), m, TbNote.Text.Trim());
+            trinfo = ZBQuotaBLL.UpdateProject(LbIouId.Text, tbTitle.Text.Trim(), decMoney, TbNote.Text.Trim());
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");

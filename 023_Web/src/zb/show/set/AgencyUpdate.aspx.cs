@@ -25,7 +25,7 @@ namespace Web.zb.show.set
             DivErr.InnerHtml = string.Empty;
             Session.Remove("paper");
             btLoad2.Visible = false;
-            string mkm = "";
+            string fileTypeStr = "";
             string filenameshort = FileUpload1.FileName;//获取文件名
             if (string.IsNullOrWhiteSpace(filenameshort))
             {
@@ -35,8 +35,8 @@ namespace Web.zb.show.set
             int intindex = filenameshort.LastIndexOf(".");//获取文件名中最后一个“.”的索引 
             if (intindex >= 0)
             {
-                mkm = filenameshort.Substring(intindex).ToLower();//截取文件后缀名并转换为小写
-                if ((mkm != ".xls") && (mkm != ".xlsx"))
+                fileTypeStr = filenameshort.Substring(intindex).ToLower();//截取文件后缀名并转换为小写
+                if ((fileTypeStr != ".xls") && (fileTypeStr != ".xlsx"))
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('文件格式不正确，请上传EXCEL文件。')</script>");
                     return;
@@ -49,7 +49,7 @@ namespace Web.zb.show.set
             {
                 Directory.CreateDirectory(tempFolder);
             }
-            string savetoname = tempFolder + "\\" + System.DateTime.Now.ToString("hhmmss") + mkm;
+            string savetoname = tempFolder + "\\" + System.DateTime.Now.ToString("hhmmss") + fileTypeStr;
             FileUpload1.SaveAs(savetoname);
             dsinfo = xlsBLL.UploadFileXls(savetoname);
             if (dsinfo.StrException != null)

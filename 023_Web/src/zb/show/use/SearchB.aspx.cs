@@ -191,14 +191,14 @@ namespace Web.zb.show.use
         {
             if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
             mg = (Mg)Session["mg"];
-            int mag = 1;
+            int agencyCount = 1;
             // Same unit selection as ShowA. Index 0 is the "all" entry, so the real codes start at
             // index 1.
-            if (DdlAgency.SelectedItem.Value == "所有预算单位") { mag = DdlAgency.Items.Count - 1; }
-            string[] agencycode = new string[mag];
+            if (DdlAgency.SelectedItem.Value == "所有预算单位") { agencyCount = DdlAgency.Items.Count - 1; }
+            string[] agencycode = new string[agencyCount];
             if (DdlAgency.SelectedItem.Value == "所有预算单位")
             {
-                for (int i = 0; i < mag; i++)
+                for (int i = 0; i < agencyCount; i++)
                 {
                     agencycode[i] = DdlAgency.Items[i + 1].Value;
                 }
@@ -249,14 +249,14 @@ namespace Web.zb.show.use
         {
             if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
             mg = (Mg)Session["mg"];
-            int mag = 1;
+            int agencyCount = 1;
             // agencycode always has at least one element. With a single unit no "all" entry
             // exists, so the else branch uses that unit.
-            if (DdlAgency.SelectedItem.Value == "所有预算单位") { mag = DdlAgency.Items.Count - 1; }
-            string[] agencycode = new string[mag]; 
+            if (DdlAgency.SelectedItem.Value == "所有预算单位") { agencyCount = DdlAgency.Items.Count - 1; }
+            string[] agencycode = new string[agencyCount]; 
             if (DdlAgency.SelectedItem.Value == "所有预算单位")
             {
-                for (int i = 0; i < mag; i++)
+                for (int i = 0; i < agencyCount; i++)
                 {
                     agencycode[i] = DdlAgency.Items[i + 1].Value;
                 }

@@ -54,18 +54,18 @@ namespace Web.zb.show.usecheck2
         {
             if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
             mg = (Mg)Session["mg"];
-            int mag = 1;
+            int agencyCount = 1;
             // Index 0 is the "all" entry, present only with more than one unit, so the codes start
             // at index 1.
-            if (DdlAgency.SelectedItem.Value == "所有预算单位") { mag = DdlAgency.Items.Count - 1; }
-            string[] strArray = new string[mag];
+            if (DdlAgency.SelectedItem.Value == "所有预算单位") { agencyCount = DdlAgency.Items.Count - 1; }
+            string[] strArray = new string[agencyCount];
             if (DdlAgency.SelectedItem.Value != "所有预算单位")
             {
                  strArray[0] = DdlAgency.SelectedItem.Value;
             }
             else
             {
-                for (int i = 0; i < mag; i++)
+                for (int i = 0; i < agencyCount; i++)
                 {
                     strArray[i] = DdlAgency.Items[i + 1].Value;
                 }
@@ -223,8 +223,8 @@ namespace Web.zb.show.usecheck2
         protected void BtCheck_Click(object sender, EventArgs e)
         {
             int n = 0;
-            decimal  q;
-            q = 0M;
+            decimal  decSum;
+            decSum = 0M;
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
                 if (((System.Web.UI.WebControls.CheckBox)GridView1.Rows[i].FindControl("CheckBox1")).Checked)
@@ -232,7 +232,7 @@ namespace Web.zb.show.usecheck2
                     n++;
                     // Same amount column as the footer total. For example, checked rows of 100 and
                     // 250.5 give 350.5.
-                    q += Convert.ToDecimal(GridView1.Rows[i].Cells[8].Text.Trim());
+                    decSum += Convert.ToDecimal(GridView1.Rows[i].Cells[8].Text.Trim());
                 }
             }
             if (n > 0)
@@ -241,7 +241,7 @@ namespace Web.zb.show.usecheck2
                 // The decision defaults to the first option each time the dialog opens.
                 RadioButtonList1.Items[0].Selected = true;
                 LbNum.Text = n.ToString();
-                LbSum.Text = q.ToString();
+                LbSum.Text = decSum.ToString();
                 const string script = @"
                     <script type='text/javascript'>
                         showDialog();
