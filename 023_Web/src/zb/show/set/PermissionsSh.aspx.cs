@@ -86,10 +86,10 @@ namespace Web.zb.show.set
             // Each cell gets an equal integer share of the row width; with 6 cells, 100 / 6 = 16,
             // so the row totals 96%. The divisor counts the hidden first cell too, so the visible
             // cells fill less than 100%.
-            int k = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                e.Row.Cells[i].Attributes.Add("style", "width:" + k.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
             // Cell indexes assume the gv column layout: cell 4 holds the role and cell 3 the
             // agency. A query role is granted for every agency, so its agency cell is shown as the

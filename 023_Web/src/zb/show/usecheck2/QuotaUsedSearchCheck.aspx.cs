@@ -443,12 +443,12 @@ namespace Web.zb.show.usecheck2
             e.Row.Cells[0].Visible = false;
 
             //网页表格定义列宽
-            int a1 = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                // a1 is formatted with mg's culture. This relies on mg having been loaded earlier
+                // width is formatted with mg's culture. This relies on mg having been loaded earlier
                 // in the same request, because on a plain postback mg is only a new, empty object.
-                e.Row.Cells[i].Attributes.Add("style", "width:" + a1.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }
 
