@@ -64,10 +64,10 @@ namespace Web.wx.admin
         {
             e.Row.Cells[0].Visible = false;
             e.Row.Style.Add("word-break", "overflow-wrap");
-            int b = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int a = 0; a < e.Row.Cells.Count; a++)
             {
-                e.Row.Cells[a].Attributes.Add("style", "width:" + b.ToString(mg.Cu()) + "%");
+                e.Row.Cells[a].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }
         protected void DdlDepartmentSelectedIndexChanged(object sender, EventArgs e)

@@ -86,10 +86,10 @@ namespace Web.wx.admin
         protected void GridView1RowCreated(object sender, System.Web.UI.WebControls.GridViewRowEventArgs e)
         {
             e.Row.Style.Add("word-break", "overflow-wrap");
-            int b = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int a = 0; a < e.Row.Cells.Count; a++)
             {
-                e.Row.Cells[a].Attributes.Add("style", "width:" + b.ToString(mg.Cu()) + "%");
+                e.Row.Cells[a].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }
     }

@@ -214,10 +214,10 @@ namespace Web.wx.admin
         {
             e.Row.Style.Add("word-break", "overflow-wrap");
 
-            int z = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                e.Row.Cells[i].Attributes.Add("style", "width:" + z.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }
     }

@@ -177,10 +177,10 @@ namespace Web.wx.show
             e.Row.Cells[14].Visible = false;
             e.Row.Cells[15].Visible = false;
             e.Row.Style.Add("word-break", "overflow-wrap");
-            int t = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                e.Row.Cells[i].Attributes.Add("style", "width:" + t.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }
         protected void BtCClick(object sender, EventArgs e)

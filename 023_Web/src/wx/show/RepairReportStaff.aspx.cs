@@ -124,10 +124,10 @@ namespace Web.wx.show
             e.Row.Style.Add("word-break", "overflow-wrap");
             // Integer division: with 7 cells each gets 14%, leaving 2% unassigned; zero cells
             // would throw.
-            int b = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int a = 0; a < e.Row.Cells.Count; a++)
             {
-                e.Row.Cells[a].Attributes.Add("style", "width:" + b.ToString(mg.Cu()) + "%");
+                e.Row.Cells[a].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }
     }
