@@ -501,10 +501,10 @@ namespace Web.ys.show
         {
             e.Row.Cells[0].Visible = false;
             e.Row.Style.Add("word-break", "overflow-wrap");
-            int i = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int j = 0; j < e.Row.Cells.Count; j++)
             {
-                e.Row.Cells[j].Attributes.Add("style", "width:" + i.ToString(mg.Cu()) + "%");
+                e.Row.Cells[j].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }
     }
