@@ -421,20 +421,20 @@ namespace Web.zb.show.use
             }
             // The total count uses the same filters without paging, so the pager and row label
             // show all matches.
-            int i1 = ZBQuotaBLL.Rows(DdlYears.SelectedItem.Value, agencyCodes, DdlDisburseType.SelectedItem.Value,
+            int rowsum = ZBQuotaBLL.Rows(DdlYears.SelectedItem.Value, agencyCodes, DdlDisburseType.SelectedItem.Value,
                 DdlEconomicCategory.SelectedItem.Value, DdlFunctionalCategory.SelectedItem.Value, DdlFundCategory.SelectedItem.Value,
                 Convert.ToDateTime(date1.Text.Trim(), mg.Cu()), Convert.ToDateTime(date2.Text.Trim(), mg.Cu()));
-            LbRowSum.Text = "共查到" + i1.ToString() + "行数据";
+            LbRowSum.Text = "共查到" + rowsum.ToString() + "行数据";
             //分页
-            if (i1 > PageRows)
+            if (rowsum > PageRows)
             {
                 // Each filter is URL-encoded and the string ends with "&" so that the pager can
                 // append its own parameters.
-                string strsql = "Y=" + Server.UrlEncode(DdlYears.SelectedItem.Value) + "&A=" + Server.UrlEncode(DdlAgency.SelectedItem.Value) +
+                string pagestr = "Y=" + Server.UrlEncode(DdlYears.SelectedItem.Value) + "&A=" + Server.UrlEncode(DdlAgency.SelectedItem.Value) +
                     "&D=" + Server.UrlEncode(DdlDisburseType.SelectedItem.Value) + "&E=" + Server.UrlEncode(DdlEconomicCategory.SelectedItem.Value) +
                     "&Fc=" + Server.UrlEncode(DdlFunctionalCategory.SelectedItem.Value) + "&F=" + Server.UrlEncode(DdlFundCategory.SelectedItem.Value) +
                     "&Dt1=" + Server.UrlEncode(date1.Text.Trim()) + "&Dt2=" + Server.UrlEncode(date2.Text.Trim()) + "&";
-                allowpage.InnerHtml = LsPublicBLL.Allowpage(i1, PageRows, PageNum, System.IO.Path.GetFileName(Request.Path), strsql);
+                allowpage.InnerHtml = LsPublicBLL.Allowpage(rowsum, PageRows, PageNum, System.IO.Path.GetFileName(Request.Path), pagestr);
             }
             else
             {
