@@ -32,16 +32,16 @@ namespace CMS.DAL_SQL
                 // accumulate rows; Rows counts them.
                 command.CommandText = @"insert into cms_iplock ([account],[ip],[state],[locktime],[unlocktime]) values (@account,@ip,@state,@locktime,@unlocktime)";
                 command.CommandType = System.Data.CommandType.Text;
-                command.Parameters.AddWithValue("@account", (object)Account);
-                command.Parameters.AddWithValue("@ip", (object)Ip);
-                command.Parameters.AddWithValue("@state", (object)State);
+                command.Parameters.AddWithValue("@account", Account);
+                command.Parameters.AddWithValue("@ip", Ip);
+                command.Parameters.AddWithValue("@state", State);
                 // Both times come from the web server clock, not the database clock. Del also uses
                 // the web server clock, so the two stay consistent even if the database clock
                 // differs.
-                command.Parameters.AddWithValue("@locktime", (object)System.DateTime.Now);
+                command.Parameters.AddWithValue("@locktime", System.DateTime.Now);
                 // The lock lasts two minutes from insert, for example a lock at 10:00:00 unlocks
                 // at 10:02:00. Now is read twice, so the two values can differ by a tick.
-                command.Parameters.AddWithValue("@unlocktime", (object)System.DateTime.Now.AddMinutes(2));
+                command.Parameters.AddWithValue("@unlocktime", System.DateTime.Now.AddMinutes(2));
 
                 try
                 {
@@ -76,8 +76,8 @@ namespace CMS.DAL_SQL
                 // ExecuteScalar takes the first row, which is the latest unlocktime after the
                 // descending sort.
                 command.CommandText = "select unlocktime from [cms_iplock] where account=@account AND ip=@ip order by unlocktime desc";
-                command.Parameters.AddWithValue("@account", (object)Account);
-                command.Parameters.AddWithValue("@ip", (object)Ip);
+                command.Parameters.AddWithValue("@account", Account);
+                command.Parameters.AddWithValue("@ip", Ip);
 
                 // Open sits outside the try, so a connection failure throws to the caller instead
                 // of being logged.
@@ -110,8 +110,8 @@ namespace CMS.DAL_SQL
                 // This counts all rows for the pair, expired ones included, until Del removes
                 // them, so the count only reflects the lock window if Del runs first.
                 command.CommandText = "select count(1) from [cms_iplock] where account=@account AND ip=@ip";
-                command.Parameters.AddWithValue("@account", (object)Account);
-                command.Parameters.AddWithValue("@ip", (object)Ip);
+                command.Parameters.AddWithValue("@account", Account);
+                command.Parameters.AddWithValue("@ip", Ip);
 
                 if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
                 try
@@ -148,7 +148,7 @@ namespace CMS.DAL_SQL
                 // Deletes every account's expired rows, not only the caller's. SuccessRows gets
                 // the number removed.
                 command.CommandText = @"DELETE cms_iplock WHERE unlocktime<=@unlocktime";
-                command.Parameters.AddWithValue("@unlocktime", (object)System.DateTime.Now);
+                command.Parameters.AddWithValue("@unlocktime", System.DateTime.Now);
 
                 try
                 {
@@ -181,9 +181,9 @@ namespace CMS.DAL_SQL
                 // Moves unlocktime on every row for the pair, so all of them now expire together
                 // at UnLockTime.
                 command.CommandText = "UPDATE cms_iplock SET unlocktime=@unlocktime WHERE  account=@account AND ip=@ip ";
-                command.Parameters.AddWithValue("@account", (object)Account);
-                command.Parameters.AddWithValue("@ip", (object)Ip);
-                command.Parameters.AddWithValue("@unlocktime", (object)UnLockTime);
+                command.Parameters.AddWithValue("@account", Account);
+                command.Parameters.AddWithValue("@ip", Ip);
+                command.Parameters.AddWithValue("@unlocktime", UnLockTime);
 
                 // Open is outside the try, so a connection failure throws instead of filling
                 // StrException.

@@ -29,8 +29,8 @@ namespace CMS.DAL_SQL
             SqlCommand command = conn.CreateCommand();
             // Newest first, by identity order, since logintime is stored as text.
             command.CommandText = "select * from cms_loginlog where [account]=@account AND ip=@ip Order by id desc";
-            command.Parameters.AddWithValue("@account", (object)Account);
-            command.Parameters.AddWithValue("@ip", (object)Ip);
+            command.Parameters.AddWithValue("@account", Account);
+            command.Parameters.AddWithValue("@ip", Ip);
             adapter.SelectCommand = command;
             try
             {
@@ -65,12 +65,12 @@ namespace CMS.DAL_SQL
                 SqlCommand command = conn.CreateCommand();
                 command.CommandText = @"insert into cms_loginlog ([account],[ip],[state],[logintime]) values (@account,@ip,@state,@logintime)";
                 command.CommandType = System.Data.CommandType.Text;
-                command.Parameters.AddWithValue("@account", (object)Account);
-                command.Parameters.AddWithValue("@ip", (object)Ip);
-                command.Parameters.AddWithValue("@state", (object)State);
+                command.Parameters.AddWithValue("@account", Account);
+                command.Parameters.AddWithValue("@ip", Ip);
+                command.Parameters.AddWithValue("@state", State);
                 // The DateTime goes into an nvarchar column, and its text form depends on the
                 // server's conversion settings.
-                command.Parameters.AddWithValue("@logintime", (object)System.DateTime.Now);
+                command.Parameters.AddWithValue("@logintime", System.DateTime.Now);
                 try
                 {
                     if (conn.State == System.Data.ConnectionState.Closed) { conn.Open(); }
