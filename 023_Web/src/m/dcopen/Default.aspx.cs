@@ -314,9 +314,9 @@ namespace Web.m.dcopen
                         {
                             case "文本":
                                 {
-                                    var lbItem = (TextBox)DataList1.Items[i].FindControl("tbItem");
-                                    if (string.IsNullOrWhiteSpace(lbItem.Text)) continue;
-                                    dsinfo = listBLL.SelectListSameItemsContent(lbid.Text, lbItem.Text.Trim(), lbStaffid.Text);
+                                    var tbItem = (TextBox)DataList1.Items[i].FindControl("tbItem");
+                                    if (string.IsNullOrWhiteSpace(tbItem.Text)) continue;
+                                    dsinfo = listBLL.SelectListSameItemsContent(lbid.Text, tbItem.Text.Trim(), lbStaffid.Text);
                                     if (dsinfo.StrException != null)
                                     {
                                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
@@ -331,8 +331,8 @@ namespace Web.m.dcopen
                                 }
                             case "单选":
                                 {
-                                    var lbItem = (RadioButtonList)DataList1.Items[i].FindControl("rbItem");
-                                    dsinfo = listBLL.SelectListSameItemsId(lbid.Text, lbItem.SelectedValue, lbStaffid.Text);
+                                    var rbItem = (RadioButtonList)DataList1.Items[i].FindControl("rbItem");
+                                    dsinfo = listBLL.SelectListSameItemsId(lbid.Text, rbItem.SelectedValue, lbStaffid.Text);
                                     if (dsinfo.StrException != null)
                                     {
                                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
@@ -347,8 +347,8 @@ namespace Web.m.dcopen
                                 }
                             case "下拉菜单":
                                 {
-                                    var lbItem = (DropDownList)DataList1.Items[i].FindControl("ddlItem");
-                                    dsinfo = listBLL.SelectListSameItemsId(lbid.Text, lbItem.SelectedValue, lbStaffid.Text);
+                                    var ddlItem = (DropDownList)DataList1.Items[i].FindControl("ddlItem");
+                                    dsinfo = listBLL.SelectListSameItemsId(lbid.Text, ddlItem.SelectedValue, lbStaffid.Text);
                                     if (dsinfo.StrException != null)
                                     {
                                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
@@ -363,9 +363,9 @@ namespace Web.m.dcopen
                                 }
                             case "日期":
                                 {
-                                    var lbItem = (Calendar)DataList1.Items[i].FindControl("cldItem");
-                                    if (string.IsNullOrWhiteSpace(lbItem.SelectedDate.ToString("yyyy-MM-dd", mg.Cu()))) continue;
-                                    dsinfo = listBLL.SelectListSameItemsContent(lbid.Text, lbItem.SelectedDate.ToString("yyyy-MM-dd"), lbStaffid.Text);
+                                    var cldItem = (Calendar)DataList1.Items[i].FindControl("cldItem");
+                                    if (string.IsNullOrWhiteSpace(cldItem.SelectedDate.ToString("yyyy-MM-dd", mg.Cu()))) continue;
+                                    dsinfo = listBLL.SelectListSameItemsContent(lbid.Text, cldItem.SelectedDate.ToString("yyyy-MM-dd"), lbStaffid.Text);
                                     if (dsinfo.StrException != null)
                                     {
                                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
@@ -398,8 +398,8 @@ namespace Web.m.dcopen
                 {
                     case "文本":
                         {
-                            var lbItem = (TextBox)DataList1.Items[i].FindControl("tbItem");
-                            trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, "", lbItem.Text.Trim());
+                            var tbItem = (TextBox)DataList1.Items[i].FindControl("tbItem");
+                            trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, "", tbItem.Text.Trim());
                             if (trinfo.StrException != null)
                             {
                                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -408,9 +408,9 @@ namespace Web.m.dcopen
                         }
                     case "单选":
                         {
-                            var lbItem = (RadioButtonList)DataList1.Items[i].FindControl("rbItem");
-                            if (lbItem.SelectedItem == null) break;
-                            trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, lbItem.SelectedItem.Value, "");
+                            var rbItem = (RadioButtonList)DataList1.Items[i].FindControl("rbItem");
+                            if (rbItem.SelectedItem == null) break;
+                            trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, rbItem.SelectedItem.Value, "");
                             if (trinfo.StrException != null)
                             {
                                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -419,11 +419,11 @@ namespace Web.m.dcopen
                         }
                     case "复选":
                         {
-                            var lbItem = (CheckBoxList)DataList1.Items[i].FindControl("cbItem");
-                            for (var j = 0; j < lbItem.Items.Count; j++)
+                            var cbItem = (CheckBoxList)DataList1.Items[i].FindControl("cbItem");
+                            for (var j = 0; j < cbItem.Items.Count; j++)
                             {
-                                if (!lbItem.Items[j].Selected) continue;
-                                trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, lbItem.Items[j].Value, "");
+                                if (!cbItem.Items[j].Selected) continue;
+                                trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, cbItem.Items[j].Value, "");
                                 if (trinfo.StrException != null)
                                 {
                                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -433,8 +433,8 @@ namespace Web.m.dcopen
                         }
                     case "下拉菜单":
                         {
-                            var lbItem = (DropDownList)DataList1.Items[i].FindControl("ddlItem");
-                            trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, lbItem.SelectedItem.Value, "");
+                            var ddlItem = (DropDownList)DataList1.Items[i].FindControl("ddlItem");
+                            trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, ddlItem.SelectedItem.Value, "");
                             if (trinfo.StrException != null)
                             {
                                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -443,11 +443,11 @@ namespace Web.m.dcopen
                         }
                     case "矩阵单选":
                         {
-                            var lbItem = (GridView)DataList1.Items[i].FindControl("gvMatrix");
-                            for (var j = 0; j < lbItem.Rows.Count; j++)
+                            var gvMatrix = (GridView)DataList1.Items[i].FindControl("gvMatrix");
+                            for (var j = 0; j < gvMatrix.Rows.Count; j++)
                             {
-                                var rbMatrix = (RadioButtonList)lbItem.Rows[j].Cells[1].FindControl("RadioButtonList1");
-                                var label = (Label)lbItem.Rows[j].Cells[0].FindControl("lbProjectValue");
+                                var rbMatrix = (RadioButtonList)gvMatrix.Rows[j].Cells[1].FindControl("RadioButtonList1");
+                                var label = (Label)gvMatrix.Rows[j].Cells[0].FindControl("lbProjectValue");
                                 if (label != null && rbMatrix != null && rbMatrix.SelectedItem != null)
                                 {
                                     trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, label.Text, lbStaffid.Text, rbMatrix.SelectedItem.Value, "");
@@ -485,8 +485,8 @@ namespace Web.m.dcopen
                         }
                     case "日期":
                         {
-                            var lbItem = (Calendar)DataList1.Items[i].FindControl("cldItem");
-                            trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, "", lbItem.SelectedDate.ToString("yyyy-MM-dd"));
+                            var cldItem = (Calendar)DataList1.Items[i].FindControl("cldItem");
+                            trinfo = listBLL.Ins(ddlProject.SelectedValue, lbId.Text, "", lbStaffid.Text, "", cldItem.SelectedDate.ToString("yyyy-MM-dd"));
                             if (trinfo.StrException != null)
                             {
                                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -641,9 +641,9 @@ namespace Web.m.dcopen
                     }
                 case "日期":
                     {
-                        var lab = (Calendar)e.Item.FindControl("cldItem");//日期
-                        lab.Visible = true;
-                        lab.SelectedDate = DateTime.Now.Date;
+                        var cldItem = (Calendar)e.Item.FindControl("cldItem");//日期
+                        cldItem.Visible = true;
+                        cldItem.SelectedDate = DateTime.Now.Date;
                         break;
                     }
             }
