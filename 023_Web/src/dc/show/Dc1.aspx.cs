@@ -649,11 +649,11 @@ namespace Web.dc.show
                     }
 
                     if (dtx.Rows.Count <= 0) break;
-                    string[] mmm = dtx.AsEnumerable().Select(d => d.Field<string>("itemid")).ToArray();
+                    string[] SelectedIds = dtx.AsEnumerable().Select(d => d.Field<string>("itemid")).ToArray();
 
                     for (int i = 0; i < cbItem.Items.Count; i++)
                     {
-                        if (mmm.Contains(cbItem.Items[i].Value)) cbItem.Items[i].Selected = true;
+                        if (SelectedIds.Contains(cbItem.Items[i].Value)) cbItem.Items[i].Selected = true;
                     }
                     break;
                 case "图片复选":
@@ -681,11 +681,11 @@ namespace Web.dc.show
                         }
                     }
                     if (dtx.Rows.Count <= 0) break;
-                    string[] dss = dtx.AsEnumerable().Select(d => d.Field<string>("itemid")).ToArray();
+                    string[] SelectedImgIds = dtx.AsEnumerable().Select(d => d.Field<string>("itemid")).ToArray();
 
                     for (int i = 0; i < cbItem2.Items.Count; i++)
                     {
-                        if (dss.Contains(cbItem2.Items[i].Value)) cbItem2.Items[i].Selected = true;
+                        if (SelectedImgIds.Contains(cbItem2.Items[i].Value)) cbItem2.Items[i].Selected = true;
                     }
                     break;
                 case "下拉菜单":
@@ -763,10 +763,10 @@ namespace Web.dc.show
                             dtx1.Rows.Add(dd.ItemArray);
                         }
                         if (dtx1.Rows.Count <= 0) continue;
-                        string[] mmm1 = dtx1.AsEnumerable().Select(d => d.Field<string>("itemid")).ToArray();
+                        string[] SelectedRowIds = dtx1.AsEnumerable().Select(d => d.Field<string>("itemid")).ToArray();
                         for (int j = 0; j < gvItem.Items.Count; j++)
                         {
-                            if (mmm1.Contains(gvItem.Items[j].Value)) gvItem.Items[j].Selected = true;
+                            if (SelectedRowIds.Contains(gvItem.Items[j].Value)) gvItem.Items[j].Selected = true;
                         }
                     }
                     break;
@@ -776,12 +776,12 @@ namespace Web.dc.show
                     DateTime time = DateTime.Now.Date;
                     if (dtx.Rows.Count > 0)
                     {
-                        string do1 = dtx.Rows[0]["itemcontent"].ToString();
-                        if (!string.IsNullOrWhiteSpace(do1))
+                        string strDate = dtx.Rows[0]["itemcontent"].ToString();
+                        if (!string.IsNullOrWhiteSpace(strDate))
                         {
                             try
                             {
-                                time = Convert.ToDateTime(do1, mg.Cu()).Date;
+                                time = Convert.ToDateTime(strDate, mg.Cu()).Date;
                             }
                             catch
                             {
