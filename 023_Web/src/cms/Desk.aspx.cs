@@ -48,21 +48,21 @@ namespace Web.cms
 
         protected void ImageBtnClick(object sender, ImageClickEventArgs e)
         {
-            ImageButton t = (ImageButton)sender;
+            ImageButton imgbtn = (ImageButton)sender;
             // The button id picks the target inside the shared helper, so ids in the markup must
             // match the names it expects.
-            LsC.TiaozhuanLogin(t.ID, Page);
+            LsC.TiaozhuanLogin(imgbtn.ID, Page);
         }
 
         protected void ImageBtnYWClick(object sender, ImageClickEventArgs e)
         {
-            string t = ((ImageButton)sender).ID;
+            string ImgId = ((ImageButton)sender).ID;
             // Ids other than the two listed do nothing.
-            if (string.Equals(t, "imgContent", System.StringComparison.Ordinal))
+            if (string.Equals(ImgId, "imgContent", System.StringComparison.Ordinal))
             {
                 Response.Redirect("LContent.aspx");
             }
-            else if (string.Equals(t, "imgGenerateFile", System.StringComparison.Ordinal))
+            else if (string.Equals(ImgId, "imgGenerateFile", System.StringComparison.Ordinal))
             {
                 Response.Redirect("LGenerateFileAll.aspx");
             }
