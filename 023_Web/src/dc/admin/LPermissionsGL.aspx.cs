@@ -79,10 +79,10 @@ namespace Web.dc.admin
             
             // Integer division spreads width evenly over all cells, hidden one included. For
             // example, 3 cells give 33% each, and the remaining 1% is not assigned.
-            int a = 100 / e.Row.Cells.Count;
+            int width = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                e.Row.Cells[i].Attributes.Add("style", "width:" + a.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }
 
