@@ -55,50 +55,50 @@ namespace Web.cms
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
                 return;
             }
-            DataTable dtl = dsinfo.Ds.Tables[0];
-            var sl = new SortedList();
-            var tnpl = new System.Web.UI.WebControls.TreeNode();
-            if (dtl.Rows.Count > 0)
+            DataTable dtChannel = dsinfo.Ds.Tables[0];
+            var nodeList = new SortedList();
+            var emptyNode = new System.Web.UI.WebControls.TreeNode();
+            if (dtChannel.Rows.Count > 0)
             {
-                for (int i=0;i<dtl.Rows.Count;i++)
+                for (int i=0;i<dtChannel.Rows.Count;i++)
                 {
-                    if (dtl.Rows[i]["grade"].ToString() == "0")
+                    if (dtChannel.Rows[i]["grade"].ToString() == "0")
                     {
-                        var tnp = new System.Web.UI.WebControls.TreeNode
+                        var rootNode = new System.Web.UI.WebControls.TreeNode
                         {
-                            Text = dtl.Rows[i]["channelname"].ToString(),
-                            Value = dtl.Rows[i]["channelcode"].ToString(),
+                            Text = dtChannel.Rows[i]["channelname"].ToString(),
+                            Value = dtChannel.Rows[i]["channelcode"].ToString(),
                             Expanded = true
                         };
-                        sl.Add(tnp.Value, tnp);
-                        TreeView2.Nodes.Add(tnp);
+                        nodeList.Add(rootNode.Value, rootNode);
+                        TreeView2.Nodes.Add(rootNode);
                     }
                     else
                     {
-                        var tnp1 = (System.Web.UI.WebControls.TreeNode)sl.GetByIndex(sl.IndexOfKey(dtl.Rows[i]["parentmenu"].ToString()));
-                        var tnp2 = new System.Web.UI.WebControls.TreeNode
+                        var parentNode = (System.Web.UI.WebControls.TreeNode)nodeList.GetByIndex(nodeList.IndexOfKey(dtChannel.Rows[i]["parentmenu"].ToString()));
+                        var childNode = new System.Web.UI.WebControls.TreeNode
                         {
-                            Text = dtl.Rows[i]["channelname"].ToString(),
-                            Value = dtl.Rows[i]["channelcode"].ToString(),
+                            Text = dtChannel.Rows[i]["channelname"].ToString(),
+                            Value = dtChannel.Rows[i]["channelcode"].ToString(),
                             Expanded = false
                         };
-                        if (dtl.Rows[i]["channelcode"].ToString() == "channel")
+                        if (dtChannel.Rows[i]["channelcode"].ToString() == "channel")
                         {
-                            tnp2.SelectAction = System.Web.UI.WebControls.TreeNodeSelectAction.None;
+                            childNode.SelectAction = System.Web.UI.WebControls.TreeNodeSelectAction.None;
                         }
-                        sl.Add(tnp2.Value, tnp2);
-                        tnp1.ChildNodes.Add(tnp2);
+                        nodeList.Add(childNode.Value, childNode);
+                        parentNode.ChildNodes.Add(childNode);
                     }
                 }
             }
             else
             {
-                tnpl.Text =@"空";
-                tnpl.Value = "";
-                tnpl.NavigateUrl = "";
-                tnpl.Target = "";
-                tnpl.Expanded = false;
-                tnpl.SelectAction = System.Web.UI.WebControls.TreeNodeSelectAction.SelectExpand;
+                emptyNode.Text =@"空";
+                emptyNode.Value = "";
+                emptyNode.NavigateUrl = "";
+                emptyNode.Target = "";
+                emptyNode.Expanded = false;
+                emptyNode.SelectAction = System.Web.UI.WebControls.TreeNodeSelectAction.SelectExpand;
             }
         }
         protected void TreeView2SelectedNodeChanged(object sender, EventArgs e)
@@ -301,13 +301,13 @@ namespace Web.cms
         protected void BtEditClick(object sender, EventArgs e)
         {
             string strfile=string.Empty;
-            string strfile2 = FileUpload1.FileName;
-            if (!string.IsNullOrWhiteSpace(strfile2))
+            string strUploadName = FileUpload1.FileName;
+            if (!string.IsNullOrWhiteSpace(strUploadName))
             {
-                var intpos = strfile2.LastIndexOf(".");
+                var intpos = strUploadName.LastIndexOf(".");
                 if (intpos >= 0)
                 {
-                    string StrExt = strfile2.Substring(intpos).ToLower(mg.Cu());
+                    string StrExt = strUploadName.Substring(intpos).ToLower(mg.Cu());
                     if (!string.Equals(StrExt, ".png") && !string.Equals(StrExt, ".jpg"))
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('系统只允许上传png或jpg类型的文件。')</script>");
@@ -366,10 +366,10 @@ namespace Web.cms
                             DivIndex.Visible = true;
                             TbChannel.Visible = false;
                             BtEdit.Visible = false;
-                            var li3 = DdlTemplateIndex.Items.FindByValue(dsinfo.Ds.Tables[0].Rows[0]["templatechannel"].ToString());
-                            if (li3 != null)
+                            var liIndex = DdlTemplateIndex.Items.FindByValue(dsinfo.Ds.Tables[0].Rows[0]["templatechannel"].ToString());
+                            if (liIndex != null)
                             {
-                                DdlTemplateIndex.SelectedIndex = DdlTemplateIndex.Items.IndexOf(li3);
+                                DdlTemplateIndex.SelectedIndex = DdlTemplateIndex.Items.IndexOf(liIndex);
                             }
                         }
                         else
@@ -388,16 +388,16 @@ namespace Web.cms
                             {
                                 RbtFlag.Items[1].Selected = true;
                             }
-                            var li2 = DdlChannelTemplate.Items.FindByValue(dsinfo.Ds.Tables[0].Rows[0]["templatechannel"].ToString());
-                            if (li2 != null)
+                            var liChannel = DdlChannelTemplate.Items.FindByValue(dsinfo.Ds.Tables[0].Rows[0]["templatechannel"].ToString());
+                            if (liChannel != null)
                             {
-                                DdlChannelTemplate.SelectedIndex = DdlChannelTemplate.Items.IndexOf(li2);
+                                DdlChannelTemplate.SelectedIndex = DdlChannelTemplate.Items.IndexOf(liChannel);
                             }
 
-                            var li3 = DdlContentTemplate.Items.FindByValue(dsinfo.Ds.Tables[0].Rows[0]["templatecontent"].ToString());
-                            if (li3 != null)
+                            var liContent = DdlContentTemplate.Items.FindByValue(dsinfo.Ds.Tables[0].Rows[0]["templatecontent"].ToString());
+                            if (liContent != null)
                             {
-                                DdlContentTemplate.SelectedIndex = DdlContentTemplate.Items.IndexOf(li3);
+                                DdlContentTemplate.SelectedIndex = DdlContentTemplate.Items.IndexOf(liContent);
                             }
                             TbPageKey.Text= dsinfo.Ds.Tables[0].Rows[0]["tags"].ToString();
                             TbSummary.Text = dsinfo.Ds.Tables[0].Rows[0]["summary"].ToString();
@@ -405,16 +405,16 @@ namespace Web.cms
                         }
                         break;
                     case "shengcheng":
-                        string stg;
+                        string strResult;
                         if (string.Equals(strchannelcode, "index"))
                         {
-                            stg = CMSClass1.GenerateFileIndex();
+                            strResult = CMSClass1.GenerateFileIndex();
                         }
                         else
                         {
-                            stg = CMSClass1.GenerateFileChannel(strchannelcode);
+                            strResult = CMSClass1.GenerateFileChannel(strchannelcode);
                         }
-                        if (string.Equals(stg, "OK"))
+                        if (string.Equals(strResult, "OK"))
                         {
                             Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('文件生成成功')</script>");
                         }
