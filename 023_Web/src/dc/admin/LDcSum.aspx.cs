@@ -257,72 +257,72 @@ namespace Web.dc.admin
             }
 
             Label lbColumnType = (Label) e.Item.FindControl("lbColumnType");
-            DataTable ds;
+            DataTable dtSum;
             DataList dlsum = (DataList) e.Item.FindControl("dlSum");
             DataList dlSumPic = (DataList) e.Item.FindControl("dlSumPic");
             // A column type not listed here leaves both inner lists unbound.
             switch (lbColumnType.Text)
             {
                 case "单选":
-                    ds = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
-                    dlsum.DataSource = ds;
+                    dtSum = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
+                    dlsum.DataSource = dtSum;
                     dlsum.DataBind();
                     break;
 
                 case "复选":
-                    ds = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
-                    dlsum.DataSource = ds;
+                    dtSum = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
+                    dlsum.DataSource = dtSum;
                     dlsum.DataBind();
                     break;
 
                 case "图片单选":
-                    ds = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
-                    for (int i = 0; i < ds.Rows.Count; i++)
+                    dtSum = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
+                    for (int i = 0; i < dtSum.Rows.Count; i++)
                     {
                         // The picture link points at img.aspx with the file path url-encoded: the
                         // files root, then dc\items\<survey id>\<option value>. Each option value
                         // is therefore used as a file name in that survey's folder.
-                        ds.Rows[i]["图片"] = "\\share\\img.aspx?imgurl=" +
+                        dtSum.Rows[i]["图片"] = "\\share\\img.aspx?imgurl=" +
                                                      Server.UrlEncode(LsC.FileMappath() + "dc\\items\\" +
                                                                       ddlTitle.SelectedValue +
-                                                                      "\\" + ds.Rows[i]["选项"]);
+                                                                      "\\" + dtSum.Rows[i]["选项"]);
                     }
 
-                    dlSumPic.DataSource = ds;
+                    dlSumPic.DataSource = dtSum;
                     dlSumPic.DataBind();
                     break;
 
                 case "图片复选":
-                    ds = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
-                    for (int i = 0; i < ds.Rows.Count; i++)
+                    dtSum = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
+                    for (int i = 0; i < dtSum.Rows.Count; i++)
                     {
-                        ds.Rows[i]["图片"] = "\\share\\img.aspx?imgurl=" +
+                        dtSum.Rows[i]["图片"] = "\\share\\img.aspx?imgurl=" +
                                                      Server.UrlEncode(LsC.FileMappath() + "dc\\items\\" +
                                                                       ddlTitle.SelectedValue +
-                                                                      "\\" + ds.Rows[i]["选项"]);
+                                                                      "\\" + dtSum.Rows[i]["选项"]);
                     }
 
-                    dlSumPic.DataSource = ds;
+                    dlSumPic.DataSource = dtSum;
                     dlSumPic.DataBind();
                     break;
 
                 case "下拉菜单":
-                    ds = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
-                    dlsum.DataSource = ds;
+                    dtSum = listBLL.SelectListSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
+                    dlsum.DataSource = dtSum;
                     dlsum.DataBind();
                     break;
 
                 case "矩阵单选":
                     // Matrix types use a separate summary query. Their result is shown in the
                     // plain list, not the picture list.
-                    ds = listBLL.SelectListMatrixSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
-                    dlsum.DataSource = ds;
+                    dtSum = listBLL.SelectListMatrixSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
+                    dlsum.DataSource = dtSum;
                     dlsum.DataBind();
                     break;
 
                 case "矩阵复选":
-                    ds = listBLL.SelectListMatrixSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
-                    dlsum.DataSource = ds;
+                    dtSum = listBLL.SelectListMatrixSum(ddlTitle.SelectedValue, lbId.Text, dtBegin, dtEnd);
+                    dlsum.DataSource = dtSum;
                     dlsum.DataBind();
                     break;
             }
