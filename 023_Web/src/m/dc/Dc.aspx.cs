@@ -835,7 +835,7 @@ namespace Web.m.dc
                     {
                         var ck = (Calendar)e.Item.FindControl("cldItem");
                         ck.Visible = true;
-                        var dt1 = DateTime.Now.Date;
+                        var time = DateTime.Now.Date;
                         if (dt.Rows.Count > 0)
                         {
                             string date = dt.Rows[0]["itemcontent"].ToString();
@@ -843,15 +843,15 @@ namespace Web.m.dc
                             {
                                 try
                                 {
-                                    dt1 = Convert.ToDateTime(date, mg.Cu()).Date;
+                                    time = Convert.ToDateTime(date, mg.Cu()).Date;
                                 }
                                 catch
                                 {
-                                    dt1 = DateTime.Now.Date;
+                                    time = DateTime.Now.Date;
                                 }
                             }
                         }
-                        ck.SelectedDate = dt1;
+                        ck.SelectedDate = time;
                         break;
                     }
             }
