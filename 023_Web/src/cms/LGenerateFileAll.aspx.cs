@@ -69,10 +69,10 @@ namespace Web.cms
             dsinfo = CMSContentBLL.Select();
             if (dsinfo.StrException == null)
             {
-                DataTable dtimg = dsinfo.Ds.Tables[0];
-                for (int i = 0; i < dtimg.Rows.Count; i++)
+                DataTable dtContent = dsinfo.Ds.Tables[0];
+                for (int i = 0; i < dtContent.Rows.Count; i++)
                 {
-                    str = CMSClass.GenerateFileContent(dtimg.Rows[i]["id"].ToString());
+                    str = CMSClass.GenerateFileContent(dtContent.Rows[i]["id"].ToString());
                     if (string.Equals(str, "OK")) continue;
                     break;
                 }
@@ -87,11 +87,11 @@ namespace Web.cms
             dsinfo = CMSChannelBLL.SelectChannel();
             if (dsinfo.StrException == null)
             {
-                DataTable dtImg = dsinfo.Ds.Tables[0];
-                for (int i = 0; i < dtImg.Rows.Count; i++)
+                DataTable dtChannel = dsinfo.Ds.Tables[0];
+                for (int i = 0; i < dtChannel.Rows.Count; i++)
                 {
-                    if (string.Equals(dtImg.Rows[i]["channelcode"].ToString(), "index")) continue;
-                    str = CMSClass.GenerateFileChannel(dtImg.Rows[i]["channelcode"].ToString());
+                    if (string.Equals(dtChannel.Rows[i]["channelcode"].ToString(), "index")) continue;
+                    str = CMSClass.GenerateFileChannel(dtChannel.Rows[i]["channelcode"].ToString());
                     if (string.Equals(str, "OK")) continue;
                     break;
                 }
