@@ -188,19 +188,19 @@ namespace Web.dc.admin
 
         private void GvList()
         {
-            DateTime s1, s2;
+            DateTime dtBegin, dtEnd;
             try
             {
-                s1 = Convert.ToDateTime(date1.Text.Trim() + " " + ddlH1.SelectedValue + ":" + ddlM1.SelectedValue + ":00", mg.Cu());
-                s2 = Convert.ToDateTime(date2.Text.Trim() + " " + ddlH2.SelectedValue + ":" + ddlM2.SelectedValue + ":59", mg.Cu()).AddSeconds(1);
+                dtBegin = Convert.ToDateTime(date1.Text.Trim() + " " + ddlH1.SelectedValue + ":" + ddlM1.SelectedValue + ":00", mg.Cu());
+                dtEnd = Convert.ToDateTime(date2.Text.Trim() + " " + ddlH2.SelectedValue + ":" + ddlM2.SelectedValue + ":59", mg.Cu()).AddSeconds(1);
             }
             catch
             {
-                s1 = Convert.ToDateTime("1900-01-01", mg.Cu());
-                s2 = DateTime.Now;
+                dtBegin = Convert.ToDateTime("1900-01-01", mg.Cu());
+                dtEnd = DateTime.Now;
             }
 
-            dsinfo = listBLL.SelectList(ddlTitle.SelectedValue, s1, s2);
+            dsinfo = listBLL.SelectList(ddlTitle.SelectedValue, dtBegin, dtEnd);
             if (dsinfo.StrException == null)
             {
                 GridView1.DataSource = dsinfo.Ds;
@@ -230,18 +230,18 @@ namespace Web.dc.admin
 
         protected void BtExcelClick(object sender, EventArgs e)
         {
-            DateTime s1, s2;
+            DateTime dtBegin, dtEnd;
             try
             {
-                s1 = Convert.ToDateTime(date1.Text.Trim() + " " + ddlH1.SelectedValue + ":" + ddlM1.SelectedValue + ":00", mg.Cu());
-                s2 = Convert.ToDateTime(date2.Text.Trim() + " " + ddlH2.SelectedValue + ":" + ddlM2.SelectedValue + ":59", mg.Cu()).AddSeconds(1);
+                dtBegin = Convert.ToDateTime(date1.Text.Trim() + " " + ddlH1.SelectedValue + ":" + ddlM1.SelectedValue + ":00", mg.Cu());
+                dtEnd = Convert.ToDateTime(date2.Text.Trim() + " " + ddlH2.SelectedValue + ":" + ddlM2.SelectedValue + ":59", mg.Cu()).AddSeconds(1);
             }
             catch
             {
-                s1 = Convert.ToDateTime("1900-01-01", mg.Cu());
-                s2 = DateTime.Now;
+                dtBegin = Convert.ToDateTime("1900-01-01", mg.Cu());
+                dtEnd = DateTime.Now;
             }
-            dsinfo = listBLL.SelectList(ddlTitle.SelectedValue, s1, s2);
+            dsinfo = listBLL.SelectList(ddlTitle.SelectedValue, dtBegin, dtEnd);
             if (dsinfo.StrException == null)
             {
                 LsC.DtToExcel(dsinfo.Ds.Tables[0], Page);
