@@ -781,11 +781,11 @@ namespace CG.DAL_SQL
                 // Parameters are bound for every filter whether or not its SQL was appended. Nulls
                 // become empty strings, because AddWithValue cannot infer a type from a null
                 // reference.
-                myCommand.Parameters.AddWithValue("@docid", (object)DocId ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@attachment", (object)Att ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@managerid", (object)ManagerId ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@funds", (object)Funds ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@state", (object)State ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@docid", DocId ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@attachment", Att ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@managerid", ManagerId ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@funds", Funds ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@state", State ?? string.Empty);
                 myCommand.Parameters.AddWithValue("@payeddatefrom", PlanPayDate);
                 // The upper bound is one day past PlanPayDate1, and the comparison is "<". A
                 // value at midnight of day E therefore admits rows up to but excluding midnight of
@@ -796,7 +796,7 @@ namespace CG.DAL_SQL
                 // are null or blank.
                 for (int i = 0; i < ArrDep.Length; i++)
                 {
-                    myCommand.Parameters.AddWithValue("@dep" + i, (object)ArrDep[i] ?? string.Empty);
+                    myCommand.Parameters.AddWithValue("@dep" + i, ArrDep[i] ?? string.Empty);
                 }
                 SqlDataAdapter adapter = new SqlDataAdapter();
                 DataSet ds = new DataSet();
@@ -906,16 +906,16 @@ namespace CG.DAL_SQL
                     "(cg_pay.conid=@appid OR cg_pay.conname LIKE @conname) " + sbAndWhere + " order by cg_pay.[conid],cg_pay.payorder";
                 myCommand.Parameters.AddWithValue("@appid", ConName);
                 myCommand.Parameters.AddWithValue("@conname", "%" + ConName + "%");
-                myCommand.Parameters.AddWithValue("@docid", (object)DocId ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@attachment", (object)Att ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@managerid", (object)ManagerId ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@funds", (object)Funds ?? string.Empty);
-                myCommand.Parameters.AddWithValue("@state", (object)State ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@docid", DocId ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@attachment", Att ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@managerid", ManagerId ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@funds", Funds ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@state", State ?? string.Empty);
                 myCommand.Parameters.AddWithValue("@payeddatefrom", PlanPayDate);
                 myCommand.Parameters.AddWithValue("@payeddateto", PlanPayDate1.AddDays(1));
                 for (int i = 0; i < ArrDep.Length; i++)
                 {
-                    myCommand.Parameters.AddWithValue("@dep" + i, (object)ArrDep[i] ?? string.Empty);
+                    myCommand.Parameters.AddWithValue("@dep" + i, ArrDep[i] ?? string.Empty);
                 }
                 SqlDataAdapter adapter = new SqlDataAdapter();
                 DataSet ds = new DataSet();
@@ -1120,10 +1120,10 @@ namespace CG.DAL_SQL
                 myCommand.Parameters.AddWithValue("@state", State);
                 myCommand.Parameters.AddWithValue("@appid", ConName);
                 myCommand.Parameters.AddWithValue("@conname", "%" + ConName + "%");
-                myCommand.Parameters.AddWithValue("@funds", (object)Funds ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@funds", Funds ?? string.Empty);
                 for (int i = 0; i < ArrDep.Length; i++)
                 {
-                    myCommand.Parameters.AddWithValue("@dep" + i, (object)ArrDep[i] ?? string.Empty);
+                    myCommand.Parameters.AddWithValue("@dep" + i, ArrDep[i] ?? string.Empty);
                 }
 
                 SqlDataAdapter adapter = new SqlDataAdapter();
@@ -1211,10 +1211,10 @@ namespace CG.DAL_SQL
                 myCommand.Parameters.AddWithValue("@appid", ConName);
                 myCommand.Parameters.AddWithValue("@conname", "%" + ConName + "%");
                 myCommand.Parameters.AddWithValue("@company", "%" + Company + "%");
-                myCommand.Parameters.AddWithValue("@funds", (object)Funds ?? string.Empty);
+                myCommand.Parameters.AddWithValue("@funds", Funds ?? string.Empty);
                 for (int i = 0; i < ArrDep.Length; i++)
                 {
-                    myCommand.Parameters.AddWithValue("@dep" + i, (object)ArrDep[i] ?? string.Empty);
+                    myCommand.Parameters.AddWithValue("@dep" + i, ArrDep[i] ?? string.Empty);
                 }
                 SqlDataAdapter adapter = new SqlDataAdapter();
                 DataSet ds = new DataSet();

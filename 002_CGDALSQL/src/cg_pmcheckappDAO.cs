@@ -121,7 +121,7 @@ namespace CG.DAL_SQL
                 cmm.CommandText = "select count(*) from cg_pmcheckapp where managerid=@manager";
                 // A null staff id is sent as "" because a parameter whose value is null is treated
                 // as not supplied and the command fails.
-                cmm.Parameters.AddWithValue("@manager", (object)strStaffid ?? "");
+                cmm.Parameters.AddWithValue("@manager", strStaffid ?? "");
                 cmm.CommandType = System.Data.CommandType.Text;
                 try
                 {
@@ -406,7 +406,7 @@ namespace CG.DAL_SQL
                 SqlDataAdapter sqlDapter = new SqlDataAdapter(sSql, cn);
                 // The parameter is added only when the fragment references @categories. Otherwise
                 // the adapter would send an unused parameter.
-                if (strCategories != "") sqlDapter.SelectCommand.Parameters.AddWithValue("@categories", (object)strCategoriesValue ?? "");
+                if (strCategories != "") sqlDapter.SelectCommand.Parameters.AddWithValue("@categories", strCategoriesValue ?? "");
                 DataSet ds = new DataSet();
                 try
                 {
@@ -538,7 +538,7 @@ namespace CG.DAL_SQL
             cmm.CommandText = "select * from cg_pmcheckapp where state =@state " + strCategories;
             cmm.Parameters.AddWithValue("@state", strState);
             // A null category becomes "" so the parameter is still supplied to the query.
-            if (strCategories != "") cmm.Parameters.AddWithValue("@categories", (object)strCategoriesValue ?? "");
+            if (strCategories != "") cmm.Parameters.AddWithValue("@categories", strCategoriesValue ?? "");
             sqlDapter.SelectCommand = cmm;
             try
             {
@@ -599,8 +599,8 @@ namespace CG.DAL_SQL
             cmm.CommandText = "select * from cg_pmcheckapp where " + strState + " " + strCategories;
             // The literal state is only bound when the default branch placed @state in the SQL. A
             // null becomes "" so the parameter is still sent.
-            if (bStateParam) cmm.Parameters.AddWithValue("@state", (object)strStateValue ?? "");
-            if (strCategories != "") cmm.Parameters.AddWithValue("@categories", (object)strCategoriesValue ?? "");
+            if (bStateParam) cmm.Parameters.AddWithValue("@state", strStateValue ?? "");
+            if (strCategories != "") cmm.Parameters.AddWithValue("@categories", strCategoriesValue ?? "");
 
             sqlDapter.SelectCommand = cmm;
             try
