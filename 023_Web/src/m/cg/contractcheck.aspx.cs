@@ -94,17 +94,17 @@ namespace Web.m.cg
             }
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
-                DataTable aa = dsinfo.ds.Tables[0];
-                lbCompany.Text = aa.Rows[0]["company"].ToString();
-                lbPrice.Text = aa.Rows[0]["price"].ToString();
-                lbBiaoti.Text = aa.Rows[0]["conname"].ToString();
+                DataTable dt = dsinfo.ds.Tables[0];
+                lbCompany.Text = dt.Rows[0]["company"].ToString();
+                lbPrice.Text = dt.Rows[0]["price"].ToString();
+                lbBiaoti.Text = dt.Rows[0]["conname"].ToString();
                 BulletedList1.Items.Clear();
                 // The attachment column holds file names joined by '|', for example "a.doc|b.pdf"
                 // gives two list items. A blank value leaves the list empty rather than adding one
                 // empty entry.
-                if (!string.IsNullOrWhiteSpace(aa.Rows[0]["attachment"].ToString()))
+                if (!string.IsNullOrWhiteSpace(dt.Rows[0]["attachment"].ToString()))
                 {
-                    string[] strFujian = aa.Rows[0]["attachment"].ToString().Trim().Split(new char[] { '|' });
+                    string[] strFujian = dt.Rows[0]["attachment"].ToString().Trim().Split(new char[] { '|' });
                     for (int ii = 0; ii < strFujian.Length; ii++)
                     {
                         this.BulletedList1.Items.Add(strFujian[ii]);
@@ -112,7 +112,7 @@ namespace Web.m.cg
                 }
                 // The department is stored on the page because the approval call needs it when the
                 // decision is submitted.
-                lbDepartment.Text = aa.Rows[0]["department"].ToString();
+                lbDepartment.Text = dt.Rows[0]["department"].ToString();
                 tableChecking.Visible = true;
                 // showcheck sets lbCheckerCount before binding dlCheck. dlCheck_ItemDataBound
                 // reads that count to find the last step, so this order must stay.
@@ -222,45 +222,45 @@ namespace Web.m.cg
                 // without a dot keep an empty content type. Unknown extensions fall back to
                 // application/octet-stream.
                 int i = strTemp.LastIndexOf(".");
-                string aaaa = "";
+                string strContentType = "";
                 if (i >= 0)
                 {
                     extintion = strTemp.Substring(i).ToLower();
                     switch (extintion)
                     {
                         case ".doc":
-                            aaaa = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".docx":
-                            aaaa = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".xls":
-                            aaaa = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".xlsx":
-                            aaaa = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".ppt":
-                            aaaa = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pptx":
-                            aaaa = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pdf":
-                            aaaa = "application/pdf";
+                            strContentType = "application/pdf";
                             break;
                         //other content type mapping
                         case ".jpg":
-                            aaaa = "image/jpeg";
+                            strContentType = "image/jpeg";
                             break;
                         case ".gif":
-                            aaaa = "image/gif";
+                            strContentType = "image/gif";
                             break;
                         case ".png":
-                            aaaa = "image/png";
+                            strContentType = "image/png";
                             break;
                         default:
-                            aaaa = "application/octet-stream";
+                            strContentType = "application/octet-stream";
                             break;
                     }
                 }
@@ -280,7 +280,7 @@ namespace Web.m.cg
                     // 指定文件输出格式
                     Response.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");
                     // 定义按字节输出
-                    Response.ContentType = aaaa;
+                    Response.ContentType = strContentType;
                     // 设置输出流
                     byte[] bytes = new byte[(int)fs.Length];
                     // 建议写入字节

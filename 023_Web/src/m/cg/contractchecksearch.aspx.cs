@@ -71,38 +71,38 @@ namespace Web.m.cg
             }
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
-                DataTable aa = dsinfo.ds.Tables[0];
-                lbid.Text = aa.Rows[0]["conid"].ToString();
-                lbTitle.Text = aa.Rows[0]["conname"].ToString();
-                lbOtherid.Text = aa.Rows[0]["conotherid"].ToString();
-                lbCompany.Text = aa.Rows[0]["company"].ToString();
-                lbCorporate.Text = aa.Rows[0]["corporate"].ToString();
-                lbConsigner.Text = aa.Rows[0]["consigner"].ToString();
-                lbAddress.Text = aa.Rows[0]["address"].ToString();
-                lbTel.Text = aa.Rows[0]["tel"].ToString();
-                lbEmail.Text = aa.Rows[0]["email"].ToString();
-                lbDepositbank.Text = aa.Rows[0]["depositbank"].ToString();
-                lbBankaccount.Text = aa.Rows[0]["bankaccount"].ToString();
-                lbBusinesslicense.Text = aa.Rows[0]["businesslicense"].ToString();
+                DataTable dt = dsinfo.ds.Tables[0];
+                lbid.Text = dt.Rows[0]["conid"].ToString();
+                lbTitle.Text = dt.Rows[0]["conname"].ToString();
+                lbOtherid.Text = dt.Rows[0]["conotherid"].ToString();
+                lbCompany.Text = dt.Rows[0]["company"].ToString();
+                lbCorporate.Text = dt.Rows[0]["corporate"].ToString();
+                lbConsigner.Text = dt.Rows[0]["consigner"].ToString();
+                lbAddress.Text = dt.Rows[0]["address"].ToString();
+                lbTel.Text = dt.Rows[0]["tel"].ToString();
+                lbEmail.Text = dt.Rows[0]["email"].ToString();
+                lbDepositbank.Text = dt.Rows[0]["depositbank"].ToString();
+                lbBankaccount.Text = dt.Rows[0]["bankaccount"].ToString();
+                lbBusinesslicense.Text = dt.Rows[0]["businesslicense"].ToString();
                 blFujian.Items.Clear();
                 // Attachment names are stored as one '|'-separated string. A blank value adds no
                 // list items.
-                if (!string.IsNullOrWhiteSpace(aa.Rows[0]["attachment"].ToString()))
+                if (!string.IsNullOrWhiteSpace(dt.Rows[0]["attachment"].ToString()))
                 {
-                    string[] strFujian = aa.Rows[0]["attachment"].ToString().Trim().Split(new char[] { '|' });
+                    string[] strFujian = dt.Rows[0]["attachment"].ToString().Trim().Split(new char[] { '|' });
                     for (int ii = 0; ii < strFujian.Length; ii++)
                     {
                         this.blFujian.Items.Add(strFujian[ii]);
                     }
                 }
-                lbPrice.Text = aa.Rows[0]["price"].ToString();
-                lbSignname.Text = aa.Rows[0]["signname"].ToString();
-                lbSigndate.Text = aa.Rows[0]["signdate"].ToString();
-                lbEnddate.Text = aa.Rows[0]["enddate"].ToString();
-                lbState.Text = aa.Rows[0]["state"].ToString();
-                lbManager.Text = aa.Rows[0]["managerid"].ToString();
-                lbManagername.Text = aa.Rows[0]["managername"].ToString();
-                lbManagertime.Text = aa.Rows[0]["managerdate"].ToString();
+                lbPrice.Text = dt.Rows[0]["price"].ToString();
+                lbSignname.Text = dt.Rows[0]["signname"].ToString();
+                lbSigndate.Text = dt.Rows[0]["signdate"].ToString();
+                lbEnddate.Text = dt.Rows[0]["enddate"].ToString();
+                lbState.Text = dt.Rows[0]["state"].ToString();
+                lbManager.Text = dt.Rows[0]["managerid"].ToString();
+                lbManagername.Text = dt.Rows[0]["managername"].ToString();
+                lbManagertime.Text = dt.Rows[0]["managerdate"].ToString();
 
                 // The chain is queried with conid. lbCheckerCount is set before dlCheck binds,
                 // because dlCheck_ItemDataBound uses it to mark the final step.
@@ -187,45 +187,45 @@ namespace Web.m.cg
                 // case. Unlisted extensions get application/octet-stream, and names without a dot
                 // leave it empty.
                 int i = strTemp.LastIndexOf(".");
-                string aaaa = "";
+                string strContentType = "";
                 if (i >= 0)
                 {
                     extintion = strTemp.Substring(i).ToLower();
                     switch (extintion)
                     {
                         case ".doc":
-                            aaaa = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".docx":
-                            aaaa = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".xls":
-                            aaaa = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".xlsx":
-                            aaaa = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".ppt":
-                            aaaa = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pptx":
-                            aaaa = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pdf":
-                            aaaa = "application/pdf";
+                            strContentType = "application/pdf";
                             break;
                         //other content type mapping
                         case ".jpg":
-                            aaaa = "image/jpeg";
+                            strContentType = "image/jpeg";
                             break;
                         case ".gif":
-                            aaaa = "image/gif";
+                            strContentType = "image/gif";
                             break;
                         case ".png":
-                            aaaa = "image/png";
+                            strContentType = "image/png";
                             break;
                         default:
-                            aaaa = "application/octet-stream";
+                            strContentType = "application/octet-stream";
                             break;
                     }
                 }
@@ -244,7 +244,7 @@ namespace Web.m.cg
                     // 指定文件输出格式
                     Response.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");
                     // 定义按字节输出
-                    Response.ContentType = aaaa;
+                    Response.ContentType = strContentType;
                     // 设置输出流
                     byte[] bytes = new byte[(int)fs.Length];
                     // 建议写入字节
