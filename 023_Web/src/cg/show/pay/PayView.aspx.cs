@@ -91,10 +91,10 @@ namespace Web.cg.show.pay
         /// </summary>
         private void ViewPayList()
         {
-            string d = "all";
-            if (cbNoDocId.Checked) d = string.Empty;
-            string a = "all";
-            if (CbNoAtt.Checked) a = string.Empty;
+            string strDocId = "all";
+            if (cbNoDocId.Checked) strDocId = string.Empty;
+            string strAtt = "all";
+            if (CbNoAtt.Checked) strAtt = string.Empty;
             //判断日期条件是否填写和合法
             if (string.IsNullOrWhiteSpace(tbDate.Text) == false && string.IsNullOrWhiteSpace(tbDate1.Text) == false)
             {
@@ -153,8 +153,8 @@ namespace Web.cg.show.pay
                 dep = new string[1] { ddlDepartment.SelectedItem.Value };
             }
             DataTable dt = PayBLL.SelectPay(ddlState.SelectedItem.Value, planpaydate, planpaydate1,
-                                                dep, ddlFunds.SelectedItem.Value, d,
-                                                tbApp.Text.Trim(), tbCompany.Text.Trim(), string.Empty,a);
+                                                dep, ddlFunds.SelectedItem.Value, strDocId,
+                                                tbApp.Text.Trim(), tbCompany.Text.Trim(), string.Empty,strAtt);
             if (dt.Rows.Count > 0)
             {
                 //改表头
