@@ -258,14 +258,14 @@ namespace Web.cg.show.supplement
             }
             else
             {
-                string lb11 = applicationBLL.getState(lbAppiouid.Text);
+                string strAppState = applicationBLL.getState(lbAppiouid.Text);
                 switch (lbState.Text)
                 {
                     case "cg":
                         Response.Redirect("SupplementView.aspx?Iouid=" + lbAppiouid.Text);
                         break;
                     case "cw":
-                        switch (lb11)
+                        switch (strAppState)
                         {
                             case "补录编辑":
                                 Response.Redirect("SupplementView.aspx?Iouid=" + lbAppiouid.Text);
@@ -276,7 +276,7 @@ namespace Web.cg.show.supplement
                         }
                         break;
                     case "cwgl":
-                        switch (lb11)
+                        switch (strAppState)
                         {
                             case "补录编辑":
                                 Response.Redirect("SupplementView.aspx?Iouid=" + lbAppiouid.Text);
