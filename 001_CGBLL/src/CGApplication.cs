@@ -742,12 +742,12 @@ namespace CG.BLL
             var dtsqgl = CgPermissionDAO.SelectPermission("申请管理");
             if (dtsqgl.Rows.Count > 0)
             {
-                decimal la;
+                decimal dQuota;
                 try
                 {
                     // A quota that is not a number aborts with an error message before any check
                     // row is written.
-                    la = Convert.ToDecimal(dtsqgl.Rows[0]["quota"].ToString());
+                    dQuota = Convert.ToDecimal(dtsqgl.Rows[0]["quota"].ToString());
                 }
                 catch
                 {
@@ -756,7 +756,7 @@ namespace CG.BLL
 
                 // The bound is inclusive: an amount equal to the quota still needs manual
                 // approval.
-                if (Count >= la)
+                if (Count >= dQuota)
                 {
                     States = "待审批";
                     var ix = new Random().Next(dtsqgl.Rows.Count);

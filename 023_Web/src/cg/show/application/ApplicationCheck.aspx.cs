@@ -89,10 +89,10 @@ namespace Web.cg.show.application
                 if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["attachment"].ToString()))
                 {
                     lbFujian.Visible = true;
-                    string[] temp3 = dsinfo.Ds.Tables[0].Rows[0]["attachment"].ToString().Trim().Split('|');
-                    for (int n = 0; n < temp3.Length; n++)
+                    string[] strFujian = dsinfo.Ds.Tables[0].Rows[0]["attachment"].ToString().Trim().Split('|');
+                    for (int n = 0; n < strFujian.Length; n++)
                     {
-                        BulletedList1.Items.Add(temp3[n]);
+                        BulletedList1.Items.Add(strFujian[n]);
                     }
                 }
                 else

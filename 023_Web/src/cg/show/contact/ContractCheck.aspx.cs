@@ -255,10 +255,10 @@ namespace Web.cg.show.contact
             var labcheckdecided = (System.Web.UI.WebControls.Label)e.Item.FindControl("lbcheckdecided");
             var labchecknote = (System.Web.UI.WebControls.Label)e.Item.FindControl("lbchecknote");
             var labchecktime = (System.Web.UI.WebControls.Label)e.Item.FindControl("lbchecktime");
-            var iic = (System.Web.UI.WebControls.Image)e.Item.FindControl("Image1");
-            var iiy = (System.Web.UI.WebControls.Image)e.Item.FindControl("Image2");
+            var image1 = (System.Web.UI.WebControls.Image)e.Item.FindControl("Image1");
+            var image2 = (System.Web.UI.WebControls.Image)e.Item.FindControl("Image2");
             var plCheckOver = (System.Web.UI.WebControls.Panel)e.Item.FindControl("plCheckOver");
-            iiy.ImageUrl = "";
+            image2.ImageUrl = "";
             plCheckOver.Visible = false;
             switch (labcheckdecided.Text)
             {
@@ -268,10 +268,10 @@ namespace Web.cg.show.contact
                         strResult += "审核留言：" + labchecknote.Text + " ";
                     strResult += "审核时间：" + labchecktime.Text;
                     if (e.Item.ItemIndex > 0)
-                        iic.ImageUrl = "/css/images/shixian.png";
+                        image1.ImageUrl = "/css/images/shixian.png";
                     if (e.Item.ItemIndex == Convert.ToInt16(lbCheckerCount.Text, mg.Cu()) - 1)
                     {
-                        iiy.ImageUrl = "/css/images/shixian.png";
+                        image2.ImageUrl = "/css/images/shixian.png";
                         plCheckOver.Visible = true;
                     }
                     break;
@@ -281,22 +281,22 @@ namespace Web.cg.show.contact
                         strResult += "审批留言：" + labchecknote.Text + " ";
                     strResult += "审批时间：" + labchecktime.Text;
                     if (e.Item.ItemIndex > 0)
-                        iic.ImageUrl = "/css/images/shixian.png";
+                        image1.ImageUrl = "/css/images/shixian.png";
                     if (e.Item.ItemIndex == Convert.ToInt16(lbCheckerCount.Text, mg.Cu()) - 1)
                     {
-                        iiy.ImageUrl = "/css/images/shixian.png";
+                        image2.ImageUrl = "/css/images/shixian.png";
                         plCheckOver.Visible = true;
                     }
                     break;
                 case "待审核":
                     strResult = "等待" + labcheckername.Text + "审核";
                     if (e.Item.ItemIndex > 0)
-                        iic.ImageUrl = "/css/images/xuxian.png";
+                        image1.ImageUrl = "/css/images/xuxian.png";
                     break;
                 case "待审批":
                     strResult = "等待" + labcheckername.Text + "审批";
                     if (e.Item.ItemIndex > 0)
-                        iic.ImageUrl = "/css/images/xuxian.png";
+                        image1.ImageUrl = "/css/images/xuxian.png";
                     break;
                 case "审核未通过":
                     strResult = labcheckername.Text + "审核未通过，";
@@ -304,10 +304,10 @@ namespace Web.cg.show.contact
                         strResult += "审核留言：" + labchecknote.Text + " ";
                     strResult += "审核时间：" + labchecktime.Text;
                     if (e.Item.ItemIndex > 0)
-                        iic.ImageUrl = "/css/images/shixian.png";
+                        image1.ImageUrl = "/css/images/shixian.png";
                     if (e.Item.ItemIndex == Convert.ToInt16(lbCheckerCount.Text, mg.Cu()) - 1)
                     {
-                        iiy.ImageUrl = "/css/images/shixian.png";
+                        image2.ImageUrl = "/css/images/shixian.png";
                         plCheckOver.Visible = true;
                     }
                     break;
@@ -317,10 +317,10 @@ namespace Web.cg.show.contact
                         strResult += "审批留言：" + labchecknote.Text + " ";
                     strResult += "审批时间：" + labchecktime.Text;
                     if (e.Item.ItemIndex > 0)
-                        iic.ImageUrl = "/css/images/shixian.png";
+                        image1.ImageUrl = "/css/images/shixian.png";
                     if (e.Item.ItemIndex == Convert.ToInt16(lbCheckerCount.Text, mg.Cu()) - 1)
                     {
-                        iiy.ImageUrl = "/css/images/shixian.png";
+                        image2.ImageUrl = "/css/images/shixian.png";
                         plCheckOver.Visible = true;
                     }
                     break;
@@ -330,10 +330,10 @@ namespace Web.cg.show.contact
                         strResult += "说明：" + labchecknote.Text + " ";
                     strResult += "操作时间：" + labchecktime.Text;
                     if (e.Item.ItemIndex > 0)
-                        iic.ImageUrl = "/css/images/shixian.png";
+                        image1.ImageUrl = "/css/images/shixian.png";
                     if (e.Item.ItemIndex == Convert.ToInt16(lbCheckerCount.Text, mg.Cu()) - 1)
                     {
-                        iiy.ImageUrl = "/css/images/shixian.png";
+                        image2.ImageUrl = "/css/images/shixian.png";
                         plCheckOver.Visible = true;
                     }
                     break;

@@ -569,13 +569,13 @@ namespace Web.cg.show.supplement
             #region 填写付款单编号后添加到付款列表
             if (!string.IsNullOrWhiteSpace(tbDocId.Text))
             {
-                int sqq = GridView1.Rows.Count;
+                int iRows = GridView1.Rows.Count;
                 int lzpayrid = 0;
-                if (sqq > 0)
+                if (iRows > 0)
                 {
                     lzpayrid = HttpUtility.HtmlDecode(GridView1.Rows[GridView1.Rows.Count - 1].Cells[4].Text.Trim()).Trim().Length;
                 }
-                if (sqq == 0 || lzpayrid > 0)
+                if (iRows == 0 || lzpayrid > 0)
                 {
                     dsinfo = applicationBLL.selectapplication_appiouid(lbAppiouid.Text);
                     if (dsinfo.strException != null)
