@@ -85,8 +85,7 @@ namespace Web.cg.show.contract
         protected void DataList1ItemCommand(object source, DataListCommandEventArgs e)
         {
             string lbId = ((Label)e.Item.FindControl("lbId")).Text;//读取标签
-            string CommandName = e.CommandName;
-            switch (CommandName)
+            switch (e.CommandName)
             {
                 case "select"://修改 
                     dsinfo = CgEnterpriseBLL.SelectId(lbId);
