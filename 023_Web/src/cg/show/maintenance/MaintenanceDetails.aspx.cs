@@ -113,7 +113,7 @@ namespace Web.cg.show.maintenance
         }
         protected void BtEditClick(object sender, EventArgs e)
         {
-            Response.Redirect("MaintenanceDetailsEdit.aspx?id=" + LbId.Text.ToString() + "&iouid=" + lbConid.Text.Trim() +
+            Response.Redirect("MaintenanceDetailsEdit.aspx?id=" + LbId.Text + "&iouid=" + lbConid.Text.Trim() +
                               "&conname=" + HttpUtility.UrlEncode(Server.HtmlEncode(lbConname.Text.Trim())));
         }
     }

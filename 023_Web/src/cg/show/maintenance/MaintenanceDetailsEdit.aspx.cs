@@ -98,7 +98,7 @@ namespace Web.cg.show.maintenance
         {
             if (Edit() > 0)
             {
-                Response.Redirect("MaintenanceDetailsAtt.aspx?id=" + LbId.Text.ToString() + "&title=" + HttpUtility.UrlEncode(Server.HtmlEncode(tbTitle.Text.Trim())) + "&iouid=" + lbConid.Text.Trim() + "&conname=" + HttpUtility.UrlEncode(lbConname.Text.Trim()));
+                Response.Redirect("MaintenanceDetailsAtt.aspx?id=" + LbId.Text + "&title=" + HttpUtility.UrlEncode(Server.HtmlEncode(tbTitle.Text.Trim())) + "&iouid=" + lbConid.Text.Trim() + "&conname=" + HttpUtility.UrlEncode(lbConname.Text.Trim()));
             }
         }
         /// <summary>

@@ -118,7 +118,7 @@ namespace Web.cg.show.pm
 
         protected void BtEditClick(object sender, EventArgs e)
         {
-            Response.Redirect("PmEdit.aspx?id=" + LbId.Text.ToString() + "&iouid=" + lbConid.Text.Trim() +
+            Response.Redirect("PmEdit.aspx?id=" + LbId.Text + "&iouid=" + lbConid.Text.Trim() +
                 "&conname=" + Server.HtmlEncode(lbConname.Text.Trim()));
         }
     }

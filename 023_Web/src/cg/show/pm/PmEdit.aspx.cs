@@ -98,7 +98,7 @@ namespace Web.cg.show.pm
         {
             if (Edit() > 0)
             {
-                Response.Redirect("PmAtt.aspx?id=" + LbId.Text.ToString() + "&title=" + Server.HtmlEncode(tbTitle.Text.Trim()) + "&iouid=" + lbConid.Text.Trim() + "&conname=" + Server.HtmlEncode(lbConname.Text.Trim()));
+                Response.Redirect("PmAtt.aspx?id=" + LbId.Text + "&title=" + Server.HtmlEncode(tbTitle.Text.Trim()) + "&iouid=" + lbConid.Text.Trim() + "&conname=" + Server.HtmlEncode(lbConname.Text.Trim()));
             }
         }
         /// <summary>
