@@ -1070,7 +1070,7 @@ from cg_application where  applicationdate>=@star AND applicationdate<@end AND (
         /// </summary>
         public string GetIouid()
         {
-            string sqoResult = "";
+            string strResult = "";
             string strCon = configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString);
             using (SqlConnection cn = new SqlConnection(strCon))
             {
@@ -1086,12 +1086,12 @@ from cg_application where  applicationdate>=@star AND applicationdate<@end AND (
                         cn.Open();
                     object qresult = cmd.ExecuteScalar();
                     if (qresult != null)
-                        sqoResult = qresult.ToString();
+                        strResult = qresult.ToString();
 
                 }
                 catch (Exception ex) { exlog.insexception("cg_applicationDAO.cs getIouid", ex.Message); }
             }
-            return sqoResult;
+            return strResult;
         }
 
         /// <summary>
@@ -1100,7 +1100,7 @@ from cg_application where  applicationdate>=@star AND applicationdate<@end AND (
         /// </summary>
         public string SelectAppiouid(string Iouid)
         {
-            string sqoResult = "";
+            string strResult = "";
             string strCon = configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString);
             using (SqlConnection cn = new SqlConnection(strCon))
             {
@@ -1115,12 +1115,12 @@ from cg_application where  applicationdate>=@star AND applicationdate<@end AND (
                         cn.Open();
                     object qresult = cmd.ExecuteScalar();
                     if (qresult != null)
-                        sqoResult = qresult.ToString();
+                        strResult = qresult.ToString();
 
                 }
                 catch (Exception ex) { exlog.insexception("cg_applicationDAO.cs SelectAppiouid", ex.Message); }
             }
-            return sqoResult;
+            return strResult;
         }
 
         /// <summary>
