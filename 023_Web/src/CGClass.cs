@@ -473,19 +473,19 @@ namespace Web
             DataTable dt = CGContractBLL.Select(Iouid);
             if (dt.Rows.Count > 0)
             {
-                decimal dpc = CGAuditBLL.GetAuditPrice(Iouid);
-                if (string.Equals(dt.Rows[0]["audit"].ToString(), "是") && dpc > 0)
+                decimal dAuditPrice = CGAuditBLL.GetAuditPrice(Iouid);
+                if (string.Equals(dt.Rows[0]["audit"].ToString(), "是") && dAuditPrice > 0)
                 {
                     str[0] = "审计金额";
-                    str[1] = dpc.ToString();
+                    str[1] = dAuditPrice.ToString();
                 }
                 else
                 {
-                    decimal decim = CGPmCheckBLL.GetFinalPrice(Iouid);
-                    if (string.Equals(dt.Rows[0]["checkstate"].ToString(), "是") && decim > 0)
+                    decimal dFinalPrice = CGPmCheckBLL.GetFinalPrice(Iouid);
+                    if (string.Equals(dt.Rows[0]["checkstate"].ToString(), "是") && dFinalPrice > 0)
                     {
                         str[0] = "结算金额";
-                        str[1] = decim.ToString();
+                        str[1] = dFinalPrice.ToString();
 
                     }
                     else
