@@ -63,7 +63,7 @@ namespace CG.DAL_SQL
         /// </summary>
         public string GetAttachment(string Id)
         {
-            string dt = string.Empty;
+            string strAttachment = string.Empty;
             SqlConnection myconn = new SqlConnection(configstringDAO.DecryptLsString());
             SqlCommand cmd = myconn.CreateCommand();
             cmd.CommandText = "select [attachment] from cg_pmdetails where id =@id";
@@ -76,7 +76,7 @@ namespace CG.DAL_SQL
                 }
                 object obj = cmd.ExecuteScalar();
                 if(obj != null){
-                    dt = obj.ToString();
+                    strAttachment = obj.ToString();
                 }
 
                 myconn.Close();
@@ -85,9 +85,9 @@ namespace CG.DAL_SQL
             {
                 exlog.InsException("CGPmDetailsDAO.cs GetAttachment", ex.Message);
                 myconn.Close();
-                return dt;
+                return strAttachment;
             }
-            return dt;
+            return strAttachment;
         }
         /// <summary>
         /// Changes title, contents and editor of one note. managerdate keeps the value it was

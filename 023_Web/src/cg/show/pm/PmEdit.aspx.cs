@@ -52,15 +52,15 @@ namespace Web.cg.show.pm
         }
         protected void BtAddNoticeClick(object sender, EventArgs e)
         {
-            int strsea = Edit();
-            if (strsea > 0)
+            int iRows = Edit();
+            if (iRows > 0)
             {
                 Response.Redirect("Pm.aspx?iouid=" + lbConid.Text.Trim());
             }
         }
         int Edit()
         {
-            int strsea = -1;
+            int iRows = -1;
             if (Session["mg"] == null)
             {
                 Response.Redirect("Default.aspx");
@@ -71,16 +71,16 @@ namespace Web.cg.show.pm
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('没有标题。')</script>");
                 InitialContent = HiddenField1.Value;
-                return strsea;
+                return iRows;
             }
             trinfo = PmdetailsBLL.Up(Convert.ToInt32(LbId.Text, mg.Cu()),title, HiddenField1.Value, mg.MgId, mg.MgName);
-            strsea = trinfo.SuccessRows;
-            if (strsea == 0)
+            iRows = trinfo.SuccessRows;
+            if (iRows == 0)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('提交失败。')</script>");
                 InitialContent = HiddenField1.Value;
             }
-            return strsea;
+            return iRows;
         }
         public string InitialContent { get; set; }
         protected void LinkButton2_Click(object sender, EventArgs e)
