@@ -112,29 +112,29 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/Default.aspx");
             }
             mg = (Mg)Session["mg"];
-            var d = ddlManagerdecided.Text;
-            var mm = tbManagernote.Text;
+            var managerdecided = ddlManagerdecided.Text;
+            var managernote = tbManagernote.Text;
             // The label holds the quantity of the selected request. It has to be numeric, or this
             // conversion throws.
-            decimal decimal1 = Convert.ToDecimal(lbLossnumber.Text.Trim());
+            decimal lossnumber = Convert.ToDecimal(lbLossnumber.Text.Trim());
             // For borrow write-offs, the decision and note are overridden to a refusal before
             // anything is saved. This happens when there is no lend record or the quantity exceeds
             // what is still out. The overridden values are the ones written below.
             if (string.Equals(lbApplicantkinds.Text, "借用报损", StringComparison.Ordinal))
             {
-                decimal[] ds = Lendinfo();
-                if (ds[0] < 0)
+                decimal[] lendnumbers = Lendinfo();
+                if (lendnumbers[0] < 0)
                 {
-                    d = "不同意报损";
-                    mm = "没有报损的设备";
+                    managerdecided = "不同意报损";
+                    managernote = "没有报损的设备";
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('没有报损的设备。')</script>");
                 }
-                else if (decimal1 > ds[1] - ds[2])
+                else if (lossnumber > lendnumbers[1] - lendnumbers[2])
                 {
                     // The quantity is more than is still out. For example, writing off 4 when 5
                     // were lent and 2 returned (3 out) is refused.
-                    d = "不同意报损";
-                    mm = "报损数量大于借用数量";
+                    managerdecided = "不同意报损";
+                    managernote = "报损数量大于借用数量";
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('报损数量大于借用数量。')</script>");
                 }
             }
@@ -148,29 +148,29 @@ namespace Web.sb.admin
                 {
                     // Lend figures are read again so the loan state below uses the current
                     // quantities.
-                    decimal[] ds = Lendinfo();
+                    decimal[] lendnumbers = Lendinfo();
                     if (string.Equals(lbApplicantkinds.Text, "借用报损", StringComparison.Ordinal))
                     {
                         string state = "已借";
                         // A write-off that covers everything still out marks the loan as returned.
                         // For example, 3 of 3 out gives "已还", while 2 of 3 keeps "已借".
-                        if (decimal1 == ds[1] - ds[2])
+                        if (lossnumber == lendnumbers[1] - lendnumbers[2])
                         {
                             state = "已还";
                         }
-                        trinfo = lossBLL.UpdateLossChecker(decimal1, mg.MgName, d, mm, lbOriginaldataid.Text, lbId.Text, state);
+                        trinfo = lossBLL.UpdateLossChecker(lossnumber, mg.MgName, managerdecided, managernote, lbOriginaldataid.Text, lbId.Text, state);
                     }
                     else
                     {
                         // Non-borrow write-offs are keyed by device number instead of by the lend
                         // record.
-                        trinfo = lossBLL.UpdateLossCheckerM(lbDevicenumber.Text, decimal1, mg.MgName, d, mm, lbId.Text);
+                        trinfo = lossBLL.UpdateLossCheckerM(lbDevicenumber.Text, lossnumber, mg.MgName, managerdecided, managernote, lbId.Text);
                     }
                 }
             }
             else
             {
-                trinfo = lossBLL.UpdateLossManager(mg.MgName, d, mm, lbId.Text);
+                trinfo = lossBLL.UpdateLossManager(mg.MgName, managerdecided, managernote, lbId.Text);
             }
             // On error, the message is shown and the detail panel is left open so the reviewer can
             // submit again.

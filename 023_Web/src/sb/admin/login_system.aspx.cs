@@ -146,9 +146,9 @@ namespace Web.sb.admin
         }
         protected void btEditUnit_Click(object sender, EventArgs e)
         {
-            string uu = ddlEditUnit.Text;
-            string tt = tbEditUnit.Text;
-            trinfo = sbsystemBLL.updateUnit(uu, tt);
+            string oldunit = ddlEditUnit.Text;
+            string newunit = tbEditUnit.Text;
+            trinfo = sbsystemBLL.updateUnit(oldunit, newunit);
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -156,14 +156,14 @@ namespace Web.sb.admin
             }
             if (trinfo.rowscount > 0)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('计量单位：'+'" + HttpUtility.JavaScriptStringEncode(tt) + "'+' 已经存在。不能重复添加。')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('计量单位：'+'" + HttpUtility.JavaScriptStringEncode(newunit) + "'+' 已经存在。不能重复添加。')</script>");
                 tbEditUnit.Text = "";
                 return;
             }
             if (trinfo.rowsnum > 0)
             {
                 UnitView();
-                lbMessageUnit.Text = "计量单位 " + uu + " 已被成功修改为： " + tt + " 。";
+                lbMessageUnit.Text = "计量单位 " + oldunit + " 已被成功修改为： " + newunit + " 。";
                 tbEditUnit.Text = "";
             }
         }
@@ -209,9 +209,9 @@ namespace Web.sb.admin
         }
         protected void btEditLosscause_Click(object sender, EventArgs e)
         {
-            string uu = ddlEditLosscause.Text;
-            string tt = tbEditLosscause.Text;
-            trinfo = sbsystemBLL.updateLosscause(uu, tt);
+            string oldcause = ddlEditLosscause.Text;
+            string newcause = tbEditLosscause.Text;
+            trinfo = sbsystemBLL.updateLosscause(oldcause, newcause);
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -219,14 +219,14 @@ namespace Web.sb.admin
             }
             if (trinfo.rowscount > 0)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('报损原因：'+'" + HttpUtility.JavaScriptStringEncode(tt) + "'+' 已经存在。不能重复添加。')</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('报损原因：'+'" + HttpUtility.JavaScriptStringEncode(newcause) + "'+' 已经存在。不能重复添加。')</script>");
                 tbEditLosscause.Text = "";
                 return;
             }
             if (trinfo.rowsnum > 0)
             {
                 LosscauseView();
-                lbMessageLosscause.Text = "报损原因 " + uu + " 已被成功修改为： " + tt + " 。";
+                lbMessageLosscause.Text = "报损原因 " + oldcause + " 已被成功修改为： " + newcause + " 。";
                 tbEditLosscause.Text = "";
             }
         }
@@ -451,10 +451,10 @@ namespace Web.sb.admin
         }
         protected void btEditLocation_Click(object sender, EventArgs e)
         {
-            var v1 = ddlEditLocation.Text;
-            var v2 = tbEditLocation.Text;
+            var oldlocation = ddlEditLocation.Text;
+            var newlocation = tbEditLocation.Text;
 
-            trinfo = locationBLL.updateLocation(v1, v2);
+            trinfo = locationBLL.updateLocation(oldlocation, newlocation);
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");

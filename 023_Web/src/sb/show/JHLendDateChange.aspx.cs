@@ -209,30 +209,30 @@ namespace Web.sb.show
             {
                 e.Row.Attributes.Add("onmouseover", "c=this.style.backgroundColor;this.style.backgroundColor='#99CCFF'");
                 e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=c");
-                var l0 = (Label)e.Row.FindControl("configuration_notv0");
-                var l1 = (Label)e.Row.FindControl("configuration_v0");
-                if (l0 != null)
+                var configuration_notv = (Label)e.Row.FindControl("configuration_notv0");
+                var configuration_v = (Label)e.Row.FindControl("configuration_v0");
+                if (configuration_notv != null)
                 {
-                    if (l0.Text.Length > 10)
+                    if (configuration_notv.Text.Length > 10)
                     {
-                        l1.ToolTip = l0.Text;
-                        l1.Text = l0.Text.Substring(0, 10) + "...";
+                        configuration_v.ToolTip = configuration_notv.Text;
+                        configuration_v.Text = configuration_notv.Text.Substring(0, 10) + "...";
                     }
                     else
                     {
-                        l1.Text = l0.Text;
+                        configuration_v.Text = configuration_notv.Text;
                     }
 
-                    var l002 = (Label)e.Row.FindControl("lendnote_notv0");
-                    var l112 = (Label)e.Row.FindControl("lendnote_v0");
-                    if (l002.Text.Length > 10)
+                    var lendnote_notv = (Label)e.Row.FindControl("lendnote_notv0");
+                    var lendnote_v = (Label)e.Row.FindControl("lendnote_v0");
+                    if (lendnote_notv.Text.Length > 10)
                     {
-                        l112.ToolTip = l002.Text;
-                        l112.Text = l002.Text.Substring(0, 10) + "...";
+                        lendnote_v.ToolTip = lendnote_notv.Text;
+                        lendnote_v.Text = lendnote_notv.Text.Substring(0, 10) + "...";
                     }
                     else
                     {
-                        l112.Text = l002.Text;
+                        lendnote_v.Text = lendnote_notv.Text;
                     }
                 }
             }

@@ -109,24 +109,24 @@ namespace Web.sb.show
 
         protected decimal[] Lendinfo()
         {
-            decimal[] ne = new decimal[3];
+            decimal[] lendnumbers = new decimal[3];
             dsinfo = sb_LendandreturnBLL.SelectLendid(lbOriginaldataid.Text);
             if (dsinfo.StrException != null)
             {
-                ne[0] = -1;
+                lendnumbers[0] = -1;
             }
 
             if (dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
-                ne[1] = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["lendnumber"]);
-                ne[2] = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["returnnumber"]);
+                lendnumbers[1] = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["lendnumber"]);
+                lendnumbers[2] = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[0]["returnnumber"]);
             }
             else
             {
-                ne[0] = -1;
+                lendnumbers[0] = -1;
             }
 
-            return ne;
+            return lendnumbers;
         }
 
         protected void BtTijiaoClick(object sender, EventArgs e)
@@ -143,8 +143,8 @@ namespace Web.sb.show
 
             if (string.Equals(lbApplicantkinds.Text, "借用报损", StringComparison.Ordinal))
             {
-                decimal[] ne = Lendinfo();
-                if (ne[0] < 0)
+                decimal[] lendnumbers = Lendinfo();
+                if (lendnumbers[0] < 0)
                 {
                     managerdecided = "不同意报损";
                     managernote = "没有报损的设备";
@@ -152,7 +152,7 @@ namespace Web.sb.show
                 }
                 else
                 {
-                    if (lossnumber > (ne[1] - ne[2]))
+                    if (lossnumber > (lendnumbers[1] - lendnumbers[2]))
                     {
                         managerdecided = "不同意报损";
                         managernote = "报损数量大于借用数量";
@@ -163,12 +163,12 @@ namespace Web.sb.show
 
             if (!string.Equals(lbManagerdecided.Text, "不同意报损", StringComparison.Ordinal))//不是借用报损审核时已拒绝的报损
             {
-                decimal[] ne = Lendinfo();
+                decimal[] lendnumbers = Lendinfo();
 
                 if (string.Equals(lbApplicantkinds.Text, "借用报损", StringComparison.Ordinal))
                 {
                     string tiaojian = "已借";
-                    if (lossnumber == (ne[1] - ne[2]))
+                    if (lossnumber == (lendnumbers[1] - lendnumbers[2]))
                     {
                         tiaojian = "已还";
                     }

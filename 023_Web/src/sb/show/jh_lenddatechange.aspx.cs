@@ -193,16 +193,16 @@ namespace Web.sb.show
                     {
                         configuration_v0.Text = configuration_notv0.Text;
                     }
-                    Label repaircontent_notv0 = (Label)e.Row.FindControl("lendnote_notv0");//获得模板列中控件的方法
-                    Label repaircontent_v0 = (Label)e.Row.FindControl("lendnote_v0");//获得模板列中控件的方法
-                    if (repaircontent_notv0.Text.Length > 10)
+                    Label lendnote_notv0 = (Label)e.Row.FindControl("lendnote_notv0");//获得模板列中控件的方法
+                    Label lendnote_v0 = (Label)e.Row.FindControl("lendnote_v0");//获得模板列中控件的方法
+                    if (lendnote_notv0.Text.Length > 10)
                     {
-                        repaircontent_v0.ToolTip = repaircontent_notv0.Text;
-                        repaircontent_v0.Text = repaircontent_notv0.Text.Substring(0, 10) + "...";
+                        lendnote_v0.ToolTip = lendnote_notv0.Text;
+                        lendnote_v0.Text = lendnote_notv0.Text.Substring(0, 10) + "...";
                     }
                     else
                     {
-                        repaircontent_v0.Text = repaircontent_notv0.Text;
+                        lendnote_v0.Text = lendnote_notv0.Text;
                     }
                 }
             }
