@@ -674,10 +674,10 @@ namespace SB.DAL_SQL {
                     // ExecuteScalar reads the first column of the first row only. When several
                     // rows match, which id comes back is not fixed because there is no ORDER BY.
                     // With no rows it returns null, which leaves strid empty.
-                    object abc = sqlcmd.ExecuteScalar();
-                    if (abc != null)
+                    object obj = sqlcmd.ExecuteScalar();
+                    if (obj != null)
                     {
-                        strid = abc.ToString();
+                        strid = obj.ToString();
                     }
                 }
                 catch (Exception ex)
