@@ -346,8 +346,8 @@ namespace Web.sb.admin
        ///</summary>
         protected void ImgBtClick(object sender, ImageClickEventArgs e)
         {
-            string imgName = "/share/ImgShow.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\l\\" + imgBt.AlternateText);
-            Response.Write("<script>window.open('" + imgName + "','_blank')</script>");
+            string url = "/share/ImgShow.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\l\\" + imgBt.AlternateText);
+            Response.Write("<script>window.open('" + url + "','_blank')</script>");
         }
         /// <summary>
        ///模糊查询

@@ -184,9 +184,9 @@ namespace Web.sb.admin
         /// </summary>
         protected void BtSearchClick(object sender, EventArgs e)
         {
-            var tem = pubBLL.DtSearch((DataTable)Session["dt1"], tbSearch.Text.Trim());
-            Session["dt1"] = tem;
-            GridView1.DataSource = tem;
+            var dt = pubBLL.DtSearch((DataTable)Session["dt1"], tbSearch.Text.Trim());
+            Session["dt1"] = dt;
+            GridView1.DataSource = dt;
             GridView1.DataBind();
 
             if (GridView1.Rows.Count > 0)

@@ -81,26 +81,26 @@ namespace Web.sb.admin
             }
             // Emits the client script that opens the detail panel once the labels are filled.
             Literal1.Text = "<script language='javascript'>doSubmit2();</script>";
-            var tempdt = dsinfo.Ds.Tables[0];
-            lbDevicenumber.Text = Server.HtmlEncode(tempdt.Rows[0]["devicenumber"].ToString());
-            lbDevicename.Text = Server.HtmlEncode(tempdt.Rows[0]["devicename"].ToString());
-            lbConfiguration.Text = Server.HtmlEncode(tempdt.Rows[0]["configuration"].ToString());
-            lbCategories.Text = Server.HtmlEncode(tempdt.Rows[0]["categories"].ToString());
-            lbSn.Text = Server.HtmlEncode(tempdt.Rows[0]["sn"].ToString());
-            lbType.Text = Server.HtmlEncode(tempdt.Rows[0]["type"].ToString());
-            lbUnit.Text = Server.HtmlEncode(tempdt.Rows[0]["unit"].ToString());
-            lbInitialinventory.Text = Server.HtmlEncode(tempdt.Rows[0]["actualinventory"].ToString());
-            lbLocation.Text = Server.HtmlEncode(tempdt.Rows[0]["locationname"].ToString());
-            lbState.Text = Server.HtmlEncode(tempdt.Rows[0]["state"].ToString());
+            var dt = dsinfo.Ds.Tables[0];
+            lbDevicenumber.Text = Server.HtmlEncode(dt.Rows[0]["devicenumber"].ToString());
+            lbDevicename.Text = Server.HtmlEncode(dt.Rows[0]["devicename"].ToString());
+            lbConfiguration.Text = Server.HtmlEncode(dt.Rows[0]["configuration"].ToString());
+            lbCategories.Text = Server.HtmlEncode(dt.Rows[0]["categories"].ToString());
+            lbSn.Text = Server.HtmlEncode(dt.Rows[0]["sn"].ToString());
+            lbType.Text = Server.HtmlEncode(dt.Rows[0]["type"].ToString());
+            lbUnit.Text = Server.HtmlEncode(dt.Rows[0]["unit"].ToString());
+            lbInitialinventory.Text = Server.HtmlEncode(dt.Rows[0]["actualinventory"].ToString());
+            lbLocation.Text = Server.HtmlEncode(dt.Rows[0]["locationname"].ToString());
+            lbState.Text = Server.HtmlEncode(dt.Rows[0]["state"].ToString());
 
-            string temp = tempdt.Rows[0]["picurl"].ToString().Trim();
-            if (!string.IsNullOrWhiteSpace(temp))
+            string picurl = dt.Rows[0]["picurl"].ToString().Trim();
+            if (!string.IsNullOrWhiteSpace(picurl))
             {
                 imgBt.Visible = true;
                 // The thumbnail is read from the "s" folder, while ImgBtClick opens the full image
                 // from the "l" folder using the same file name kept in AlternateText.
-                imgBt.ImageUrl = "/share/Img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\s\\" + temp);
-                imgBt.AlternateText = temp;
+                imgBt.ImageUrl = "/share/Img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\s\\" + picurl);
+                imgBt.AlternateText = picurl;
             }
             else
             {
@@ -108,7 +108,7 @@ namespace Web.sb.admin
                 imgBt.ImageUrl = "";
                 // AlternateText is still set so ImgBtClick always sees the current row's file
                 // name, even when it is empty.
-                imgBt.AlternateText = temp;
+                imgBt.AlternateText = picurl;
             }
         }
 
@@ -180,8 +180,8 @@ namespace Web.sb.admin
 
         protected void ImgBtClick(object sender, System.Web.UI.ImageClickEventArgs e)
         {
-            string id = "/share/ImgShow.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\l\\" + imgBt.AlternateText);
-            Response.Write("<script>window.open('" + id + "','_blank')</script>");
+            string url = "/share/ImgShow.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\l\\" + imgBt.AlternateText);
+            Response.Write("<script>window.open('" + url + "','_blank')</script>");
         }
 
 

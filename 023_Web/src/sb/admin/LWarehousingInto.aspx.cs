@@ -561,8 +561,8 @@ namespace Web.sb.admin
         {
             // The enlarged view reads from the "l" folder, while the thumbnail uses "s", with the
             // same file name.
-            var s = "/share/ImgShow.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + @"sb\l\" + imgBt.AlternateText);
-            Response.Write("<script>window.open('" + HttpUtility.JavaScriptStringEncode(s) + @"','_blank')</script>");
+            var url = "/share/ImgShow.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + @"sb\l\" + imgBt.AlternateText);
+            Response.Write("<script>window.open('" + HttpUtility.JavaScriptStringEncode(url) + @"','_blank')</script>");
         }
     }
 }

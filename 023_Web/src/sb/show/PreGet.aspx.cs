@@ -395,9 +395,9 @@ namespace Web.sb.show
         }
         protected void ImgBtClick(object sender, System.Web.UI.ImageClickEventArgs e)
         {
-            string fd = "/share/ImgShow.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\l\\" + imgBt.AlternateText);
+            string url = "/share/ImgShow.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\l\\" + imgBt.AlternateText);
             // The URL is URL-encoded, so it can sit inside the single-quoted script string.
-            Response.Write("<script>window.open('" + fd + "','_blank')</script>");
+            Response.Write("<script>window.open('" + url + "','_blank')</script>");
         }
         protected void GridView2RowCreated(object sender, System.Web.UI.WebControls.GridViewRowEventArgs e)
         {
