@@ -17,22 +17,22 @@ namespace Web.dev
             dsinfo = DEVProjectBLL.SelectProject();
             if (dsinfo.StrException != null)
                 return;
-            DataTable th = dsinfo.Ds.Tables[0];
+            DataTable dt = dsinfo.Ds.Tables[0];
             SortedList tree = new SortedList(); TreeNode Root = new TreeNode();
-            if (th.Rows.Count > 0)
+            if (dt.Rows.Count > 0)
             {
-                for (int i = 0; i < th.Rows.Count; i++)
+                for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    if (th.Rows[i]["grade"].ToString() == "0")
+                    if (dt.Rows[i]["grade"].ToString() == "0")
                     {
-                        TreeNode TreeRoot = new TreeNode { Text = th.Rows[i]["projectname"].ToString(), Value = th.Rows[i]["id"].ToString(), Expanded = true };
+                        TreeNode TreeRoot = new TreeNode { Text = dt.Rows[i]["projectname"].ToString(), Value = dt.Rows[i]["id"].ToString(), Expanded = true };
                         tree.Add(TreeRoot.Value, TreeRoot);
                         Tv.Nodes.Add(TreeRoot);
                     }
                     else
                     {
-                        TreeNode TreeParent = (TreeNode)tree.GetByIndex(tree.IndexOfKey(th.Rows[i]["parentid"].ToString()));
-                        TreeNode TreeChild = new TreeNode { Text = th.Rows[i]["projectname"].ToString(), Value = th.Rows[i]["id"].ToString(), Expanded = false };
+                        TreeNode TreeParent = (TreeNode)tree.GetByIndex(tree.IndexOfKey(dt.Rows[i]["parentid"].ToString()));
+                        TreeNode TreeChild = new TreeNode { Text = dt.Rows[i]["projectname"].ToString(), Value = dt.Rows[i]["id"].ToString(), Expanded = false };
                         tree.Add(TreeChild.Value, TreeChild);
                         TreeParent.ChildNodes.Add(TreeChild);
                     }

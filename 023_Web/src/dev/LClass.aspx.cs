@@ -43,8 +43,8 @@ namespace Web.dev
         {
             {
                 // Filters the table saved by the last load, so each search runs on the full list.
-                var d = PubBLL.DtSearch((System.Data.DataTable)Session["dt1"], tbSearch.Text.Trim());
-                GridView1.DataSource = d;
+                var dt = PubBLL.DtSearch((System.Data.DataTable)Session["dt1"], tbSearch.Text.Trim());
+                GridView1.DataSource = dt;
                 GridView1.DataBind();
                 if (GridView1.Rows.Count > 0)
                 {
@@ -226,20 +226,20 @@ namespace Web.dev
                 // editing.
                 if (string.IsNullOrWhiteSpace(LbId.Text))
                 {
-                    int t = 1;
+                    int Xuhao = 1;
                     // New entries go to the end, one past the last grid row's sort value, e.g.
                     // last value 7 gives 8; an empty grid starts at 1. This follows grid order, so
                     // after a search it uses the last filtered row.
                     if (GridView1.Rows.Count > 0)
                     {
-                        t = Convert.ToInt32(GridView1.Rows[GridView1.Rows.Count - 1].Cells[1].Text.Trim()) + 1;
+                        Xuhao = Convert.ToInt32(GridView1.Rows[GridView1.Rows.Count - 1].Cells[1].Text.Trim()) + 1;
                     }
                     // Without a chosen project there is nothing to attach the new entry to.
                     if (string.IsNullOrWhiteSpace(LbProjectId.Text)) {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请选择节点')</script>");
                         return;
                     }
-                    if (string.IsNullOrEmpty(DEVClassBLL.Ins(LbProjectId.Text, t, TbClassName.Text.Trim(), TbClassFunction.Text.Trim(), TbClassInput.Text.Trim(), DdlClassOutputType.SelectedItem.Value, TbClassOutput.Text.Trim(), TbErr.Text.Trim())))
+                    if (string.IsNullOrEmpty(DEVClassBLL.Ins(LbProjectId.Text, Xuhao, TbClassName.Text.Trim(), TbClassFunction.Text.Trim(), TbClassInput.Text.Trim(), DdlClassOutputType.SelectedItem.Value, TbClassOutput.Text.Trim(), TbErr.Text.Trim())))
                     {
                         trinfo.StrException = "添加内容异常。";
                     }

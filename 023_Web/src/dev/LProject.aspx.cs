@@ -40,9 +40,9 @@ namespace Web.dev
         protected void BtSearchClick(object sender, EventArgs e)
         {
             {
-                var d = PubBLL.DtSearch((System.Data.DataTable)Session["dt1All"], tbSearch.Text.Trim());
-                Session["dt1"] = d;
-                GridView1.DataSource = d;
+                var dt = PubBLL.DtSearch((System.Data.DataTable)Session["dt1All"], tbSearch.Text.Trim());
+                Session["dt1"] = dt;
+                GridView1.DataSource = dt;
                 GridView1.DataBind();
                 if (GridView1.Rows.Count > 0)
                 {
@@ -118,15 +118,15 @@ namespace Web.dev
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('已存在相同名称')</script>");
                 return;
             }
-            int t1 = 1;
+            int Xuhao = 1;
             if (GridView1.Rows.Count > 0)
             {
                 // A new child goes after the last row, one past its sort value, e.g. 3 gives 4;
                 // with no rows it starts at 1.
-                t1 = Convert.ToInt32(GridView1.Rows[GridView1.Rows.Count - 1].Cells[1].Text.Trim()) + 1;
+                Xuhao = Convert.ToInt32(GridView1.Rows[GridView1.Rows.Count - 1].Cells[1].Text.Trim()) + 1;
             }
             // The child's grade is one more than its parent's.
-            trinfo = DEVProjectBLL.Ins(Name, LbProjectId.Text.Trim(), DEVProjectBLL.GetGrade(LbProjectId.Text.Trim()) + 1, t1);
+            trinfo = DEVProjectBLL.Ins(Name, LbProjectId.Text.Trim(), DEVProjectBLL.GetGrade(LbProjectId.Text.Trim()) + 1, Xuhao);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");
