@@ -131,7 +131,7 @@ namespace Web.sb.show
                 return;
             }
 
-            Session["dt1"] = (DataTable)dsinfo.Ds.Tables[0];
+            Session["dt1"] = dsinfo.Ds.Tables[0];
 
             GridView1.DataSource = dsinfo.Ds;
             GridView1.DataBind();
