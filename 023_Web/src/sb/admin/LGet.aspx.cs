@@ -106,15 +106,15 @@ namespace Web.sb.admin
             mg = (Mg)Session["mg"];
 
             // 取备注
-            var adtsemarks = ((TextBox)GridView1.Rows[e.RowIndex].Cells[7].Controls[1]).Text.Trim();
+            var strGetnote = ((TextBox)GridView1.Rows[e.RowIndex].Cells[7].Controls[1]).Text.Trim();
 
             // 取领出数量
-            int amqty;
+            int nGetnumber;
             try
             {
                 // Any parse failure, whether empty input, letters or a value beyond int range,
                 // shows the alert and leaves the row in edit mode.
-                amqty = Convert.ToInt32(((TextBox)GridView1.Rows[e.RowIndex].Cells[6].Controls[1]).Text.Trim(), mg.Cu());
+                nGetnumber = Convert.ToInt32(((TextBox)GridView1.Rows[e.RowIndex].Cells[6].Controls[1]).Text.Trim(), mg.Cu());
             }
             catch
             {
@@ -123,11 +123,11 @@ namespace Web.sb.admin
             }
 
             // 取编号
-            var anumber = GridView1.Rows[e.RowIndex].Cells[1].Text;
+            var strDevicenumber = GridView1.Rows[e.RowIndex].Cells[1].Text;
 
             // lbStaffnumber is passed as the staff context. The update assumes a recipient is
             // still selected.
-            trinfo = sb_GetBLL.PreGetAdminUpdate(anumber, amqty, adtsemarks, lbStaffnumber.Text, mg.MgName);
+            trinfo = sb_GetBLL.PreGetAdminUpdate(strDevicenumber, nGetnumber, strGetnote, lbStaffnumber.Text, mg.MgName);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");

@@ -134,18 +134,18 @@ namespace Web.sb.show
                 Response.Redirect("/Default.aspx");
             mg = (GARTATRO.Model.Mg)Session["mg"];
 
-            var category = ((TextBox)GridView1.Rows[e.RowIndex].Cells[7].Controls[1]).Text.Trim();
-            if (category == "送检借出")
+            var strLendnote = ((TextBox)GridView1.Rows[e.RowIndex].Cells[7].Controls[1]).Text.Trim();
+            if (strLendnote == "送检借出")
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "",
                    "<script>alert('请联系管理员办理设备检测借出。')</script>");
                 return;
             }
 
-            int strCount;
+            int nLendnumber;
             try
             {
-                strCount = Convert.ToInt32(((TextBox)GridView1.Rows[e.RowIndex].Cells[6].Controls[1]).Text.Trim(), mg.Cu());
+                nLendnumber = Convert.ToInt32(((TextBox)GridView1.Rows[e.RowIndex].Cells[6].Controls[1]).Text.Trim(), mg.Cu());
             }
             catch
             {
@@ -154,10 +154,10 @@ namespace Web.sb.show
                 return;
             }
             var strDeviceNumber = GridView1.Rows[e.RowIndex].Cells[1].Text;
-            DateTime strTime;
+            DateTime dtPlansreturndate;
             try
             {
-                strTime = Convert.ToDateTime(((TextBox)GridView1.Rows[e.RowIndex].Cells[8].Controls[1]).Text.Trim(), mg.Cu());
+                dtPlansreturndate = Convert.ToDateTime(((TextBox)GridView1.Rows[e.RowIndex].Cells[8].Controls[1]).Text.Trim(), mg.Cu());
             }
             catch
             {
@@ -166,7 +166,7 @@ namespace Web.sb.show
                 return;
             }
 
-            trinfo = sb_LendandreturnBLL.PreLendAdminUpdate(strDeviceNumber, strCount, category, lbStaffnumber.Text, strTime, mg.MgName);
+            trinfo = sb_LendandreturnBLL.PreLendAdminUpdate(strDeviceNumber, nLendnumber, strLendnote, lbStaffnumber.Text, dtPlansreturndate, mg.MgName);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "",
