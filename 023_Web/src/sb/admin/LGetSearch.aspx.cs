@@ -128,12 +128,12 @@ namespace Web.sb.admin
         /// </summary>
         protected DataTable SelectDt()
         {
-            DateTime dta;
-            DateTime dtb;
+            DateTime dtStar;
+            DateTime dtEnd;
             try
             {
-                dta = Convert.ToDateTime(tbGettime_Star.Text.Trim(), mg.Cu());
-                dtb = Convert.ToDateTime(tbGettime_End.Text.Trim(), mg.Cu());
+                dtStar = Convert.ToDateTime(tbGettime_Star.Text.Trim(), mg.Cu());
+                dtEnd = Convert.ToDateTime(tbGettime_End.Text.Trim(), mg.Cu());
             }
             catch
             {
@@ -144,13 +144,13 @@ namespace Web.sb.admin
             switch (ddl.SelectedValue)
             {
                 case "设备类别":
-                    dsinfo = getBLL.SelectGetCategories(ddlCategories.SelectedItem.Value, dta, dtb);
+                    dsinfo = getBLL.SelectGetCategories(ddlCategories.SelectedItem.Value, dtStar, dtEnd);
                     break;
                 case "设备":
-                    dsinfo = getBLL.SelectGetDevice(tb.Text.Trim(), dta, dtb);
+                    dsinfo = getBLL.SelectGetDevice(tb.Text.Trim(), dtStar, dtEnd);
                     break;
                 case "领用人":
-                    dsinfo = getBLL.SelectGeter(tb.Text.Trim(), dta, dtb);
+                    dsinfo = getBLL.SelectGeter(tb.Text.Trim(), dtStar, dtEnd);
                     break;
                 // A voucher search ignores the date range, matching the date inputs being hidden
                 // for that type.

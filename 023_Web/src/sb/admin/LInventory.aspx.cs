@@ -107,10 +107,10 @@ namespace Web.sb.admin
                 return;
 
             }
-            decimal decimala;
+            decimal decNumber;
             try
             {
-                decimala = Convert.ToDecimal(tbNumber.Text.Trim(), mg.Cu());
+                decNumber = Convert.ToDecimal(tbNumber.Text.Trim(), mg.Cu());
             }
             catch
             {
@@ -121,7 +121,7 @@ namespace Web.sb.admin
             // The entered device number is normalised first and written back, so the stored, shown
             // and confirmed numbers match.
             tbDevicenumber.Text = sbClass.GetDeviceNumber(tbDevicenumber.Text);
-            trinfo = sb_inventoryBLL.UpInventory(tbDevicenumber.Text, decimala,mg.MgName);
+            trinfo = sb_inventoryBLL.UpInventory(tbDevicenumber.Text, decNumber,mg.MgName);
             if (trinfo.StrException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.StrException) + "')</script>");

@@ -205,11 +205,11 @@ namespace Web.sb.admin
             // The loss allowed on a borrowed item is cells 6 − 7 − earlier borrow-losses for this
             // id. For example, 5 − 2 − 1 = 2. The cell positions must match the column order of
             // the grid.
-            decimal gvlenginvantory = Convert.ToDecimal(GridView1.Rows[e.NewSelectedIndex].Cells[6].Text, mg.Cu()) - Convert.ToDecimal(GridView1.Rows[e.NewSelectedIndex].Cells[7].Text, mg.Cu()) - lossBLL.SelectLossNumber("借用报损", GridView1.Rows[e.NewSelectedIndex].Cells[0].Text);
-            if (gvlenginvantory > 0)
+            decimal lendinventory = Convert.ToDecimal(GridView1.Rows[e.NewSelectedIndex].Cells[6].Text, mg.Cu()) - Convert.ToDecimal(GridView1.Rows[e.NewSelectedIndex].Cells[7].Text, mg.Cu()) - lossBLL.SelectLossNumber("借用报损", GridView1.Rows[e.NewSelectedIndex].Cells[0].Text);
+            if (lendinventory > 0)
             {
                 Literal1.Text = "<script language='javascript'>doSubmit2();</script>";
-                lbNumber.Text = gvlenginvantory.ToString(mg.Cu());
+                lbNumber.Text = lendinventory.ToString(mg.Cu());
                 lbDevicenumber.Text = GridView1.Rows[e.NewSelectedIndex].Cells[1].Text;
                 lbCategories.Text = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text;
                 lbDevicename.Text = GridView1.Rows[e.NewSelectedIndex].Cells[3].Text;

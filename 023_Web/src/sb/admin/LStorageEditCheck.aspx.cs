@@ -99,21 +99,21 @@ namespace Web.sb.admin
                         {
                             LsC.DelFile("sb\\s", dsinfo.Ds.Tables[0].Rows[0]["projectcontentold"].ToString().Trim()); LsC.DelFile("sb\\l", dsinfo.Ds.Tables[0].Rows[0]["projectcontentold"].ToString().Trim());
 
-                            string ymitageposts = LsC.FileMappath() + "sb\\s\\" + dsinfo.Ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim();
-                            string ymitageposts1 = LsC.FileMappath() + "sb\\l\\" + dsinfo.Ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim();
+                            string strImgsPath = LsC.FileMappath() + "sb\\s\\" + dsinfo.Ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim();
+                            string strImglPath = LsC.FileMappath() + "sb\\l\\" + dsinfo.Ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim();
 
                             pic_url_new = dsinfo.Ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim().Remove(dsinfo.Ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim().LastIndexOfAny("_.".ToCharArray()) - 1, 1);
 
-                            if (System.IO.File.Exists(ymitageposts))
+                            if (System.IO.File.Exists(strImgsPath))
                             {
                                 LsC.DelFile("sb\\s", pic_url_new);
-                                System.IO.FileInfo fi = new System.IO.FileInfo(ymitageposts);
+                                System.IO.FileInfo fi = new System.IO.FileInfo(strImgsPath);
                                 fi.MoveTo(LsC.FileMappath() + "sb\\s\\" + pic_url_new);
                             }
-                            if (System.IO.File.Exists(ymitageposts1))
+                            if (System.IO.File.Exists(strImglPath))
                             {
                                 LsC.DelFile("sb\\l", pic_url_new);
-                                System.IO.FileInfo fi = new System.IO.FileInfo(ymitageposts1);
+                                System.IO.FileInfo fi = new System.IO.FileInfo(strImglPath);
                                 fi.MoveTo(LsC.FileMappath() + "sb\\l\\" + pic_url_new);
                             }
                         }

@@ -273,10 +273,10 @@ namespace Web.sb.admin
         {
             e.Row.Cells[10].Visible = false;//不显示借还关系编号
             e.Row.Style.Add("word-break", "overflow-wrap");
-            int strwith = 100 / e.Row.Cells.Count;
+            int w = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                e.Row.Cells[i].Attributes.Add("style", "width:" + strwith.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + w.ToString(mg.Cu()) + "%");
             }
         }
         #endregion
@@ -312,10 +312,10 @@ namespace Web.sb.admin
         protected void GridView2RowCreated(object sender, GridViewRowEventArgs e)
         {
             e.Row.Style.Add("word-break", "overflow-wrap");
-            int strwith = 100 / e.Row.Cells.Count;
+            int w = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                e.Row.Cells[i].Attributes.Add("style", "width:" + strwith.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + w.ToString(mg.Cu()) + "%");
             }
         }
 

@@ -203,25 +203,25 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
-            string isconfense = "";
-            string rr_number = "";
-            string rr_name = "";
+            string strChecked = "";
+            string strCheckederid = "";
+            string strCheckedername = "";
             if (mg.mgrank.Contains("超级管理员") && cbEdit.Checked)
             {
-                isconfense = "审核通过";
-                rr_number = mg.mgid;
-                rr_name = mg.mgname;
+                strChecked = "审核通过";
+                strCheckederid = mg.mgid;
+                strCheckedername = mg.mgname;
             }
             else
             {
-                isconfense = "未审核";
+                strChecked = "未审核";
             }
 
             StringBuilder builder = new StringBuilder();
             //设备名称
             if (tbDevicenameEdit.Text.Trim() != lbDevicename.Text)
             {
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备名称", lbDevicename.Text, tbDevicenameEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备名称", lbDevicename.Text, tbDevicenameEdit.Text.Trim(), mg.mgname, strChecked, strCheckederid, strCheckedername));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -237,7 +237,7 @@ namespace Web.sb.admin
             if (!string.IsNullOrWhiteSpace(FileUpload1.FileName))
             {
                 string originalpicurl = imgBt.AlternateText;
-                if (isconfense == "审核通过")
+                if (strChecked == "审核通过")
                 {
                     //先删除图片
                     if (!string.IsNullOrWhiteSpace(imgBt.AlternateText))
@@ -265,7 +265,7 @@ namespace Web.sb.admin
                     return;
                 }
                 string presentpicurl = uploadresult[1];
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备图片", originalpicurl, presentpicurl, mg.mgname, isconfense, mg.mgid, mg.mgname));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备图片", originalpicurl, presentpicurl, mg.mgname, strChecked, mg.mgid, mg.mgname));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -279,7 +279,7 @@ namespace Web.sb.admin
             //设备类别
             if (ddlCategoriesEdit.Text.Trim() != lbCategories.Text)
             {
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备类别", lbCategories.Text, ddlCategoriesEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备类别", lbCategories.Text, ddlCategoriesEdit.Text.Trim(), mg.mgname, strChecked, strCheckederid, strCheckedername));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -292,7 +292,7 @@ namespace Web.sb.admin
             }
             if (tbSnEdit.Text.Trim() != lbSn.Text)
             {
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备序列号", lbSn.Text, tbSnEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备序列号", lbSn.Text, tbSnEdit.Text.Trim(), mg.mgname, strChecked, strCheckederid, strCheckedername));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -306,7 +306,7 @@ namespace Web.sb.admin
             //初始数量
             if (tbInitialinventoryEdit.Text.Trim() != lbInitialinventory.Text)
             {
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备数量", lbInitialinventory.Text, tbInitialinventoryEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备数量", lbInitialinventory.Text, tbInitialinventoryEdit.Text.Trim(), mg.mgname, strChecked, strCheckederid, strCheckedername));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -319,7 +319,7 @@ namespace Web.sb.admin
             }
             if (tbTypeEdit.Text.Trim() != lbType.Text)
             {
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备型号", lbType.Text, tbTypeEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "设备型号", lbType.Text, tbTypeEdit.Text.Trim(), mg.mgname, strChecked, strCheckederid, strCheckedername));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -333,7 +333,7 @@ namespace Web.sb.admin
             //地点
             if (ddlLocationEdit.SelectedItem.Text.Trim() != lbLocation.Text)
             {
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "存放地点", lbLocation.Text, ddlLocationEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "存放地点", lbLocation.Text, ddlLocationEdit.Text.Trim(), mg.mgname, strChecked, strCheckederid, strCheckedername));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -347,7 +347,7 @@ namespace Web.sb.admin
             //库存状态
             if (rdlStateEdit.SelectedValue != lbState.Text)
             {
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "库存状态", lbState.Text, rdlStateEdit.SelectedValue, mg.mgname, isconfense, rr_number, rr_name));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "库存状态", lbState.Text, rdlStateEdit.SelectedValue, mg.mgname, strChecked, strCheckederid, strCheckedername));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -361,7 +361,7 @@ namespace Web.sb.admin
             //详细配置
             if (tbConfigurationEdit.Text.Trim() != lbConfiguration.Text)
             {
-                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "详细配置", lbConfiguration.Text, tbConfigurationEdit.Text.Trim(), mg.mgname, isconfense, rr_number, rr_name));
+                trinfo = GARTATRO.DAL_SQL.OlderInfo.Old(new SB.BLL.SBStorage().InsStorageEdit(lbDevicenumber.Text, "详细配置", lbConfiguration.Text, tbConfigurationEdit.Text.Trim(), mg.mgname, strChecked, strCheckederid, strCheckedername));
                 if (trinfo.strException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(trinfo.strException) + "')</script>");
@@ -375,7 +375,7 @@ namespace Web.sb.admin
 
             if (builder.Length > 0)
             {
-                if (isconfense == "审核通过")
+                if (strChecked == "审核通过")
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('修改完成，" + builder.ToString().TrimEnd('、') + "项目被修改，并已审核通过。')</script>");
                 }

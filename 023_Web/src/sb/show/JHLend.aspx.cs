@@ -261,7 +261,7 @@ namespace Web.sb.show
                     return;
                 }
 
-                var sopInventory = storageBLL.GetActualinventory(strDeviceNumber);
+                var actualinventory = storageBLL.GetActualinventory(strDeviceNumber);
                 var testingDays = storageBLL.GetTestingdays(strDeviceNumber);
                 var warning = "";
 
@@ -270,7 +270,7 @@ namespace Web.sb.show
                     lbMessage.Text = "此设备不可借用。";
                     return;
                 }
-                if (sopInventory <= 0)
+                if (actualinventory <= 0)
                 {
                     lbMessage.Text = "此设备没有库存，无法借用。";
                     return;

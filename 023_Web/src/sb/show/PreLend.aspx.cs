@@ -108,14 +108,14 @@ namespace Web.sb.show
                 // GridView2SelectedIndexChanging fills the same label with the booked quantity
                 // instead.
                 lbInitialinventory.Text = dt2.Rows[0]["actualinventory"].ToString();
-                string stu = dt2.Rows[0]["picurl"].ToString().Trim();
-                if (!string.IsNullOrWhiteSpace(stu))
+                string picurl = dt2.Rows[0]["picurl"].ToString().Trim();
+                if (!string.IsNullOrWhiteSpace(picurl))
                 {
                     imgBt.Visible = true;
                     // The thumbnail is loaded from the "s" folder. ImgBtClick opens the full image
                     // from the "l" folder, using AlternateText as the file name.
-                    imgBt.ImageUrl = "/share/Img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\s\\" + stu);
-                    imgBt.AlternateText = stu;
+                    imgBt.ImageUrl = "/share/Img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\s\\" + picurl);
+                    imgBt.AlternateText = picurl;
                 }
                 else
                 {
@@ -123,7 +123,7 @@ namespace Web.sb.show
                     imgBt.ImageUrl = "";
                     // AlternateText is set even when empty, so ImgBtClick never reuses a name left
                     // over from an earlier item.
-                    imgBt.AlternateText = stu;
+                    imgBt.AlternateText = picurl;
                 }
             }
         }
@@ -145,10 +145,10 @@ namespace Web.sb.show
         {
             if (Session["mg"] == null) Response.Redirect("/Default.aspx");
             mg = (GARTATRO.Model.Mg)Session["mg"];
-            string statuss = ((TextBox)GridView2.Rows[e.RowIndex].FindControl("TextBox2")).Text.Trim();
+            string strLendnote = ((TextBox)GridView2.Rows[e.RowIndex].FindControl("TextBox2")).Text.Trim();
             // Inspection loans cannot be set by staff here. The status is compared as typed after
             // trimming.
-            if (statuss == "送检借出")
+            if (strLendnote == "送检借出")
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请联系管理员办理设备检测借出。')</script>");
                 return;
@@ -180,7 +180,7 @@ namespace Web.sb.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('归还时间不是时间格式，请检查。')</script>");
                 return;
             }
-            lendandreturnBLL.PreLendAdminUpdate(id, nshuliang, statuss, mg.MgId, dateend, strManager);
+            lendandreturnBLL.PreLendAdminUpdate(id, nshuliang, strLendnote, mg.MgId, dateend, strManager);
             GridView2.EditIndex = -1;
             ShowPreLend();
         }
@@ -290,18 +290,18 @@ namespace Web.sb.show
                 lbInitialinventory.Text = ((Label)GridView2.Rows[e.NewSelectedIndex].FindControl("Label1")).Text.Trim();
                 // Cell 11 is the lend id, which identifies the booking for deletion.
                 LbLendId.Text = GridView2.Rows[e.NewSelectedIndex].Cells[11].Text;
-                string stu = dt2.Rows[0]["picurl"].ToString().Trim();
-                if (!string.IsNullOrWhiteSpace(stu))
+                string picurl = dt2.Rows[0]["picurl"].ToString().Trim();
+                if (!string.IsNullOrWhiteSpace(picurl))
                 {
                     imgBt.Visible = true;
-                    imgBt.ImageUrl = "/share/Img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\s\\" + stu);
-                    imgBt.AlternateText = stu;
+                    imgBt.ImageUrl = "/share/Img.aspx?imgurl=" + Server.UrlEncode(LsC.FileMappath() + "sb\\s\\" + picurl);
+                    imgBt.AlternateText = picurl;
                 }
                 else
                 {
                     imgBt.Visible = false;
                     imgBt.ImageUrl = "";
-                    imgBt.AlternateText = stu;
+                    imgBt.AlternateText = picurl;
                 }
             }
         }

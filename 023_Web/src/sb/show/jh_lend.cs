@@ -96,9 +96,9 @@ namespace Web.sb.show
             }// 有预借
             else if (!string.IsNullOrWhiteSpace(lbDeviceNumber.Text))
             {
-                string strde = lbDeviceNumber.Text;
+                string strDevicenumber = lbDeviceNumber.Text;
                 lbDeviceNumber.Text = "";
-                preLend(HttpUtility.HtmlDecode(strde));
+                preLend(HttpUtility.HtmlDecode(strDevicenumber));
             }
             else if (!string.IsNullOrWhiteSpace(tbStaff.Text))
             {

@@ -186,21 +186,21 @@ namespace Web.sb.show
                 lbInitialinventory.Text = dt.Rows[0]["actualinventory"].ToString();
                 lbLocation.Text = dt.Rows[0]["location"].ToString();
                 lbState.Text = dt.Rows[0]["state"].ToString();
-                string txpst = dt.Rows[0]["picurl"].ToString().Trim();
+                string picurl = dt.Rows[0]["picurl"].ToString().Trim();
 
-                if (!string.IsNullOrWhiteSpace(txpst))
+                if (!string.IsNullOrWhiteSpace(picurl))
                 {
                     imgBt.Visible = true;
                     imgBt.ImageUrl = "/share/img.aspx?imgurl=" + Server.UrlEncode(
                                                                                   lspub.filemappath() + @"sb\s\" +
-                                                                                  txpst);
-                    imgBt.AlternateText = txpst;
+                                                                                  picurl);
+                    imgBt.AlternateText = picurl;
                 }
                 else
                 {
                     imgBt.Visible = false;
                     imgBt.ImageUrl = "";
-                    imgBt.AlternateText = txpst;
+                    imgBt.AlternateText = picurl;
                 }
             }
             else
