@@ -238,10 +238,10 @@ namespace SB.DAL_SQL
                     conn.Open();
                 }
                 // ExecuteScalar yields null when no row matches, which leaves the empty default.
-                object da = sqlComm.ExecuteScalar();
-                if (da != null)
+                object obj = sqlComm.ExecuteScalar();
+                if (obj != null)
                 {
-                    num = da.ToString();
+                    num = obj.ToString();
                     strDevicenumber = num;//将值赋予给编号               
                 }
             }
@@ -871,12 +871,12 @@ namespace SB.DAL_SQL
                 {
                     conn.Open();
                 }
-                object da = sqlComm.ExecuteScalar();
+                object obj = sqlComm.ExecuteScalar();
                 // A NULL column comes back as DBNull, whose text is empty. The length test skips
                 // it and any value too short to be a date.
-                if (da != null && da.ToString().Length > 4)
+                if (obj != null && obj.ToString().Length > 4)
                 {
-                    strwarrantydate = Convert.ToDateTime(da, mg.Cu()).ToString("yyyy-MM-dd", mg.Cu());
+                    strwarrantydate = Convert.ToDateTime(obj, mg.Cu()).ToString("yyyy-MM-dd", mg.Cu());
                 }
             }
             catch (Exception ex)
