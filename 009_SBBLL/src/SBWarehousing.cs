@@ -331,7 +331,7 @@ namespace SB.BLL
         /// </summary>
         public string GeDeviceNumber(string CategoiesId)
         {
-            string strRstanding = "";
+            string strDevicenumber = "";
             if (!string.IsNullOrEmpty(CategoiesId))
             {//获仓管信息 获取设备编号
                 StringBuilder stringBuilder = new StringBuilder();
@@ -344,19 +344,19 @@ namespace SB.BLL
                     {
                         stringBuilder.Append('0');
                     }
-                    strRstanding = CategoiesId + stringBuilder.ToString() + "1";
+                    strDevicenumber = CategoiesId + stringBuilder.ToString() + "1";
                 }
                 else//若不是第一个设备，先取出其编号，已存在时在下面自加1
                 {
-                    strRstanding = Manager_number;
+                    strDevicenumber = Manager_number;
                 }
                 // Keeps stepping until the candidate is absent from sb_warehousing, so a number
                 // already taken by any earlier record is never handed out again. Each pass costs
                 // one database count.
-                while (lSPublicClassDAO.Rows("sb_warehousing", "devicenumber", strRstanding) > 0)//如果设备编号已存在，重新生成新的设备编号，直到可以使用为止
+                while (lSPublicClassDAO.Rows("sb_warehousing", "devicenumber", strDevicenumber) > 0)//如果设备编号已存在，重新生成新的设备编号，直到可以使用为止
                 {
                     stringBuilder.Clear();
-                    Manager_number = strRstanding;
+                    Manager_number = strDevicenumber;
                     // The serial is taken as the last `length` characters of the candidate. A
                     // candidate no longer than `length` has no room for a category prefix, so it
                     // gets a fresh serial of 1 appended.
@@ -380,7 +380,7 @@ namespace SB.BLL
                                     stringBuilder.Append('0');
                                 }
                             }
-                            strRstanding = Manager_number.Substring(0, Manager_number.Length - length) + stringBuilder.ToString() + Serial_Number;//将编号拼接起来
+                            strDevicenumber = Manager_number.Substring(0, Manager_number.Length - length) + stringBuilder.ToString() + Serial_Number;//将编号拼接起来
                         }
                         else//设备编号末尾跟随的不是已设定的流水号，此时为设备类别标识+此类第一个流水号，拼接起来为一个新的设备编号
                         {
@@ -390,7 +390,7 @@ namespace SB.BLL
                             {
                                 stringBuilder.Append('0');
                             }
-                            strRstanding = Manager_number + stringBuilder.ToString() + "1";
+                            strDevicenumber = Manager_number + stringBuilder.ToString() + "1";
                         }
                     }
                     else
@@ -399,11 +399,11 @@ namespace SB.BLL
                         {
                             stringBuilder.Append('0');
                         }
-                        strRstanding = Manager_number + stringBuilder.ToString() + "1";
+                        strDevicenumber = Manager_number + stringBuilder.ToString() + "1";
                     }
                 }
             }
-            return strRstanding;
+            return strDevicenumber;
         }
 
         /// <summary>
