@@ -73,14 +73,14 @@ namespace Web.sb.admin
             {
                 blFinal = true;
             }
-            string stronum = "";
+            string strLendid = "";
             if (string.Equals(lbApplicantkinds.Text, "员工申请", StringComparison.Ordinal))
             {
                 dsinfo = sb_LendandreturnBLL.select_Lend(lbStaffnumber.Text, lbDevicenumber.Text, "已借");
                 if (dsinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>"); return; }
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    stronum = dsinfo.ds.Tables[0].Rows[0]["id"].ToString();
+                    strLendid = dsinfo.ds.Tables[0].Rows[0]["id"].ToString();
                 }
                 else
                 {
@@ -90,7 +90,7 @@ namespace Web.sb.admin
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('没有报损的设备,作不同意报损处理。')</script>");
                 }
             }
-            trinfo = lossBLL.update_Loss_Manager(lbDevicenumber.Text,nLossnumber, lbApplicantkinds.Text,mg.mgname, strManagerdecided, strManagernote, Convert.ToInt32(stronum, mg.cu()), nLossId, blFinal);
+            trinfo = lossBLL.update_Loss_Manager(lbDevicenumber.Text,nLossnumber, lbApplicantkinds.Text,mg.mgname, strManagerdecided, strManagernote, Convert.ToInt32(strLendid, mg.cu()), nLossId, blFinal);
             if (trinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>"); return; }
 
             if (trinfo.rowsnum > 0)

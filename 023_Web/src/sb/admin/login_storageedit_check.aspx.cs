@@ -144,7 +144,7 @@ namespace Web.sb.admin // Web.sb.admin
                 //true选中，进行一下操作
                 if (((CheckBox)GridView1.Rows[i].FindControl("CheckBox1")).Checked)
                 {
-                    string mewurl = "";
+                    string newurl = "";
                     //如果是图片，则拷贝图片
                     if (GridView1.Rows[i].Cells[4].Text.Trim() == "设备图片")
                     {
@@ -175,16 +175,16 @@ namespace Web.sb.admin // Web.sb.admin
                                     //移动新图片
                                     string pathnew = lspub.filemappath() + "sb\\s\\" + dsinfo.ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim();
                                     string pathnewl = lspub.filemappath() + "sb\\l\\" + dsinfo.ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim();
-                                     mewurl = dsinfo.ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim().Remove(dsinfo.ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim().LastIndexOfAny("_.".ToCharArray())-1,1);
+                                     newurl = dsinfo.ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim().Remove(dsinfo.ds.Tables[0].Rows[0]["projectcontentnew"].ToString().Trim().LastIndexOfAny("_.".ToCharArray())-1,1);
                                     if (System.IO.File.Exists(pathnew))
                                     {
                                         System.IO.FileInfo file = new System.IO.FileInfo(pathnew);
-                                        file.MoveTo( lspub.filemappath() + "sb\\s\\" + mewurl);
+                                        file.MoveTo( lspub.filemappath() + "sb\\s\\" + newurl);
                                     }
                                     if (System.IO.File.Exists(pathnewl))
                                     {
                                         System.IO.FileInfo file = new System.IO.FileInfo(pathnewl);
-                                        file.MoveTo( lspub.filemappath() + "sb\\l\\" + mewurl);
+                                        file.MoveTo( lspub.filemappath() + "sb\\l\\" + newurl);
                                     }
                                 }
                             }
@@ -210,7 +210,7 @@ namespace Web.sb.admin // Web.sb.admin
                     storageBLL.updateStorageedit(
                         GridView1.Rows[i].Cells[2].Text.Trim(),
                         GridView1.Rows[i].Cells[4].Text.Trim(),
-                        mewurl,
+                        newurl,
                         strAudited,
                         mg.mgid,
                         mg.mgname,

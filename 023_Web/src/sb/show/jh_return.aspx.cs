@@ -203,8 +203,8 @@ namespace Web.sb.show
             }
             string strdevicenumber = GridView1.Rows[e.RowIndex].Cells[1].Text;
             string strnote = ((TextBox)GridView1.Rows[e.RowIndex].Cells[8].Controls[1]).Text.Trim();
-            int nostart = System.Convert.ToInt32(GridView1.Rows[e.RowIndex].Cells[0].Text, mg.cu());
-            sb_LendandreturnBLL.update_Return(nostart, numreturn, strnote, mg.mgname);
+            int nLendid = System.Convert.ToInt32(GridView1.Rows[e.RowIndex].Cells[0].Text, mg.cu());
+            sb_LendandreturnBLL.update_Return(nLendid, numreturn, strnote, mg.mgname);
             this.GridView1.EditIndex = -1;
             gvbind();
             #endregion

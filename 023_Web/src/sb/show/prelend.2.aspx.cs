@@ -367,7 +367,7 @@ namespace Web.sb.show
             //原库存
             int nactualinventory;
             //检测周期
-            int intquipdays;
+            int ntestingdays;
             dsinfo = storageBLL.select_storage_Devicenumber(strDevicenumber);
             if (dsinfo.strException != null)
             {
@@ -379,7 +379,7 @@ namespace Web.sb.show
                 try
                 {
                     nactualinventory = Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["actualinventory"].ToString(), mg.cu());
-                    intquipdays = Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["testingdays"].ToString().Trim(), mg.cu());
+                    ntestingdays = Convert.ToInt32(dsinfo.ds.Tables[0].Rows[0]["testingdays"].ToString().Trim(), mg.cu());
                 }
                 catch
                 {
@@ -389,7 +389,7 @@ namespace Web.sb.show
                 //判断库存
                 if (nactualinventory > 0)
                 {
-                    if (intquipdays > 0) //判断检测周期
+                    if (ntestingdays > 0) //判断检测周期
                     {
                         /*两个错误，一个异常，一个在周期内*/
                         dsinfo = testingBLL.SelectTestingDevicenumber(strDevicenumber);
@@ -403,14 +403,14 @@ namespace Web.sb.show
                             //计算检测时间
                             TimeSpan tiCheck = DateTime.Now - Convert.ToDateTime(dsinfo.ds.Tables[0].Rows[0]["testingtime"].ToString(), mg.cu());
                             //判断检测时间，大于上限
-                            if (Math.Truncate(tiCheck.TotalDays) >= intquipdays)
+                            if (Math.Truncate(tiCheck.TotalDays) >= ntestingdays)
                             {
                                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('设备" + strDevicenumber + "为强制检测设备，并且已经到达检测期，不可借出。')</script>");
                                 return;
                             }
                             else
                             {
-                                if (intquipdays - Math.Truncate(tiCheck.TotalDays) < 3)
+                                if (ntestingdays - Math.Truncate(tiCheck.TotalDays) < 3)
                                 {
                                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('设备" + strDevicenumber + "距检测期不足3天，请确认是否需要借出，如借出请在检测周期内归还。')</script>");
                                 }

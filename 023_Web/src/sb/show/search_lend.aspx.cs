@@ -99,11 +99,11 @@ namespace Web.sb.show
                         Response.Redirect("/default.aspx");
                     }
                     mg = (GARTATRO.Model.mg)Session["mg"];
-                    DateTime dtpt = Convert.ToDateTime(lendandreturnBLL.plansreturndate(), mg.cu());
+                    DateTime dtPlansreturndate = Convert.ToDateTime(lendandreturnBLL.plansreturndate(), mg.cu());
                     int intLendid = Convert.ToInt32(e.CommandArgument.ToString(), mg.cu());
-                    if (dtpt > DateTime.Now)
+                    if (dtPlansreturndate > DateTime.Now)
                     {
-                        trinfo = lendandreturnBLL.inslenddatechange(intLendid, dtpt, mg.mgid, mg.mgname);
+                        trinfo = lendandreturnBLL.inslenddatechange(intLendid, dtPlansreturndate, mg.mgid, mg.mgname);
                         if (trinfo.strException != null)
                         {
                             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
