@@ -133,45 +133,45 @@ namespace Web.sy.show
                 // The type is chosen from the text after the last dot; with no dot, the content
                 // type stays empty, and unlisted extensions are sent as text/html.
                 int i = fileName.LastIndexOf(".");
-                string strrr = "";
+                string strContentType = "";
                 if (i >= 0)
                 {
                     fileExtension = fileName.Substring(i).ToLower();
                     switch (fileExtension)
                     {
                         case ".doc":
-                            strrr = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".docx":
-                            strrr = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".xls":
-                            strrr = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".xlsx":
-                            strrr = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".ppt":
-                            strrr = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pptx":
-                            strrr = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pdf":
-                            strrr = "application/pdf";
+                            strContentType = "application/pdf";
                             break;
                         // 图片
                         case ".jpg":
-                            strrr = "image/jpeg";
+                            strContentType = "image/jpeg";
                             break;
                         case ".gif":
-                            strrr = "image/gif";
+                            strContentType = "image/gif";
                             break;
                         case ".png":
-                            strrr = "image/png";
+                            strContentType = "image/png";
                             break;
                         default:
-                            strrr = "text/html";
+                            strContentType = "text/html";
                             break;
                     }
                 }
@@ -187,7 +187,7 @@ namespace Web.sy.show
                     Response.AppendHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(BulletedList1.Items[e.Index].Text));
                     Response.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");
 
-                    Response.ContentType = strrr;
+                    Response.ContentType = strContentType;
                     // The whole file is read into one array, so its length must fit in an int.
                     byte[] bytes = new byte[fs.Length];
                     fs.Read(bytes, 0, (int)fs.Length);

@@ -432,44 +432,44 @@ namespace Web.sy.show
             {
                 string strExceptName;
                 int i = strFilename.LastIndexOf(".");
-                string http = "";
+                string strContentType = "";
                 if (i >= 0)
                 {
                     strExceptName = strFilename.Substring(i).ToLower();
                     switch (strExceptName)
                     {
                         case ".doc":
-                            http = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".docx":
-                            http = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".xls":
-                            http = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".xlsx":
-                            http = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".ppt":
-                            http = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pptx":
-                            http = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pdf":
-                            http = "application/pdf";
+                            strContentType = "application/pdf";
                             break;
                         case ".jpg":
-                            http = "image/jpeg";
+                            strContentType = "image/jpeg";
                             break;
                         case ".gif":
-                            http = "image/gif";
+                            strContentType = "image/gif";
                             break;
                         case ".png":
-                            http = "image/png";
+                            strContentType = "image/png";
                             break;
                         default:
-                            http = "application/octet-stream";
+                            strContentType = "application/octet-stream";
                             break;
                     }
                 }
@@ -480,7 +480,7 @@ namespace Web.sy.show
                     Response.Charset = "GB2312";
                     Response.AppendHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(strFilename));
                     Response.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");
-                    Response.ContentType = http;
+                    Response.ContentType = strContentType;
                     byte[] fileBuffer = new byte[fs.Length];
                     fs.Read(fileBuffer, 0, (int)fs.Length);
                     Response.BinaryWrite(fileBuffer);
