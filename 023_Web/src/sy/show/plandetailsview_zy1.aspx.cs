@@ -156,9 +156,9 @@ namespace Web.sy.show
             string strFilename = BulletedList1.Items[e.Index].Text.Trim();
             if (strFilename.Length >= 6)
             {
-                string strstrid, strPath;
-                strstrid = strFilename.Substring(0, 6);
-                strPath = lspub.filemappath() + "sy\\attachment\\" + strstrid + "\\";
+                string yearmonth, strPath;
+                yearmonth = strFilename.Substring(0, 6);
+                strPath = lspub.filemappath() + "sy\\attachment\\" + yearmonth + "\\";
                 this.downsyatt(strPath, strFilename);
             }
         }
@@ -167,9 +167,9 @@ namespace Web.sy.show
             string strFilename = BulletedList_bbs.Items[e.Index].Text.Trim();
             if (strFilename.Length >= 6)
             {
-                string strstrid, strPath;
-                strstrid = strFilename.Substring(0, 6);
-                strPath = lspub.filemappath() + "sy\\attachment\\" + strstrid + "\\";
+                string yearmonth, strPath;
+                yearmonth = strFilename.Substring(0, 6);
+                strPath = lspub.filemappath() + "sy\\attachment\\" + yearmonth + "\\";
                 this.downsyatt(strPath, strFilename);
             }
         }
