@@ -212,33 +212,33 @@ namespace Web.sy.show
                 }
                 string[] arrData = dsinfo.ds.Tables[0].Rows[0]["labclassnum"].ToString().Split('、');
                 string[] arrDay = dsinfo.ds.Tables[0].Rows[0]["days"].ToString().Split('、');
-                DateTime temp = DateTime.Now.AddDays(1);
+                DateTime dtLabdate = DateTime.Now.AddDays(1);
                 try
                 {
-                    temp = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+                    dtLabdate = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
                 }
                 catch
                 { }
-                TimeSpan ts = temp.Date - DateTime.Now.Date;
+                TimeSpan ts = dtLabdate.Date - DateTime.Now.Date;
                 if (ts.Days > 0)
                 {
-                    string strDate = temp.DayOfWeek.ToString();
+                    string strDate = dtLabdate.DayOfWeek.ToString();
                     if (arrDay.Contains(strDate.ToLower()))
                     {
-                        dsinfo = sy_labplanBLL.selectlab_lab(ddlLab.Text, temp.Date);
+                        dsinfo = sy_labplanBLL.selectlab_lab(ddlLab.Text, dtLabdate.Date);
                         if (dsinfo.strException != null)
                         {
                             Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                             return;
                         }
-                        string[] strsss = new string[dsinfo.ds.Tables[0].Rows.Count];
+                        string[] arrBookedClassid = new string[dsinfo.ds.Tables[0].Rows.Count];
                         for (int j = 0; j < dsinfo.ds.Tables[0].Rows.Count; j++)
                         {
-                            strsss[j] = dsinfo.ds.Tables[0].Rows[j]["classid"].ToString();
+                            arrBookedClassid[j] = dsinfo.ds.Tables[0].Rows[j]["classid"].ToString();
                         }
                         for (int i = 0; i < arrData.Count(); i++)
                         {
-                            if (arrData[i].Trim() != "" && !strsss.Contains(arrData[i]))
+                            if (arrData[i].Trim() != "" && !arrBookedClassid.Contains(arrData[i]))
                             {
                                 ListItem lst = new ListItem();
                                 lst.Text = "第" + arrData[i] + "节";
@@ -282,17 +282,17 @@ namespace Web.sy.show
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请输入日期。')</script>");
                 return;
             }
-            DateTime temp = DateTime.Now.AddDays(1);
+            DateTime dtLabdate = DateTime.Now.AddDays(1);
             try
             {
-                temp = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+                dtLabdate = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
             }
             catch
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('输入日期格式不正确。')</script>");
                 return;
             }
-            TimeSpan ts = temp.Date - DateTime.Now.Date;
+            TimeSpan ts = dtLabdate.Date - DateTime.Now.Date;
             if (ts.Days <= 0)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请提前一天预定。')</script>");
@@ -534,10 +534,10 @@ namespace Web.sy.show
         /// <param name="e"></param>
         protected void btTiaojiao_Click(object sender, EventArgs e)
         {
-            DateTime temp;
+            DateTime dtLabdate;
             try
             {
-                temp = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
+                dtLabdate = Convert.ToDateTime(tbDate.Text.Trim(), mg.cu());
             }
             catch
             {
@@ -552,7 +552,7 @@ namespace Web.sy.show
                 return;
             }
 
-            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, temp, classid, lbId.Text);
+            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dtLabdate, classid, lbId.Text);
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
