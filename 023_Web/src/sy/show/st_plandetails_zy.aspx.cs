@@ -112,14 +112,14 @@ namespace Web.sy.show
         }
         protected void btTiaojiao_Click(object sender, System.EventArgs e)
         {
-            DateTime dyreg;
+            DateTime dtLabdate;
             try
-            { dyreg = System.Convert.ToDateTime(tbDate.Text.Trim(), mg.cu()); }
+            { dtLabdate = System.Convert.ToDateTime(tbDate.Text.Trim(), mg.cu()); }
             catch { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('输入日期格式不正确。')</script>"); return; }
             string classid = rblClaaid.SelectedValue;
             showclass();
             if (rblClaaid.Items.FindByValue(classid) == null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('选定日期无可用节次。')</script>"); return; }
-            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dyreg, classid, lbId.Text);
+            trinfo = sy_labplanBLL.inslabplan(ddlLab.Text, dtLabdate, classid, lbId.Text);
             if (trinfo.strException != null) { this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>"); return; }
             showlabplan(); show();
 
