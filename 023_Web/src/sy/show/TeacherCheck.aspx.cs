@@ -92,14 +92,14 @@ namespace Web.sy.show
             if (dsinfo.StrException != null)
                 return dsinfo;
             decimal n;
-            decimal ntemp = 0;
+            decimal nSum = 0;
             dsinfo.Ds.Tables[0].Columns.Add("dengdi");
-            for (int iii = 0; iii < dsinfo.Ds.Tables[0].Rows.Count; iii++)
+            for (int i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
             {
                 try
                 {
-                    n = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[iii]["score"].ToString(), mg.Cu());
-                    ntemp = ntemp + n;
+                    n = Convert.ToDecimal(dsinfo.Ds.Tables[0].Rows[i]["score"].ToString(), mg.Cu());
+                    nSum = nSum + n;
                 }
                 catch
                 {
@@ -107,17 +107,17 @@ namespace Web.sy.show
                     return dsinfo;
                 }
                 if (n >= 85)
-                    dsinfo.Ds.Tables[0].Rows[iii]["dengdi"] = "优秀";
+                    dsinfo.Ds.Tables[0].Rows[i]["dengdi"] = "优秀";
                 else if (n >= 75)
-                    dsinfo.Ds.Tables[0].Rows[iii]["dengdi"] = "良好";
+                    dsinfo.Ds.Tables[0].Rows[i]["dengdi"] = "良好";
                 else if (n >= 60)
-                    dsinfo.Ds.Tables[0].Rows[iii]["dengdi"] = "及格";
+                    dsinfo.Ds.Tables[0].Rows[i]["dengdi"] = "及格";
                 else
-                    dsinfo.Ds.Tables[0].Rows[iii]["dengdi"] = "不及格";
+                    dsinfo.Ds.Tables[0].Rows[i]["dengdi"] = "不及格";
             }
             if (dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
-                decimal ave = Math.Round(ntemp / dsinfo.Ds.Tables[0].Rows.Count, 2);
+                decimal ave = Math.Round(nSum / dsinfo.Ds.Tables[0].Rows.Count, 2);
                 DataRow dr1 = dsinfo.Ds.Tables[0].NewRow();
                 dr1["process"] = "平均等第";
                 dr1["score"] = ave;
