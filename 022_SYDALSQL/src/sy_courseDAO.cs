@@ -131,7 +131,7 @@ namespace SY.DAL_SQL
         /// <summary>
         ///   查询学科信息
         /// </summary>
-        public datasetinfo selectCode(string strCourseode)
+        public datasetinfo selectCode(string strCoursecode)
         {
             dsinfo = new GARTATRO.Model.datasetinfo();
             using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
@@ -140,7 +140,7 @@ namespace SY.DAL_SQL
                 // Sorting adds nothing while the filter is on coursecode. It can matter only if
                 // duplicate codes exist.
                 cmd.CommandText = "select * from [sy_course]  where coursecode = @coursecode order by coursecode";
-                cmd.Parameters.AddWithValue("@coursecode", strCourseode);
+                cmd.Parameters.AddWithValue("@coursecode", strCoursecode);
                 SqlDataAdapter da = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 da.SelectCommand = cmd;
