@@ -80,7 +80,7 @@ namespace Web.sy.show
         protected void GridView1_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
             string strTeacherid = ((TextBox)GridView1.Rows[e.RowIndex].FindControl("tbEditTeachd")).Text.Trim();
-            string strTeachernname = "";
+            string strTeachername = "";
             if (strTeacherid != "")
             {
                 dsinfo = staffBLL.selectstaff(strTeacherid);
@@ -94,7 +94,7 @@ namespace Web.sy.show
                     if (dsinfo.ds.Tables[0].Rows.Count == 1)
                     {
                         strTeacherid = dsinfo.ds.Tables[0].Rows[0]["人员编号"].ToString();
-                        strTeachernname = dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString();
+                        strTeachername = dsinfo.ds.Tables[0].Rows[0]["姓名"].ToString();
                     }
                     else
                     {
@@ -109,7 +109,7 @@ namespace Web.sy.show
                 }
             }
             trinfo = sy_teacherclassBLL.updateteacherclass(GridView1.Rows[e.RowIndex].Cells[0].Text,
-                strTeacherid, strTeachernname);
+                strTeacherid, strTeachername);
             if (trinfo.strException != null)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "",
