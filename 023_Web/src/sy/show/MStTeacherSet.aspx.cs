@@ -163,11 +163,11 @@ namespace Web.sy.show
         /// Does nothing when no course is selected, so the grid and the approve button keep their
         /// previous state.
         /// </summary>
-        void ShowTeacherClass(string strSemester, string strClurse)
+        void ShowTeacherClass(string strSemester, string strCourse)
         {
-            if (!string.IsNullOrWhiteSpace(strClurse))
+            if (!string.IsNullOrWhiteSpace(strCourse))
             {
-                dsinfo = sy_teacherclassBLL.SelectSemester(strSemester, strClurse);
+                dsinfo = sy_teacherclassBLL.SelectSemester(strSemester, strCourse);
                 if (dsinfo.StrException != null)
                 { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>"); return; }
                 GridView1.DataSource = dsinfo.Ds;

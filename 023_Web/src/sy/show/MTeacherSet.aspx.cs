@@ -215,9 +215,9 @@ namespace Web.sy.show
         /// <summary>
         /// 班级管理
         /// </summary>
-        private void ShowTeacherClass(string strSemester, string strClurse, string strGrade)
+        private void ShowTeacherClass(string strSemester, string strCourse, string strGrade)
         {
-            dsinfo = sy_teacherclassBLL.SelectClass(strSemester, strClurse, strGrade);
+            dsinfo = sy_teacherclassBLL.SelectClass(strSemester, strCourse, strGrade);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + HttpUtility.JavaScriptStringEncode(dsinfo.StrException) + "')</script>");

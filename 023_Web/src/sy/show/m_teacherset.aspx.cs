@@ -207,9 +207,9 @@ namespace Web.sy.show
             showteacherclass(lbSemester.Text, rblCourse.SelectedValue, rblGrade.Text);
         }
 
-        private void showteacherclass(string strSemester, string strClurse, string strGrade)
+        private void showteacherclass(string strSemester, string strCourse, string strGrade)
         {
-            dsinfo = sy_teacherclassBLL.selectClass(strSemester, strClurse, strGrade);
+            dsinfo = sy_teacherclassBLL.selectClass(strSemester, strCourse, strGrade);
             if (dsinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
