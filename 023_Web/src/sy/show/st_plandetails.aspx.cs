@@ -531,8 +531,8 @@ namespace Web.sy.show
             {
                 return;
             }
-            string strStffix = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
-            lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strStffix);
+            string strPrefix = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
+            lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strPrefix);
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
                 LinkButton lblz = (LinkButton)GridView1.Rows[i].FindControl("filename");
@@ -540,7 +540,7 @@ namespace Web.sy.show
             }
 
             ///在GridView增加选择的文件
-            strFileIsSelected = strFileIsSelected + strStffix + FileUpload1.FileName;
+            strFileIsSelected = strFileIsSelected + strPrefix + FileUpload1.FileName;
             trinfo = sy_planBLL.updatestate_syatt(lbId.Text, strFileIsSelected.Trim());
             if (trinfo.strException != null)
             {
