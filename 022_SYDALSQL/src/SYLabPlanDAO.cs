@@ -221,13 +221,13 @@ namespace SY.DAL_SQL
         public GARTATRO.Model.DataSetInfo SelectLabDetails(string strlab, DateTime dt,string strState)
         {
             StringBuilder stb = new StringBuilder();
-            string[] rrlab;
+            string[] arrLab;
             // Lab names come in one string separated by '|'. Each piece gets its own numbered
             // parameter, @lab0, @lab1 and so on, so only parameter names are put into the SQL
             // text, never lab names. The loop that adds the parameters further down must use the
             // same index order.
-            rrlab = strlab.Split('|');
-            for (int i = 0; i < rrlab.Length; i++)
+            arrLab = strlab.Split('|');
+            for (int i = 0; i < arrLab.Length; i++)
             {
                 // The trailing space keeps each condition apart from the next one and from the
                 // closing parenthesis.
@@ -245,11 +245,11 @@ namespace SY.DAL_SQL
                 // session with no matching plan row is dropped, even though the join is a left
                 // join.
                 cmd.CommandText = "select sy_labplan.*,sy_plan.coursecode,sy_plan.grade,sy_plan.classname,sy_plan.teacherid,sy_plan.teachername,sy_plan.planname,sy_plan.syzhunbei,sy_plan.state,sy_course.coursename from [sy_labplan] left join sy_plan on sy_labplan.planid= sy_plan.id left join sy_course on sy_plan.coursecode= sy_course.coursecode where sy_labplan.labdate=@dt AND (" + stb.ToString().Substring(2) + ") AND sy_plan.state =@state order by sy_labplan.classid";
-                for (int i = 0; i < rrlab.Length; i++)
+                for (int i = 0; i < arrLab.Length; i++)
                 {
                     // Parameter names must match the @lab{i} placeholders built above, one for
                     // each piece of the split string.
-                    cmd.Parameters.AddWithValue("@lab" + i, rrlab[i]);
+                    cmd.Parameters.AddWithValue("@lab" + i, arrLab[i]);
                 }
                 cmd.Parameters.AddWithValue("@dt", dt);
                 cmd.Parameters.AddWithValue("@state", strState);
@@ -279,11 +279,11 @@ namespace SY.DAL_SQL
         public GARTATRO.Model.DataSetInfo SelectLabDetails(string strlab, DateTime dt)
         {
             StringBuilder stb = new StringBuilder();
-            string[] rrlab;
+            string[] arrLab;
             // This works like the state-filtered overload: '|' separates lab names, and each one
             // becomes a numbered @lab parameter.
-            rrlab = strlab.Split('|');
-            for (int i = 0; i < rrlab.Length; i++)
+            arrLab = strlab.Split('|');
+            for (int i = 0; i < arrLab.Length; i++)
             {
                 stb.Append("OR sy_labplan.labname=@lab" + i + " ");
             }
@@ -295,9 +295,9 @@ namespace SY.DAL_SQL
                 // their joined columns are null. The leading "OR" is cut off with Substring(2),
                 // the same way as in the overload above.
                 cmd.CommandText = "select sy_labplan.*,sy_plan.coursecode,sy_plan.grade,sy_plan.classname,sy_plan.teacherid,sy_plan.teachername,sy_plan.planname,sy_plan.syzhunbei,sy_plan.state,sy_course.coursename from [sy_labplan] left join sy_plan on sy_labplan.planid= sy_plan.id left join sy_course on sy_plan.coursecode= sy_course.coursecode where sy_labplan.labdate=@dt AND (" + stb.ToString().Substring(2) + ") order by sy_labplan.classid";
-                for (int i = 0; i < rrlab.Length; i++)
+                for (int i = 0; i < arrLab.Length; i++)
                 {
-                    cmd.Parameters.AddWithValue("@lab" + i, rrlab[i]);
+                    cmd.Parameters.AddWithValue("@lab" + i, arrLab[i]);
                 }
                 cmd.Parameters.AddWithValue("@dt", dt);
                 SqlDataAdapter sda = new SqlDataAdapter();
