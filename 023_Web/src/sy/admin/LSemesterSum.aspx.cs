@@ -173,8 +173,8 @@ namespace Web.sy.admin
 
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
-            string strid = ddlGrade.Text + "," + ddlcourse.SelectedValue+",jxzj";
-            Server.Transfer("/sy/show/PlanPrint.aspx?type=semesterplan&pro=" + Server.UrlEncode(strid) + "&sem=" + Server.UrlEncode(ddlSemester.Text));
+            string strPro = ddlGrade.Text + "," + ddlcourse.SelectedValue+",jxzj";
+            Server.Transfer("/sy/show/PlanPrint.aspx?type=semesterplan&pro=" + Server.UrlEncode(strPro) + "&sem=" + Server.UrlEncode(ddlSemester.Text));
         }
 
         protected void GridView1SelectedIndexChanging(object sender, GridViewSelectEventArgs e)

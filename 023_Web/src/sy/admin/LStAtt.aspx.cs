@@ -173,8 +173,8 @@ namespace Web.sy.admin
 
         protected void BtPrintViewClick(object sender, EventArgs e)
         {
-            string strid = ddlGrade.Text + "," + "所有" + "," + ddlcourse.SelectedValue;
-            Server.Transfer("/sy/show/PlanPrint.aspx?type=att_st&pro=" + Server.UrlEncode(strid) + "&sem=" + Server.UrlEncode(ddlSemester.Text));
+            string strPro = ddlGrade.Text + "," + "所有" + "," + ddlcourse.SelectedValue;
+            Server.Transfer("/sy/show/PlanPrint.aspx?type=att_st&pro=" + Server.UrlEncode(strPro) + "&sem=" + Server.UrlEncode(ddlSemester.Text));
         }
 
         protected void GridView1RowDataBound(object sender, GridViewRowEventArgs e)
