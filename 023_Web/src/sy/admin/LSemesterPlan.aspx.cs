@@ -106,8 +106,8 @@ namespace Web.sy.admin
                 }
                 if (dsinfo.Ds.Tables[0].Rows.Count > 0)
                 {
-                   string[] mystring= dsinfo.Ds.Tables[0].Rows[0]["grade"].ToString().Split('、');
-                   ddlGrade.DataSource = mystring;
+                   string[] arrGrade= dsinfo.Ds.Tables[0].Rows[0]["grade"].ToString().Split('、');
+                   ddlGrade.DataSource = arrGrade;
                     ddlGrade.DataBind();
                 }
             }
