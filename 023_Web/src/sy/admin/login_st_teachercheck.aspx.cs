@@ -181,8 +181,8 @@ namespace Web.sy.admin
         protected void gv_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
             // The record id is taken from the hidden first cell of the row being deleted.
-            string iindex = gv.Rows[e.RowIndex].Cells[0].Text;
-            trinfo = sy_teachercheckBLL.delcheck(iindex);
+            string strid = gv.Rows[e.RowIndex].Cells[0].Text;
+            trinfo = sy_teachercheckBLL.delcheck(strid);
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
