@@ -131,7 +131,7 @@ namespace Web.sy.show
             e.Row.Style.Add("word-break", "overflow-wrap");
             // Integer division spreads the width evenly. For example, 7 cells give 100 / 7 = 14%,
             // and the hidden first cell still counts toward that split.
-            int mycewidth = (int)(100 / e.Row.Cells.Count);
+            int mycewidth = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
                 e.Row.Cells[i].Attributes.Add("style", "width:" + mycewidth.ToString(mg.Cu()) + "%");
