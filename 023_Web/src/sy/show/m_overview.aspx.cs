@@ -122,8 +122,8 @@ namespace Web.sy.show
                     {
                         // The first row's grade field holds several values joined by '、'. For
                         // example, "高一、高二" gives two grades.
-                        string[] classcode = dsinfo.ds.Tables[0].Rows[0]["grade"].ToString().Split('、');
-                        rblGrade.DataSource = classcode;
+                        string[] arrGrade = dsinfo.ds.Tables[0].Rows[0]["grade"].ToString().Split('、');
+                        rblGrade.DataSource = arrGrade;
                         rblGrade.DataBind();
                     }
                 }
