@@ -442,44 +442,44 @@ namespace Web.sy.show
             {
                 string strExtension = "";
                 int i = strFilename.LastIndexOf(".");
-                string _quote = "";
+                string strContentType = "";
                 if (i >= 0)
                 {
                     strExtension = strFilename.Substring(i).ToLower();
                     switch (strExtension)
                     {
                         case ".doc":
-                            _quote = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".docx":
-                            _quote = "application/msword";
+                            strContentType = "application/msword";
                             break;
                         case ".xls":
-                            _quote = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".xlsx":
-                            _quote = "application/ms-excel";
+                            strContentType = "application/ms-excel";
                             break;
                         case ".ppt":
-                            _quote = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pptx":
-                            _quote = "application/vnd.ms-powerpoint";
+                            strContentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pdf":
-                            _quote = "application/pdf";
+                            strContentType = "application/pdf";
                             break;
                         case ".jpg":
-                            _quote = "image/jpeg";
+                            strContentType = "image/jpeg";
                             break;
                         case ".gif":
-                            _quote = "image/gif";
+                            strContentType = "image/gif";
                             break;
                         case ".png":
-                            _quote = "image/png";
+                            strContentType = "image/png";
                             break;
                         default:
-                            _quote = "application/octet-stream";
+                            strContentType = "application/octet-stream";
                             break;
 
 
@@ -494,7 +494,7 @@ namespace Web.sy.show
                     Response.Charset = "GB2312";
                     Response.AppendHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(strFilename));
                     Response.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");
-                    Response.ContentType = _quote;
+                    Response.ContentType = strContentType;
 
                     byte[] bytes = new byte[readFile.Length];
                     readFile.Read(bytes, 0, (int)readFile.Length);
