@@ -563,8 +563,8 @@ namespace Web.sy.show
             {
                 return;
             }
-            string addflag = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
-            lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), addflag);
+            string strPrefix = DateTime.Now.ToString("yyyyMMddHHmmss") + "_";
+            lspub.uploadfile(FileUpload1, "sy/attachment/" + DateTime.Now.ToString("yyyyMM"), strPrefix);
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
                 LinkButton filename = (LinkButton)GridView1.Rows[i].FindControl("filename");
@@ -572,7 +572,7 @@ namespace Web.sy.show
 
             }
 
-            strFileIsSelected = strFileIsSelected + addflag + FileUpload1.FileName;
+            strFileIsSelected = strFileIsSelected + strPrefix + FileUpload1.FileName;
             trinfo = sy_planBLL.updatestate_syatt(lbId.Text, strFileIsSelected.Trim());
             if (trinfo.strException != null)
             {
