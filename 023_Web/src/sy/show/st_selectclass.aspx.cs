@@ -122,10 +122,10 @@ namespace Web.sy.show
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                LinkButton LBuserid = (LinkButton)e.Row.FindControl("gvlbdel");
-                if (LBuserid != null && e.Row.Cells[3].Text.Trim() == "已审核")
-                { LBuserid.Visible = false; }
-                else { LBuserid.Visible = true; }
+                LinkButton lbDel = (LinkButton)e.Row.FindControl("gvlbdel");
+                if (lbDel != null && e.Row.Cells[3].Text.Trim() == "已审核")
+                { lbDel.Visible = false; }
+                else { lbDel.Visible = true; }
             }
         }
     }
