@@ -200,10 +200,10 @@ namespace Web.sy.admin
         {
             e.Row.Cells[0].Visible = false;
             e.Row.Style.Add("word-break", "overflow-wrap");
-            int ff = 100 / e.Row.Cells.Count;
+            int cellWidth = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                e.Row.Cells[i].Attributes.Add("style", "width:" + ff.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + cellWidth.ToString(mg.Cu()) + "%");
             }
         }
     }

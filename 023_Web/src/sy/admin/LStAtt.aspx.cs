@@ -188,10 +188,10 @@ namespace Web.sy.admin
         protected void GridView1RowCreated(object sender, GridViewRowEventArgs e)
         {
             e.Row.Style.Add("word-break", "overflow-wrap");
-            int ff = 100 / e.Row.Cells.Count;
+            int cellWidth = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                e.Row.Cells[i].Attributes.Add("style", "width:" + ff.ToString(mg.Cu()) + "%");
+                e.Row.Cells[i].Attributes.Add("style", "width:" + cellWidth.ToString(mg.Cu()) + "%");
             }
         }
     }
