@@ -103,9 +103,9 @@ namespace Web.admin
             string post = ddlAddPost.Text.Trim();
             string tel = tbAddTel.Text.Trim();
             string email = tbAddEmail.Text.Trim();
-            string aa = FormsAuthentication.HashPasswordForStoringInConfigFile(lbAddPsd.Text, "MD5");
-            string bb = psd.Psd(staffid, aa);
-            trinfo = staffBLL.Ins(staffid, "", bb, cardid, staffName, department, post, tel, email);
+            string strMd5 = FormsAuthentication.HashPasswordForStoringInConfigFile(lbAddPsd.Text, "MD5");
+            string strPsd = psd.Psd(staffid, strMd5);
+            trinfo = staffBLL.Ins(staffid, "", strPsd, cardid, staffName, department, post, tel, email);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -281,9 +281,9 @@ namespace Web.admin
         [Obsolete]
         protected void Button1Click(object sender, EventArgs e)
         {
-            string aa = FormsAuthentication.HashPasswordForStoringInConfigFile(lbPsd.Text, "MD5");
-            string bb = psd.Psd(lbEditStaffId.Text, aa);
-            trinfo = staffBLL.UpStaffPsd(lbEditStaffId.Text, bb, "0");
+            string strMd5 = FormsAuthentication.HashPasswordForStoringInConfigFile(lbPsd.Text, "MD5");
+            string strPsd = psd.Psd(lbEditStaffId.Text, strMd5);
+            trinfo = staffBLL.UpStaffPsd(lbEditStaffId.Text, strPsd, "0");
             if (trinfo.StrException != null) return;
             Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('重置完成')</script>");
         }
@@ -397,14 +397,14 @@ namespace Web.admin
             if (Session["mg"] == null) Response.Redirect("Default.aspx");
             mg = (Mg)Session["mg"];
             LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
-            string aa = FormsAuthentication.HashPasswordForStoringInConfigFile(lbEditPsdAll.Text, "MD5");
+            string strMd5 = FormsAuthentication.HashPasswordForStoringInConfigFile(lbEditPsdAll.Text, "MD5");
             for (int i = 0; i < GridView1.Rows.Count; i++)
             {
                 if (((CheckBox)GridView1.Rows[i].FindControl("CheckBox1")).Checked == true)
                 {
                     string sta = GridView1.Rows[i].Cells[2].Text.Trim();
-                    string bb = psd.Psd(sta, aa);
-                    trinfo = staffBLL.UpStaffPsd(GridView1.Rows[i].Cells[2].Text.Trim(), bb, "0");
+                    string strPsd = psd.Psd(sta, strMd5);
+                    trinfo = staffBLL.UpStaffPsd(GridView1.Rows[i].Cells[2].Text.Trim(), strPsd, "0");
                     if (trinfo.StrException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");

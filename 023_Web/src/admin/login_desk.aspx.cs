@@ -66,16 +66,16 @@ namespace Web.admin
         protected void ImageBtn_Click(object sender, ImageClickEventArgs e)
         {
 
-            ImageButton idid = (ImageButton)sender;
-            lbpub.tiaozhuanLogin(idid.ID, this.Page);
+            ImageButton imgButton = (ImageButton)sender;
+            lbpub.tiaozhuanLogin(imgButton.ID, this.Page);
         }
         //模块主界面
         protected void ImageBtnYW_Click(object sender, ImageClickEventArgs e)
         {
             // The switch keys on control IDs, so renaming a button in the markup silently breaks
             // its link. imgWeujuan is spelled as the designer declares it.
-            string idd = ((ImageButton)sender).ID;
-            switch (idd)
+            string buttonId = ((ImageButton)sender).ID;
+            switch (buttonId)
             {
                 case "imgGongzi":
                     // window.top is used so the module replaces the whole frameset rather than
