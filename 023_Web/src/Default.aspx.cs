@@ -115,11 +115,11 @@ namespace Web
                         mg.MgRank = strd[3];
                         mg.MgdDep = strd[4];
                         Session["mg"] = mg;
-                        int Days = Convert.ToInt16(stringValues[1]);
+                        int passwordLength = Convert.ToInt16(stringValues[1]);
                         int passwordStrength = Convert.ToInt16(stringValues[2]);
                         if (stringValues.Length == 7)
                         {
-                            if (Days < 8 || passwordStrength < systemBLL.PasswordStrength() || stringValues[3] == "f" || stringValues[4] == "f" || stringValues[5] == "f" || stringValues[6] == "f")
+                            if (passwordLength < 8 || passwordStrength < systemBLL.PasswordStrength() || stringValues[3] == "f" || stringValues[4] == "f" || stringValues[5] == "f" || stringValues[6] == "f")
                             {
                                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('登录成功，但密码强度过低，请重设密码。');window.location.href='/yw/StaffPassword.aspx'</script>");
                                 return;

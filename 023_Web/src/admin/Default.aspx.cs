@@ -87,11 +87,11 @@ namespace Web.admin
                         Page.ClientScript.RegisterStartupScript(GetType(), "",
                             "<script>alert('系统最大可容纳人数为" + mginfo.StaffNum +
                             "人，目前已经超过限制，请清理人员或联系软件供货商升级软件。');window.location.href='LStaffDel.aspx'</script>");
-                    var str1 = Convert.ToInt16(tgetPasswordArray[1]);
-                    var str2 = Convert.ToInt16(tgetPasswordArray[2]);
+                    var passwordLength = Convert.ToInt16(tgetPasswordArray[1]);
+                    var passwordStrength = Convert.ToInt16(tgetPasswordArray[2]);
                     if (tgetPasswordArray.Length == 7)
                     {
-                        if (str1 < 8 || str2 < systemBLL.PasswordStrength() || tgetPasswordArray[3] == "f" ||
+                        if (passwordLength < 8 || passwordStrength < systemBLL.PasswordStrength() || tgetPasswordArray[3] == "f" ||
                             tgetPasswordArray[4] == "f" || tgetPasswordArray[5] == "f" || tgetPasswordArray[6] == "f")
                         {
                             Page.ClientScript.RegisterStartupScript(GetType(), "",

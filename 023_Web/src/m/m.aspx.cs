@@ -89,11 +89,11 @@ namespace Web.m
                     mg.MgRank = rstrArr[3];
                     mg.MgdDep = rstrArr[4];
                     Session["mg"] = mg;
-                    var ri = Convert.ToInt16(rarr[1]);
-                    var ri2 = Convert.ToInt16(rarr[2]);
+                    var passwordLength = Convert.ToInt16(rarr[1]);
+                    var passwordStrength = Convert.ToInt16(rarr[2]);
                     if (rarr.Length == 7)
                     {
-                        if (ri < 8 || ri2 < systemBLL.PasswordStrength() || rarr[3] == "f" || rarr[4] == "f" || rarr[5] == "f" || rarr[6] == "f")
+                        if (passwordLength < 8 || passwordStrength < systemBLL.PasswordStrength() || rarr[3] == "f" || rarr[4] == "f" || rarr[5] == "f" || rarr[6] == "f")
                         {
                             Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('登录成功，但密码强度过低，请重设密码。');window.location.href='/yw/StaffPassword.aspx'</script>");
                             return;

@@ -146,11 +146,11 @@ namespace Web.share.login1
                     mg.MgRank = logininfo[3];
                     mg.MgdDep = logininfo[4];
                     Session["mg"] = mg;
-                    var islyl = Convert.ToInt16(password[1]);
-                    var pwdnum = Convert.ToInt16(password[2]);
+                    var passwordLength = Convert.ToInt16(password[1]);
+                    var passwordStrength = Convert.ToInt16(password[2]);
                     if (password.Length == 7)
                     {
-                        if (islyl < 8 || pwdnum < systemBLL.PasswordStrength() || password[3] == "f" || password[4] == "f" || password[5] == "f" || password[6] == "f")
+                        if (passwordLength < 8 || passwordStrength < systemBLL.PasswordStrength() || password[3] == "f" || password[4] == "f" || password[5] == "f" || password[6] == "f")
                         {
                             Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('登录成功，但密码强度过低，请重设密码。');window.location.href='/yw/StaffPassword.aspx'</script>");
                             return;

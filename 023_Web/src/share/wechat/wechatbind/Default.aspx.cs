@@ -157,7 +157,7 @@ namespace Web.share.wechat.wechatbind
             //登录进行
             var code = staffBLL.Login(id, strPsd, GetIP4Address());
             var l = code[0];
-            int intk, strMin;
+            int passwordLength, passwordStrength;
             switch (l)
             {
                 case "0":
@@ -174,13 +174,13 @@ namespace Web.share.wechat.wechatbind
                             "<script>alert('微信绑定失败，请使用账号密码登录3');window.parent.location.href='/Default.aspx'</script>");
                         return;
                     }
-                    intk = Convert.ToInt16(usr[1]);
-                    strMin = Convert.ToInt16(usr[2]);
+                    passwordLength = Convert.ToInt16(usr[1]);
+                    passwordStrength = Convert.ToInt16(usr[2]);
 
                     //必须包含前4个传递参数
                     //弹框提示修改密码_专属页面提示_键盘输入方式获取密码_退格
                     if (usr.Length == 7)
-                        if (intk < 8 || strMin < systemBLL.PasswordStrength() || usr[3] == "f" || usr[4] == "f" ||
+                        if (passwordLength < 8 || passwordStrength < systemBLL.PasswordStrength() || usr[3] == "f" || usr[4] == "f" ||
                             usr[5] == "f" || usr[6] == "f")
                         {
                             Page.ClientScript.RegisterStartupScript(GetType(), "",
