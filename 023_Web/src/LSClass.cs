@@ -609,17 +609,17 @@ namespace Web
         /// <returns></returns>
         public string[] GetMessage(string SendtoStaff)
         {
-            var str1 = new[] { "", "", "" };
-            var str2 = new[] { "", "", "" };
+            var strMessage = new[] { "", "", "" };
+            var strContact = new[] { "", "", "" };
             if (!string.IsNullOrWhiteSpace(SendtoStaff))
             {
                 dsinfo = staffBLL.GetStaffStaffId(SendtoStaff);
                 if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0)
                 {
-                    str1[2] = dsinfo.Ds.Tables[0].Rows[0]["姓名"].ToString();
-                    if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["邮箱"].ToString())) str2[0] = dsinfo.Ds.Tables[0].Rows[0]["邮箱"].ToString();
-                    if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["电话"].ToString())) str2[1] = dsinfo.Ds.Tables[0].Rows[0]["电话"].ToString();
-                    if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["openid"].ToString())) str2[2] = dsinfo.Ds.Tables[0].Rows[0]["openid"].ToString();
+                    strMessage[2] = dsinfo.Ds.Tables[0].Rows[0]["姓名"].ToString();
+                    if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["邮箱"].ToString())) strContact[0] = dsinfo.Ds.Tables[0].Rows[0]["邮箱"].ToString();
+                    if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["电话"].ToString())) strContact[1] = dsinfo.Ds.Tables[0].Rows[0]["电话"].ToString();
+                    if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["openid"].ToString())) strContact[2] = dsinfo.Ds.Tables[0].Rows[0]["openid"].ToString();
                     dsinfo = messagetypeBLL.SelectMessageType();
                     if (dsinfo.StrException == null)
                     {
@@ -628,28 +628,28 @@ namespace Web
                             switch (dsinfo.Ds.Tables[0].Rows[i]["messagetype"].ToString())
                             {
                                 case "邮件":
-                                    if (string.IsNullOrWhiteSpace(str2[0])) break;
-                                    str1[0] = "邮件";
-                                    str1[1] = str2[0];
+                                    if (string.IsNullOrWhiteSpace(strContact[0])) break;
+                                    strMessage[0] = "邮件";
+                                    strMessage[1] = strContact[0];
                                     break;
                                 case "短信":
-                                    if (string.IsNullOrWhiteSpace(str2[1])) break;
-                                    str1[0] = "短信";
-                                    str1[1] = str2[1];
+                                    if (string.IsNullOrWhiteSpace(strContact[1])) break;
+                                    strMessage[0] = "短信";
+                                    strMessage[1] = strContact[1];
                                     break;
                                 case "微信":
-                                    if (string.IsNullOrWhiteSpace(str2[2])) break;
-                                    if (!string.Equals(WeChatGetUserIdOpen.GetSubscribe(str2[2]), "1", StringComparison.Ordinal)) break;
-                                    str1[0] = "微信";
-                                    str1[1] = str2[2];
+                                    if (string.IsNullOrWhiteSpace(strContact[2])) break;
+                                    if (!string.Equals(WeChatGetUserIdOpen.GetSubscribe(strContact[2]), "1", StringComparison.Ordinal)) break;
+                                    strMessage[0] = "微信";
+                                    strMessage[1] = strContact[2];
                                     break;
                             }
-                            if (!string.IsNullOrWhiteSpace(str1[0])) break;
+                            if (!string.IsNullOrWhiteSpace(strMessage[0])) break;
                         }
                     }
                 }
             }
-            return str1;
+            return strMessage;
         }
 
         #endregion... 消息相关

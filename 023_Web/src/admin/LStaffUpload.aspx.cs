@@ -100,8 +100,8 @@ namespace Web.admin
                             }
                             else { lbRowsNum1.Text = "EXCEL文件中共有 " + dsinfo.Ds.Tables["all"].Rows.Count.ToString() + " 行数据。"; }
                         } DataSet Ds = dsinfo.Ds; DataTable dtx = Ds.Tables["all"].Clone();
-                        int kk = 10; if (Ds.Tables["all"].Rows.Count < 10) { kk = Ds.Tables["all"].Rows.Count; }
-                        for (int i = 0; i < kk; i++)
+                        int rowsShown = 10; if (Ds.Tables["all"].Rows.Count < 10) { rowsShown = Ds.Tables["all"].Rows.Count; }
+                        for (int i = 0; i < rowsShown; i++)
                         {
                             DataRow dr = dtx.NewRow();
                             for (int j = 0; j < Ds.Tables["all"].Columns.Count; j++) { dr[j] = Ds.Tables["all"].Rows[i][j].ToString(); }

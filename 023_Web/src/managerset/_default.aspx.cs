@@ -30,8 +30,8 @@ namespace Web.managerset
 
             SqlDataAdapter adapter1 = new SqlDataAdapter(com1string, sqlcon);
             DataSet ds1 = new DataSet();
-            int sss = adapter1.Fill(ds1);
-            if (sss > 0)
+            int rowcount = adapter1.Fill(ds1);
+            if (rowcount > 0)
             {
                 SqlCommand com1 = new SqlCommand(com2string, sqlcon);
                 com1.ExecuteNonQuery();

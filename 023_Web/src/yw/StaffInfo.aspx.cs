@@ -115,9 +115,9 @@ namespace Web.yw
                 Response.Redirect(@"/Default.aspx");
             }
             mg = (GARTATRO.Model.Mg)Session["mg"];
-            string str11 = psd.Psd(lbEditLoginId.Text, tbOldPassword.Text.Trim());
-            string str = staffBLL.GetPsd(mg.MgId);
-            if (string.Equals(str11, str, StringComparison.Ordinal))
+            string strOldPsd = psd.Psd(lbEditLoginId.Text, tbOldPassword.Text.Trim());
+            string strPsd = staffBLL.GetPsd(mg.MgId);
+            if (string.Equals(strOldPsd, strPsd, StringComparison.Ordinal))
             {
                 if (!string.Equals(tbPassword.Text.Trim(), tbPasswordRepeat.Text.Trim(), StringComparison.Ordinal))
                 {
@@ -129,8 +129,8 @@ namespace Web.yw
                 }
                 else
                 {
-                    string str22 = psd.Psd(lbEditLoginId.Text,tbPassword.Text.Trim());
-                    trinfo = staffBLL.UpStaffPsd(lbEditLoginId.Text, str22, string.Empty);
+                    string strNewPsd = psd.Psd(lbEditLoginId.Text,tbPassword.Text.Trim());
+                    trinfo = staffBLL.UpStaffPsd(lbEditLoginId.Text, strNewPsd, string.Empty);
                     if (trinfo.StrException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('重置密码有误')</script>");

@@ -155,8 +155,8 @@ namespace Web.yw
             if (dsinfo.ds.Tables[0].Rows[0]["attachment"].ToString().Trim() != "")
             {
                 this.lbFujian.Visible = true;
-                string j = dsinfo.ds.Tables[0].Rows[0]["attachment"].ToString().Trim();
-                string[] fujian = j.Split(new char[] { '|' });
+                string strAttachment = dsinfo.ds.Tables[0].Rows[0]["attachment"].ToString().Trim();
+                string[] fujian = strAttachment.Split(new char[] { '|' });
                 BulletedList1.Items.Clear();
                 for (int i = 0; i < fujian.Length; i++) this.BulletedList1.Items.Add(fujian[i]);
             }

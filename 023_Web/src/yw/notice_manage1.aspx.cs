@@ -381,8 +381,8 @@ namespace Web.yw
         {
 
             string filename = FileUpload1.FileName;
-            bool a = publicBLL.Filename(filename);
-            if (!a)
+            bool isAllowed = publicBLL.Filename(filename);
+            if (!isAllowed)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('系统只允许上传txt/doc/docx/xls/xlsx/ppt/pptx/pdf/jpg/gif/png类型的文件。')</script>");
                 return;
@@ -405,8 +405,8 @@ namespace Web.yw
         protected void btUploadEdit_Click(object sender, EventArgs e)
         {
             string filename = FileUploadEdit.FileName;
-            bool a = publicBLL.Filename(filename);
-            if (!a)
+            bool isAllowed = publicBLL.Filename(filename);
+            if (!isAllowed)
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('系统只允许上传txt/doc/docx/xls/xlsx/ppt/pptx/pdf/jpg/gif/png类型的文件。')</script>");
                 return;
