@@ -71,10 +71,10 @@ namespace Web.admin
                                     vContent = "您的留言已经回复，回复内容为：" + tbEditNeirong.Text.Substring(0, showlen) + "...";
                                 }
                                 string[] txtVar = new string[] { vContent };///短信文本参数。
-                                string temp = sms.SmsMT(txtVar, vTel);///发送短信。
-                                if (temp != "发送成功")
+                                string smsResult = sms.SmsMT(txtVar, vTel);///发送短信。
+                                if (smsResult != "发送成功")
                                 {
-                                    lbSms.Text = "短信发送错误：" + temp;
+                                    lbSms.Text = "短信发送错误：" + smsResult;
                                 }
                             }
                             else

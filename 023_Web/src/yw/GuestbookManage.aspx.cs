@@ -131,21 +131,21 @@ namespace Web.yw
                             // The reply is cut so that the signature and reply text fit together;
                             // for example a 6-character signature leaves 34 characters of reply
                             // before "..." is added.
-                            int hs = 40 - sign.Length;
-                            if (tbEditNeirong.Text.Length < hs)
+                            int showlen = 40 - sign.Length;
+                            if (tbEditNeirong.Text.Length < showlen)
                             { strContent = "您的留言已经回复，回复内容为：" + tbEditNeirong.Text; }
                             else
                             {
-                                strContent = "您的留言已经回复，回复内容为：" + tbEditNeirong.Text.Substring(0, hs) + "...";
+                                strContent = "您的留言已经回复，回复内容为：" + tbEditNeirong.Text.Substring(0, showlen) + "...";
                             }
 
                             string[] smsContent = new string[1] { strContent };
-                            string bl = sms.SmsMT(smsContent, strTel);
+                            string smsResult = sms.SmsMT(smsContent, strTel);
                             // Any result other than the exact success text is shown; the reply
                             // itself is already saved either way.
-                            if (bl != "发送成功")
+                            if (smsResult != "发送成功")
                             {
-                                lbSms.Text = "短信发送错误：" + bl;
+                                lbSms.Text = "短信发送错误：" + smsResult;
                             }
                         }
                         else

@@ -28,10 +28,10 @@ namespace Web.yw
                     Response.Redirect("Default.aspx");
                 }
                 mg = (Mg)Session["mg"];
-                var get = PermissionBLL.GetDepartment(mg.MgId, string.Empty);
-                if (get.Length > 0)
+                var departments = PermissionBLL.GetDepartment(mg.MgId, string.Empty);
+                if (departments.Length > 0)
                 {
-                    if (get.Contains("所有"))
+                    if (departments.Contains("所有"))
                     {
                         LsC.SetDep(cblAddDepartment);
                         if (cblAddDepartment.Items.Count == 0)
@@ -41,7 +41,7 @@ namespace Web.yw
                     }
                     else
                     {
-                        cblAddDepartment.DataSource = get;
+                        cblAddDepartment.DataSource = departments;
                         cblAddDepartment.DataBind();
                     }
                 }
@@ -54,17 +54,17 @@ namespace Web.yw
 
         protected void BtGoAttClick(object sender, EventArgs e)
         {
-            var get = Add();
-            if (get > 0)
+            var id = Add();
+            if (id > 0)
             {
-                Response.Redirect("NoticeAttManage.aspx?id=" + get + "&title=" + Server.UrlEncode(Server.HtmlEncode(tbNoticetitle.Text.Trim())));
+                Response.Redirect("NoticeAttManage.aspx?id=" + id + "&title=" + Server.UrlEncode(Server.HtmlEncode(tbNoticetitle.Text.Trim())));
             }
         }
 
         protected void BtAddNoticeClick(object sender, EventArgs e)
         {
-            var get = Add();
-            if (get > 0)
+            var id = Add();
+            if (id > 0)
             {
                 Response.Redirect("NoticeManage.aspx");
             }

@@ -114,8 +114,8 @@ namespace Web.yw
 
         protected void BtAddNoticeClick(object sender, EventArgs e)
         {
-            var get = Edit();
-            if (get > 0)
+            var rows = Edit();
+            if (rows > 0)
             {
                 Response.Redirect("NoticeManage.aspx");
             }
@@ -190,8 +190,8 @@ namespace Web.yw
 
         protected void BtGoAttClick(object sender, EventArgs e)
         {
-            var get = Edit();
-            if (get > 0)
+            var rows = Edit();
+            if (rows > 0)
             {
                 Response.Redirect("NoticeAttManage.aspx?id=" + LbId.Text + "&title=" + Server.UrlEncode(Server.HtmlEncode(tbNoticetitle.Text.Trim())));
             }

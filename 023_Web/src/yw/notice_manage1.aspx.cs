@@ -503,45 +503,45 @@ namespace Web.yw
                 string ext = ""; 
                 string FileNameEnd = BulletedList1.Items[e.Index].Text;
                 //获得后缀名
-                int iL = FileNameEnd.LastIndexOf(".");
-                string iT = "";
-                if (iL >= 0)
+                int dotIndex = FileNameEnd.LastIndexOf(".");
+                string contentType = "";
+                if (dotIndex >= 0)
                 {
-                    ext = FileNameEnd.Substring(iL).ToLower();
+                    ext = FileNameEnd.Substring(dotIndex).ToLower();
                     switch (ext)
                     {
                         case ".doc":
-                            iT = "application/msword";
+                            contentType = "application/msword";
                             break;
                         case ".docx":
-                            iT = "application/msword";
+                            contentType = "application/msword";
                             break;
                         case ".xls":
-                            iT = "application/ms-excel";
+                            contentType = "application/ms-excel";
                             break;
                         case ".xlsx":
-                            iT = "application/ms-excel";
+                            contentType = "application/ms-excel";
                             break;
                         case ".ppt":
-                            iT = "application/vnd.ms-powerpoint";
+                            contentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pptx":
-                            iT = "application/vnd.ms-powerpoint";
+                            contentType = "application/vnd.ms-powerpoint";
                             break;
                         case ".pdf":
-                            iT = "application/pdf";
+                            contentType = "application/pdf";
                             break;
                         case ".jpg":
-                            iT = "image/jpeg";
+                            contentType = "image/jpeg";
                             break;
                         case ".gif":
-                            iT = "image/gif";
+                            contentType = "image/gif";
                             break;
                         case ".png":
-                            iT = "image/png";
+                            contentType = "image/png";
                             break;
                         default:
-                            iT = "text/html";
+                            contentType = "text/html";
                             break;
                     }
                 }
@@ -554,7 +554,7 @@ namespace Web.yw
                     //设置下载文件名
                     Response.AppendHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(BulletedList1.Items[e.Index].Text));
                     Response.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");//设置输出流为简体中文
-                    Response.ContentType = iT;//按后缀名设置输出文件类型
+                    Response.ContentType = contentType;//按后缀名设置输出文件类型
                     byte[] readByte = new byte[readFile.Length];
                     readFile.Read(readByte, 0, (int)readFile.Length);
                     Response.BinaryWrite(readByte);
