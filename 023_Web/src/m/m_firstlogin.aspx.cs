@@ -29,7 +29,7 @@ namespace Web.m
                     Response.Redirect("/m/default.aspx");//学习: 绝对路径
                 }
                 mg = (GARTATRO.Model.mg)Session["mg"]; 
-                lbPsdL.Text = systemBLL.PasswordStrength().ToString((IFormatProvider)mg.cu());//分数
+                lbPsdL.Text = systemBLL.PasswordStrength().ToString(mg.cu());//分数
                 viewList();
             }
 

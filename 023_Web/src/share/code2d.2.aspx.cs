@@ -57,25 +57,25 @@ namespace Web.share
                 //条形码
                 y = 10;
                 rt = "CODE_128";
-                reportWidth = (int)height + 0;
-                reportHeight = (int)(width + y);
-                reportHeight = (int)(reportHeight) + f;
+                reportWidth = height + 0;
+                reportHeight = width + y;
+                reportHeight = reportHeight + f;
                 strX = Convert.ToInt16(Math.Round((height - f * title.Length * 0.75) / 2 + 0));
                 if (strX < 0)
                     strX = 0;
-                strY = (int)(width + y - f);
+                strY = width + y - f;
             }
             else
             {
                 width = height;
                 h = 0;
                 y = -12;
-                reportWidth = (int)height;
-                reportHeight = (int)(width);
+                reportWidth = height;
+                reportHeight = width;
                 strX = Convert.ToInt16(Math.Round(height / 2 - f * title.Length / 1.5 + 0));
                 if (strX < 0)
                     strX = 0;
-                strY = (int)(width + y - Convert.ToInt16(Math.Round(f / 0.75))) - 2;
+                strY = width + y - Convert.ToInt16(Math.Round(f / 0.75)) - 2;
             }
 
             //zxing实现二维码  

@@ -57,17 +57,17 @@ namespace Web.share
                         //条形码
                         codeheight = 10;
                         rt = "CODE_128";
-                        reportWidth = (int)intwidth + 0;
-                        reportHeight = (int)(intheight + codeheight);
-                        reportHeight = (int)(reportHeight) + com;
+                        reportWidth = intwidth + 0;
+                        reportHeight = intheight + codeheight;
+                        reportHeight = reportHeight + com;
                     }
                     else
                     {
                         intheight = intwidth;
                         l = 0;
                         codeheight = -12;
-                        reportWidth = (int)intwidth;
-                        reportHeight = (int)(intheight);
+                        reportWidth = intwidth;
+                        reportHeight = intheight;
                     }
 
                     //zxing实现二维码  
