@@ -54,8 +54,7 @@ namespace Web.admin
         public string DataBasePath()
         {
             string strPath = HttpContext.Current.Server.MapPath("~/").Substring(0, HttpContext.Current.Server.MapPath("~/").Length - 1);
-            string path = strPath.Substring(0, strPath.LastIndexOf(Path.DirectorySeparatorChar)) + "\\database";
-            return path;
+            return strPath.Substring(0, strPath.LastIndexOf(Path.DirectorySeparatorChar)) + "\\database";
         }
         
         //手工备份
