@@ -71,15 +71,15 @@ namespace Web.admin
                 return;
             }
 
-            var getinfo0 = adm.Login(user, psd.PasswordM(user, tgetPasswordArray[0]), GetIP4Address());
-            switch (getinfo0[0])
+            var logininfo = adm.Login(user, psd.PasswordM(user, tgetPasswordArray[0]), GetIP4Address());
+            switch (logininfo[0])
             {
                 case "0":
                 {
                     mg.MgLogin = user;
-                    mg.MgName = getinfo0[1];
-                    mg.MgId = getinfo0[2];
-                    mg.MgRank = getinfo0[3];
+                    mg.MgName = logininfo[1];
+                    mg.MgId = logininfo[2];
+                    mg.MgRank = logininfo[3];
                     Session["mg"] = mg;
                     var mginfo = OA01.OA01yrfjkyrddeyg59();
 
@@ -115,7 +115,7 @@ namespace Web.admin
                     break;
                 case "2":
                     Page.ClientScript.RegisterStartupScript(GetType(), "",
-                        "<script>alert('登录名或密码错误！如果您再连续 '+'" + getinfo0[4] + "'+' 次错误输入密码，系统将禁用此账户。')</script>");
+                        "<script>alert('登录名或密码错误！如果您再连续 '+'" + logininfo[4] + "'+' 次错误输入密码，系统将禁用此账户。')</script>");
                     break;
                 case "3":
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('用户被禁用。')</script>");
