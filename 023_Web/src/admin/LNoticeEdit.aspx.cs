@@ -57,7 +57,7 @@ namespace Web.admin
 
         private int Edit()
         {
-            int returnId = -1;
+            int myrows = -1;
             if (Session["mg"] == null)
             {
                 Response.Redirect("Default.aspx");
@@ -74,7 +74,7 @@ namespace Web.admin
                     ClientScript.RegisterStartupScript(GetType(), "",
                         "<script language=javascript>alert('您没有修改权限。')</script>");
                     InitialContent = HiddenField1.Value;
-                    return returnId;
+                    return myrows;
                 }
             }
 
@@ -84,7 +84,7 @@ namespace Web.admin
             {
                 this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('没有标题。')</script>");
                 InitialContent = HiddenField1.Value;
-                return returnId;
+                return myrows;
             }
             // 判断是否勾选所属机构
             int count = cblAddDepartment.Items.Cast<ListItem>().Count(i => i.Selected);
@@ -92,7 +92,7 @@ namespace Web.admin
             {
                 this.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择查阅所属机构。')</script>");
                 InitialContent = HiddenField1.Value;
-                return returnId;
+                return myrows;
             }
             // 全部部门
             if (count == LSPublicBLL.Rows("ls_department"))
@@ -115,13 +115,13 @@ namespace Web.admin
 
                    string str = HiddenField1.Value;
               trinfo = NoticeBLL.Up(Convert.ToInt32(LbId.Text, mg.Cu()), strNoticetitle, str, strDepartment, mg.MgName, mg.MgId, rblView.Text.ToString());
-            returnId = trinfo.SuccessRows;
-            if (returnId == 0)
+            myrows = trinfo.SuccessRows;
+            if (myrows == 0)
             {
                 this.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('提交失败。')</script>");
                 InitialContent = HiddenField1.Value;
             }
-            return returnId;
+            return myrows;
         }
 
         /// <summary>
@@ -129,8 +129,8 @@ namespace Web.admin
         /// </summary>
         protected void BtAddNoticeClick(object sender, EventArgs e)
         {
-            int id = Edit();
-            if (id > 0)
+            int rows = Edit();
+            if (rows > 0)
             {
                 Response.Redirect("LNotice.aspx");
             }
@@ -231,8 +231,8 @@ namespace Web.admin
 
         protected void BtGoAttClick(object sender, EventArgs e)
         {
-            int id = Edit();
-            if (id > 0)
+            int rows = Edit();
+            if (rows > 0)
             {
                 Response.Redirect("LNoticeAtt.aspx?id=" + LbId.Text + "&title=" + Server.HtmlEncode(tbNoticetitle.Text.Trim()));
             }
