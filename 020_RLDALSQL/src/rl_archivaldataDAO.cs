@@ -532,7 +532,7 @@ namespace RL.DAL_SQL
                     comm.Parameters.AddWithValue("@A1", arrStrA[0]);
                     for (int i = 0; i < arrA.Length; i++)
                     {
-                        comm.Parameters.AddWithValue("@p" + i, (object)arrStrA[i] ?? "");
+                        comm.Parameters.AddWithValue("@p" + i, arrStrA[i] ?? "");
                     }
                     try
                     {
