@@ -235,8 +235,8 @@ namespace GARTATRO.DAL_SQL
                 upcmd.CommandText = "UPDATE [gz_postanddepartment] SET " + QuoteColumn(strPost) + " = @strPrivileges WHERE [部门] = @strDepartment";
                 // Null is replaced by an empty string, because an AddWithValue parameter whose
                 // value is null is not sent to SQL Server and the command fails.
-                upcmd.Parameters.AddWithValue("@strPrivileges", (object)strPrivileges ?? string.Empty);
-                upcmd.Parameters.AddWithValue("@strDepartment", (object)strDepartment ?? string.Empty);
+                upcmd.Parameters.AddWithValue("@strPrivileges", strPrivileges ?? string.Empty);
+                upcmd.Parameters.AddWithValue("@strDepartment", strDepartment ?? string.Empty);
                 try
                 {
                     if (conn.State == ConnectionState.Closed)
