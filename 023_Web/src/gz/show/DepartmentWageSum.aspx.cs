@@ -177,7 +177,7 @@ namespace Web.gz.show
                 GridView1.DataSource = dtview;
                 GridView1.DataBind();
                 PlList.Visible = true;
-                lbRowscountview.Text = "共查到 " + ((int)dtview.Rows.Count - 2).ToString(mg.Cu()) + " 行数据。";
+                lbRowscountview.Text = "共查到 " + (dtview.Rows.Count - 2).ToString(mg.Cu()) + " 行数据。";
             }
             else
             {
