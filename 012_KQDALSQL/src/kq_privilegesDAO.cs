@@ -161,8 +161,8 @@ namespace KQ.DAL_SQL
             // The name is bracket-quoted with ']' doubled, so a]b becomes [a]]b]. A null post
             // becomes the empty name [], which SQL Server rejects. varchar(2) is wide enough for
             // the one-character '是' flag.
-            string ab = "[" + (strPost ?? "").Replace("]", "]]") + "] varchar(2)";
-            trinfo = publicclassDAO.insField("[kq_postanddepartment]", ab);
+            string strField = "[" + (strPost ?? "").Replace("]", "]]") + "] varchar(2)";
+            trinfo = publicclassDAO.insField("[kq_postanddepartment]", strField);
             return trinfo;
         }
 
@@ -170,8 +170,8 @@ namespace KQ.DAL_SQL
         {
             // The same quoting as insPost must be used here so that a name with ']' drops the
             // column insPost created.
-            string ab = "[" + (strPost ?? "").Replace("]", "]]") + "]";
-            trinfo = publicclassDAO.delField("[kq_postanddepartment]", ab);
+            string strField = "[" + (strPost ?? "").Replace("]", "]]") + "]";
+            trinfo = publicclassDAO.delField("[kq_postanddepartment]", strField);
             return trinfo;
         }
         public transitinfo updataPrivileges(string strPost, string strDepartment, string strPrivileges)
