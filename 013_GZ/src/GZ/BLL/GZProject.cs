@@ -28,10 +28,10 @@ namespace GZ.BLL
             {
                 // Ids are max+1, so the data table is named from the id. With a max id of 3 the
                 // table is gz_wage4.
-                var wx = PublicClassDAO.GetMaxField("id", "gz_project_a") + 1;
-                var strWages = "gz_wage" + wx.ToString(mg.Cu());
+                var nId = PublicClassDAO.GetMaxField("id", "gz_project_a") + 1;
+                var strWages = "gz_wage" + nId.ToString(mg.Cu());
 
-                trinfo = projectDAO.AddProjectA(wx, Project, strWages, View0, Managers);
+                trinfo = projectDAO.AddProjectA(nId, Project, strWages, View0, Managers);
                 if (trinfo.StrException != null)
                 {
                     return trinfo;
