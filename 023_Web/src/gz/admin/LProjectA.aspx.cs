@@ -53,23 +53,23 @@ namespace Web.gz.admin
 
         protected void BtAddProjectClick(object sender, EventArgs e)
         {
-            var v1 = tbProject.Text.Trim();
-            string v2 = "否";
+            var project = tbProject.Text.Trim();
+            string view0 = "否";
             if (cbView0.Checked)
             {
-                v2 = "是";
+                view0 = "是";
             }
 
-            var v3 = new StringBuilder();
+            var managers = new StringBuilder();
             for (int i = 0; i < cblManagers.Items.Count; i++)
             {
                 if (cblManagers.Items[i].Selected)
                 {
-                    v3.Append(cblManagers.Items[i].Text.Trim() + ",");
+                    managers.Append(cblManagers.Items[i].Text.Trim() + ",");
                 }
             }
 
-            trinfo = ProjectBLL.AddProject(v1, v2, v3.ToString().TrimEnd(','));
+            trinfo = ProjectBLL.AddProject(project, view0, managers.ToString().TrimEnd(','));
 
             if (trinfo.StrException != null)
             {
@@ -92,10 +92,10 @@ namespace Web.gz.admin
 
         protected void BtDelProjectClick(object sender, EventArgs e)
         {
-            var v1 = tbProject.Text.Trim();
-            if (!string.IsNullOrWhiteSpace(v1))
+            var project = tbProject.Text.Trim();
+            if (!string.IsNullOrWhiteSpace(project))
             {
-                var trinfo2 = ProjectBLL.DelProject(v1);
+                var trinfo2 = ProjectBLL.DelProject(project);
                 if (trinfo2.StrException != null)
                 {
                     lbProject.Text = "添加模块：";
@@ -127,25 +127,25 @@ namespace Web.gz.admin
 
         protected void BtEditProjectClick(object sender, EventArgs e)
         {
-            var v1 = tbProject.Text.Trim();
-            if (!string.IsNullOrWhiteSpace(v1))
+            var project = tbProject.Text.Trim();
+            if (!string.IsNullOrWhiteSpace(project))
             {
-                string v2 = "否";
+                string view0 = "否";
                 if (cbView0.Checked)
                 {
-                    v2 = "是";
+                    view0 = "是";
                 }
 
-                var v3 = new StringBuilder();
+                var managers = new StringBuilder();
                 for (int i = 0; i < cblManagers.Items.Count; i++)
                 {
                     if (cblManagers.Items[i].Selected)
                     {
-                        v3.Append(cblManagers.Items[i].Text.Trim() + ",");
+                        managers.Append(cblManagers.Items[i].Text.Trim() + ",");
                     }
                 }
 
-                trinfo = ProjectBLL.EditProject(lbOldproject.Text, v1, v2, v3.ToString().TrimEnd(','));
+                trinfo = ProjectBLL.EditProject(lbOldproject.Text, project, view0, managers.ToString().TrimEnd(','));
                 if (trinfo.StrException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -227,14 +227,14 @@ namespace Web.gz.admin
             }
 
             cblManagers.ClearSelection();
-            var v3 = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text.ToString().Split(',');
-            if (v3.Length != 0)
+            var managers = GridView1.Rows[e.NewSelectedIndex].Cells[2].Text.ToString().Split(',');
+            if (managers.Length != 0)
             {
-                for (var j = 0; j < v3.Length; j++)
+                for (var j = 0; j < managers.Length; j++)
                 {
-                    if (cblManagers.Items.FindByText(v3[j]) != null)
+                    if (cblManagers.Items.FindByText(managers[j]) != null)
                     {
-                        cblManagers.Items.FindByText(v3[j]).Selected = true;
+                        cblManagers.Items.FindByText(managers[j]).Selected = true;
                     }
                 }
             }

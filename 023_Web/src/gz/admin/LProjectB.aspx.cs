@@ -136,10 +136,10 @@ namespace Web.gz.admin
 
         protected void GridView1_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
-            var v3 = ((TextBox)GridView1.Rows[e.RowIndex].Cells[3].FindControl("TextBox8")).Text;
-            var v4 = ((DropDownList)GridView1.Rows[e.RowIndex].Cells[4].FindControl("DropDownList1")).Text;
+            var newFieldName = ((TextBox)GridView1.Rows[e.RowIndex].Cells[3].FindControl("TextBox8")).Text;
+            var tongji = ((DropDownList)GridView1.Rows[e.RowIndex].Cells[4].FindControl("DropDownList1")).Text;
 
-            trinfo = projectB_BLL.Up(GridView1.Rows[e.RowIndex].Cells[1].Text, v3, v4);
+            trinfo = projectB_BLL.Up(GridView1.Rows[e.RowIndex].Cells[1].Text, newFieldName, tongji);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");
@@ -318,12 +318,12 @@ namespace Web.gz.admin
         {
             for (int i = 0; i < GridView2.Rows.Count; i++)
             {
-                int v3;
-                int v4;
+                int fieldid;
+                int fieldidDepart;
                 try
                 {
-                    v3 = Convert.ToInt32(GridView2.Rows[i].Cells[0].Text.Trim(), mg.Cu());
-                    v4 = Convert.ToInt32(((TextBox)GridView2.Rows[i].Cells[3].Controls[1]).Text.Trim(), mg.Cu());
+                    fieldid = Convert.ToInt32(GridView2.Rows[i].Cells[0].Text.Trim(), mg.Cu());
+                    fieldidDepart = Convert.ToInt32(((TextBox)GridView2.Rows[i].Cells[3].Controls[1]).Text.Trim(), mg.Cu());
                 }
                 catch
                 {
@@ -331,7 +331,7 @@ namespace Web.gz.admin
                     return;
                 }
 
-                trinfo = projectB_BLL.UpId(v3, v4, rblDepartment.SelectedValue);
+                trinfo = projectB_BLL.UpId(fieldid, fieldidDepart, rblDepartment.SelectedValue);
                 if (trinfo.StrException != null)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");

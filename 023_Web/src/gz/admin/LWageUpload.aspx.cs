@@ -191,13 +191,13 @@ namespace Web.gz.admin
             this.btExcel.Visible = false;
 
             string okDp = "";
-            string ppp = FileUpload1.FileName;
+            string fileName = FileUpload1.FileName;
 
-            if (String.IsNullOrWhiteSpace(ppp)) { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择文件。')</script>"); return; }
-            int j = ppp.LastIndexOf(".");
+            if (String.IsNullOrWhiteSpace(fileName)) { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('请选择文件。')</script>"); return; }
+            int j = fileName.LastIndexOf(".");
             if (j >= 0)
             {
-                okDp = ppp.Substring(j).ToLower();
+                okDp = fileName.Substring(j).ToLower();
                 if (okDp != ".xls" && okDp != ".xlsx") { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('文件格式不正确，请上传EXCEL文件。')</script>"); return; }
 
             }
