@@ -331,8 +331,8 @@ namespace Web.kh.admin
             DataSet paper = (DataSet)Session["paper"];
 
             //导入本周期数据;
-            string bv = ddlDepartment.Text;
-            dsinfo = evaluationBLL.UpdateEevaluation(paper, ddlDate.Text.Trim(), bv);
+            string strDepartment = ddlDepartment.Text;
+            dsinfo = evaluationBLL.UpdateEevaluation(paper, ddlDate.Text.Trim(), strDepartment);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");

@@ -357,12 +357,12 @@ namespace Web.kh.admin
                 }
             }
             DataTable dtt = ds.Tables["all"].Clone();
-            int kkk = 10;
+            int rowsNum = 10;
             if (ds.Tables["all"].Rows.Count < 10)
             {
-                kkk = ds.Tables["all"].Rows.Count;
+                rowsNum = ds.Tables["all"].Rows.Count;
             }
-            for (int i = 0; i < kkk; i++)
+            for (int i = 0; i < rowsNum; i++)
             {
                 DataRow newRow = dtt.NewRow();
                 for (int j = 0; j < ds.Tables["all"].Columns.Count; j++)

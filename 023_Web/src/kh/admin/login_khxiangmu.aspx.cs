@@ -352,10 +352,10 @@ namespace Web.kh.admin
 
         protected void GridView1_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
-            string s = ((TextBox)GridView1.Rows[e.RowIndex].Cells[2].FindControl("TextBox8")).Text;
-            string u = ((TextBox)GridView1.Rows[e.RowIndex].Cells[3].FindControl("TextBox18")).Text;
+            string strNewField = ((TextBox)GridView1.Rows[e.RowIndex].Cells[2].FindControl("TextBox8")).Text;
+            string strLevel = ((TextBox)GridView1.Rows[e.RowIndex].Cells[3].FindControl("TextBox18")).Text;
 
-            trinfo = projectB_BLL.updateField(GridView1.Rows[e.RowIndex].Cells[1].Text, s, u);
+            trinfo = projectB_BLL.updateField(GridView1.Rows[e.RowIndex].Cells[1].Text, strNewField, strLevel);
             if (trinfo.strException != null)
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");

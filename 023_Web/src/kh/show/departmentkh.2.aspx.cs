@@ -191,17 +191,17 @@ namespace Web.kh.show
                 if (dsinfo.ds.Tables["tongji"].Columns.Count > 0)
                 {
                     tongji.Visible = true;
-                    string[] ad = new string[dsinfo.ds.Tables["tongji"].Columns.Count];
+                    string[] xValues = new string[dsinfo.ds.Tables["tongji"].Columns.Count];
                     for (int j = 0; j < dsinfo.ds.Tables["tongji"].Columns.Count; j++)
                     {
-                        ad[j] = dsinfo.ds.Tables["tongji"].Columns[j].ColumnName;
+                        xValues[j] = dsinfo.ds.Tables["tongji"].Columns[j].ColumnName;
                     }
-                    int[] ab = new int[dsinfo.ds.Tables["tongji"].Columns.Count];
+                    int[] yValues = new int[dsinfo.ds.Tables["tongji"].Columns.Count];
                     for (int j = 0; j < dsinfo.ds.Tables["tongji"].Columns.Count; j++)
                     {
-                        ab[j] = Convert.ToInt32(dsinfo.ds.Tables["tongji"].Rows[0][j].ToString(), mg.cu());
+                        yValues[j] = Convert.ToInt32(dsinfo.ds.Tables["tongji"].Rows[0][j].ToString(), mg.cu());
                     }
-                    Chart1.Series["Series1"].Points.DataBindXY(ad, ab);
+                    Chart1.Series["Series1"].Points.DataBindXY(xValues, yValues);
                     Chart1.Series[0].Label = "#AXISLABEL：#PERCENT ";
                     Chart1.ChartAreas["ChartArea1"].Area3DStyle.Enable3D = true;
                     StringBuilder sb1 = new StringBuilder();
