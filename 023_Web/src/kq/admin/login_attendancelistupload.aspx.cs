@@ -122,12 +122,12 @@ namespace Web.kq.admin
                 DataSet goodsDs = dsinfo.ds;
 
                 DataTable dtImformation = goodsDs.Tables["all"].Clone();
-                int iii = 10;
+                int rowsNum = 10;
                 if (goodsDs.Tables["all"].Rows.Count < 10)
                 {
-                    iii = goodsDs.Tables["all"].Rows.Count;
+                    rowsNum = goodsDs.Tables["all"].Rows.Count;
                 }
-                for (int i = 0; i < iii; i++)
+                for (int i = 0; i < rowsNum; i++)
                 {
                     DataRow newRow = dtImformation.NewRow();
                     for (int j = 0; j < goodsDs.Tables["all"].Columns.Count; j++)

@@ -145,30 +145,30 @@ namespace Web.kq.admin
 
         protected void btIPAdd_Click(object sender, EventArgs e)
         {
-            string[] a1 = tbIPStar.Text.Trim().Split('.');
-            if (a1.Length == 4)
+            string[] arrIPStar = tbIPStar.Text.Trim().Split('.');
+            if (arrIPStar.Length == 4)
             {
-                nIPstar = Convert.ToInt64(a1[0], mg.cu()) * 1000000000 + Convert.ToInt64(a1[1], mg.cu()) * 1000000 + Convert.ToInt64(a1[2], mg.cu()) * 1000 + Convert.ToInt64(a1[3], mg.cu());
+                nIPstar = Convert.ToInt64(arrIPStar[0], mg.cu()) * 1000000000 + Convert.ToInt64(arrIPStar[1], mg.cu()) * 1000000 + Convert.ToInt64(arrIPStar[2], mg.cu()) * 1000 + Convert.ToInt64(arrIPStar[3], mg.cu());
             }
-            string[] a2 = tbIPEnd.Text.Trim().Split('.');
-            if (a2.Length == 4)
+            string[] arrIPEnd = tbIPEnd.Text.Trim().Split('.');
+            if (arrIPEnd.Length == 4)
             {
-                nIPend = Convert.ToInt64(a2[0], mg.cu()) * 1000000000 + Convert.ToInt64(a2[1], mg.cu()) * 1000000 + Convert.ToInt64(a2[2], mg.cu()) * 1000 + Convert.ToInt64(a2[3], mg.cu());
+                nIPend = Convert.ToInt64(arrIPEnd[0], mg.cu()) * 1000000000 + Convert.ToInt64(arrIPEnd[1], mg.cu()) * 1000000 + Convert.ToInt64(arrIPEnd[2], mg.cu()) * 1000 + Convert.ToInt64(arrIPEnd[3], mg.cu());
             }
             // Only when both ends are malformed is the input refused; with one valid end, the
             // range collapses to that single address.
-            if (a1.Length != 4 && a2.Length != 4)
+            if (arrIPStar.Length != 4 && arrIPEnd.Length != 4)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('填写的IP有误。')</script>");
                 return;
             }
             // The fields start at 0 on each request, so a malformed end is replaced by the valid
             // one rather than kept from an earlier postback.
-            if (a1.Length == 4 && a2.Length != 4)
+            if (arrIPStar.Length == 4 && arrIPEnd.Length != 4)
             {
                 nIPend = nIPstar;
             }
-            else if (a1.Length != 4 && a2.Length == 4)
+            else if (arrIPStar.Length != 4 && arrIPEnd.Length == 4)
             {
                 nIPstar = nIPend;
             }
