@@ -139,12 +139,12 @@ namespace Web.rl.admin
                 
                 DataSet dsT = dsinfo.ds;
                 DataTable dtT = dsT.Tables["all"].Clone();
-                int iii = 10;
+                int rowsNum = 10;
                 if (dsT.Tables["all"].Rows.Count < 10)
                 {
-                    iii = dsT.Tables["all"].Rows.Count;
+                    rowsNum = dsT.Tables["all"].Rows.Count;
                 }
-                for (int r = 0; r < iii; r++)
+                for (int r = 0; r < rowsNum; r++)
                 {
                     DataRow rowT = dtT.NewRow();
                     for (int j = 0; j < dsT.Tables["all"].Columns.Count; j++)
