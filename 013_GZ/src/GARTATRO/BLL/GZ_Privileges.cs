@@ -164,8 +164,7 @@ namespace GARTATRO.BLL
         /// <returns>执行权限结果集</returns>
         public Model.transitinfo updataPrivileges(string strPost, string strDepartment, string strPrivileges)
         {
-            Model.transitinfo _ti = privilegesDAO.updataPrivileges(strPost, strDepartment, strPrivileges);
-            return _ti;
+            return privilegesDAO.updataPrivileges(strPost, strDepartment, strPrivileges);
         }
         #endregion
 
@@ -179,8 +178,7 @@ namespace GARTATRO.BLL
         /// <returns>执行权限结果集</returns>
         public Model.datasetinfo selectXiangmu(string strPost)
         {
-            Model.datasetinfo _di = privilegesDAO.selectXiangmu(strPost);
-            return _di;
+            return privilegesDAO.selectXiangmu(strPost);
         }
 
         /// <summary>
@@ -189,8 +187,7 @@ namespace GARTATRO.BLL
         /// <returns>部门结果集</returns>
         public Model.datasetinfo selectDepartment()
         {
-            Model.datasetinfo _di = privilegesDAO.selectDepartment();
-            return _di;
+            return privilegesDAO.selectDepartment();
         }
 
         /// <summary>
@@ -199,8 +196,7 @@ namespace GARTATRO.BLL
         /// <returns>岗位结果集</returns>
         public Model.datasetinfo selectPost()
         {
-            Model.datasetinfo _di = privilegesDAO.selectPost();
-            return _di;
+            return privilegesDAO.selectPost();
         }
         #endregion
     }

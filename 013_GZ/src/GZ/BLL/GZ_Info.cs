@@ -11,16 +11,14 @@ namespace GZ.BLL
           private GZ.DAL_SQL.gz_infoDAO infoDAO = new GZ.DAL_SQL.gz_infoDAO();
         public GARTATRO.Model.datasetinfo selectgzinfo()
         {
-            GARTATRO.Model.datasetinfo infomation = infoDAO.selectgzinfo();
-            return infomation;
+            return infoDAO.selectgzinfo();
         }
         /// <summary>
         /// nViewNum goes to the data layer unchanged, with no range check here.
         /// </summary>
         public GARTATRO.Model.transitinfo updategzinfo(int nViewNum, int nDaterangestaff, int nDaterangeadmin)
         {
-            GARTATRO.Model.transitinfo infomation = infoDAO.updategzinfo(nViewNum, nDaterangestaff, nDaterangeadmin);
-            return infomation;
+            return infoDAO.updategzinfo(nViewNum, nDaterangestaff, nDaterangeadmin);
         }
     }
 }
