@@ -510,8 +510,8 @@ namespace GARTATRO.BLL
                 {
                     // The total row's divisor is months times result rows. For example, 4 months
                     // and 3 rows gives 12, so the total row shows the average per row per month.
-                    int x = c * rown;
-                    datasetinfo dtinfo = wageDAO.selectwagesum_sum(strStaff, strDepartment, nDateStar, nDateEnd, strTable, strProjectA, x);
+                    int ncounts = c * rown;
+                    datasetinfo dtinfo = wageDAO.selectwagesum_sum(strStaff, strDepartment, nDateStar, nDateEnd, strTable, strProjectA, ncounts);
                     DataSet dssum = dtinfo.ds;
                     dtinfo = null;
                     DataRow drsum;
