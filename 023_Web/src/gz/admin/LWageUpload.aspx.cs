@@ -24,7 +24,7 @@ namespace Web.gz.admin
         GARTATRO.Model.Mg mg = new Mg();
         readonly LsClass LsC = new LsClass();
         readonly GARTATRO.BLL.LSStaff StaffBLL = new GARTATRO.BLL.LSStaff();
-        private int x = 10;
+        private int rowsNum = 10;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Session["mg"] == null)
@@ -105,8 +105,8 @@ namespace Web.gz.admin
         void Loadin()
         {
             DataSet ds = (DataSet)Session["paper"];
-            string dp = ddlDepartment.Text;
-            dsinfo = WageBLL.Upload(ds, dp, rblProjectA.Text);
+            string strDepartment = ddlDepartment.Text;
+            dsinfo = WageBLL.Upload(ds, strDepartment, rblProjectA.Text);
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
@@ -216,8 +216,8 @@ namespace Web.gz.admin
             Session["paper"] = th;
             DataTable DT = th.Tables["all"].Clone();
             if (th.Tables["all"].Rows.Count < 10)
-                x = th.Tables["all"].Rows.Count;
-            for (int i = 0; i < x; i++)
+                rowsNum = th.Tables["all"].Rows.Count;
+            for (int i = 0; i < rowsNum; i++)
             {
                 DataRow DR = DT.NewRow();
                 for (int c = 0; c < th.Tables["all"].Columns.Count; c++)
@@ -276,8 +276,8 @@ namespace Web.gz.admin
                 string[] stems = this.lbexcel.Text.Trim().Split(',');
                 DataTable DT = th.Tables["all"].Clone();
                 if (th.Tables["all"].Rows.Count < 10)
-                    x = th.Tables["all"].Rows.Count;
-                for (int i = 0; i < x; i++)
+                    rowsNum = th.Tables["all"].Rows.Count;
+                for (int i = 0; i < rowsNum; i++)
                 {
                     DataRow DR = DT.NewRow();
                     for (int c = 0; c < th.Tables["all"].Columns.Count; c++)

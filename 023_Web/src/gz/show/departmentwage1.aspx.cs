@@ -374,8 +374,8 @@ namespace Web.gz.show
 
                 string nCondition;
                 nCondition = "staff=" + Server.UrlEncode(strStaff) + "&ind=" + Server.UrlEncode(strIndustry) + "&dep=" + Server.UrlEncode(strDepartment) + "&pro=" + Server.UrlEncode(strProjectA) + "&star=" + Server.UrlEncode(strDateStar) + "&end=" + Server.UrlEncode(strDateEnd) + "&";
-                GARTATRO.Model.allowpaging thiscc = Allowpages.AllowpageList(dsinfo.dsrowscount, Record_Per_Page, nPage, strPageName, nCondition);
-                allowpage.InnerHtml = thiscc.strHtml;
+                GARTATRO.Model.allowpaging paging = Allowpages.AllowpageList(dsinfo.dsrowscount, Record_Per_Page, nPage, strPageName, nCondition);
+                allowpage.InnerHtml = paging.strHtml;
 
             }
             else allowpage.InnerHtml = "";//不足时删除原有的翻页控件，不然仍会在页面上存在之前的翻页控件。

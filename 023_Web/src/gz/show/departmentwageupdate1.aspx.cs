@@ -68,7 +68,7 @@ public class departmentwageupdate1 : System.Web.UI.Page
     GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
     lspublic lspub = new lspublic();
     GARTATRO.BLL.LS_Staff staffBLL = new GARTATRO.BLL.LS_Staff();
-    int x = 10;
+    int rowsNum = 10;
 
     
     protected void Page_Load(object sender, EventArgs e)
@@ -219,8 +219,8 @@ public class departmentwageupdate1 : System.Web.UI.Page
                 DataSet paper = dsinfo.ds;
                 Session["paper"] = paper;
                 DataTable dt = paper.Tables["all"].Clone();
-                if (paper.Tables["all"].Rows.Count < 10) x = paper.Tables["all"].Rows.Count;
-                for (int i = 0; i < x; i++)
+                if (paper.Tables["all"].Rows.Count < 10) rowsNum = paper.Tables["all"].Rows.Count;
+                for (int i = 0; i < rowsNum; i++)
                 {
                     DataRow dr = dt.NewRow();
                     for (int j = 0; j < paper.Tables["all"].Columns.Count; j++)
@@ -445,8 +445,8 @@ public class departmentwageupdate1 : System.Web.UI.Page
             lbexcel.Text = sb.ToString().TrimStart(',');
             string[] txt = lbexcel.Text.Trim().Split(',');//设置excel列表
             DataTable dt = paper.Tables["all"].Clone();
-            if (paper.Tables["all"].Rows.Count < 10) x = paper.Tables["all"].Rows.Count;
-            for (int i = 0; i < x; i++)
+            if (paper.Tables["all"].Rows.Count < 10) rowsNum = paper.Tables["all"].Rows.Count;
+            for (int i = 0; i < rowsNum; i++)
             {
                 DataRow dr = dt.NewRow();
                 for (int j = 0; j < paper.Tables["all"].Columns.Count; j++)
