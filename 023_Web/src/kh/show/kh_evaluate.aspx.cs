@@ -459,8 +459,8 @@ namespace Web.kh.show
             {
                 return;
             }
-            string aa = "kh\\zongjie\\"+ddlDate.Text+"\\";
-            lspub.DownFile(aa, fileName, this.Page);
+            string strPath = "kh\\zongjie\\"+ddlDate.Text+"\\";
+            lspub.DownFile(strPath, fileName, this.Page);
         }
 
         /// <summary>
