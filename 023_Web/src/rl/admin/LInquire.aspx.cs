@@ -68,8 +68,8 @@ namespace Web.rl.admin
 
         private void ViewField()
         {
-            string sqlcc = ddlList.SelectedValue;
-            dsinfo = rl_listBLL.SelectFieldName(sqlcc, "0");
+            string strList = ddlList.SelectedValue;
+            dsinfo = rl_listBLL.SelectFieldName(strList, "0");
             if (dsinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.StrException + "')</script>");
