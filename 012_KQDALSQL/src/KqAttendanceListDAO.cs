@@ -762,7 +762,7 @@ namespace KQ.DAL_SQL
         public DataSetInfo Upload(DataSet ds)
         {
             dsinfo = new DataSetInfo();
-            int misc = 0; //影响行数
+            int nRows = 0; //影响行数
             //项目查询
             dsinfo = projectB_DAO.Select();
 
@@ -813,7 +813,7 @@ namespace KQ.DAL_SQL
                     {
                         if (conn.State == ConnectionState.Closed) conn.Open();
                         cmd.ExecuteNonQuery();
-                        misc = misc + 1;
+                        nRows = nRows + 1;
                         ds.Tables[0].Rows.RemoveAt(i);
                         i--;
                     }
@@ -824,7 +824,7 @@ namespace KQ.DAL_SQL
                 }
 
                 dsinfo.Ds = ds;
-                dsinfo.DsRowsCount = misc;
+                dsinfo.DsRowsCount = nRows;
             }
 
 
