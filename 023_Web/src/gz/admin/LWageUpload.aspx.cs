@@ -176,9 +176,9 @@ namespace Web.gz.admin
         }
         private void ViewSQLField()
         {
-            string[] sfs = ProjectBBLL.GetField(rblProjectA.Text, ddlDepartment.Text, "所有").AsEnumerable().Select(d => d.Field<string>("字段名称")).ToArray();
+            string[] fieldNames = ProjectBBLL.GetField(rblProjectA.Text, ddlDepartment.Text, "所有").AsEnumerable().Select(d => d.Field<string>("字段名称")).ToArray();
 
-            lbsql.Text = "人员编号," + string.Join(",", sfs);
+            lbsql.Text = "人员编号," + string.Join(",", fieldNames);
         }
 
         private void ViewLoad()
@@ -568,14 +568,14 @@ namespace Web.gz.admin
             OK.Columns.Add("所属机构"); OK.Columns.Add("登录名"); OK.Columns.Add("电话");
             OK.Columns.Add("邮箱");
             //原有人员
-            string[] stas = StaffBLL.SelectStaffId();
-            if (stas.Length != 0)
+            string[] staffIds = StaffBLL.SelectStaffId();
+            if (staffIds.Length != 0)
             {
                 for (int i = 0; i < th.Rows.Count; i++)
                 {
                     if (!string.IsNullOrWhiteSpace(th.Rows[i]["人员编号"].ToString()))
                     {
-                        if (!stas.Contains(th.Rows[i]["人员编号"].ToString().Trim()))
+                        if (!staffIds.Contains(th.Rows[i]["人员编号"].ToString().Trim()))
                         {
                             bool TF = false;
                             for (int j = 0; j < OK.Rows.Count; j++)

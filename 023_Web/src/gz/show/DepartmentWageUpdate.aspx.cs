@@ -81,8 +81,8 @@ namespace Web.gz.show
         {
             // The label always starts with the staff number field followed by the module's fields
             // for this department, which is the list the sheet columns are compared with.
-            string[] tf = projectB_BLL.GetField(rblProjectA.Text, ddlDepartment.Text, "所有").AsEnumerable().Select(d => d.Field<string>("字段名称")).ToArray();
-            lbsql.Text = "人员编号," + string.Join(",", tf);
+            string[] fieldNames = projectB_BLL.GetField(rblProjectA.Text, ddlDepartment.Text, "所有").AsEnumerable().Select(d => d.Field<string>("字段名称")).ToArray();
+            lbsql.Text = "人员编号," + string.Join(",", fieldNames);
         }
         private void ViewLoad()
         {
@@ -92,19 +92,19 @@ namespace Web.gz.show
             GridView2.DataBind();
             btExcel.Visible = false;
             string houzui = "";
-            string mui = FileUpload1.FileName;
+            string fileName = FileUpload1.FileName;
 
-            if (string.IsNullOrWhiteSpace(mui))
+            if (string.IsNullOrWhiteSpace(fileName))
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请选择文件。')</script>");
                 return;
             }
             // A file name with no dot skips the extension check and is saved with an empty
             // extension.
-            int t = mui.LastIndexOf(".");
+            int t = fileName.LastIndexOf(".");
             if (t >= 0)
             {
-                houzui = mui.Substring(t).ToLower(mg.Cu());
+                houzui = fileName.Substring(t).ToLower(mg.Cu());
                 if (houzui != ".xls" && houzui != ".xlsx")
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('文件格式不正确，请上传EXCEL文件。')</script>");
