@@ -82,24 +82,24 @@ namespace Web.kq.admin
             {
                 return;
             }
-            string paar = "";
-            string brr = "";
+            string strDepartment = "";
+            string strPrivileges = "";
             for (int i = 0; i < cbPost.Items.Count; i++)
             {
                 if (cbPost.Items[i].Selected)
                 {
                     for (int j = 0; j < cblColumns.Items.Count; j++)
                     {
-                        paar = cblColumns.Items[j].Text.Trim();
+                        strDepartment = cblColumns.Items[j].Text.Trim();
                         if (cblColumns.Items[j].Selected)
                         {
-                            brr = "是";
+                            strPrivileges = "是";
                         }
                         else
                         {
-                            brr = "";
+                            strPrivileges = "";
                         }
-                        transitinfo updata = privilegesBLL.updataPrivileges(cbPost.Items[i].ToString().Trim(), paar, brr);
+                        transitinfo updata = privilegesBLL.updataPrivileges(cbPost.Items[i].ToString().Trim(), strDepartment, strPrivileges);
                         if (updata.strException != null)
                         {
                             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + updata.strException + "')</script>");
