@@ -95,28 +95,28 @@ namespace Web.rl.admin
         }
         protected void btnQuery_Click(object sender, EventArgs e)
         {
-            StringBuilder strXiangmu = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             for (int i = 0; i < CheckBoxList1.Items.Count; i++)
             {
                 if (CheckBoxList1.Items[i].Selected)
                 {
-                    strXiangmu.Append(",rl_otherinfo." + CheckBoxList1.Items[i].Value);
+                    sb.Append(",rl_otherinfo." + CheckBoxList1.Items[i].Value);
                 }
             }
-            this.strXiangmu = strXiangmu.ToString();
+            this.strXiangmu = sb.ToString();
 
-            strXiangmu.Clear();
+            sb.Clear();
             for (int i = 0; i < lbFieldView.Items.Count; i++)
             {
-                strXiangmu.Append("AND rl_otherinfo." + lbFieldView.Items[i].Value);
+                sb.Append("AND rl_otherinfo." + lbFieldView.Items[i].Value);
             }
-            if (strXiangmu.Length > 4)
+            if (sb.Length > 4)
             {
-                strTiaojian = strXiangmu.ToString().Substring(3, strXiangmu.Length - 3);
+                strTiaojian = sb.ToString().Substring(3, sb.Length - 3);
             }
             else
             {
-                strTiaojian = strXiangmu.ToString() + "1=1";
+                strTiaojian = sb.ToString() + "1=1";
             }
 
             viewList();
