@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="5.1.LLabPlanSearch.aspx.cs" Inherits="Web.sy.admin.LLabPlanSearch" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LLabPlanSearch.aspx.cs" Inherits="Web.sy.admin.LLabPlanSearch" %>
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server"><meta charset="utf-8" /><title>实验室使用查询</title></head>

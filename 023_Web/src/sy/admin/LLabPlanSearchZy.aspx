@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="5.2.LLabPlanSearchZY.aspx.cs" Inherits="Web.sy.admin.LLabPlanSearchZy" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LLabPlanSearchZy.aspx.cs" Inherits="Web.sy.admin.LLabPlanSearchZy" %>
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server"><meta charset="utf-8" /><title>专用室使用查询</title><style>.hid { display: none; }</style></head>

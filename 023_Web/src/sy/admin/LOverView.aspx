@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="4.4.LOverView.aspx.cs" Inherits="Web.sy.admin.LOverView" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LOverView.aspx.cs" Inherits="Web.sy.admin.LOverView" %>
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server"><meta charset="utf-8" /><title>进度概览</title></head>

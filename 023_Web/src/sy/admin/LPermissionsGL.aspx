@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="2.10.LPermissionsGl.aspx.cs" Inherits="Web.sy.admin.LPermissionsGL" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LPermissionsGL.aspx.cs" Inherits="Web.sy.admin.LPermissionsGL" %>
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server"><meta charset="utf-8" /><title>教务权限</title></head>
