@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts what the site needs, on 127.0.0.1: the SQL Server stand-in (data in run/db), the SMTP sink
-# (if stubs/SmtpSink is there), fastcgi-mono-server4 with the site root 023_Web/src, and nginx in front.
+# (if stubs/SmtpSink is there), fastcgi-mono-server4 with the site root Web/src, and nginx in front.
 # Build first (dotnet build GARTATRO.sln). Pid files and logs go to run/. Stop with scripts/stop.sh.
 # Environment: PORT (nginx, 8080), FCGI_PORT (9000), SMTP_PORT (2525). The database port is 1433,
 # the one web.config's lsstring names.
@@ -8,7 +8,7 @@ set -euo pipefail
 
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 RUN="$ROOT/run"
-SITE="$ROOT/023_Web/src"
+SITE="$ROOT/Web/src"
 PORT="${PORT:-8080}"
 FCGI_PORT="${FCGI_PORT:-9000}"
 DB_PORT=1433

@@ -118,7 +118,7 @@ namespace Web.Tests
             string dep = Base.Unique("移"), otherDep = Base.Unique("移");
             string id = Base.NewStaff(department: dep);
             string mine = Base.Unique("本部"), theirs = Base.Unique("他部"), file = Base.Unique("m") + ".txt";
-            string folder = Path.Combine(Base.RepoRoot, "023_Web", "src", "upload", "notice");
+            string folder = Path.Combine(Base.RepoRoot, "Web", "src", "upload", "notice");
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, file), "附件" + mine);
             LSNotice notices = new LSNotice();
@@ -155,7 +155,7 @@ namespace Web.Tests
             string dep = Base.Unique("移");
             string id = Base.NewStaff(department: dep);
             string title = Base.Unique("缺件"), file = Base.Unique("m") + ".txt";
-            string path = Path.Combine(Base.RepoRoot, "023_Web", "src", "upload", "notice", file);
+            string path = Path.Combine(Base.RepoRoot, "Web", "src", "upload", "notice", file);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             LSNotice notices = new LSNotice();
             string a = notices.InsNotice(title, "", dep, "管理员", "1", "否").ToString();

@@ -16,7 +16,7 @@ namespace Web.Tests
     {
         private static string NoticeFolder
         {
-            get { return Path.Combine(Base.RepoRoot, "023_Web", "src", "upload", "notice"); }
+            get { return Path.Combine(Base.RepoRoot, "Web", "src", "upload", "notice"); }
         }
 
         /// <summary>The name of the check box of a CheckBoxList item labelled <paramref name="text"/> (its value is the text).</summary>

@@ -22,7 +22,7 @@ namespace Web.Tests
 
         private static string Upload
         {
-            get { return Path.Combine(Base.RepoRoot, "023_Web", "src", "upload"); }
+            get { return Path.Combine(Base.RepoRoot, "Web", "src", "upload"); }
         }
 
         /// <summary>The raw body of a request sent with the browser's cookies (Site keeps only text).</summary>
@@ -174,10 +174,10 @@ namespace Web.Tests
             string url = Regex.Match(json, "^\\{\"url\":\"([^\"]+)\"\\}$").Groups[1].Value;
             Assert.StartsWith("/editorupload/" + dir + "/" + DateTime.Now.ToString("yyyyMM") + "/", url);
             Assert.EndsWith(".png", url);
-            string root = Path.Combine(Base.RepoRoot, "023_Web", "src", "editorupload", dir);
+            string root = Path.Combine(Base.RepoRoot, "Web", "src", "editorupload", dir);
             try
             {
-                Assert.Equal(image, File.ReadAllBytes(Path.Combine(Base.RepoRoot, "023_Web", "src") + url.Replace('/', Path.DirectorySeparatorChar)));
+                Assert.Equal(image, File.ReadAllBytes(Path.Combine(Base.RepoRoot, "Web", "src") + url.Replace('/', Path.DirectorySeparatorChar)));
             }
             finally
             {

@@ -186,7 +186,7 @@ namespace Web.Tests
                 Assert.Contains("重复人员数据 1 行", page.Html);
             }
             // The page keeps the uploaded file in upload/temp: remove this test's.
-            foreach (string f in Directory.GetFiles(Path.Combine(Base.RepoRoot, "023_Web", "src", "upload", "temp"), "*.xlsx"))
+            foreach (string f in Directory.GetFiles(Path.Combine(Base.RepoRoot, "Web", "src", "upload", "temp"), "*.xlsx"))
             {
                 if (File.GetLastWriteTime(f) >= started) File.Delete(f);
             }

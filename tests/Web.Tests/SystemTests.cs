@@ -91,7 +91,7 @@ namespace Web.Tests
             Func<string, string> o = c => old[c].ToString();
             string to = Base.Unique("daily") + "@example.com";
             string port = Environment.GetEnvironmentVariable("SMTP_PORT");
-            Type lsup = Assembly.LoadFrom(Path.Combine(Base.RepoRoot, "023_Web", "src", "bin", "Web.dll")).GetType("Web.Lsup", true);
+            Type lsup = Assembly.LoadFrom(Path.Combine(Base.RepoRoot, "Web", "src", "bin", "Web.dll")).GetType("Web.Lsup", true);
             Func<object> schedule = () => ((IList)Field(Activator.CreateInstance(lsup, true), "Schedules"))[0];
             try
             {
@@ -123,7 +123,7 @@ namespace Web.Tests
         [Fact]
         public void DatabaseBackupListedThenDeleted()
         {
-            string folder = Path.Combine(Base.RepoRoot, "023_Web", "database");
+            string folder = Path.Combine(Base.RepoRoot, "Web", "database");
             bool existed = Directory.Exists(folder);
             try
             {

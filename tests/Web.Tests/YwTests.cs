@@ -33,7 +33,7 @@ namespace Web.Tests
         public void ViewNoticeAndAttachment()
         {
             string title = Base.Unique("通知"), file = Base.Unique("y") + ".txt";
-            string folder = Path.Combine(Base.RepoRoot, "023_Web", "src", "upload", "notice");
+            string folder = Path.Combine(Base.RepoRoot, "Web", "src", "upload", "notice");
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, file), "附件" + title);
             LSNotice notices = new LSNotice();

@@ -24,7 +24,7 @@ namespace Web.Tests
         public void IncludeFileAddedSavedAndDeleted()
         {
             string name = Base.Unique("inc");
-            string file = Path.Combine(Base.RepoRoot, "023_Web", "src", "template", "include", name);
+            string file = Path.Combine(Base.RepoRoot, "Web", "src", "template", "include", name);
             using (Site site = Base.Admin())
             {
                 Page page = Mod.Open(site, "/cms/LInclude.aspx");

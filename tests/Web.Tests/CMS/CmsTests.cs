@@ -105,7 +105,7 @@ namespace Web.Tests
         [Fact]
         public void GenerateAllWritesHomePage()
         {
-            string index = Path.Combine(Base.RepoRoot, "023_Web", "src", "html", "index.html");
+            string index = Path.Combine(Base.RepoRoot, "Web", "src", "html", "index.html");
             DateTime before = DateTime.Now.AddSeconds(-2);
             using (Site site = Base.Admin())
             {

@@ -27,7 +27,7 @@ namespace Web.Tests
         [Fact]
         public void NightlyRecomputeScheduledAndGatedByLicence()
         {
-            Type kqup = Assembly.LoadFrom(Path.Combine(Base.RepoRoot, "023_Web", "src", "bin", "Web.dll")).GetType("Web.Kqup", true);
+            Type kqup = Assembly.LoadFrom(Path.Combine(Base.RepoRoot, "Web", "src", "bin", "Web.dll")).GetType("Web.Kqup", true);
             object job = ((IList)Field(Activator.CreateInstance(kqup, true), "Schedules"))[0];
             Assert.Equal(new object[] { 1, 10 }, new[] { Field(job, "Hour"), Field(job, "Minute") });
             string since = DateTime.Now.AddDays(-3).ToString("yyyy-MM-dd");

@@ -65,7 +65,7 @@ namespace Web.Tests
         public void PhotoStaysWhenItsReplacementIsRefused()
         {
             string id = Rl.Person();
-            string photo = Path.Combine(Base.RepoRoot, "023_Web", "src", "upload", "rl", "pic", "l", id + ".png");
+            string photo = Path.Combine(Base.RepoRoot, "Web", "src", "upload", "rl", "pic", "l", id + ".png");
             using (Site site = Base.Admin())
             {
                 Page page = Hr.Fine(site.Upload(Rl.EditFile(site, id), "btsavejiben", "FileUpload1", "me.png", Png));
