@@ -979,7 +979,8 @@ namespace Web
             }
             else
             {
-                Pg.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Pg.Response.Write("<script>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Pg.Response.End();
             }
         }
 
