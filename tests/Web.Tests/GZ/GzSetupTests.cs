@@ -20,6 +20,7 @@ namespace Web.Tests
         {
             string login = Base.Unique("g");
             Hr.Ok(new LSManager().InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "工资" + login, "110", "工资管理员", "正常"));
+            Hr.Ok(new LSManager().InsRank(login, new[] { "工资管理员" }));
             return login;
         }
 
