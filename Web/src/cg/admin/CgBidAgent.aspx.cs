@@ -19,23 +19,23 @@ namespace Web.cg.admin
 
         Mg mg = new Mg();
         /// <summary>
-        /// Checks run only on the first request; postbacks rely on the session having been checked
-        /// when the page was first served.
+        /// Checks run on every request, postbacks included; only the first request lists the
+        /// agencies.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+
+                // Response.Redirect(string) ends the response, so the cast below is not
+                // reached without a session.
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-
-                    // Response.Redirect(string) ends the response, so the cast below is not
-                    // reached without a session.
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
-
                 ShowBidAgent();
             }
         }
