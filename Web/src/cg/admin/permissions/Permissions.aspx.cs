@@ -24,23 +24,20 @@ namespace Web.cg.admin.permissions
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            // Passes the "采购" module name, the same value the other permission pages use for
+            // this check.
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
+
             // Only the first request fills the dropdowns and grids; postbacks rely on view state
             // and the search buttons.
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                // Set only on the first request, so on postbacks mg is a fresh instance from the
-                // field initializer.
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                // Passes the "采购" module name, the same value the other permission pages use for
-                // this check.
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
-
-
                 // Filled before ShowGv runs, because ShowGv reads SelectedItem and would throw on
                 // an empty list.
                 LsC.SetDepAll(ddlDepartment);
@@ -110,8 +107,7 @@ namespace Web.cg.admin.permissions
             int i = 100 / e.Row.Cells.Count;
             for (int j = 0; j < e.Row.Cells.Count; j++)
             {
-                // The number is formatted with mg.Cu(), and mg is only loaded on the first
-                // request.
+                // The number is formatted with mg.Cu().
                 e.Row.Cells[j].Attributes.Add("style", "width:" + i.ToString(mg.Cu()) + "%");
             }
         }
