@@ -16,17 +16,16 @@ namespace Web.cg.admin.permissions
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            LsC.PermissionsAdmin(Page, strRole, mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                LsC.PermissionsAdmin(Page, strRole, mg.MgLogin, mg.MgRank);
-
-
                 LsC.SetDepAll(ddlDepartment);
 
                 // Filled after SetDepAll, so the grid shows the holders of the first department in
