@@ -18,19 +18,18 @@ namespace Web.cg.admin.permissions
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            // The admin check uses "采购", not strRole, so it passes for the same administrators
+            // as the procurement page.
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                // The admin check uses "采购", not strRole, so it passes for the same administrators
-                // as the procurement page.
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
-
-
                 // Filled before the first listing, which reads SelectedItem.
                 LsC.SetDepAll(ddlDepartment);
 

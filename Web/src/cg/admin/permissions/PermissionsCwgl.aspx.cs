@@ -19,16 +19,16 @@ namespace Web.cg.admin.permissions
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            // The access check uses "采购", as on the other permission pages.
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                // The access check uses "采购", as on the other permission pages.
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
                 // No department dropdown on this page, so "所有" is passed directly.
                 CgC.ShowPermission(strRole, "所有", gv);
 

@@ -18,16 +18,16 @@ namespace Web.cg.admin.permissions
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            // Access is checked against "采购", like the other permission pages.
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                // Access is checked against "采购", like the other permission pages.
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
                 // No department dropdown here, so "所有" is passed directly.
                 CgC.ShowPermission(strRole, "所有", gv);
 
