@@ -20,19 +20,17 @@ namespace Web.cg.admin.permissions
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            // Access check for the "采购" module.
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                // Access check for the "采购" module.
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
-
-
                 LsC.SetDepAll(ddlDepartment);
                 // Listed through LsC, matching the store lsPermissionBLL writes to.
                 LsC.ShowPermission(strRole, ddlDepartment.SelectedItem.Value, gv);

@@ -17,18 +17,17 @@ namespace Web.cg.admin.permissions
         private readonly LsClass LsC = new LsClass();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            // The access check uses "采购", not strRole.
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                // The access check uses "采购", not strRole.
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
-
-
                 LsC.SetDepAll(ddlDepartment);
 
                 // Filled after SetDepAll, so the first department is shown at first.

@@ -15,12 +15,12 @@ namespace Web.cg.admin.permissions
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
             if (!IsPostBack)
             {
-                if (Session["mg"] == null)
-                    Response.Redirect("/admin/Default.aspx");
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
                 CgC.ShowPermission(strRole, "所有", gv);
             }
         }
