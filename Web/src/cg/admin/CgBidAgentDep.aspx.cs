@@ -21,16 +21,16 @@ namespace Web.cg.admin
         readonly LsClass LsC = new LsClass();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "采购", mg.MgLogin, mg.MgRank);
-
                 LsC.SetDepAll(DdlDepartment);
                 ShowBidAgent();
             }
