@@ -12,14 +12,14 @@ namespace Web.zb.admin
         GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "资金指标", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "资金指标", mg.MgLogin, mg.MgRank);
                 ShowStaff();
                 ShowAll();
             }
