@@ -27,10 +27,10 @@ namespace Web.zb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "资金指标", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "资金指标", mg.MgLogin, mg.MgRank);
                 Show();
             }
         }

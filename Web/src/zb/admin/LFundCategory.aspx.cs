@@ -17,11 +17,11 @@ namespace Web.zb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "资金指标", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "资金指标", mg.MgLogin, mg.MgRank);
-
                 Show();
             }
         }
