@@ -54,6 +54,23 @@ namespace Web.Tests.CG
             Assert.DoesNotContain(new CGBidAgent().Select().Ds.Tables[0].Rows.Cast<System.Data.DataRow>(), r => r["company"].ToString() == company);
         }
 
+        /// <summary>A procurement manager whose rights are taken away while CgBidAgent is open cannot add an agency with it.</summary>
+        [Fact]
+        public void BidAgencyIsNotAddedAfterRightsAreTaken()
+        {
+            string login = Cg.Manager(), company = Base.Unique("代理");
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, login, Base.Strong);
+                Page page = site.Get("/cg/admin/CgBidAgent.aspx");
+                Assert.True(page.Buttons.ContainsKey("btAddBidagent"), page.Html);
+                Assert.Null(new GARTATRO.BLL.LSManager().DelRank(login).StrException);
+                page = site.Click(page, "btAddBidagent", Cg.Values("tbCompany", company, "tbCompanyid", Base.Unique("C"), "tbContacts", "联系人"));
+                Assert.Contains("您没有管理权限。", page.Alerts);
+            }
+            Assert.DoesNotContain(new CGBidAgent().Select().Ds.Tables[0].Rows.Cast<System.Data.DataRow>(), r => r["company"].ToString() == company);
+        }
+
         /// <summary>A department's bid agency shows in the admin's all-departments list and is deleted there.</summary>
         [Fact]
         public void DepartmentBidAgencyIsDeleted()

@@ -74,6 +74,31 @@ namespace Web.Tests.CG
             Assert.Equal("1", grant["rank"].ToString());
         }
 
+        /// <summary>
+        /// A procurement manager whose rights are taken away while Permissions, PermissionsCg and
+        /// PermissionsZb are open is refused the search and the grants, and no grant is made.
+        /// </summary>
+        [Fact]
+        public void GrantPagesRefuseAfterRightsAreTaken()
+        {
+            string login = Cg.Manager(), staff = Base.NewStaff(department: Cg.Dep);
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, login, Base.Strong);
+                Page list = site.Get("/cg/admin/permissions/Permissions.aspx");
+                Page cg = site.Get("/cg/admin/permissions/PermissionsCg.aspx");
+                Page zb = site.Get("/cg/admin/permissions/PermissionsZb.aspx");
+                Assert.True(cg.Buttons.ContainsKey("btAdd") && zb.Buttons.ContainsKey("btAdd"), cg.Html + zb.Html);
+                Assert.Null(new LSManager().DelRank(login).StrException);
+                Assert.Contains("您没有管理权限。", site.Click(list, "BtGlSearch").Alerts);
+                Assert.Contains("您没有管理权限。", site.Click(cg, "btAdd", Cg.Values("ddlDepartment", Cg.Dep, "tbAdd", staff)).Alerts);
+                Assert.Contains("您没有管理权限。", site.Click(zb, "btAdd", Cg.Values("ddlDepartment", Cg.Dep, "tbAdd", staff, "ddlRank", "1")).Alerts);
+            }
+            CGPermissioncCategories p = new CGPermissioncCategories();
+            Assert.Empty(p.SelectStaff(staff, "采购").Rows);
+            Assert.Empty(p.SelectStaff(staff, "竞争性采购").Rows);
+        }
+
         /// <summary>A buyer delegates the review role within the buyer's own department and takes it back; outside it, refused.</summary>
         [Fact]
         public void BuyerDelegatesReviewWithinOwnDepartment()
