@@ -93,6 +93,23 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>A salary manager's print (LWagePrint, as LWage opens it) shows an own category's salaries, and none of a category not naming them.</summary>
+        [Fact]
+        public void SalaryManagerPrintsOnlyOwnCategories()
+        {
+            string login = SalaryManager(), id = Base.NewStaff(), own = Gz.Category("基本"), other = Gz.Category("基本");
+            Hr.Scalar("UPDATE gz_project_a SET managers=@p0 WHERE project=@p1", login, own);
+            Gz.Wage(own, id, 20240331, 6100);
+            Gz.Wage(other, id, 20240331, 6200);
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, login, Base.Strong);
+                string print = "/gz/admin/LWagePrint.aspx?S=" + id + "&D=" + Uri.EscapeDataString("所有") + "&Dt1=20240301&Dt2=20240331&P=";
+                Assert.Contains("6100", Hr.Fine(site.Get(print + Uri.EscapeDataString(own))).Html);
+                Assert.DoesNotContain("6200", Hr.Fine(site.Get(print + Uri.EscapeDataString(other))).Html);
+            }
+        }
+
         /// <summary>On LProjectB a field is added to a category (its table column made), shown to 办公室 in order, marked not counted, then deleted.</summary>
         [Fact]
         public void FieldAddedShownOrderedMarkedDeleted()

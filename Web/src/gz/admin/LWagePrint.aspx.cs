@@ -1,5 +1,8 @@
 using System;
+using System.Data;
+using System.Linq;
 using GZ.BLL;
+using GARTATRO.BLL;
 using GARTATRO.Model;
 
 namespace Web.gz.admin
@@ -22,6 +25,21 @@ namespace Web.gz.admin
             var printType = Request.QueryString["Pt"];
             var time1 = Convert.ToInt32(Request.QueryString["Dt1"]);
             var time2 = Convert.ToInt32(Request.QueryString["Dt2"]);
+
+            // DepartmentWage prints here for the departments it offers; LWage and LWageSum for the 工资 rights and managed projects.
+            var departments = new LSPermission().GetDepartment(mg.MgId, "工资").ToList();
+            if (departments.Count != 0 && new LSPublic().Rows("ls_department") == departments.Count) departments.Add("所有");
+            if (!departments.Contains(department))
+            {
+                new LsClass().PermissionsAdmin(Page, "工资", mg.MgLogin, mg.MgRank);
+                var dsinfo = new GZProject().SelectTree();
+                if (!string.Equals(mg.MgRank, "超级管理员") && (dsinfo.StrException != null
+                    || !dsinfo.Ds.Tables[0].Rows.Cast<DataRow>().Any(r => r["project"].ToString() == project && r["managers"].ToString().Split(',').Contains(mg.MgLogin))))
+                {
+                    Response.Write("<script>alert('您暂时还没有管理权限，请联系超级管理员设置。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                    Response.End();
+                }
+            }
             
             GZWage wageBLL = new GZWage();
 
