@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Linq;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -35,6 +37,13 @@ namespace Web.gz.admin
             string strDateStar = Request.QueryString["DateStar"];
             string strDateEnd = Request.QueryString["DateEnd"];
             string strtype = Request.QueryString["PageType"];
+            dsinfo = new GZ.BLL.GZ_Project().selecttree();
+            if (mg.mgrank.Contains("工资管理员") && (dsinfo.strException != null
+                || !dsinfo.ds.Tables[0].Rows.Cast<DataRow>().Any(r => r["project"].ToString() == strProjectA && r["managers"].ToString().Split(',').Contains(mg.mglogin))))
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您暂时还没有管理权限，请联系超级管理员设置。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                return;
+            }
 
             GZ.BLL.GZ_Wage wageBLL = new GZ.BLL.GZ_Wage();
             switch (strtype)
