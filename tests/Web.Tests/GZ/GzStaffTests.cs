@@ -109,6 +109,25 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>DepartmentWagePrint (as DepartmentWageSum opens it) sums 办公室 for its salary dept manager, and nothing for a manager of another department.</summary>
+        [Fact]
+        public void DepartmentPrintOnlyForItsManager()
+        {
+            string id = Base.NewStaff(), manager = Base.NewStaff(), outsider = Base.NewStaff(), category = Gz.Category("基本");
+            Gz.Wage(category, id, 20240331, 6100);
+            Hr.Ok(new LSPermission().Ins(manager, "工资", "办公室"));
+            Hr.Ok(new LSPermission().Ins(outsider, "工资", Base.Unique("机")));
+            string print = "/gz/show/DepartmentWagePrint.aspx?staff=" + id + "&dep=" + System.Uri.EscapeDataString("办公室") + "&pro=" + System.Uri.EscapeDataString(category) + "&Dt1=20240301&Dt2=20240331&PageType=sum";
+            using (Site site = Base.Staff(manager))
+            {
+                Assert.Contains("6100", Hr.Fine(site.Get(print)).Html);
+            }
+            using (Site site = Base.Staff(outsider))
+            {
+                Assert.DoesNotContain("6100", Hr.Fine(site.Get(print)).Html);
+            }
+        }
+
         /// <summary>A salary dept manager imports the department's salaries on DepartmentWageUpdate.</summary>
         [Fact]
         public void ManagerImportsTheDepartmentsSalaries()

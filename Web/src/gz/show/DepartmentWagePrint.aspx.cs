@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web.UI.WebControls;
 
 namespace Web.gz.show
@@ -15,6 +16,14 @@ namespace Web.gz.show
             string pro = Server.UrlDecode(Request.QueryString["pro"]);
             int dt1 = Convert.ToInt32(Request.QueryString["Dt1"]);
             int dt2 = Convert.ToInt32(Request.QueryString["Dt2"]);
+            // 只打印 DepartmentWageSum 给出的部门
+            List<string> departments = new List<string>(new GARTATRO.BLL.LSPermission().GetDepartment(((GARTATRO.Model.Mg)Session["mg"]).MgId, "工资"));
+            if (departments.Count != 0 && new GARTATRO.BLL.LSPublic().Rows("ls_department") == departments.Count) departments.Add("所有");
+            if (!departments.Contains(dep))
+            {
+                Response.Write("<script>alert('您没有查询的权限。')</script>");
+                Response.End();
+            }
             // 打印表头      
             switch (Request.QueryString["PageType"])
             {
