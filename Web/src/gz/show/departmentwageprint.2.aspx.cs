@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -31,6 +32,14 @@ namespace Web.gz.show
             string strDateStar = Request.QueryString["DateStar"];
             string strDateEnd = Request.QueryString["DateEnd"];
             string strPageType = Request.QueryString["PageType"];
+            // 只打印 departmentwagesum 给出的部门
+            List<string> departments = new List<string>(new GARTATRO.BLL.LS_Permission().GetDepartment(((GARTATRO.Model.mg)Session["mg"]).mgid, "工资"));
+            if (departments.Count != 0 && new GARTATRO.BLL.LS_Departmentandpost().selectdepartment().ds.Tables[0].Rows.Count == departments.Count) departments.Add("所有");
+            if (!departments.Contains(strDepartment))
+            {
+                Response.Write("<script>alert('您没有查询的权限。')</script>");
+                Response.End();
+            }
             switch (strPageType)
             {
                 case "sum":
