@@ -52,7 +52,7 @@ namespace Web.gz.show
                 {
                     //查出该员工该月工资信息
                     DataTable dt = wageBLL.SelectWageId(StrProject, id);
-                    if (dt.Rows.Count > 0)
+                    if (dt.Rows.Count > 0 && string.Equals(dt.Rows[0]["人员编号"].ToString(), mg.MgId, StringComparison.Ordinal))
                     {
                         int ColumnsNumber;
                         if (String.Equals(projectBLL.SelectView0(StrProject), "否", StringComparison.Ordinal))
