@@ -211,6 +211,19 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>A logged-in staff member who opens the staff login log is refused and sees no rows.</summary>
+        [Fact]
+        public void StaffLoginLogRefusedToStaff()
+        {
+            string id = Base.NewStaff();
+            using (Site site = Base.Staff(id))
+            {
+                Page page = site.Get("/admin/LStaffLog.aspx");
+                Assert.Contains("您没有管理权限。", page.Alerts);
+                Assert.Equal(-1, page.RowOf("GridView1", id));
+            }
+        }
+
         /// <summary>Add a department, rename it, delete it.</summary>
         [Fact]
         public void DepartmentAddRenameDelete()

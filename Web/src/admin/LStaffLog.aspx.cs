@@ -5,12 +5,16 @@ namespace Web.admin
 {
     public partial class LStaffLog : System.Web.UI.Page
     {
-        readonly GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
+        GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
+        readonly LsClass LsC = new LsClass();
         readonly GARTATRO.BLL.LSStaff staffBLL = new GARTATRO.BLL.LSStaff();
         readonly GARTATRO.BLL.LSPublic LSPublicBLL = new GARTATRO.BLL.LSPublic();
         GARTATRO.Model.DataSetInfo dsinfo = new GARTATRO.Model.DataSetInfo();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) Response.Redirect("Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
             int pg = Convert.ToInt32(Request.QueryString["Page"],mg.Cu());
             dsinfo = staffBLL.SelectStaffLog(pg);
             if (dsinfo.StrException != null)
