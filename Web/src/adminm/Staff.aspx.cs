@@ -9,7 +9,8 @@ namespace Web.adminm
 {
     public partial class Staff : Page
     {
-        private readonly Mg mg = new Mg();
+        private Mg mg = new Mg();
+        private readonly LsClass LsC = new LsClass();
         private readonly LSStaff staffBLL = new LSStaff();
         private DataSetInfo dsinfo = new DataSetInfo();
         private TransitInfo trinfo = new TransitInfo();
@@ -17,6 +18,13 @@ namespace Web.adminm
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
+
             if (!IsPostBack && Session["company"] != null)
             {
                 lbbiaoti.Text = Session["company"].ToString() + "人员管理";
