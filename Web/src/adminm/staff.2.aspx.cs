@@ -27,6 +27,17 @@ namespace Web.adminm
         GARTATRO.Model.transitinfo trinfo = new GARTATRO.Model.transitinfo(); password psd = new password();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if ((mg.mgrank).Contains("超级管理员") == false && mg.mgrank.Contains("人力资源管理员") == false)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/adminm/main.aspx'</script>");
+                Response.End();
+                return;
+            }
             if (!this.Page.IsPostBack)
             {
                 lbbiaoti.Text = Session["company"].ToString() + "人员管理";
