@@ -7,10 +7,18 @@ namespace Web.cms
     public partial class LInclude : System.Web.UI.Page
     {
         readonly CMSClass CMSClass = new CMSClass();
+        readonly LsClass LsC = new LsClass();
+        private GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         public string InitialContent { get; set; }
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "CMS", mg.MgLogin, mg.MgRank);
             BulletedList1.DataSource = CMSClass.GetFileNameList("include");
             BulletedList1.DataBind();
         }
