@@ -27,6 +27,9 @@ namespace Web.admin
         private readonly Password psd = new Password();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) Response.Redirect("Default.aspx");
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
             if (Page.IsPostBack) return;
             lbPsd.Text = "L@" + DateTime.Now.ToString("yyyyMMdd", mg.Cu());
             lbAddPsd.Text = lbPsd.Text;

@@ -5,11 +5,15 @@ namespace Web.admin
 {
     public partial class LStaffPrint : System.Web.UI.Page
     {
-        readonly GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
+        GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
+        readonly LsClass LsC = new LsClass();
         GARTATRO.Model.DataSetInfo dsinfo = new GARTATRO.Model.DataSetInfo();
         readonly GARTATRO.BLL.LSStaff staffBLL = new GARTATRO.BLL.LSStaff();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) Response.Redirect("Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
             string name = Server.UrlDecode(Request.QueryString["staff"]);
             string dep = Server.UrlDecode(Request.QueryString["dep"]);
             string post = Server.UrlDecode(Request.QueryString["post"]);
