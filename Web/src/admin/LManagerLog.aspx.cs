@@ -9,12 +9,22 @@ namespace Web.admin
     public partial class LManagerLog : Page
     {
         readonly GARTATRO.BLL.LSPublic LSPublicBLL = new GARTATRO.BLL.LSPublic();
-        readonly GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
+        GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         readonly GARTATRO.BLL.LSManager managerBLL = new GARTATRO.BLL.LSManager();
         GARTATRO.Model.DataSetInfo dsinfo = new GARTATRO.Model.DataSetInfo();
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (mg.MgRank != "超级管理员")
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有管理权限。');window.location.href='/admin/LAccountInfo.aspx'</script>");
+                return;
+            }
             int currentpage = Convert.ToInt32(Request.QueryString["Page"], mg.Cu());
             dsinfo = managerBLL.SelectManagerLog(currentpage);
             if (dsinfo.StrException != null)
