@@ -13,6 +13,13 @@ namespace Web.admin
         GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) Response.Redirect("default.aspx");
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (mg.mgrank != "超级管理员")
+            {
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。')</script>");
+                return;
+            }
             int pages = Convert.ToInt32(Request.QueryString["Page"], mg.cu());
             dsinfo = managerBLL.selectmanagerlog(pages);
             if (dsinfo.strException != null)
