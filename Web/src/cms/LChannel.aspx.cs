@@ -18,14 +18,14 @@ namespace Web.cms
         private GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"]==null)
+            {
+                Response.Redirect("default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "CMS", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"]==null)
-                {
-                    Response.Redirect("default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "CMS", mg.MgLogin, mg.MgRank);
                 CreateTree();
                 SelectChannel("index");
                 ViewTemplate("channel", DdlChannelTemplate);
