@@ -16,13 +16,13 @@ namespace Web.cms
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Page.IsPostBack) return;
             if (Session["mg"] == null)
             {
                 Response.Redirect("default.aspx");
             }
             mg = (Mg)Session["mg"];
             LsC.PermissionsAdmin(Page, "CMS", mg.MgLogin, mg.MgRank);
+            if (Page.IsPostBack) return;
         }
 
         protected void BtGenerateFileIndexClick(object sender, EventArgs e)
