@@ -161,7 +161,7 @@ namespace KQ.DAL_SQL
             strsb.Append("[序号],[人员编号],[姓名],[所属机构],[起始日期],[终止日期],[摘要]");
             for (int i = 0; i < dsxiangmu.Ds.Tables[0].Rows.Count; i++)
             {
-                strsb.Append("," + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString());
+                strsb.Append(",[" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "]");
             }
 
             str = strsb.ToString();
@@ -436,8 +436,8 @@ namespace KQ.DAL_SQL
 
                 for (int i = 0; i < dsxiangmu.Ds.Tables[0].Rows.Count; i++)
                 {
-                    strsb.Append(",SUM(" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString() + ") as '" +
-                                 dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString() + "' ");
+                    strsb.Append(",SUM([" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "]) as '" +
+                                 dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("'", "''") + "' ");
                 }
 
                 SqlCommand cmd = conn.CreateCommand();
@@ -488,8 +488,8 @@ namespace KQ.DAL_SQL
 
                 for (int i = 0; i < dsxiangmu.Ds.Tables[0].Rows.Count; i++)
                 {
-                    strsb.Append(",SUM(" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString() + ") as '" +
-                                 dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString() + "' ");
+                    strsb.Append(",SUM([" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "]) as '" +
+                                 dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("'", "''") + "' ");
                 }
 
                 SqlCommand cmd = conn.CreateCommand();
@@ -539,10 +539,10 @@ namespace KQ.DAL_SQL
                 }
 
                 var strsb = new StringBuilder();
-                strsb.Append("SUM(" + dsxiangmu.Ds.Tables[0].Rows[0]["字段名称"].ToString() + ")");
+                strsb.Append("SUM([" + dsxiangmu.Ds.Tables[0].Rows[0]["字段名称"].ToString().Replace("]", "]]") + "])");
                 for (int i = 1; i < dsxiangmu.Ds.Tables[0].Rows.Count; i++)
                 {
-                    strsb.Append(",SUM(" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString() + ")");
+                    strsb.Append(",SUM([" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])");
                 }
 
                 SqlCommand cmd = conn.CreateCommand();
@@ -593,10 +593,10 @@ namespace KQ.DAL_SQL
                 }
 
                 var strsb = new StringBuilder();
-                strsb.Append("SUM(" + dsxiangmu.Ds.Tables[0].Rows[0]["字段名称"].ToString() + ")");
+                strsb.Append("SUM([" + dsxiangmu.Ds.Tables[0].Rows[0]["字段名称"].ToString().Replace("]", "]]") + "])");
                 for (int i = 1; i < dsxiangmu.Ds.Tables[0].Rows.Count; i++)
                 {
-                    strsb.Append(",SUM(" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString() + ")");
+                    strsb.Append(",SUM([" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])");
                 }
 
                 SqlCommand cmd = conn.CreateCommand();
@@ -641,10 +641,10 @@ namespace KQ.DAL_SQL
                 DataSetInfo dsxiangmu = projectB_DAO.Select();
 
                 var strsb = new StringBuilder();
-                strsb.Append("SUM(" + dsxiangmu.Ds.Tables[0].Rows[0]["字段名称"].ToString() + ")");
+                strsb.Append("SUM([" + dsxiangmu.Ds.Tables[0].Rows[0]["字段名称"].ToString().Replace("]", "]]") + "])");
                 for (int i = 1; i < dsxiangmu.Ds.Tables[0].Rows.Count; i++)
                 {
-                    strsb.Append(",SUM(" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString() + ")");
+                    strsb.Append(",SUM([" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])");
                 }
 
                 SqlCommand cmd = conn.CreateCommand();
@@ -689,10 +689,10 @@ namespace KQ.DAL_SQL
                 DataSetInfo dsxiangmu = projectB_DAO.Select();
 
                 var strsb = new StringBuilder();
-                strsb.Append("SUM(" + dsxiangmu.Ds.Tables[0].Rows[0]["字段名称"].ToString() + ")");
+                strsb.Append("SUM([" + dsxiangmu.Ds.Tables[0].Rows[0]["字段名称"].ToString().Replace("]", "]]") + "])");
                 for (int i = 1; i < dsxiangmu.Ds.Tables[0].Rows.Count; i++)
                 {
-                    strsb.Append(",SUM(" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString() + ")");
+                    strsb.Append(",SUM([" + dsxiangmu.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])");
                 }
 
                 SqlCommand cmd = conn.CreateCommand();
@@ -778,7 +778,7 @@ namespace KQ.DAL_SQL
             strsb.Append("[人员编号],[姓名],[所属机构],[起始日期],[终止日期],[摘要]");
             for (int i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
             {
-                strsb.Append(",[" + dsinfo.Ds.Tables[0].Rows[i]["字段名称"].ToString() + "]");
+                strsb.Append(",[" + dsinfo.Ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "]");
             }
 
 

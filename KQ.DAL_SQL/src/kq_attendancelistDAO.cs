@@ -242,7 +242,7 @@ namespace KQ.DAL_SQL
             myBuilder.Append("[序号],[人员编号],[姓名],[部门],[起始日期],[终止日期],[摘要]");
             for (int i = 0; i < Referencedsinfo.ds.Tables[0].Rows.Count; i++)
             {
-                myBuilder.Append("," + Referencedsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + "");
+                myBuilder.Append(",[" + Referencedsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "]");
             }
             strcolumn = myBuilder.ToString();
             return strcolumn;
@@ -427,7 +427,7 @@ namespace KQ.DAL_SQL
                 System.Text.StringBuilder myBuilder = new System.Text.StringBuilder();
                 for (int i = 0; i < xiangmudsinfo.ds.Tables[0].Rows.Count; i++)
                 {
-                    myBuilder.Append(",SUM(" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + ") as '" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + "' ");
+                    myBuilder.Append(",SUM([" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "]) as '" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("'", "''") + "' ");
                 }
                 string strWhere = "";
                 if (strDepartment == "所有")
@@ -477,7 +477,7 @@ namespace KQ.DAL_SQL
                 System.Text.StringBuilder myBuilder = new System.Text.StringBuilder();
                 for (int i = 0; i < xiangmudsinfo.ds.Tables[0].Rows.Count; i++)
                 {
-                    myBuilder.Append(",round( SUM(" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + ")/"+nMonth+",2)  as '" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + "' ");
+                    myBuilder.Append(",round( SUM([" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])/"+nMonth+",2)  as '" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("'", "''") + "' ");
                 }
                 string strWhere = "";
                 if (strDepartment == "所有")
@@ -524,10 +524,10 @@ namespace KQ.DAL_SQL
                 if (dsinfo.strException != null)
                     return xiangmudsinfo;
                 System.Text.StringBuilder myBuilder = new System.Text.StringBuilder();
-                myBuilder.Append("SUM(" + xiangmudsinfo.ds.Tables[0].Rows[0]["字段名称"].ToString() + ")");
+                myBuilder.Append("SUM([" + xiangmudsinfo.ds.Tables[0].Rows[0]["字段名称"].ToString().Replace("]", "]]") + "])");
                 for (int i = 1; i < xiangmudsinfo.ds.Tables[0].Rows.Count; i++)
                 {
-                    myBuilder.Append(",SUM(" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + ")");
+                    myBuilder.Append(",SUM([" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])");
                 }
                 string strWhere = "";
                 if (strDepartment == "所有")
@@ -573,10 +573,10 @@ namespace KQ.DAL_SQL
                 if (xiangmudsinfo.strException != null)
                     return xiangmudsinfo;
                 System.Text.StringBuilder myBuilder = new System.Text.StringBuilder();
-                myBuilder.Append("SUM(" + xiangmudsinfo.ds.Tables[0].Rows[0]["字段名称"].ToString() + ")");
+                myBuilder.Append("SUM([" + xiangmudsinfo.ds.Tables[0].Rows[0]["字段名称"].ToString().Replace("]", "]]") + "])");
                 for (int i = 1; i < xiangmudsinfo.ds.Tables[0].Rows.Count; i++)
                 {
-                    myBuilder.Append(",SUM(" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + ")");
+                    myBuilder.Append(",SUM([" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])");
                 }
 
                 string strselect = "select  " + myBuilder.ToString() + " from kq_attendancelist where " + strWhere + " ";
@@ -617,7 +617,7 @@ namespace KQ.DAL_SQL
             TableColumns.Append("[人员编号],[姓名],[部门],[起始日期],[终止日期],[摘要]");
             for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
             {
-                TableColumns.Append(",[" + dsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + "]");
+                TableColumns.Append(",[" + dsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "]");
             }
             using (SqlConnection myconn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
@@ -885,10 +885,10 @@ namespace KQ.DAL_SQL
             {
                 GARTATRO.Model.datasetinfo xiangmudsinfo = projectB_DAO.selectFieldList();
                 System.Text.StringBuilder myBuilder = new System.Text.StringBuilder();
-                myBuilder.Append("SUM(" + xiangmudsinfo.ds.Tables[0].Rows[0]["字段名称"].ToString() + ")/" + nWagerows + "");
+                myBuilder.Append("SUM([" + xiangmudsinfo.ds.Tables[0].Rows[0]["字段名称"].ToString().Replace("]", "]]") + "])/" + nWagerows + "");
                 for (int i = 1; i < xiangmudsinfo.ds.Tables[0].Rows.Count; i++)
                 {
-                    myBuilder.Append(",round( SUM(" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + ")/" + nWagerows + ",2) ");
+                    myBuilder.Append(",round( SUM([" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])/" + nWagerows + ",2) ");
                 }
                 string strWhere = "";
                 if (strDepartment == "所有")
@@ -932,10 +932,10 @@ namespace KQ.DAL_SQL
             {
                 GARTATRO.Model.datasetinfo xiangmudsinfo = projectB_DAO.selectFieldList();
                 System.Text.StringBuilder myBuilder = new System.Text.StringBuilder();
-                myBuilder.Append("SUM(" + xiangmudsinfo.ds.Tables[0].Rows[0]["字段名称"].ToString() + ")");
+                myBuilder.Append("SUM([" + xiangmudsinfo.ds.Tables[0].Rows[0]["字段名称"].ToString().Replace("]", "]]") + "])");
                 for (int i = 1; i < xiangmudsinfo.ds.Tables[0].Rows.Count; i++)
                 {
-                    myBuilder.Append(",SUM(" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString() + ")");
+                    myBuilder.Append(",SUM([" + xiangmudsinfo.ds.Tables[0].Rows[i]["字段名称"].ToString().Replace("]", "]]") + "])");
                 }
                 string strWhere = "";
                 if (strDepartment == "所有")
