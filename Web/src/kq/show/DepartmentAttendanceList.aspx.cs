@@ -54,12 +54,12 @@ namespace Web.kq.show
                         strDepartment = Server.UrlDecode(Request.QueryString["dep"]);
                         strDateStar = Server.UrlDecode(Request.QueryString["star"]);
                         strDateEnd = Server.UrlDecode(Request.QueryString["end"]);
-                        ViewList();
                         if ((strDepartment != null) && (ddlDepartment.Items.FindByText(strDepartment) != null))
                         {
                             ddlDepartment.Text = strDepartment;
                         }
                         strDepartment = ddlDepartment.Text;
+                        ViewList();
                         tbStaff.Text = strStaff;
                         date1.Text = strDateStar;
                         if (string.IsNullOrEmpty(strDateStar))
