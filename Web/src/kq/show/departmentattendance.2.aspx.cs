@@ -72,7 +72,6 @@ namespace Web.kq.show
                         strDepartment = Server.UrlDecode(Request.QueryString["dep"]);
                         strDateStar = Server.UrlDecode(Request.QueryString["star"]);
                         strDateEnd = Server.UrlDecode(Request.QueryString["end"]);
-                        viewList();
 
                         if (strDepartment != null)
                         {
@@ -80,6 +79,7 @@ namespace Web.kq.show
                                 ddlDepartment.Text = strDepartment;
                         }
                         strDepartment = ddlDepartment.Text;
+                        viewList();
                         tbStaff.Text = strStaff;
                         date1.Text = strDateStar;
                         if (string.IsNullOrEmpty(strDateStar))
