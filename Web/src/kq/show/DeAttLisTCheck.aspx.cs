@@ -82,6 +82,11 @@ namespace Web.kq.show
                     this.strCheck = Server.UrlDecode(Request.QueryString["check"]);
                     this.strDateStar = Request.QueryString["strDateStar"];
                     this.strDateEnd = Request.QueryString["strDateEnd"];
+                    if ((this.strDepartment != null) && (ddlDepartment.Items.FindByText(this.strDepartment) != null))
+                    {
+                        ddlDepartment.Text = this.strDepartment;
+                    }
+                    this.strDepartment = ddlDepartment.Text;
                     ViewList();
                 }
                 else

@@ -109,6 +109,12 @@ namespace Web.kq.show
                     strDateStar = Request.QueryString["strDateStar"];
                     strDateEnd = Request.QueryString["strDateEnd"];
 
+                    if (strDepartment != null)
+                    {
+                        if (ddlDepartment.Items.FindByText(strDepartment) != null)
+                            ddlDepartment.Text = strDepartment;
+                    }
+                    strDepartment = ddlDepartment.Text;
                     viewList();
                 }
                 else
