@@ -14,6 +14,12 @@ namespace Web.kq.show
             string strDepartment = Server.UrlDecode(Request.QueryString["dep"]);
             string strDateStar = Request.QueryString["DateStar"];
             string strDateEnd = Request.QueryString["DateEnd"];
+            string[] strA = lsPBLL.GetDepartment(((Mg)Session["mg"]).MgId, "考勤");
+            if (Array.IndexOf(strA, strDepartment) < 0 && !(strDepartment == "所有" && LSPublicBLL.Rows("ls_department") == strA.Length))
+            {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有查询的权限。')</script>");
+                return;
+            }
             switch (Request.QueryString["PageType"])
             {
                 case "attendance":          //考勤明细
@@ -49,6 +55,8 @@ namespace Web.kq.show
         #region 变量
         private readonly Mg mg = new Mg();
         private DataSetInfo dsinfo = new DataSetInfo();
+        private readonly GARTATRO.BLL.LSPermission lsPBLL = new GARTATRO.BLL.LSPermission();
+        private readonly GARTATRO.BLL.LSPublic LSPublicBLL = new GARTATRO.BLL.LSPublic();
         private readonly KQAttendanceDetails attendancedetailsBLL = new KQAttendanceDetails();
         private readonly KQAttendanceList attendancelistBLL = new KQAttendanceList();
         #endregion

@@ -12,6 +12,8 @@ namespace Web.kq.show
     public partial class departmentattendanceprint : System.Web.UI.Page
     {
         GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
+        GARTATRO.BLL.LS_Permission lsPBLL = new GARTATRO.BLL.LS_Permission();
+        GARTATRO.BLL.LS_Departmentandpost departBLL = new GARTATRO.BLL.LS_Departmentandpost();
 
         KQ.BLL.KQ_Attendancedetails attendancedetailsBLL = new KQ.BLL.KQ_Attendancedetails();
         KQ.BLL.KQ_Attendancelist attendancelistBLL = new KQ.BLL.KQ_Attendancelist();
@@ -21,6 +23,12 @@ namespace Web.kq.show
             string strDepartment = Server.UrlDecode(Request.QueryString["dep"]);
             string strDateStar = Request.QueryString["DateStar"];
             string strDateEnd = Request.QueryString["DateEnd"];
+            string[] strA = lsPBLL.GetDepartment(((GARTATRO.Model.mg)Session["mg"]).mgid, "考勤");
+            if (Array.IndexOf(strA, strDepartment) < 0 && !(strDepartment == "所有" && departBLL.selectdepartment().ds.Tables[0].Rows.Count == strA.Length))
+            {
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('您没有查询的权限。')</script>");
+                return;
+            }
             switch (Request.QueryString["PageType"])
             {
                 case "attendance":
