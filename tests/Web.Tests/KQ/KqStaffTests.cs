@@ -1,5 +1,7 @@
 using System.Data;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using GARTATRO.BLL;
 using KQ.BLL;
 using Xunit;
@@ -70,6 +72,28 @@ namespace Web.Tests
                 Assert.Contains("19", page.Rows("GridView1").Find(r => r.Contains(id)));
                 page = Hr.Fine(site.Click(Hr.Open(site, "/kq/show/DepartmentAttendanceListSum.aspx"), "btQuery1", range));
                 Assert.Contains("19", page.Rows("GridView1").Find(r => r.Contains(id)));
+            }
+        }
+
+        /// <summary>
+        /// A dept manager's pager link to 办公室's punches, followed again after the 办公室 right was
+        /// taken away (another department kept), lists none of 办公室's punches.
+        /// </summary>
+        [Fact]
+        public void PagerLinkListsOnlyAPermittedDepartment()
+        {
+            string id = Base.NewStaff(), manager = Base.NewStaff();
+            Kq.Punches(id, "2023-10-09 08:40:00", "2023-10-09 18:10:00");
+            Hr.Ok(new LSPermission().Ins(manager, "考勤", Base.Unique("部门")));
+            Hr.Ok(new LSPermission().Ins(manager, "考勤", "办公室"));
+            using (Site site = Base.Staff(manager))
+            {
+                var range = Hr.Values("ddlDepartment", "办公室", "tbNum", "1", "tbStaff", id, "date1", "2023-10-01", "date2", "2023-10-31");
+                Page page = Hr.Fine(site.Click(Hr.Open(site, "/kq/show/DepartmentAttendance.aspx"), "btnQuery", range));
+                string link = "/kq/show/" + WebUtility.HtmlDecode(Regex.Match(page.Html, "href=\"([^\"]*Page=2)\"").Groups[1].Value);
+                Assert.Contains(id, Hr.Fine(site.Get(link)).Rows("GridView1").First());
+                Hr.Ok(new LSPermission().Del(Hr.Scalar("SELECT id FROM ls_permission WHERE staffid=@p0 AND managedepartment=@p1", manager, "办公室").ToString()));
+                Assert.Empty(Hr.Fine(site.Get(link)).Rows("GridView1"));
             }
         }
     }
