@@ -46,6 +46,21 @@ namespace Web.Tests
             Assert.False(new GARTATRO.DAL_SQL.LSPublicClassDAO().ExistProject("kq_attendancelist", renamed));
         }
 
+        /// <summary>An item named with brackets, as LProjectB takes it (加班(时)), is totalled with the periods like any other item.</summary>
+        [Fact]
+        public void ItemNamedWithBracketsIsTotalled()
+        {
+            Kq.Net(false);
+            string id = Base.NewStaff(), item = "加班(" + Guid.NewGuid().ToString("N").Substring(0, 4) + ")";
+            using (Site site = Base.Admin())
+            {
+                Hr.Fine(site.Click(Hr.Open(site, "/kq/admin/LProjectB.aspx"), "btAddProject", Hr.Values("tbAddField", item)));
+                Kq.Period(id, 20230501, 20230531, item, 7.5m);
+                Page page = Hr.Fine(site.Click(Hr.Open(site, "/kq/admin/LoginAttendanceListSum.aspx"), "btnQuery", Hr.Values("tbStaff", id, "date1", "2023-05-01", "date2", "2023-05-31")));
+                Assert.Contains("7.5", page.Rows("GridView1").Find(r => r.Contains(id)));
+            }
+        }
+
         /// <summary>With IP binding switched on LStaffIp lists unbound staff; a staff member is bound to an IP (an IP is required), then unbound.</summary>
         [Fact]
         public void StaffBoundToAnIpAndUnbound()
