@@ -36,11 +36,10 @@ namespace Web.sb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
-
                 ShowCheckerGrade();
             }
         }
