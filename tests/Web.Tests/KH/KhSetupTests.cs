@@ -1,4 +1,5 @@
 using System;
+using GARTATRO.BLL;
 using GARTATRO.DAL_SQL;
 using Xunit;
 
@@ -103,6 +104,25 @@ namespace Web.Tests
             }
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM kh_project_b WHERE [字段名称]=@p0", item));
             Assert.Equal(4, Kh.Items().Rows.Count);
+        }
+
+        /// <summary>A 考核 manager opens LKhXiangmu; the admin then takes the right away, and their add click is refused and adds nothing.</summary>
+        [Fact]
+        public void RevokedManagerCannotAddItem()
+        {
+            string item = "项" + Guid.NewGuid().ToString("N").Substring(0, 5), login = Base.Unique("k");
+            LSManager managers = new LSManager();
+            Hr.Ok(managers.InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "考核" + login, "110", "", "正常"));
+            Hr.Ok(managers.InsRank(login, new[] { "考核管理员" }));
+            Kh.LockAll();
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, login, Base.Strong);
+                Page page = Hr.Open(site, "/kh/admin/LKhXiangmu.aspx");
+                Hr.Ok(managers.UpRank(login, new[] { "设备管理员" }));
+                Assert.Contains("您没有管理权限。", site.Click(page, "btAddProject", Hr.Values("tbAddField", item)).Alerts);
+            }
+            Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM kh_project_b WHERE [字段名称]=@p0", item));
         }
 
         /// <summary>Appraisal dept-manager rights granted and taken away on LPermissionsGL.</summary>
