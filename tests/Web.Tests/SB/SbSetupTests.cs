@@ -1,3 +1,4 @@
+using GARTATRO.BLL;
 using SB.BLL;
 using Xunit;
 
@@ -67,6 +68,26 @@ namespace Web.Tests
                 Assert.Empty(page.Alerts);
                 Assert.Contains("类别" + category, page.Html);
             }
+        }
+
+        /// <summary>A 设备 manager opens LPermissionsLB; the admin then takes the right away, and their grant click is refused and changes nothing.</summary>
+        [Fact]
+        public void RevokedManagerCannotGrantCategory()
+        {
+            string staffId = Base.NewStaff(), category = Sb.Code(), login = Base.Unique("s");
+            Sb.Ok(new SBSystem().InsCategories("类别" + category, category, "借用"));
+            LSManager managers = new LSManager();
+            Sb.Ok(managers.InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "设备" + login, "110", "", "正常"));
+            Sb.Ok(managers.InsRank(login, new[] { "设备管理员" }));
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, login, Base.Strong);
+                Page page = Sb.Open(site, "/sb/admin/LPermissionsLB.aspx");
+                page = site.Click(page, "btsearchStaff", Sb.Values("tbStaffnumber", staffId));
+                Sb.Ok(managers.UpRank(login, new[] { "考核管理员" }));
+                Assert.Contains("您没有管理权限。", site.Click(page, "btCheckergrade", Sb.Values("ddlCategories", category)).Alerts);
+            }
+            Assert.Null(Sb.Scalar("SELECT categories FROM sb_permission WHERE staffid=@p0", staffId));
         }
 
         /// <summary>LPermissionsSH makes a staff member 审核人; they then audit an intake on S WarehousingChecked.</summary>
