@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using GARTATRO.Model;
 using GARTATRO.DAL_SQL;
 
@@ -153,7 +154,8 @@ namespace RL.DAL_SQL
             {
                 try
                 {
-                    SqlDataAdapter sda = new SqlDataAdapter("select A1,A2 " + strXiangmu + " from rl_archivaldata  where " + strTiaojian + "  order by [A1]", conn);
+                    SqlDataAdapter sda = new SqlDataAdapter("", conn);
+                    sda.SelectCommand.CommandText = "select A1,A2 " + SqlXiangmu(strXiangmu, "") + " from rl_archivaldata  where " + SqlTiaojian(sda.SelectCommand, strTiaojian, "") + "  order by [A1]";
                     DataSet ds = new DataSet();
                     sda.Fill(ds);
                     dsinfo.Ds = ds;
@@ -167,6 +169,35 @@ namespace RL.DAL_SQL
 
             }
             return dsinfo;
+        }
+
+        // The pages hand the condition as [column]='value' terms joined by AND (or 1=1) and the
+        // columns as ",column,...", each column after strTable ("" or "rl_otherinfo."). Each column
+        // goes in bracket-quoted and each value as a parameter, so no text of either can change the
+        // query; a condition of any other form is refused.
+        internal static string SqlTiaojian(SqlCommand comm, string strTiaojian, string strTable)
+        {
+            string term = Regex.Escape(strTable) + @"\[?(?<c>\w+)\]?\s*(?<o>>=|<=|=)\s*'(?<v>(?:[^']|'')*)'";
+            Match m = Regex.Match(strTiaojian, @"^\s*(1=1|" + term + @"(\s*AND\s*" + term + @")*)\s*$");
+            if (!m.Success) throw new ArgumentException("查询条件格式不对。", nameof(strTiaojian));
+            StringBuilder sb = new StringBuilder("1=1");
+            for (int i = 0; i < m.Groups["c"].Captures.Count; i++)
+            {
+                sb.Append(" AND " + strTable + "[" + m.Groups["c"].Captures[i].Value + "]" + m.Groups["o"].Captures[i].Value + "@t" + i);
+                comm.Parameters.AddWithValue("@t" + i, m.Groups["v"].Captures[i].Value.Replace("''", "'"));
+            }
+            return sb.ToString();
+        }
+
+        internal static string SqlXiangmu(string strXiangmu, string strTable)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (string s in (strXiangmu ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string c = s.StartsWith(strTable, StringComparison.Ordinal) ? s.Substring(strTable.Length) : s;
+                sb.Append("," + strTable + "[" + c.Replace("]", "]]") + "]");
+            }
+            return sb.ToString();
         }
 
         /// <summary>
