@@ -163,8 +163,9 @@ namespace RL.DAL_SQL
                 try
                 {
                     
-                    SqlDataAdapter da = new SqlDataAdapter("select A1,A2 " + strXiangmu + " from rl_archivaldata "
-                      + " where " + strTiaojian + "  order by [A1]", conn);
+                    SqlDataAdapter da = new SqlDataAdapter("", conn);
+                    da.SelectCommand.CommandText = "select A1,A2 " + RlArchivalDataDAO.SqlXiangmu(strXiangmu, "") + " from rl_archivaldata "
+                      + " where " + RlArchivalDataDAO.SqlTiaojian(da.SelectCommand, strTiaojian, "") + "  order by [A1]";
                     System.Data.DataSet ds = new System.Data.DataSet();
                     da.Fill(ds);
                     dsinfo.ds = ds;
