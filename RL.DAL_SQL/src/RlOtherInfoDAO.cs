@@ -145,8 +145,8 @@ public DataSetInfo SelectListTiaojian(string strTiaojian, string strXiangmu, str
     using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
     {
         SqlCommand cmd = conn.CreateCommand();
-        cmd.CommandText = "select rl_otherinfo.id,rl_otherinfo.A1,rl_archivaldata.A2,rl_archivaldata.A3 " + strXiangmu + " from rl_otherinfo "
-            + " LEFT OUTER join rl_archivaldata ON rl_otherinfo.A1 =rl_archivaldata.A1 where " + strTiaojian + " AND rl_archivaldata.A34=@A34 order by rl_otherinfo.A1";
+        cmd.CommandText = "select rl_otherinfo.id,rl_otherinfo.A1,rl_archivaldata.A2,rl_archivaldata.A3 " + RlArchivalDataDAO.SqlXiangmu(strXiangmu, "rl_otherinfo.") + " from rl_otherinfo "
+            + " LEFT OUTER join rl_archivaldata ON rl_otherinfo.A1 =rl_archivaldata.A1 where " + RlArchivalDataDAO.SqlTiaojian(cmd, strTiaojian, "rl_otherinfo.") + " AND rl_archivaldata.A34=@A34 order by rl_otherinfo.A1";
         cmd.Parameters.AddWithValue("@A34", strZaizhiId);
         SqlDataAdapter da = new SqlDataAdapter();
         DataSet ds = new DataSet();
@@ -173,8 +173,8 @@ public DataSetInfo SelectListTiaojian(string strTiaojian, string strXiangmu)
     using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
     {
         SqlCommand cmd = conn.CreateCommand();
-        cmd.CommandText = "select rl_otherinfo.id,rl_otherinfo.A1,rl_archivaldata.A2,rl_archivaldata.A3 " + strXiangmu + " from rl_otherinfo "
-            + " LEFT OUTER join rl_archivaldata ON rl_otherinfo.A1 =rl_archivaldata.A1 where " + strTiaojian + " order by rl_otherinfo.A1";
+        cmd.CommandText = "select rl_otherinfo.id,rl_otherinfo.A1,rl_archivaldata.A2,rl_archivaldata.A3 " + RlArchivalDataDAO.SqlXiangmu(strXiangmu, "rl_otherinfo.") + " from rl_otherinfo "
+            + " LEFT OUTER join rl_archivaldata ON rl_otherinfo.A1 =rl_archivaldata.A1 where " + RlArchivalDataDAO.SqlTiaojian(cmd, strTiaojian, "rl_otherinfo.") + " order by rl_otherinfo.A1";
         SqlDataAdapter da = new SqlDataAdapter();
         DataSet ds = new DataSet();
         da.SelectCommand = cmd;

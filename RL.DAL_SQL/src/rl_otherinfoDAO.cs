@@ -163,7 +163,7 @@ namespace RL.DAL_SQL
             using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             { 
                 SqlCommand cmd = conn.CreateCommand();
-                cmd.CommandText = "select rl_otherinfo.id,rl_otherinfo.A1,rl_archivaldata.A2,rl_archivaldata.A3 " + strXiangmu + " from rl_otherinfo  LEFT OUTER join rl_archivaldata ON rl_otherinfo.A1 =rl_archivaldata.A1 where " + strTiaojian + " AND rl_archivaldata.A34=@A34 order by rl_otherinfo.A1";
+                cmd.CommandText = "select rl_otherinfo.id,rl_otherinfo.A1,rl_archivaldata.A2,rl_archivaldata.A3 " + RlArchivalDataDAO.SqlXiangmu(strXiangmu, "rl_otherinfo.") + " from rl_otherinfo  LEFT OUTER join rl_archivaldata ON rl_otherinfo.A1 =rl_archivaldata.A1 where " + RlArchivalDataDAO.SqlTiaojian(cmd, strTiaojian, "rl_otherinfo.") + " AND rl_archivaldata.A34=@A34 order by rl_otherinfo.A1";
                 cmd.Parameters.AddWithValue("@A34", strZaizhiId);
 
                 SqlDataAdapter da = new SqlDataAdapter();
@@ -196,7 +196,7 @@ namespace RL.DAL_SQL
             using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand cmd = conn.CreateCommand();
-                cmd.CommandText = "select rl_otherinfo.id,rl_otherinfo.A1,rl_archivaldata.A2,rl_archivaldata.A3 " + strXiangmu + " from rl_otherinfo  LEFT OUTER join rl_archivaldata ON rl_otherinfo.A1 =rl_archivaldata.A1 where " + strTiaojian + " order by rl_otherinfo.A1";
+                cmd.CommandText = "select rl_otherinfo.id,rl_otherinfo.A1,rl_archivaldata.A2,rl_archivaldata.A3 " + RlArchivalDataDAO.SqlXiangmu(strXiangmu, "rl_otherinfo.") + " from rl_otherinfo  LEFT OUTER join rl_archivaldata ON rl_otherinfo.A1 =rl_archivaldata.A1 where " + RlArchivalDataDAO.SqlTiaojian(cmd, strTiaojian, "rl_otherinfo.") + " order by rl_otherinfo.A1";
                 SqlDataAdapter da = new SqlDataAdapter();
                 DataSet ds = new DataSet();
                 da.SelectCommand = cmd;
