@@ -50,6 +50,25 @@ namespace Web.Tests
             Assert.Equal("", Rl.File(id, "A7") ?? "");
         }
 
+        /// <summary>An HR manager maps a sheet on LRlUpload; once the HR rights are taken away its import is refused and the file stays as it was.</summary>
+        [Fact]
+        public void ArchiveImportRefusedOnceTheRightsAreTaken()
+        {
+            string id = Rl.Person(), login = Base.Unique("m");
+            GARTATRO.BLL.LSManager managers = new GARTATRO.BLL.LSManager();
+            Hr.Ok(managers.InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "人力" + login, "110", "", "正常"));
+            Hr.Ok(managers.InsRank(login, new[] { "人力资源管理员" }));
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, login, Base.Strong);
+                Page page = Hr.Fine(site.Upload(Hr.Open(site, "/rl/admin/LRlUpload.aspx"), "btLoad1", "FileUpload1", "r.xlsx", Hr.Xlsx(Hr.Row("人员编号", "籍贯"), Hr.Row(id, "籍贯" + id))));
+                Assert.Equal("籍贯", page.Field("A7"));
+                Hr.Ok(managers.DelRank(login));
+                Assert.Contains("您没有管理权限。", site.Click(page, "btLoad2").Alerts);
+            }
+            Assert.Equal("", Rl.File(id, "A7") ?? "");
+        }
+
         /// <summary>Grades imported for the chosen year; an unknown staff number is skipped; a sheet without 考核等第 is refused.</summary>
         [Fact]
         public void AppraisalGradesImportedForTheYear()

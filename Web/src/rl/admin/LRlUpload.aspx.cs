@@ -16,22 +16,18 @@ namespace Web.rl.admin
         GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         protected void Page_Load(object sender, EventArgs e)
         {
-            // The session check and permission call run only on the first request. On postbacks,
-            // mg keeps the new instance built by its field initializer, so mg.Cu() in the click
-            // handlers reads from that instance rather than the session one.
-            if (!Page.IsPostBack)
+            // The session check and permission call run on every request, postbacks included, so
+            // the upload and import handlers run only for a user who still has the rights.
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    // Response.Redirect(string) ends the response, so the cast below runs only
-                    // when a session value is present.
-                    Response.Redirect("/admin/Default.aspx");
-                }
-
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                // The section name passed here selects which administrator permission is checked.
-                LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
+                // Response.Redirect(string) ends the response, so the cast below runs only
+                // when a session value is present.
+                Response.Redirect("/admin/Default.aspx");
             }
+
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            // The section name passed here selects which administrator permission is checked.
+            LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
         }
         /// <summary>
         /// Adds a hover highlight to data rows only, so header, footer and pager rows keep their
@@ -1159,8 +1155,7 @@ namespace Web.rl.admin
                 // Both the branch and the number shown come from SuccessRows, the rows updated.
                 if (trinfo.SuccessRows > 0)
                 {
-                    // The count is formatted with mg.Cu(), which comes from the field instance on
-                    // postbacks.
+                    // The count is formatted with mg.Cu(), from the session's mg.
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('共成功更新 '+'" + trinfo.SuccessRows.ToString(mg.Cu()) + "'+'名人员信息。')</script>");
                 }
                 else
