@@ -19,13 +19,13 @@ namespace Web.rl.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");
+
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                    Response.Redirect("/admin/Default.aspx");
-
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
                 ViewXiangmu();
             }
         }
