@@ -15,7 +15,7 @@ namespace Web.adminm.sb
     {
         #region 变量
         /// <summary>
-        /// Only used for the page permission check on first load.
+        /// Only used for the page permission check.
         /// </summary>
         private readonly LsClass LsC = new LsClass();
 
@@ -56,24 +56,23 @@ namespace Web.adminm.sb
         #region 加载
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Session and permission checks run only on the first GET; postback handlers repeat
-            // the session check themselves where they need the manager.
+            // Session and permission checks run on every request, postbacks included.
+            // Response.Redirect ends the request by default, so the cast of Session["mg"]
+            // below is not reached when the session is missing.
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/Default.aspx");
+            }
+
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                // Response.Redirect ends the request by default, so the cast of Session["mg"]
-                // below is not reached when the session is missing.
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/adminm/Default.aspx");
-                }
-
                 if (Session["company"] != null)
                 {
                     lbbiaoti.Text = Session["company"] + "设备管理";
                 }
-
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
 
                 // A device number passed in the query string is held in a label so it is used
                 // once, as soon as a staff member is chosen.

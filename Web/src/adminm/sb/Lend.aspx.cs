@@ -16,7 +16,7 @@ namespace Web.adminm.sb
     {
         #region 变量
         /// <summary>
-        /// Only used for the page permission check on first load.
+        /// Only used for the page permission check.
         /// </summary>
         private readonly LsClass LsC = new LsClass();
 
@@ -57,22 +57,21 @@ namespace Web.adminm.sb
         #region 加载
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Session and permission checks run only on first load; handlers repeat the session
-            // check where they need the manager.
+            // Session and permission checks run on every request, postbacks included.
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/Default.aspx");
+            }
+
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/adminm/Default.aspx");
-                }
-
                 if (Session["company"] != null)
                 {
                     lbbiaoti.Text = Session["company"] + "设备管理";
                 }
-
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
 
                 if (Request.QueryString["devicenumber"] != null)
                 {

@@ -23,18 +23,18 @@ namespace Web.adminm.sb
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/adminm/Default.aspx");
-                }
                 if (Session["company"] != null)
                 {
                     lbbiaoti.Text = Session["company"] + "设备管理";
                 }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 Page.SetFocus(tbStaff);
             }
         }
