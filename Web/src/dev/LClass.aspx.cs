@@ -20,23 +20,23 @@ namespace Web.dev
         private readonly LSPublic PubBLL = new LSPublic();
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Only the first request checks the session and builds the tree; postbacks rely on
-            // view state for the tree and grid.
+            // Every request checks the session and rights; only the first builds the tree, and
+            // postbacks rely on view state for the tree and grid.
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            else
+            {
+                mg = (Mg)Session["mg"];
+                LsC.PermissionsAdmin(Page, "DEV", mg.MgLogin, mg.MgRank);
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                else
-                {
-                    mg = (Mg)Session["mg"];
-                    LsC.PermissionsAdmin(Page, "DEV", mg.MgLogin, mg.MgRank);
-                    DevC.CreateTree(TreeView2);
-                    // Clears any table left in the session by another page, so a search before a
-                    // node is chosen has nothing stale to filter.
-                    Session.Remove("dt1");
-                }
+                DevC.CreateTree(TreeView2);
+                // Clears any table left in the session by another page, so a search before a
+                // node is chosen has nothing stale to filter.
+                Session.Remove("dt1");
             }
         }
         protected void BtSearchClick(object sender, EventArgs e)

@@ -20,21 +20,21 @@ namespace Web.dev
         private readonly LSPublic PubBLL = new LSPublic();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            else
+            {
+                mg = (Mg)Session["mg"];
+                LsC.PermissionsAdmin(Page, "DEV", mg.MgLogin, mg.MgRank);
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                else
-                {
-                    mg = (Mg)Session["mg"];
-                    LsC.PermissionsAdmin(Page, "DEV", mg.MgLogin, mg.MgRank);
-                    DevC.CreateTree(TreeView2);
-                    Session.Remove("dt1");
-                    // The first view lists the children of the root node.
-                    SelectChannel(DEVProjectBLL.GetId("root"), "root");
-                }
+                DevC.CreateTree(TreeView2);
+                Session.Remove("dt1");
+                // The first view lists the children of the root node.
+                SelectChannel(DEVProjectBLL.GetId("root"), "root");
             }
         }
         protected void BtSearchClick(object sender, EventArgs e)
