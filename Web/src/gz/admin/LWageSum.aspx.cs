@@ -22,10 +22,10 @@ namespace Web.gz.admin
         {
             // Without a session user there is no login or rank to check permissions against.
             if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "工资", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "工资", mg.MgLogin, mg.MgRank);
                 //读取模块
                 dsinfo = projectBLL.SelectTree();
                 // When the project tree fails to load, the page stops here and lists no projects.

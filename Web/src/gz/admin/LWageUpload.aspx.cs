@@ -29,10 +29,10 @@ namespace Web.gz.admin
         {
             if (Session["mg"] == null)
                 Response.Redirect("/admin/Default.aspx");
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "工资", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "工资", mg.MgLogin, mg.MgRank);
                 dsinfo = ProjectABLL.SelectTree();
                 if (dsinfo.StrException != null)
                 {
