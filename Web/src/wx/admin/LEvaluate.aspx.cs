@@ -17,15 +17,15 @@ namespace Web.wx.admin
         private DateTime dtDateEnd = DateTime.Now;
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "维修", mg.MgLogin, mg.MgRank);
             if (!IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "维修", mg.MgLogin, mg.MgRank);
                 dsinfo = wx_systemBLL.SelectRepairManCategory();
                 if (dsinfo.StrException != null)
                 {

@@ -32,16 +32,16 @@ namespace Web.wx.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) 
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "维修", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null) 
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "维修", mg.MgLogin, mg.MgRank);
-
                 LsC.SetDepAll(ddlDepartment);
 
                 dsinfo = wx_systemBLL.SelectRepairManCategory("维修人员");
