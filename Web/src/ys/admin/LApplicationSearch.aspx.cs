@@ -22,14 +22,14 @@ namespace Web.ys.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "文印", mg.MgLogin, mg.MgRank);
             if (this.Page.IsPostBack == false)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "文印", mg.MgLogin, mg.MgRank);
                 date1.Text = DateTime.Now.AddMonths(-1).ToString("yyyy-MM-dd", mg.Cu());
                 date2.Text = DateTime.Now.ToString("yyyy-MM-dd", mg.Cu());
                 ShowCategories();

@@ -21,14 +21,14 @@ namespace Web.ys.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "文印", mg.MgLogin, mg.MgRank);
             if (this.Page.IsPostBack == false)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "文印", mg.MgLogin, mg.MgRank);
                 ShowCategories();
             }
         }
