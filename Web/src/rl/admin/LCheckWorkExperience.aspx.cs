@@ -17,17 +17,17 @@ namespace Web.rl.admin
         GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            else
+            {
+                mg = (GARTATRO.Model.Mg)Session["mg"];
+            }
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                else
-                {
-                    mg = (GARTATRO.Model.Mg)Session["mg"];
-                }
-                LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
                 lbRowscountview.Text = "";
                 lbRowscountview2.Text = "";
                 ddlDepartment.Items.Clear();

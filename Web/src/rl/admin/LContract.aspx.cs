@@ -33,15 +33,12 @@ namespace Web.rl.admin
         string strNote = "";
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
+                Response.Redirect("/admin/Default.aspx");
             }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "人力资源", mg.MgLogin, mg.MgRank);
         }
 
         private void GvShow()

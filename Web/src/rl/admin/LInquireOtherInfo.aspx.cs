@@ -47,14 +47,14 @@ namespace Web.rl.admin
         private string strTiaojian = "";
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
                 ViewFieldZaizhi();
                 lbFieldView.Items.Clear();
                 dsinfo = projectB.Select();
@@ -269,14 +269,14 @@ namespace Web.rl.admin
         private readonly LsClass LsC = new LsClass();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
                 ViewFieldZaizhi();
                 ddlDepartment.Items.Clear();
                 dsinfo = rl_listBLL.SelectFieldName("A4", "0");
@@ -602,14 +602,14 @@ namespace Web.rl.admin
         private Mg mg = new Mg();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
                 trinfo = projectB_BLL.UpdateProjectBField();
                 if (trinfo.StrException != null)
                 {

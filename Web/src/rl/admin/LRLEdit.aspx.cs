@@ -178,8 +178,8 @@ namespace Web.rl.admin
         protected HtmlTableCell allowpage;
 
         /// <summary>
-        /// The session user is copied into mg on first load only. On postbacks mg is a new object,
-        /// and mg.Cu() is called from ViewList and the RowCreated handlers.
+        /// The session user is copied into mg on every request. mg.Cu() is called from ViewList and
+        /// the RowCreated handlers.
         /// </summary>
         Mg mg = new Mg();
         RLList rl_listBLL = new RLList();
@@ -206,19 +206,19 @@ namespace Web.rl.admin
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
+            // Response.Redirect(string) ends the response, so the code below runs only with a
+            // session user present.
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            // This is the permission check for the HR module. It runs on every request, postbacks
+            // included.
+            LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                // Response.Redirect(string) ends the response, so the code below runs only with a
-                // session user present.
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                // This is the permission check for the HR module. It runs only on first load.
-                // Postbacks are not checked again here.
-                LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
-
                 // Department items keep the dictionary id as their value, so ViewList filters by
                 // id. The "所有" item added after binding has its text as its value.
                 this.ddlDepartment.Items.Clear();

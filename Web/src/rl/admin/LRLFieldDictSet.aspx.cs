@@ -21,11 +21,9 @@ namespace Web.rl.admin {
         private readonly string[] arrA34 = new string[] { "在职", "退休", "调出", "辞职", "辞退", "交流出", "其他" };
 
         protected void Page_Load(object sender, System.EventArgs e) {
-            if (!IsPostBack) {
-                if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
-            }
+            if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
         }
 
         protected void LbListSelectedIndexChanged(object sender, System.EventArgs e) {

@@ -19,13 +19,13 @@ public partial class LRLView : System.Web.UI.Page {
   readonly RL.BLL.RLWorkExperience RL_WorkexperienceBLL = new();
 
   protected void Page_Load(object sender, System.EventArgs e) {
-    if (!Page.IsPostBack) {
-      if (Session["mg"] == null) {
-        Response.Redirect("/admin/Default.aspx");
-      }
+    if (Session["mg"] == null) {
+      Response.Redirect("/admin/Default.aspx");
+    }
 
-      mg = (Mg)Session["mg"];
-      LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
+    mg = (Mg)Session["mg"];
+    LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
+    if (!Page.IsPostBack) {
       if (Request.QueryString["A1"] != null) {
         string strA1 = System.Web.HttpContext.Current.Server.UrlDecode(Request.QueryString["A1"]);
         if (!string.IsNullOrWhiteSpace(strA1)) {
