@@ -465,22 +465,20 @@ namespace Web.rl.admin
         private readonly string strRole = "人力资源";
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal) && !mg.MgRank.Contains(strRole + "管理员"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
-                }
-                else
-                {
-                    LsC.SetDepAll(ddlDepartment);
-                    ShowGv();
-                }
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            if (!string.Equals(mg.MgRank, "超级管理员", StringComparison.Ordinal) && !mg.MgRank.Contains(strRole + "管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                Response.End();
+            }
+            else if (!Page.IsPostBack)
+            {
+                LsC.SetDepAll(ddlDepartment);
+                ShowGv();
             }
         }
 
