@@ -25,12 +25,12 @@ namespace Web.dc.admin
         /// <param name="e"></param>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
+            else mg = (Mg)Session["mg"];
+
+            LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
-                else mg = (Mg)Session["mg"];
-
-                LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
                 // The id becomes a folder name for picture uploads. Rejecting ".", "..", and any
                 // character that is invalid in a file name keeps paths inside a single folder
                 // under dc\items.

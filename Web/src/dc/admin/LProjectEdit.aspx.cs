@@ -21,16 +21,16 @@ namespace Web.dc.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            ManagerBLL.SelectRankArr(mg.MgLogin);
+            LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
+
             if (!IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                ManagerBLL.SelectRankArr(mg.MgLogin);
-                LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
-
                 string strTitleid = Request.QueryString["dcid"];
                 string strProjectid = Request.QueryString["projectid"];
                 if (string.IsNullOrWhiteSpace(strTitleid) || string.IsNullOrWhiteSpace(strProjectid))

@@ -20,17 +20,17 @@ namespace Web.dc.admin
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (((GARTATRO.Model.Mg)Session["mg"]) == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+
+            mg = ((GARTATRO.Model.Mg)Session["mg"]);
+
+            LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
+
             if (Page.IsPostBack == false)
             {
-                if (((GARTATRO.Model.Mg)Session["mg"]) == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-
-                mg = ((GARTATRO.Model.Mg)Session["mg"]);
-
-                LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
-
                 ViewYear();
             }
         }

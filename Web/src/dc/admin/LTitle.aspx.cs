@@ -25,6 +25,18 @@ namespace Web.dc.admin
         DateTime dEnd = new DateTime();
         protected void Page_Load(object sender, EventArgs e)
         {
+            // Without a session user the request goes to the admin login page, and
+            // Response.Redirect ends the response, so mg below is never read from a null
+            // session.
+            if (((GARTATRO.Model.Mg)Session["mg"]) == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+
+            mg = ((GARTATRO.Model.Mg)Session["mg"]);
+
+            LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
+
             if (Page.IsPostBack == false)
             {
                 #region 正版查询
@@ -36,18 +48,6 @@ namespace Web.dc.admin
                     Server.Transfer(@"/share/quit.htm");
                 }
                 #endregion
-
-                // Without a session user the request goes to the admin login page, and
-                // Response.Redirect ends the response, so mg below is never read from a null
-                // session.
-                if (((GARTATRO.Model.Mg)Session["mg"]) == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-
-                mg = ((GARTATRO.Model.Mg)Session["mg"]);
-
-                LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
 
                 ViewYear();
             }

@@ -29,17 +29,17 @@ namespace Web.dc.admin
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (((Mg)Session["mg"]) == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+
+            mg = ((Mg)Session["mg"]);
+
+            LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
+
             if (Page.IsPostBack == false)
             {
-                if (((Mg)Session["mg"]) == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-
-                mg = ((Mg)Session["mg"]);
-
-                LsC.PermissionsAdmin(Page, "问卷", mg.MgLogin, mg.MgRank);
-
                 ViewYear();
             }
         }
