@@ -30,13 +30,13 @@ namespace Web.kh.admin
         protected void Page_Load(object sender, EventArgs e)
         {
 
+            if (Session["mg"] == null) //判断Session变量是否过期
+            { Response.Redirect("/admin/Default.aspx"); }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "考核", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null) //判断Session变量是否过期
-                { Response.Redirect("/admin/Default.aspx"); }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "考核", mg.MgLogin, mg.MgRank);
-
                 UpDepartment();
 
                 DdlDepartmentBind();
