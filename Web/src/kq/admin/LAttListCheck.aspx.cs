@@ -53,11 +53,11 @@ namespace Web.kq.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
 
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
                 dsinfo = kqsystemBLL.SelectKqInfo();
                 if (dsinfo.StrException != null)
                 {

@@ -18,14 +18,14 @@ namespace Web.kq.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "考勤", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "考勤", mg.MgLogin, mg.MgRank);
                 ViewIpSet();
                 if (cbStaffip.Checked)
                 {

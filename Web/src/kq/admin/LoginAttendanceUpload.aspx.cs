@@ -20,13 +20,13 @@ namespace Web.kq.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            //检验权限
+            LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                    Response.Redirect("/admin/Default.aspx");
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                //检验权限
-                LsC.PermissionsAdmin(Page, "考勤", mg.MgLogin, mg.MgRank);
                 //判断系统是否启用网络考勤功能
                 dsinfo = kqsystemBLL.SelectKqInfo();
                 if (dsinfo.StrException != null)
