@@ -18,12 +18,12 @@ namespace Web.sy.admin
         private readonly SY.BLL.SYPlan sy_planBLL = new SY.BLL.SYPlan();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "教务", mg.MgLogin, mg.MgRank);
             if (!this.IsPostBack)
             {
-                if (Session["mg"] == null)
-                    Response.Redirect("/admin/Default.aspx");
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "教务", mg.MgLogin, mg.MgRank);
                 ShowSemester();
                 ShowCourse();
                 ShowPlan();

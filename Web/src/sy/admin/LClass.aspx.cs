@@ -17,10 +17,10 @@ namespace Web.sy.admin
         {
             if (Session["mg"] == null)
                 Response.Redirect("/admin/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "教务", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "教务", mg.MgLogin, mg.MgRank);
                 ShowSemester();
                 ShowClass();
             }

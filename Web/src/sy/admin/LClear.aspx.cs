@@ -14,12 +14,12 @@ namespace Web.sy.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "教务", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                    Response.Redirect("/admin/Default.aspx");
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "教务", mg.MgLogin, mg.MgRank);
                 ShowSemester();
             }
         }

@@ -36,13 +36,11 @@ namespace Web.sy.admin
                 Response.Redirect("/admin/Default.aspx");
             }
 
+            // mg is loaded and the rights checked on every request, postbacks included.
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                // mg is only loaded on the first request; on postbacks it stays the fresh Mg from
-                // the field initializer, so anything that reads mg.Cu() on a postback uses that
-                // fresh object.
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
                 ShowSemester();
                 ShowCourse();
                 // ShowCourseGrade below calls ShowSemesterCourse again, so on the first load the

@@ -22,10 +22,10 @@ namespace Web.sy.admin
                 Response.Redirect("/admin/Default.aspx");
             }
 
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
                 ShowCourse();
             }
         }
@@ -35,8 +35,7 @@ namespace Web.sy.admin
             // Column 0 is the hidden course id; delete and update read it from Cells[0].Text.
             e.Row.Cells[0].Visible = false;
             e.Row.Style.Add("word-break", "overflow-wrap");
-            // Integer percent per column, e.g. 3 columns give 33% each. mg is only loaded on the
-            // first request, so on postbacks this runs against a fresh Mg.
+            // Integer percent per column, e.g. 3 columns give 33% each.
             int wid = 100 / e.Row.Cells.Count;
             for (int n = 0; n < e.Row.Cells.Count; n++)
             {

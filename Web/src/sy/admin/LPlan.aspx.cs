@@ -25,16 +25,16 @@ namespace Web.sy.admin
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            //判断是否登陆
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                //判断是否登陆
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
-
                 ShowSemester();
                 ShowCourse();
                 ShowPlan();

@@ -21,15 +21,15 @@ namespace Web.sy.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            //判断是否登陆
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                //判断是否登陆
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
                 ShowSemester();
                 ShowCourse();
                 //没有设置学期，则返回设置学期

@@ -27,11 +27,11 @@ namespace Web.sy.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
-
                 ShowSemester();
             }
         }

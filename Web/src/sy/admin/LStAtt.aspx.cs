@@ -41,11 +41,11 @@ namespace Web.sy.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
-
                 ShowSemester();
                 ShowCourse();
                 ShowPlan();

@@ -28,10 +28,10 @@ namespace Web.sy.admin
             }
             else
             {
+                mg = (Mg)Session["mg"];
+                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
                 if (!Page.IsPostBack)
                 {
-                    mg = (Mg)Session["mg"];
-                    LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
                     ShowCourse();
                 }
             }

@@ -22,16 +22,16 @@ namespace Web.sy.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {   //权限验证
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");
+            }
+            else
+            {
+                mg = (Mg)Session["mg"];
+                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
+                if (!Page.IsPostBack)
                 {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                else
-                {
-                    mg = (Mg)Session["mg"];
-                    LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
                     ShowSemester();
                     ShowCourse();
                     ShowPlan();

@@ -24,24 +24,25 @@ namespace Web.sy.admin
         readonly SY.BLL.SYSemester sy_semesterBLL = new SY.BLL.SYSemester();
         readonly SY.BLL.SYCoursegrade sy_coursegradeBLL = new SY.BLL.SYCoursegrade();
         /// <summary>
-        /// All setup runs only on the first GET; on postback the dropdowns and grid are restored
-        /// from view state and only the event handlers query again.
+        /// The session and rights check runs on every request; all other setup runs only on the
+        /// first GET; on postback the dropdowns and grid are restored from view state and only the
+        /// event handlers query again.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region 检查权限
+            if (Session["mg"] == null)
+            {
+                // Response.Redirect ends the request by default, so the session cast below is
+                // not reached for a user who has not logged in.
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
+            #endregion
             if (!Page.IsPostBack)
             {
 
-                #region 检查权限
-                if (Session["mg"] == null)
-                {
-                    // Response.Redirect ends the request by default, so the session cast below is
-                    // not reached for a user who has not logged in.
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
-                #endregion
                 ShowSemester();
                 ShowCourse();
                 // This check runs after ShowCourse and ShowPlan have already queried with an empty
@@ -240,8 +241,7 @@ namespace Web.sy.admin
             int w = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                // mg.Cu() supplies the culture for formatting; on postback mg is the default
-                // object, not the session one.
+                // mg.Cu() supplies the culture for formatting.
                 e.Row.Cells[i].Attributes.Add("style", "width:" + w.ToString(mg.Cu()) + "%");
             }
 

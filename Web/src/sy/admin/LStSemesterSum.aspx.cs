@@ -22,23 +22,23 @@ namespace Web.sy.admin
         readonly SY.BLL.SYSemester sy_semesterBLL = new SY.BLL.SYSemester();
         readonly SY.BLL.SYCoursegrade sy_coursegradeBLL = new SY.BLL.SYCoursegrade();
         /// <summary>
-        /// All setup runs only on the first request; on postback the controls keep their bound
-        /// state through view state.
+        /// The session and rights check runs on every request; all other setup runs only on the
+        /// first request; on postback the controls keep their bound state through view state.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region 检查权限
+            if (Session["mg"] == null)
+            {
+                // The redirect ends the request, so the cast below never sees a null session.
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
+            #endregion
             if (!Page.IsPostBack)
             {
 
-                #region 检查权限
-                if (Session["mg"] == null)
-                {
-                    // The redirect ends the request, so the cast below never sees a null session.
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
-                #endregion
                 ShowSemester();
                 ShowCourse();
                 // This runs after ShowCourse has already queried with the semester list, which may

@@ -26,19 +26,19 @@ namespace Web.sy.admin
         readonly SY.BLL.SYTeacherClass sy_teacherclassBLL = new SY.BLL.SYTeacherClass();
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region 检查权限
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
+            #endregion
             // The cascade semester → course → grade → teacher → list runs only on first load; the
             // dropdown handlers rebuild the lower levels.
             if (!Page.IsPostBack)
             {
 
-                #region 检查权限
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
-                #endregion
                 ShowSemester();
                 ShowCourse();
                 if (ddlSemester.Items.Count == 0)

@@ -28,17 +28,16 @@ namespace Web.sy.admin
         decimal dZongfen=0;//总分
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region 检查权限
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
+            #endregion
             if (!Page.IsPostBack)
             {
-
-                #region 检查权限
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
-                #endregion
 
                 ShowCheckDate();
                 ShowSemester();

@@ -20,15 +20,15 @@ namespace Web.sy.admin
         readonly SYTeacherClass sy_teacherclassBLL = new SYTeacherClass();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-
-                LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
                 ShowSemester();
                 ShowCourse();
                 if (ddlSemester.Items.Count == 0)
