@@ -32,13 +32,12 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/Default.aspx");
             }
 
-            // Session["mg"] is read only on the first load, so mg is still a new Mg on postbacks.
-            // Handlers that call mg.Cu() on a postback use that default object.
+            // Session["mg"] and the rights are read on every request, postbacks included.
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
-
                 //加载
                 ShowCategories();
             }

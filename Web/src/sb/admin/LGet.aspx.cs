@@ -32,16 +32,16 @@ namespace Web.sb.admin
         private readonly LsClass LsC = new LsClass();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
-
                 // A device number passed in the query string is held in lbDeviceNumber. The first
                 // item search after a staff member is chosen uses it instead of the textbox.
                 if (Request.QueryString["devicenumber"] != null)

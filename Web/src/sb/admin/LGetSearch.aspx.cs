@@ -33,13 +33,12 @@ namespace Web.sb.admin
                 this.Response.Redirect("/admin/Default.aspx");
 
             }
+
+            // The manager and the rights are read on every request, postbacks included.
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-
-                // The manager is read only on first load, so on postbacks the field stays a fresh
-                // Mg instance; later handlers that format with mg.Cu() use that instance.
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
                 dsinfo = sb_systemBLL.SelectCategoriesType("领用");
                 ddlCategories.DataSource = dsinfo.Ds.Tables[0];
                 ddlCategories.DataTextField = "categories";

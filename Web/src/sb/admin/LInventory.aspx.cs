@@ -29,11 +29,11 @@ namespace Web.sb.admin
 
                 this.Response.Redirect("/admin/Default.aspx");
             }
+
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
                 dsinfo = sb_systemBLL.SelectCategories();
                 if (dsinfo.StrException != null)
                 {
@@ -95,7 +95,7 @@ namespace Web.sb.admin
         /// </summary>
         protected void BtTijiaoClick(object sender, EventArgs e)
         {
-            // Checked again because postbacks do not set the mg field during load.
+            // Checked again before the manager's name is used.
             if (Session["mg"] == null)
             {
                 this.Response.Redirect("/admin/Default.aspx");

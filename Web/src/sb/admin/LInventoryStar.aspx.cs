@@ -28,11 +28,11 @@ namespace Web.sb.admin
 
                 this.Response.Redirect("/admin/Default.aspx");
             }
+
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
             if (!this.Page.IsPostBack)
             {
-
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
                 dsinfo = sb_systemBLL.SelectCategories();
                 if (dsinfo.StrException != null)
                 {

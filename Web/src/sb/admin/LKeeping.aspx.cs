@@ -16,12 +16,12 @@ namespace Web.sb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            // mg is loaded on every request. BtTijiaoClick reloads it from the session itself
+            // before using the manager's name.
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                // mg is only loaded on the first request. BtTijiaoClick reloads it from the
-                // session itself before using the manager's name.
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
                 // Fills the left list with every usage location. The right list holds the chosen
                 // locations and starts empty.
                 ViewUserLocation();

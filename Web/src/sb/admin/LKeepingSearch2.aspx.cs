@@ -21,12 +21,12 @@ namespace Web.sb.admin
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
+            //使用这一条就可以切换页面权限，并且判断是否登录。
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                //使用这一条就可以切换页面权限，并且判断是否登录。
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
-
                 //设备类型
                 dsinfo = new GARTATRO.Model.DataSetInfo();
                 dsinfo = sb_systemBLL.SelectCategoriesType("借用");

@@ -18,11 +18,11 @@ namespace Web.sb.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 if (Request.QueryString["devicenumber"] != null)
                 {
                     lbDeviceNumber.Text = HttpUtility.HtmlEncode(Request.QueryString["devicenumber"]);

@@ -35,10 +35,10 @@ namespace Web.sb.admin
             // admin object to read.
             if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
 
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 date2.Text = DateTime.Now.ToString("yyyy-MM-dd", mg.Cu());
                 date1.Text = DateTime.Now.AddMonths(-1).ToString("yyyy-MM-dd", mg.Cu());
                 // Convert.ToInt32 returns 0 for a missing value, so a plain visit keeps the

@@ -19,10 +19,10 @@ namespace Web.sb.admin
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Session["mg"] == null) Response.Redirect("/admin/Default.aspx");
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 // The categories list comes only from the "借用" type. "所有" is added at index 0
                 // after binding, so it has no numeric value.
                 dsinfo = sb_systemBLL.SelectCategoriesType("借用");

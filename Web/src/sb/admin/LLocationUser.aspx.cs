@@ -22,10 +22,10 @@ namespace Web.sb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);//权限
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);//权限
                 ShowUserLocation();
             }
         }
@@ -137,8 +137,7 @@ namespace Web.sb.admin
             int celwidth = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                // Formats with the session user's culture. mg is only loaded from the session on
-                // first load, so postbacks format with a fresh default Mg.
+                // Formats with the session user's culture.
                 e.Row.Cells[i].Attributes.Add("style", "width:" + celwidth.ToString(mg.Cu()) + "%");
             }
         }

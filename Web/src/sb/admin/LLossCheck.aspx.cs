@@ -61,12 +61,11 @@ namespace Web.sb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (Mg)Session["mg"];
+            // The permission check runs on every request, postbacks included.
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                // The permission check runs only on the first load. Postbacks rely on the session
-                // check above.
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 GvShow();
             }
         }

@@ -20,16 +20,16 @@ namespace Web.sb.admin
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+               Response.Redirect("/admin/Default.aspx");
+            }
+
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
             // 如果不是首次加载页面的话
             if (!this.Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                   Response.Redirect("/admin/Default.aspx");
-                }
-                
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
                 this.Page.SetFocus(tbNumber);
             }
         }

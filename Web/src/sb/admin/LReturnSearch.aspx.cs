@@ -18,10 +18,10 @@ namespace Web.sb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
                 dsinfo = new GARTATRO.Model.DataSetInfo();
                 dsinfo = sb_systemBLL.SelectCategoriesType("借用");
                 ddlCategories.DataSource = dsinfo.Ds.Tables[0];

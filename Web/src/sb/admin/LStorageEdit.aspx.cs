@@ -72,10 +72,10 @@ namespace Web.sb.admin
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 dsinfo = sb_systemBLL.SelectCategories();
                 if (dsinfo.StrException == null)
                 {

@@ -27,11 +27,11 @@ namespace Web.sb.admin
        ///</summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 GvShow();
             }
         }

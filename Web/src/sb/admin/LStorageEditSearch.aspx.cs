@@ -14,8 +14,8 @@ namespace Web.sb.admin
         private readonly LsClass LsC = new LsClass();
         GARTATRO.Model.DataSetInfo dsinfo = new GARTATRO.Model.DataSetInfo();
         /// <summary>
-        /// Filled from the session on the first load only; on postbacks it keeps its default, so
-        /// ViewList and the grid handlers format with the culture from that default object.
+        /// Filled from the session on every request, so ViewList and the grid handlers format
+        /// with the culture of the session manager.
         /// </summary>
         readonly SbClass sbClass = new SbClass();
 
@@ -27,14 +27,14 @@ namespace Web.sb.admin
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 //经办管理员
                 dsinfo = managerBLL.SelectRank("超级管理员");
                 // Any failed lookup shows the error and stops, leaving later dropdowns unbound and

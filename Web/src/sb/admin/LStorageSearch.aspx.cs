@@ -25,10 +25,10 @@ namespace Web.sb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 dsinfo = sb_systemBLL.SelectCategories();
                 ddlCategories.DataSource = dsinfo.Ds.Tables[0];
                 ddlCategories.DataTextField = "categories";

@@ -23,12 +23,12 @@ namespace Web.sb.admin
         #region "事件开始"
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");//返回登录
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
             if (!IsPostBack)
             {
-                if (Session["mg"] == null)
-                    Response.Redirect("/admin/Default.aspx");//返回登录
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
                 if (Request.QueryString["devicenumber"] != null)
                 {
                     lbDeviceNumber.Text = Server.HtmlEncode(Request.QueryString["devicenumber"]);

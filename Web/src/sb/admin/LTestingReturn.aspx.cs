@@ -33,15 +33,15 @@ namespace Web.sb.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
-                
                 strDevicenumber = Request.QueryString["devicenumber"];
                 strLendid = Request.QueryString["lendid"];
                 strLender = Request.QueryString["lender"];
@@ -224,8 +224,7 @@ namespace Web.sb.admin
             int width = 100 / e.Row.Cells.Count;
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                // Uses mg from the field, which on postbacks outside BtSelectClick and
-                // BtReturnClick is a new Mg and not the session manager.
+                // Uses mg from the field, which Page_Load fills from the session on every request.
                 e.Row.Cells[i].Attributes.Add("style", "width:" + width.ToString(mg.Cu()) + "%");
             }
         }

@@ -25,17 +25,16 @@ namespace Web.sb.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Unlike the other pages, the session check runs on every request, including
-            // postbacks.
+            // The session check runs on every request, including postbacks.
             if (Session["mg"] == null)
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
+
             if (!Page.IsPostBack)
             {
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
-
                 dsinfo = sb_systemBLL.SelectCategoriesType("借用");
                 ddlCategories.DataSource = dsinfo.Ds.Tables[0];
                 ddlCategories.DataTextField = "categories";

@@ -30,12 +30,11 @@ namespace Web.sb.admin
             {
                 Response.Redirect("/admin/Default.aspx");
             }
+            // The session is read on every request, postbacks included.
+            mg = (Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
             if (!Page.IsPostBack)
             {
-                // The session is only read on the first request. Postback handlers that use mg
-                // must load it again themselves.
-                mg = (Mg)Session["mg"];
-                LsC.PermissionsAdmin(Page, "设备", mg.MgLogin, mg.MgRank);
                 dsinfo = sb_systemBLL.SelectCategories();
                 ddlCategories.DataSource = dsinfo.Ds.Tables[0];
                 ddlCategories.DataTextField = "categories";
@@ -251,8 +250,8 @@ namespace Web.sb.admin
         /// </summary>
         protected void BtAddDeviceClick(object sender, EventArgs e)
         {
-            // This check runs on every postback; Page_Load only reads the session on the first
-            // request, so mg must be reloaded here before its culture is used.
+            // This check runs on every postback, and mg is reloaded here before its culture is
+            // used.
             if (Session["mg"] == null)
             {
                 Response.Redirect("/admin/Default.aspx");

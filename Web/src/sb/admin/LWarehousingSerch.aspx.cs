@@ -14,18 +14,18 @@ namespace Web.sb.admin
         GARTATRO.BLL.LSPublic pubBLL = new GARTATRO.BLL.LSPublic();
 
         /// <summary>
-        /// Only the first load reads the session, so on postbacks mg stays a fresh Mg and mg.Cu()
-        /// comes from that new instance, not the logged-in one.
+        /// Every request reads the session and checks the rights, so mg.Cu() comes from the
+        /// logged-in manager.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            // Redirect ends the response, so the cast below never runs without a session user.
+            if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
+
             if (!IsPostBack)
             {
-                // Redirect ends the response, so the cast below never runs without a session user.
-                if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
-
                 dsinfo = sb_systemBLL.SelectCategories();
                 ddlCategories.DataSource = dsinfo.Ds.Tables[0];
                 ddlCategories.DataTextField = "categories";

@@ -17,7 +17,7 @@ namespace Web.sb.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Runs on every request, unlike the search page, so mg is always the logged-in user.
+            // Runs on every request, so mg is always the logged-in user.
             if (Session["mg"] == null) { Response.Redirect("/admin/Default.aspx"); }
             mg = (GARTATRO.Model.Mg)Session["mg"];
             LsC.PermissionsAdmin(this.Page, "设备", mg.MgLogin, mg.MgRank);
