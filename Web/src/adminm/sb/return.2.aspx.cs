@@ -50,19 +50,19 @@ namespace Web.adminm.sb
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/adminm/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if ((mg.mgrank).Contains("超级管理员") == false && mg.mgrank.Contains("设备管理员") == false)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/adminm/main.aspx'</script>");
+                Response.End();
+            }
             if (!this.Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/adminm/default.aspx");
-                }
                 lbbiaoti.Text = Session["company"].ToString() + "设备管理";
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if ((mg.mgrank).Contains("超级管理员") == false && mg.mgrank.Contains("设备管理员") == false)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/adminm/main.aspx'</script>");
-                    return;
-                }
                 this.Page.SetFocus(tbStaff);
             }
         }
