@@ -21,11 +21,17 @@ namespace Web.m.zb.use
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) Response.Redirect("/m/Default.aspx");
+            mg = (Mg)Session["mg"];
+            dsinfo = ZBAgencyBLL.SelectRole("审核", "所有", mg.MgId);
+            if (dsinfo.StrException != null || dsinfo.Ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/m/Main.aspx'</script>");
+                Response.End();
+            }
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null) Response.Redirect("/m/Default.aspx");
-                mg = (Mg)Session["mg"];
-
                 ShowAgency(mg.MgId);
 
                 DdlYears.Items.Add(DateTime.Now.Year.ToString());
