@@ -17,15 +17,15 @@ namespace Web.sb.admin
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null) { Response.Redirect("/admin/default.aspx"); }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+            }
             if (!IsPostBack)
             {
-                if (Session["mg"] == null) { Response.Redirect("/admin/default.aspx"); }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
                 if (!mg.mgrank.Contains("超级管理员")) { chbfinal.Enabled = false; }
                 dsinfo = sbsystemBLL.selectLosscause();
                 ddlLosscause.DataSource = dsinfo.ds.Tables[0];

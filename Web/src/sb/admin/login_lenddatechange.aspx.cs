@@ -25,14 +25,14 @@ namespace Web.sb.admin
             {
                 Response.Redirect("/admin/default.aspx");
             }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+            }
             if (!this.Page.IsPostBack)
             {
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("设备管理员"))
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
                 date2.Text = System.DateTime.Now.ToString("yyyy-MM-dd", mg.cu());
                 date1.Text = System.DateTime.Now.AddMonths(-1).ToString("yyyy-MM-dd", mg.cu());
                 nPage = Convert.ToInt32(Request.QueryString["page"], mg.cu());

@@ -61,23 +61,20 @@ namespace Web.sb.admin
         string strAudited = "";
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+
+            if (!mg.mgrank.Contains("超级管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+            }
+
             if (!Page.IsPostBack)
             {
-
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-
-                if (!mg.mgrank.Contains("超级管理员"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
-
-
-
                 gvshow();
             }
         }

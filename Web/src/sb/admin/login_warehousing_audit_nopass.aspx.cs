@@ -47,19 +47,19 @@ public class login_warehousing_audit_nopass : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["mg"] == null)
+        {
+            Response.Redirect("/admin/default.aspx");
+        }
+        mg = (GARTATRO.Model.mg)Session["mg"];
+
+        if (!mg.mgrank.Contains("超级管理员"))
+        {
+            Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+            Response.End();
+        }
         if (!IsPostBack)
         {
-            if (Session["mg"] == null)
-            {
-                Response.Redirect("/admin/default.aspx");
-            }
-            mg = (GARTATRO.Model.mg)Session["mg"];
-
-            if (!mg.mgrank.Contains("超级管理员"))
-            {
-                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                return;
-            }
             gvshow();
         }
     }
