@@ -26,6 +26,12 @@ namespace Web.sb.show
                 Response.Redirect("/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = PermissionBLL.selectCategories(mg.mgid, "领用");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count <= 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='desk.aspx'</script>");
+                Response.End();
+            }
             if (!this.Page.IsPostBack)
             {
 

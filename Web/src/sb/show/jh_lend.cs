@@ -50,14 +50,19 @@ namespace Web.sb.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (mg)Session["mg"];
+            dsinfo = PermissionBLL.selectCategories(mg.mgid, "借用");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count <= 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='desk.aspx'</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (mg)Session["mg"];
-
                 dsinfo = PermissionBLL.selectCategories(mg.mgid, "借用");
                 if (dsinfo.strException != null)
                 {
