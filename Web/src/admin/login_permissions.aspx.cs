@@ -18,48 +18,47 @@ namespace Web.admin
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
-            {                
-                //判断所属机构，显示权限
-                if (Session["mg"] == null)
-                {Response.Redirect("/admin/default.aspx");}
-                mg = (GARTATRO.Model.mg)Session["mg"];
+            //判断所属机构，显示权限
+            if (Session["mg"] == null)
+            {Response.Redirect("/admin/default.aspx");}
+            mg = (GARTATRO.Model.mg)Session["mg"];
 
-                if (Request.QueryString["role"] != null)
+            if (Request.QueryString["role"] != null)
+            {
+                switch (Request.QueryString["role"])
                 {
-                    switch (Request.QueryString["role"])
+                    case "gz":
+                        lbRole.Text = "工资"; break;
+                    case "sb":
+                        lbRole.Text = "设备"; break;
+                    case "wx":
+                        lbRole.Text = "维修"; break;
+                    case "kq":
+                        lbRole.Text = "考勤"; break;
+                    case "rl":
+                        lbRole.Text = "人力资源"; break;
+                    case "kh":
+                        lbRole.Text = "考核"; break;
+                    case "dc":
+                        lbRole.Text = "问卷"; break;
+                    case "sy":
+                        lbRole.Text = "教务"; break;
+                    case "cg":
+                        lbRole.Text = "采购"; break;
+                    case "ys":
+                        lbRole.Text = "文印"; break;
+                    default:
+                        break;
+                }
+                if(!mg.mgrank.Contains("超级管理员")&&!mg.mgrank.Contains(lbRole.Text+"管理员"))
                     {
-                        case "gz":
-                            lbRole.Text = "工资"; break;
-                        case "sb":
-                            lbRole.Text = "设备"; break;
-                        case "wx":
-                            lbRole.Text = "维修"; break;
-                        case "kq":
-                            lbRole.Text = "考勤"; break;
-                        case "rl":
-                            lbRole.Text = "人力资源"; break;
-                        case "kh":
-                            lbRole.Text = "考核"; break;
-                        case "dc":
-                            lbRole.Text = "问卷"; break;
-                        case "sy":
-                            lbRole.Text = "教务"; break;
-                        case "cg":
-                            lbRole.Text = "采购"; break;
-                        case "ys":
-                            lbRole.Text = "文印"; break;
-                        default:
-                            break;
+                        Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>"); Response.End();
                     }
-                    if(!mg.mgrank.Contains("超级管理员")&&!mg.mgrank.Contains(lbRole.Text+"管理员"))
-                        {
-                            ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>"); return;
-                        }
+                if (!Page.IsPostBack)
+                {
                     viewdepartment(); 
                     showgv();
                 }
-
             }
 
         }
