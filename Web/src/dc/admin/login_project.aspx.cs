@@ -22,18 +22,18 @@ namespace Web.dc.admin
         DcClass DcClass1 = new DcClass();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (mg)Session["mg"];
+            if (!(mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains("问卷管理员")))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/admin/default.aspx");
-                }
-                mg = (mg)Session["mg"];
-                if (!(mg.mgrank.Contains("超级管理员") || mg.mgrank.Contains("问卷管理员")))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
-                    return;
-                }
                 string dcid = Request.QueryString["dcid"];
                 if (string.IsNullOrWhiteSpace(dcid) || dcid.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0 || dcid.Trim('.').Length == 0)
                 {
