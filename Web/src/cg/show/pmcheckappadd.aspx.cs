@@ -23,26 +23,26 @@ namespace Web.cg.show
         CG.BLL.CG_Pmcheck pmcheckBLL = new CG.BLL.CG_Pmcheck();
         protected void Page_Load(object sender, EventArgs e)
         {
+            //判断登录
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
-                //判断登录
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count == 0)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
               
                 gvshow();
             }

@@ -28,25 +28,25 @@ namespace Web.cg.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("../../default.aspx");
+            }
+            mg = (mg)Session["mg"];
+
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "项目");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
             if (!this.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("../../default.aspx");
-                }
-                mg = (mg)Session["mg"];
-
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "项目");
-                if (dsinfo.strException != null)
-                {
-                    this.ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count == 0)
-                {
-                    this.ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
                 gvshow();
             }
         }

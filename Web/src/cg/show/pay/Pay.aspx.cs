@@ -80,10 +80,6 @@ namespace Web.cg.show.pay
         /// <param name="e">事件参数</param>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Page.IsPostBack)
-            {
-                return;
-            }
             if (Session["mg"] == null)
             {
                 Response.Redirect("/Default.aspx");
@@ -91,7 +87,11 @@ namespace Web.cg.show.pay
             mg = (GARTATRO.Model.Mg)Session["mg"];
             if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "财务"))
             {
-                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+            if (Page.IsPostBack)
+            {
                 return;
             }
             DataTable dt = PermissionCategoriesBLL.SelectStaff(mg.MgId, "财务");

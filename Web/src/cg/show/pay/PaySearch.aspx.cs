@@ -18,24 +18,24 @@ namespace Web.cg.show.pay
         #region 页面载入
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            //判断权限
+            dsinfo = permissioncategoriesBLL.SelectPermissionDep(mg.MgId);
+            if (dsinfo.StrException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+            else
+            {
+                string[] managedepStrings = dsinfo.Ds.Tables[0].AsEnumerable().Select(d => d.Field<string>("managedepartment")).ToArray();
+                if (managedepStrings.Length != 0)
                 {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                //判断权限
-                dsinfo = permissioncategoriesBLL.SelectPermissionDep(mg.MgId);
-                if (dsinfo.StrException != null)
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-                else
-                {
-                    string[] managedepStrings = dsinfo.Ds.Tables[0].AsEnumerable().Select(d => d.Field<string>("managedepartment")).ToArray();
-                    if (managedepStrings.Length != 0)
+                    if (!IsPostBack)
                     {
                         if (managedepStrings.Contains("所有"))
                         {
@@ -46,14 +46,14 @@ namespace Web.cg.show.pay
                             DdlDepartment.DataSource = managedepStrings;
                             DdlDepartment.DataBind();
                         }
+                        Session.Remove("dt1");
                     }
-                    else
-                    {
-                        ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                        return;
-                    }   
                 }
-                Session.Remove("dt1");
+                else
+                {
+                    Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                    Response.End();
+                }   
             }
         }
         #endregion

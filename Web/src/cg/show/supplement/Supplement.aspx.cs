@@ -14,49 +14,46 @@ namespace Web.cg.show.supplement
     {
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            if (!Page.IsPostBack)//如果是第一次打开此页
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
 
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+            else//如果当前帐号有权限
+            {
+                if (dsinfo.ds.Tables[0].Rows.Count == 0)
                 {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                    Response.End();
                 }
-                else//如果当前帐号有权限
+                else if (!Page.IsPostBack)//如果是第一次打开此页
                 {
-                    if (dsinfo.ds.Tables[0].Rows.Count == 0)
+                    for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                     {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                        return;
-                    }
-                    else
-                    {
-                        for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
+                        if (String.Equals(dsinfo.ds.Tables[0].Rows[i]["managedepartment"].ToString(), "所有", StringComparison.Ordinal))
                         {
-                            if (String.Equals(dsinfo.ds.Tables[0].Rows[i]["managedepartment"].ToString(), "所有", StringComparison.Ordinal))
-                            {
-                                this.DdlDepartment.Items.Clear();
-                                dsinfo = departBLL.selectdepartment();
-                                this.DdlDepartment.DataSource = dsinfo.ds;
-                                this.DdlDepartment.DataTextField = "department";
-                                this.DdlDepartment.DataBind();
-                                break;
-                            }
-                            else
-                            {
-                                this.DdlDepartment.Items.Add(dsinfo.ds.Tables[0].Rows[i]["managedepartment"].ToString());
-                            }
+                            this.DdlDepartment.Items.Clear();
+                            dsinfo = departBLL.selectdepartment();
+                            this.DdlDepartment.DataSource = dsinfo.ds;
+                            this.DdlDepartment.DataTextField = "department";
+                            this.DdlDepartment.DataBind();
+                            break;
+                        }
+                        else
+                        {
+                            this.DdlDepartment.Items.Add(dsinfo.ds.Tables[0].Rows[i]["managedepartment"].ToString());
                         }
                     }
-
-
                 }
+
+
             }
         }
         #region 异常信息

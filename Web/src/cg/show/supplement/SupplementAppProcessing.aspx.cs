@@ -23,23 +23,23 @@ namespace Web.cg.show.supplement
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
-            { 
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
 
-                mg = (GARTATRO.Model.mg)Session["mg"];
-               
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+           
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
 
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!Page.IsPostBack)
                 {
 
                     if (Request.QueryString["Iouid"] != null)
@@ -63,13 +63,13 @@ namespace Web.cg.show.supplement
 
                     showList();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-           
             }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+       
         }
 
         private void showList()

@@ -21,44 +21,44 @@ namespace Web.cg.show.supplement
         private string FileTypeWin ="winbid";
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+
+            if (Session["mg"] == null) { Response.Redirect("/default.aspx"); }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            string m = "";
+
+            //修改权限判断
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+            if (dsinfo.strException != null)
             {
-
-                if (Session["mg"] == null) { Response.Redirect("/default.aspx"); }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                string m = "";
-
-                //修改权限判断
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                m = "cw";
+            }
+            else
+            {
+                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
                 if (dsinfo.strException != null)
                 {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                    Response.End();
                 }
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    m = "cw";
+                    m = "cg";
                 }
                 else
                 {
-                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                    if (dsinfo.strException != null)
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                        return;
-                    }
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                    {
-                        m = "cg";
-                    }
-                    else
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
-                        return;
-                    }
+                    Response.Write("<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
+                    Response.End();
                 }
+            }
 
-                if (!string.IsNullOrWhiteSpace(m))
+            if (!string.IsNullOrWhiteSpace(m))
+            {
+                if (!Page.IsPostBack)
                 {
                     if (!string.IsNullOrWhiteSpace(Request.QueryString["Iouid"]))
                     {
@@ -72,13 +72,13 @@ namespace Web.cg.show.supplement
                         return;
                     }
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-
             }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+
         }
 
         protected void btAddNotice_Click(object sender, EventArgs e)

@@ -27,21 +27,21 @@ namespace Web.cg.show.supplement
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+
+            if (Session["mg"] == null) { Response.Redirect("/default.aspx"); }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+
+
+            //修改权限判断
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
+            if (dsinfo.strException != null)
             {
-
-                if (Session["mg"] == null) { Response.Redirect("/default.aspx"); }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-
-
-                //修改权限判断
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!Page.IsPostBack)
                 {
                     for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                     {
@@ -76,13 +76,13 @@ namespace Web.cg.show.supplement
                     gvshow();
 
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-
             }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+
         }
 
         private void gvshow()

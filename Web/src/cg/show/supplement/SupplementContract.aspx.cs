@@ -24,62 +24,63 @@ namespace Web.cg.show.supplement
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
+            #region 判断权限
+            if (Session["mg"] == null)
             {
-                #region 判断权限
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
+                Response.Redirect("/default.aspx");
+            }
 
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                //判断是否是采购中心员工
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            //判断是否是采购中心员工
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+            string sname;
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                sname = "cwgl";
+            }
+            else
+            {
+                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
                 if (dsinfo.strException != null)
                 {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                    Response.End();
                 }
-                string sname;
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    sname = "cwgl";
+                    sname = "cw";
                 }
                 else
                 {
-                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+
+                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
                     if (dsinfo.strException != null)
                     {
-                        ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                        return;
+                        Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                        Response.End();
                     }
                     if (dsinfo.ds.Tables[0].Rows.Count > 0)
                     {
-                        sname = "cw";
+                        sname = "cg";
                     }
                     else
                     {
-
-                        dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                        if (dsinfo.strException != null)
-                        {
-                            ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                            return;
-                        }
-                        if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                        {
-                            sname = "cg";
-                        }
-                        else
-                        {
-                            ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
-                            return;
-                        }
+                        Response.Write("<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
+                        Response.End();
+                        return;
                     }
                 }
-                #endregion
+            }
+            #endregion
 
-                if (!string.IsNullOrWhiteSpace(sname))
+            if (!string.IsNullOrWhiteSpace(sname))
+            {
+                if (!IsPostBack)
                 {
                     if (!string.IsNullOrWhiteSpace(Request.QueryString["Iouid"]))
                     {
@@ -92,10 +93,11 @@ namespace Web.cg.show.supplement
                         ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
                     }
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                }
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
             }
         }
 

@@ -20,62 +20,63 @@ namespace Web.cg.show.supplement
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
+                Response.Redirect("/default.aspx");
+            }
 
-                mg = (GARTATRO.Model.mg)Session["mg"];
+            mg = (GARTATRO.Model.mg)Session["mg"];
 
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+
+            string state;
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                state = "cwgl";
+            }
+            else
+            {
+                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
                 if (dsinfo.strException != null)
                 {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                    Response.End();
                 }
 
-                string state;
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    state = "cwgl";
+                    state = "cw";
                 }
                 else
                 {
-                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
                     if (dsinfo.strException != null)
                     {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                        return;
+                        Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                        Response.End();
                     }
 
                     if (dsinfo.ds.Tables[0].Rows.Count > 0)
                     {
-                        state = "cw";
+                        state = "cg";
                     }
                     else
                     {
-                        dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                        if (dsinfo.strException != null)
-                        {
-                            ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                            return;
-                        }
-
-                        if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                        {
-                            state = "cg";
-                        }
-                        else
-                        {
-                            ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
-                            return;
-                        }
+                        Response.Write("<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
+                        Response.End();
+                        return;
                     }
                 }
+            }
 
-                if (!string.IsNullOrWhiteSpace(state))
+            if (!string.IsNullOrWhiteSpace(state))
+            {
+                if (!Page.IsPostBack)
                 {
                     if (!string.IsNullOrWhiteSpace(Request.QueryString["Iouid"]))
                     {
@@ -91,11 +92,11 @@ namespace Web.cg.show.supplement
                         return;
                     }
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
             }
         }
 

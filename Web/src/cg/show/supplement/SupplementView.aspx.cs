@@ -28,25 +28,24 @@ namespace Web.cg.show.supplement
         protected void Page_Load(object sender, EventArgs e)
         {
 
-            if (!Page.IsPostBack)
-
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
  
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
 
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
 
 
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!Page.IsPostBack)
                 {
                     //读取iou
                     //如果iou为空或无数据则弹框返回前一页
@@ -69,16 +68,13 @@ namespace Web.cg.show.supplement
                         return;
                     }
 
+                    viewApp();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-
-                viewApp();
-
-
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
             }
         }
 

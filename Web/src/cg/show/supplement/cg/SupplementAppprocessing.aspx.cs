@@ -29,15 +29,15 @@ namespace Web.cg.show.supplement.cg
         /// <param name="e"></param>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
 
-                if (permissioncategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            if (permissioncategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                if (!IsPostBack)
                 {
                     if (Request.QueryString["Iouid"] != null)
                     {
@@ -62,13 +62,13 @@ namespace Web.cg.show.supplement.cg
                     ShowList();
 
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-
             }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+
 
         }
         /// <summary>

@@ -28,20 +28,20 @@ namespace Web.cg.show.supplement.cw
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region 判断登陆
+            if (this.Session["mg"] == null)
+            {
+                this.Response.Redirect("/Default.aspx");
+            }
+            #endregion
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "财务"))
+            {
+                this.Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                this.Response.End();
+            }
             if (!this.Page.IsPostBack)
             {
-                #region 判断登陆
-                if (this.Session["mg"] == null)
-                {
-                    this.Response.Redirect("/Default.aspx");
-                }
-                #endregion
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                if (!PermissionCategoriesBLL.ExistStaff(mg.MgId, "财务"))
-                {
-                    this.ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
                 ddlDepartment.DataSource = PermissionCategoriesBLL.SelectStaff(mg.MgId, "财务");
                 ddlDepartment.DataTextField = "managedepartment";
                 ddlDepartment.DataBind();

@@ -23,20 +23,20 @@ namespace Web.cg.show.supplement.cw
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            #region 判断登陆
+            if (this.Session["mg"] == null)
+            {
+                this.Response.Redirect("/Default.aspx");
+            }
+            #endregion
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!permissioncategoriesBLL.ExistStaff(mg.MgId, "财务"))
+            {
+                this.Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                this.Response.End();
+            }
             if (!this.Page.IsPostBack)
             {
-                #region 判断登陆
-                if (this.Session["mg"] == null)
-                {
-                    this.Response.Redirect("/Default.aspx");
-                }
-                #endregion
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                if (!permissioncategoriesBLL.ExistStaff(mg.MgId, "财务"))
-                {
-                    this.ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
                 CgC.ShowYears(ddlYears);
                 GvShow();
             }

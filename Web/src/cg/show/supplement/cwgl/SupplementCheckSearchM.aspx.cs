@@ -19,19 +19,19 @@ namespace Web.cg.show.supplement.cwgl
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!permissioncategoriesBLL.ExistStaff(mg.MgId, "财务管理"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                if (!permissioncategoriesBLL.ExistStaff(mg.MgId, "财务管理"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
 
                 CgC.ShowYears(ddlYears);
 
