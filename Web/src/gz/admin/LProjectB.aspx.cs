@@ -29,14 +29,14 @@ namespace Web.gz.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Page.IsPostBack) return;
-
             if (Session["mg"] == null)
             {
                 Response.Redirect("/admin/Default.aspx");
             }
             mg = (Mg)Session["mg"];
             LsC.PermissionsAdmin(Page, "工资", mg.MgLogin, mg.MgRank);
+
+            if (Page.IsPostBack) return;
 
             projectB_BLL.UpdateProjectBDepartment();
 

@@ -37,12 +37,12 @@ namespace Web.gz.show
             }
             
             mg = (Mg)Session["mg"];
-            if (!Page.IsPostBack)
+            string[] d = lsPBLL.GetDepartment(mg.MgId, "工资");
+            // Module and department lists load only for a manager with wage departments;
+            // others see only the alert.
+            if (d.Length > 0)
             {
-                string[] d = lsPBLL.GetDepartment(mg.MgId, "工资");
-                // Module and department lists load only for a manager with wage departments;
-                // others see only the alert.
-                if (d.Length > 0)
+                if (!Page.IsPostBack)
                 {
                     // The two update calls run on every first load before the module tree is read.
                     projectB_BLL.UpdateProjectBDepartment();
@@ -70,10 +70,11 @@ namespace Web.gz.show
                         Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('请到联系管理员添加模块')</script>");
                     }
                 }
-                else
-                {
-                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。')</script>");
-                }
+            }
+            else
+            {
+                Response.Write("<script>alert('您没有管理权限。')</script>");
+                Response.End();
             }
         }
 

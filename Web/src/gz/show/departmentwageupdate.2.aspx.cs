@@ -29,16 +29,16 @@ namespace Web.gz.show
                 Response.Redirect("/default.aspx");
             }
             mg = (GARTATRO.Model.mg)Session["mg"];
-            if (!Page.IsPostBack)
+            dsinfo = lsPBLL.selectPermission_staff(mg.mgid, "工资");
+            if (dsinfo.strException != null)
             {
-                dsinfo = lsPBLL.selectPermission_staff(mg.mgid, "工资");
-                if (dsinfo.strException != null)
+                Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
+            }
+            else
+            {
+                if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
-                }
-                else
-                {
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                    if (!Page.IsPostBack)
                     {
                         upDepartment();
                         ddlDepartment.DataSource = dsinfo.ds.Tables[0];
@@ -67,9 +67,10 @@ namespace Web.gz.show
                             }
                         }
                     }
-                    else {
-                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。')</script>");
-                    }
+                }
+                else {
+                    Response.Write("<script>alert('您没有管理权限。')</script>");
+                    Response.End();
                 }
             }
         }
