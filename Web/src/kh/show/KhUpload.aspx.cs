@@ -32,13 +32,13 @@ namespace Web.kh.show
         
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
-            {
-                if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (Session["mg"] == null) { Response.Redirect("/Default.aspx"); }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
 
-                string[] sDep = lsPBLL.GetDepartment(mg.MgId, "考核");
-                if (sDep.Length > 0)
+            string[] sDep = lsPBLL.GetDepartment(mg.MgId, "考核");
+            if (sDep.Length > 0)
+            {
+                if (!Page.IsPostBack)
                 {
                     ddlDepartment.DataSource = sDep;
                     ddlDepartment.DataBind();                 
@@ -50,9 +50,8 @@ namespace Web.kh.show
                    
 
                 }
-                else { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。')</script>"); return; }
-
             }
+            else { Response.Write("<script>alert('您没有管理权限。')</script>"); Response.End(); }
         }
 
         protected void BtLoad1Click(object sender, EventArgs e)

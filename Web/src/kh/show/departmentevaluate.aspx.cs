@@ -21,20 +21,20 @@ namespace Web.kh.show
         KH.BLL.KH_Summary summaryBLL = new KH.BLL.KH_Summary();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
+            #region A user privilege
+            if (Session["mg"] == null) { Response.Redirect("/default.aspx"); }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            //检查该用户是否有该项操作 
+            if (string.Equals(lsPBLL.SelectPermissionStaff(mg.mgid, "考核"), "t"))
             {
-                #region A user privilege
-                if (Session["mg"] == null) { Response.Redirect("/default.aspx"); }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                //检查该用户是否有该项操作 
-                if (string.Equals(lsPBLL.SelectPermissionStaff(mg.mgid, "考核"), "t"))
+                if (!IsPostBack)
                 {
                     viewddlDate(); viewList(); viewStaff(); viewContent(); viewlevel();//考评信息
                 }
-                else
-                { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('您没有管理权限。')</script>"); }
-                #endregion
             }
+            else
+            { Response.Write("<script>alert('您没有管理权限。')</script>"); Response.End(); }
+            #endregion
         }
 
         #region  显示数据   DataBind()
