@@ -97,6 +97,13 @@ namespace Web.kq.show
             }
             else
             {
+                if (Session["mg"] == null) Response.Redirect("/Default.aspx");
+                mg = (Mg)Session["mg"];
+                if (lsPBLL.GetDepartment(mg.MgId, "考勤").Length == 0)//没有管理权限
+                {
+                    this.Response.Write("<script>alert('您没有管理权限。')</script>");
+                    this.Response.End();
+                }
                 Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.Cu());
                 this.strStaff = tbStaff.Text.Trim();
                 this.strDepartment = ddlDepartment.Text;

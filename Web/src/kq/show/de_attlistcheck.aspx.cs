@@ -127,6 +127,17 @@ namespace Web.kq.show
             }
             else
             {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/default.aspx");
+                }
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                dsinfo = lsPBLL.selectPermission_staff(mg.mgid, "考勤");
+                if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
+                {
+                    this.Response.Write("<script>alert('您没有管理权限。')</script>");
+                    this.Response.End();
+                }
                 Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.cu());
                 strStaff = tbStaff.Text.Trim();
                 strDepartment = ddlDepartment.Text;
