@@ -18,9 +18,9 @@ namespace Web.gz.show{
             }
 
             mg = (Mg) Session["mg"];
-            if (!Page.IsPostBack){
-                var d = lsPBLL.GetDepartment(mg.MgId, "工资"); //查询权限
-                if (d.Length != 0){
+            var d = lsPBLL.GetDepartment(mg.MgId, "工资"); //查询权限
+            if (d.Length != 0){
+                if (!Page.IsPostBack){
                     rblDepartment.DataSource = d;
                     rblDepartment.DataBind();
                     rblDepartment.Items[0].Selected = true;
@@ -45,10 +45,10 @@ namespace Web.gz.show{
                             "<script>alert('请到联系管理员添加模块')</script>");
                     }
                 }
-                else{
-                    Page.ClientScript.RegisterStartupScript(GetType(), "",
-                        "<script>alert('您没有管理权限。')</script>");
-                }
+            }
+            else{
+                Response.Write("<script>alert('您没有管理权限。')</script>");
+                Response.End();
             }
         }
 
