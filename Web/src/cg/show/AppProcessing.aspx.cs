@@ -24,30 +24,30 @@ namespace Web.cg.show
         private GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
 
         /// <summary>
-        /// Only the first GET checks the session and the purchasing permission; postbacks rely on
-        /// each handler to re-check what it needs.
+        /// Every request, postbacks included, checks the session and the purchasing permission;
+        /// only the first GET binds the grid.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                // Response.Redirect(string) ends the request, so the cast below never sees a
+                // null session.
+                Response.Redirect("/Default.aspx");
+            }
+
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+
+            // Without the purchasing permission the grid is never bound, and the refusal script
+            // ends the response and sends the user back to the application list.
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    // Response.Redirect(string) ends the request, so the cast below never sees a
-                    // null session.
-                    Response.Redirect("/Default.aspx");
-                }
-
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-
-                // Without the purchasing permission the grid is never bound, and the startup
-                // script sends the user back to the application list.
-                if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-
                 GvShow();
             }
         }

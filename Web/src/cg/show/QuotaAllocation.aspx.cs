@@ -25,21 +25,21 @@ namespace Web.cg.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!this.Page.IsPostBack)
+            if (Session["mg"] == null) 
             {
-                if (Session["mg"] == null) 
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
 
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务管理");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!this.Page.IsPostBack)
                 {
                     for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                     {
@@ -59,11 +59,11 @@ namespace Web.cg.show
                     viewPayList();
                     LbBalance.Text = CGQuotaBLL.DBalance().ToString();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                }
-
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
         private void viewPayList()

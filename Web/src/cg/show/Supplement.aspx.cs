@@ -20,24 +20,21 @@ namespace Web.cg.show
         private string strFileIsSelected = "";
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!this.Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count == 0)
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
 

@@ -21,48 +21,48 @@ namespace Web.cg.show
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            String chooseid = "";
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            else
+            {
+                if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                String chooseid = "";
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
+                    chooseid = "cw";
                 }
                 else
                 {
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+                    if (dsinfo.strException != null)
                     {
-                        chooseid = "cw";
+                        Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                        Response.End();
                     }
                     else
                     {
-                        dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                        if (dsinfo.strException != null)
+                        if (dsinfo.ds.Tables[0].Rows.Count > 0)
                         {
-                            ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                            return;
+                            chooseid = "cg";
                         }
                         else
                         {
-                            if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                            {
-                                chooseid = "cg";
-                            }
-                            else
-                            {
-                                ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
-                                return;
-                            }
+                            Response.Write("<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
+                            Response.End();
                         }
                     }
                 }
+            }
+            if (!Page.IsPostBack)
+            {
                 if (!String.IsNullOrWhiteSpace(chooseid))
                 {
                     if (Request.QueryString["Iouid"] != null)

@@ -24,31 +24,31 @@ namespace Web.cg.show
         mg mg = new mg();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!Page.IsPostBack)
                 {
                     ddlDepartment.DataSource = dsinfo.ds;
                     ddlDepartment.DataTextField = "managedepartment";
                     ddlDepartment.DataBind();
                     gvshow();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
 

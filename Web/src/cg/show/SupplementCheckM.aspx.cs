@@ -43,8 +43,8 @@ namespace Web.cg.show
             dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid,"财务管理");
             if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
             {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                    Response.End();
                     
                 }
             hasPermission = true;

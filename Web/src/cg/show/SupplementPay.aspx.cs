@@ -23,42 +23,42 @@ namespace Web.cg.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!this.Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                string strJS = "";
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            string strJS = "";
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                strJS = "cw";
+            }
+            else
+            {
+                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
                 if (dsinfo.strException != null)
                 {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                    Response.End();
                 }
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    strJS = "cw";
+                    strJS = "cg";
                 }
                 else
                 {
-                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                    if (dsinfo.strException != null)
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                        return;
-                    }
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                    {
-                        strJS = "cg";
-                    }
-                    else
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
-                        return;
-                    }
+                    Response.Write("<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
+                    Response.End();
                 }
+            }
+            if (!this.Page.IsPostBack)
+            {
                 if (!string.IsNullOrWhiteSpace(strJS))
                 {
                     if (Request.QueryString["Iouid"] != null)

@@ -17,42 +17,42 @@ namespace Web.cg.show
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)//当第一次加载页面时 
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                string mark = "";
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            string mark = "";
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "财务");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                mark = "cw";
+            }
+            else
+            {
+                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
                 if (dsinfo.strException != null)
                 {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                    Response.End();
                 }
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    mark = "cw";
+                    mark = "cg";
                 }
                 else
                 {
-                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                    if (dsinfo.strException != null)
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                        return;
-                    }
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                    {
-                        mark = "cg";
-                    }
-                    else
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
-                        return;
-                    }
+                    Response.Write("<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
+                    Response.End();
                 }
+            }
+            if (!Page.IsPostBack)//当第一次加载页面时 
+            {
                 if (!string.IsNullOrWhiteSpace(mark))
                 {
                     if (Request.QueryString["Iouid"] != null)

@@ -21,29 +21,28 @@ namespace Web.cg.show
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)//当第一次加载页面时 
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!Page.IsPostBack)//当第一次加载页面时
                 {
                     gvshow();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
         //展示

@@ -28,26 +28,26 @@ namespace Web.cg.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
 
-                //检查授权
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                }
-                else
-                {
+            //检查授权
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            else
+            {
 
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
-                    {//判断是否有权限
-
+                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                {//判断是否有权限
+                    if (!Page.IsPostBack)
+                    {
                         if (Request.QueryString["Iouid"] != null)
                         {
                             if (!string.IsNullOrWhiteSpace(Request.QueryString["Iouid"]))
@@ -65,15 +65,14 @@ namespace Web.cg.show
                             ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('数据读取异常。');window.location.href='Supplement.aspx'</script>");
                             return;
                         }
-                    }
-                    else
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='application.aspx'</script>");
-                        return;
-                    }
 
-
-                    viewApp();
+                        viewApp();
+                    }
+                }
+                else
+                {
+                    Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='application.aspx'</script>");
+                    Response.End();
                 }
             }
         }

@@ -34,22 +34,25 @@ namespace Web.cg.show
                 {
                     ddlMonth.SelectedIndex = ddlMonth.Items.IndexOf(newItem1);
                 }
-                // Response.Redirect ends the request, so the cast below does not run with a null
-                // session.
-                if (Session["mg"] == null) { Response.Redirect("/default.aspx"); }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                // A lookup error and an empty result both show an alert and return before the
-                // manager list and grid load, so the page shows no results.
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid);
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                // Departments the user manages fill the department list. A row of 所有 (all)
-                // replaces anything added so far with every department plus an 所有 entry and stops
-                // the loop, so rows after it are ignored.
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)//如果有负责部门内容
+            }
+            // Response.Redirect ends the request, so the cast below does not run with a null
+            // session.
+            if (Session["mg"] == null) { Response.Redirect("/default.aspx"); }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            // A lookup error and an empty result both end the response with an alert, on every
+            // request, before the manager list and grid load, so the page shows no results.
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid);
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            // Departments the user manages fill the department list. A row of 所有 (all)
+            // replaces anything added so far with every department plus an 所有 entry and stops
+            // the loop, so rows after it are ignored.
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)//如果有负责部门内容
+            {
+                if (!IsPostBack)
                 {
                     for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                     {
@@ -68,14 +71,14 @@ namespace Web.cg.show
                             DdlDepartment.Items.Add(dsinfo.ds.Tables[0].Rows[i]["managedepartment"].ToString());//添加权限部门
                         }
                     }
+                    ViewManager();
+                    gvshow();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                ViewManager();
-                gvshow();
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
 

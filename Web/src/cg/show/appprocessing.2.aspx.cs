@@ -30,35 +30,31 @@ namespace Web.cg.show
         /// <param name="e"></param>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            #region 判断用户采购权限及状态
+            //判断用户是否登录，如果没有，返回首页
+            if (Session["mg"] == null)
             {
-                #region 判断用户采购权限及状态
-                //判断用户是否登录，如果没有，返回首页
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (mg)Session["mg"];
-                // 判断是否有采购权限
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count <= 0)
-                {
-                    //没有采购权限 返回
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-                else
-                {
-                    gvshow();
-                }
-                #endregion
-
+                Response.Redirect("/default.aspx");
             }
+            mg = (mg)Session["mg"];
+            // 判断是否有采购权限
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count <= 0)
+            {
+                //没有采购权限 返回
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
+            else if (!Page.IsPostBack)
+            {
+                gvshow();
+            }
+            #endregion
         }
 
         //加载gridview的数据源

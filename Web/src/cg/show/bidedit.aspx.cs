@@ -26,41 +26,41 @@ namespace Web.cg.show
 
         private GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         /// <summary>
-        /// Runs only on the first request. The user must be in session and hold a "采购" permission
-        /// row. Lists are bound before showbid because showbid selects department and agent items
-        /// by their text.
+        /// Every request checks that the user is in session and holds a "采购" permission row;
+        /// only the first request binds the lists. Lists are bound before showbid because showbid
+        /// selects department and agent items by their text.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!this.Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
-                {
-                    // Response.Redirect(string) ends the request, so the cast below never sees a
-                    // null session.
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                //判断权限 
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                // A failed permission query is treated the same as having no permission.
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                // Any returned row grants edit access; an empty result is refused.
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                // Response.Redirect(string) ends the request, so the cast below never sees a
+                // null session.
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            //判断权限 
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            // A failed permission query is treated the same as having no permission.
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            // Any returned row grants edit access; an empty result is refused.
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!this.Page.IsPostBack)
                 {
                     viewDepartment();
                     showbidagent();
                     showbid();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
         /// <summary>

@@ -39,21 +39,23 @@ namespace Web.cg.show
                 {
                     ddlYears.SelectedIndex = ddlYears.Items.IndexOf(iLis);
                 }
-
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                //判断权限
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid);
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                // Each row is a department the user manages.
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            }
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            //判断权限
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid);
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            // Each row is a department the user manages.
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!this.Page.IsPostBack)
                 {
                     for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                     {
@@ -75,15 +77,14 @@ namespace Web.cg.show
                             DdlDepartment.Items.Add(dsinfo.ds.Tables[0].Rows[i]["managedepartment"].ToString());
                         }
                     }
+                    ViewManager();
+                    gvshow();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-
-                ViewManager();
-                gvshow();
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
 

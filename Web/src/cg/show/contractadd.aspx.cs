@@ -33,40 +33,39 @@ namespace Web.cg.show
         CG_Contract contractBLL = new CG_Contract();
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         /// <summary>
-        /// Permission is checked only on the first load; postbacks rely on the grids that this load
-        /// bound.
+        /// Permission is checked on every request, postbacks included; the grids are bound only
+        /// on the first load and postbacks rely on them.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            else
+            {
+                // An empty permission result is treated the same as an error, so both grids
+                // are bound only for staff with the purchasing permission.
+                if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                else
-                {
-                    // An empty permission result is treated the same as an error, so both grids
-                    // are bound only for staff with the purchasing permission.
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                    if (!Page.IsPostBack)
                     {
                         gvshow();
                         gvshownotbid();
                     }
-                    else
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                        return;
-                    }
                 }
-
+                else
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                    Response.End();
+                }
             }
         }
         private void gvshow()

@@ -22,31 +22,31 @@ namespace Web.cg.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!this.Page.IsPostBack)
+            if (Session["mg"] == null)//用户没有登录
             {
-                if (Session["mg"] == null)//用户没有登录
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)(Session["mg"]);
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)(Session["mg"]);
 
-                //查询登录人是否有采购权限
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                if (dsinfo.strException != null)//筛选权限分类表数据时发生异常
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
+            //查询登录人是否有采购权限
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+            if (dsinfo.strException != null)//筛选权限分类表数据时发生异常
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
 
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)//判断员工是否有权限
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)//判断员工是否有权限
+            {
+                if (!this.Page.IsPostBack)
                 {
                     showList();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
 

@@ -28,18 +28,21 @@ namespace Web.cg.show
                 {
                     this.ddlYears.SelectedIndex = this.ddlYears.Items.IndexOf(li);//"默认选中"项  
                 }
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
-                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid);
-                if (dsinfo.strException != null)
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            }
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid);
+            if (dsinfo.strException != null)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                Response.End();
+            }
+            if (dsinfo.ds.Tables[0].Rows.Count > 0)
+            {
+                if (!Page.IsPostBack)
                 {
                     for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                     {
@@ -55,14 +58,14 @@ namespace Web.cg.show
                         }
                         DdlDepartment.Items.Add(dsinfo.ds.Tables[0].Rows[i]["managedepartment"].ToString());
                     }
+                    ViewManager();
+                    gvshow();
                 }
-                else
-                {
-                    ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有查询权限。');window.location.href='application.aspx'</script>");
-                    return;
-                }
-                ViewManager();
-                gvshow();
+            }
+            else
+            {
+                Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='application.aspx'</script>");
+                Response.End();
             }
         }
         private void showyears()

@@ -10,31 +10,30 @@ namespace Web.cg.show
     {        
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
+                Response.Redirect("/default.aspx");
+            }
+            else
+            {
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
+                if (dsinfo.strException != null)
                 {
-                    Response.Redirect("/default.aspx");
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                    Response.End();
                 }
-                else
+                if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
-                    mg = (GARTATRO.Model.mg)Session["mg"];
-                    dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid, "采购");
-                    if (dsinfo.strException != null)
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                        return;
-                    }
-                    if (dsinfo.ds.Tables[0].Rows.Count > 0)
+                    if (!Page.IsPostBack)
                     {
                         gvshow();
                     }
-                    else
-                    {
-                        ClientScript.RegisterStartupScript(this.GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
-                        return;
-                    }
-
+                }
+                else
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='application.aspx'</script>");
+                    Response.End();
                 }
             }
         }

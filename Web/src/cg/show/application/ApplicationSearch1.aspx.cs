@@ -170,6 +170,29 @@ namespace Web.cg.show.application
                 }
                 gvshow();
             }
+            else
+            {
+                if (Session["mg"] == null)
+                {
+                    Response.Redirect("/default.aspx");
+                }
+                mg = (GARTATRO.Model.mg)Session["mg"];
+                dsinfo = permissioncategoriesBLL.selectPermission_staff(mg.mgid);
+                if (dsinfo.strException != null)
+                {
+                    Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                    Response.End();
+                }
+                if (dsinfo.ds.Tables[0].Rows.Count == 0)
+                {
+                    dsinfo = lsPBLL.selectPermission_staff(mg.mgid, "采购");
+                    if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count == 0)
+                    {
+                        Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                        Response.End();
+                    }
+                }
+            }
 
         }
         private void showyears()

@@ -28,18 +28,18 @@ namespace Web.cg.show.audit
         readonly CG.BLL.CGAudit CGAuditBLL = new CG.BLL.CGAudit();//审计表
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
             if (Page.IsPostBack == false)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (GARTATRO.Model.Mg)Session["mg"];
-                if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
                 GvShow();
             }
         }

@@ -57,20 +57,19 @@ namespace Web.cg.show.bid
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+
+            mg = (Mg)Session["mg"];
+            if (!permissioncategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-
-                mg = (Mg)Session["mg"];
-                if (!permissioncategoriesBLL.ExistStaff(mg.MgId, "采购"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
-
                 ShowBid();
             }
         }

@@ -14,18 +14,18 @@ namespace Web.cg.show.maintenance
         readonly CG.BLL.CGMaintenance MaintenanceBLL = new CG.BLL.CGMaintenance();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
+                Response.End();
+            }
             if (!this.Page.IsPostBack)
             {
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/Default.aspx");
-                }
-                mg = (Mg)Session["mg"];
-                if (!CGPermissioncCategoriesBLL.ExistStaff(mg.MgId, "采购"))
-                {
-                    ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.location.href='/cg/show/application/Application.aspx'</script>");
-                    return;
-                }
                 GvShow();
             }
         }
