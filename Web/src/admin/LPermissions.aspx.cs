@@ -19,71 +19,69 @@ namespace Web.admin
         private readonly LsClass LsC = new LsClass();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Page.IsPostBack)
+            if (Session["mg"] == null)
             {
-                if (Session["mg"] == null)
+                Response.Redirect("/admin/Default.aspx");
+            }
+            mg = (Mg)Session["mg"];
+            if (Request.QueryString["role"] != null)
+            {
+                switch (Request.QueryString["role"])
                 {
-                    Response.Redirect("/admin/Default.aspx");
+                    case "gz":
+                        lbRole.Text = "工资";
+                        break;
+                    case "sb":
+                        lbRole.Text = "设备";
+                        break;
+                    case "wx":
+                        lbRole.Text = "维修";
+                        break;
+                    case "kq":
+                        lbRole.Text = "考勤";
+                        break;
+                    case "rl":
+                        lbRole.Text = "人力资源";
+                        break;
+                    case "kh":
+                        lbRole.Text = "考核";
+                        break;
+                    case "dc":
+                        lbRole.Text = "问卷";
+                        break;
+                    case "sy":
+                        lbRole.Text = "教务";
+                        break;
+                    case "cg":
+                        lbRole.Text = "采购";
+                        break;
+                    case "zb":
+                        lbRole.Text = "资金指标";
+                        break;
+                    case "ys":
+                        lbRole.Text = "文印";
+                        break;
+                    case "cms":
+                        lbRole.Text = "CMS";
+                        break;
                 }
-                mg = (Mg)Session["mg"];
-                if (Request.QueryString["role"] != null)
-                {
-                    switch (Request.QueryString["role"])
-                    {
-                        case "gz":
-                            lbRole.Text = "工资";
-                            break;
-                        case "sb":
-                            lbRole.Text = "设备";
-                            break;
-                        case "wx":
-                            lbRole.Text = "维修";
-                            break;
-                        case "kq":
-                            lbRole.Text = "考勤";
-                            break;
-                        case "rl":
-                            lbRole.Text = "人力资源";
-                            break;
-                        case "kh":
-                            lbRole.Text = "考核";
-                            break;
-                        case "dc":
-                            lbRole.Text = "问卷";
-                            break;
-                        case "sy":
-                            lbRole.Text = "教务";
-                            break;
-                        case "cg":
-                            lbRole.Text = "采购";
-                            break;
-                        case "zb":
-                            lbRole.Text = "资金指标";
-                            break;
-                        case "ys":
-                            lbRole.Text = "文印";
-                            break;
-                        case "cms":
-                            lbRole.Text = "CMS";
-                            break;
-                    }
 
-                    string[] arr = ManagerBLL.SelectRankArr(mg.MgLogin);
-                    if (!mg.MgRank.Equals("超级管理员"))
+                string[] arr = ManagerBLL.SelectRankArr(mg.MgLogin);
+                if (!mg.MgRank.Equals("超级管理员"))
+                {
+                    if (arr == null)
                     {
-                        if (arr == null)
-                        {
-                            ClientScript.RegisterStartupScript(GetType(), "",
-                                "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
-                            return;
-                        }
-                        if (!arr.Contains(lbRole.Text + "管理员"))
-                        {
-                            ClientScript.RegisterStartupScript(GetType(), "",
-                                "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
-                            return;
-                        }
+                        Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                        Response.End();
                     }
+                    if (!arr.Contains(lbRole.Text + "管理员"))
+                    {
+                        Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                        Response.End();
+                    }
+                }
+                if (!Page.IsPostBack)
+                {
                     // 绑定部门
                     LsC.SetDepAll(ddlDepartment);
                     ShowGgv();
