@@ -31,9 +31,6 @@ namespace Web.zb.show.usecheck1
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Filters and grid are set up only on the first GET; postbacks rely on view state and
-            // the individual handlers.
-            if (Page.IsPostBack) return;
             // Without a session the user is sent to login; Response.Redirect ends the response, so
             // the cast below runs only when a session exists.
             if (Session["mg"] == null) Response.Redirect("/Default.aspx");
@@ -47,9 +44,12 @@ namespace Web.zb.show.usecheck1
             }
 
             // The agency list is limited to units this staff member may review; an empty list
-            // means no query rights and the browser is sent back to the desk page.
+            // means no query rights and the browser is sent back to the desk page, on postbacks too.
             if (dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
+                // Filters and grid are set up only on the first GET; postbacks rely on view state and
+                // the individual handlers.
+                if (Page.IsPostBack) return;
                 DdlAgency.Items.Clear();
                 for (var i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
                 {
@@ -67,9 +67,8 @@ namespace Web.zb.show.usecheck1
             }
             else
             {
-                ClientScript.RegisterStartupScript(GetType(), "",
-                    "<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
-                return;
+                Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                Response.End();
             }
 
             // Clears any cached result from an earlier visit so BtSearchClick never filters a

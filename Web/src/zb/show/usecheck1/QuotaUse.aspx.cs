@@ -22,9 +22,15 @@ namespace Web.zb.show.usecheck1
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Page.IsPostBack) return;
             if (Session["mg"] == null) Response.Redirect("/Default.aspx");
             if (Session["mg"] != null) mg = (GARTATRO.Model.Mg)Session["mg"];
+            dsinfo = ZBAgencyBLL.SelectRole("审核", "所有", mg.MgId);
+            if (dsinfo.StrException != null || dsinfo.Ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                Response.End();
+            }
+            if (Page.IsPostBack) return;
 
             // Warns when this staff member has entries marked as failed in second review.
             if (ZBQuotaBLL.Exist(mg.MgId, "不通过"))
