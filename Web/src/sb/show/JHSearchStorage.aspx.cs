@@ -52,6 +52,12 @@ namespace Web.sb.show
                 return;
             }
             mg = (Mg)Session["mg"];
+            dsinfo = PermissionBLL.SelectCategories(mg.MgId);
+            if (dsinfo.StrException != null || dsinfo.Ds.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script>alert('您没有借用管理权限。')</script>");
+                Response.End();
+            }
             if (!IsPostBack)
             {
                 dsinfo = PermissionBLL.SelectCategories(mg.MgId);

@@ -24,15 +24,21 @@ namespace Web.sb.show
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            dsinfo = PermissionBLL.selectCategories(mg.mgid, "借用");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count <= 0)
+            {
+                Response.Write("<script>alert('您没有借用管理权限。')</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
                 #region
 
-                if (Session["mg"] == null)
-                {
-                    Response.Redirect("/default.aspx");
-                }
-                mg = (GARTATRO.Model.mg)Session["mg"];
                 dsinfo = PermissionBLL.selectCategories(mg.mgid,"借用");
                 if (dsinfo.strException != null)
                 {

@@ -56,6 +56,12 @@ namespace Web.sb.show
                 Response.Redirect("/default.aspx");
             }
             mg = (mg) Session["mg"];
+            dsinfo = PermissionBLL.selectCategories(mg.mgid, "借用");
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count <= 0)
+            {
+                Response.Write("<script>alert('您没有管理权限。');window.location.href='desk.aspx'</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
                 dsinfo = PermissionBLL.selectCategories(mg.mgid, "借用");

@@ -132,6 +132,12 @@ namespace Web.sb.show
                 Response.Redirect("/default.aspx");
             }
             mg = (mg) Session["mg"];
+            dsinfo = PermissionBLL.selectCategories(mg.mgid);
+            if (dsinfo.strException != null || dsinfo.ds.Tables[0].Rows.Count <= 0)
+            {
+                Response.Write("<script>alert('您没有借用管理权限。')</script>");
+                Response.End();
+            }
             if (!Page.IsPostBack)
             {
                 dsinfo = PermissionBLL.selectCategories(mg.mgid);
