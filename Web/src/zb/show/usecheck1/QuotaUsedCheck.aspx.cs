@@ -152,6 +152,16 @@ namespace Web.zb.show.usecheck1
                 int pagerows = Convert.ToInt16(DdlNum.SelectedItem.Value);
                 ShowA(PageNum, pagerows);
             }
+            else
+            {
+                if (Session["mg"] == null) Response.Redirect("/Default.aspx");
+                dsinfo = ZBAgencyBLL.SelectRole("审核", "所有", ((Mg)Session["mg"]).MgId);
+                if (dsinfo.StrException != null || dsinfo.Ds.Tables[0].Rows.Count == 0)
+                {
+                    Response.Write("<script language=javascript>alert('您没有查询权限。');window.location.href='/zb/show/desk.aspx'</script>");
+                    Response.End();
+                }
+            }
         }
 
 
