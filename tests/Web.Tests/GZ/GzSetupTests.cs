@@ -20,6 +20,7 @@ namespace Web.Tests
         {
             string login = Base.Unique("g");
             Hr.Ok(new LSManager().InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "工资" + login, "110", "工资管理员", "正常"));
+            Hr.Ok(new LSManager().InsRank(login, new[] { "工资管理员" }));
             return login;
         }
 
@@ -89,6 +90,23 @@ namespace Web.Tests
                 Page wage = Hr.Open(site, "/gz/admin/LWage.aspx");
                 Assert.Contains(own, wage.Html);
                 Assert.DoesNotContain(other, wage.Html);
+            }
+        }
+
+        /// <summary>A salary manager's print (LWagePrint, as LWage opens it) shows an own category's salaries, and none of a category not naming them.</summary>
+        [Fact]
+        public void SalaryManagerPrintsOnlyOwnCategories()
+        {
+            string login = SalaryManager(), id = Base.NewStaff(), own = Gz.Category("基本"), other = Gz.Category("基本");
+            Hr.Scalar("UPDATE gz_project_a SET managers=@p0 WHERE project=@p1", login, own);
+            Gz.Wage(own, id, 20240331, 6100);
+            Gz.Wage(other, id, 20240331, 6200);
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, login, Base.Strong);
+                string print = "/gz/admin/LWagePrint.aspx?S=" + id + "&D=" + Uri.EscapeDataString("所有") + "&Dt1=20240301&Dt2=20240331&P=";
+                Assert.Contains("6100", Hr.Fine(site.Get(print + Uri.EscapeDataString(own))).Html);
+                Assert.DoesNotContain("6200", Hr.Fine(site.Get(print + Uri.EscapeDataString(other))).Html);
             }
         }
 

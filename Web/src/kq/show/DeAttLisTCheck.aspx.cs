@@ -82,6 +82,11 @@ namespace Web.kq.show
                     this.strCheck = Server.UrlDecode(Request.QueryString["check"]);
                     this.strDateStar = Request.QueryString["strDateStar"];
                     this.strDateEnd = Request.QueryString["strDateEnd"];
+                    if ((this.strDepartment != null) && (ddlDepartment.Items.FindByText(this.strDepartment) != null))
+                    {
+                        ddlDepartment.Text = this.strDepartment;
+                    }
+                    this.strDepartment = ddlDepartment.Text;
                     ViewList();
                 }
                 else
@@ -92,6 +97,13 @@ namespace Web.kq.show
             }
             else
             {
+                if (Session["mg"] == null) Response.Redirect("/Default.aspx");
+                mg = (Mg)Session["mg"];
+                if (lsPBLL.GetDepartment(mg.MgId, "考勤").Length == 0)//没有管理权限
+                {
+                    this.Response.Write("<script>alert('您没有管理权限。')</script>");
+                    this.Response.End();
+                }
                 Record_Per_Page = Convert.ToInt32(tbNum.Text.Trim(), mg.Cu());
                 this.strStaff = tbStaff.Text.Trim();
                 this.strDepartment = ddlDepartment.Text;
