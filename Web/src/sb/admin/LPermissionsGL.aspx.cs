@@ -43,8 +43,8 @@ namespace Web.sb.admin
             //确认管理员权限
             if (!HasAdminRank())
             {
-                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
-                Response.End();
+                ClientScript.RegisterStartupScript(GetType(), "", "<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/Main.aspx'</script>");
+                return;
             }
             if (!Page.IsPostBack)
             {
