@@ -87,13 +87,14 @@ namespace Web.Tests
             return id;
         }
 
-        /// <summary>A super administrator added in-process.</summary>
-        public static string NewManager(string password = Strong)
+        /// <summary>A super administrator added in-process; with a module (采购, 设备 …), that module's manager, as LManager adds one.</summary>
+        public static string NewManager(string password = Strong, string module = null)
         {
             string login = Unique("m");
-            TransitInfo t = new LSManager().InsManager(login, new Password().PasswordM(login, Site.Md5(password)), "管理" + login, "110", "超级管理员", "正常");
+            TransitInfo t = new LSManager().InsManager(login, new Password().PasswordM(login, Site.Md5(password)), "管理" + login, "110", module == null ? "超级管理员" : "", "正常");
             Assert.Null(t.StrException);
             Assert.Equal(1, t.SuccessRows);
+            if (module != null) Assert.Null(new LSManager().InsRank(login, new[] { module + "管理员" }).StrException);
             return login;
         }
 

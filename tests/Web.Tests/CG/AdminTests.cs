@@ -58,7 +58,7 @@ namespace Web.Tests.CG
         [Fact]
         public void BidAgencyIsNotAddedAfterRightsAreTaken()
         {
-            string login = Cg.Manager(), company = Base.Unique("代理");
+            string login = Base.NewManager(module: "采购"), company = Base.Unique("代理");
             using (Site site = new Site())
             {
                 Base.LoginAdmin(site, login, Base.Strong);

@@ -101,16 +101,6 @@ namespace Web.Tests.CG
             }
         }
 
-        /// <summary>An admin login holding only the 采购管理员 rank, as LManager adds one; password Base.Strong.</summary>
-        public static string Manager()
-        {
-            string login = Base.Unique("c");
-            LSManager managers = new LSManager();
-            Assert.Null(managers.InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "采购" + login, "110", "", "正常").StrException);
-            Assert.Null(managers.InsRank(login, new[] { "采购管理员" }).StrException);
-            return login;
-        }
-
         public static DataRow App(string id)
         {
             return new CGApplication().SelectApplicationAppIouid(id).Ds.Tables[0].Rows[0];

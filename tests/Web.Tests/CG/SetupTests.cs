@@ -81,7 +81,7 @@ namespace Web.Tests.CG
         [Fact]
         public void GrantPagesRefuseAfterRightsAreTaken()
         {
-            string login = Cg.Manager(), staff = Base.NewStaff(department: Cg.Dep);
+            string login = Base.NewManager(module: "采购"), staff = Base.NewStaff(department: Cg.Dep);
             using (Site site = new Site())
             {
                 Base.LoginAdmin(site, login, Base.Strong);

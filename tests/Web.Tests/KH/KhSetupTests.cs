@@ -110,10 +110,8 @@ namespace Web.Tests
         [Fact]
         public void RevokedManagerCannotAddItem()
         {
-            string item = "项" + Guid.NewGuid().ToString("N").Substring(0, 5), login = Base.Unique("k");
+            string item = "项" + Guid.NewGuid().ToString("N").Substring(0, 5), login = Base.NewManager(module: "考核");
             LSManager managers = new LSManager();
-            Hr.Ok(managers.InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "考核" + login, "110", "", "正常"));
-            Hr.Ok(managers.InsRank(login, new[] { "考核管理员" }));
             Kh.LockAll();
             using (Site site = new Site())
             {

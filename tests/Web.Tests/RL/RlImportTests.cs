@@ -54,10 +54,8 @@ namespace Web.Tests
         [Fact]
         public void ArchiveImportRefusedOnceTheRightsAreTaken()
         {
-            string id = Rl.Person(), login = Base.Unique("m");
+            string id = Rl.Person(), login = Base.NewManager(module: "人力资源");
             GARTATRO.BLL.LSManager managers = new GARTATRO.BLL.LSManager();
-            Hr.Ok(managers.InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "人力" + login, "110", "", "正常"));
-            Hr.Ok(managers.InsRank(login, new[] { "人力资源管理员" }));
             using (Site site = new Site())
             {
                 Base.LoginAdmin(site, login, Base.Strong);

@@ -74,11 +74,9 @@ namespace Web.Tests
         [Fact]
         public void RevokedManagerCannotGrantCategory()
         {
-            string staffId = Base.NewStaff(), category = Sb.Code(), login = Base.Unique("s");
+            string staffId = Base.NewStaff(), category = Sb.Code(), login = Base.NewManager(module: "设备");
             Sb.Ok(new SBSystem().InsCategories("类别" + category, category, "借用"));
             LSManager managers = new LSManager();
-            Sb.Ok(managers.InsManager(login, new Password().PasswordM(login, Site.Md5(Base.Strong)), "设备" + login, "110", "", "正常"));
-            Sb.Ok(managers.InsRank(login, new[] { "设备管理员" }));
             using (Site site = new Site())
             {
                 Base.LoginAdmin(site, login, Base.Strong);
