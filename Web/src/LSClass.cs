@@ -851,6 +851,25 @@ namespace Web
             return strmd.ToString();
         }
 
+        /// <summary>微信绑定二维码state的签名，防止他人改用别的员工编号
+        /// </summary>
+        /// <param name="Id">员工编号</param>
+        /// <param name="Key">公众号appsecret</param>
+        /// <returns>32位签名</returns>
+        public static string SignState(string Id, string Key)
+        {
+            using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(Key)))
+            {
+                var result = hmac.ComputeHash(Encoding.UTF8.GetBytes(Id));
+                var strmd = new StringBuilder();
+                for (var i = 0; i < 16; i++)
+                {
+                    strmd.Append(result[i].ToString("x2"));
+                }
+                return strmd.ToString();
+            }
+        }
+
         #endregion... 获取加密字符串 Md5
 
         #region... 生成唯一流水号

@@ -51,7 +51,7 @@ namespace Web.share.wechat
                         "appid=" + dsinfo.Ds.Tables[0].Rows[0]["appid"].ToString().Trim() +
                         "&redirect_uri=http://" + dsinfo.Ds.Tables[0].Rows[0]["domain"].ToString().Trim() +
                         "/share/wechat/getuseropenid/Default.aspx" +
-                        "&response_type=code&scope=snsapi_userinfo" + "&state=" + Server.UrlEncode("id" + mg.MgId) +
+                        "&response_type=code&scope=snsapi_userinfo" + "&state=" + Server.UrlEncode("id" + mg.MgId + LsClass.SignState(mg.MgId, dsinfo.Ds.Tables[0].Rows[0]["appsecret"].ToString())) +
                         "#wechat_redirect";
 
                     //cs版2.0简化

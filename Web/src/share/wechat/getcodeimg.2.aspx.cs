@@ -43,7 +43,7 @@ namespace Web.share.wechat
                 }
                 mg = (GARTATRO.Model.mg)Session["mg"];
 
-                string spUrl = "https://open.weixin.qq.com/connect/oauth2/authorize?appid=" + dsinfo.ds.Tables[0].Rows[0]["appid"].ToString().Trim() + "&redirect_uri=http://" + dsinfo.ds.Tables[0].Rows[0]["domain"].ToString().Trim() + "/share/wechat/getuseropenid/default.aspx&response_type=code&scope=snsapi_userinfo&state=" + Server.UrlEncode("id" + mg.mgid) + "#wechat_redirect";
+                string spUrl = "https://open.weixin.qq.com/connect/oauth2/authorize?appid=" + dsinfo.ds.Tables[0].Rows[0]["appid"].ToString().Trim() + "&redirect_uri=http://" + dsinfo.ds.Tables[0].Rows[0]["domain"].ToString().Trim() + "/share/wechat/getuseropenid/default.aspx&response_type=code&scope=snsapi_userinfo&state=" + Server.UrlEncode("id" + mg.mgid + LsClass.SignState(mg.mgid, dsinfo.ds.Tables[0].Rows[0]["appsecret"].ToString())) + "#wechat_redirect";
 
                 int width = 258;
                 int x = 0;

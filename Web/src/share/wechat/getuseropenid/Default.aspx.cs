@@ -18,7 +18,7 @@ namespace Web.share.wechat.getuseropenid
             var state = Server.UrlDecode(Request.QueryString["state"]);
             if (!string.IsNullOrEmpty(state) && state.Length > 2)
             {
-                //State的格式是str(id) + 员工编号 所以截取员工编号
+                //State的格式是str(id) + 员工编号 + 32位签名 所以截取员工编号和签名
                 var staffId = state.Substring(2);
                 dsinfo = ls_wechatBLL.SelectWechat();
                 if (dsinfo.StrException != null)
@@ -36,6 +36,13 @@ namespace Web.share.wechat.getuseropenid
                     if (!string.IsNullOrWhiteSpace(code) && !string.IsNullOrEmpty(appid) &&
                         !string.IsNullOrEmpty(appsecret))
                     {
+                        if (staffId.Length <= 32 || LsClass.SignState(staffId.Substring(0, staffId.Length - 32), appsecret) != staffId.Substring(staffId.Length - 32))
+                        {
+                            Page.ClientScript.RegisterStartupScript(GetType(), "",
+                                "<script>alert('微信绑定失败')</script>");
+                            return;
+                        }
+                        staffId = staffId.Substring(0, staffId.Length - 32);
                         var openId = goi.GetUserId(code, appid, appsecret);
                         if (string.IsNullOrWhiteSpace(openId))
                         {

@@ -35,6 +35,13 @@ namespace Web.share.wechat.getuseropenid
 
                     if (!string.IsNullOrWhiteSpace(code) && (!string.IsNullOrEmpty(appid)) && (!string.IsNullOrEmpty(appsecret)))
                     {
+                        //state的后32位是签名
+                        if (strid.Length <= 32 || LsClass.SignState(strid.Substring(0, strid.Length - 32), appsecret) != strid.Substring(strid.Length - 32))
+                        {
+                            this.Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('微信绑定失败')</script>");
+                            return;
+                        }
+                        strid = strid.Substring(0, strid.Length - 32);
                         strUserId = goi.GetUserId(code, appid, appsecret);
                         if (string.IsNullOrWhiteSpace(strUserId))
                         {
