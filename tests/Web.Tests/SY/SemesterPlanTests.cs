@@ -53,5 +53,20 @@ namespace Web.Tests.SY
                 Assert.Contains(note, site.Get("/sy/show/SemesterPlan.aspx").Html);
             }
         }
+
+        /// <summary>The lead, no 教务 manager, opens a plan with type=admin and presses delete: the plan stays.</summary>
+        [Fact]
+        public void LeadCannotDeleteSemesterPlan()
+        {
+            Term t = new Term().Claim();
+            string id = Submitted(t);
+            using (Site site = Base.Staff(Sy.Lead))
+            {
+                Page page = site.Get("/sy/show/SemesterPlanV.aspx?id=" + id + "&type=admin");
+                page = site.Click(page, "btDel");
+                Assert.False(page.IsServerError, page.Html);
+            }
+            Assert.Equal(1, Sy.Count("SELECT COUNT(*) FROM sy_semester_plan WHERE id=@p0", int.Parse(id, CultureInfo.InvariantCulture)));
+        }
     }
 }

@@ -15,6 +15,7 @@ namespace Web.sy.show
         private GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         readonly SY.BLL.SYSemesterPlan sy_semester_planBLL = new SY.BLL.SYSemesterPlan();
         readonly SY.BLL.SYCheck sy_checkBLL = new SY.BLL.SYCheck();
+        private readonly LsClass LsC = new LsClass();
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!Page.IsPostBack)
@@ -192,6 +193,14 @@ namespace Web.sy.show
 
         protected void BtDelClick(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+
+                Response.Redirect("/admin/Default.aspx");
+
+            }
+            mg = (GARTATRO.Model.Mg)Session["mg"];
+            LsC.PermissionsAdmin(Page, "教务", mg.MgLogin, mg.MgRank);
             trinfo = sy_semester_planBLL.DelId(lbid.Text);
             if (trinfo.StrException != null)
             {
