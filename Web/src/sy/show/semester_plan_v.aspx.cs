@@ -168,6 +168,16 @@ namespace Web.sy.show
 
         protected void btDel_Click(object sender, EventArgs e)
         {
+            if (Session["mg"] == null)
+            {
+                Response.Redirect("/admin/default.aspx");
+            }
+            mg = (GARTATRO.Model.mg)Session["mg"];
+            if (!mg.mgrank.Contains("超级管理员") && !mg.mgrank.Contains("教务管理员"))
+            {
+                Response.Write("<script language=javascript>alert('您没有管理权限。');window.parent.location.href='/navigation/admin/main.aspx'</script>");
+                Response.End();
+            }
             trinfo = sy_semester_planBLL.delSemestePlan_id(lbid.Text);
             if (trinfo.strException != null)
             {
