@@ -81,5 +81,18 @@ namespace Web.Tests.CG
             }
             Assert.Equal(title, Cg.App(id)["title"].ToString());
         }
+
+        /// <summary>Another staff member opens the applicant's application by its link and adds a line: the application keeps its one line.</summary>
+        [Fact]
+        public void OtherStaffCannotAddToApplication()
+        {
+            string id = Cg.Submitted(3000);
+            using (Site site = Base.Staff(Base.NewStaff(department: Cg.Dep)))
+            {
+                Page page = site.Get("/cg/show/application/Application.aspx?iouid=" + id);
+                site.Click(page, "btTijiao", Cg.Values("tbProject", Base.Unique("电脑"), "tbNumber", "1", "ddlUnit", "台", "tbPrice", "100", "tbUser", "使用人"));
+            }
+            Assert.Equal(1, new CGApplication().SelectAppList(id).Rows.Count);
+        }
     }
 }

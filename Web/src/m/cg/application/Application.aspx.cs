@@ -55,6 +55,11 @@ namespace Web.m.cg.application
             }
             if (dsinfo.Ds.Tables[0].Rows.Count > 0)
             {
+                if (dsinfo.Ds.Tables[0].Rows[0]["staffid"].ToString() != mg.MgId)
+                {
+                    Response.Write("<script>alert('这不是您的申请。');window.location.href='ApplicationSearch.aspx'</script>");
+                    Response.End();
+                }
                 tbTitle.Text = dsinfo.Ds.Tables[0].Rows[0]["title"].ToString();
                 cblFileList.Items.Clear();
                 if (!string.IsNullOrWhiteSpace(dsinfo.Ds.Tables[0].Rows[0]["attachment"].ToString()))
