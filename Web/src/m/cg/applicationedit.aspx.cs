@@ -59,6 +59,11 @@ namespace Web.m.cg
             }
             if (dsinfo.ds.Tables[0].Rows.Count > 0)
             {
+                if (dsinfo.ds.Tables[0].Rows[0]["staffid"].ToString() != mg.mgid)
+                {
+                    Response.Write("<script>alert('这不是您的申请。');window.location.href='applicationserch.aspx'</script>");
+                    Response.End();
+                }
                 tbTitle.Text = dsinfo.ds.Tables[0].Rows[0]["title"].ToString();
                 cblFileList.Items.Clear();
                 if (!string.IsNullOrWhiteSpace(dsinfo.ds.Tables[0].Rows[0]["attachment"].ToString()))
