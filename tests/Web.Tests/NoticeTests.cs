@@ -85,6 +85,44 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>
+        /// A manager posts a notice with an attachment; another (not 超级管理员) opening its attachment
+        /// page is refused, is offered no delete or save, and the attachment stays.
+        /// </summary>
+        [Fact]
+        public void OtherManagerCannotChangeAttachments()
+        {
+            string author = Base.NewManager(module: "采购"), other = Base.NewManager(module: "采购");
+            string title = Base.Unique("公告"), id, file;
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, author, Base.Strong);
+                Page page = site.Get("/admin/LNoticeAdd.aspx");
+                page = site.Click(page, "BtGoAtt", new Dictionary<string, string>
+                {
+                    { "tbNoticetitle", title }, { Tick(page, "办公室"), "办公室" }, { "rblView", "否" },
+                    { "HiddenField1", Uri.EscapeDataString("<p>内容</p>") }
+                });
+                id = Regex.Match(page.Url.Query, @"[?&]id=(\d+)").Groups[1].Value;
+                page = site.Upload(page, "BtUpload", "FileUpload2", "a.txt", Encoding.UTF8.GetBytes(title));
+                file = Regex.Match(page.Html, @"\d{14}_a\.txt").Value;
+                Assert.Equal("/admin/LNotice.aspx", site.Click(page, "BtAttAdd").Url.AbsolutePath);
+                Assert.Equal(file, new LSNotice().GetAttachment(id));
+            }
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, other, Base.Strong);
+                Page page = site.Get("/admin/LNoticeAtt.aspx?id=" + id + "&title=" + title);
+                Assert.Contains("您没有修改权限。", page.Alerts);
+                Assert.DoesNotContain(file, page.Html);
+                Assert.False(page.Buttons.ContainsKey("BtAttAdd"));
+            }
+            Assert.Equal(file, new LSNotice().GetAttachment(id));
+            Assert.True(File.Exists(Path.Combine(NoticeFolder, file)));
+            new LSNotice().DelNotice(id);
+            File.Delete(Path.Combine(NoticeFolder, file));
+        }
+
         /// <summary>Edit a notice's title and content, then view and delete it with its attachment.</summary>
         [Fact]
         public void EditThenDeleteNotice()

@@ -5,6 +5,7 @@ using System.Text;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using GARTATRO.BLL;
+using GARTATRO.Model;
 
 namespace Web.admin
 {
@@ -35,6 +36,14 @@ namespace Web.admin
                 }
                 ViewState["Files"] = files;
                 BindRepeater();
+            }
+            // 只允许发布人或超级管理员修改附件
+            Mg mg = (Mg)Session["mg"];
+            DataSetInfo dsinfo = NoticeBLL.SelectNotice(LbId.Text);
+            if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0 && !mg.MgRank.Equals("超级管理员") && !dsinfo.Ds.Tables[0].Rows[0]["managerid"].ToString().Equals(mg.MgId))
+            {
+                Response.Write("<script language=javascript>alert('您没有修改权限。');window.location.href='LNotice.aspx'</script>");
+                Response.End();
             }
         }
 
