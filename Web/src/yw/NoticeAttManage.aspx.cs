@@ -38,6 +38,14 @@ namespace Web.yw
                 ViewState["Files"] = strlist;
                 BindRepeater();
             }
+            // 只允许发布人或超级管理员修改附件
+            var mg = (Mg)Session["mg"];
+            var dsinfo = NoticeBLL.SelectNotice(LbId.Text);
+            if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0 && !mg.MgRank.Equals("超级管理员") && !dsinfo.Ds.Tables[0].Rows[0]["managerid"].ToString().Equals(mg.MgId))
+            {
+                Response.Write("<script language=javascript>alert('您没有修改权限。');window.location.href='NoticeManage.aspx'</script>");
+                Response.End();
+            }
         }
 
         protected void BtUploadClick(object sender, EventArgs e)
