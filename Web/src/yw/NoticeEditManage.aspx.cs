@@ -71,6 +71,20 @@ namespace Web.yw
                 Response.Redirect("Default.aspx");
             }
             mg = (Mg)Session["mg"];
+
+            // 只允许发布人或管理员修改
+            dsinfo = NoticeBLL.SelectNotice(LbId.Text);
+            if (dsinfo.StrException == null && dsinfo.Ds.Tables[0].Rows.Count > 0)
+            {
+                var strManagerId = dsinfo.Ds.Tables[0].Rows[0]["managerid"].ToString();
+                if (!mg.MgRank.Equals("超级管理员") && !strManagerId.Equals(mg.MgId))
+                {
+                    ClientScript.RegisterStartupScript(GetType(), "",
+                        "<script language=javascript>alert('您没有修改权限。')</script>");
+                    InitialContent = HiddenField1.Value;
+                    return myrows;
+                }
+            }
             strNoticetitle = HttpUtility.HtmlEncode(tbNoticetitle.Text.Trim());
             if (string.IsNullOrWhiteSpace(strNoticetitle))
             {
