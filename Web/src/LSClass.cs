@@ -974,7 +974,7 @@ namespace Web
 
         /// <summary>是否为服务器可执行的脚本文件
         /// </summary>
-        private static bool IsScriptFile(string FileName)
+        internal static bool IsScriptFile(string FileName)
         {
             var ext = System.IO.Path.GetExtension(FileName.TrimEnd('.', ' ')).ToLowerInvariant();
             return new[] { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cer", ".cdx", ".config", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".php", ".jsp", ".exe", ".dll", ".bat", ".cmd" }.Contains(ext);

@@ -55,6 +55,23 @@ namespace Web.Tests
             Assert.Equal(0, (int)Mod.Scalar("SELECT COUNT(*) FROM dc_projectitems i JOIN dc_dcproject p ON p.projectid=i.projectid WHERE p.dcid=@p0", dcid));
         }
 
+        /// <summary>A picture option takes an image but stores no .aspx file.</summary>
+        [Fact]
+        public void PictureOptionStoresNoScriptFile()
+        {
+            string dcid = Dc.Title(Base.Unique("图片调查"));
+            string folder = System.IO.Path.Combine(Base.RepoRoot, "Web", "src", "upload", "dc", "items", dcid);
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Open(site, "/dc/admin/LProject.aspx?dcid=" + dcid);
+                page = Mod.Fine(site.ClickLink(page, "rblColumntype$4", Mod.Values("rblColumntype", "图片单选")));
+                page = Mod.Fine(site.Click(page, "btAddItemPic"));
+                Mod.Fine(site.Upload(page, "DataList2$ctl00$btUp", "DataList2$ctl00$FileUpload1", "a.aspx", System.Text.Encoding.UTF8.GetBytes("<%@ Page %>")));
+                page = Mod.Fine(site.Upload(page, "DataList2$ctl00$btUp", "DataList2$ctl00$FileUpload1", "a.png", new byte[] { 137, 80, 78, 71 }));
+            }
+            Assert.Equal(new[] { ".png" }, System.IO.Directory.GetFiles(folder).Select(System.IO.Path.GetExtension).ToArray());
+        }
+
         /// <summary>Edit (LProjectEdit): an option's text is changed in place.</summary>
         [Fact]
         public void AdminEditsAnOption()

@@ -17,7 +17,7 @@ namespace Web.dc.admin
         {
             string FileName = "";
             //获取程序图片目录
-            if (!string.IsNullOrWhiteSpace(fu.FileName))
+            if (!string.IsNullOrWhiteSpace(fu.FileName) && !LsClass.IsScriptFile(fu.FileName))
             {
                 FileName = DateTime.Now.ToString("yyyyMMddHHmmss", mg.Cu()) + Path.GetExtension(fu.FileName);
                 string dirpath = LsC.FileMappath() + @"dc\items\" + Iouid;
