@@ -68,5 +68,20 @@ namespace Web.Tests.SY
             }
             Assert.Equal(1, Sy.Count("SELECT COUNT(*) FROM sy_semester_plan WHERE id=@p0", int.Parse(id, CultureInfo.InvariantCulture)));
         }
+
+        /// <summary>A teacher who does not lead the course opens a submitted plan with type=m and passes it: the plan stays 待审核.</summary>
+        [Fact]
+        public void OtherStaffCannotReviewSemesterPlan()
+        {
+            Term t = new Term().Claim();
+            string id = Submitted(t);
+            using (Site site = Base.Staff(Sy.Teacher))
+            {
+                Page page = site.Get("/sy/show/SemesterPlanV.aspx?type=m&id=" + id);
+                page = site.Click(page, "btCheck", Sy.Values("rblCheck", "通过", "tbChecknote", "x"));
+                Assert.False(page.IsServerError, page.Html);
+            }
+            Assert.Equal("待审核", Sy.Value("SELECT state FROM sy_semester_plan WHERE id=@p0", int.Parse(id, CultureInfo.InvariantCulture)));
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI;
@@ -15,6 +16,7 @@ namespace Web.sy.show
         private GARTATRO.Model.Mg mg = new GARTATRO.Model.Mg();
         readonly SY.BLL.SYSemesterPlan sy_semester_planBLL = new SY.BLL.SYSemesterPlan();
         readonly SY.BLL.SYCheck sy_checkBLL = new SY.BLL.SYCheck();
+        readonly SY.BLL.SYCoursegrade sy_coursegradeBLL = new SY.BLL.SYCoursegrade();
         private readonly LsClass LsC = new LsClass();
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -135,6 +137,14 @@ namespace Web.sy.show
                     "<script>alert('" +
                         dsinfo.StrException + "')</script>");
                 return;
+            }
+            // Only the course's lead for that semester (sy_coursegrade.managerid) reviews the plan.
+            if (dsinfo.Ds.Tables[0].Rows.Count > 0 && !sy_coursegradeBLL.SelecStaffId(dsinfo.Ds.Tables[0].Rows[0]["semestername"].ToString(), mg.MgId,
+                    dsinfo.Ds.Tables[0].Rows[0]["categories"].ToString().StartsWith("st", StringComparison.Ordinal) ? "社团" : "常规")
+                    .Ds.Tables[0].AsEnumerable().Any(r => r["coursecode"].ToString() == dsinfo.Ds.Tables[0].Rows[0]["coursecode"].ToString()))
+            {
+                Response.Write("<script>alert('您没有审核权限。')</script>");
+                Response.End();
             }
             if (dsinfo.Ds.Tables[0].Rows.Count > 0 && dsinfo.Ds.Tables[0].Rows[0]["state"].ToString() != "完成")
             {

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Data;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -14,6 +16,7 @@ namespace Web.sy.show
         GARTATRO.Model.mg mg = new GARTATRO.Model.mg();
         SY.BLL.SY_Semester_plan sy_semester_planBLL = new SY.BLL.SY_Semester_plan();
         SY.BLL.SY_Check sy_checkBLL = new SY.BLL.SY_Check();
+        SY.BLL.SY_Coursegrade sy_coursegradeBLL = new SY.BLL.SY_Coursegrade();
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!Page.IsPostBack)
@@ -118,6 +121,14 @@ namespace Web.sy.show
             {
                 Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + dsinfo.strException + "')</script>");
                 return;
+            }
+            // Only the course's lead for that semester (sy_coursegrade.managerid) reviews the plan.
+            if (dsinfo.ds.Tables[0].Rows.Count > 0 && !sy_coursegradeBLL.select_staffid(dsinfo.ds.Tables[0].Rows[0]["semestername"].ToString(), mg.mgid,
+                    dsinfo.ds.Tables[0].Rows[0]["categories"].ToString().StartsWith("st", StringComparison.Ordinal) ? "社团" : "常规")
+                    .ds.Tables[0].AsEnumerable().Any(r => r["coursecode"].ToString() == dsinfo.ds.Tables[0].Rows[0]["coursecode"].ToString()))
+            {
+                Response.Write("<script>alert('您没有审核权限。')</script>");
+                Response.End();
             }
             if (dsinfo.ds.Tables[0].Rows.Count > 0 && dsinfo.ds.Tables[0].Rows[0]["state"].ToString() != "完成")
             {
