@@ -139,9 +139,8 @@ namespace Web.sy.show
                 return;
             }
             // Only the course's lead for that semester (sy_coursegrade.managerid) reviews the plan.
-            if (dsinfo.Ds.Tables[0].Rows.Count > 0 && !sy_coursegradeBLL.SelecStaffId(dsinfo.Ds.Tables[0].Rows[0]["semestername"].ToString(), mg.MgId,
-                    dsinfo.Ds.Tables[0].Rows[0]["categories"].ToString().StartsWith("st", StringComparison.Ordinal) ? "社团" : "常规")
-                    .Ds.Tables[0].AsEnumerable().Any(r => r["coursecode"].ToString() == dsinfo.Ds.Tables[0].Rows[0]["coursecode"].ToString()))
+            if (dsinfo.Ds.Tables[0].Rows.Count > 0 && !sy_coursegradeBLL.SelectCourseGrade(dsinfo.Ds.Tables[0].Rows[0]["semestername"].ToString(),
+                    dsinfo.Ds.Tables[0].Rows[0]["coursecode"].ToString()).Ds.Tables[0].AsEnumerable().Any(r => r["managerid"].ToString() == mg.MgId))
             {
                 Response.Write("<script>alert('您没有审核权限。')</script>");
                 Response.End();

@@ -123,9 +123,8 @@ namespace Web.sy.show
                 return;
             }
             // Only the course's lead for that semester (sy_coursegrade.managerid) reviews the plan.
-            if (dsinfo.ds.Tables[0].Rows.Count > 0 && !sy_coursegradeBLL.select_staffid(dsinfo.ds.Tables[0].Rows[0]["semestername"].ToString(), mg.mgid,
-                    dsinfo.ds.Tables[0].Rows[0]["categories"].ToString().StartsWith("st", StringComparison.Ordinal) ? "社团" : "常规")
-                    .ds.Tables[0].AsEnumerable().Any(r => r["coursecode"].ToString() == dsinfo.ds.Tables[0].Rows[0]["coursecode"].ToString()))
+            if (dsinfo.ds.Tables[0].Rows.Count > 0 && !sy_coursegradeBLL.selectCoursegrade(dsinfo.ds.Tables[0].Rows[0]["semestername"].ToString(),
+                    dsinfo.ds.Tables[0].Rows[0]["coursecode"].ToString()).ds.Tables[0].AsEnumerable().Any(r => r["managerid"].ToString() == mg.mgid))
             {
                 Response.Write("<script>alert('您没有审核权限。')</script>");
                 Response.End();
