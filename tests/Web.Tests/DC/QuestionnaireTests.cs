@@ -61,6 +61,7 @@ namespace Web.Tests
         {
             string dcid = Dc.Title(Base.Unique("图片调查"));
             string folder = System.IO.Path.Combine(Base.RepoRoot, "Web", "src", "upload", "dc", "items", dcid);
+            if (System.IO.Directory.Exists(folder)) System.IO.Directory.Delete(folder, true);
             using (Site site = Base.Admin())
             {
                 Page page = Mod.Open(site, "/dc/admin/LProject.aspx?dcid=" + dcid);
