@@ -281,9 +281,9 @@ namespace GZ.DAL_SQL
                 myCmd = myConn.CreateCommand();
                 myCmd.CommandText = "DELETE gz_permission WHERE id=@id";
                 myCmd.Parameters.AddWithValue("id", strId);
-                if (myConn.State == ConnectionState.Closed) myConn.Open();
                 try
                 {
+                    if (myConn.State == ConnectionState.Closed) myConn.Open();
                     trinfo.rowsnum = myCmd.ExecuteNonQuery();
                 }
                 catch (Exception ex)
