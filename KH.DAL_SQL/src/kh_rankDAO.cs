@@ -13,6 +13,7 @@ namespace KH.DAL_SQL
         private GARTATRO.Model.transitinfo trinfo = new GARTATRO.Model.transitinfo();
         private GARTATRO.Model.datasetinfo dsinfo = new GARTATRO.Model.datasetinfo();
         private GARTATRO.DAL_SQL.ls_exception exlog = new GARTATRO.DAL_SQL.ls_exception();
+        private GARTATRO.DAL_SQL.ls_configstring configstringDAO = new GARTATRO.DAL_SQL.ls_configstring();
         /// <summary>
         /// 添加等第
         /// </summary>
@@ -22,7 +23,7 @@ namespace KH.DAL_SQL
             // The shared field is replaced on every call, so one instance should not be used by
             // two threads at once.
             trinfo = new GARTATRO.Model.transitinfo();
-            using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
+            using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand mycmd = conn.CreateCommand();
                 mycmd.CommandText = "INSERT INTO kh_rank ([rank]) VALUES (@strRank)";
@@ -53,7 +54,7 @@ namespace KH.DAL_SQL
         public GARTATRO.Model.transitinfo selectRankrows(string strRank)
         {
             trinfo = new GARTATRO.Model.transitinfo();
-            using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
+            using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand mycmd = conn.CreateCommand();
                 mycmd.CommandText = "select count(*) from kh_rank where [rank]=@strRank";
@@ -82,7 +83,7 @@ namespace KH.DAL_SQL
         public GARTATRO.Model.transitinfo delRank(string strRank)
         {
             trinfo = new GARTATRO.Model.transitinfo();
-            using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
+            using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand mycmd = conn.CreateCommand();
                 // Every row whose grade matches is deleted, not just the first.
@@ -112,7 +113,7 @@ namespace KH.DAL_SQL
         public GARTATRO.Model.datasetinfo selectRankList_view()
         {
             dsinfo = new GARTATRO.Model.datasetinfo();
-            using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString))
+            using (SqlConnection conn = new SqlConnection(configstringDAO.Decryplssting(ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand mycmd = conn.CreateCommand();
                 // Rows come back sorted by id, so new grades appear last.
