@@ -67,8 +67,9 @@ namespace YS.DAL_SQL
             using (SqlConnection dbconn = new SqlConnection(configstringDAO.Decryplssting(System.Configuration.ConfigurationManager.ConnectionStrings["lsstring"].ConnectionString)))
             {
                 SqlCommand mycmd = dbconn.CreateCommand();
-                // Reads from ys_application ordered by checkerid, and returns the whole table.
-                mycmd.CommandText = "select * from [ys_application] Order by checkerid";
+                // The approvers are the departments' checkers in ys_department; each one is listed
+                // once, ordered by checkerid.
+                mycmd.CommandText = "select distinct checkerid,checkername from [ys_department] Order by checkerid";
                 SqlDataAdapter sda = new SqlDataAdapter();
                 sda.SelectCommand = mycmd;
                 System.Data.DataSet myds = new System.Data.DataSet();

@@ -90,6 +90,17 @@ namespace Web.Tests
             Assert.Equal("审核通过", Ys.State(id));
         }
 
+        /// <summary>The older selectchecker lists a department's checker once, from ys_department.</summary>
+        [Fact]
+        public void OlderCheckerListHoldsDepartmentChecker()
+        {
+            string checker = Base.NewStaff();
+            Mod.Ok(new YSSystem().InsDepartment(Base.Unique("部门"), checker, "员工" + checker));
+            GARTATRO.Model.datasetinfo dsinfo = new YS.DAL_SQL.ys_operationDAO().selectchecker();
+            Assert.Null(dsinfo.strException);
+            Assert.Single(dsinfo.ds.Tables[0].Select("checkerid='" + checker + "'"));
+        }
+
         /// <summary>A print worker completes an approved job at a pickup place (which must be chosen).</summary>
         [Fact]
         public void WorkerPrintsApprovedJob()
