@@ -717,12 +717,15 @@ namespace CG.BLL
                 else
                 {
                     States = "待审核";
-                    // One pending check row per returned approver with their rank; failures of
-                    // these inserts are not checked.
+                    // One pending check row per returned approver with their rank; a failed
+                    // insert is returned before the state is saved.
                     for (var i = 0; i < dsinfo.Ds.Tables[0].Rows.Count; i++)
-                        CheckDAO.InsertCheck("申请", Iouid, dsinfo.Ds.Tables[0].Rows[i]["staffid"].ToString(),
+                    {
+                        trinfo = CheckDAO.InsertCheck("申请", Iouid, dsinfo.Ds.Tables[0].Rows[i]["staffid"].ToString(),
                             dsinfo.Ds.Tables[0].Rows[i]["staff"].ToString(),
                             dsinfo.Ds.Tables[0].Rows[i]["rank"].ToString(), States, "");
+                        if (trinfo.StrException != null) return trinfo;
+                    }
 
                     trinfo = ApplicationDAO.UpdateApplication(Iouid, States, Count, Attachment);
                 }

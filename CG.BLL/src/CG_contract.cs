@@ -236,14 +236,18 @@ namespace CG.BLL
                         trinfo.strException = dsinfo.strException;
                         return trinfo;
                     }
-                    // One pending review row is added per authorised staff member. The results of
-                    // these inserts are not checked.
+                    // One pending review row is added per authorised staff member. A failed insert
+                    // returns its error at once.
                     if (dsinfo.ds.Tables[0].Rows.Count > 0)
                     {
 
                         for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                         {
-                            checkDAO.insCheck("合同", strConid, dsinfo.ds.Tables[0].Rows[i]["staffid"].ToString(), dsinfo.ds.Tables[0].Rows[i]["staff"].ToString(), dsinfo.ds.Tables[0].Rows[i]["rank"].ToString(), strState, "");
+                            trinfo = checkDAO.insCheck("合同", strConid, dsinfo.ds.Tables[0].Rows[i]["staffid"].ToString(), dsinfo.ds.Tables[0].Rows[i]["staff"].ToString(), dsinfo.ds.Tables[0].Rows[i]["rank"].ToString(), strState, "");
+                            if (trinfo.strException != null)
+                            {
+                                return trinfo;
+                            }
                         }
 
 
@@ -251,7 +255,11 @@ namespace CG.BLL
                     else
                     {
                         strState = "审核通过";
-                        checkDAO.insChecked("合同", strConid, "system", "系统", "0", strState, "自动审核");
+                        trinfo = checkDAO.insChecked("合同", strConid, "system", "系统", "0", strState, "自动审核");
+                        if (trinfo.strException != null)
+                        {
+                            return trinfo;
+                        }
 
                         string error = Htgl(strConid);
                         if (!string.IsNullOrWhiteSpace(error))

@@ -73,11 +73,15 @@ namespace CG.BLL
                 DataTable dt = CgPermissionDAO.SelectPermission("竞争性采购", Department);
                 if(dt.Rows.Count>0)
                 {
-                    // The insert results are not checked here, so a failed insert leaves that
-                    // reviewer without a pending row while the method still reports success.
+                    // A failed insert stops here and its error is returned, so no reviewer is
+                    // silently left without a pending row.
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        CheckDAO.InsertCheck("竞争性采购", IouId, dt.Rows[i]["staffid"].ToString(), dt.Rows[i]["staff"].ToString(), dt.Rows[i]["rank"].ToString(), State, "");
+                        trinfo = CheckDAO.InsertCheck("竞争性采购", IouId, dt.Rows[i]["staffid"].ToString(), dt.Rows[i]["staff"].ToString(), dt.Rows[i]["rank"].ToString(), State, "");
+                        if (trinfo.StrException != null)
+                        {
+                            return trinfo;
+                        }
                     }
                 }
                 else
@@ -85,7 +89,11 @@ namespace CG.BLL
                     // Changing the local State only affects the automatic review row written
                     // below, not the state already saved on the bid.
                     State = "审核通过";
-                    CheckDAO.InsertCheck("竞争性采购", IouId, "system", "系统", "0", State, "自动审核");
+                    trinfo = CheckDAO.InsertCheck("竞争性采购", IouId, "system", "系统", "0", State, "自动审核");
+                    if (trinfo.StrException != null)
+                    {
+                        return trinfo;
+                    }
                     string strException = Zbgl(IouId);
                     if(!string.IsNullOrWhiteSpace(strException))
                     {

@@ -179,13 +179,21 @@ namespace CG.BLL
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        CheckDAO.InsertCheck("合同", Iouid, dt.Rows[i]["staffid"].ToString(), dt.Rows[i]["staff"].ToString(), dt.Rows[i]["rank"].ToString(), State, "");
+                        trinfo = CheckDAO.InsertCheck("合同", Iouid, dt.Rows[i]["staffid"].ToString(), dt.Rows[i]["staff"].ToString(), dt.Rows[i]["rank"].ToString(), State, "");
+                        if (trinfo.StrException != null)
+                        {
+                            return trinfo;
+                        }
                     }
                 }
                 else
                 {
                     State = "审核通过";
-                    CheckDAO.InsertCheck("合同", Iouid, "system", "系统", "0", State, "自动审核");
+                    trinfo = CheckDAO.InsertCheck("合同", Iouid, "system", "系统", "0", State, "自动审核");
+                    if (trinfo.StrException != null)
+                    {
+                        return trinfo;
+                    }
                     string strException = Htgl(Iouid);
                     if (!string.IsNullOrWhiteSpace(strException))
                     {

@@ -100,14 +100,17 @@ namespace CG.BLL
                      return trinfo;
                 }
                 // Each authorised staff member gets their own pending review row, carrying their
-                // rank. The insert results are not checked here, so a failed insert does not stop
-                // the loop or change the returned result.
+                // rank. A failed insert stops the loop and its error is returned.
                 if (dsinfo.ds.Tables[0].Rows.Count > 0)
                 {
 
                     for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                     {
-                        checkDAO.insCheck("竞争性采购", strBidid, dsinfo.ds.Tables[0].Rows[i]["staffid"].ToString(), dsinfo.ds.Tables[0].Rows[i]["staff"].ToString(), dsinfo.ds.Tables[0].Rows[i]["rank"].ToString(), strState, "");
+                        trinfo = checkDAO.insCheck("竞争性采购", strBidid, dsinfo.ds.Tables[0].Rows[i]["staffid"].ToString(), dsinfo.ds.Tables[0].Rows[i]["staff"].ToString(), dsinfo.ds.Tables[0].Rows[i]["rank"].ToString(), strState, "");
+                        if (trinfo.strException != null)
+                        {
+                            return trinfo;
+                        }
                     }
 
 
@@ -115,7 +118,11 @@ namespace CG.BLL
                 else
                 {
                     strState = "审核通过";
-                    checkDAO.insChecked("竞争性采购", strBidid, "system", "系统", "0", strState, "自动审核");
+                    trinfo = checkDAO.insChecked("竞争性采购", strBidid, "system", "系统", "0", strState, "自动审核");
+                    if (trinfo.strException != null)
+                    {
+                        return trinfo;
+                    }
 
                     // A non-empty string from the approval stage is passed to the caller as the
                     // exception. The review row written above stays in place.
