@@ -840,9 +840,12 @@ namespace CG.BLL
                     state = "待审核";
                     for (int i = 0; i < dsinfo.ds.Tables[0].Rows.Count; i++)
                     {
-                        // The results of these inserts are not checked. The state update below
-                        // runs regardless.
-                        this.checkDAO.insCheck("申请", strIouid, dsinfo.ds.Tables[0].Rows[i]["staffid"].ToString(), dsinfo.ds.Tables[0].Rows[i]["staff"].ToString(), dsinfo.ds.Tables[0].Rows[i]["rank"].ToString(), state, "");
+                        // A failed insert returns its error before the state update below.
+                        trinfo = this.checkDAO.insCheck("申请", strIouid, dsinfo.ds.Tables[0].Rows[i]["staffid"].ToString(), dsinfo.ds.Tables[0].Rows[i]["staff"].ToString(), dsinfo.ds.Tables[0].Rows[i]["rank"].ToString(), state, "");
+                        if (trinfo.strException != null)
+                        {
+                            return trinfo;
+                        }
                     }
                     trinfo = this.applicationDAO.updateapplication(strIouid, state, dCount, attachment);
                 }

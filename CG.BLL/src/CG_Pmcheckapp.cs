@@ -103,9 +103,11 @@ namespace CG.BLL
                     for (Int32 ni = 0; ni < dsinfo.ds.Tables[0].Rows.Count; ni++)
                     {
                         // One step per staff member with project permission for the category,
-                        // carrying that person's rank. The result of each insert is not checked,
-                        // so a failed step does not stop the loop.
-                        checkDAO.insCheck("验收", strCheckappid, dsinfo.ds.Tables[0].Rows[ni]["staffid"].ToString(), dsinfo.ds.Tables[0].Rows[ni]["staff"].ToString(), dsinfo.ds.Tables[0].Rows[ni]["rank"].ToString(), "", "");
+                        // carrying that person's rank. A failed insert stops the loop and its
+                        // error is returned.
+                        trinfo = checkDAO.insCheck("验收", strCheckappid, dsinfo.ds.Tables[0].Rows[ni]["staffid"].ToString(), dsinfo.ds.Tables[0].Rows[ni]["staff"].ToString(), dsinfo.ds.Tables[0].Rows[ni]["rank"].ToString(), "", "");
+                        if (trinfo.strException != null)
+                            return trinfo;
                     }
                 }
             }
