@@ -38,7 +38,7 @@ namespace Web.Tests
             }
         }
 
-        /// <summary>A device taken in on LWarehousingInto waits unaudited; approving it on LWarehousingAudit puts it in stock.</summary>
+        /// <summary>A device taken in on LWarehousingInto waits unaudited; approving it on LWarehousingAudit puts it in stock and records the auditor's login.</summary>
         [Fact]
         public void IntakeByHandThenAuditPutsItInStock()
         {
@@ -59,6 +59,7 @@ namespace Web.Tests
                 page = Sb.ClickRow(site, page, device, "Select$");
                 page = site.Click(page, "btTijiao", Sb.Values("rblAudited", "通过"));
                 Assert.Equal("通过", Sb.Scalar("SELECT audited FROM sb_warehousing WHERE devicenumber=@p0", device));
+                Assert.Equal("admin", Sb.Scalar("SELECT auditernumber FROM sb_warehousing WHERE devicenumber=@p0", device));
                 Assert.Equal(2, Sb.Inventory(device));
             }
         }

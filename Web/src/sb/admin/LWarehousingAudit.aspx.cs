@@ -119,7 +119,7 @@ namespace Web.sb.admin
                 Response.Redirect("/admin/Default.aspx");
             }
             mg = (Mg)Session["mg"];
-            trinfo = warehousingBLL.UpdateWarehousing(strId, mg.MgId, mg.MgName, strAudited);
+            trinfo = warehousingBLL.UpdateWarehousing(strId, mg.MgLogin, mg.MgName, strAudited);
             if (trinfo.StrException != null)
             {
                 Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + trinfo.StrException + "')</script>");

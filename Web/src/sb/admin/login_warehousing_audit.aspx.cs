@@ -197,7 +197,7 @@ namespace Web.sb.admin
                 //检查是否已审核
                 if (dsinfo.ds.Tables[0].Rows[0]["audited"].ToString() == "未审核")
                 {
-                    trinfo = warehousingBLL.updateWarehousing(strId, mg.mgid, mg.mgname, strAudited);
+                    trinfo = warehousingBLL.updateWarehousing(strId, mg.mglogin, mg.mgname, strAudited);
                     if (trinfo.strException != null)
                     {
                         Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + trinfo.strException + "')</script>");
