@@ -27,12 +27,12 @@ namespace SB.BLL
             return DeviceName(storageDAO.SelectStorage(Categories, Device, State, bl0));
         }
         /// <summary>
-        /// The null check covers only the wrapper; Ds and its first table must exist and hold every
-        /// listed column, or the renames and removals throw.
+        /// An error result, which has no Ds, is passed back unchanged; otherwise Ds and its first
+        /// table must hold every listed column, or the renames and removals throw.
         /// </summary>
         public DataSetInfo DeviceName(DataSetInfo dsinfoDevice)
         {
-            if (dsinfoDevice != null)
+            if (dsinfoDevice != null && dsinfoDevice.StrException == null)
             {
                 dsinfoDevice.Ds.Tables[0].Columns["devicenumber"].ColumnName = "设备编号";
                 dsinfoDevice.Ds.Tables[0].Columns["devicename"].ColumnName = "设备名称";
@@ -190,9 +190,13 @@ namespace SB.BLL
         //改变列名
         public DataSetInfo SelectStorageTestingName(string strCategories, string strDevice, string strDays)
         {
-            // Relies on SelectStorageTesting returning a DataSet; an error result without one
-            // would fail on the column calls below.
+            // An error result from SelectStorageTesting has no DataSet, so it is passed straight
+            // back before the column calls below.
             dsinfo = SelectStorageTesting(strCategories, strDevice, strDays);
+            if (dsinfo.StrException != null)
+            {
+                return dsinfo;
+            }
             dsinfo.Ds.Tables[0].Columns.Remove("picurl");
             dsinfo.Ds.Tables[0].Columns["id"].ColumnName = "序号";
             dsinfo.Ds.Tables[0].Columns["devicenumber"].ColumnName = "设备编号";
