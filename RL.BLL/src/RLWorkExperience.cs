@@ -185,7 +185,7 @@ namespace RL.BLL
             {
                 if (string.Equals(strChecked, "审核未通过", System.StringComparison.Ordinal))
                 {
-                    dsinfo = editworkexperienceDAO.SelectList(strStaff, strDepartment);
+                    dsinfo = editworkexperienceDAO.SelectListA(strStaff, strDepartment);
                 }
                 else
                 {

@@ -415,6 +415,40 @@ namespace RL.DAL_SQL
                 }
             }
         }
+        /// <summary>
+        /// 查询某机构已有记录
+        /// </summary>
+        public DataSetInfo SelectListA(string strStaff, string strDepartment)
+        {
+            dsinfo = new DataSetInfo();
+            using (SqlConnection conn = new SqlConnection(configstringDAO.DecryptLsString()))
+            {
+                SqlDataAdapter da = new SqlDataAdapter();
+                DataSet ds1 = new DataSet();
+
+                SqlCommand Cmd = conn.CreateCommand();
+                Cmd.CommandText = "select * from rl_editworkexperience where [department]=@department AND checked!='未审核' AND checked!='审核通过' AND  checkedmark='T' AND ([staffnumber]=@staffid OR [staffname] LIKE @staff) order by [id]";
+                Cmd.Parameters.AddWithValue("@department", strDepartment);
+                Cmd.Parameters.AddWithValue("@staffid", strStaff);
+                Cmd.Parameters.AddWithValue("@staff", "%" + strStaff + "%");
+
+                da.SelectCommand = Cmd;
+                try
+                {
+                    da.Fill(ds1);
+
+                    dsinfo.Ds = ds1;
+
+                    return dsinfo;
+                }
+                catch (System.Exception r)
+                {
+                    exlog.InsException("rl_editworkexperienceDAO.cs selectListA", r.Message); 
+                    dsinfo.StrException = "查询记录异常。";
+                    return dsinfo;
+                }
+            }
+        }
 
         ///<summary>
         /// 标记               TransitInfo   Checkedmark

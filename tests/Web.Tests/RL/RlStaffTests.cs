@@ -170,6 +170,21 @@ namespace Web.Tests
             Assert.Equal("新单位" + id, Hr.Scalar("SELECT workplace FROM rl_workexperience WHERE A1=@p0", id));
         }
 
+        /// <summary>A rejected work-experience entry is listed under 审核未通过 for its department on LCheckWorkExperience.</summary>
+        [Fact]
+        public void RejectedWorkExperienceListedForItsDepartment()
+        {
+            string id = Rl.Person();
+            RLWorkExperience bll = new RLWorkExperience();
+            Hr.Ok(bll.InsEditWorkExperience(id, "员工" + id, "办公室", "200801", "200912", "旧单位" + id, "职员", "", "未审核"));
+            Hr.Ok(bll.UpdateChecked("admin", "审核未通过，原因是：不符", id));
+            using (Site site = Base.Admin())
+            {
+                Page page = Hr.Open(site, "/rl/admin/LCheckWorkExperience.aspx");
+                Assert.Contains("旧单位" + id, Hr.Fine(site.Click(page, "btQuery2", Hr.Values("tbStaff2", id, "ddlDepartment2", "办公室", "rbl1", "审核未通过"))).Html);
+            }
+        }
+
         /// <summary>A staff member's other-info entry, approved, fills the item's column.</summary>
         [Fact]
         public void OtherInfoEntryApprovedIntoItsColumn()
