@@ -87,5 +87,22 @@ namespace Web.Tests
             }
             Assert.Equal(0, Hr.Count("SELECT COUNT(*) FROM rl_assess WHERE A1=@p0", id));
         }
+
+        /// <summary>An HR manager lists a grade on LInquireAssess; once the HR rights are taken away its delete is refused and the grade stays.</summary>
+        [Fact]
+        public void AppraisalDeleteRefusedOnceTheRightsAreTaken()
+        {
+            string id = Rl.Person(), login = Base.NewManager(module: "人力资源");
+            Hr.Ok(new RLAssess().InsAssess(id, "2021", "合格"));
+            using (Site site = new Site())
+            {
+                Base.LoginAdmin(site, login, Base.Strong);
+                Page page = Hr.Open(site, "/rl/admin/LInquireAssess.aspx");
+                page = Hr.Fine(site.Click(page, "btQuery1", Hr.Values("tbStaff", id, "ddlZaizhi", "0", "ddlAssessyears", "所有")));
+                Hr.Ok(new GARTATRO.BLL.LSManager().DelRank(login));
+                Assert.Contains("您没有管理权限。", Hr.ClickRow(site, page, id, "lbtDel").Alerts);
+            }
+            Assert.Equal(1, Hr.Count("SELECT COUNT(*) FROM rl_assess WHERE A1=@p0", id));
+        }
     }
 }

@@ -114,7 +114,6 @@ namespace Web.rl.admin
         private string strDepartment;
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            if (Page.IsPostBack) return;
             if (Session["mg"] == null)
             {
                 Response.Redirect("/admin/Default.aspx");
@@ -122,6 +121,7 @@ namespace Web.rl.admin
 
             mg = (Mg)Session["mg"];
             LsC.PermissionsAdmin(Page, "人力资源", mg.MgLogin, mg.MgRank);
+            if (Page.IsPostBack) return;
             ViewFieldZaizhi();
 
             ddlAssessyears.Items.Clear();
