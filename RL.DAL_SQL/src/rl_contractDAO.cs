@@ -74,7 +74,7 @@ namespace RL.DAL_SQL
                 strBul.Append("AND enddate<='" + sqlText(strEnd2) + "' ");
             }
             string strResult = strBul.ToString().Trim();
-            return strResult.StartsWith("AND ") ? strResult.Substring(4) : strResult;
+            return strResult.Length == 0 ? "1=1" : strResult.StartsWith("AND ") ? strResult.Substring(4) : strResult;
         }
 
         private static string sqlText(string strValue)
