@@ -331,7 +331,12 @@ namespace Web.kh.show
             {
                 if (cblField.Items[i].Selected == true)
                 {
-                    new KH.BLL.KHEvaluation().Addlevaluation(arrayA, Array.ConvertAll(arrayB, d => (decimal)d), cblField.Items[i].Value, ddlDate.Text.Trim(), mg.mgid, lbCount.Text, lbLevel.Text);
+                    TransitInfo tr = new KH.BLL.KHEvaluation().Addlevaluation(arrayA, Array.ConvertAll(arrayB, d => (decimal)d), cblField.Items[i].Value, ddlDate.Text.Trim(), mg.mgid, lbCount.Text, lbLevel.Text);
+                    if (tr.StrException != null || tr.SuccessRows < 1)
+                    {
+                        Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + (tr.StrException ?? "提交考核结果异常。") + "')</script>");
+                        return;
+                    }
                     pd = true;
                 }
             }

@@ -282,7 +282,12 @@ namespace Web.m.kh
                 {                   
                     // One record per selected colleague, each with the same item scores, total and
                     // grade.
-                    evaluationBLL.Addlevaluation(project, fenshu, cblField.Items[i].Value, ddlDate.Text.Trim(), mg.MgId, lbCount.Text, lbLevel.Text);
+                    TransitInfo trinfo = evaluationBLL.Addlevaluation(project, fenshu, cblField.Items[i].Value, ddlDate.Text.Trim(), mg.MgId, lbCount.Text, lbLevel.Text);
+                    if (trinfo.StrException != null || trinfo.SuccessRows < 1)
+                    {
+                        Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + (trinfo.StrException ?? "提交考核结果异常。") + "')</script>");
+                        return;
+                    }
                     n = true;
                 }
             }
