@@ -146,6 +146,22 @@ namespace Web.Tests
             }
         }
 
+        /// <summary>LRepairQuery's print preview keeps to the chosen end date: a request of today is not printed for a range ending yesterday.</summary>
+        [Fact]
+        public void AdminPrintEndsOnChosenDate()
+        {
+            string staff = Base.NewStaff();
+            string trouble = Base.Unique("水管漏水");
+            Wx.Request(trouble, "已申请", staff);
+            using (Site site = Base.Admin())
+            {
+                Page page = Mod.Fine(site.Click(Mod.Open(site, "/wx/admin/LRepairQuery.aspx"), "btQuery1", Mod.Values("tbStaff", staff)));
+                Page print = Mod.Fine(site.Click(page, "btPrintView", Mod.Values("date2", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"))));
+                Assert.Equal("/wx/admin/LRepairPrint.aspx", print.Url.AbsolutePath);
+                Assert.DoesNotContain(trouble, print.Html);
+            }
+        }
+
         /// <summary>A date LRepairQuery cannot read (2024-02-30 fits the box's pattern) is refused with the format message.</summary>
         [Fact]
         public void AdminQueryRefusesImpossibleDate()

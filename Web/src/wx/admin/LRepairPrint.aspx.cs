@@ -33,12 +33,10 @@ namespace Web.wx.admin
             try
             {
                 dtDateStar = Convert.ToDateTime(date1, mg.Cu());
-                // One day is added so the end date is inclusive: 2024-01-01 to 2024-01-31 becomes
-                // the half-open range up to 2024-02-01.
-                dtDateEnd = Convert.ToDateTime(date2, mg.Cu()).AddDays(1);
+                // SelectRepairOut and SelectEvaluate add the one day that makes the end date
+                // inclusive: 2024-01-01 to 2024-01-31 becomes the half-open range up to 2024-02-01.
+                dtDateEnd = Convert.ToDateTime(date2, mg.Cu());
                 TimeSpan ts = dtDateEnd - dtDateStar;
-                // Because of the extra day, a full 366-day selection counts as 367 and is refused
-                // here, one day stricter than the query page.
                 if (ts.Days > 366)
                 {
                     Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('查询间隔不要超过一年。')</script>");

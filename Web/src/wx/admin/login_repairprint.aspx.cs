@@ -41,7 +41,7 @@ namespace Web.wx.admin
             try
             {
                 dtDateStar = Convert.ToDateTime(strDateStar, mg.cu());
-                dtDateEnd = Convert.ToDateTime(strDateEnd, mg.cu()).AddDays(1);
+                dtDateEnd = Convert.ToDateTime(strDateEnd, mg.cu());
                 TimeSpan ts = dtDateEnd - dtDateStar;
                 //查询时间间隔不要超过1年
                 if (ts.Days > 366)

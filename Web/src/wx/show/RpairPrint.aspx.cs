@@ -29,7 +29,7 @@ namespace Web.wx.show
             try
             {
                 dtDateStar = Convert.ToDateTime(strDStar, mg.Cu());
-                dtDateEnd = Convert.ToDateTime(strDEnd, mg.Cu()).AddDays(1);
+                dtDateEnd = Convert.ToDateTime(strDEnd, mg.Cu());
             }
             catch
             {

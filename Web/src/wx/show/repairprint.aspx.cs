@@ -38,7 +38,7 @@ namespace Web.wx.show
                 try
                 {
                     dtDateStar = Convert.ToDateTime(strDateStar, mg.cu());
-                    dtDateEnd = Convert.ToDateTime(strDateEnd, mg.cu()).AddDays(1);
+                    dtDateEnd = Convert.ToDateTime(strDateEnd, mg.cu());
                 }
                 catch
                 {
