@@ -201,7 +201,11 @@ namespace Web.kh.show
                     if (cblField.Items[i].Selected)
                     {
                         trinfo = evaluationBLL.Addlevaluation(finame, k, cblField.Items[i].Value, ddlDate.Text.Trim(), "1", lbCount.Text, lbLevel.Text);//受评部门提交考核结果
-                        if (trinfo.strException != null || trinfo.rowsnum < 1) { Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + (trinfo.strException ?? "提交考核结果异常。") + "')</script>"); return; }
+                        if (trinfo.strException != null || trinfo.rowsnum < 1)
+                        {
+                            Page.ClientScript.RegisterStartupScript(GetType(), "", "<script>alert('" + (trinfo.strException ?? "提交考核结果异常。") + "')</script>");
+                            return;
+                        }
                         a = true;
                     }
                 }

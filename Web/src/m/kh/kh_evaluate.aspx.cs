@@ -189,7 +189,11 @@ namespace Web.m.kh
                 if (cblField.Items[i].Selected)
                 {
                     trinfo = evaluationBLL.Addlevaluation(projectbid, point, cblField.Items[i].Value, ddlDate.Text.Trim(), mg.mgid, lbCount.Text, lbLevel.Text);
-                    if (trinfo.strException != null || trinfo.rowsnum < 1) { Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + (trinfo.strException ?? "提交考核结果异常。") + "')</script>"); return; }
+                    if (trinfo.strException != null || trinfo.rowsnum < 1)
+                    {
+                        Page.ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('" + (trinfo.strException ?? "提交考核结果异常。") + "')</script>");
+                        return;
+                    }
                     bchoose = true;
                 }
             }
